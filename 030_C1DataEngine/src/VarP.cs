@@ -56,7 +56,7 @@ namespace C1.DataEngine
         {
             acc = base.Accumulate(acc, values, offset, count);
             for (int i = 0; i < count; i++)
-                _acc2.longValue += values[offset + i] * values[offset + i];
+                _acc2.longValue += (long)values[offset + i] * values[offset + i];
             return acc;
         }
         internal unsafe override long Accumulate(long acc, int* values, long count)
@@ -65,7 +65,7 @@ namespace C1.DataEngine
             // The stride is 4 bytes per int.
             int* valuesEnd = (int*)((byte*)values + count * 4);
             for (; values < valuesEnd; values++)
-                _acc2.longValue += *values * *values;
+                _acc2.longValue += (long)*values * *values;
             return acc;
         }
         internal override long Accumulate(long acc, short[] values, int offset, int count)
@@ -725,7 +725,7 @@ namespace C1.DataEngine
         {
             acc = base.Accumulate(acc, values, offset, count);
             for (int i = 0; i < count; i++)
-                _acc2.doubleValue += values[offset + i] * values[offset + i];
+                _acc2.doubleValue += (double)values[offset + i] * values[offset + i];
             return acc;
         }
         internal unsafe override double Accumulate(double acc, int* values, long count)
@@ -733,7 +733,7 @@ namespace C1.DataEngine
             acc = base.Accumulate(acc, values, count);
             int* valuesEnd = (int*)((byte*)values + count * 4);
             for (; values < valuesEnd; values++)
-                _acc2.doubleValue += *values * *values;
+                _acc2.doubleValue += (double)*values * *values;
             return acc;
         }
         internal override double Accumulate(double acc, short[] values, int offset, int count)

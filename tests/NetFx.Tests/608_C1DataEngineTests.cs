@@ -507,6 +507,16 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheVarianceOfLargeIntsSquaresThemWithoutOverflow()
+        {
+            // the square of an int past 46341 wrapped in 32 bits before it was added
+            var meta = Folder();
+            var a = Column<int>(meta, "a", c => c.WriteArray(0, new[] { 50000, 50002 }, 2));
+            var v = new VarP(a, (IColumn)null, "T.v").Exec(new C1.DataEngine.Range(0, 1), null);
+            Assert.Equal(1.0, Read<double>(v, (c, x) => c.ReadArray(0, x, 1), 1)[0]);
+        }
+
+        [Fact]
         public void AWeekToDateFilterStartsAtMidnightAndRunsAgain()
         {
             // the week began at the reference's time of day, and a second run cast the ticks back to a date (issue 125)
