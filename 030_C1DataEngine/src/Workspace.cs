@@ -24,6 +24,15 @@ namespace C1.DataEngine
         [DataMember]
         internal Dictionary<string, JoinQueryDef> JoinQueries = new Dictionary<string, JoinQueryDef>();
 
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            _tables = new Dictionary<string, TableDef>();
+            if (BaseTables != null)
+                foreach (var kv in BaseTables)
+                    _tables.Add(kv.Key, kv.Value);
+        }
+
         /// <summary>
         /// Associates the workspace for static methods with a path.
         /// </summary>
