@@ -79,9 +79,8 @@ namespace C1.iOS.Core
                     }
                 }
                 var isBold = getIsBold?.Invoke();
-                // Bold and italic are applied one after the other; the italic step passes only the
-                // Italic trait, so whether bold survives depends on CreateWithTraits replacing
-                // rather than adding traits.
+                // Bold and italic are applied one after the other; the italic step adds the
+                // Italic trait to the traits already on the descriptor, so bold is kept.
                 if (isBold ?? false)
                 {
                     descriptor = descriptor.CreateWithTraits(UIFontDescriptorSymbolicTraits.Bold);
@@ -89,7 +88,7 @@ namespace C1.iOS.Core
                 var isItalic = getIsItalic?.Invoke();
                 if (isItalic ?? false)
                 {
-                    descriptor = descriptor.CreateWithTraits(UIFontDescriptorSymbolicTraits.Italic);
+                    descriptor = descriptor.CreateWithTraits(descriptor.SymbolicTraits | UIFontDescriptorSymbolicTraits.Italic);
                 }
                 return UIFont.FromDescriptor(descriptor, nfontSize);
             });
