@@ -79,10 +79,10 @@ namespace C1.iOS.Core
 
                 // Left and Right are taken only when the caret is collapsed at the start or the
                 // end. Otherwise they move the caret inside the text normally.
-                if (SelectedTextRange.IsEmpty == true)
+                if (SelectedTextRange?.IsEmpty == true)
                 {
-                    // This comparison assumes SelectedTextRange is non-null; with no selection
-                    // range the property access throws.
+                    // SelectedTextRange is non-null here; with no selection range this block is
+                    // skipped.
                     if (GetOffsetFromPosition(BeginningOfDocument, SelectedTextRange.Start) == 0)
                     {
                         commands.Add(CommandLeft);
