@@ -43,9 +43,9 @@ namespace C1.iOS.Core
 
 		private string FormatDate(NSDate date, string format)
 		{
-			DateTime start = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(2001, 1, 1, 0, 0, 0));
+			DateTime start = new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-			DateTime val = start.AddSeconds(date.SecondsSinceReferenceDate);
+			DateTime val = TimeZone.CurrentTimeZone.ToLocalTime(start.AddSeconds(date.SecondsSinceReferenceDate));
 			try
 			{
 				// A blank format uses the short date pattern "d". If formatting throws, the result
