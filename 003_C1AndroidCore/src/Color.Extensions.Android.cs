@@ -189,7 +189,9 @@ namespace C1.Android.Core
 
 			// The sector offset depends on which channel is largest: red 0, green 2, blue 4, each
 			// sector being 60 degrees.
-			if (r == max)
+			if (delta == 0)
+				h = 0;
+			else if (r == max)
 				h = (g - b) / delta;
 			else if (g == max)
 				h = 2 + (b - r) / delta;

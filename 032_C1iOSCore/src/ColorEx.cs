@@ -155,7 +155,9 @@ namespace C1.iOS.Core
 				return;
 			}
 
-			if (r == max)
+			if (delta == 0)
+				h = 0;
+			else if (r == max)
 				h = (g - b) / delta;
 			else if (g == max)
 				h = 2 + (b - r) / delta;

@@ -167,7 +167,9 @@ namespace C1.UWP.Core
 
             // Hue is the offset from the largest channel's base, in 60-degree units, before it is
             // scaled by 60.
-            if (r == max)
+            if (viewRange == 0)
+                h = 0;
+            else if (r == max)
                 h = (g - b) / viewRange;
             else if (g == max)
                 h = 2 + (b - r) / viewRange;

@@ -136,7 +136,9 @@ namespace C1.Xaml
                 return;
             }
 
-            if (r == max)
+            if (delta == 0)
+                h = 0;
+            else if (r == max)
                 h = (g - b) / delta;
             else if (g == max)
                 h = 2f + (b - r) / delta;

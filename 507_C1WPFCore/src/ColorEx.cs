@@ -213,9 +213,9 @@ namespace C1.WPF.Core
                 return;
             }
 
-            // This branch is also taken for greys with max > 0, where delta is 0, so the float
-            // division yields NaN rather than throwing.
-            if (r == max)
+            if (delta == 0)
+                h = 0;
+            else if (r == max)
                 h = (g - b) / delta; // between yellow & magenta
             else if (g == max)
                 h = 2 + (b - r) / delta; // between cyan & yellow

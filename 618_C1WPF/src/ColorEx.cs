@@ -156,7 +156,9 @@ namespace C1.WPF
 
             // Picks the sector from whichever channel is largest; a tie goes to red first, then
             // green.
-            if (r == max)
+            if (delta == 0)
+                h = 0;
+            else if (r == max)
                 h = (g - b) / delta;
             else if (g == max)
                 h = 2 + (b - r) / delta;

@@ -198,8 +198,10 @@ namespace C1.WPF.Core
 				h = -1;
 				return;
 			}
-			// Grey with Max above 0 has Delta 0, so the hue division yields NaN.
-			if (r == Max)
+			// Grey with Max above 0 has Delta 0 and no hue, so h is 0.
+			if (Delta == 0)
+				h = 0;
+			else if (r == Max)
 				h = (g - b) / Delta;		// between yellow & magenta
 			else if (g == Max)
 				h = 2 + (b - r) / Delta;	// between cyan & yellow
