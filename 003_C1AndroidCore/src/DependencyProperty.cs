@@ -64,11 +64,12 @@ namespace C1.Android.Core
                     try
                     {
                         var type = Expression.Parameter(binding.Source.GetType(), "o").GetPropertyPathExpression(binding.Path).Type;
+                        var sourceValue = value;
                         if (binding.Converter != null)
                         {
-                            value = binding.Converter.ConvertBack(value, type, binding.ConverterParameter, binding.ConverterLanguage);
+                            sourceValue = binding.Converter.ConvertBack(value, type, binding.ConverterParameter, binding.ConverterLanguage);
                         }
-                        binding.Source.SetPropertyValue(binding.Path, value);
+                        binding.Source.SetPropertyValue(binding.Path, sourceValue);
                     }
                     catch { }
                 }

@@ -65,9 +65,10 @@ namespace C1.iOS.Core
                         // ConvertBack gets the type it must produce.
                         var p = Expression.Parameter(b.Source.GetType(), "o").GetPropertyPathExpression(b.Path);
                         var t = p.Type;
+                        var sourceValue = value;
                         if (b.Converter != null)
-                            value = b.Converter.ConvertBack(value, t, b.ConverterParameter, b.ConverterLanguage);
-                        b.Source.SetPropertyValue(b.Path, value);
+                            sourceValue = b.Converter.ConvertBack(value, t, b.ConverterParameter, b.ConverterLanguage);
+                        b.Source.SetPropertyValue(b.Path, sourceValue);
                     }
                     catch { }
                 }
