@@ -23,11 +23,10 @@ namespace C1.iOS.Core
 
         public static NSDate FromDateTime(this DateTime date)
         {
-            // The reference date is shifted through the local zone so that a local DateTime maps
-            // to the correct absolute instant. The offset is applied for 2001-01-01, so a
-            // different daylight-saving offset on the target date moves the result.
-            var jan1 = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(2001, 1, 1, 0, 0, 0));
-            var diff = (date - jan1).TotalSeconds;
+            // The date is converted to universal time through the local zone so that a local DateTime maps
+            // to the correct absolute instant. The offset in effect on the target date is applied.
+            var jan1 = new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            var diff = (TimeZone.CurrentTimeZone.ToUniversalTime(date) - jan1).TotalSeconds;
             var result = NSDate.FromTimeIntervalSinceReferenceDate(diff);
             return result;
         }
