@@ -271,11 +271,9 @@ namespace C1.iOS.Core
                 {
                     dc.AddLineToPoint((float)xs[i], (float)ys[i]);
                 }
-                // FillPath consumes the current path, so the StrokePath that follows has no path
-                // left to stroke. Reordering these calls or using a combined draw mode changes the
-                // output.
-                dc.FillPath();
-                dc.StrokePath();
+                // The fill and the stroke are drawn together from the same path, with the outline
+                // on top of the fill.
+                dc.DrawPath(CGPathDrawingMode.FillStroke);
                 dc.SetLineDash((nfloat)0, null);
             }
         }
