@@ -293,15 +293,20 @@ namespace C1.iOS.Core
         {
             return await System.Threading.Tasks.Task.Run(() =>
             {
-                // Scale 0 uses the main screen's scale, so the PNG is in pixels, not points;
-                // opaque false keeps transparency.
-                UIGraphics.BeginImageContextWithOptions(view.Bounds.Size, false, 0);
-                view.Layer.RenderInContext(UIGraphics.GetCurrentContext());
-                var img = UIGraphics.GetImageFromCurrentImageContext();
-                // The context must be ended after the image is taken from it, or it stays on the
-                // context stack.
-                UIGraphics.EndImageContext();
-                return img.AsPNG().ToArray();
+                byte[] result = null;
+                view.InvokeOnMainThread(() =>
+                {
+                    // Scale 0 uses the main screen's scale, so the PNG is in pixels, not points;
+                    // opaque false keeps transparency.
+                    UIGraphics.BeginImageContextWithOptions(view.Bounds.Size, false, 0);
+                    view.Layer.RenderInContext(UIGraphics.GetCurrentContext());
+                    var img = UIGraphics.GetImageFromCurrentImageContext();
+                    // The context must be ended after the image is taken from it, or it stays on the
+                    // context stack.
+                    UIGraphics.EndImageContext();
+                    result = img.AsPNG().ToArray();
+                });
+                return result;
             });
         }
         #endregion
