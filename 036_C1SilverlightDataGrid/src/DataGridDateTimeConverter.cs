@@ -105,7 +105,7 @@ namespace C1.Silverlight.DataGrid
         else
         {
           // For a non-nullable target, NaN maps to DateTime.MinValue.
-          return Double.IsNaN(tvalue) ? DateTime.MinValue : new DateTime((long)tvalue);
+          return Double.IsNaN(tvalue) ? DateTime.MinValue : new DateTime(Math.Max(DateTime.MinValue.Ticks, Math.Min(DateTime.MaxValue.Ticks, (long)tvalue)));
         }
       }
 

@@ -93,8 +93,8 @@ namespace C1.WPF.DataGrid
                 double dblValue = (double)value;
                 // For a nullable target, NaN gives null and other values are clamped into the
                 // DateTime range first. For a non-nullable target, NaN gives DateTime.MinValue and
-                // other values are taken as ticks without clamping.
-                return TypeEx.IsNullableType(targetType) ? (!Double.IsNaN(dblValue) ? (DateTime?)(new DateTime(Math.Max(DateTime.MinValue.Ticks, Math.Min(DateTime.MaxValue.Ticks, (long)dblValue)))) : default(DateTime?)) : (!Double.IsNaN(dblValue) ? new DateTime((long)dblValue) : DateTime.MinValue);
+                // other values are clamped the same way.
+                return TypeEx.IsNullableType(targetType) ? (!Double.IsNaN(dblValue) ? (DateTime?)(new DateTime(Math.Max(DateTime.MinValue.Ticks, Math.Min(DateTime.MaxValue.Ticks, (long)dblValue)))) : default(DateTime?)) : (!Double.IsNaN(dblValue) ? new DateTime(Math.Max(DateTime.MinValue.Ticks, Math.Min(DateTime.MaxValue.Ticks, (long)dblValue))) : DateTime.MinValue);
             }
             else
                 return value;
