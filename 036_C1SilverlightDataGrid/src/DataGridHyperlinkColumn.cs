@@ -309,7 +309,7 @@ namespace C1.Silverlight.DataGrid
                 var instantiatedElement = ContentTemplate.LoadContent() as FrameworkElement;
                 if (instantiatedElement != null)
                 {
-                    instantiatedElement.DataContext = row;
+                    instantiatedElement.DataContext = row.DataItem;
                     val = instantiatedElement;
                 }
             }
