@@ -98,10 +98,10 @@ namespace C1.Silverlight.DataGrid
             }
 
             // A DBNull headed for a double target reads as NaN, the same empty marker Convert
-            // produces.
+            // produces, or as null when the target can hold null.
             if (value is DBNull && targetType.GetNonNullableType() == typeof(double))
             {
-                return double.NaN;
+                return targetType.IsNullableType() ? null : (object)double.NaN;
             }
 
             return value;
