@@ -426,7 +426,11 @@ namespace C1.UWP.Chart.Annotation
                 if (Points != null && Points.Count() == 3)
                 {
                     double center = Points[2].Y;
-                    // Slope of the line. A vertical line divides by zero here.
+                    // A vertical line has no finite slope, so it is tested against its X position.
+                    if (Points[0].X == Points[1].X)
+                        return Math.Abs(pt.X - Points[0].X) < minDist + ((IStyleProvider)this.Annotation).GetStyle("Content").StrokeThickness / 2
+                            && pt.Y >= Math.Min(Points[0].Y, Points[1].Y) - minDist && pt.Y <= Math.Max(Points[0].Y, Points[1].Y) + minDist;
+                    // Slope of the line.
                     double a = (Points[0].Y - Points[1].Y) / (Points[0].X - Points[1].X);
                     double b = Points[0].Y - a * Points[0].X;
                     

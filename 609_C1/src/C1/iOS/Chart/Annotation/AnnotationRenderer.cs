@@ -452,8 +452,11 @@ namespace C1.iOS.Chart.Annotation
                 if (Points != null && Points.Count() == 3)
                 {
                     double h = Points[2].Y;
-                    // Builds y = kx + b through both endpoints. A vertical line has equal X
-                    // values, which makes k infinite.
+                    // A vertical line has no finite slope, so it is tested against its X position.
+                    if (Points[0].X == Points[1].X)
+                        return System.Math.Abs(pt.X - Points[0].X) < minDist + ((IStyleProvider)(this.Annotation as ILine)).GetStyle("Content").StrokeThickness / 2
+                            && pt.Y >= System.Math.Min(Points[0].Y, Points[1].Y) - minDist && pt.Y <= System.Math.Max(Points[0].Y, Points[1].Y) + minDist;
+                    // Builds y = kx + b through both endpoints.
                     double k = (Points[0].Y - Points[1].Y) / (Points[0].X - Points[1].X);
                     double b = Points[0].Y - k * Points[0].X;
 
