@@ -943,8 +943,8 @@ namespace C1.Data
             rootNode.Parent = complexDiagramEntityRowset.ComplexEntity.AddSimpleEntity(simpleEntityRowset, null, rootView, null, text);
             rootNode.Relation = null;
             bool flag = true;
-            // Pass 0 attaches child-side nodes (not many-to-one) and pass 1 attaches parent-side
-            // nodes (many-to-one). Each pass repeats until no node was added.
+            // Pass 0 attaches many-to-one views (composite entities) and pass 1 the others (simple
+            // entities), as 025's DiagramLoader does. Each pass repeats until no node was added.
             while (flag)
             {
                 for (int i = 0; i <= 1; i++)
