@@ -1162,6 +1162,53 @@ namespace NetFx.Tests
             Assert.Null(CascadeUpdateContext.Create(session, relation));
         }
 
+        // An edited row of a rowset linking to another rowset is Modified, though its linked row is unchanged.
+        [Fact]
+        public void AnEditedRowWithALinkIsModified()
+        {
+            var session = new C1.Data.InternalImpl.RowsetSession(null, new DataSet(), new DataSet());
+            var ds = new DataSet();
+            var customers = StartedRowset("Customers", session, ds, out _);
+            var orders = StartedRowset("Orders", session, ds, out int key);
+            customers.AddRow(new object[] { 10, -1 }, true);
+            orders.AddRow(new object[] { 0, 0 }, true);
+            new IndexedRowBinding(orders, customers, null, key);
+            var order = (DataItem)orders.GetItems()[0];
+            Assert.Equal(DataRowStateEnum.Unchanged, order.RowState);
+            order.StorageRow["Id"] = 1;
+            Assert.Equal(DataRowStateEnum.Modified, order.RowState);
+        }
+
+        // A new connection string sets the dialect from the defaults, not over the previous provider's settings.
+        [Fact]
+        public void AnOleDbConnectionsDialectFollowsItsNewProvider()
+        {
+            var connection = new C1OleDbConnection(new Schema());
+            connection.ConnectionString = "Provider=SQLOLEDB;Data Source=db";
+            Assert.Equal(IdentityColumnRetrieveModeEnum.InInsertCommand, connection.SqlInfo.IdentityColumnRetrieveMode);
+            connection.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=db.mdb";
+            Assert.Equal(IdentityColumnRetrieveModeEnum.AfterInsertCommand, connection.SqlInfo.IdentityColumnRetrieveMode);
+            Assert.True(connection.SqlInfo.AlwaysEscapeNames);
+            connection.ConnectionString = "Provider=MySQLProv;Data Source=db";
+            Assert.False(connection.SqlInfo.AlwaysEscapeNames);
+        }
+
+        public class Note { public string Text { get; set; } }
+
+        // The schema's XML serializer skips an unknown empty element alone and writes a namespace prefix as given.
+        [Fact]
+        public void TheSerializerSkipsAnUnknownEmptyElementAndWritesNamespacePrefixes()
+        {
+            var serializer = new C1.Util.Xml.Serialization.Serializer();
+            var note = (Note)serializer.Deserialize(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<Note><Extra /><Text>a</Text></Note>")), typeof(Note));
+            Assert.Equal("a", note.Text);
+            var namespaces = new System.Xml.Serialization.XmlSerializerNamespaces();
+            namespaces.Add("x", "urn:x");
+            var stream = new MemoryStream();
+            serializer.Serialize(stream, note, namespaces);
+            Assert.Contains("xmlns:x=\"urn:x\"", System.Text.Encoding.UTF8.GetString(stream.ToArray()));
+        }
+
         [Fact]
         public void AutoincrementingTheBuildTakesAShortOrMissingFileVersion()
         {
