@@ -1710,8 +1710,8 @@ namespace C1.Data.Designer.Gui {
 					}
 				}
 				IDataObject idata = Clipboard.GetDataObject();
-				// With no selected grid item t is null and the paste check uses a null type.
-				menuEditItemPaste.Enabled = idata.GetDataPresent(t);
+				// With no selected grid item t is null and paste stays disabled.
+				menuEditItemPaste.Enabled = t != null && idata.GetDataPresent(t);
                 
 			} else if (c is ToolWindowContainerCtrl) {
 				ToolWindowContainerCtrl ctrl = (ToolWindowContainerCtrl) c;
@@ -2138,7 +2138,7 @@ namespace C1.Data.Designer.Gui {
 			} else if (ctrl is UserControl && ctrl.Parent != null) {
 				DiagramDesignerCtrl designerCtrl = null;
 				if (ctrl is ObjectInspectorCtrl) {
-					designerCtrl = (DiagramDesignerCtrl) ctrl.Parent;
+					designerCtrl = (DiagramDesignerCtrl) ctrl.Parent.Parent;
 				}
 				if (ctrl.Name == "panelDesigner") {
 					designerCtrl = ctrl.Parent.Parent.Parent as DiagramDesignerCtrl;
@@ -2177,7 +2177,7 @@ namespace C1.Data.Designer.Gui {
 			} else if (ctrl is UserControl && ctrl.Parent != null) {
 				DiagramDesignerCtrl designerCtrl = null;
 				if (ctrl is ObjectInspectorCtrl) {
-					designerCtrl = (DiagramDesignerCtrl) ctrl.Parent;
+					designerCtrl = (DiagramDesignerCtrl) ctrl.Parent.Parent;
 				}
 				if (ctrl.Name == "panelDesigner") {
 					designerCtrl = ctrl.Parent.Parent.Parent as DiagramDesignerCtrl;
@@ -2220,7 +2220,7 @@ namespace C1.Data.Designer.Gui {
 							} else if (ctrl2.SelectedObject is TableView) {
 								coll = ((TableView)ctrl2.SelectedObject).Diagram.TableViews;
 							} else if (ctrl2.SelectedObject is ViewRelation) {
-								coll = ((TableView)ctrl2.SelectedObject).Diagram.ViewRelations;
+								coll = ((ViewRelation)ctrl2.SelectedObject).Diagram.ViewRelations;
 							}
 							if (coll != null) {
 								ctrl2.SelectedGridItem.PropertyDescriptor.SetValue(ctrl2.SelectedObject, o);
@@ -2237,7 +2237,7 @@ namespace C1.Data.Designer.Gui {
 			} else if (ctrl is UserControl && ctrl.Parent != null) {
 				DiagramDesignerCtrl designerCtrl = null;
 				if (ctrl is ObjectInspectorCtrl) {
-					designerCtrl = (DiagramDesignerCtrl) ctrl.Parent;
+					designerCtrl = (DiagramDesignerCtrl) ctrl.Parent.Parent;
 				}
 				if (ctrl.Name == "panelDesigner") {
 					designerCtrl = ctrl.Parent.Parent.Parent as DiagramDesignerCtrl;
@@ -2267,7 +2267,7 @@ namespace C1.Data.Designer.Gui {
 			} else if (ctrl is UserControl && ctrl.Parent != null) {
 				DiagramDesignerCtrl designerCtrl = null;
 				if (ctrl is ObjectInspectorCtrl) {
-					designerCtrl = (DiagramDesignerCtrl) ctrl.Parent;
+					designerCtrl = (DiagramDesignerCtrl) ctrl.Parent.Parent;
 				}
 				if (ctrl.Name == "panelDesigner") {
 					designerCtrl = ctrl.Parent.Parent.Parent as DiagramDesignerCtrl;
