@@ -44,5 +44,20 @@ namespace Core.Tests
             Assert.True(button.IsChecked);
             Assert.Equal("On", ((UILabel)button.Subviews.Single()).Text);
         }
+
+        [Fact]
+        public void ABoldItalicFontKeepsBothTraits()
+        {
+            var font = C1Font.Create(14, null, true, true);
+
+            Assert.True(font.IsBold);
+            Assert.True(font.IsItalic);
+        }
+
+        [Fact]
+        public void ATextFieldWithNoSelectionOffersEnterUpAndDown()
+        {
+            Assert.Equal(3, new C1TextField().KeyCommands.Length);
+        }
     }
 }
