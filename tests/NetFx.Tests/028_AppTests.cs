@@ -266,6 +266,8 @@ namespace NetFx.Tests
                 string path = SaveOrders("028_AppRecent");
                 Assert.True(form.OpenSchemaFile(path), string.Join("; ", seen));
                 Assert.Equal(path, ApplicationServices.MruList[0]);
+                ApplicationServices.RegistryPath = "Software\\VelteNor\\Data\\1.0"; // as MainForm_Load does
+                ApplicationServices.SaveMruList("Recent");
                 Run(form, "menuFileItemReopen_Popup", null, EventArgs.Empty);
                 var reopen = Field<MenuItem>(form, "menuFileItemReopen");
                 Assert.EndsWith(path, reopen.MenuItems[0].Text);
@@ -275,6 +277,11 @@ namespace NetFx.Tests
                 File.WriteAllText(path, "not a schema");
                 Assert.False(form.OpenSchemaFile(path));
                 Assert.DoesNotContain(path, ApplicationServices.MruList.Cast<string>());
+                // Saved again and loaded back, the shorter list keeps no entry of the longer one.
+                var kept = ApplicationServices.MruList.Cast<string>().OrderBy(p => p).ToArray();
+                ApplicationServices.SaveMruList("Recent");
+                ApplicationServices.LoadMruList("Recent");
+                Assert.Equal(kept, ApplicationServices.MruList.Cast<string>().OrderBy(p => p));
                 File.Delete(path);
             }
             timer.Stop();
@@ -456,6 +463,12 @@ namespace NetFx.Tests
                     Assert.NotEqual(0, bmp.GetPixel((x1 + x2) / 2 - 20, y1).A);
                 }
                 Assert.Equal(new object[] { rel }, graph.GetRelationshipsAt((x1 + x2) / 2, (y1 + y2) / 2).Cast<object>());
+                // The Edit menu's Copy, with the graph's inspector active, copies the selected table.
+                graph.SelectObject(rel.Child);
+                form.ActiveControl = graph.propertyGrid;
+                Run(form, "menuItemCopy_Click", null, EventArgs.Empty);
+                MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, MainForm.SchemaInfo.Tables);
+                Assert.Contains("Lines_1", MainForm.SchemaInfo.Tables.Cast<Table>().Select(t => t.Name));
                 Run(form, "menuViewItemSchemaGraph_Click", item, EventArgs.Empty);
                 Assert.Null(form.SchemaGraphControl);
                 Assert.Null(form.FindDesignerTab(MainForm.SchemaInfo));
