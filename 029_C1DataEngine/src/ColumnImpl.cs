@@ -834,16 +834,16 @@ namespace C1.DataEngine
             capacity += hlen;
 
             ColumnImpl tmp = null;
+            // A column without a file lives in named shared memory, and once the last handle
+            // to that mapping is closed its contents are gone. The items are copied to a
+            // temporary column first and copied back after the new mapping exists. The
+            // temporary column is made before the lock, as Get locks the registry first.
+            if (_view != null && string.IsNullOrEmpty(_filename) && this.Count > 0)
+                tmp = ColumnImpl.Get(_meta, null, DisplayType, Capacity, Source);
             lock (this)
             {
-                // A column without a file lives in named shared memory, and once the last handle
-                // to that mapping is closed its contents are gone. The items are copied to a
-                // temporary column first and copied back after the new mapping exists.
-                if (_view != null && string.IsNullOrEmpty(_filename) && this.Count > 0)
-                {
-                    tmp = ColumnImpl.Get(_meta, null, DisplayType, Capacity, Source);
+                if (tmp != null)
                     CopyTo(tmp);
-                }
                 Close();
                 // The mapping name comes from the file path with both kinds of separator replaced
                 // by '|'. This gives a file-less column the same name each time it is remapped.
@@ -877,14 +877,12 @@ namespace C1.DataEngine
             }
             if (Index != null)
                 Index.Open();
-            // BeginWrite takes the pointer again on the new view, but it also adds a hold on the
-            // source. That extra source hold is released at once, and the saved count replaces the
-            // single hold BeginWrite just added.
+            // BeginWrite takes the pointer again on the new view and also restores a hold on the
+            // source, which Close released. The saved count replaces the single hold BeginWrite
+            // just added.
             if (refCount > 0)
             {
                 BeginWrite();
-                if (_source != null)
-                    _source.EndWrite();
                 readRefCount = refCount;
             }
         }

@@ -724,13 +724,13 @@ namespace C1.DataEngine
             int rrc = readRefCount;
             capacity += hlen;
             ColumnImpl col = null;
+            // Made before the lock, as Get locks the registry first and then this column.
+            if (_view != null && string.IsNullOrEmpty(_filename) && Count > 0)
+                col = Get(_meta, null, DisplayType, Capacity, Source);
             lock (this)
             {
-                if (_view != null && string.IsNullOrEmpty(_filename) && Count > 0)
-                {
-                    col = Get(_meta, null, DisplayType, Capacity, Source);
+                if (col != null)
                     CopyTo(col);
-                }
 
                 Close();
 
