@@ -110,14 +110,13 @@ namespace C1.DataEngine
 
     public void RemoveColumns(params string[] columns)
     {
-      // When no selection exists yet, the first call only copies every initial column and removes
-      // nothing; the names passed in are ignored.
+      // When no selection exists yet, every initial column is copied first and the names passed in
+      // are then removed from that copy.
       if (_columns == null)
       {
         if (_previous != null && _initialColumns.Count == 0) _initialColumns = new List<ColumnImpl>(_previous.Execute());
         _columns = new List<ColumnImpl>();
         _columns.AddRange(_initialColumns);
-        return;
       }
       foreach (string column in columns)
       {
@@ -172,11 +171,17 @@ namespace C1.DataEngine
     public QueryImpl(TableImpl table, string name) : base(table, name) { _projections = new Dictionary<string, string>(); _opCols = new Dictionary<IOperation, string[]>(); }
     public QueryImpl(BaseQueryImpl previous, string name) : base(previous, name) { _projections = new Dictionary<string, string>(); _opCols = new Dictionary<IOperation, string[]>(); }
 
+    // The column selection made before the first run, kept apart from the output columns.
+    private List<ColumnImpl> _selection;
+
     public override ColumnImpl[] Execute()
     {
-      // Rebuilt on every run from the previous query's output, so columns added by an earlier
-      // run's operations or aggregation are discarded before the steps replay.
-      _columns = new List<ColumnImpl>(base.Execute());
+      // Rebuilt on every run from the selection and the previous query's output, so columns
+      // added by an earlier run's operations or aggregation are discarded before the steps replay.
+      _columns = _selection ?? _columns;
+      ColumnImpl[] selected = base.Execute();
+      _selection = _columns;
+      _columns = new List<ColumnImpl>(selected);
       // The order matters: the range must exist before filters, operations and aggregation run,
       // since each of them reads _range, and Fixup relies on the projections they record.
       CreateRange();

@@ -87,18 +87,17 @@ namespace C1.DataEngine
 
         public void RemoveColumns(params string [] columns)
         {
-            // Calling this before anything was defined only copies all inputs and removes nothing;
-            // the names passed are ignored on that first call.
+            // Calling this before anything was defined first copies all inputs, then removes the
+            // names passed from that copy.
             if(_columns == null){
                 if(_previous != null && _initialColumns.Count == 0) _initialColumns = new List<ColumnImpl>(_previous.Execute());
                 _columns = new List<ColumnImpl>();
                 // Compute only if nothing was defined yet
                 _columns.AddRange(_initialColumns);
-            }else{
-                foreach(string n in columns){
-                    ColumnImpl c = GetColumn(_columns, n);
-                    if(c != null) _columns.Remove(c);
-                }
+            }
+            foreach(string n in columns){
+                ColumnImpl c = GetColumn(_columns, n);
+                if(c != null) _columns.Remove(c);
             }
         }
         

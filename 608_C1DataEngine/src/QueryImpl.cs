@@ -62,11 +62,18 @@ namespace C1.DataEngine
             _opCols = new Dictionary<IOperation, string[]>();
         }
 
+        // The column selection made before the first run, kept apart from the output columns.
+        private List<ColumnImpl> _selection;
+
         public override ColumnImpl[] Execute()
         {
             // Steps run in a fixed order: the range must exist before filters and operations use
             // it, and aggregation replaces the column list before Fixup reshapes what is left.
-            _columns = new List<ColumnImpl>(base.Execute());
+            // A later run starts again from the selection, not from the last run's output.
+            _columns = _selection ?? _columns;
+            ColumnImpl[] selected = base.Execute();
+            _selection = _columns;
+            _columns = new List<ColumnImpl>(selected);
             _projections.Clear();
             CreateRange();
             ApplyFilters();

@@ -497,6 +497,24 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AQueryKeepsItsColumnsWhenRemovingAndRunningAgain()
+        {
+            // RemoveColumns before any selection ignored the names, and a second run took the
+            // first run's output as its input (issue 129)
+            var meta = Folder();
+            var t = new TableImpl(meta, "T");
+            t.AddColumn(Column<long>(meta, "k", c => c.WriteArray(0, new long[] { 3, 1, 2 }, 3)));
+            t.AddColumn(Column<long>(meta, "v", c => c.WriteArray(0, new long[] { 30, 10, 20 }, 3)));
+            var q = new QueryImpl(t, "Q");
+            q.RemoveColumns("T.v");
+            Assert.Equal(new[] { "k" }, q.Execute().Select(c => c.Name).ToArray());
+            var q2 = new QueryImpl(t, "Q2");
+            q2.AddOperation(new AdditionBinary(), new[] { "T.v", "T.v" }, "s");
+            var first = q2.Execute().Select(c => c.Name).ToArray();
+            Assert.Equal(first, q2.Execute().Select(c => c.Name).ToArray());
+        }
+
+        [Fact]
         public void AnAverageWithoutGroupsCountsOnlyTheRowsOfItsRange()
         {
             // the whole column's row count was the divisor (issue 125)
