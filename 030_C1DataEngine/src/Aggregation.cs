@@ -67,6 +67,11 @@ namespace C1.DataEngine
 			}
 			foreach (GroupOperation operation in _operations)
 				resultColumns.Add(operation.Exec(range, filter));
+			// The filtered index is for this run only: the group-by names make the next run
+			// group by the whole columns again.
+			if (filter != null && _index != null)
+				foreach (GroupOperation operation in _operations)
+					operation.GroupBy = _groupBy;
 
 			return resultColumns;
 		}

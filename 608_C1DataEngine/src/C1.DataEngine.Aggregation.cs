@@ -73,6 +73,11 @@ namespace C1.DataEngine
             {
                 result.Add(operation.Exec(range, filter));
             }
+            // The filtered index is for this run only: the group-by names make the next run
+            // group by the whole columns again.
+            if (filter != null && _index != null)
+                foreach (BaseGroupOperation op in _operations)
+                    op.GroupBy = _groupBy;
             return result;
         }
 
