@@ -193,10 +193,10 @@ namespace C1.DataEngine
                     GC.Collect();
             }
 
-            // Metadata without a data file gives an empty, unregistered column with no file. Its
-            // display type may be null if the type name does not load.
+            // Metadata without a data file gives an empty, unregistered column with no file. If
+            // its display type name does not load, long is used.
             if (!File.Exists(column.Filename)) // some fake column mentioned in the metadata but without data file
-                return new Column(column.Name, Type.GetType(column.DisplayType, false), column.Parent, 0);
+                return new Column(column.Name, Type.GetType(column.DisplayType, false) ?? typeof(long), column.Parent, 0);
 
             Type type = Type.GetType(column.DisplayType, false);
             // Character columns made by a string operation hold string data, so they open as

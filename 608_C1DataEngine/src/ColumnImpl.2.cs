@@ -206,7 +206,7 @@ namespace C1.DataEngine
                         // With no file on disk the column is created empty (capacity 0) instead of
                         // reopened from its header.
                         if (!File.Exists(column.Filename))    // Load pending persist column
-                            return new ColumnImpl(column.Meta, column.Name, Type.GetType(column.DisplayType, false), column.Parent, 0, 
+                            return new ColumnImpl(column.Meta, column.Name, Type.GetType(column.DisplayType, false) ?? typeof(long), column.Parent, 0, 
                                                  string.IsNullOrEmpty(column.Source) ? null : column.Meta.FindByFullname(column.Source));
                             
                         Type displayType = Type.GetType(column.DisplayType, false);
