@@ -448,7 +448,9 @@ namespace C1.iOS.Calendar
             UpdateNavigationButtonsOrientation();
             UpdateNavigationButtonsVisibility();
             Refresh();
-            // Hooks OnRendering into the render loop that settles the content after drags.
+            // Hooks OnRendering into the render loop that settles the content after drags, once
+            // however often the control is parented.
+            C1RenderThread.Rendering -= OnRendering;
             C1RenderThread.Rendering += OnRendering;
         }
 
@@ -1571,7 +1573,7 @@ namespace C1.iOS.Calendar
         {
             // The border is drawn by the layer, inside the bounds. LayoutSubviews and
             // IntrinsicContentSize read BorderWidth to keep the content clear of it.
-            Layer.BorderColor = BorderColor.CGColor;
+            Layer.BorderColor = BorderColor?.CGColor;
             Layer.BorderWidth = (nfloat)BorderWidth;
         }
 
@@ -3188,6 +3190,7 @@ namespace C1.iOS.Calendar
             // The flag is set before the native view is released, so pending animation callbacks
             // and awaited steps can check it and stop.
             _hasBeenDisposed = true;
+            C1RenderThread.Rendering -= OnRendering;
             base.Dispose(disposing);
         }
 

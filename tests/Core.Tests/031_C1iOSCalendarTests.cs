@@ -38,6 +38,16 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ABorderWidthWithoutABorderColorIsDrawnWithNoColor()
+        {
+            // the border colour's null default threw in the change callback
+            var calendar = Make();
+            calendar.BorderWidth = 2;
+            Assert.Equal(2, (double)calendar.Layer.BorderWidth);
+            Assert.Null(calendar.Layer.BorderColor);
+        }
+
+        [Fact]
         public async Task GoingForwardMovesToTheNextMonthAndRaisesDisplayDateChanged()
         {
             var calendar = Make();
