@@ -235,6 +235,7 @@ namespace C1.UWP.Chart
                         i.WriteAsync(iBuffer).AsTask().Wait();
                         i.Seek(0);
                         bi.SetSource(i);
+                        img.Source = bi;
                     }
                 }
             }
