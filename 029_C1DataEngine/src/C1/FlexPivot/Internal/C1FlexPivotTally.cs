@@ -28,14 +28,7 @@ namespace C1.FlexPivot.Internal
 			{
 				return;
 			}
-			double d = CoerceDouble(value);
-			_sum = d;
-			_sum2 = d;
-			_max = d;
-			_min = d;
-			_first = d;
-			_last = d;
-			_cnt = _cntAll = 1;
+			AddValue(value, 1);
 		}
 
 		/// <summary>
