@@ -195,18 +195,7 @@ namespace C1.Data
 
 						if (virtConsolidate && this.tableView.DataAccessMode == DataAccessModeEnum.VirtualAutomatic)
 						{
-							this.loadSegments = new Thread(new ThreadStart(LoadSegments));
-							this.loadSegments.IsBackground = true;
-							this.loadSegments.Start();
-							if (this.asyncLoadStartDelayTimer == null)
-							{
-								this.asyncLoadStartDelayTimer = new Timer();
-								this.asyncLoadStartDelayTimer.Tick += new EventHandler(this.loadSegmentsStartTimer_Tick);
-							}
-							// Consolidation is tried after a 3 s delay, giving the loader thread
-							// time to chain segments.
-							this.asyncLoadStartDelayTimer.Interval = 3000;
-							this.asyncLoadStartDelayTimer.Enabled = true;
+							StartLoadingSegments();
 						}
 					}
 
@@ -1020,13 +1009,7 @@ namespace C1.Data
 						if (headSegment.RowCount != 0)
 						{
 							loadedSegments.Add(headSegment);
-							this.loadSegments = new Thread(new ThreadStart(LoadSegments));
-							this.loadSegments.IsBackground = true;
-							this.loadSegments.Start();
-							this.asyncLoadStartDelayTimer = new Timer();
-							this.asyncLoadStartDelayTimer.Tick += new EventHandler(this.loadSegmentsStartTimer_Tick);
-							this.asyncLoadStartDelayTimer.Interval = 3000;
-							this.asyncLoadStartDelayTimer.Enabled = true;
+							StartLoadingSegments();
 						}
 					}
 					tableElementDef.GetItems().a(SortOrder.Option1, ListChangedType.Reset, -1);
@@ -1054,6 +1037,25 @@ namespace C1.Data
 					refreshCount --;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Starts the loader thread and the timer that tries consolidation.
+		/// </summary>
+		private void StartLoadingSegments()
+		{
+			this.loadSegments = new Thread(new ThreadStart(LoadSegments));
+			this.loadSegments.IsBackground = true;
+			this.loadSegments.Start();
+			if (this.asyncLoadStartDelayTimer == null)
+			{
+				this.asyncLoadStartDelayTimer = new Timer();
+				this.asyncLoadStartDelayTimer.Tick += new EventHandler(this.loadSegmentsStartTimer_Tick);
+			}
+			// Consolidation is tried after a 3 s delay, giving the loader thread
+			// time to chain segments.
+			this.asyncLoadStartDelayTimer.Interval = 3000;
+			this.asyncLoadStartDelayTimer.Enabled = true;
 		}
 
 		/// <summary>

@@ -238,16 +238,7 @@ namespace C1.Data
 						segmentChain.Add(segment);
 						if (IsConsolidating() && tableView.DataAccessMode == C1.Data.SchemaObjects.DataAccessModeEnum.VirtualAutomatic)
 						{
-							backgroundThread = new System.Threading.Thread(new System.Threading.ThreadStart(BackgroundLoadLoop));
-							backgroundThread.IsBackground = true;
-							backgroundThread.Start();
-							if (consolidateTimer == null)
-							{
-								consolidateTimer = new System.Windows.Forms.Timer();
-								consolidateTimer.Tick += new System.EventHandler(OnConsolidateTimerTick);
-							}
-							consolidateTimer.Interval = 3000;
-							consolidateTimer.Enabled = true;
+							StartConsolidation();
 						}
 					}
 					if (boundControl != null)
@@ -1062,13 +1053,7 @@ namespace C1.Data
 						if (firstSegment.RowCount != 0)
 						{
 							segmentChain.Add(firstSegment);
-							backgroundThread = new System.Threading.Thread(new System.Threading.ThreadStart(BackgroundLoadLoop));
-							backgroundThread.IsBackground = true;
-							backgroundThread.Start();
-							consolidateTimer = new System.Windows.Forms.Timer();
-							consolidateTimer.Tick += new System.EventHandler(OnConsolidateTimerTick);
-							consolidateTimer.Interval = 3000;
-							consolidateTimer.Enabled = true;
+							StartConsolidation();
 						}
 					}
 					rowset.GetItems().RaiseListChanged(ChangeOrigin.a, System.ComponentModel.ListChangedType.Reset, -1);
@@ -1095,6 +1080,23 @@ namespace C1.Data
 					lockDepth--;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Starts the background loader and the consolidation timer over the segment chain.
+		/// </summary>
+		private void StartConsolidation()
+		{
+			backgroundThread = new System.Threading.Thread(new System.Threading.ThreadStart(BackgroundLoadLoop));
+			backgroundThread.IsBackground = true;
+			backgroundThread.Start();
+			if (consolidateTimer == null)
+			{
+				consolidateTimer = new System.Windows.Forms.Timer();
+				consolidateTimer.Tick += new System.EventHandler(OnConsolidateTimerTick);
+			}
+			consolidateTimer.Interval = 3000;
+			consolidateTimer.Enabled = true;
 		}
 
 		/// <summary>
