@@ -1242,11 +1242,6 @@ namespace C1.Data
 				else if (s == DataRowState.Detached)
 					return DataRowStateEnum.Detached;
 				// An unchanged row counts as Modified when any related row is Modified or Added.
-				if (m_rst.GetRelations().Count == 0)
-				{
-					return RowEnumConverter.ToRowStateEnum(s);
-				}
-
 				foreach(RowLink v in m_rst.GetRelations())
 				{
 					DataItem targetRow = v.GetItemAt(m_rowIdx);

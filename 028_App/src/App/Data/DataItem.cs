@@ -454,11 +454,8 @@ namespace C1.Data {
 				if (state == DataRowState.Detached) {
 					return DataRowStateEnum.Detached;
 				}
-				// With child links, the row counts as Modified when any linked child is Added or
-				// Modified; otherwise it reports its own storage row's state.
-				if (rowset.GetChildLinks().Count == 0) {
-					return DataRowEnumConverter.DataRowStateToEnum(state);
-				}
+				// The row counts as Modified when any linked child is Added or Modified; otherwise
+				// it reports its own storage row's state.
 				foreach(RowBinding link in rowset.GetChildLinks()) {
 					DataItem childItem = link.GetRowAt(rowNo);
 					if (childItem != null) {
