@@ -1478,8 +1478,8 @@ namespace C1.Android.Chart
 
         private void ApplyScaleAndScrollPosition(ChartAxis axis, double scale, double scrollPosition)
         {
-            double actualMin = axis._actualDataMin;
-            double actualMax = axis._actualDataMax;
+            double actualMin = _actualMin;
+            double actualMax = _actualMax;
 
             // Scale is the visible fraction of the data range, clamped to 0..1. A value of 0 or 1
             // leaves the full range visible.
@@ -1517,6 +1517,7 @@ namespace C1.Android.Chart
             {
                 // Example: data 0..100, scale 0.2, scroll 0.5 gives a window 20 wide moved by
                 // 100*0.8*0.5 = 40, so the visible range is 40..60.
+                actualMin = axis._actualDataMin;
                 actualMax = axis._actualDataMin + (axis._actualDataMax - axis._actualDataMin) * scale;
                 if (scrollPosition < 0)
                 {

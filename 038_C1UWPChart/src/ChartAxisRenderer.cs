@@ -1707,8 +1707,8 @@ namespace C1.UWP.Chart
         /// </summary>
         private void ApplyScaleAndScrollPosition(ChartAxis axis, double scale, double scrollPosition)
         {
-            double tmpAMin = axis._actualDataMin;
-            double tmpAMax = axis._actualDataMax;
+            double tmpAMin = _actualMin;
+            double tmpAMax = _actualMax;
 
             if (scale < 0)
                 scale = 0;
@@ -1739,6 +1739,7 @@ namespace C1.UWP.Chart
             // 37.5..62.5.
             if (scale != 0 && scale != 1)
             {
+                tmpAMin = axis._actualDataMin;
                 tmpAMax = axis._actualDataMin + (axis._actualDataMax - axis._actualDataMin) * scale;
 
                 if (scrollPosition < 0)

@@ -1652,8 +1652,8 @@ namespace C1.iOS.Chart
         /// </summary>
         private void ApplyScaleAndScrollPosition(ChartAxis axis, double scale, double scrollPosition)
         {
-            double min = axis._actualDataMin;
-            double max = axis._actualDataMax;
+            double min = _actualMin;
+            double max = _actualMax;
             // limit range 0..1
             if (scale < 0)
                 scale = 0;
@@ -1687,6 +1687,7 @@ namespace C1.iOS.Chart
             // 25 and delta 100 * 0.75 * 0.5 = 37.5, so the view is 37.5..62.5.
             if (scale != 0 && scale != 1)
             {
+                min = axis._actualDataMin;
                 max = axis._actualDataMin + (axis._actualDataMax - axis._actualDataMin) * scale;
 
                 scrollPosition = scrollPosition < 0 ? 0 : scrollPosition > 1 ? 1 : scrollPosition;
