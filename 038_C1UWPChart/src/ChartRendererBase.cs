@@ -46,14 +46,14 @@ namespace C1.UWP.Chart
 
                 case ChartPositionType.Bottom:
                     height -= sz.Height;
-                    // Bottom and top legends are centred in x from 0 instead of rect.Left, unlike
-                    // the vertical cases.
-                    p = new _Point(0.5 * (width - sz.Width), rect.Top + height);
+                    // Bottom and top legends are centred in x from rect.Left, like the vertical
+                    // cases are centred in y from rect.Top.
+                    p = new _Point(rect.Left + 0.5 * (width - sz.Width), rect.Top + height);
                     break;
 
                 case ChartPositionType.Top:
                     height -= sz.Height;
-                    p = new _Point(0.5 * (width - sz.Width), rect.Top);
+                    p = new _Point(rect.Left + 0.5 * (width - sz.Width), rect.Top);
                     rect.Top += sz.Height;
                     break;
             }

@@ -48,12 +48,12 @@ namespace C1.iOS.Chart
 
                 case ChartPositionType.Bottom:
                     height -= sz.Height;
-                    p = new _Point(0.5 * (width - sz.Width), rect.Top + height);
+                    p = new _Point(rect.Left + 0.5 * (width - sz.Width), rect.Top + height);
                     break;
 
                 case ChartPositionType.Top:
                     height -= sz.Height;
-                    p = new _Point(0.5 * (width - sz.Width), rect.Top);
+                    p = new _Point(rect.Left + 0.5 * (width - sz.Width), rect.Top);
                     rect.Top += sz.Height;
                     break;
             }
