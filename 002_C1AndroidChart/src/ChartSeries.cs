@@ -472,11 +472,10 @@ namespace C1.Android.Chart
 
         private object GetActualItemsSource()
         {
-            // Assumes the series is attached to a FlexChart; with no parent ActualChart is null
-            // and reading ItemsSource through it throws.
+            // Without its own source, the series takes the source of its FlexChart, if it has one.
             if (ItemsSource == null)
             {
-                if (ActualChart.ItemsSource == null)
+                if (ActualChart == null || ActualChart.ItemsSource == null)
                 {
                     return null;
                 }

@@ -559,11 +559,15 @@ namespace C1.UWP.Chart
 			// finally the chart's DataContext.
 			if (ItemsSource == null)
 			{
+				if (ActualChart == null)
+				{
+					return null;
+				}
 				var exp = ReadLocalValue(ItemsSourceProperty) as BindingExpression;
 				if (exp != null)
 				{
-					// This cast, and the reads below, need the parent to be a FlexChart; otherwise
-					// they throw.
+					// This cast, and the reads below, need the parent to be a FlexChart, which is
+					// checked above.
 					var dc = ((FrameworkElement)ActualChart).DataContext;
 					var proxy = new DataBindingProxy();
 					proxy.DataContext = dc;
