@@ -152,6 +152,13 @@ namespace C1.Android.Chart
                             {
                                 maxX = v;
                             }
+                            if (v > 0)
+                            {
+                                if (double.IsNaN(minXp) || minXp > v)
+                                {
+                                    minXp = v;
+                                }
+                            }
                             if (i > 0)
                             {
                                 // The gap is taken in data order, so unsorted X such as 1, 5, 2

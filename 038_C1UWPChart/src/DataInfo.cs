@@ -147,6 +147,11 @@ namespace C1.UWP.Chart
                                     minX = v;
                                 if (double.IsNaN(maxX) || maxX < v)
                                     maxX = v;
+                                if (v > 0)
+                                {
+                                    if (double.IsNaN(minXp) || minXp > v)
+                                        minXp = v;
+                                }
                                 if (i > 0)
                                 {
                                     var del = Math.Abs(v - d[i - 1]);
