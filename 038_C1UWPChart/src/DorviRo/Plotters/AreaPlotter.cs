@@ -95,7 +95,7 @@ namespace DorviRo.Plotters
             if (ys != null && actualY)
             {
                 // sort points by their x values
-                Array.Sort(ys, xs);
+                Array.Sort(ys, xs, 0, pointCount);
             }
             var xvals = new List<double>();
             var yvals = new List<double>();
@@ -317,6 +317,10 @@ namespace DorviRo.Plotters
 
                         if (double.IsNaN(xvals[i]))
                         {
+                            bufferXs.Clear();
+                            bufferYs.Clear();
+                            bufferBSXs.Clear();
+                            bufferBSYs.Clear();
                             xvalsTemp.Add(double.NaN);
                             yvalsTemp.Add(double.NaN);
                             if (stacked)
