@@ -149,6 +149,12 @@ namespace DorviRo.Plotters
 			}
 			
 			int len = _highs.Length;
+			if (_lows != null)
+				len = Math.Min(len, _lows.Length);
+			if (_opens != null)
+				len = Math.Min(len, _opens.Length);
+			if (_closes != null)
+				len = Math.Min(len, _closes.Length);
 			bool useXValues = true;
 			if (xs == null)
 			{

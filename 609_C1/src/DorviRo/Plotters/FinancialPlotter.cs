@@ -129,6 +129,12 @@ namespace DorviRo.Plotters {
 					barSpacing *= dx;
 			}
 			int len = _highs.Length;
+			if (_lows != null)
+				len = Math.Min(len, _lows.Length);
+			if (_opens != null)
+				len = Math.Min(len, _opens.Length);
+			if (_closes != null)
+				len = Math.Min(len, _closes.Length);
 			bool autoX = true;
 			// Without any X values, the point index serves as X.
 			if (xs == null) {
