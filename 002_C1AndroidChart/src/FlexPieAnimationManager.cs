@@ -510,7 +510,9 @@ namespace C1.Android.Chart
                                 for (int i = 0; i < count; i++)
                                 {
                                     int dataIndex = eventArgs.OldStartingIndex + i;
-                                    var item = sortedAreasList[dataIndex];
+                                    // Each removal shifts the later items down, so the next old
+                                    // item is always found at OldStartingIndex.
+                                    var item = sortedAreasList[eventArgs.OldStartingIndex];
 
                                     sortedAreasList.Remove(item);
 

@@ -545,9 +545,9 @@ namespace C1.UWP.Chart
                             for (int i = 0; i < eventArgs.OldItems.Count; i++)
                             {
                                 int index = eventArgs.OldStartingIndex + i;
-                                IHitArea removeSegment = sortedAreasList[index];
-                                // Each removal shifts the later items down, so with several old
-                                // items, index+i reaches past the shift.
+                                IHitArea removeSegment = sortedAreasList[eventArgs.OldStartingIndex];
+                                // Each removal shifts the later items down, so the next old item
+                                // is always found at OldStartingIndex.
                                 sortedAreasList.Remove(removeSegment);
 
                                 Renderer.Areas.Clear();
