@@ -471,14 +471,14 @@ namespace C1.Android.Chart.Interaction
         /// <param name="reset">if true, reset the default</param>
         protected void OnPositionChanged(bool reset)
         {
+            // This needs a non-null ParentChart, so a position change before the layer is attached
+            // to a chart throws. Handlers run after the data point is updated, so X and Y return
+            // the current values inside the handler.
+            _currentDataPoint = ParentChart.PointToData(_currentPosition);
             if (PositionChanged != null)
             {
                 PositionChanged(this, new PositionChangedArgs(_currentPosition));
             }
-
-            // This needs a non-null ParentChart, so a position change before the layer is attached
-            // to a chart throws.
-            _currentDataPoint = ParentChart.PointToData(_currentPosition);
             SetContent();
             // The lines move before the content is placed, and the content is then positioned from
             // the same point. This keeps the two in step.

@@ -402,16 +402,16 @@ namespace C1.UWP.Chart.Interaction
         /// <param name="reset">A boolean variable to tell whether to recalculate the alignment.</param>
         protected void OnPositionChanged(bool reset)
         {
-            // Handlers run before _currentDataPoint is updated, so X and Y still return the
-            // previous values inside the handler.
-            if (PositionChanged != null)
-            {
-                PositionChanged(this, new PositionChangedArgs(_currentPosition));
-            }
             // PointToData dereferences ParentChart without a null check, so this method requires
             // an attached chart. The data point is cached so that a resize can map it back to
             // pixels.
             _currentDataPoint = ParentChart.PointToData(_currentPosition);
+            // Handlers run after _currentDataPoint is updated, so X and Y return the
+            // current values inside the handler.
+            if (PositionChanged != null)
+            {
+                PositionChanged(this, new PositionChangedArgs(_currentPosition));
+            }
             // Content is rebuilt on every position change. This lets a string label reflect values
             // updated by a PositionChanged handler.
             SetContent();
@@ -550,11 +550,12 @@ namespace C1.UWP.Chart.Interaction
             _elementHorizontalLine.StrokeThickness = HorizontalLineStyle.StrokeThickness;
             if (HorizontalLineStyle.StrokeDashArray != null)
             {
+                _elementHorizontalLine.StrokeDashArray.Clear();
                 foreach (var item in HorizontalLineStyle.StrokeDashArray)
                 {
                     // Dash values from the style are divided by 5 before being appended to the
-                    // shape's own dash collection. The collection is never cleared here, so each
-                    // call adds to what is already there.
+                    // shape's own dash collection. The collection is cleared first, so each
+                    // call rebuilds the pattern.
                     _elementHorizontalLine.StrokeDashArray.Add(item / 5);
                 }
             }
@@ -563,6 +564,7 @@ namespace C1.UWP.Chart.Interaction
             _elementVerticalLine.StrokeThickness = VerticalLineStyle.StrokeThickness;
             if (VerticalLineStyle.StrokeDashArray != null)
             {
+                _elementVerticalLine.StrokeDashArray.Clear();
                 foreach (var item in VerticalLineStyle.StrokeDashArray)
                 {
                     _elementVerticalLine.StrokeDashArray.Add(item / 5);
@@ -787,10 +789,10 @@ namespace C1.UWP.Chart.Interaction
                         return;
                     }
                 }
-                // Clearing the drag target here also clears a Content target previously set by
-                // hovering over the label. A chart pointer move can therefore cancel a label drag
-                // that has not started yet.
-                _dragElement = DragElement.None;
+                // A Content target set by hovering over the label is kept here; leaving the
+                // label clears it.
+                if (_dragElement != DragElement.Content)
+                    _dragElement = DragElement.None;
             }
             else if (Interaction == LineMarkerInteraction.Move)
             {

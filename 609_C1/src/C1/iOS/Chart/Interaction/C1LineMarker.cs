@@ -228,18 +228,18 @@ namespace C1.iOS.Chart.Interaction
 
         public event EventHandler<PositionChangedArgs> PositionChanged;
         /// <summary>
-        /// The event is raised before X and Y are recomputed, so a handler reading X or Y sees the
-        /// previous data point. Position is in view coordinates. Needs ParentChart to be set.
+        /// The event is raised after X and Y are recomputed, so a handler reading X or Y sees the
+        /// current data point. Position is in view coordinates. Needs ParentChart to be set.
         /// </summary>
         protected void OnPositionChanged(bool reset)
         {
+            this._currentDataPoint = this.ParentChart.PointToData(this._currentPosition);
             if (PositionChanged != null)
             {
                 this.PositionChanged(this, new PositionChangedArgs(this._currentPosition));
             }
             // Content, lines and box placement must follow the data point update in this order,
             // because the box is sized from the content just set.
-            this._currentDataPoint = this.ParentChart.PointToData(this._currentPosition);
             this.SetContent();
             this.SetLinesPosition(this._currentPosition);
             this.SetContentPosition(this._currentPosition, reset);
