@@ -133,8 +133,12 @@ namespace C1.UWP.Chart
             if (tobj == null)
                 tobj = this[name];
 
-            // The indexer returns "" rather than null for missing words, so this data-item
-            // fallback only runs for words stored with a null value.
+            // A word missing from the word table reads as "" and is looked up by its own name on
+            // the data item.
+            if ("".Equals(tobj) && _ht.Item != null)
+                tobj = DataUtils.GetValue(_ht.Item, name) ?? "";
+
+            // Words stored with a null value fall back to the data item.
             if (tobj == null)
             {
                 var data = _ht.Item;
