@@ -13,8 +13,8 @@ namespace C1.UWP.Chart
         /// <summary>
         /// Fills the design matrix, where row i holds the basis terms at x[i]. Without zero the
         /// columns are 1, x, x², ...; with zero the constant is left out and column j holds
-        /// x^(j+1). For x = 2 and nt = 3 that gives 1, 2, 4 or 2, 4, 8. Without zero, columns 0 and
-        /// 1 are always written.
+        /// x^(j+1). For x = 2 and nt = 3 that gives 1, 2, 4 or 2, 4, 8. Column 0 is always written;
+        /// column 1 only when nt > 1.
         /// </summary>
         private static void PolyCreateBasisFunctions(int np, int nt, double[] x, double[,] basis, bool zero)
         {
@@ -31,7 +31,10 @@ namespace C1.UWP.Chart
                 else
                 {
                     basis[i, 0] = 1.0;
-                    basis[i, 1] = x[i];
+                    if (nt > 1)
+                    {
+                        basis[i, 1] = x[i];
+                    }
                 }
 
                 for (int j = 2; j < nt; j++)
