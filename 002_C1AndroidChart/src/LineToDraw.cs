@@ -336,6 +336,13 @@ namespace C1.Android.Chart
             {
                 isDrawOldSymbols = true;
                 startIndex = eventArgs.OldStartingIndex;
+                // With no points left there is nothing to glide toward, so the old points stay put.
+                if (xs.Length == 0)
+                {
+                    animationStartXS = animationEndXS = oldXS;
+                    animationStartYS = animationEndYS = oldYS;
+                    return;
+                }
                 // Removing the last point gives an index equal to the new length, so it is clamped
                 // onto the new final point.
                 if (startIndex == xs.Length)
@@ -346,8 +353,8 @@ namespace C1.Android.Chart
                 startIndex = eventArgs.NewStartingIndex;
                 // Appending at the end gives an index equal to the old length, so it is clamped
                 // onto the old final point.
-                if (startIndex == oldXS.Length)
-                    startIndex = oldXS.Length - 1;
+                if (this.oldXS != null && startIndex == this.oldXS.Length)
+                    startIndex = this.oldXS.Length - 1;
             }
             // Lets a subclass rescale a data-point index into a denser coordinate array.
             startIndex = GetStartIndex(startIndex);
@@ -489,7 +496,7 @@ namespace C1.Android.Chart
 
         /// <summary>
         /// When the lengths differ, extra new points start from the old last point. An empty old
-        /// array would fail the indexing.
+        /// array starts from the new values.
         /// </summary>
         private void PrepareSeriesUpdateAnimationStartEndStatus_Replace(double[] oldXS, double[] oldYS, double[] xs, double[] ys,
             out double[] animationStartXS, out double[] animationStartYS, out double[] animationEndXS, out double[] animationEndYS)
@@ -498,6 +505,11 @@ namespace C1.Android.Chart
             {
                 animationStartXS = oldXS;
                 animationStartYS = oldYS;
+            }
+            else if (oldXS.Length == 0)
+            {
+                animationStartXS = xs;
+                animationStartYS = ys;
             }
             else
             {

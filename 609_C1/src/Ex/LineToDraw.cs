@@ -340,6 +340,15 @@ namespace C1.iOS.Chart
             {
                 isDrawOldSymbols = true;
                 updateIndex = eventArgs.OldStartingIndex;
+                // With no points left there is nothing to glide toward, so the old points stay put.
+                if (this.xs.Length == 0)
+                {
+                    animationStartXS = oldXS;
+                    animationStartYS = oldYS;
+                    animationEndXS = oldXS;
+                    animationEndYS = oldYS;
+                    return;
+                }
                 // Removing the last item gives a starting index equal to the new length, so it is
                 // clamped to the last valid new index.
                 if (updateIndex == this.xs.Length)
@@ -352,9 +361,9 @@ namespace C1.iOS.Chart
                 updateIndex = eventArgs.NewStartingIndex;
                 // Appending gives an index equal to the old length, so it is clamped to the last
                 // old point, which becomes the anchor the new points grow from.
-                if (updateIndex == oldXS.Length)
+                if (this.oldXS != null && updateIndex == this.oldXS.Length)
                 {
-                    updateIndex = oldXS.Length - 1;
+                    updateIndex = this.oldXS.Length - 1;
                 }
             }
             // Subclasses map a data-point index into their own array space, such as a denser
@@ -501,7 +510,7 @@ namespace C1.iOS.Chart
 
         /// <summary>
         /// If lengths differ, extra new points start from the last old point. An empty old array
-        /// would index at -1.
+        /// starts from the new values.
         /// </summary>
         private void PrepareSeriesUpdateAnimationStartEndStatus_Replace(double[] oldXS, double[] oldYS, double[] xs, double[] ys,
             out double[] animationStartXS, out double[] animationStartYS, out double[] animationEndXS, out double[] animationEndYS)
@@ -510,6 +519,11 @@ namespace C1.iOS.Chart
             {
                 animationStartXS = oldXS;
                 animationStartYS = oldYS;
+            }
+            else if (oldXS.Length == 0)
+            {
+                animationStartXS = xs;
+                animationStartYS = ys;
             }
             else
             {
