@@ -772,15 +772,15 @@ namespace C1.Android.Chart
 		protected virtual double GetSum()
 		{
 			var vals = _chart.GetValues();
-			return vals.Where(val => DataUtils.IsValid(val)).Sum();
+			return vals.Where(val => DataUtils.IsValid(val)).Sum(val => Math.Abs(val));
 		}
 
 		protected virtual double GetRotation(int selIdx)
 		{
 			var vals = _chart.GetValues();
 			double sum = GetSum();
-			var sum2 = vals.Take(selIdx).Where(val => DataUtils.IsValid(val)).Sum();
-			var v2 = vals[selIdx];
+			var sum2 = vals.Take(selIdx).Where(val => DataUtils.IsValid(val)).Sum(val => Math.Abs(val));
+			var v2 = Math.Abs(vals[selIdx]);
 			// Returns the mid-angle of the slice in degrees. With values 1, 2 and 1 and selIdx =
 			// 1, this is 360 × (1 + 1)/4 = 180.
 			return 360 * (sum2 + v2 * 0.5) / sum;

@@ -420,7 +420,7 @@ namespace C1.UWP.Chart
 
         protected virtual double GetSum()
         {
-            return _chart.GetValues().Where(val => DataUtils.IsValid(val)).Sum();
+            return _chart.GetValues().Where(val => DataUtils.IsValid(val)).Sum(val => Math.Abs(val));
         }
 
         /// <summary>
@@ -431,8 +431,8 @@ namespace C1.UWP.Chart
         {
             var values = _chart.GetValues();
             double sum = GetSum();
-            double total = values.Take(selIdx).Where(val => DataUtils.IsValid(val)).Sum();
-            double value = values[selIdx];
+            double total = values.Take(selIdx).Where(val => DataUtils.IsValid(val)).Sum(val => Math.Abs(val));
+            double value = Math.Abs(values[selIdx]);
             return 360 * (total + 0.5 * value) / sum;
         }
 
