@@ -13,7 +13,7 @@ namespace C1.UWP.Chart
     internal abstract class SvgRenderEngineBase : C1.UWP.Core.IRenderEngine
     {
         /// <summary>
-        /// Colors are kept as ARGB ints. A fill of 0 is written as "none" by the shape methods.
+        /// Colors are kept as ARGB ints. A fill with zero alpha is written as "none" by the shape methods.
         /// </summary>
         private int _stroke;
         private int _fill;
@@ -34,6 +34,8 @@ namespace C1.UWP.Chart
         {
             _doc = new XDocument();
             _svg = new XElement(xn + "svg");
+            _svg.SetAttributeValue("width", w);
+            _svg.SetAttributeValue("height", h);
             _doc.Add(_svg);
         }
 
@@ -114,8 +116,8 @@ namespace C1.UWP.Chart
         public void DrawRect(double x, double y, double w, double h)
         {
             XElement rect = new XElement(xn + "rect");
-            // Zero, fully transparent black, is written as no fill rather than as a color.
-            if (_fill == 0)
+            // A zero alpha, fully transparent, is written as no fill rather than as a color.
+            if (((_fill >> 24) & 0xFF) == 0)
                 rect.SetAttributeValue("fill", "none");
             else
                 rect.SetAttributeValue("fill", ArgbToHex(_fill));
@@ -154,7 +156,7 @@ namespace C1.UWP.Chart
         public void DrawEllipse(double cx, double cy, double rx, double ry)
         {
             XElement ellipse = new XElement(xn + "ellipse");
-            if (_fill == 0)
+            if (((_fill >> 24) & 0xFF) == 0)
                 ellipse.SetAttributeValue("fill", "none");
             else
                 ellipse.SetAttributeValue("fill", ArgbToHex(_fill));
@@ -180,7 +182,7 @@ namespace C1.UWP.Chart
                     var line = new XElement(xn + "polygon");
                     line.SetAttributeValue("stroke", ArgbToHex(_stroke));
                     line.SetAttributeValue("stroke-width", _strokeThickness);
-                    if (_fill == 0)
+                    if (((_fill >> 24) & 0xFF) == 0)
                         line.SetAttributeValue("fill", "none");
                     else
                         line.SetAttributeValue("fill", ArgbToHex(_fill));
