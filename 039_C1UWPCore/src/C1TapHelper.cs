@@ -110,7 +110,10 @@ namespace C1.UWP.Core
 		{
 			if (_pointers.IndexOf(e.Pointer.PointerId) == -1)
 			{
-				OnManipulationStarted(e);
+				if (_pointers.Count == 0)
+				{
+					OnManipulationStarted(e);
+				}
 				_pointers.Add(e.Pointer.PointerId);
 			}
 
