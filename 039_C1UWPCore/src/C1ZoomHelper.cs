@@ -86,9 +86,9 @@ namespace C1.UWP.Core
 			_pointerType = GaldaZoEventArgs.GetPointerType(originalArgs);
 			_firstEventArgs = originalArgs;
 			RaiseZoomStarted(originalArgs);
-			// Smooth animated zoom is only used for touch pointers; the wheel path below sets
+			// Smooth animated zoom is only used for non-touch pointers; the wheel path below sets
 			// _targetZoom, but the animation loop is hooked up only here.
-			if (_continuousZoom && _pointerType == C1PointerDeviceType.Touch)
+			if (_continuousZoom && _pointerType != C1PointerDeviceType.Touch)
 			{
 				C1RenderThread.Rendering += OnRendering;
 			}
