@@ -8,7 +8,7 @@ namespace C1.UWP.Core
 {
     internal static class CheckBoxEx
     {
-        private static Dictionary<CheckBox, RoutedEventHandler> _handlers = new Dictionary<CheckBox, RoutedEventHandler>();
+        private static Dictionary<Tuple<CheckBox, EventHandler>, RoutedEventHandler> _wrappers = new Dictionary<Tuple<CheckBox, EventHandler>, RoutedEventHandler>();
 
         public static bool GetIsChecked(this CheckBox checkBox)
         {
@@ -30,7 +30,7 @@ namespace C1.UWP.Core
             var wHandler = new RoutedEventHandler((s, e) => handler(s, new EventArgs()));
             // The static map keeps the checkbox and its wrapper referenced until
             // RemoveCheckedListener runs.
-            _handlers[checkBox] = wHandler;
+            _wrappers[Tuple.Create(checkBox, handler)] = wHandler;
 
             checkBox.Checked += wHandler;
             checkBox.Unchecked += wHandler;
@@ -40,10 +40,11 @@ namespace C1.UWP.Core
         public static void RemoveCheckedListener(this CheckBox checkBox, EventHandler handler)
         {
             RoutedEventHandler wHandler;
-            // The wrapper is found by checkbox alone. A checkbox with no entry is ignored.
-            if (_handlers.TryGetValue(checkBox, out wHandler))
+            // The wrapper is found by checkbox and handler. A pair with no entry is ignored.
+            var key = Tuple.Create(checkBox, handler);
+            if (_wrappers.TryGetValue(key, out wHandler))
             {
-                _handlers.Remove(checkBox);
+                _wrappers.Remove(key);
 
                 checkBox.Checked -= wHandler;
                 checkBox.Unchecked -= wHandler;
