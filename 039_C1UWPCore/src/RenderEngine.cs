@@ -379,7 +379,8 @@ namespace C1.UWP.Core
       var rt = _resourceManager.D2dContext;
       rt.GetTransform(out previousTransform);
 
-      var newMat = C1.Util.DX.Matrix3x2.Rotation((float)angle, new Point2F(centerX, centerY));
+      var rot = C1.Util.DX.Matrix3x2.Rotation((float)angle, new Point2F(centerX, centerY));
+      var newMat = C1.Util.DX.Matrix3x2.Multiply(ref rot, ref previousTransform);
       rt.SetTransform(ref newMat);
     }
 
@@ -638,6 +639,10 @@ namespace C1.UWP.Core
       if (_image == null)
       {
         _image = new Windows.UI.Xaml.Controls.Image();
+      }
+      else if (_canvas != null && _canvas != canvas)
+      {
+        _canvas.Children.Remove(_image);
       }
       if (!canvas.Children.Contains(_image))
       {
