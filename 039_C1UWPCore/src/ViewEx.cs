@@ -68,13 +68,22 @@ namespace C1.UWP.Core
 			Action<FrameworkElement> updateClip = element =>
 				element.Clip = new RectangleGeometry { Rect = new Rect(0, 0, element.ActualWidth, element.ActualHeight) };
 			// when the ActualWidth and Height of view changed, we need update Clip rect of it too.
-			// so we always register the SizeChanged to track them.
-			view.SizeChanged += (s, e) =>
+			// so we register the SizeChanged to track them while clipping is on.
+			view.SizeChanged -= OnClipSizeChanged;
+			if (!clipToBounds)
 			{
-				var v = s as FrameworkElement;
-				updateClip(v);
-			};
+				view.Clip = null;
+				return;
+			}
+			view.SizeChanged += OnClipSizeChanged;
 			updateClip(view); // set the new property value immediately.
+		}
+
+		private static void OnClipSizeChanged(object s, SizeChangedEventArgs e)
+		{
+			var v = s as FrameworkElement;
+			if (v != null)
+				v.Clip = new RectangleGeometry { Rect = new Rect(0, 0, v.ActualWidth, v.ActualHeight) };
 		}
 
 		internal static void SetClipToRect(this FrameworkElement view, Rect? rect)
