@@ -1793,7 +1793,7 @@ namespace C1.UWP.Grid
                 {
                     col2 += count;
                 }
-                else if (newStartingIndex < col)
+                else if (newStartingIndex <= col)
                 {
                     col += count;
                     col2 += count;
