@@ -356,6 +356,7 @@ namespace C1.WPF.Grid
             Children.Add(_outlinesPanel);
             Children.Add(_nameLabel);
             Children.Add(_sortButton);
+            UpdateSort();
         }
 
         #endregion //Constructors
