@@ -160,8 +160,8 @@ namespace C1.WPF.Grid
             _toggleButton.IsTabStop = false;
 
             // This must run before any GroupTextColor change, because OnGroupTextColorChanged
-            // casts both contents to Polygon. Recreating the polygons also drops any Fill set
-            // earlier, so a later ExpandDown change loses the group text color.
+            // casts both contents to Polygon. Recreating the polygons carries over any Fill set
+            // earlier, so a later ExpandDown change keeps the group text color.
             OnExpandDownChanged();
 
             SetColumn(_groupLabel, 1);
@@ -213,11 +213,17 @@ namespace C1.WPF.Grid
         }
         private void OnExpandDownChanged()
         {
+            var fill = (_toggleButton.CheckedContent as Polygon)?.Fill;
             // The collapsed shape is always a right-pointing triangle, 10 wide and 16 high.
             _toggleButton.CheckedContent = ShapeEx.CreatePolygon(0, 0, 0, 16, 10, 8);
             // The expanded shape is a 12x12 corner triangle. ExpandDown picks which corner it
             // fills, so it points down-right or up-right.
             _toggleButton.UncheckedContent = ExpandDown ? ShapeEx.CreatePolygon(0, 12, 12, 12, 12, 0) : ShapeEx.CreatePolygon(0, 0, 12, 0, 12, 12);
+            if (fill != null)
+            {
+                (_toggleButton.CheckedContent as Polygon).Fill = fill;
+                (_toggleButton.UncheckedContent as Polygon).Fill = fill;
+            }
         }
 
         #endregion
