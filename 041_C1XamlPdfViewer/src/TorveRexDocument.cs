@@ -226,12 +226,12 @@ namespace C1.Xaml.PdfViewer
 
             _PageWrappers.Clear();
 
-            // foreach binds to the generic enumerator, which creates a context for any uncached
-            // index below Count and then closes it.
-            foreach (TorveRexPageContext item in this)
+            // Closes every page context that was created through the indexer and cached.
+            foreach (TorveRexPageContext item in _cache.Values)
             {
                 item.Close();
             }
+            _cache.Clear();
 
             // The parser is disposed only after the wrappers and contexts built from its pages
             // have been closed.

@@ -1051,12 +1051,12 @@ namespace C1.Xaml.PdfViewer
 			}
 			_PageWrappers.Clear();
 
-			// The enumeration goes through the indexer, so it creates contexts for pages that were
-			// never cached. It has to run before the parser is released below.
-			foreach (var item in this)
+			// Closes every page context that was created through the indexer and cached.
+			foreach (var item in _cache.Values)
 			{
 				item.Close();
 			}
+			_cache.Clear();
 			_loader.PreparedPage -= OnPreparedPage;
 			_loader.PreparingPage -= OnPreparingPage;
 			_loader.Cancel();
