@@ -39,7 +39,7 @@ namespace C1.DataBoundExcel.DataContext
             }
 
             // Dictionary-like items give one column per key of the sample. Each getter reads by
-            // that key from the item, so it needs an IDictionary and throws on a missing key.
+            // that key from the item, so it needs an IDictionary and gives null for a missing key.
             var enumerableKeyValuePair = item as IEnumerable<KeyValuePair<string, object>>;
             if (enumerableKeyValuePair != null)
             {
@@ -51,7 +51,8 @@ namespace C1.DataBoundExcel.DataContext
                     var getter = new Func<object, object>(o =>
                         {
                             var dictionary = o as IDictionary<string, object>;
-                            return dictionary == null ? null : dictionary[key];
+                            object entry;
+                            return dictionary != null && dictionary.TryGetValue(key, out entry) ? entry : null;
                         });
                     var fieldType = value == null ? typeof (object) : value.GetType();
                     Type resolvedValueType;
