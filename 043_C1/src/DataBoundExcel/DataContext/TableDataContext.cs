@@ -48,7 +48,7 @@ namespace C1.DataBoundExcel.DataContext
             {
                 return null;
             }
-            return dataContext.Cast<object>().Select(i => getter);
+            return dataContext.Cast<object>().Select(i => getter(i));
         }
 
         /// <summary>
