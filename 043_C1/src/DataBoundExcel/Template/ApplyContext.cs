@@ -55,7 +55,7 @@ namespace C1.DataBoundExcel.Template
         public void PushDataContext(BaseDataContext dataContext)
         {
             DataContexts.Push(dataContext);
-            // CurrentDataContext is only set on push; a pop leaves it at the popped context.
+            // CurrentDataContext follows the top of the stack; a pop moves it back to the context below.
             CurrentDataContext = dataContext;
         }
 
@@ -66,7 +66,10 @@ namespace C1.DataBoundExcel.Template
 
         public BaseDataContext PopDataContext()
         {
-            return DataContexts.Pop();
+            var popped = DataContexts.Pop();
+            if (DataContexts.Count > 0)
+                CurrentDataContext = DataContexts.Peek();
+            return popped;
         }
 
         private readonly Stack<BaseDataContext> _dataContexts = new Stack<BaseDataContext>();
