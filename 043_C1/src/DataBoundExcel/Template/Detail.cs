@@ -20,11 +20,14 @@ namespace C1.DataBoundExcel.Template
             while (dataGroup.NextRow(out dataRow))
             {
                 // The first record reuses the template rows already on the sheet. Each later
-                // record inserts a row at the write position, which pushes the footer down. With 3
-                // records, 2 rows are inserted.
+                // record inserts one row per template row at the write position, which pushes the
+                // footer down. With 3 records and a one-row template, 2 rows are inserted.
                 if (needInsertRow)
                 {
-                    rows.Insert(context.CurrentRowIndex);
+                    foreach (var templateRow in Table)
+                    {
+                        rows.Insert(context.CurrentRowIndex);
+                    }
                 }
                 else
                 {
@@ -32,9 +35,9 @@ namespace C1.DataBoundExcel.Template
                 }
                 // Every template row of this record is applied against the record's row context,
                 // which ApplyRow pops again.
-                context.PusRowDataContext(dataRow);
                 foreach (var row in Table)
                 {
+                    context.PusRowDataContext(dataRow);
                     // This is yielded lazily, so the push above and the pop in ApplyRow alternate
                     // in step with the enumeration.
                     yield return row;
