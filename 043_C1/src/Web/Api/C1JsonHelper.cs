@@ -43,8 +43,8 @@ namespace C1.Web.Api
         }
 
         /// <summary>
-        /// The writer closes outputStream when disposed, but MemoryStream still allows Position to
-        /// be set; the caller owns the returned stream.
+        /// The writer closes outputStream when disposed, so its contents are copied into a new
+        /// stream; the caller owns the returned stream.
         /// </summary>
         public static Stream Serialize<T>(T obj)
         {
@@ -59,8 +59,7 @@ namespace C1.Web.Api
                 }
             }
 
-            outputStream.Position = 0;
-            return outputStream;
+            return new MemoryStream(outputStream.ToArray());
         }
 
         public static void Serialize<T>(T obj, string path)
