@@ -159,7 +159,7 @@ namespace C1.Web.GaldaZo.Design
 				// is returned instead.
 				if (!Application.RenderWithVisualStyles)
 				{
-					return SystemColors.AppWorkspace;
+					return SystemColors.Window;
 				}
 				// Create on first use. Otherwise SetParameters is required, because the shared
 				// renderer may still point at the spin element from a previous call.
