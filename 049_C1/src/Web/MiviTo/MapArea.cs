@@ -673,8 +673,8 @@ namespace C1.Web.MiviTo
 				// methods below must advance write_i exactly as far as the counts here.
 				for (int g = 0; g < chart.ChartGroups.Count; ++g)
 				{
-					// dataMapAreaCount also fills the erosions cache that the area and
-					// filled-radar writers read later. It must run before them.
+					// dataMapAreaCount also fills the erosions cache, which the area and
+					// filled-radar writers refill for their own group before reading it.
 					rcount += dataMapAreaCount(chart.ChartGroups[g]);
 					if (NeedsSpecialWalls(chart.ChartGroups[g]))
 					{
@@ -1328,19 +1328,20 @@ namespace C1.Web.MiviTo
 					Keywords.a("#TEXT", seriesList[ind].Label);
 					Keywords.a("#ISERIES", ind);
 
+					getAreaMapAreaCount(group, ind);
 					if (erosions != null && erosions[ind] != null)
 					{
 						foreach (DataPoint[] range in erosions[ind])
 						{
 							int length = range.Length;
-							if (length >= 2)
+							if (length >= 3)
 							{
 								// Six points per segment polygon: start, the entry point at a Y
 								// limit, the exit point at a Y limit, end, the baseline under the
 								// end, and the baseline under the start.
 								int[] points = new int[12];
 
-								for (int j = 0; j < length - 2; j++)
+								for (int j = 0; j < length - 1; j++)
 								{
 									areas[outPosition] = string.Empty;
 									try
@@ -1495,6 +1496,7 @@ namespace C1.Web.MiviTo
 					Keywords.a("#TEXT", seriesList[i].Label);
 					Keywords.a("#ISERIES", i);
 
+					getAreaMapAreaCount(group, i);
 					if (erosions != null && erosions[i] != null)
 					{
 						foreach (DataPoint[] range in erosions[i])
@@ -1524,8 +1526,8 @@ namespace C1.Web.MiviTo
 							catch
 							{
 							}
+							out_pos++;
 						}
-						out_pos++;
 					}
 				}
 			}
