@@ -72,6 +72,11 @@ namespace C1.Web.MiviToBase
 			{
 				try
 				{
+                    string extension = Path.GetExtension(key).ToLowerInvariant();
+                    if (extension != ".gif" && extension != ".jpg" && extension != ".png")
+                    {
+                        throw new ArgumentException("Only image files can be transferred.");
+                    }
                     FileInfo file = new FileInfo(context.Server.MapPath(key));
 					int length = (int)file.Length;
 					if (length > 0)

@@ -81,7 +81,8 @@ namespace C1.Web.MiviToBase
          {
               try {
                   System.IO.FileInfo fileInfo = new System.IO.FileInfo(context.Server.MapPath(name));
-                  int iLen = (int)fileInfo.Length;
+                  string ext = fileInfo.Extension.ToLowerInvariant();
+                  int iLen = (ext == ".gif" || ext == ".jpg" || ext == ".png") ? (int)fileInfo.Length : 0;
                   if (iLen > 0)
                   {
                     resultImageBytes = new byte[iLen];
