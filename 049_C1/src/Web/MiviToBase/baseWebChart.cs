@@ -527,8 +527,8 @@ namespace C1.Web.MiviToBase
             string yV = postCollection[clientID + ".y"];
             if (xV != null && yV != null && xV.Length > 0 && yV.Length > 0)
             {
-                mcX = int.Parse(xV);
-                mcY = int.Parse(yV);
+                mcX = (int)double.Parse(xV, System.Globalization.CultureInfo.InvariantCulture);
+                mcY = (int)double.Parse(yV, System.Globalization.CultureInfo.InvariantCulture);
                 Page.RegisterRequiresRaiseEvent(this);
             }
             return false;
@@ -1222,6 +1222,7 @@ namespace C1.Web.MiviToBase
                                 this.Page.Response.ContentType = this.GetContentType();
                                 this.Page.Response.BinaryWrite(this.createRenderImageBytes());
                                 this.Page.Response.Flush();
+                                this.Page.Response.End();
                             }
                             return;
                         }
@@ -1424,8 +1425,9 @@ namespace C1.Web.MiviToBase
                 {
                     // The hash and the bytes are inserted with identical expiration settings so
                     // they age out together.
-                    this.Page.Cache.Insert(hkey, hash, null, this.AbsoluteExpiration, this.SlidingExpiration, this.CachePriority, null);
-                    this.Page.Cache.Insert(skey, imageBytes, null, this.AbsoluteExpiration, this.SlidingExpiration, this.CachePriority, null);
+                    TimeSpan sliding = this.AbsoluteExpiration == System.Web.Caching.Cache.NoAbsoluteExpiration ? this.SlidingExpiration : System.Web.Caching.Cache.NoSlidingExpiration;
+                    this.Page.Cache.Insert(hkey, hash, null, this.AbsoluteExpiration, sliding, this.CachePriority, null);
+                    this.Page.Cache.Insert(skey, imageBytes, null, this.AbsoluteExpiration, sliding, this.CachePriority, null);
                 }
                 else if (shash != null)
                 {
@@ -2127,7 +2129,9 @@ namespace C1.Web.MiviToBase
 				System.Net.WebRequest en = WebRequest.Create(url);
 				en.Credentials = CredentialCache.DefaultCredentials;
 				System.IO.Stream stream = en.GetResponse().GetResponseStream();
-				image = System.Drawing.Image.FromStream(stream);
+				System.Drawing.Image streamImage = System.Drawing.Image.FromStream(stream);
+				image = new Bitmap(streamImage);
+				streamImage.Dispose();
 				stream.Close();
 			}
 			catch {}

@@ -1402,8 +1402,9 @@ namespace C1.Web.MiviToBase
 				{
 					// The hash is inserted before the bytes, both with identical expiry settings,
 					// so the two entries age out together.
-					this.Page.Cache.Insert(_internalHash, _hashValue, null, this.AbsoluteExpiration, this.SlidingExpiration, _priority, null);
-					this.Page.Cache.Insert(_internalKey, bytes, null, this.AbsoluteExpiration, this.SlidingExpiration, _priority, null);
+					TimeSpan sliding = this.AbsoluteExpiration == Cache.NoAbsoluteExpiration ? this.SlidingExpiration : Cache.NoSlidingExpiration;
+					this.Page.Cache.Insert(_internalHash, _hashValue, null, this.AbsoluteExpiration, sliding, _priority, null);
+					this.Page.Cache.Insert(_internalKey, bytes, null, this.AbsoluteExpiration, sliding, _priority, null);
 				} 
 				// make sure the bytes were set, if not make sure the specific hash is nulled
 				// on the client
