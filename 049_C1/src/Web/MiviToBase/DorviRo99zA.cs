@@ -899,7 +899,7 @@ namespace C1.Web.MiviTo.Designer
 
 			// Events are handled when they target the hooked window, or any window while a drag is
 			// under way so the drag can follow the mouse outside.
-			if(mouseInfo.Width == ((IntPtr)_hwnd).ToInt64() || _ui.Dragging)
+			if(mouseInfo.Width.ToInt64() == ((IntPtr)_hwnd).ToInt64() || _ui.Dragging)
 			{
 				Point mouseSurfacePoint = Point.Empty;
 				mouseSurfacePoint.X = mouseInfo.Location.x;

@@ -45,9 +45,9 @@ namespace C1.Web.MiviToBase
         [StructLayout(LayoutKind.Sequential)]
         public struct NativeHookInfo
         {
-            public int X;
-            public int Y;
-            public ushort Reserved;
+            public IntPtr X;
+            public IntPtr Y;
+            public IntPtr Reserved;
             public uint Flags;
             public IntPtr ExtraInfo;
         }
@@ -56,9 +56,9 @@ namespace C1.Web.MiviToBase
         public struct NativeHookDetails
         {
             public NativePoint Location;
-            public int Width;
+            public IntPtr Width;
             public int Height;
-            public int Padding;
+            public IntPtr Padding;
         }
         #endregion
 

@@ -275,9 +275,9 @@ namespace C1.Web.MiviToBase
 		//
 		public struct CWPRETSTRUCT
 		{
-			public int lResult;
-			public int lParam;
-			public UInt16 wParam;
+			public IntPtr lResult;
+			public IntPtr lParam;
+			public IntPtr wParam;
 			public UInt32 message;
 			public IntPtr hwnd;
 		}
@@ -315,9 +315,9 @@ namespace C1.Web.MiviToBase
 		public struct MouseHookStruct
 		{
 			public POINT pt;
-			public int hwnd;
+			public IntPtr hwnd;
 			public int wHitTestCode;
-			public int dwExtraInfo;
+			public IntPtr dwExtraInfo;
 		}
 
 		public struct POINT

@@ -483,7 +483,7 @@ namespace C1.Web.MiviTo.Designer
             }
             // Events from other windows are still handled while a drag is under way, so a drag can
             // leave the window.
-            if (mhook.hwnd == ((IntPtr)_hwnd).ToInt64() || _ui.Dragging)
+            if (mhook.hwnd.ToInt64() == ((IntPtr)_hwnd).ToInt64() || _ui.Dragging)
             {
                 // convert the mouse location
                 System.Drawing.Point pt = System.Drawing.Point.Empty;
