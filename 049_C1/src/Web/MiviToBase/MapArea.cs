@@ -457,11 +457,15 @@ namespace C1.Web.MiviToBase
         /// <returns></returns>
         protected override object SetItems(object editValue, object[] value)
         {
-            // With no existing array to update, the edited items are returned as they are, as
-            // object[] rather than int[].
+            // With no existing array to update, the edited items are returned as a new int array.
             if (editValue != null)
                 return base.SetItems(editValue, value);
-            return value;
+            if (value == null)
+                return null;
+            int[] result = new int[value.Length];
+            for (int i = 0; i < value.Length; i++)
+                result[i] = Convert.ToInt32(value[i], System.Globalization.CultureInfo.InvariantCulture);
+            return result;
         }
     }
 

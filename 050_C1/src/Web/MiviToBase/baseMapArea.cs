@@ -357,9 +357,16 @@ namespace C1.Web.MiviToBase
 		public CoordsEditor(Type t):base(t){}
 		protected override object SetItems(object ev, object[] value)
 		{
-			// With no existing value the edited items are returned as they are, skipping the base
-			// handling.
-			if(ev == null) return value;
+			// With no existing value the edited items are returned as a new int array, skipping the
+			// base handling.
+			if(ev == null)
+			{
+				if(value == null) return null;
+				int[] result = new int[value.Length];
+				for(int i = 0; i < value.Length; i ++)
+					result[i] = Convert.ToInt32(value[i], CultureInfo.InvariantCulture);
+				return result;
+			}
 			return base.SetItems (ev, value);
 		}
 	}
