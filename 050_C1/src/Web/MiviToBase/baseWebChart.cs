@@ -7,6 +7,7 @@ using System.DirectoryServices;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Security.Permissions;
@@ -639,10 +640,13 @@ namespace C1.Web.MiviToBase
             string yValue = postCollection[baseKey + ".y"];
             if (xValue != null && yValue != null && xValue.Length > 0 && yValue.Length > 0)
             {
-                // int.Parse throws on a non-numeric coordinate, unlike the TryParse used for
+                // A fractional coordinate is truncated and an unparseable one becomes 0, as for
                 // callbacks.
-                _x = int.Parse(xValue);
-                _y = int.Parse(yValue);
+                double dx, dy;
+                double.TryParse(xValue, NumberStyles.Float, CultureInfo.InvariantCulture, out dx);
+                double.TryParse(yValue, NumberStyles.Float, CultureInfo.InvariantCulture, out dy);
+                _x = (int)dx;
+                _y = (int)dy;
                 this.Page.RegisterRequiresRaiseEvent(this);
             }
             // Returns false because the click is raised through RegisterRequiresRaiseEvent, not as
@@ -1262,6 +1266,7 @@ namespace C1.Web.MiviToBase
                     this.Page.Response.ContentType = this.getContentType();
                     this.Page.Response.BinaryWrite(getImageBytes());
                     this.Page.Response.Flush();
+                    this.Page.Response.End();
                     return;
                 }
 
@@ -1978,7 +1983,8 @@ namespace C1.Web.MiviToBase
                 System.Net.WebRequest webRequest = System.Net.WebRequest.Create(_url);
                 webRequest.Credentials = System.Net.CredentialCache.DefaultCredentials;
                 System.IO.Stream stream = webRequest.GetResponse().GetResponseStream();
-                img = Image.FromStream(stream);
+                using (Image tmp = Image.FromStream(stream))
+                    img = new Bitmap(tmp);
                 stream.Close();
             }
             catch { }
