@@ -1948,7 +1948,7 @@ namespace C1.Win.DorviRo
 
 		internal void ResetToDefaults()
 		{
-			_visible = false;
+			ResetVisibility();
 			_alignment = StringAlignment.Center;
 			_buttonFlags = AxisScrollBarButtonFlags.ScaleAndScrollButtons;
 

@@ -1751,7 +1751,7 @@ namespace C1.Win.DorviRo
 		
 		internal void Reset()
 		{
-			_bVisible = false;
+			Detach();
 			_align = StringAlignment.Center;
 			_btns = AxisScrollBarButtonFlags.ScaleAndScrollButtons;
 			_curPosition = 0;
