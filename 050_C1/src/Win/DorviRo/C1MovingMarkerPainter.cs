@@ -15,6 +15,7 @@ namespace C1.Win.DorviRo
         [DllImport("gdi32.dll", SetLastError = true)] static extern IntPtr CreateCompatibleDC(IntPtr hdc);
         [DllImport("gdi32.dll")] public static extern IntPtr SelectObject([In]IntPtr hdc, [In]IntPtr hgdiobj);
         [DllImport("gdi32.dll")] static extern bool DeleteObject(IntPtr target);
+        [DllImport("gdi32.dll")] static extern bool DeleteDC(IntPtr hdc);
         [DllImport("gdi32.dll")] public static extern int SetGraphicsMode(IntPtr hdc, int iMode);
 
 
@@ -171,10 +172,11 @@ namespace C1.Win.DorviRo
         public static void DrawXorLineCollection(Graphics graphics, Bitmap bmp, List<Point[]> lineCollections, Point offset)
         {
             IntPtr hDC, hBmp;
-            hDC = CreateCompatibleDC(graphics.GetHdc());
-            graphics.ReleaseHdc(hDC);
+            IntPtr hGrDC = graphics.GetHdc();
+            hDC = CreateCompatibleDC(hGrDC);
+            graphics.ReleaseHdc(hGrDC);
             hBmp = bmp.GetHbitmap();
-            SelectObject(hDC, hBmp);
+            IntPtr hOldBmp = SelectObject(hDC, hBmp);
 
             int oldRop = SetROP2(hDC, 10);
 
@@ -200,8 +202,9 @@ namespace C1.Win.DorviRo
             graphics.Clear(Color.Transparent);
             graphics.DrawImage(bm, 0, 0);
 
+            SelectObject(hDC, hOldBmp);
             DeleteObject(hBmp);
-            DeleteObject(hDC);
+            DeleteDC(hDC);
         }
 
 	    #endregion
