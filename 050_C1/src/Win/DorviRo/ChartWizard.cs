@@ -1355,6 +1355,7 @@ namespace C1.Win.DorviRo
 			{
 				if (!m_chart.m_isWeb)
 				{
+					m_chart.EndBatchUpdate();
 					// update preview img
 					if (m_img != null)
 					{
