@@ -95,6 +95,8 @@ namespace C1.Win.DorviRo.Designer
 			if (Chart != null)
 			{
 				Chart.Paint -=new PaintEventHandler(Chart_Paint);
+				Chart.PaintAfterPlotArea -= new System.Windows.Forms.PaintEventHandler(Chart_PaintAfterPlotArea);
+				Chart.ChartChanged -= new EventHandler(Chart_Changed);
 			}
 			if (m_runtime)
 			{
@@ -1118,6 +1120,7 @@ namespace C1.Win.DorviRo.Designer
 					pen.Width = 2;
 					g.DrawRectangle(pen, r);
 					pen.Dispose();
+					g.Dispose();
 					_prev_dragged_rect = r;
 					return true;
 				}
