@@ -146,7 +146,7 @@ namespace C1.Win.DorviRo
 
 			// Snapshot of every setting, taken once all handlers are attached. OnClosed reloads it
 			// when the dialog is cancelled, so any change made while the dialog is open is undone.
-			_saved = sm.SaveToString();
+			_saved = sm != null ? sm.SaveToString() : null;
 		}
 
         /// <summary>
