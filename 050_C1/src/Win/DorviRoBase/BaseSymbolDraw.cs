@@ -131,7 +131,13 @@ namespace C1.Win.DorviRoBase
 				// its current width.
 				if (!m_color2.Equals(value) && m_pen2 != null)
 				{
-					m_pen2.Color = value;
+					if (value.IsEmpty)
+					{
+						m_pen2.Dispose();
+						m_pen2 = null;
+					}
+					else
+						m_pen2.Color = value;
 				}
 				m_color2 = value;
 			}
