@@ -40,7 +40,7 @@ namespace C1.Win.DorviRoBase
             {
                 try
                 {
-					IntPtr hEnf = (img as Metafile).GetHenhmetafile();
+					IntPtr hEnf = ((img as Metafile).Clone() as Metafile).GetHenhmetafile();
                     // The first call with a null buffer returns the size needed; the second fills
                     // the buffer.
                     uint size = GetEnhMetaFileBits(hEnf, 0, null);
@@ -310,7 +310,7 @@ namespace C1.Win.DorviRoBase
                         {
                             // The root name must end with whitespace or '>', so "image" does not
                             // match "images".
-                            if (string.Compare(xmlData.Substring(pos1 + 1, rootName.Length), rootName, true) == 0)
+                            if (pos1 + 1 + rootName.Length < xmlData.Length && string.Compare(xmlData.Substring(pos1 + 1, rootName.Length), rootName, true) == 0)
                             {
                                 char cc = xmlData[pos1 + 1 + rootName.Length];
                                 if (Char.IsWhiteSpace(cc) || cc == '>')
@@ -318,11 +318,11 @@ namespace C1.Win.DorviRoBase
                                     result = xmlData.Substring(pos, pos2 - pos);
                                 }
                             }
-                            // If no '<' follows a declaration, pos stays the same and the same
-                            // declaration is found again.
-                            pos = pos2;
                         }
                     }
+                    // The search goes on from the next declaration, whether or not a '<' follows
+                    // this one.
+                    pos = pos2;
                 } while (result == null && pos < xmlData.Length);
             }
 
