@@ -80,13 +80,13 @@ namespace C1.Web.Util
                         try
                         {
                             // Registration needs a type from the owning assembly. GetTypes can
-                            // throw when some types fail to load; such an assembly yields a null
-                            // type, and the loop keeps looking at later attributes.
+                            // throw when some types fail to load; such an assembly yields no
+                            // match, and the loop keeps looking at later attributes.
                             ver.ResourceType = assembly.GetTypes()[0];
                         }
                         catch
                         {
-                            ver.ResourceType = null;
+                            ver = new ResourceInfo();
                         }
                         if (ver.ResourceType != null)
                             break;
