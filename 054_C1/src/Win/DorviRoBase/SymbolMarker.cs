@@ -134,10 +134,13 @@ namespace C1.Win.DorviRoBase
 			{ 
 				if (!_frameColor.Equals(value))
 				{
-					// The outline pen is updated in place; if it does not exist yet Start creates
-					// it with the new colour.
+					// The outline pen is dropped; Start creates it again with the new colour
+					// when one is set.
 					if(_framePen != null)
-						_framePen.Color = value;
+					{
+						_framePen.Dispose();
+						_framePen = null;
+					}
 				}
 				_frameColor = value; 
 			}
@@ -511,8 +514,8 @@ namespace C1.Win.DorviRoBase
 			{
 				if (_shape == null)
 				{
-					// For a downward triangle s turns negative, making the extent below negative
-					// too.
+					// For a downward triangle s turns negative, so the extent below uses its
+					// magnitude.
 					int s = ToPixelsDouble(_size * OneThird + 0.5);
 					int d = ToPixelsDouble(_size * _Sqrt3_3 + 0.5);
 					// The apex is 2s from the centre and the base s on the other side, placing the
@@ -524,7 +527,7 @@ namespace C1.Win.DorviRoBase
 						new Point(d, s), 
 						new Point(-d, s), 
 					};
-					_edgeShapeSize = 3 * s + ToPixels(_drawPen.Width / 2f);
+					_edgeShapeSize = 3 * System.Math.Abs(s) + ToPixels(_drawPen.Width / 2f);
 				}
 				Point[] pt = OffsetShape(p);
 
