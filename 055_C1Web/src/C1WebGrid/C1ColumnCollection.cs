@@ -214,12 +214,18 @@ namespace C1.Web.C1WebGrid
                         }
                     }
                     ArrayList list = new ArrayList();
+                    ArrayList unused = new ArrayList(InnerList);
+                    foreach (int used in hash.Values)
+                        unused.Remove(InnerList[used]);
+                    int next = 0;
                     for (int i2 = 0; i2 < ar.Length; i2++)
                     {
-                        // Every slot must have a mapping; a null state or an out-of-range
-                        // OriginalOrder leaves a slot unmapped and the cast on the missing entry
-                        // throws.
-                        list.Add(InnerList[(int)hash[i2]]);
+                        // A slot left unmapped by a null state or an out-of-range OriginalOrder
+                        // takes the next column not claimed by any mapped slot.
+                        if (hash[i2] != null)
+                            list.Add(InnerList[(int)hash[i2]]);
+                        else
+                            list.Add(unused[next++]);
                     }
                     InnerList.Clear();
                     InnerList.AddRange(list);
