@@ -267,9 +267,9 @@ namespace C1.Web.C1WebGrid
                         return tableStyle.Height;
                     else
                     {
-                        // When the custom height unit matches the default, the style's Width
+                        // When the custom height unit matches the default, the style's Height
                         // decides whether the custom Height is used.
-                        if (tableStyle.Width.Value <= 0)
+                        if (tableStyle.Height.Value <= 0)
                             return _ownerGrid.DefaultRowHeight;
                         else
                             return tableStyle.Height;
