@@ -2824,7 +2824,7 @@ namespace C1.Web.C1WebGrid
                 int index = LastFixedColumnIndex;
                 if (index >= 0)
                 {
-                    for (int i = 0; i < index; i++)
+                    for (int i = 0, count = index; i < count; i++)
                     {
                         if (!allColumns[i].Visible)
                             index--;
@@ -2893,7 +2893,7 @@ namespace C1.Web.C1WebGrid
             mainPanel.ID = "maindiv";
             mainPanel.Style.Add("OVERFLOW", "hidden");
             mainPanel.Style.Add("POSITION", "absolute");
-            mainPanel.Attributes.Add("onscroll", "c1g_onMainDivScroll(\"" + ID + "\")");
+            mainPanel.Attributes.Add("onscroll", "c1g_onMainDivScroll(\"" + ClientID + "\")");
             mainPanel.Attributes.Add("onmousewheel", "c1g_onMouseWheel(\"" + ClientID + "\", event)");
             if (AllowGrouping && !AutoGenerateColumns)
             {
