@@ -421,7 +421,7 @@ namespace C1.Web.C1WebGrid.Data
 			// IDataRecord supports a property schema
 			for (int i = 0; i < tmpReader.FieldCount; i++)
 			{
-				schemaInfo.AddColumn(new ColumnAccessor(new ReaderField(tmpReader.GetName(i), tmpReader.GetOrdinal(tmpReader.GetName(i)), tmpReader.GetFieldType(i))));
+				schemaInfo.AddColumn(new ColumnAccessor(new ReaderField(tmpReader.GetName(i), i, tmpReader.GetFieldType(i))));
 			}
 			return schemaInfo;
 		}
