@@ -620,18 +620,21 @@ namespace C1.Web.C1WebGrid.Design
 			// With "as", an empty selection gives null instead of an exception. In that case the
 			// grid is left unchanged, but the change notifications below are still raised.
 			GridScheme scheme = this._lstSchemes.SelectedItem as GridScheme;
-			if (scheme != null)
-			{
-				// ApplyTo changes the live grid component that is being designed. This dialog
-				// keeps no copy of the old values, so the change cannot be undone from here.
-				scheme.ApplyTo(this._grid);
-			}
 			// The change service is optional. Without it the designer is not told that the grid
 			// changed, so the new formatting may not be persisted.
 			if (this._componentChanger != null)
 			{
 				// Notify the component change service that we are changing the component
 				this._componentChanger.OnComponentChanging(this._grid, null);
+			}
+			if (scheme != null)
+			{
+				// ApplyTo changes the live grid component that is being designed. This dialog
+				// keeps no copy of the old values, so the change cannot be undone from here.
+				scheme.ApplyTo(this._grid);
+			}
+			if (this._componentChanger != null)
+			{
 				// Notify the component is changed
 				this._componentChanger.OnComponentChanged(this._grid, null, null, null);
 			}
