@@ -375,7 +375,9 @@ namespace C1.Web.C1WebGrid.Design
 		private void OnBrowseColor(object sender, System.EventArgs e)
 		{
 			string tempColor = _cmbColor.Text;
-			_cmbColor.Text = ColorBuilder.BuildColor(_owner, this, tempColor);
+			string newColor = ColorBuilder.BuildColor(_owner, this, tempColor);
+			if(newColor != null)
+				_cmbColor.Text = newColor;
 			// The change is reported only if the picker returned a different colour, so cancelling
 			// the picker leaves the page unchanged.
 			if(tempColor != _cmbColor.Text)
