@@ -52,12 +52,12 @@ namespace C1.Web.C1WebGrid.Design
 				string state = UrlBuilder.BuildUrl(
 					grid,
 					dummyCtrl,
-					value.ToString(),
+					value == null ? string.Empty : value.ToString(),
 					C1.Util.Localization.Localizer.GetString("Select Image"),
 					filter,
 					UrlBuilderOptions.None );
 
-				return (state);
+				return (state == null ? value : state);
 			}
 			return base.EditValue(context, provider, value);
 		}
