@@ -696,7 +696,7 @@ namespace C1.Web.C1WebGrid.Design
       _chkWrap.Checked = style.Wrap;
       FontInfo font = style.Font;
       _cmbFontName.Text = font.Name;
-      _cmbFontSize.Text = font.Size.Type.ToString();
+      _cmbFontSize.Text = font.Size.ToString();
       _chkBold.Checked = font.Bold;
       _chkItalic.Checked = font.Italic;
       _chkUnderline.Checked = font.Underline;
