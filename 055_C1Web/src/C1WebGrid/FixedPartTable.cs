@@ -389,7 +389,7 @@ namespace C1.Web.C1WebGrid
 				{
 					i--;
 					C1Column nextCol = null;
-					while (i > 0)
+					while (i >= 0)
 					{
 						nextCol = _owner.allColumns[i];
 						if (nextCol.Visible)
