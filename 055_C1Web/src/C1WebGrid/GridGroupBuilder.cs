@@ -373,7 +373,7 @@ namespace C1.Web.C1WebGrid
 							{
 								// The parent is expanded, so the check recurses upward one more
 								// level through the same range.
-								return IsParentCollapsed(range, level);
+								return IsParentCollapsed(range, level + 1);
 							}
 							else
 							{
