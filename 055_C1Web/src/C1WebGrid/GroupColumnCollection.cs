@@ -28,18 +28,22 @@ namespace C1.Web.C1WebGrid
 
 			int gIndex = 0;
 			// Loops until one column is found per grouping column; if no column has the next
-			// GroupedIndex this never ends.
+			// GroupedIndex the loop stops.
 			while(gIndex != totalCount)
 			{
+				bool found = false;
 				foreach(C1Column col in owner.Columns)
 				{
 					if (col.GroupedIndex == gIndex)
 					{
 						base.Add(col);
 						gIndex++;
+						found = true;
 						break;
 					}
 				}			
+				if (!found)
+					break;
 			}		
 		}
 
