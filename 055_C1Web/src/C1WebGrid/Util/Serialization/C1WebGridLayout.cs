@@ -505,7 +505,7 @@ namespace C1.Web.C1WebGrid.Util.Serialization
 			object result = null;
 
 			TypeConverter tpointConverter = TypeDescriptor.GetConverter(type);
-			if (tpointConverter != null && tpointConverter.CanConvertTo(typeof(string)))
+			if (tpointConverter != null && tpointConverter.CanConvertFrom(typeof(string)))
 			{
 				// An empty element converts from the empty string. For types whose converter
 				// rejects "" this throws.
@@ -543,7 +543,17 @@ namespace C1.Web.C1WebGrid.Util.Serialization
 					{
 						// An unresolvable type name falls back to object. That item then gets no
 						// usable value, because object has no properties and no string converter.
-						Type elementType = Type.GetType(XmlConvert.DecodeName(reader.LocalName));
+						string elementName = XmlConvert.DecodeName(reader.LocalName);
+						Type elementType = Type.GetType(elementName);
+						if (elementType == null)
+						{
+							foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+							{
+								elementType = asm.GetType(elementName);
+								if (elementType != null)
+									break;
+							}
+						}
 						if (elementType == null)
 							elementType = typeof(object);
 
