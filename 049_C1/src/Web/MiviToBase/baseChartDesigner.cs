@@ -346,7 +346,10 @@ namespace C1.Web.MiviToBase
 						hs = new HttpHandlersSection();
 						ConfigurationSectionGroup csg = config.GetSectionGroup("system.web");
 						if (csg == null)
-								config.SectionGroups.Add("system.web", new ConfigurationSectionGroup());
+						{
+							csg = new ConfigurationSectionGroup();
+							config.SectionGroups.Add("system.web", csg);
+						}
 						csg.Sections.Add("httpHandlers", hs);
 					}
 					if (hs.Handlers.IndexOf(action) < 0)

@@ -191,10 +191,10 @@ namespace C1.Web.C1WebReport.Design
 						ConfigurationSectionGroup csg = c.GetSectionGroup("system.web");
 						if (csg == null)
 						{
-							c.SectionGroups.Add("system.web", new ConfigurationSectionGroup());
+							csg = new ConfigurationSectionGroup();
+							c.SectionGroups.Add("system.web", csg);
 						}
-						// csg is the group read above; when that was null, the group added on the
-						// previous line is not assigned to it.
+						// csg is the group read above, or the group just added when none existed.
 						csg.Sections.Add("httpHandlers", hs);
 					}
 					hs.Handlers.Add(C1WebReport.CreateHandler(path));
