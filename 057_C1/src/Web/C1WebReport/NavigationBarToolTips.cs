@@ -321,6 +321,8 @@ namespace C1.Web.C1WebReport
 			if(null == img)
 				return;
 			System.IO.MemoryStream ms = new System.IO.MemoryStream();
+			lock(img)
+			{
 			// JPEG and GIF keep their own format; every other source format is sent as PNG.
 			if(img.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Jpeg))
 			{
@@ -336,6 +338,7 @@ namespace C1.Web.C1WebReport
 			{
 				context.Response.ContentType = "image/png";
 				img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+			}
 			}
 			// GetBuffer may be longer than the data, so only ms.Length bytes are written.
 			context.Response.OutputStream.Write(ms.GetBuffer(), 0, (int)(ms.Length));
@@ -421,12 +424,16 @@ namespace C1.Web.C1WebReport
 			if(idxPage >= list.Count) idxPage = list.Count - 1;
 			if(idxPage != _owner.CurrentPage - 1) _owner.CurrentPage = idxPage + 1;
 			System.IO.MemoryStream requestedPage = list[idxPage] as System.IO.MemoryStream;
+			string result;
+			lock(requestedPage)
+			{
 			// Rewound because the same cached stream is read again on every request.
 			requestedPage.Position = 0;
 
 			C1.C1Zip.C1ZipStream cs = new C1.C1Zip.C1ZipStream(requestedPage);
 			System.IO.StreamReader sr = new System.IO.StreamReader(cs);
-			string result = sr.ReadToEnd();
+			result = sr.ReadToEnd();
+			}
 
 			if(_owner.ImageRenderMethod == ImageRenderMethodEnum.HttpHandler)
 			{
