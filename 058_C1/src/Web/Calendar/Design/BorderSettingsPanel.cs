@@ -317,7 +317,7 @@ namespace C1.Web.Calendar.Design
 			this._cmbColor.Text = CalendarEditContext.ColorFullNameConvert(this._misaViar.BorderColor);
 			// The width box holds only the numeric part of the Unit. Its unit type goes to the
 			// separate combo.
-			this._txtWidth.Text = this._misaViar.BorderWidth.Value.ToString();
+			this._txtWidth.Text = this._misaViar.BorderWidth.IsEmpty ? "" : this._misaViar.BorderWidth.Value.ToString();
 			this._cmbUnit.SelectedItem = this._misaViar.BorderWidth.Type;
 
 			// Hooked here rather than in the designer code. These handlers switch the owner's
@@ -351,7 +351,8 @@ namespace C1.Web.Calendar.Design
 				this._misaViar.BorderStyle = (BorderStyle)this._cmbBorderStyle.SelectedItem;
 
 				// Writes the stored values back so the boxes show what the calendar actually kept.
-				this._txtWidth.Text = this._misaViar.BorderWidth.Value.ToString();
+				if (this._txtWidth.Text.Length > 0 && double.Parse(this._txtWidth.Text) != this._misaViar.BorderWidth.Value)
+					this._txtWidth.Text = this._misaViar.BorderWidth.Value.ToString();
 				this._cmbUnit.SelectedItem = this._misaViar.BorderWidth.Type;
 				this._cmbBorderStyle.SelectedItem = this._misaViar.BorderStyle;
 			}
@@ -359,7 +360,7 @@ namespace C1.Web.Calendar.Design
 			{
 				this._txtPadding.Text = this._misaViar.CellPadding.ToString();
 				this._txtSpacing.Text = this._misaViar.CellSpacing.ToString();
-				this._txtWidth.Text = this._misaViar.BorderWidth.Value.ToString();
+				this._txtWidth.Text = this._misaViar.BorderWidth.IsEmpty ? "" : this._misaViar.BorderWidth.Value.ToString();
 				this._cmbUnit.SelectedItem = this._misaViar.BorderWidth.Type;
 				this._cmbBorderStyle.SelectedItem = this._misaViar.BorderStyle;
 			}
