@@ -582,6 +582,8 @@ namespace Caching.Data
       if (isNoSession && !inSession)
         return;
       CacheKey newKey = new CacheKey(diagramName, filterConditions);
+      lock (m_dataCache)
+      {
       ArrayList list = m_dataCache[newKey] as ArrayList;
       bool exists = false;
       if (list == null)
@@ -710,6 +712,7 @@ namespace Caching.Data
         // The limit is read from m_dataSet, the dataset last passed to IsCacheable, not from
         // diagramName.
         list.Add(new CacheEntry(ds, fetchedDiagEntities, m_dataSet, m_tempFiles));
+      }
       }
     }
     
