@@ -271,7 +271,7 @@ namespace Caching.Data
             private ZStream deflater;
             private byte[] outBuffer;
             private bool finished;
-            private static byte[] singleByte = new byte[1];
+            private byte[] singleByte = new byte[1];
             public DeflateWriteStream(Stream baseStream)
             {
                 outBuffer = new byte[16384];
@@ -390,8 +390,8 @@ namespace Caching.Data
 
             public override void WriteByte(byte value)
             {
-                // The one-byte buffer is static and shared by all instances, so concurrent
-                // WriteByte calls on different streams can overwrite each other's byte.
+                // The one-byte buffer belongs to this instance, so WriteByte calls on different
+                // streams do not share it.
                 singleByte[0] = value;
                 Write(singleByte, 0, 1);
             }
@@ -461,7 +461,7 @@ namespace Caching.Data
         internal sealed class InflateReadStream : Stream
         {
             private const int BufferSize = 32768;
-            private static byte[] singleByte = new byte[1];
+            private byte[] singleByte = new byte[1];
             private Stream baseStream;
             private ZStream inflater;
             private byte[] inBuffer;
@@ -684,16 +684,27 @@ namespace Caching.Data
         }
 
         /// <summary>
-        /// Only the current version of each row is written. ReadTable adds the rows back, so they
-        /// come in as Added with no original values.
+        /// Only the current version of each row is written, and deleted rows are skipped. ReadTable
+        /// adds the rows back, so they come in as Added with no original values.
         /// </summary>
         internal static void WriteTable(DataTable table, BinaryWriter writer)
         {
             DataColumnCollection columns = table.Columns;
-            writer.Write(table.Rows.Count);
+            int rowCount = 0;
             foreach (DataRow row in table.Rows)
             {
-                WriteRowValues(row, DataRowVersion.Current, columns, writer);
+                if (row.RowState != DataRowState.Deleted)
+                {
+                    rowCount++;
+                }
+            }
+            writer.Write(rowCount);
+            foreach (DataRow row in table.Rows)
+            {
+                if (row.RowState != DataRowState.Deleted)
+                {
+                    WriteRowValues(row, DataRowVersion.Current, columns, writer);
+                }
             }
         }
 
@@ -1164,12 +1175,12 @@ namespace Caching.Data
                 }
                 return;
             }
-            // Any other type is written as its full type name followed by its ToString text.
+            // Any other type is written as its assembly-qualified type name followed by its ToString text.
             // Reading it back needs Type.GetType to resolve that name, which throws if it cannot
             // be resolved, and it also needs a constructor taking one string; without that
             // constructor the text is returned instead.
             writer.Write((byte)SerializedKind.CustomObject);
-            writer.Write(type.FullName);
+            writer.Write(type.AssemblyQualifiedName);
             writer.Write(value.ToString());
         }
 
