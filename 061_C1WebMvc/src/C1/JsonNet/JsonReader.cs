@@ -243,14 +243,15 @@ namespace C1.JsonNet
             if (Utility.IsNullableType(type))
             {
                 // A JSON null is written to the member only when there is a member to write.
-                // Otherwise the code continues with the underlying type.
+                // Either way, null is returned.
                 if (currentValue == null)
                 {
                     if (pd != null && parent != null)
                     {
                         JsonUtility.SetValue(pd, parent, null);
-                        return null as object;
                     }
+
+                    return null as object;
                 }
 
                 type = Nullable.GetUnderlyingType(type);
@@ -309,7 +310,7 @@ namespace C1.JsonNet
 
                 if (itemType == null)
                 {
-                    itemType = type.GetGenericArguments()[0];
+                    itemType = type.GetGenericArguments().FirstOrDefault();
                 }
 
                 if (itemType == null)
@@ -320,7 +321,7 @@ namespace C1.JsonNet
                 Utility.ValidNullParameter(currentValue as List<object>, "currentValue", "Invalid type of currentValue.");
                 var listValue = (currentValue as List<object>).ToList();
                 var listType = typeof(List<>).MakeGenericType(itemType);
-                var list = value as IList ?? Utility.GetInstance<IList>(listType);
+                var list = (value is Array ? null : value as IList) ?? Utility.GetInstance<IList>(listType);
                 Utility.ValidNullParameter(list, "type", "Cannot create an instance of " + type.FullName);
 
                 if (!list.IsFixedSize)
@@ -338,10 +339,10 @@ namespace C1.JsonNet
                     list.Add(subItemValue);
                 }
 
-                // Array targets get a new array built from the List of itemType, replacing any
-                // existing array. Other lists are filled in place and assigned only when none
-                // existed.
-                if (list.IsFixedSize || type.IsArray)
+                // Array targets, and members that held an array, get a new array built from the
+                // List of itemType, replacing the existing array. Other lists are filled in place
+                // and assigned only when none existed.
+                if (type.IsArray || value is Array)
                 {
                     value = listType.GetMethod("ToArray").Invoke(list, null);
                 }
@@ -787,9 +788,24 @@ namespace C1.JsonNet
                         case 't':
                             builder.Append('\t');
                             break;
+                        case 'b':
+                            builder.Append('\b');
+                            break;
+                        case 'f':
+                            builder.Append('\f');
+                            break;
+                        case 'u':
+                            var hex = new char[4];
+                            if (this.Reader.ReadBlock(hex, 0, 4) != 4)
+                            {
+                                throw new FormatException(string.Format(Resources.C1JsonReadUnterminatedLiteral, "string"));
+                            }
+
+                            builder.Append((char)int.Parse(new string(hex), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
+                            break;
                         default:
                             // Any other escaped character is kept as itself, so \" gives " and \\
-                            // gives \. This also applies to b, f and u, which are not translated.
+                            // gives \.
                             builder.Append(d);
                             break;
                     }

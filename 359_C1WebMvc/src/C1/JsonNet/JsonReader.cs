@@ -218,11 +218,11 @@ namespace C1.JsonNet
             itemConverter = Utility.GetInstance<JsonConverter>(tcv, collectionitemattr.ItemConverterParameters);
         }
         // Item type comes from the attribute, then the array element type, then the first generic
-        // argument. A non-generic list with no attribute makes GetGenericArguments()[0] throw.
+        // argument, else string.
         if (itemType == null)
           itemType = type.GetElementType();
         if (itemType == null)
-          itemType = type.GetGenericArguments()[0];
+          itemType = type.GetGenericArguments().FirstOrDefault();
         if (itemType == null)
           itemType = typeof(string);
 
