@@ -153,7 +153,7 @@ namespace C1.Web.Mvc.Fluent
             foreach (var attribute in attributes)
             {
                 // Later keys overwrite earlier ones, and each value is converted with ToString.
-                this.Object.HtmlAttributes[attribute.Key] = attribute.Value.ToString();
+                this.Object.HtmlAttributes[attribute.Key] = attribute.Value == null ? null : attribute.Value.ToString();
             }
 
             return this as TBuilder;
