@@ -176,25 +176,25 @@ namespace C1.Win.Accessibility.Items {
         }
  
         public int Column {
-            // Row and column come straight from the table provider, which a grid parent must
-            // supply.
-            get { return this.tableItem.Column; }
+            // Row and column come from the table provider, which a grid parent must supply,
+            // or from the grid item provider when no table provider is given.
+            get { return this.tableItem != null ? this.tableItem.Column : this.gridItem.Column; }
         }
 
         public int ColumnSpan {
-            get { return this.tableItem.ColumnSpan; }
+            get { return this.tableItem != null ? this.tableItem.ColumnSpan : this.gridItem.ColumnSpan; }
         }
 
         public IRawElementProviderSimple ContainingGrid {
-            get { return this.tableItem.ContainingGrid; }
+            get { return this.tableItem != null ? this.tableItem.ContainingGrid : this.gridItem.ContainingGrid; }
         }
 
         public int Row {
-            get { return this.tableItem.Row; }
+            get { return this.tableItem != null ? this.tableItem.Row : this.gridItem.Row; }
         }
 
         public int RowSpan {
-            get { return this.tableItem.RowSpan; }
+            get { return this.tableItem != null ? this.tableItem.RowSpan : this.gridItem.RowSpan; }
         }
 
         public IRawElementProviderSimple[] GetColumnHeaderItems() {
@@ -202,7 +202,7 @@ namespace C1.Win.Accessibility.Items {
         }
 
         public IRawElementProviderSimple[] GetRowHeaderItems() {
-            return this.GetColumnHeaderItems();
+            return this.tableItem.GetRowHeaderItems();
         }
 
         #endregion Properties 
