@@ -41,14 +41,13 @@ namespace C1.Win.Accessibility.Items
         /// <inheritdoc cref="UiaItem.GetPatternProvider(int)"/>
         public override object GetPatternProvider(int patternId)
         {
-            // This override does not call the base, so the table and grid patterns of the base
-            // class are hidden from clients. Only the table item pattern is served, and only when
-            // its source is set.
+            // The table item pattern is served here, and only when its source is set. Other
+            // patterns, such as table and grid, come from the base class.
             if (tableItemProvider != null && patternId == TableItemPattern.Pattern.Id)
             {
                 return this;
             }
-            return null;
+            return base.GetPatternProvider(patternId);
         }
 
         /// <inheritdoc cref="ITableItemProvider.Column"/>
