@@ -307,7 +307,9 @@ namespace C1.Win.C1ScrollBar.Style
 			// Convert.FromBase64String throws FormatException on a malformed string.
 			var ms = new MemoryStream(Convert.FromBase64String(base64));
 
-			var img = (Image)new Bitmap(ms);
+			var src = new Bitmap(ms);
+			var img = (Image)new Bitmap(src);
+			src.Dispose();
 			ms.Dispose();
 
 			return img;
