@@ -112,8 +112,8 @@ namespace C1.Win.C1ScrollBar.Style
 				_styleBrushes[i] = brush;
 
 				// The set owns every brush it holds, including ones passed in here, and disposes
-				// it on replacement.
-				if (oldBrush != null)
+				// it on replacement once no other slot holds it.
+				if (oldBrush != null && Array.IndexOf(_styleBrushes, oldBrush) < 0)
 				{
 					oldBrush.Dispose();
 				}

@@ -508,8 +508,8 @@ namespace C1.Win.C1ScrollBar.Style
         _commonBrushes[i] = null;
         _brushes[i] = brush;
 
-        // Dispose the previous brush
-        if (oldBrush != null)
+        // Dispose the previous brush once no other slot holds it
+        if (oldBrush != null && Array.IndexOf(_brushes, oldBrush) < 0)
         {
           oldBrush.Dispose();
         }
