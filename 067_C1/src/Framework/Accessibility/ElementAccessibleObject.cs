@@ -168,7 +168,7 @@ namespace C1.Framework.Accessibility
                     }
                     else if (parent is C1ControlAccessibleObject c1ControlAccessibleObject)
                     {
-                        elements = c1ControlAccessibleObject.ElementsHolder.GetAccessibleElements();
+                        elements = c1ControlAccessibleObject.ElementsHolder?.GetAccessibleElements();
                     }
 
                     if (elements != null)

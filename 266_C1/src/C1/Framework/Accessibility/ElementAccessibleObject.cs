@@ -158,7 +158,7 @@ namespace C1.Framework.Accessibility
                 }
                 else if (parent is C1ControlAccessibleObject controlUIItemInfo)
                 {
-                    siblings = controlUIItemInfo.ElementsHolder.GetAccessibleElements();
+                    siblings = controlUIItemInfo.ElementsHolder?.GetAccessibleElements();
                 }
 
                 if (siblings != null)
