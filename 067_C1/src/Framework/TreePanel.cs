@@ -86,6 +86,7 @@ namespace C1.Framework
             {
                 // Update children first
                 var rightToLeft = RightToLeft;
+                _checkBoxWidth = 0;
                 // Children must be rebuilt before sizing, because every later step walks Children
                 // as the flattened row list.
                 UpdateRows();
@@ -518,7 +519,7 @@ namespace C1.Framework
                     }
                     ancestor = ancestor.Parent;
                 }
-                int maximumWidth = ancestor == null ? -1 : Parent.ContentBounds.Width;
+                int maximumWidth = ancestor == null ? -1 : ancestor.ContentBounds.Width;
                 // Minus the width of the divider between cells
                 maximumWidth -= countVisible + 1;
                 maximumWidth -= RenderStyle.Border.Width;
