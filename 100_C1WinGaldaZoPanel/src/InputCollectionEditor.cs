@@ -116,8 +116,10 @@ namespace C1.Win.GaldaZoPanel
 				designerHost = (IDesignerHost)provider.GetService(typeof(IDesignerHost));
 			}
 
-			// If a null context.Instance or one that is not a Component reaches this line,
-			// component.Site throws.
+			if (component == null)
+			{
+				return value;
+			}
 			if (designerHost == null && component.Site != null)
 			{
 				designerHost = (IDesignerHost)component.Site.GetService(typeof(IDesignerHost));

@@ -105,8 +105,11 @@ namespace C1.Win.GaldaZoPanel.Design
                 edSvc = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
                 host = (IDesignerHost)provider.GetService(typeof(IDesignerHost));
             }
-            // If the provider gives no host, the component's own site is tried; this cast assumes
-            // the instance is a Component.
+            if (!(context.Instance is Component))
+            {
+                return value;
+            }
+            // If the provider gives no host, the component's own site is tried.
             if (host == null && ((Component)(context.Instance)).Site != null)
                 host = (IDesignerHost)((Component)(context.Instance)).Site.GetService(typeof(IDesignerHost));
 

@@ -53,8 +53,11 @@ namespace C1.Win.Design.Client.Editors.InputPanel
                 editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
                 designHost = (IDesignerHost)provider.GetService(typeof(IDesignerHost));
             }
-            // If the provider did not supply a host, the component's site is tried next; a null
-            // context instance makes this line throw.
+            if (elementProxy == null)
+            {
+                return value;
+            }
+            // If the provider did not supply a host, the component's site is tried next.
             if (designHost == null && elementProxy.Site != null)
             {
                 designHost = (IDesignerHost)elementProxy.Site.GetService(typeof(IDesignerHost));
