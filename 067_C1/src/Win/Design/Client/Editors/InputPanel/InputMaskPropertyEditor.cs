@@ -71,7 +71,7 @@ namespace C1.Win.Design.Client.Editors.InputPanel
             InitMaskedTextBox(response.Settings.Mask, response.Settings.Text, response.Settings.PromptChar);
             // The property's incoming value overrides the fetched mask, so the dialog opens on the
             // value being edited.
-            _maskedTextBox.Mask = value.ToString();
+            _maskedTextBox.Mask = value?.ToString() ?? string.Empty;
             var componentProxy = context.Instance.ToComponentProxy();            
             var properties = TypeDescriptor.GetProperties(_maskedTextBox);
             var pd = properties.Find(nameof(_maskedTextBox.Mask), false);
