@@ -97,6 +97,7 @@ namespace C1.Win.Design.Client.Editors.Themes
         return;
 
       // Item heights behind "index"
+      itemIdx = index;
       height = GetItemHeight(itemIdx);
       // An item at least as tall as the view is shown from its top.
       if (height >= clientH)
@@ -115,7 +116,7 @@ namespace C1.Win.Design.Client.Editors.Themes
       }
       // If the last added item overflowed, the top moves back down by one so the target stays
       // fully shown.
-      TopIndex = height <= clientH ? itemIdx : itemIdx + 1;
+      TopIndex = height <= clientH ? itemIdx + 1 : itemIdx + 2;
     }
 
     /// <summary>
