@@ -54,7 +54,7 @@ namespace C1.Win.Design.Client.Floaties
             var enumPairValues = enumProxy.GetTypeInfo().NamesToValues
                 .Select(x => new EnumPair(x.Key, x.Value))
                 .Where(enumValue => !descriptor.PropertyType.GetMember(enumValue.Name)
-                .Select(info => info.GetCustomAttributes<ObsoleteAttribute>(false))
+                .SelectMany(info => info.GetCustomAttributes<ObsoleteAttribute>(false))
                 .Any())
                 .Distinct()
                 .ToArray();
