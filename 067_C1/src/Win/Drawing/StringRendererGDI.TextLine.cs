@@ -134,7 +134,6 @@ namespace C1.Win.Drawing
 
             internal void UpdateTrimmingLine(TextFormatFlags textFormatFlags, int drawBoundsWidth, bool wordWrap, string text)
             {
-                int index = 0;
                 // Lines with no ellipsis flag, and lines that fit without a wrap retry, are left
                 // as they are.
                 if (!(textFormatFlags.HasFlag(TextFormatFlags.EndEllipsis) || textFormatFlags.HasFlag(TextFormatFlags.PathEllipsis) || textFormatFlags.HasFlag(TextFormatFlags.WordEllipsis)) || TextWidth <= drawBoundsWidth && !wordWrap)
@@ -188,15 +187,17 @@ namespace C1.Win.Drawing
                     }
                     i++;
                     // The tail begins after the last character taken from the end. Its index is
-                    // relative to the line unless it is made absolute for wrapped lines that are
-                    // not first.
+                    // made absolute for lines that are not first.
                     Position2 = i;
                     Length2 = len - i;
-                    if (wordWrap && !IsLineFirst)
+                    if (!IsLineFirst)
                         Position2 += Position;
                 }
-                else if (index != Position + pos - 1)
-                    pos = index - Position + 1;
+                else
+                {
+                    while (pos < len && usedLineWidth + GetCharWidth(pos) <= totalWidth)
+                        usedLineWidth += GetCharWidth(pos++);
+                }
 
                 Length = pos;
             }

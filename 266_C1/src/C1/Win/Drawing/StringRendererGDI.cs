@@ -1444,12 +1444,13 @@ namespace C1.Win.Drawing
                         tailIndex++;
                         this.TrailingStart = tailIndex;
                         this.Length = charCount - tailIndex;
-                        if (isLastLine && !this.StartsAtBeginning)
+                        if (!this.StartsAtBeginning)
                             this.TrailingStart += this.Offset;
                     }
-                    else if (num != this.Offset + count - 1)
+                    else
                     {
-                        count = num - this.Offset + 1;
+                        while (count < charCount && fitWidth + this.GetCharWidth(count) <= availableWidth)
+                            fitWidth += this.GetCharWidth(count++);
                     }
                     // StartIndex becomes the count of leading characters kept before the ellipsis.
                     this.StartIndex = count;
