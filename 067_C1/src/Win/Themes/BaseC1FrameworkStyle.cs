@@ -398,7 +398,7 @@ namespace C1.Win.Themes
                             // A font set explicitly on the owner control wins over the theme. The
                             // theme font is loaded only when the control's Font would not be
                             // serialized.
-                            if (IsDefaultProperty(prop) && !ShouldSerializeControlFont(ThemeProvider.Control))
+                            if (IsDefaultProperty(prop) && !ShouldSerializeControlFont(ThemeProvider?.Control))
                             {
                                 if (tp.HasValue(subStyleName))
                                 {
@@ -492,7 +492,7 @@ namespace C1.Win.Themes
                                             try
                                             {
                                                 object propValue = Enum.Parse(prop.PropertyInfo.PropertyType, tp.GetEnum(subStyleName));
-                                                SetProperty(propValue, "LoadTheme");
+                                                SetProperty(propValue, prop);
                                             }
                                             catch
                                             {
