@@ -332,7 +332,7 @@ namespace C1.Win.Themes
                                     try
                                     {
                                         object propValue = Enum.Parse(prop.PropertyInfo.PropertyType, tp.GetEnum(subStyleName));
-                                        SetProperty(propValue, "LoadTheme");
+                                        SetProperty(propValue, prop);
                                     }
                                     catch
                                     {
