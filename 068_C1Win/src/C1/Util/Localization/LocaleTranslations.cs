@@ -29,7 +29,7 @@ namespace C1.Util.Localization
 				return;
 
 			// Each dialog gets its own table, so one English caption can translate differently per
-			// dialog. For example, "No symbol" has different values in messageTable and table3.
+			// dialog. For example, "Sample border" has different values in messageTable and table4.
 			// These tables are allocated even for languages other than Japanese, but in that case
 			// they stay empty and are never attached to dialogTable.
 			Hashtable table1 = new Hashtable ();
@@ -850,7 +850,7 @@ namespace C1.Util.Localization
 				table3.Add("Minor grid", "副グリッド" );
 				table3.Add("Minor unit:", "副目盛の単位:" );
 				table3.Add("Next >", "次へ >" );
-				table3.Add("No symbol", "シンボル" );
+				table3.Add("No symbol", "シンボルなし" );
 				table3.Add("OK", "OK" );
 				table3.Add("On top", "手前に表示" );
 				table3.Add("Orientation:", "方向:" );
