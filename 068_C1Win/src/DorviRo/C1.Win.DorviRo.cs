@@ -1134,9 +1134,8 @@ namespace C1.Win.DorviRo
                 }
 
                 while (m_ind < n - 1 && sortedPoints[m_ind + 1].X <= x) m_ind++;
-                // At or past the second-to-last segment the spline falls back to linear, so the
-                // last interval is drawn as a straight line even when in range.
-                if (m_ind >= n - 2) return CalcLinear(x); // x > maximal x
+                // At or past the last point the spline falls back to linear.
+                if (m_ind >= n - 1) return CalcLinear(x); // x > maximal x
 
                 int klo = m_ind;
                 int khi = m_ind + 1;
