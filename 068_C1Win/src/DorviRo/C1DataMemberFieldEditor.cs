@@ -63,8 +63,8 @@ namespace C1.Win.DorviRo
 						if(value != null)
 							chkbox.SelectedIndex = chkbox.Items.IndexOf(value);
 						wfeservice.DropDownControl(chkbox);
-						// Closing the list with nothing selected returns null, not the old value.
-						return chkbox.SelectedItem;
+						// Closing the list with nothing selected returns the old value.
+						return chkbox.SelectedItem != null ? chkbox.SelectedItem : value;
 					}
 				}
 			}

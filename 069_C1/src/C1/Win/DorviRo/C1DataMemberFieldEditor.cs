@@ -55,8 +55,8 @@ namespace C1.Win.DorviRo
 				if ( value != null )
 					lb.SelectedIndex = lb.Items.IndexOf(value);
 				edSvc.DropDownControl(lb);
-				// Returns the selected item, which is null when nothing in the list is selected.
-				return lb.SelectedItem;
+				// Closing the list with nothing selected returns the old value.
+				return lb.SelectedItem != null ? lb.SelectedItem : value;
 			}
 
 			return value;
