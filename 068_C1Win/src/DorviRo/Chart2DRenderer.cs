@@ -437,7 +437,7 @@ namespace C1.Win.DorviRo
 										bool is2 = ft == FitTypeEnum.Spline && slen < 3 ||
 													ft == FitTypeEnum.Beziers && slen < 4;
 
-										if (ft == FitTypeEnum.None || is2 || pointsFiltered)
+										if (ft == FitTypeEnum.Line || is2 || pointsFiltered)
 										{
 											if (hasPointStyles)
 											{
@@ -550,7 +550,7 @@ namespace C1.Win.DorviRo
 													{
 														PointStyle ps = null;
 														if (hasPointStyles)
-															ps = chartData.PointStylesList.a(cI, pointIndex[j]);
+															ps = chartData.PointStylesList.a(cI, j);
 														if (ps != null && (int)ps.SymbolStyle.Shape != (int)SymbolShapeEnum.None)
 														{
 															C1.Win.DorviRoBase.SymbolRenderer sym1 = new C1.Win.DorviRoBase.SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)(int)ps.SymbolStyle.Shape, ps.SymbolStyle.Color, ps.SymbolStyle.Size, null);
