@@ -365,7 +365,7 @@ namespace C1.Win.DorviRo
                                     }
                                     if (isXAxisLog || isYAxisLog)
                                     {
-                                        dps = MapPointsToAxes(firstAux.GetPoints(), axisOffset, xAxis, yAxis);
+                                        dps = MapPointsToAxes(firstAux.GetPoints(), cd.Hole, xAxis, yAxis);
                                     }
                                     else
                                     {
