@@ -1314,7 +1314,7 @@ namespace C1.Win.DorviRo
 					if (value <= CurrentMin)
 					{
 						if (this.LogarithmicFlag)	
-							this.CurrentMin = value / this.LogBaseValue;
+							this.CurrentMin = value / this.EffectiveLogBase();
 						else if (value > double.MinValue + (CurrentMax - CurrentMin)) 
 							this.CurrentMin = value - (CurrentMax - CurrentMin);
 						else
@@ -1358,7 +1358,7 @@ namespace C1.Win.DorviRo
 					if (value >= CurrentMax)
 					{
 						if (this.LogarithmicFlag)	
-							this.CurrentMax = value * this.LogBaseValue;
+							this.CurrentMax = value * this.EffectiveLogBase();
 						else if (value < double.MaxValue - (CurrentMax - CurrentMin))
 							this.CurrentMax = value + (CurrentMax - CurrentMin);
 						else
