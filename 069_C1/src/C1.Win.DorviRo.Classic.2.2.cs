@@ -359,14 +359,20 @@ internal class ChartSeriesData
                 length, hole));
         }
 
-        this.xValues[index] = point.X;
-        if (index >= this.yValues.Length && !this.series.IsHole(point.Y))
+        if (index < this.xValues.Length)
         {
-            this.yValues = ((double[])ExtendArrayOrNull(((double[])this.yValues),
+            this.xValues[index] = point.X;
+        }
+        if ((this.yValues == null || index >= this.yValues.Length) && !this.series.IsHole(point.Y))
+        {
+            this.yValues = ((double[])ExtendArray(((double[])this.yValues),
                 length, hole));
         }
 
-        this.yValues[index] = point.Y;
+        if (this.yValues != null && index < this.yValues.Length)
+        {
+            this.yValues[index] = point.Y;
+        }
     }
 
     internal Type GetValueType(ValueSlot slot)

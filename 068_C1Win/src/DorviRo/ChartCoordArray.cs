@@ -189,7 +189,7 @@ namespace C1.Win.DorviRo
 
 		internal double GetDouble(int index)
 		{
-			if (index < 0 || index > data.Length)
+			if (index < 0 || index >= data.Length)
 			{
 				throw new ArgumentOutOfRangeException();
 			}
@@ -210,7 +210,7 @@ namespace C1.Win.DorviRo
 		{
 			get
 			{
-				if (index < 0 || index > data.Length)
+				if (index < 0 || index >= data.Length)
 				{
 					throw new ArgumentOutOfRangeException();
 				}
@@ -225,7 +225,7 @@ namespace C1.Win.DorviRo
 			}
 			set
 			{
-				if (index < 0 || index > data.Length)
+				if (index < 0 || index >= data.Length)
 				{
 					throw new ArgumentOutOfRangeException();
 				}
@@ -254,6 +254,7 @@ namespace C1.Win.DorviRo
 					if (!typeSet)
 					{
 						_type = value.GetType();
+						typeSet = true;
 					}
 
 					_CoordData.TrySetValue(coordKind, index, ss);
@@ -740,7 +741,7 @@ namespace C1.Win.DorviRo
 				}
 				// Growing extends only the X values, filling them with the hole; the Y values are
 				// left at their current length.
-				if (value > xValues.Length)
+				if (xValues != null && value > xValues.Length)
 				{
 					xValues = ExtendOrNull(xValues, value, Hole);
 					return;
@@ -852,12 +853,18 @@ namespace C1.Win.DorviRo
 			{
 				xValues = ExtendOrNull(xValues, length, hole);
 			}
-			xValues[index] = point.X;
-			if (index >= yValues.Length && !chartData.IsHole(point.Y))
+			if (index < xValues.Length)
 			{
-				yValues = ExtendOrNull(yValues, length, hole);
+				xValues[index] = point.X;
 			}
-			yValues[index] = point.Y;
+			if ((yValues == null || index >= yValues.Length) && !chartData.IsHole(point.Y))
+			{
+				yValues = Extend(yValues, length, hole);
+			}
+			if (yValues != null && index < yValues.Length)
+			{
+				yValues[index] = point.Y;
+			}
 		}
 
 		internal Type GetDataType(CoordKind kind)

@@ -250,7 +250,7 @@ namespace C1.Win.DorviRo
 
 		internal double GetValue(int index)
 		{
-			if ( index < 0 || index > series.Length )
+			if ( index < 0 || index >= series.Length )
 				throw new ArgumentOutOfRangeException();
 
 			if ( _isPointData )
@@ -274,7 +274,7 @@ namespace C1.Win.DorviRo
 		{
 			get 
 			{
-				if ( index < 0 || index > series.Length )
+				if ( index < 0 || index >= series.Length )
 					throw new ArgumentOutOfRangeException();
 
 				if ( _isPointData )
@@ -295,7 +295,7 @@ namespace C1.Win.DorviRo
 			}
 			set 
 			{
-				if ( index < 0 || index > series.Length )
+				if ( index < 0 || index >= series.Length )
 					throw new ArgumentOutOfRangeException();
 
 				if ( value is Array )
@@ -322,11 +322,11 @@ namespace C1.Win.DorviRo
 					// Every value is stored internally as a double and converted back to DataType
 					// on read.
 					var val = cdc.DoubleVal;
-					// The first value assigned while the type is not fixed sets the external type,
-					// and each later assignment can change it again until DataType is set.
+					// The first value assigned while the type is not fixed sets the external type.
 					if ( !typeFixed )
 					{
 						_type = value.GetType();
+						typeFixed = true;
 					}
 					
 					// Set data array element.
