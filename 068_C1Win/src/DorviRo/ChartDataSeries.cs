@@ -860,6 +860,13 @@ namespace C1.Win.DorviRo
 
 						if (pd != null)
 						{
+							// String fields are plotted as row indices with axis labels, so the
+							// whole field is reloaded to keep the labels in step.
+							if (pd.PropertyType == typeof(string) && !_isPointData)
+							{
+								RefreshFromBinding();
+								return;
+							}
 							Object o = pd.GetValue(list[itemIndex]);
 							double d = DorviRoDataConverter.ToDouble(o, true, true);
 							OwnerSeries.seriesCalculator.TrySetValue(this.DataIndex, itemIndex, d);

@@ -630,9 +630,14 @@ namespace C1.Win.DorviRo
 
 						if ( prop != null )
 						{
+							// String fields are plotted as row indices with axis labels, so the
+							// whole field is reloaded to keep the labels in step.
+							if ( prop.PropertyType == typeof( System.String ) && _isPointData == false )
+							{
+								LoadBoundData();
+								return;
+							}
 							object dataValue = prop.GetValue( coll[i] );
-							// Unlike GetFieldValues, a string field is not mapped to an axis label
-							// here; the single value goes through the converter directly.
 							double dd = DorviRoDataConverter.ToDouble( dataValue, true, true );
 							series.SeriesPoints.TrySetValue( dataKind, i, dd );
 							series.NotifyChanges();
