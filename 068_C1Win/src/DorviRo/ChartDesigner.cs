@@ -28,7 +28,7 @@ namespace C1.Win.DorviRo
 		/// While false, OnChartChanged does not call j(). Load and reset set it to false so that
 		/// j() runs once after the change, not for each ChartChanged event raised during it.
 		/// </summary>
-		private bool isValid = false; 
+		private bool isValid = true; 
 		private DesignerUI designerUI;
 		#region Verb handler
 
