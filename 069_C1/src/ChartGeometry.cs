@@ -51,6 +51,7 @@ internal class ChartGeometry
                 if (pt2[i - 1].Equals(pt2[i]))
                 {
                     res.Add(pt2[i + 1]);
+                    continue;
                 }
                 else
                 {

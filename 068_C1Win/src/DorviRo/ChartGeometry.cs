@@ -71,6 +71,7 @@ namespace C1.Win.DorviRo
                     if (array3[j - 1].Equals(array3[j]))
                     {
                         tempArr.Add(array3[j + 1]);
+                        continue;
                     }
                     else
                     {
@@ -79,8 +80,7 @@ namespace C1.Win.DorviRo
                         tempArr.Clear();
                     }
                 }
-                // The current pair is always added as well, so a joined run repeats the shared
-                // point.
+                // Otherwise the current pair starts a new run.
                 tempArr.Add(pointF);
                 tempArr.Add(pointF2);
             }
