@@ -199,7 +199,7 @@ internal class ChartSeriesData
         }
 
         double[] extended = null;
-        if (length > this.xValues.Length)
+        if (length > this.GetLength())
         {
             extended = ((double[])ExtendArrayOrNull(((double[])this.xValues),
                 length, this.GetHole()));
@@ -543,7 +543,7 @@ internal class ChartSeriesData
         if (index >= 0)
         {
             if (index < this.GetLength()
-                || index < values.Length)
+                || (values != null && index < values.Length))
             {
                 value = ((double)GetValueOrDefault(values, index, this.GetHole()));
                 return true;
@@ -565,9 +565,9 @@ internal class ChartSeriesData
         if (index >= 0)
         {
             if (index < this.GetLength()
-                || index < values.Length)
+                || (values != null && index < values.Length))
             {
-                if (index >= values.Length)
+                if (values == null || index >= values.Length)
                 {
                     values = ((double[])ExtendArray(((double[])values),
                         index + 1, this.GetHole()));
@@ -721,7 +721,10 @@ internal class ChartSeriesData
                 length, hole));
         }
 
-        this.xValues[index] = values[0];
+        if (index < this.xValues.Length)
+        {
+            this.xValues[index] = values[0];
+        }
         if (index >=
             this.yValues.Length && !this.series.IsHole(values[1]))
         {
@@ -729,7 +732,10 @@ internal class ChartSeriesData
                 length, hole));
         }
 
-        this.yValues[index] = values[1];
+        if (index < this.yValues.Length)
+        {
+            this.yValues[index] = values[1];
+        }
         if (dimensions > 1)
         {
             if
@@ -740,8 +746,11 @@ internal class ChartSeriesData
                     length, hole));
             }
 
-            this.thirdValues[index]
-                = values[2];
+            if (index < this.thirdValues.Length)
+            {
+                this.thirdValues[index]
+                    = values[2];
+            }
             if (dimensions > 2)
             {
                 if (index >= this.fourthValues.Length
@@ -751,7 +760,10 @@ internal class ChartSeriesData
                         length, hole));
                 }
 
-                this.fourthValues[index] = values[3];
+                if (index < this.fourthValues.Length)
+                {
+                    this.fourthValues[index] = values[3];
+                }
                 if (dimensions
                     > 3)
                 {
@@ -763,8 +775,11 @@ internal class ChartSeriesData
                             length, hole));
                     }
 
-                    this.fifthValues[index]
-                        = values[4];
+                    if (index < this.fifthValues.Length)
+                    {
+                        this.fifthValues[index]
+                            = values[4];
+                    }
                 }
             }
         }
@@ -1030,7 +1045,7 @@ internal class ChartSeriesData
             xs = ((double[])CreateIndexArray(this.GetLength()));
         }
         int
-            count = (int)xs.Length;
+            count = (xs != null) ? (int)xs.Length : 0;
         if (count > 0)
         {
             int[] order = ((int[])IndexSorter.SortedIndices(((double[])xs)));

@@ -238,7 +238,7 @@ namespace C1.Win.DorviRo
 			double[] extended = null;
 			// Growing a null X array leaves it null (autoenumerated). Hole values pad the new
 			// tail.
-			if (count > this.XArray.Length)
+			if (count > this.PointCount)
 			{
 				extended = ExtendValuesIfPresent(this.XArray, count, this.HoleValue);
 				this.XArray = extended;
@@ -387,7 +387,10 @@ namespace C1.Win.DorviRo
 			{
 				this.XArray = ExtendValuesIfPresent(this.XArray, count, hole);
 			}
-			this.XArray[index] = point.j;
+			if (index < this.XArray.Length)
+			{
+				this.XArray[index] = point.j;
+			}
 
 
 			// The Y array takes i and the X array takes j, the opposite of the letters' order.
@@ -395,7 +398,10 @@ namespace C1.Win.DorviRo
 			{
 				this.YArray = ExtendValuesIfPresent(this.YArray, count, hole);
 			}
-			this.YArray[index] = point.i;
+			if (index < this.YArray.Length)
+			{
+				this.YArray[index] = point.i;
+			}
 		}
 
 		internal Type GetValueType(ValueSlot slot)
@@ -591,7 +597,7 @@ namespace C1.Win.DorviRo
 			{
 				// An index past the end of this slot's array is still valid if it is below
 				// PointCount. It then reads as the hole.
-				if (index < this.PointCount || index < values.Length)
+				if (index < this.PointCount || (values != null && index < values.Length))
 				{
 					value = ValueOrDefault(values, index, this.HoleValue);
 					return true;
@@ -606,7 +612,7 @@ namespace C1.Win.DorviRo
 			double[] original = values;
 			if (index >= 0)
 			{
-				if (index < this.PointCount || index < values.Length)
+				if (index < this.PointCount || (values != null && index < values.Length))
 				{
 					if (values == null || index >= values.Length)
 					{
@@ -755,13 +761,19 @@ namespace C1.Win.DorviRo
 			{
 				this.XArray = ExtendValuesIfPresent(this.XArray, count, hole);
 			}
-			this.XArray[index] = values[0];
+			if (index < this.XArray.Length)
+			{
+				this.XArray[index] = values[0];
+			}
 
 			if ((index >= this.YArray.Length) && !this.series.IsHole(values[1]))
 			{
 				this.YArray = ExtendValuesIfPresent(this.YArray, count, hole);
 			}
-			this.YArray[index] = values[1];
+			if (index < this.YArray.Length)
+			{
+				this.YArray[index] = values[1];
+			}
 
 			if (perPoint > 1)
 			{
@@ -769,7 +781,10 @@ namespace C1.Win.DorviRo
 				{
 					this.ZArray = ExtendValuesIfPresent(this.ZArray, count, hole);
 				}
-				this.ZArray[index] = values[2];
+				if (index < this.ZArray.Length)
+				{
+					this.ZArray[index] = values[2];
+				}
 
 				if (perPoint > 2)
 				{
@@ -777,7 +792,10 @@ namespace C1.Win.DorviRo
 					{
 						this.WArray = ExtendValuesIfPresent(this.WArray, count, hole);
 					}
-					this.WArray[index] = values[3];
+					if (index < this.WArray.Length)
+					{
+						this.WArray[index] = values[3];
+					}
 
 					if (perPoint > 3)
 					{
@@ -785,7 +803,10 @@ namespace C1.Win.DorviRo
 						{
 							this.VArray = ExtendValuesIfPresent(this.VArray, count, hole);
 						}
-						this.VArray[index] = values[4];
+						if (index < this.VArray.Length)
+						{
+							this.VArray[index] = values[4];
+						}
 					}
 				}
 			}
@@ -1019,7 +1040,7 @@ namespace C1.Win.DorviRo
 				xs = CreateRamp(this.PointCount);
 			}
 
-			int count = xs.Length;
+			int count = (xs != null) ? xs.Length : 0;
 
 			if (count > 0)
 			{
