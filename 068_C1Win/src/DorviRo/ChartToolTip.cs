@@ -464,6 +464,9 @@ namespace C1.Win.DorviRo
 			else if(_activeRegion != r)
 			{
 				_activeRegion = r;
+				_activeGroup = -1;
+				_activePoint = -1;
+				_activeBarIndex = -1;
 				switch(r)
 				{
 					case ChartRegionEnum.Footer:
