@@ -22,8 +22,8 @@ namespace C1.Win.DorviRo.Designer
 		#endregion
 
 		#region Captioning
-		private int captionHeight;
-		private Size iconSize;
+		private int captionHeight = SystemInformation.CaptionHeight;
+		private Size iconSize = new Size(16, 16);
 
 		private Rectangle CloseIconRect
 		{
