@@ -1092,6 +1092,8 @@ namespace C1.Win.DorviRo.Designer
 		}
 		private void OnDataSourceChanged(object sender, System.EventArgs e)
 		{
+			if(axisTypeCombo.SelectedIndex < 0)
+				return;
 			object o = dataSourceItems[axisTypeCombo.SelectedIndex];
 
 			if(dataChart.m_webChart != null)
