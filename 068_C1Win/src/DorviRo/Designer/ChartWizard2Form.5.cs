@@ -136,9 +136,9 @@ namespace C1.Win.DorviRo.Designer
 
 			if (show3dControls)
 			{
-				// The 3D controls appear only when the view is actually 3D: depth above zero and
-				// both elevation and rotation nonzero. A view of 20/45/0 keeps them hidden.
-				show3dControls = thisView3D.Depth > 0 && thisView3D.Elevation != 0 && thisView3D.Rotation != 0;
+				// The 3D controls appear only when the view is actually 3D, as the chart draws it:
+				// a view of 20/45/0 is still 3D.
+				show3dControls = thisView3D.Is3D;
 			}
 			// A_0 true copies chart values into the controls; false copies control values back
 			// into the chart and redraws.
