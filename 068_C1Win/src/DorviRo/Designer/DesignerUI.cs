@@ -1492,6 +1492,7 @@ namespace C1.Win.DorviRo.Designer
                     greenPen.Width = 2f;
 					g.DrawRectangle(greenPen, rect2);
 					greenPen.Dispose();
+					g.Dispose();
 					m_tooltiprect = rect2;
 
 					return true;
