@@ -469,7 +469,7 @@ internal class ChartAreaWithAxes : baseChartArea, iChartRect
 						}
 						else
 						{
-							this.pendingRect.Height -= this.axisX.Size.Width;
+							this.pendingRect.Width -= this.axisX.Size.Width;
 						}
 					}
 					else if (this.axisX.Compass2().Equals(C1.Win.DorviRo.CompassEnum.South))

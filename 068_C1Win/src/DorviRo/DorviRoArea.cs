@@ -407,7 +407,7 @@ namespace C1.Win.DorviRo
 							}
 							else
 							{
-								reservedRect.Height -= xAxis.Size.Width;
+								reservedRect.Width -= xAxis.Size.Width;
 							}
 						}
 						else
