@@ -57,7 +57,7 @@ namespace C1.Win.DorviRo
 		// hit test for series
 		public static bool HitTestSeries(ChartGroup g, int x, int y, ref int seriesIndex)
 		{
-			// Area charts have no case in the switch and so never register a series hit here.
+			// Area charts register a series hit when the point lies inside the filled region.
 			int dist = -1;
 			if (g.CoordToSeriesIndex(x, y, PlotElementEnum.Series, ref seriesIndex, ref dist))
 			{
@@ -78,6 +78,7 @@ namespace C1.Win.DorviRo
 					case Chart2DTypeEnum.HiLoOpenClose:
 					case Chart2DTypeEnum.Candle:
 					case Chart2DTypeEnum.Gantt:
+					case Chart2DTypeEnum.Area:
 						return dist == 0;
 				}
 			}
