@@ -437,7 +437,7 @@ internal class PieRenderer : SeriesRenderer
 
 					// Keeps the adjusted sweep positive across the 0 / 360 wrap.
 					if(endRad < startRad) endRad += 2 * Math.PI;
-					if(bc.sweepAngle == 360){ endRad = startRad + 2 * Math.PI; }
+					if(Math.Abs(bc.sweepAngle) == 360){ endRad = startRad + 2 * Math.PI; }
 					
 					float _startAngle = (float)(startRad * 180 / Math.PI);
 					float _sweepAngle = (float)((endRad - startRad) * 180 / Math.PI);

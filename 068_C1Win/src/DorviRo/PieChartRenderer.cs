@@ -513,7 +513,7 @@ namespace C1.Win.DorviRo
 						// start, and a full 360° slice keeps a full turn instead of zero.
 						if (start2 < start1)
 							start2 += 2 * Math.PI;
-						if (slice.sweepAngle == 360)
+						if (Math.Abs(slice.sweepAngle) == 360)
 							start2 = start1 + 2 * Math.PI;
 
 						float logStart = (float)(start1 * (180) / (Math.PI)), logSize = (float)((start2 - start1) * (180) / (Math.PI));
@@ -612,6 +612,11 @@ namespace C1.Win.DorviRo
 									if (ev.Brush != null)
 									{
 										g.FillPie(ev.Brush, slice.boundsF.X, slice.boundsF.Y, slice.boundsF.Width, slice.boundsF.Height, slice.startAngle, slice.sweepAngle);
+									}
+									else
+									{
+										slice.RestoreColor();
+										g.FillPie(slice.fillBrush, slice.boundsF.X, slice.boundsF.Y, slice.boundsF.Width, slice.boundsF.Height, slice.startAngle, slice.sweepAngle);
 									}
 									ev.DisposeOwned();
 								}
