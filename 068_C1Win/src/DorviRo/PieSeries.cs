@@ -383,7 +383,7 @@ namespace C1.Win.DorviRo
             double dist2;
             // Data labels only take part when no slice was hit directly. A closer label element
             // replaces the slice result.
-            if (_innerSlices != null && distance != 0 && nPointIndex < _innerSlices.Length && _innerSlices[nPointIndex].HitTest(X, Y, distance, out seriesIndex2, out pointIndex2, out dist2))
+            if (_innerSlices != null && distance != 0 && nPointIndex < _innerSlices.Length && _innerSlices[nPointIndex] != null && _innerSlices[nPointIndex].HitTest(X, Y, distance, out seriesIndex2, out pointIndex2, out dist2))
             {
                 sliceIndex = GetSliceIndex(seriesIndex2, pointIndex2);
                 distance = dist2;
@@ -446,7 +446,7 @@ namespace C1.Win.DorviRo
         {
             // Called only to validate the indexes. It throws on an out-of-range series or point.
             GetSliceIndex(s, p);
-            return (int)GetCircularDistance(s, p, (double)X, (double)Y, useLabel);
+            return (int)Math.Min(GetCircularDistance(s, p, (double)X, (double)Y, useLabel), int.MaxValue);
         }
 
         // distance from a point to a round slice or to its label area
