@@ -180,7 +180,7 @@ internal class PolarPlotCache : PlotCacheBase
 			return GetEmptyPoint();
 		if (HasPendingEntries())
 			coordinate = FindMatchingPoint(series, point, coordinate);
-		else if (coordinate.Y < minLimit || coordinate.Y > maxLimit)
+		if (coordinate.Y < minLimit || coordinate.Y > maxLimit)
 			return GetEmptyPoint();
 		return DataToPoint(coordinate.X, coordinate.Y);
 	}

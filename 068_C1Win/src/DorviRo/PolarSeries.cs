@@ -112,7 +112,8 @@ namespace C1.Win.DorviRo
 			{
 				xy = SnapToPoint(sliceIndex, pointIndex, xy);
 			} 
-			else if (xy.Y < _minY || xy.Y > _maxY) 
+
+			if (xy.Y < _minY || xy.Y > _maxY) 
 				return GetDefaultPoint();
 
 			// we are ready to define point
@@ -343,9 +344,17 @@ namespace C1.Win.DorviRo
 			// normalize them
             double R = (double) (Math.Sqrt(X*X + Y*Y));
 
-			// If the screen point is exactly the center, R is 0 and both values become NaN.
-			X = (double) (X/(-R*_aspect));
-			Y = (double) (Y/-R);
+			// If the screen point is exactly the center, R is 0 and both values become 0.
+			if (R != 0)
+			{
+				X = (double) (X/(-R*_aspect));
+				Y = (double) (Y/-R);
+			}
+			else
+			{
+				X = 0;
+				Y = 0;
+			}
 
 			double teta = Math.Atan2 (Y, X);
 			double circularMax = (double)(2 * Math.PI);
