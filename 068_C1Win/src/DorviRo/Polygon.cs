@@ -286,7 +286,7 @@ namespace C1.Win.DorviRo
 					{
 						dgr += 360;
 					}
-					if((start <= dgr) && (dgr <= start + sweep))
+					if(((start <= dgr) && (dgr <= start + sweep)) || ((start + sweep > 360) && (dgr + 360 <= start + sweep)))
 					{
 						RectangleF arcRect = new RectangleF(bounds.X, bounds.Y + sideDelta, bounds.Width, bounds.Height);
 						PointF arcPt = PieSegment.GetPointOnEllipse(arcRect , (float)dgr);
