@@ -562,11 +562,11 @@ namespace C1.Win.DorviRo
                 g.DrawPolygon(stroke, pts);
                 stroke.Color = saveStrokeColor;
             }
-            if (Direction == 1)
+            if (stroke != null && Direction == 1)
             {
                 g.DrawLine(stroke, pts[0], pts[3]);
             }
-            else if (Direction == 2)
+            else if (stroke != null && Direction == 2)
             {
                 g.DrawLine(stroke, pts[1], pts[2]);
             }
