@@ -79,7 +79,7 @@ namespace C1.Win.DorviRo
 
         private void SetValueInterSetting(double[] cs)
         {
-            if (cs == null)
+            if (cs == null || cs.Length == 0)
             {
                 this._interSetting = null;
                 return;
@@ -95,8 +95,8 @@ namespace C1.Win.DorviRo
             int locate = 1;
             int valid = 0;
 
-            // Starting at index 1 assumes at least one element. An empty array skips the loop and
-            // keeps valid = 0, so the copy below asks for one element from an empty array.
+            // Starting at index 1 assumes at least one element, which the check above ensures by
+            // treating an empty array like no values.
             for (; locate < newCs.Length; ++locate)
             {
                 // Only a value strictly greater than the last kept one is kept, so equal values
