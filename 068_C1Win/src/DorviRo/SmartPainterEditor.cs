@@ -177,8 +177,8 @@ namespace C1.Win.DorviRo
 				m_editorCtrl.SampleColors = GetSampleColors(m_chart);
 			}
 			
-			// The snapshot taken at the end of the constructor reads this same painter, so it is
-			// used there without a null check.
+			// The snapshot taken at the end of the constructor reads this same painter, and is
+			// skipped there when it is null.
 			SmartPainter sp = m_editorCtrl.SmartPainter;
 			if(sp != null)
 				sp.FilterProperties +=new FilterPropertiesEventHandler(sp_FilterProperties);
@@ -218,7 +218,8 @@ namespace C1.Win.DorviRo
 			
 			// Taken after all handlers are attached; OnClosed restores this text on Cancel, and
 			// null means nothing is restored.
-			m_savedString = sp.SaveToString();
+			if(sp != null)
+				m_savedString = sp.SaveToString();
 		}
 		
 		protected override void OnClosed(EventArgs e)
