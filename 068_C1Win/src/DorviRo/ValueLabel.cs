@@ -391,7 +391,7 @@ namespace C1.Win.DorviRo
 		/// The date getter clamps to this bound, so any stored value at or after it reads back as
 		/// this date.
 		/// </summary>
-		private static readonly  DateTime maxtime = new DateTime(1900,1,1,0,0,0,0);
+		private static readonly  DateTime maxtime = DateTime.MaxValue;
 
 		/// <summary>
 		/// Gets or sets the VALUE of this ValueLabel by specifying a DateTime.
@@ -546,12 +546,14 @@ namespace C1.Win.DorviRo
 				if (values[0] < min || values[0] > max || texts[0].Length == 0)
 					nRemove++;
 			}
+			bool hasText = false;
 			for (i=1; i<c; i++)
 			{
-				// A value equal to the previous one counts as a duplicate only when the previous
-				// text is non-empty. For example, sorted values {1, 1, 2} with texts {"a", "b",
+				// A value equal to the previous one counts as a duplicate only when an earlier
+				// text at that value is non-empty. For example, sorted values {1, 1, 2} with texts {"a", "b",
 				// "c"} give nRemove = 1.
-				if ((texts[i-1].Length > 0 && values[i] == values[i-1]) ||
+				hasText = values[i] == values[i-1] && (hasText || texts[i-1].Length > 0);
+				if (hasText ||
 					(values[i] < min || values[i] > max || texts[i].Length == 0))
 					++nRemove;
 			}

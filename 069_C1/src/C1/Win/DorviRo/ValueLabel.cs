@@ -285,10 +285,12 @@ namespace C1.Win.DorviRo
 					Discarded++;
 			}		
 			
+			bool tie = false;
 			for (i = 1; i < total; i++)
 			{
-				// A tie counts as a discard only when the earlier label has text.
-				if ((t[i-1].Length>0 && (e[i] == e[i-1])) || (e[i] < min || e[i] > max || t[i].Length == 0))
+				// A tie counts as a discard only when an earlier label of the same value has text.
+				tie = (e[i] == e[i-1]) && (tie || t[i-1].Length>0);
+				if (tie || (e[i] < min || e[i] > max || t[i].Length == 0))
 					Discarded++;
 			}
 
