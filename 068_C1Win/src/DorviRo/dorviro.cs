@@ -550,6 +550,11 @@ namespace C1.Win.DorviRo
                 DeleteObject(this.hBitmap);
                 this.hBitmap = IntPtr.Zero;
             }
+            if (this.bmpImage != null)
+            {
+                this.bmpImage.Dispose();
+                this.bmpImage = null;
+            }
             if (this.m_identity != null)
             {
                 this.m_identity.Dispose();
