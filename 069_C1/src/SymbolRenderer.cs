@@ -133,15 +133,20 @@ internal class SymbolRenderer
     }
 
     /// <summary>
-    /// An existing border pen is recoloured in place. If the colour was empty before, PrepareDraw
-    /// creates the pen on the next draw. Setting it back to empty does not remove a pen that
-    /// already exists, so the outline keeps being drawn.
+    /// An existing border pen is recoloured in place, or released when the colour becomes empty.
+    /// If the colour was empty before, PrepareDraw creates the pen on the next draw.
     /// </summary>
     public void BorderColor(Color value)
     {
         if (!this.borderColor.Equals(value) && this.borderPen != null)
         {
-            this.borderPen.Color = value;
+            if (value.IsEmpty)
+            {
+                this.borderPen.Dispose();
+                this.borderPen = null;
+            }
+            else
+                this.borderPen.Color = value;
         }
         this.borderColor = value;
     }

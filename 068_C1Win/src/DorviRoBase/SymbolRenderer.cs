@@ -195,10 +195,18 @@ namespace C1.Win.DorviRoBase
 			}
 			set
 			{
-				// An existing border pen is updated in place rather than recreated; if none exists
-				// yet, PrepareDrawing builds it from this value.
+				// An existing border pen is updated in place, or released when the color becomes
+				// empty; if none exists yet, PrepareDrawing builds it from this value.
 				if (!borderColor.Equals(value) && (this.borderPen != null))
-					this.borderPen.Color = value;
+				{
+					if (value.IsEmpty)
+					{
+						this.borderPen.Dispose();
+						this.borderPen = null;
+					}
+					else
+						this.borderPen.Color = value;
+				}
 
 				borderColor = value;
 			}
