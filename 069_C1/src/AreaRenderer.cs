@@ -247,7 +247,7 @@ internal class AreaRenderer : SeriesRenderer
 									}
 									if (xLogScale || baseLogScale)
 									{
-										theData = ApplyAxisScale(holeArray.GetMergedPoints(), yBase, xAxis, baseAxis);
+										theData = ApplyAxisScale(holeArray.GetMergedPoints(), cd.Hole, xAxis, baseAxis);
 									}
 									else
 									{
