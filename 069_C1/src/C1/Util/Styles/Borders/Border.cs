@@ -143,6 +143,11 @@ namespace C1.Util.Styles.Borders
 				{
 					value = 1;
 				}
+				if (value != m_Thickness && m_Thickness <= 0)
+				{
+					m_Insets = new Margins(value, value, value, value);
+					m_Thickness = value;
+				}
 				if (value != m_Thickness)
 				{
 					m_Insets.Left = intDiv(m_Insets.Left * value, m_Thickness);
@@ -749,10 +754,10 @@ namespace C1.Util.Styles.Borders
 		internal void GetCornerRadii(System.Drawing.Rectangle r, out int r0, out int r1, out int r2, out int r3)
 		{
 			int hr = Math.Min(r.Width, r.Height) / 2;
-			r0 = Math.Min(hr, radiusBottomLeft);
-			r1 = Math.Min(hr, radiusTopLeft);
-			r2 = Math.Min(hr, radiusTopRight);
-			r3 = Math.Min(hr, radiusBottomRight);
+			r0 = Math.Min(hr, radiusTopLeft);
+			r1 = Math.Min(hr, radiusTopRight);
+			r2 = Math.Min(hr, radiusBottomRight);
+			r3 = Math.Min(hr, radiusBottomLeft);
 		}
 
 		internal bool IsRounded
