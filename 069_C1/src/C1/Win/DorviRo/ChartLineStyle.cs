@@ -34,7 +34,8 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		object ICloneable.Clone()
 		{
-			ChartLineStyle	style = new ChartLineStyle();
+			ChartLineStyle	style = (ChartLineStyle)MemberwiseClone();
+			style.changeListener = null;
 			style.lineColor = lineColor;
 			style.colorSet = colorSet;
 			style.linePattern = linePattern;
