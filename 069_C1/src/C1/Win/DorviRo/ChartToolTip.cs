@@ -287,7 +287,7 @@ namespace C1.Win.DorviRo
 				{
 					// An inactive ToolTip forces the text to be set again even when the same
 					// element is hit.
-					if(i1 != _tIndexSeries || igroup != _group || !_toolTip.Active)
+					if(i1 != _tIndexSeries || igroup != _group || !_toolTip.Active || _lastRegion != ChartRegionEnum.PlotArea)
 					{
 						_group = igroup;
 						_tIndexSeries = i1;
@@ -311,7 +311,7 @@ namespace C1.Win.DorviRo
 			{
 				if(ChartHitTest.HitTestSymbol(g, x, y, ref i1, ref i2))
 				{
-					if(i1 != _tIndexSeries || i2 != _tIndexPoint || igroup != _group || !_toolTip.Active)
+					if(i1 != _tIndexSeries || i2 != _tIndexPoint || igroup != _group || !_toolTip.Active || _lastRegion != ChartRegionEnum.PlotArea)
 					{
 						_group = igroup;
 						_tIndexSeries = i1;
@@ -376,9 +376,9 @@ namespace C1.Win.DorviRo
 							if(_chart.Legend.RectFromSeries(i, j).Contains(x, y))
 							{
 								// Legend entries use the same group and series indices as plot
-								// hits. The entry text is set only when the entry changes or the
-								// ToolTip is inactive.
-								if(_tIndexSeries != j || _group != i || !_toolTip.Active)
+								// hits. The entry text is set only when the entry changes, the
+								// legend is entered, or the ToolTip is inactive.
+								if(_tIndexSeries != j || _group != i || !_toolTip.Active || _lastRegion != region)
 								{
 									_group = i;
 									_tIndexSeries = j;
