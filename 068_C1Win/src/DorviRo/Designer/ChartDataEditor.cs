@@ -156,7 +156,7 @@ namespace C1.Win.DorviRo.Designer
 			try {dt.AcceptChanges();} catch {}
 
 			// Restores the row the user was on before the cursor was moved.
-			if( rowIndex >= 0 )
+			if( rowIndex >= 0 && rowIndex < dt.Rows.Count )
 				dataGrid.CurrentRowIndex = rowIndex;
 			UpdatePointData();
 		}
@@ -309,9 +309,9 @@ namespace C1.Win.DorviRo.Designer
 				object val = dt.Rows[rowIdx][dataCol];
 				if( val == null || val is DBNull)
 				{
-					// Null cells are written back as the hole value of ChartGroups[0], converted
+					// Null cells are written back as the hole value of the edited group, converted
 					// to the column's type. Types not listed here keep DBNull.
-					DorviRoDataConverter conv = new DorviRoDataConverter(Chart.ChartGroups[0].ChartData.Hole);
+					DorviRoDataConverter conv = new DorviRoDataConverter(Group.ChartData.Hole);
 					if( column.DataType == typeof(float) )
 						val = conv.FloatVal;
 					else if( column.DataType == typeof(double) )

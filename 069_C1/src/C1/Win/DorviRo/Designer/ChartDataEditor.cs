@@ -82,7 +82,7 @@ namespace C1.Win.DorviRo.Designer
 			}
 			dt.AcceptChanges();
 
-			if (rowIndex >= 0)
+			if (rowIndex >= 0 && rowIndex < dt.Rows.Count)
 			{
 				dataGrid.CurrentRowIndex = rowIndex;
 			}
@@ -297,7 +297,7 @@ namespace C1.Win.DorviRo.Designer
 				if (o == null || o is DBNull)
 				{
 					DorviRoDataConverter tmpConverter = 
-						new DorviRoDataConverter(this.chart.ChartGroups[0].ChartData.Hole);
+						new DorviRoDataConverter(Group.ChartData.Hole);
 					if (column.DataType == typeof(float))
 					{
 						o = tmpConverter.FloatVal;
