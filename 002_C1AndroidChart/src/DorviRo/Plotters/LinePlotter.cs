@@ -383,7 +383,7 @@ namespace DorviRo.Plotters
 						if (this.Chart.SelectionMode == ChartSelectionModeType.Series)
 						{
 							if (SeriesIsEqual(this.Chart.SelectedSeries, series))
-								isSel = true;
+								isSel = null != selSymStyle;
 							else
 								isSel = false;
 						}

@@ -428,7 +428,7 @@ namespace DorviRo.Plotters
             {
               if (SeriesIsEqual(_chart.SelectedSeries, series))
               {
-                isSelectedPoint = true;
+                isSelectedPoint = selectedSymStyle != null;
               }
               else
               {

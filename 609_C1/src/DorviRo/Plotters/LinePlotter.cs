@@ -409,7 +409,7 @@ namespace DorviRo.Plotters
                         {
                             if (SeriesIsEqual(this.Chart.SelectedSeries, series))
                             {
-                                sel = true;
+                                sel = styleSelSym != null;
                             }
                             else
                             {
