@@ -28,8 +28,8 @@ namespace C1.Android.Chart
                 _intermediateTotalPos.Clear();
                 if (_waterfall.RelativeData)
                 {
-                    // Each point is its own value plus the previous raw value. For example, 10, 5,
-                    // -3 gives 10, 15, 2.
+                    // Each point is the running total of the values so far. For example, 10, 5,
+                    // -3 gives 10, 15, 12.
                     double prev = 0;
                     double current = 0;
                     _yValues = new double[original.Length];
@@ -37,7 +37,7 @@ namespace C1.Android.Chart
                     {
                         current = original[i];
                         _yValues[i] = prev + current;
-                        prev = current;
+                        prev = _yValues[i];
                     }
                 }
                 else
@@ -117,7 +117,7 @@ namespace C1.Android.Chart
             int totalLen = total is null ? -1 : total.Count;
             if (_waterfall.ShowIntermediateTotal && totalLen > 0)
             {
-                object obj = _waterfall.IntermediateTotalLabels;
+                object obj = _waterfall.IntermediateTotalLabels ?? string.Empty;
                 if (obj != null)
                 {
                     // Labels are taken from last to first alongside the positions. A position

@@ -35,11 +35,11 @@ namespace C1.UWP.Chart
                     values = new double[original.Length];
                     for (int i = 0; i < values.Length; i++)
                     {
-                        // Each output value is the current input plus the previous input. For
-                        // example, [1,2,3] becomes [1,3,5].
+                        // Each output value is the running total of the inputs so far. For
+                        // example, [1,2,3] becomes [1,3,6].
                         curr = original[i];
                         values[i] = temp + curr;
-                        temp = curr;
+                        temp = values[i];
                     }
                     _yValues = values;
                 }
@@ -111,7 +111,7 @@ namespace C1.UWP.Chart
             var intermediateTotalPosCount = intermediatePos == null ? -1 : intermediatePos.Count;
             if (_waterfall.ShowIntermediateTotal && intermediateTotalPosCount > 0)
             {
-                var XIntermediateTotalLabels = _waterfall.IntermediateTotalLabels;
+                var XIntermediateTotalLabels = _waterfall.IntermediateTotalLabels ?? (object)string.Empty;
                 if (XIntermediateTotalLabels != null)
                 {
                     int pos;
