@@ -1972,7 +1972,8 @@ namespace C1.Framework
                 int y = Win32.GET_Y_LPARAM(m.LParam);
                 // Coordinates are relative to the window under the mouse, which may be any
                 // control, so they are made screen based.
-                Point screenPoint = Control.FromHandle(m.HWnd).PointToScreen(new Point(x, y));
+                Control source = Control.FromHandle(m.HWnd);
+                Point screenPoint = source != null ? source.PointToScreen(new Point(x, y)) : Control.MousePosition;
 
                 int deltaY = screenPoint.Y - _startPoint.Y;
                 int deltaX = screenPoint.X - _startPoint.X;
