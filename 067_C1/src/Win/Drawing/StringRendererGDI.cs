@@ -38,6 +38,8 @@ namespace C1.Win.Drawing
                 case StringTrimming.Word:
                     break;
                 case StringTrimming.EllipsisCharacter:
+                    textFormatFlags |= TextFormatFlags.EndEllipsis;
+                    break;
                 case StringTrimming.EllipsisWord:
                     textFormatFlags |= TextFormatFlags.WordEllipsis;
                     break;

@@ -60,9 +60,9 @@ namespace C1.Win.Drawing
 
             switch (stringFormat.Trimming)
             {
-                // Character and word ellipsis both map to WordEllipsis, because TextFormatFlags
-                // has no per-character trimming mode.
                 case StringTrimming.EllipsisCharacter:
+                    textFormatFlags |= TextFormatFlags.EndEllipsis;
+                    break;
                 case StringTrimming.EllipsisWord:
                     textFormatFlags |= TextFormatFlags.WordEllipsis;
                     break;
