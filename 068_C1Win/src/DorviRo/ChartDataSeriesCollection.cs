@@ -378,6 +378,7 @@ namespace C1.Win.DorviRo
 				{
 					m_collection = 
 						(ChartDataSeriesCollection)value;
+					m_storedProps = new string[0];
 
 					if (m_collection.Count > 0)
 					{

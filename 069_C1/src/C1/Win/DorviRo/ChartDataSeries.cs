@@ -1365,12 +1365,13 @@ namespace C1.Win.DorviRo
 			/// </summary>
 			public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 			{
-				// Clearing the snapshot here means a cancel with no collection, or an empty one,
-				// restores nothing.
+				// Clearing the snapshot here means a cancel with no collection restores nothing;
+				// an empty collection is stored as empty, so a cancel removes the series added.
 				this.series = null;
 				if (value is ChartDataSeriesCollection)
 				{
 					this.col = (ChartDataSeriesCollection)value;
+					this.series = new string[0];
 					if (col.Count > 0)
 					{
 						this.series = new string[col.Count];
