@@ -83,6 +83,22 @@ namespace Core.Tests
             Assert.Equal(new[] { "Jan", "Feb" }, calls.Where(c => c.Method == "DrawText").Select(c => c.Text));
         }
 
+        [Fact]
+        public void APieWithANegativeValueSweepsEachSliceByItsSizeOnce()
+        {
+            var pie = new FlexPie(Application.Context)
+            {
+                ItemsSource = new[] { new Sale { Month = "Jan", Amount = 1 }, new Sale { Month = "Feb", Amount = -1 }, new Sale { Month = "Mar", Amount = 2 } },
+                BindingName = "Month", Binding = "Amount",
+            };
+
+            var calls = LaidOutAndDrawn(pie, 300, 300).Calls;
+
+            // sizes 1, 1 and 2 share the one circle: a quarter, a quarter and a half
+            var slices = calls.Where(c => c.Method == "DrawPath" && c.Text.StartsWith("A ")).Select(c => c.Text.Split(' ')).ToList();
+            Assert.Equal(new[] { "90", "90", "180" }, slices.Select(a => a[6]));
+        }
+
         static FlexChart ThreeMonths()
         {
             var chart = new FlexChart(Application.Context)
@@ -182,6 +198,25 @@ namespace Core.Tests
             chart.Layers.Remove(marker);
 
             Assert.Null(marker.Parent);
+        }
+
+        [Fact]
+        public void ALineMarkersPositionChangedHandlerReadsTheNewValues()
+        {
+            var chart = ThreeMonths();
+            var marker = new C1LineMarker(Application.Context);
+            chart.Layers.Add(marker);
+            LaidOutAndDrawn(chart, 400, 300);
+            var seen = new List<double>();
+            marker.PositionChanged += (s, e) => seen.Add(marker.X);
+
+            marker.HorizontalPosition = 0.25;
+            marker.HorizontalPosition = 0.75;
+
+            // each handler call sees the position it reports, not the one before
+            Assert.Equal(2, seen.Count);
+            Assert.Equal(chart.AxisX.ConvertBack(chart.PlotRect.Left + 0.75 * chart.PlotRect.Width), seen[1], 3);
+            Assert.True(seen[1] > seen[0]);
         }
 
         [Fact]
@@ -337,6 +372,14 @@ namespace Core.Tests
             // the automatic width (3.5 standard deviations over the cube root of the count) is no round number
             Assert.Equal(histogram.GetValues(0).Select(n => "n=" + n), labels);
             Assert.Equal(10, histogram.GetValues(0).Sum());
+        }
+
+        [Fact]
+        public void ASeriesOutsideAChartWithItsOwnBindingsHasNoValuesYet()
+        {
+            var series = new ChartSeries { Binding = "Amount", BindingX = "Month" };
+
+            Assert.Null(series.GetValues(0));
         }
 
         [Fact]
