@@ -237,6 +237,7 @@ namespace Core.Tests
             public string Note { get; set; }
             public List<int?> Values { get; set; }
             public int[] Ranks { get; set; } = new int[0];
+            public System.Collections.IList Tags { get; set; }
         }
 
         [Fact]
@@ -251,6 +252,8 @@ namespace Core.Tests
             Assert.Equal(new int?[] { 1, null, 3 }, read.Values);
             // an array member already set is replaced by the one read
             Assert.Equal(new[] { 2, 1 }, read.Ranks);
+            // a list with no item type attribute and no generic argument takes its items as text
+            Assert.Equal(new object[] { "a", "b" }, JsonHelper.DeserializeObject<Scores>("{\"tags\":[\"a\",\"b\"]}").Tags.Cast<object>().ToArray());
         }
 
         [Fact]

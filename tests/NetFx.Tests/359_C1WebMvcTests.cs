@@ -200,6 +200,15 @@ namespace NetFx.Tests
             Assert.Equal("LicenseException", e.GetType().Name);
         }
 
+        [Fact]
+        public void AnHtmlAttributeLeftNullIsKeptWithTheOthers()
+        {
+            var builder = HtmlC1(Helper("example.org")).FlexGrid<Fruit>().HtmlAttributes(new { title = (string)null, data_x = "1" });
+            var grid = (FlexGrid<Fruit>)builder.GetType().GetProperty("Object", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(builder);
+            Assert.Null(grid.HtmlAttributes["title"]);
+            Assert.Equal("1", grid.HtmlAttributes["data-x"]);
+        }
+
         // the grid's read request, posted back to the page for its collection view service, answered behind the
         // licence check (Render meets the check before it hands a callback to the grid)
         static ReadAnswer Read(string json, bool sortByDisplayValues = true)
