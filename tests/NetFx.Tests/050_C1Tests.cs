@@ -204,6 +204,19 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void CachesItsImageUntilAnAbsoluteExpirationTime()
+        {
+            MiviTo chart = BoundChart();
+            chart.AbsoluteExpiration = DateTime.Now.AddMinutes(5);
+            // an image cached by another test for the same chart would not be stored again
+            foreach (System.Collections.DictionaryEntry entry in HttpRuntime.Cache) HttpRuntime.Cache.Remove((string)entry.Key);
+            string html = RenderOnPage(chart);
+            var img = System.Text.RegularExpressions.Regex.Match(html, "src=\"\\?CacheID=(\\w+)&amp;");
+            Assert.True(img.Success, html);
+            Assert.NotNull(HttpRuntime.Cache[img.Groups[1].Value + "_ImageBytes"]);
+        }
+
+        [Fact]
         public void ClickCallbackIsRaisedAndAnsweredWithTheImageAndMap()
         {
             MiviTo chart = BoundChart();
@@ -235,6 +248,21 @@ namespace NetFx.Tests
             Assert.Equal(5, answer.Length);
             Assert.Contains("CacheID=", answer[0]);
             Assert.Contains("TITLE=\"Sales 30\"", answer[3]);
+        }
+
+        [Fact]
+        public void AClickPostedWithFractionalCoordinatesIsRaisedAtTheirWholePart()
+        {
+            MiviTo chart = BoundChart();
+            RenderOnPage(chart);
+            System.Web.UI.ImageClickEventArgs click = null;
+            chart.Click += (sender, e) => click = e;
+            // a zoomed browser posts the image input's click position with fractions
+            var form = new System.Collections.Specialized.NameValueCollection { { "Chart1.x", "30.5" }, { "Chart1.y", "40.25" } };
+            ((IPostBackDataHandler)chart).LoadPostData("Chart1", form);
+            ((IPostBackEventHandler)chart).RaisePostBackEvent("");
+            Assert.Equal(30, click.X);
+            Assert.Equal(40, click.Y);
         }
     }
 }
