@@ -234,6 +234,19 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void GroupedColumnsAreFoundWhenTheGroupedIndexesLeaveAGap()
+        {
+            var grid = Grid(Bound("Region"), Bound("Product"), Bound("Amount"));
+            grid.Columns[0].GroupedIndex = 0;
+            grid.Columns[2].GroupedIndex = 2;
+            GroupColumnCollection grouped = null;
+            var thread = new System.Threading.Thread(() => grouped = grid.GroupedColumns) { IsBackground = true };
+            thread.Start();
+            Assert.True(thread.Join(10000), "the grouped columns were never gathered");
+            Assert.Same(grid.Columns[0], grouped[0]);
+        }
+
+        [Fact]
         public void EditsARowAndWritesItsTextBackToTheKeyedDataRow()
         {
             DataTable table = Sales();
@@ -329,6 +342,24 @@ namespace NetFx.Tests
             int fixedPane = html.IndexOf("id=\"grid_grid10\""), scrollingPane = html.IndexOf("id=\"grid_grid11\"");
             Assert.True(fixedPane < html.IndexOf(">West<") && html.IndexOf(">West<") < scrollingPane);
             Assert.True(scrollingPane < html.IndexOf(">Item 2<"));
+        }
+
+        [Fact]
+        public void HiddenColumnsBeforeTheFixedColumnAreLeftOutOfItsVisibleIndex()
+        {
+            var region = Bound("Region");
+            region.Fixed = true;
+            var grid = Grid(Bound("Id"), Bound("Amount"), region, Bound("Product"));
+            grid.Columns[0].Visible = false;
+            grid.Columns[1].Visible = false;
+            grid.VScrollBarStyle = C1ScrollBarStyle.Automatic;
+            grid.Width = Unit.Pixel(300);
+            grid.Height = Unit.Pixel(120);
+            grid.DataSource = Sales();
+            grid.DataBind();
+            string html = Render(grid);
+            // Region is the first visible column
+            Assert.Contains("Spliting=\"true\" FixedColIndex=\"0\"", html);
         }
 
         [Fact]
