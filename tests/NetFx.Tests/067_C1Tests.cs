@@ -1728,6 +1728,40 @@ namespace NetFx.Tests
             Assert.Equal(5, editor.EditValue(new Context { Instance = new Component() }, host, 5));
         }
 
+        // Picking a theme below the shown rows, far below or the first row below, scrolls the list so that the picked
+        // row is shown whole at the bottom.
+        [Fact]
+        public void The_theme_list_scrolls_a_pick_below_the_view_fully_into_view()
+        {
+            var names = Enumerable.Range(1, 30).Select(i => "Theme" + i).ToArray();
+            var response = new GetThemeNamesResponse(names, null, "(none)", "(default)", "Built-in themes", "Custom themes");
+            using (var form = new Form())
+            using (var list = new ThemeListBox(new EditorService(), response, true))
+            {
+                list.Dock = DockStyle.Fill;
+                form.ClientSize = new System.Drawing.Size(200, 100);
+                form.Controls.Add(list);
+                form.Show();
+
+                int below = 0;
+                for (int top = 0; top <= list.ClientSize.Height; below++)
+                    top += list.GetItemHeight(below);
+                foreach (var index in new[] { 21, below })
+                {
+                    // the second pick of the same row leaves the selection as it is, so only the list scrolls
+                    list.SelectedIndex = index;
+                    list.TopIndex = 0;
+                    list.SelectedThemeName = (string)list.Items[index].GetType().GetProperty("ThemeName").GetValue(list.Items[index]);
+                    int height = 0;
+                    for (int i = list.TopIndex; i <= index; i++)
+                        height += list.GetItemHeight(i);
+                    Assert.True(list.TopIndex <= index && height <= list.ClientSize.Height, index + ": top " + list.TopIndex + ", rows to the pick " + height);
+                    Assert.True(height + list.GetItemHeight(list.TopIndex - 1) > list.ClientSize.Height, index + ": top " + list.TopIndex + " could be higher");
+                }
+                form.Close();
+            }
+        }
+
         sealed class DropDownPick : IWindowsFormsEditorService, IServiceProvider
         {
             public Action<ListBox> Work;

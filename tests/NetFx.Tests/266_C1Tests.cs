@@ -731,5 +731,57 @@ namespace NetFx.Tests
             var html = new C1.Framework.Html.HtmlElement(null, "<pre><p>a</pre><div>b</div>", false);
             Assert.Equal(new[] { "pre", "div" }, System.Linq.Enumerable.Select(System.Linq.Enumerable.OfType<C1.Framework.Html.HtmlDiv>(html.Children), d => d.OriginalTag));
         }
+
+        // A brush set in two slots and then replaced in one still paints the other.
+        [Fact]
+        public void BrushSharedByTwoSlotsOutlivesItsReplacementInOne()
+        {
+            using (var style = new C1.Win.C1ScrollBar.Style.ScrollBarStyle())
+            using (var bmp = new Bitmap(4, 4))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                var brushes = style.BrushSet;
+                var shared = new SolidBrush(Color.Red);
+                brushes.SetBrush(C1.Win.C1ScrollBar.Style.StyleBrush.HBackground, shared);
+                brushes.SetBrush(C1.Win.C1ScrollBar.Style.StyleBrush.VBackground, shared);
+                brushes.SetBrush(C1.Win.C1ScrollBar.Style.StyleBrush.HBackground, new SolidBrush(Color.Blue));
+                g.FillRectangle(brushes.GetBrush(C1.Win.C1ScrollBar.Style.StyleBrush.VBackground, new Rectangle(0, 0, 4, 4)), 0, 0, 4, 4);
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(1, 1).ToArgb());
+            }
+        }
+
+        class DropDownView : XView
+        {
+            protected override AccessibleObject CreateAccessibilityInstance() => new C1.Framework.Accessibility.DropDownAccessibleObject(this);
+        }
+
+        class AccessibleItem : Element, C1.Framework.Accessibility.IAccessibleElement
+        {
+            AccessibleObject _accessible;
+            Element C1.Framework.Accessibility.IAccessibleElement.Element => this;
+            AccessibleObject C1.Framework.Accessibility.IAccessibleElement.AccessibleObject => _accessible ?? (_accessible = new C1.Framework.Accessibility.ElementAccessibleObject(this));
+            AccessibleRole C1.Framework.Accessibility.IAccessibleElement.Role => AccessibleRole.ListItem;
+            string C1.Framework.Accessibility.IAccessibleElement.Name => "item";
+            string C1.Framework.Accessibility.IAccessibleElement.Value { get; set; }
+            AccessibleStates C1.Framework.Accessibility.IAccessibleElement.State => AccessibleStates.None;
+            System.Collections.Generic.List<C1.Framework.Accessibility.IAccessibleElement> C1.Framework.Accessibility.IAccessibleElement.Children => null;
+            string C1.Framework.Accessibility.IAccessibleElement.DefaultAction => null;
+            void C1.Framework.Accessibility.IAccessibleElement.DoDefaultAction() { }
+            void C1.Framework.Accessibility.IAccessibleElement.Focus() { }
+        }
+
+        // An element on a drop-down whose root holds no accessible elements has no sibling to move to.
+        [Fact]
+        public void ElementOnADropDownWithoutElementsHasNoSibling()
+        {
+            using (var view = new DropDownView())
+            {
+                var item = new AccessibleItem();
+                view.Element = item;
+                var accessible = ((C1.Framework.Accessibility.IAccessibleElement)item).AccessibleObject;
+                Assert.IsType<C1.Framework.Accessibility.DropDownAccessibleObject>(accessible.Parent);
+                Assert.Null(accessible.Navigate(AccessibleNavigation.Next));
+            }
+        }
     }
 }

@@ -282,5 +282,26 @@ namespace NetFx.Tests
             Assert.Equal(new DateTime(2001, 1, 2), date.Value);
             Assert.False(check.Checked);
         }
+
+        sealed class SelectionContext : ITypeDescriptorContext
+        {
+            public object Instance { get; set; }
+            public IContainer Container => null;
+            public PropertyDescriptor PropertyDescriptor => null;
+            public object GetService(Type serviceType) => null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+        }
+
+        // With several components selected the items editor gets the selection's array and hand the value back.
+        [Fact]
+        public void ItemsEditor_WithSeveralComponentsSelectedKeepsTheValue()
+        {
+            var context = new SelectionContext { Instance = new object[] { new InputComboBox(), new InputComboBox() } };
+            var value = new object();
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                typeof(InputComboBox).Assembly.GetType("C1.Win.GaldaZoPanel.Design.InputCollectionEditor", true), true);
+            Assert.Same(value, editor.EditValue(context, null, value));
+        }
     }
 }
