@@ -726,6 +726,29 @@ namespace NetFx.Tests
             }
         }
 
+        // the data page of the second group writes a cleared cell back as that group's hole
+        [Fact]
+        public void WizardDataPageOfTheSecondGroupWritesItsOwnHole()
+        {
+            using (DorviRo chart = NewChart())
+            using (var page = new System.Windows.Forms.Form())
+            {
+                var editor = new C1.Win.DorviRo.Designer.ChartDataEditor();
+                page.Controls.Add(editor);
+                page.Show();
+                ChartData data = chart.ChartGroups[1].ChartData;
+                data.Hole = -1;
+                ChartDataSeries s = data.SeriesList.AddNewSeries();
+                s.X.CopyDataIn(new double[] { 1, 2 });
+                s.Y.CopyDataIn(new double[] { 10, 20 });
+                editor.GroupIndex = 1;
+                editor.Chart = chart;
+                editor.DataTable.Rows[1][1] = DBNull.Value;
+                editor.CommitChanges();
+                Assert.Equal(new[] { 10.0, -1.0 }, (double[])s.Y.CopyDataOut(typeof(double)));
+            }
+        }
+
         // the data page is loaded again when the series change: the grid takes the new table's columns
         [Fact]
         public void WizardDataPageReloadsAfterTheSeriesChange()
@@ -982,6 +1005,25 @@ namespace NetFx.Tests
             }
         }
 
+        // a scroll bar reset while shown and shown again scrolls one step a press, as before
+        [Fact]
+        public void ScrollBarResetWhileShownScrollsOneStepAPress()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 0, 10 }, new double[] { 0, 100 }, Color.Red);
+                AxisScrollBar bar = ShowScrollBar(chart, 0);
+                bar.ResetToDefaults();
+                ShowScrollBar(chart, 0);
+                chart.GetImage(ImageFormat.Png, chart.Size).Dispose();
+                var rect = (Rectangle)typeof(AxisScrollBar).GetField("_scrollBarRect", Private).GetValue(bar);
+
+                Mouse(chart, "Down", rect.Right - 2, rect.Top + rect.Height / 2);
+                Mouse(chart, "Up", rect.Right - 2, rect.Top + rect.Height / 2);
+                Assert.Equal(0.1, bar.Value, 9);
+            }
+        }
+
         // a visible scroll bar is drawn with the chart: its screen-DPI check reads the screen through gdi32; where that
         // fails (Mono has no gdi32) the failure is swallowed, the screen's DPI is unknown and the check is made once
         [Fact]
@@ -1149,12 +1191,213 @@ namespace NetFx.Tests
             }
         }
 
+        sealed class EditorHost : ITypeDescriptorContext, System.Windows.Forms.Design.IWindowsFormsEditorService
+        {
+            public object Instance { get; set; }
+            public IContainer Container { get { return null; } }
+            public PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+            public object GetService(Type t) { return t.IsInstanceOfType(this) ? this : null; }
+            public void DropDownControl(System.Windows.Forms.Control c) { }
+            public void CloseDropDown() { }
+            public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.Form f) { return System.Windows.Forms.DialogResult.Cancel; }
+        }
+
+        // the data-member drop-down closed without a pick keeps the value, also one the data source no longer has
+        [Fact]
+        public void DataMemberDropDownClosedWithoutAPickKeepsTheValue()
+        {
+            using (DorviRo chart = DorviRoTests.NewChart())
+            {
+                var table = new System.Data.DataTable();
+                table.Columns.Add("Month");
+                table.Columns.Add("Sales", typeof(double));
+                chart.BindingContext = new System.Windows.Forms.BindingContext();
+                chart.DataSource = table;
+                var host = new EditorHost { Instance = chart };
+                var editor = new C1DataMemberFieldEditor();
+                Assert.Equal("Sales", editor.EditValue(host, host, "Sales"));
+                Assert.Equal("Cost", editor.EditValue(host, host, "Cost"));
+            }
+        }
+
         [Fact]
         public void ChartImageInAFormatHasTheControlsSize()
         {
             using (DorviRo chart = DorviRoTests.NewChart())
             using (Image img = chart.GetImage(ImageFormat.Png))
                 Assert.Equal(chart.Size, img.Size);
+        }
+    }
+
+    // the chart's drawing: markers, clipped lines, hit tests, 3D pies and axis value labels
+    public class DorviRoDrawingTests
+    {
+        static int CountRed(Bitmap bmp)
+        {
+            int n = 0;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    if (c.R > 200 && c.G < 60 && c.B < 60)
+                        n++;
+                }
+            return n;
+        }
+
+        [Fact]
+        public void ClearedSymbolOutlineLeavesTheSymbolsOwnStroke()
+        {
+            var symbol = new C1.Win.DorviRoBase.baseSymbolDraw(C1.Win.DorviRoBase.SymbolShapeEnum.Circle, Color.Red, 15);
+            symbol.Color2 = Color.Blue;
+            using (var bmp = new Bitmap(40, 40))
+            using (Graphics g = Graphics.FromImage(bmp))
+                symbol.Draw(g, new PointF(20, 20));
+            symbol.Color2 = Color.Empty;
+            using (var bmp = new Bitmap(40, 40))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                    symbol.Draw(g, new PointF(20, 20));
+                Assert.True(CountRed(bmp) > 10);
+            }
+            symbol.Dispose();
+        }
+
+        [Fact]
+        public void ClippedLineInsideTheClipIsOneRunWithoutRetracing()
+        {
+            var runs = (PointF[][])global::ChartGeometry.ClipPolyline(new RectangleF(0, 0, 100, 100),
+                new[] { new PointF(10, 10), new PointF(20, 20), new PointF(30, 10) });
+            Assert.Single(runs);
+            Assert.Equal(new[] { new PointF(10, 10), new PointF(20, 20), new PointF(30, 10) }, runs[0]);
+        }
+
+        [Fact]
+        public void PointOnAnAreaSeriesHitsTheSeries()
+        {
+            using (DorviRo chart = DorviRoTests.NewChart())
+            {
+                ChartGroup group = chart.ChartGroups[0];
+                group.ChartType = Chart2DTypeEnum.Area;
+                ChartDataSeries s = group.ChartData.SeriesList.AddNewSeries();
+                s.X.CopyDataIn(new double[] { 1, 2, 3, 4 });
+                s.Y.CopyDataIn(new double[] { 10, 10, 10, 10 });
+                chart.ChartArea.AxisY.Min = 0;
+                chart.ChartArea.AxisY.Max = 20;
+                chart.GetImage(ImageFormat.Png, new Size(400, 300)).Dispose();
+                int x = 0, y = 0, index = -1;
+                Assert.True(group.DataCoordToCoord(2.5, 10, ref x, ref y));
+                Assert.True(HitTestHelper.HitTestSeries(group, x, y, ref index));
+                Assert.Equal(0, index);
+            }
+        }
+
+        [Fact]
+        public void ThreeDPieOfOneSeriesIsDrawnAsAWholeDisc()
+        {
+            using (DorviRo chart = DorviRoTests.NewChart())
+            {
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Pie;
+                ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+                s.X.CopyDataIn(new double[] { 1 });
+                s.Y.CopyDataIn(new double[] { 5 });
+                s.FillStyle.Color1 = Color.Red;
+                chart.ChartArea.PlotArea.View3D.Depth = 20;
+                chart.ChartArea.PlotArea.View3D.Elevation = 45;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountRed(bmp) > 5000);
+            }
+        }
+
+        [Fact]
+        public void ValueLabelsOfOneValueGiveOneLabelAndNoEmptySlots()
+        {
+            var labels = new ValueLabelsCollection();
+            labels.Add(1.0, "a");
+            labels.Add(1.0, "");
+            labels.Add(1.0, "b");
+            labels.Add(2.0, "c");
+            Assert.Equal(new double[] { 1, 2 }, labels.GetValuesInRange(0, 5));
+            Assert.DoesNotContain(null, labels.GetCachedTexts());
+        }
+
+        [Fact]
+        public void ClearedMarkerBorderLeavesTheMarkersOwnOutline()
+        {
+            var marker = new global::SymbolRenderer(C1.Win.DorviRoBase.SymbolShapeEnum.Circle, Color.Red, 15);
+            marker.BorderColor(Color.Blue);
+            using (var bmp = new Bitmap(40, 40))
+            using (Graphics g = Graphics.FromImage(bmp))
+                marker.Render(g, new PointF(20, 20));
+            marker.BorderColor(Color.Empty);
+            using (var bmp = new Bitmap(40, 40))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                    marker.Render(g, new PointF(20, 20));
+                Assert.True(CountRed(bmp) > 10);
+            }
+            marker.ReleaseResources();
+        }
+
+        [Fact]
+        public void ClonedGridStyleStaysAGridStyleWithItsSettings()
+        {
+            var grid = new ChartGridStyle();
+            grid.Visible = true;
+            grid.AutoSpace = false;
+            grid.Spacing = 5;
+            var clone = Assert.IsType<ChartGridStyle>(((ICloneable)grid).Clone());
+            Assert.True(clone.Visible);
+            Assert.False(clone.AutoSpace);
+            Assert.Equal(5, clone.Spacing);
+        }
+    }
+
+    // the chart's data model: series value arrays, their binding, the spline and stored sections
+    public class DorviRoDataModelTests
+    {
+        [Fact]
+        public void SplineIsCurvedOverTheLastIntervalAsOverTheFirst()
+        {
+            var points = new[] { new DataPoint(0, 0), new DataPoint(1, 1), new DataPoint(2, 0), new DataPoint(3, 1), new DataPoint(4, 0) };
+            var spline = new SplineInterpolator(points, true);
+            double first = spline.Evaluate(0.5);
+            double last = spline.Evaluate(3.5);
+            Assert.NotEqual(0.5, first, 6);
+            Assert.Equal(first, last, 6);     // the points are symmetric about x = 2
+        }
+
+        [Fact]
+        public void ShortLastSectionIsNotTakenForTheSearchedRoot()
+        {
+            string xml = "<?xml version=\"1.0\"?><Chart2DPropBag a=\"1\"/><?xml version=\"1.0\"?><a/>";
+            Assert.Null(C1.Win.DorviRoBase.SectionSerializer.GetSectionByRootName(xml, "ChartImages"));
+            Assert.StartsWith("<?xml", C1.Win.DorviRoBase.SectionSerializer.GetSectionByRootName(xml, "Chart2DPropBag"));
+        }
+
+        [Fact]
+        public void SeriesArraysRefuseTheIndexAtTheirLengthAndFillMissingSlots()
+        {
+            using (var chart = DorviRoTests.NewChart())
+            {
+                ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+                s.X.CopyDataIn(new double[] { 1, 2, 3 });
+                s.Y.CopyDataIn(new double[] { 4, 5, 6 });
+                Assert.Throws<ArgumentOutOfRangeException>(() => s.Y[3]);
+                Assert.Throws<ArgumentOutOfRangeException>(() => s.Y[3] = 7.0);
+
+                // a slot with no array yet takes the value written to it
+                s.Y1[1] = 8.0;
+                Assert.Equal(8.0, Convert.ToDouble(s.Y1[1]));
+
+                // a point written into a series without Y values
+                s.Y.CopyDataIn(null);
+                s.PointData[1] = new PointF(2, 9);
+                Assert.Equal(9.0, Convert.ToDouble(s.Y[1]));
+                Assert.True(s.Y.IsHole(s.Y[0]));
+            }
         }
     }
 }

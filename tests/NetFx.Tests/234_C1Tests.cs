@@ -393,4 +393,39 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // the chart styles' border (C1.Util.Styles.Borders.Border, built here)
+    public class ChartBorderTests
+    {
+        [Fact]
+        public void BorderMadeWithoutThicknessTakesALaterOne()
+        {
+            using (var border = new C1.Util.Styles.Borders.Border(Color.Red, 0))
+            {
+                border.Thickness = 3;
+                var m = border.GetInsets();
+                Assert.Equal(new[] { 3, 3, 3, 3 }, new[] { m.Left, m.Right, m.Top, m.Bottom });
+            }
+        }
+
+        [Fact]
+        public void BorderRoundsOnlyTheCornerWhoseRadiusIsSet()
+        {
+            using (var border = new C1.Util.Styles.Borders.Border(Color.Red, 4))
+            using (var bmp = new Bitmap(100, 100))
+            {
+                border.BottomLeftRadius = 30;
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    border.Render(g, new Rectangle(0, 0, 100, 100));
+                }
+                Func<Color, bool> red = c => c.R > 200 && c.G < 60 && c.B < 60;
+                Assert.True(red(bmp.GetPixel(1, 1)));
+                Assert.True(red(bmp.GetPixel(98, 1)));
+                Assert.True(red(bmp.GetPixel(98, 98)));
+                Assert.False(red(bmp.GetPixel(1, 98)));
+            }
+        }
+    }
 }
