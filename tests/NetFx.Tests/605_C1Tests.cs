@@ -79,6 +79,25 @@ namespace NetFx.Tests
             Assert.Empty(DataHelper.GetColumnInfos(null));
         }
 
+        [Fact]
+        public void ADictionaryItemWithoutAKeyOfTheFirstGivesAnEmptyValue()
+        {
+            var data = new object[]
+            {
+                new Dictionary<string, object> { { "Name", "Tea" }, { "Price", 3 } },
+                new Dictionary<string, object> { { "Name", "Milk" } },
+            };
+            Assert.Equal(new[] { new object[] { "Tea", 3 }, new object[] { "Milk", null } }, Bind(data, "=[Name]", "=[Price]"));
+        }
+
+        [Fact]
+        public void AFieldReadAgainstTheTableGivesTheValueOfEachItem()
+        {
+            var items = new object[] { new Product { Name = "Tea" }, new Product { Name = "Milk" } };
+            var table = new TableDataContext(items, DataHelper.GetColumnInfos(items[0]));
+            Assert.Equal(new object[] { "Tea", "Milk" }, ((IEnumerable<object>)table.GetValue("Name")).ToArray());
+        }
+
         // a date written by the data-bound export takes the cell's number format, or the .NET format turned into Excel's
         [Fact]
         public void DotNetDateFormatsBecomeExcelNumberFormats()
