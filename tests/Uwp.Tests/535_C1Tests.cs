@@ -101,6 +101,16 @@ public class UwpPdfViewerDocumentTests
         Assert.Throws<NotSupportedException>(() => document.Add(null));
     }
 
+    // Closing also closes and lets go of the page contexts the viewer read before, though the pages are cleared first.
+    [Fact]
+    public void ClosingReleasesThePageContextsReadBefore()
+    {
+        var document = Open(out _);
+        _ = document[0];                         // the viewer reads a page: its context is made and cached
+        document.Close();
+        Assert.Empty(document._cache);
+    }
+
     // The page list that GetPages returns counts the parser's pages and makes no element for an index out of range.
     [Fact]
     public void ListsThePagesForGetPages()
