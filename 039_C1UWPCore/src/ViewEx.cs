@@ -65,8 +65,6 @@ namespace C1.UWP.Core
 
 		internal static void SetClipToBounds(this FrameworkElement view, bool clipToBounds)
 		{
-			Action<FrameworkElement> updateClip = element =>
-				element.Clip = new RectangleGeometry { Rect = new Rect(0, 0, element.ActualWidth, element.ActualHeight) };
 			// when the ActualWidth and Height of view changed, we need update Clip rect of it too.
 			// so we register the SizeChanged to track them while clipping is on.
 			view.SizeChanged -= OnClipSizeChanged;
@@ -76,14 +74,19 @@ namespace C1.UWP.Core
 				return;
 			}
 			view.SizeChanged += OnClipSizeChanged;
-			updateClip(view); // set the new property value immediately.
+			UpdateClip(view); // set the new property value immediately.
 		}
 
 		private static void OnClipSizeChanged(object s, SizeChangedEventArgs e)
 		{
 			var v = s as FrameworkElement;
 			if (v != null)
-				v.Clip = new RectangleGeometry { Rect = new Rect(0, 0, v.ActualWidth, v.ActualHeight) };
+				UpdateClip(v);
+		}
+
+		private static void UpdateClip(FrameworkElement element)
+		{
+			element.Clip = new RectangleGeometry { Rect = new Rect(0, 0, element.ActualWidth, element.ActualHeight) };
 		}
 
 		internal static void SetClipToRect(this FrameworkElement view, Rect? rect)
