@@ -36,10 +36,6 @@ namespace C1.Win.DorviRo
 		{
 			ChartLineStyle	style = (ChartLineStyle)MemberwiseClone();
 			style.changeListener = null;
-			style.lineColor = lineColor;
-			style.colorSet = colorSet;
-			style.linePattern = linePattern;
-			style.lineThickness = lineThickness;
 			return style;
 		}
 		/// <summary>
