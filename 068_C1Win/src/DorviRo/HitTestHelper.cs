@@ -57,7 +57,9 @@ namespace C1.Win.DorviRo
 		// hit test for series
 		public static bool HitTestSeries(ChartGroup g, int x, int y, ref int seriesIndex)
 		{
-			// Area charts register a series hit when the point lies inside the filled region.
+			// Area charts, like bars, register a series hit only at a distance of 0. The engine
+			// measures an area series' distance to its line, so a point on the line hits, but
+			// not one inside the filled region.
 			int dist = -1;
 			if (g.CoordToSeriesIndex(x, y, PlotElementEnum.Series, ref seriesIndex, ref dist))
 			{

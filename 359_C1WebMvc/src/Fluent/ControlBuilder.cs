@@ -152,7 +152,7 @@ namespace C1.Web.Mvc.Fluent
             // A null dictionary throws here.
             foreach (var attribute in attributes)
             {
-                // Later keys overwrite earlier ones, and each value is converted with ToString.
+                // Later keys overwrite earlier ones, and each value other than null is converted with ToString.
                 this.Object.HtmlAttributes[attribute.Key] = attribute.Value == null ? null : attribute.Value.ToString();
             }
 
