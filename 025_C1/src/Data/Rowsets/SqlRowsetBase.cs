@@ -524,9 +524,10 @@ namespace C1.Data {
                             }
                             // The suffix goes up until the alias differs from all earlier aliases,
                             // so a third "Orders" becomes Orders_2 when Orders_1 is already taken.
-                            currTable.Alias = wasQuoted ? LeftNameQuotationMark + baseName + "_" + counter.ToString(CultureInfo.InvariantCulture) + RightNameQuotationMark : baseName + "_" + counter.ToString(CultureInfo.InvariantCulture);
-                            // restore the quoted base name
+                            currTable.Alias = baseName + "_" + counter.ToString(CultureInfo.InvariantCulture);
+                            // restore the quoted base name, and quote the new alias as it was
                             if (wasQuoted) {
+                                currTable.Alias = LeftNameQuotationMark + currTable.Alias + RightNameQuotationMark;
                                 baseName = LeftNameQuotationMark + baseName + RightNameQuotationMark;
                             }
                             // start another attempt

@@ -572,11 +572,13 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 					{
 						alias = alias.Substring(1, alias.Length - 2);
 					}
-					current.SetAlias(quoted ? LeftQuote + alias + "_" + suffix.ToString(CultureInfo.InvariantCulture) + RightQuote : alias + "_" + suffix.ToString(CultureInfo.InvariantCulture));
+					string renamedAlias = alias + "_" + suffix.ToString(CultureInfo.InvariantCulture);
 					if (quoted)
 					{
+						renamedAlias = LeftQuote + renamedAlias + RightQuote;
 						alias = LeftQuote + alias + RightQuote;
 					}
+					current.SetAlias(renamedAlias);
 					suffix++;
 					renamed = true;
 					break;
