@@ -642,9 +642,10 @@ namespace C1.Win.DorviRo
 		///<exclude/>
 		internal void InvalidateChart ()
 		{			
-			// Needs a chart; an owner made with the parameterless constructor has none until
-			// SetChart.
-			m_chart.Invalidate();			
+			// Does nothing without a chart; an owner made with the parameterless constructor has
+			// none until SetChart.
+			if (m_chart != null)
+				m_chart.Invalidate();			
 		}			
 
 		private void _OnDefaultStyleChanged(object sender, C1.Win.DorviRoBase.baseChartStyleEventArgs e)
