@@ -479,7 +479,7 @@ namespace C1.Win.DorviRoBase
                         if (typeSerializationSupport != null)
                             itemName = typeSerializationSupport.GetTypeName(item);
                         else
-                            itemName = item.GetType().Name;
+                            itemName = item == null ? null : item.GetType().Name;
 
                         SerializeProperty(xmlWriter, item, itemName, newAttributes, null);
                     }

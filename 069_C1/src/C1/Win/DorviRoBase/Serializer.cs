@@ -10,6 +10,7 @@ using System.Xml.Serialization;
 using System.Reflection;
 using System.Globalization;
 using System.Drawing.Text;
+using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 namespace C1.Win.DorviRoBase
@@ -34,7 +35,10 @@ namespace C1.Win.DorviRoBase
 			try
 			{
 				MemoryStream ms = new MemoryStream();
-				a_img.Save(ms, a_img.RawFormat);
+				ImageFormat fmt = a_img.RawFormat;
+				if (fmt.Equals(ImageFormat.MemoryBmp))
+					fmt = ImageFormat.Png;
+				a_img.Save(ms, fmt);
 				int ln = (int)ms.Length;
 				if(ln == 0) 
 					return null;
@@ -55,7 +59,7 @@ namespace C1.Win.DorviRoBase
 			ms.Flush();
 			ms.Seek(0, System.IO.SeekOrigin.Begin);
 			Image ret = Image.FromStream(ms);
-			ms.Close();
+			// the stream must stay open for the lifetime of the image
 			return ret;
 		}
 		#endregion
@@ -571,6 +575,9 @@ namespace C1.Win.DorviRoBase
 					if ((int)o == (int)defValue)
 						return;
 
+			if (visibility == DesignerSerializationVisibility.Content && !(o is ICollection))
+				visibility = DesignerSerializationVisibility.Visible;
+
 			if (visibility == DesignerSerializationVisibility.Visible)
 			{
 				if (typeSerialization != TypeSerialization.Custom)
@@ -640,7 +647,7 @@ namespace C1.Win.DorviRoBase
 						typeName = encoder.TypeToString(item);
 					}
 					else {
-						typeName = item.GetType().Name;
+						typeName = item == null ? null : item.GetType().Name;
 					}
 
 					WriteElement(writer, item, typeName, attributes, null);
