@@ -66,7 +66,7 @@ namespace C1.Win.DorviRoBase
 		}
 
 		/// <summary>
-		/// Rebuilds only from family, size and style flags, e.g. Bold and Italic set gives
+		/// Rebuilds from family, size, unit and style flags, e.g. Bold and Italic set gives
 		/// FontStyle.Bold | FontStyle.Italic.
 		/// </summary>
 		private void UpdateFont()
@@ -81,7 +81,7 @@ namespace C1.Win.DorviRoBase
 			if (_fStrikeout)
 				style |= FontStyle.Strikeout;
 
-			_font = new Font(_fam, _fSize, style);
+			_font = new Font(_fam, _fSize, style, _fUnit);
 		}
 
 		/// <summary>
