@@ -472,9 +472,6 @@ namespace C1.Win.DorviRoBase
         
       
 			baseChartStyle bcs = new baseChartStyle(s, borderInherits);
-			// The constructor already subscribed, so this second subscription means each change in
-			// the child style raises StyleChanged on the child twice.
-			bcs.style.StyleChanged += new StyleEventHandler(bcs.OnC1StyleChanged);
 			return bcs;
 
 		}
