@@ -265,7 +265,7 @@ internal class CandleRenderer : SeriesRenderer
 										  // FillTransparent, else take the symbol color, a point
 										  // style's first.
 										  if (fb == HiLo.FillFalling)
-											c = p.Color;
+											c = p != null ? p.Color : Color.Transparent;
 										  else if (HiLo.FillTransparent)
 											c = Color.Transparent;
 										  else
