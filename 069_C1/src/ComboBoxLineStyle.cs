@@ -9,7 +9,6 @@ abstract internal class LineStyleComboBase : IBindable
 {
     public LineStyleComboBase()
     {
-        this.AddItems(Enum.GetValues(typeof(C1.Win.DorviRo.LinePatternEnum)));
         comboBox.DrawMode = DrawMode.OwnerDrawFixed;
         comboBox.DrawItem += new DrawItemEventHandler(OnDrawItem);
     }
@@ -26,7 +25,8 @@ abstract internal class LineStyleComboBase : IBindable
             pen.Dispose();
         }
 
-        e.Graphics.DrawString(comboBox.Items[e.Index].ToString(), e.Font, b, e.Bounds.X + 34, e.Bounds.Y);
+        if (e.Index >= 0)
+            e.Graphics.DrawString(comboBox.Items[e.Index].ToString(), e.Font, b, e.Bounds.X + 34, e.Bounds.Y);
         b.Dispose();
         // Compared with == rather than as a flag, so a selected item carrying other state bits
         // gets no focus rectangle.

@@ -229,9 +229,7 @@ namespace C1.Win.DorviRo.Designer
 	{
 		public LinePatternComboBoxBase()
 		{
-			// Derived constructors may call SetItems again to replace this list. LineWidthComboBox
-			// does not, so its items stay LinePatternEnum values, which its CreatePen unboxes as
-			// int.
+			// Derived constructors call SetItems again to replace this list with their own items.
 			SetItems(Enum.GetValues(typeof(LinePatternEnum)));
 			itemList.DrawMode=DrawMode.OwnerDrawFixed;
 			itemList.DrawItem+=new DrawItemEventHandler(this.OnDrawItem);
@@ -251,8 +249,9 @@ namespace C1.Win.DorviRo.Designer
 				e.Graphics.DrawLine(pen,e.Bounds.X+2,y,30,y);
 				pen.Dispose();
 			}
-			e.Graphics.DrawString(itemList.Items[e.Index].ToString(),
-				e.Font,brush,e.Bounds.X+34,e.Bounds.Y);
+			if(e.Index>=0)
+				e.Graphics.DrawString(itemList.Items[e.Index].ToString(),
+					e.Font,brush,e.Bounds.X+34,e.Bounds.Y);
 			brush.Dispose();
 			if(e.State==DrawItemState.Selected)
 			{
@@ -342,7 +341,9 @@ namespace C1.Win.DorviRo.Designer
     internal class LineWidthComboBox : LinePatternComboBoxBase
 	{
 		public LineWidthComboBox() : base()
-		{}
+		{
+			SetItems(new int[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10});
+		}
 		protected override System.Drawing.Pen CreatePen(Color clr, int index)
 		{
 			int width=0;
