@@ -138,7 +138,7 @@ internal class CurveFitter
 				y = point.Y;
 
 				// x and y are powered in place: after the steps y holds x*y and then x^2*y, and x
-				// holds x^2 and then x^4; the order of the multiplications sets which sums get
+				// holds x^2, x^3 and then x^4; the order of the multiplications sets which sums get
 				// which power.
 				m[0,0]++;
 				m[0, 3] += y;
@@ -150,10 +150,10 @@ internal class CurveFitter
 				m[0,2] += x;
 				m[1, 3] += y;
 
-				y *= x;
-				x *= x;
+				y *= point.X;
+				x *= point.X;
 				m[1,2] += x;
-				x *= x;
+				x *= point.X;
 				m[2, 3] += y;
 				m[2,2] += x;
 
