@@ -188,9 +188,9 @@ internal class PointSeries
 
 				{
 					int start = cursor;
-					// A cursor on the last point means x lies beyond the data, which extrapolates
+					// An x beyond the last point lies outside the data, which extrapolates
 					// only when enabled.
-					if (start >= count - 1)
+					if (x > sortedPoints[count - 1].XValue)
 					{
 						if (!extrapolate)
 							return 0;
