@@ -424,11 +424,10 @@ internal struct RectangleD
 
 	public bool IntersectsWith(RectangleD rc)
 	{
-		// True only when a corner of rc lies inside this rectangle. Overlaps where no corner of rc
-		// falls inside, such as rc enclosing this rectangle or a cross-shaped overlap, return
-		// false.
-		return (this.Contains(rc.m_rectX,rc.m_rectY) || this.Contains(rc.Right,rc.Top) 
-			|| this.Contains(rc.Left,rc.Bottom) || this.Contains(rc.Right,rc.Bottom));
+		// True when rc overlaps or touches this rectangle. Edges are inclusive, as in Contains,
+		// which assumes a non-negative width and height.
+		return ((rc.Left <= this.Right) && (rc.Right >= this.Left) 
+			&& (rc.Top <= this.Bottom) && (rc.Bottom >= this.Top));
 	}
 
 	/// <summary>
