@@ -130,6 +130,7 @@ internal class SeriesPointIndex
 					// We have no match, must append
 					itm = new PointGroup(sd[point].X, _seriesCount);
 					_dataArray.Add(itm);
+					itemCount = _dataArray.Count;
 				}
 
 				// Save the y parameter
