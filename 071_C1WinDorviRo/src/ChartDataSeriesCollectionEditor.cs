@@ -63,6 +63,8 @@ namespace C1.Win.DorviRo
                         this.dataLabelStyleNames.Add(_cdsc[i].m_dlabel.StyleName);
                     }
                 }
+                else
+                    ss = new string[0];
                 C1.Win.DorviRoBase.baseChart cc = _cdsc._parent._chart;
                 // changing_dt is raised around the dialog and lowered after it, so the two must
                 // stay paired; web charts skip both.
@@ -102,8 +104,8 @@ namespace C1.Win.DorviRo
                 if (ss != null)
                 {
                     // Cancel replaces every series with fresh ones loaded from the snapshot. If
-                    // the collection was empty at the start there is no snapshot, and series added
-                    // during editing remain.
+                    // the collection was empty at the start the snapshot is empty, so series added
+                    // during editing are removed.
                     cdsc.Clear();
                     for (int i = 0; i < ss.Length; i++)
                     {
