@@ -1083,6 +1083,7 @@ namespace C1.Win.DorviRo.Designer
 					blue.Width = 2;
 					g.DrawRectangle(blue, rLabel);
 					blue.Dispose();
+					g.Dispose();
 					_prev_dragged_rect = rLabel;
 					return true;
 				}
