@@ -281,13 +281,24 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
 		public void Dispose()
 		{
-			if (m_header != null) m_header.Dispose();
-			if (m_footer != null) m_footer.Dispose();
-			if (m_fontFormeasure != null) m_fontFormeasure.Dispose();
-			if (m_dblBuffer != null) m_dblBuffer.Dispose();
-
 			base.Dispose();
 		}//!Dispose
+
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				if (m_header != null) m_header.Dispose();
+				if (m_footer != null) m_footer.Dispose();
+				if (m_fontFormeasure != null) m_fontFormeasure.Dispose();
+				if (m_dblBuffer != null) m_dblBuffer.Dispose();
+			}
+
+			base.Dispose(disposing);
+		}//!Dispose(bool)
 
         ///  <summary>
 		/// Reset all control properties to their default value.
@@ -376,6 +387,13 @@ namespace C1.Win.DorviRoBase
 			}
  		}
 
+
+		protected override void OnInvalidated(InvalidateEventArgs e)
+		{
+			// Any invalidation makes the double buffer stale.
+			m_dirty = true;
+			base.OnInvalidated(e);
+		}
 
         #region ' UserControlBase Hides '
 
