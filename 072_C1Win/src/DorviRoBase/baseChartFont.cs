@@ -137,7 +137,7 @@ namespace C1.Win.DorviRoBase {
       if (strikeout) {
         b |= System.Drawing.FontStyle.Strikeout;
       }
-      font = new System.Drawing.Font(fontFamily, size, b);
+      font = new System.Drawing.Font(fontFamily, size, b, unit);
     }
   }
 
