@@ -321,7 +321,7 @@ namespace C1.Win.VeldeRix
 			if (_gridX)
 			{
 				if (_type == AxisTypeEnum.AxisY)
-					p2.Set(_view._pointsOrigin[_IX[_iz[0]]].Y, value, _view._pointsOrigin[_IX[_val]].Z);
+					p2.Set(_view._pointsOrigin[_IX[_iz[0]]].X, value, _view._pointsOrigin[_IX[_val]].Z);
 				if (_type == AxisTypeEnum.AxisZ)
 					p2.Set(_view._pointsOrigin[_IX[_iz[0]]].X, _view._pointsOrigin[_IX[_val]].Y, value);
 				p2.Transform(_view._transformation);
@@ -677,7 +677,7 @@ namespace C1.Win.VeldeRix
 						for (value = start; value < _max; value += _majorUnit)
 							DrawValueString(g, pen, axis, textMatrix, flip, increasing, switchDir, value, string.Empty);
 					}
-					if (_minorUnit != 0.0)
+					if (_minorUnit > 0.0)
 					{
 						start = _minorUnit * Math.Ceiling(_min / _minorUnit);
 						for (value = start; value <= _max; value += _minorUnit)

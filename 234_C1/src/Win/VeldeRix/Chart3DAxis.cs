@@ -758,7 +758,7 @@ namespace C1.Win.VeldeRix
 						}
 					}
 
-                    if (_delta2 != 0.0)
+                    if (_delta2 > 0.0)
 					{
 						value = _delta2 *( Math.Ceiling( ( min )/_delta2 )) ;
 						while( value <= max)

@@ -901,7 +901,7 @@ namespace C1.Win.VeldeRix
 						}
 							
 					}
-					if (this.unitMinor != 0)
+					if (this.unitMinor > 0)
 					{
 						// Determine first and last minor tick position
 						st = this.unitMinor * Math.Ceiling(fMinVal / this.unitMinor);
