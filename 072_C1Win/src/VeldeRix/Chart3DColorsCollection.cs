@@ -261,7 +261,7 @@ namespace C1.Win.VeldeRix
 			}
 			set
 			{
-				this.InnerList[i]=value;
+				this.List[i]=value;
 			}
 		}
 
