@@ -191,8 +191,8 @@ namespace C1.Win.VeldeRix
 				if (_numberOfLevels != value && value > 0 && value <= 1000)
 				{
 					_numberOfLevels = value;
-					init();
 					autoDistribution = true;
+					init();
 					NotifyChanges();
 				}
 			}
@@ -540,7 +540,7 @@ namespace C1.Win.VeldeRix
 					if (brush != null)
 					{
 						gr.FillPolygon(brush, _quad1);
-						if (!showLines)
+						if (!showLines && boundary != null)
 						{
 							gr.DrawLine(boundary, _quad1[0].X, _quad1[0].Y, _quad1[3].X, _quad1[3].Y);
 							gr.DrawLine(boundary, _quad1[1].X, _quad1[1].Y, _quad1[2].X, _quad1[2].Y);
@@ -573,7 +573,7 @@ namespace C1.Win.VeldeRix
 					if(brush != null)
 					{
 						gr.FillPolygon(brush, _quad1);
-						if(!showLines)
+						if(!showLines && boundary != null)
 						{
 							gr.DrawLine(boundary, _quad1[0].X, _quad1[0].Y, _quad1[3].X, _quad1[3].Y);
 							gr.DrawLine(boundary, _quad1[1].X, _quad1[1].Y, _quad1[2].X, _quad1[2].Y);
