@@ -334,8 +334,8 @@ namespace C1.Win.VeldeRix
 			get
 			{ 
 				// A single color would make qoef infinite and read past the end of the list; this
-				// guard catches only an empty list.
-				if (List.Count != _count || Colors.Count == 0)
+				// guard catches an empty list and a single color.
+				if (List.Count != _count || Colors.Count < 2)
 				{
 					return false;
 				}
