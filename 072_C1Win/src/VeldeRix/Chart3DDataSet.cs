@@ -1054,6 +1054,7 @@ namespace C1.Win.VeldeRix
 			set
 			{
 				SetFlatValues(Chart3DData.StringToDoubleArray(value));
+				NotifyChanges();
 			}
 		}
 
@@ -1092,6 +1093,8 @@ namespace C1.Win.VeldeRix
 						k++;
 					}
 				}
+			PropsValid = false;
+			PointsValid = false;
 		}
 		#endregion
 

@@ -761,6 +761,7 @@ namespace C1.Win.VeldeRix
             set
             {
                 this.SetFlatData(Chart3DData.StringToDoubles(value));
+                this.NotifyChanges();
             }
 		}
 
@@ -782,8 +783,8 @@ namespace C1.Win.VeldeRix
             return array;
         }
         /// <summary>
-        /// Shorter input leaves the remaining cells unchanged, and extra values are ignored. No
-        /// notification or flag reset is done.
+        /// Shorter input leaves the remaining cells unchanged, and extra values are ignored. The
+        /// point and range caches are marked for a rebuild.
         /// </summary>
         internal void SetFlatData(double[] vals)
         {
@@ -803,6 +804,8 @@ namespace C1.Win.VeldeRix
                     }
                 }
             }
+            this.syncNeeded = false;
+            this.pointsStale = false;
         }
 
 		public override double MinZ
