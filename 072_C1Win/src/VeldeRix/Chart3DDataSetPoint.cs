@@ -127,8 +127,8 @@ namespace C1.Win.VeldeRix
 			}
 			Chart3DPointSeries ser = SeriesCollection[nSeries];
 
-			// Sized from the series' current point count, not from pnts. pnts must therefore be at
-			// least that long, and the series array is not replaced.
+			// Sized from the series' current point count and the length of pnts. The series array
+			// is replaced below.
 			NewSize = OldSize - ser.PointCount + pnts.Length;
 
 			ScenePoint[] datapnts = new ScenePoint[NewSize];
@@ -147,7 +147,7 @@ namespace C1.Win.VeldeRix
 				}
 			}
 
-			for(i=0;i<ser.PointCount;i++)
+			for(i=0;i<pnts.Length;i++)
 			{
 				datapnts[i+index] = new ScenePoint(pnts[i]);
 				datapnts[i+index].tieBreak = nSeries;
@@ -155,6 +155,7 @@ namespace C1.Win.VeldeRix
 			}
 
 			PointArray = datapnts;
+			ser.points = pnts;
 			PropsValid = false;
 		}
 
