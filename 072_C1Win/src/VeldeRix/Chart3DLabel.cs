@@ -629,7 +629,7 @@ namespace C1.Win.VeldeRix
 				base.Draw(g, r);
 
 				// draw offset lines if there is an offset
-				if (m_connected && m_offset!=0 && ! m_offsetPoints.Equals(Point.Empty))
+				if (m_connected && m_offset!=0 && ! m_offsetPoints[0].Equals(Point.Empty))
 				{
 					Pen pen = new Pen(this.Style.ForeColor);
 					g.DrawLine(pen, m_offsetPoints[0], m_offsetPoints[1]);

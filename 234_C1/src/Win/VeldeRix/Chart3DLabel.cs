@@ -680,7 +680,7 @@ namespace C1.Win.VeldeRix
 				if (this.successfulAutoposition)
 				{
 					base.Draw(g, r);
-					if (m_connected && this.m_offset != 0 && !this.m_connectorPoints.Equals(Point.Empty))
+					if (m_connected && this.m_offset != 0 && !this.m_connectorPoints[0].Equals(Point.Empty))
 					{
 						Pen pen = new Pen(this.Style.ForeColor);
 						g.DrawLine(pen, this.m_connectorPoints[0], this.m_connectorPoints[1]);
