@@ -216,8 +216,9 @@ namespace C1.Win.VeldeRix
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void NotifyChanges()
 		{
-			// This throws when the labels were made without a chart.
-			VeldeRix.Invalidate();
+			// Nothing is invalidated when the labels were made without a chart.
+			if (VeldeRix != null)
+				VeldeRix.Invalidate();
 		}
 
 
