@@ -208,13 +208,13 @@ namespace C1.Win.VeldeRix
 			// Add and Insert initialize the label, and then OnInsert initializes it again. The
 			// second pass finds the name and style already set.
 			InitializeLabel(label);
-			return InnerList.Add(label);
+			return List.Add(label);
 		}
 
 		public void Insert(int index, Chart3DLabel label)
 		{
 			InitializeLabel(label);
-			InnerList.Insert(index, label);
+			List.Insert(index, label);
 		}
 
 		public int Add(string text)
