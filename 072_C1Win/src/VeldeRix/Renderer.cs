@@ -185,7 +185,7 @@ namespace C1.Win.VeldeRix
 
 			for (int i=0;i<3;i++)
 			{
-				sides[i].Depth=-float.MaxValue; 
+				sides[i].Depth=float.MaxValue; 
 				sides[i].Index=0;
 
 				for (int j=0;j<4;j++) 
