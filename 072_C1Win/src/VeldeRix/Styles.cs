@@ -17,10 +17,11 @@ namespace C1.Win.VeldeRix
 		// the actual style (internal)
 		internal C1.Win.DorviRoBase.baseChartStyle BaseStyle;
 		/// <summary>
-		/// Created once per Border and shares its base style, so every Rounding read or write goes
+		/// Created per base style and shares it, so every Rounding read or write goes
 		/// through to the same underlying border.
 		/// </summary>
 		Rounding ruond;
+		C1.Win.DorviRoBase.baseChartStyle ruondBase;
 
 		/// <summary>
 		/// The wrapper holds no values of its own; every property below reads and writes the base
@@ -30,6 +31,7 @@ namespace C1.Win.VeldeRix
 		{
 			BaseStyle = style;
 			ruond = new Rounding(BaseStyle);
+			ruondBase = BaseStyle;
 		}
 
 		/// <summary>Gets or sets the border style</summary>
@@ -61,7 +63,7 @@ namespace C1.Win.VeldeRix
 		/// <summary>Gets the border rounding.</summary>
 		[C1Description("Gets the border rounding."), RefreshProperties(RefreshProperties.Repaint)]
 		public Rounding Rounding { 
-            get{ return ruond; }		
+            get{ if (ruondBase != BaseStyle) { ruond = new Rounding(BaseStyle); ruondBase = BaseStyle; } return ruond; }		
 		}
 	}
     /// <summary>
