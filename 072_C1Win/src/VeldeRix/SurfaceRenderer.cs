@@ -587,8 +587,15 @@ namespace C1.Win.VeldeRix
 				}
 				// The 3D point keeps the exact 2D crossing as its projection so that the split
 				// edges meet on screen.
-				result.ProjectedX = crossing.X;
-				result.ProjectedY = crossing.Y;
+				if (result != null)
+				{
+					result.ProjectedX = crossing.X;
+					result.ProjectedY = crossing.Y;
+				}
+				else
+				{
+					mode = SplitMode.Unsplit;
+				}
 			}
 			return result;
 		}
