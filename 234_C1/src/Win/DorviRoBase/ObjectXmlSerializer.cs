@@ -158,7 +158,12 @@ namespace C1.Win.DorviRoBase
 
             XmlQualifiedName[] qualifiedNames = namespaces.ToArray();
             for (int i = 0; i < qualifiedNames.Length; i++)
-                xmlWriter.WriteAttributeString("xmlns", qualifiedNames[i].Name.Remove(0, 6), null, qualifiedNames[i].Namespace);
+            {
+                string prefix = qualifiedNames[i].Name;
+                if (prefix.StartsWith("xmlns:"))
+                    prefix = prefix.Remove(0, 6);
+                xmlWriter.WriteAttributeString("xmlns", prefix, null, qualifiedNames[i].Namespace);
+            }
         }
 
         private bool ShouldBeSerialized(object[] attributes)
@@ -671,14 +676,15 @@ namespace C1.Win.DorviRoBase
                                     else
                                     {
                                         // there is no such property and we move to the next element.
-                                        int cnt = 1; // count of the not serialized inner elements to skip them.
-                                        while (xmlReader.Read())
+                                        int cnt = xmlReader.IsEmptyElement ? 0 : 1; // count of the not serialized inner elements to skip them.
+                                        while (cnt > 0 && xmlReader.Read())
                                         {
                                             nodeType = xmlReader.NodeType;
                                             switch (nodeType)
                                             {
                                                 case XmlNodeType.Element:
-                                                    cnt++;
+                                                    if (!xmlReader.IsEmptyElement)
+                                                        cnt++;
                                                     break;
                                                 case XmlNodeType.EndElement:
                                                     cnt--;

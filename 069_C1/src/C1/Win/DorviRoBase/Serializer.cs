@@ -274,7 +274,12 @@ namespace C1.Win.DorviRoBase
 			// XmlQualifiedName[0] == namespace:prefix
 			XmlQualifiedName[] nss = namespaces.ToArray();
 			for (int i=0; i<nss.Length; i++)
-				writer.WriteAttributeString("xmlns", nss[i].Name.Remove(0, 6), null, nss[i].Namespace);
+			{
+				string prefix = nss[i].Name;
+				if (prefix.StartsWith("xmlns:"))
+					prefix = prefix.Remove(0, 6);
+				writer.WriteAttributeString("xmlns", prefix, null, nss[i].Namespace);
+			}
 		}
 		#endregion
 				
@@ -866,13 +871,14 @@ namespace C1.Win.DorviRoBase
 							else
 							{
 								// skip not deserializable child element
-								int level = 1;
-								while (reader.Read())
+								int level = reader.IsEmptyElement ? 0 : 1;
+								while (level > 0 && reader.Read())
 								{
 									switch (reader.NodeType)
 									{
 										case XmlNodeType.Element:
-											level++;
+											if (!reader.IsEmptyElement)
+												level++;
 											break;
 										case XmlNodeType.EndElement:
 											level--;

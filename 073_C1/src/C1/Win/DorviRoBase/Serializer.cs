@@ -82,7 +82,7 @@ namespace C1.Win.DorviRoBase
 			ms.Flush();
 			ms.Seek(0, SeekOrigin.Begin);
 			Image i = Image.FromStream(ms);
-			ms.Close();
+			// the stream must stay open for the lifetime of the image
 			return i;
 		}
 
@@ -312,7 +312,14 @@ namespace C1.Win.DorviRoBase
 			{
 				XmlQualifiedName[] qnames = namespaces.ToArray();
 				for (int i=0; i < qnames.Length; i++)
-					writer.WriteAttributeString ("xmlns", qnames[i].Name.Remove(0, 6), null, qnames[i].Namespace);
+				{
+					string prefix = qnames[i].Name;
+					if (prefix.StartsWith("xmlns:"))
+					{
+						prefix = prefix.Remove(0, 6);
+					}
+					writer.WriteAttributeString ("xmlns", prefix, null, qnames[i].Namespace);
+				}
 			}
 
 		}
@@ -922,15 +929,18 @@ namespace C1.Win.DorviRoBase
 							else
 							{
 								// bad tag name, ignore everything else
-								int eleCount = 1;
+								int eleCount = reader.IsEmptyElement ? 0 : 1;
 
-								while (reader.Read())
+								while (eleCount > 0 && reader.Read())
 								{
 									switch (reader.NodeType)
 									{
 										case XmlNodeType.Element:
 										{
-											eleCount++;
+											if (!reader.IsEmptyElement)
+											{
+												eleCount++;
+											}
 										}
 										break;
 										case XmlNodeType.EndElement:
