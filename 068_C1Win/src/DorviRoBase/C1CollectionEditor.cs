@@ -180,16 +180,12 @@ namespace C1.Win.DorviRoBase
 			if(ilist != null)
 			{
 				int count = ilist.Count;
-				// Items that are not ICloneable leave a null slot. RestoreItems skips null slots,
-				// so such items are dropped on restore.
+				// Items that are not ICloneable are saved as they are, so restore puts them back.
 				m_objs = new object[ilist.Count];
 				for(int i = 0; i < count; i++)
 				{
 					var icloneable = ilist[i] as ICloneable;
-					if(icloneable != null)
-					{
-						m_objs[i] = icloneable.Clone();
-					}
+					m_objs[i] = icloneable != null ? icloneable.Clone() : ilist[i];
 				}
 			}
 			else

@@ -146,8 +146,8 @@ namespace C1.Win.DorviRoBase
 		}
 
         /// <summary>
-        /// Only ICloneable items are copied; other positions stay null and RestoreItems skips them,
-        /// so those items are lost on restore.
+        /// Only ICloneable items are copied; other items are saved as they are, so restore puts
+        /// them back.
         /// </summary>
         protected virtual void SaveItems(object value)
         {
@@ -160,8 +160,7 @@ namespace C1.Win.DorviRoBase
                 for (int i = 0; i < n; i++)
                 {
                     ICloneable c = l[i] as ICloneable;
-                    if(c != null)
-                        m_objs[i] = c.Clone();
+                    m_objs[i] = c != null ? c.Clone() : l[i];
                 }
             }
             else

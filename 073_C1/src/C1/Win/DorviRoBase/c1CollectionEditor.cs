@@ -153,7 +153,7 @@ namespace C1.Win.DorviRoBase
 				for(int i=0; i<cnt; i++)
 				{
 					ICloneable item = list[i] as ICloneable;
-					if(item!=null) m_objs[i] = item.Clone();
+					m_objs[i] = item!=null ? item.Clone() : list[i];
 				}
 			}
 			else
