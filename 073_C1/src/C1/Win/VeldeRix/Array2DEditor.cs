@@ -99,8 +99,15 @@ namespace C1.Win.VeldeRix
 		/// </summary>
 		internal void CommitChanges()
 		{
-			// Accepts the table rows' pending changes; edits are not forced out of the grid's edit
-			// box.
+			// Ends the grid's current cell edit, then accepts the table rows' pending changes.
+			if (dataGrid1.DataSource != null && dataGrid1.TableStyles.Count > 0)
+			{
+				DataGridCell cell = dataGrid1.CurrentCell;
+				GridColumnStylesCollection styles = dataGrid1.TableStyles[0].GridColumnStyles;
+				if (cell.ColumnNumber >= 0 && cell.ColumnNumber < styles.Count)
+					dataGrid1.EndEdit(styles[cell.ColumnNumber], cell.RowNumber, false);
+				dataGrid1.BindingContext[dataGrid1.DataSource].EndCurrentEdit();
+			}
 			dataTable.AcceptChanges();
 		}
 		#endregion
