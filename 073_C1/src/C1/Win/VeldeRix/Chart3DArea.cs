@@ -502,7 +502,7 @@ namespace C1.Win.VeldeRix
                             DrawSegment(graphics, lineStyle, points[index].Weight(), points[index].Scale(), nextPoint.Weight(), nextPoint.Scale());
                         }
 
-                        DrawSymbol(graphics, group, points[index], symbol, dataSet.GetSStyleByHash(points[index].Priority), lineStyle, dataSet.SymbolStyle.Size, vector.Z, useContourData);
+                        DrawSymbol(graphics, group, points[index], symbol, dataSet.GetSStyleByHash(points[index].Priority), lineStyle, dataSet.SymbolStyle.Size, points[index].PosZ(), useContourData);
                         break;
 
                     case Chart3DTypeEnum.Bar:
