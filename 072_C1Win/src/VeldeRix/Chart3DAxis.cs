@@ -672,9 +672,9 @@ namespace C1.Win.VeldeRix
 					if (_majorUnit != 0.0)
 					{
 						// Labels start at the first multiple of the unit at or above _min; _max
-						// itself gets no major label, while minor ticks include it.
+						// itself gets a major label, as minor ticks do.
 						start = _majorUnit * Math.Ceiling(_min / _majorUnit);
-						for (value = start; value < _max; value += _majorUnit)
+						for (value = start; value <= _max; value += _majorUnit)
 							DrawValueString(g, pen, axis, textMatrix, flip, increasing, switchDir, value, string.Empty);
 					}
 					if (_minorUnit > 0.0)

@@ -748,10 +748,10 @@ namespace C1.Win.VeldeRix
                     if (_delta != 0.0)
 					{
                         // The first major label is the smallest multiple of _delta not below min.
-                        // For example, min -1.3 with step 0.5 starts at -1.0. Labels stop before
-                        // max, but minor ticks below include max.
+                        // For example, min -1.3 with step 0.5 starts at -1.0. Labels include
+                        // max, as the minor ticks below do.
                         value = _delta * (Math.Ceiling((min) / _delta));
-						while( value < max)
+						while( value <= max)
 						{
 							drawLabel( g , pen , transform , labelTransform , isUp , mirrored , flip , value , string.Empty );
 							value += _delta;

@@ -892,9 +892,9 @@ namespace C1.Win.VeldeRix
 							
 						// Draw major ticks
 						fp = st;
-						// The strict comparison leaves out a major tick and label exactly at the
-						// maximum. The minor loop below uses <= instead.
-						while (fp < fMaxVal) 
+						// The comparison includes a major tick and label exactly at the
+						// maximum, as the minor loop below does.
+						while (fp <= fMaxVal) 
 						{
 							drawTickAnnot(g, p, start, mrot, flipSide, flip_text, flip_tick, fp, String.Empty);
 							fp += this.unitMajor;
