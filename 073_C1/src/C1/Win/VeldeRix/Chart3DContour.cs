@@ -157,10 +157,10 @@ namespace  C1.Win.VeldeRix
 					value > 0  && value <= 1000)
 				{
 					_numberOfLevels = value;
-					Update();
 					// Setting NumLevels switches back to automatic levels, discarding a manual
 					// distribution on the next update.
 					autoLevels = true;
+					Update();
 					NotifyChanges();
 				}
 			}
@@ -610,7 +610,7 @@ namespace  C1.Win.VeldeRix
 			if(_contourLevels.Count == 0)
 				return str;
 
-			int contPrec = CalculateValuePrecision();
+			int contPrec = Math.Max(CalculateValuePrecision(), -1);
 			int contLen = CalculateValueStringLength(contPrec,fmt);
 			double d;
 
