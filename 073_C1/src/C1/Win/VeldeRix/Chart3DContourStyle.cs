@@ -522,7 +522,7 @@ namespace C1.Win.VeldeRix
 		public Color this[int i]
 		{
 			get{	return (Color)this.InnerList[i]; }
-			set{this.InnerList[i] = value;}
+			set{this.List[i] = value;}
 		}
 		#endregion
 
