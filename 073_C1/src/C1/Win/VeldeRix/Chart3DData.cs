@@ -1164,6 +1164,7 @@ namespace C1.Win.VeldeRix
 				Chart3DDataSetPoint data = new Chart3DDataSetPoint();
 				int seriesCount = int.Parse(localFileData[1].ToString(), CultureInfo.InvariantCulture);
 				double hole = double.Parse(localFileData[2].ToString(), CultureInfo.InvariantCulture);
+				data.Hole = hole;
 
 				int index = 3;
 				for(int i = 0;i < seriesCount; i++)
