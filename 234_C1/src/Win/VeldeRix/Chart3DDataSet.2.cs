@@ -219,15 +219,16 @@ namespace C1.Win.VeldeRix
 			set
 			{
 				// Keeps the delta array the same length as the column count. Existing entries are
-				// kept, and new trailing entries copy entry 0. For {0, 2, 4} grown to 5, the
-				// result is {0, 2, 4, 0, 0}. Zero or negative counts leave the array unchanged.
+				// kept, and new trailing entries copy entry 0, or the previous gap (1 for the first)
+				// when entry 0 is zero. For {0, 2, 4} grown to 5, the result is {0, 2, 4, 4, 4}.
+				// Zero or negative counts leave the array unchanged.
 				if (value != CountX && value > 0)
 				{
 					double[] nd = (double[])Array.CreateInstance(typeof(double), value);
 					for (int i = 0; i < nd.Length; i++)
 						if (_columnDeltaArray != null && i < _columnDeltaArray.Length)
 							nd[i] = _columnDeltaArray[i];
-						else nd[i] = nd[0];
+						else nd[i] = i == 0 || nd[0] > 0 ? nd[0] : (i > 1 ? nd[i - 1] : 1);
 					_columnDeltaArray = nd;
 				}
 				base.CountX = value;
@@ -249,7 +250,7 @@ namespace C1.Win.VeldeRix
 					for (int i = 0; i < nd.Length; i++)
 						if (_rowDeltaArray != null && i < _rowDeltaArray.Length)
 							nd[i] = _rowDeltaArray[i];
-						else nd[i] = nd[0];
+						else nd[i] = i == 0 || nd[0] > 0 ? nd[0] : (i > 1 ? nd[i - 1] : 1);
 					_rowDeltaArray = nd;
 				}
 				base.CountY = value;

@@ -217,15 +217,15 @@ namespace C1.Win.VeldeRix
             {
                 if (value != CountX && value > 0)
                 {
-                    // When the count grows, new entries copy entry 0. Entry 0 is assigned on the
-                    // first pass, before anything reads cArray[0].
+                    // When the count grows, new entries copy entry 0, or the previous gap (1 for the
+                    // first) when entry 0 is zero. Entry 0 is assigned on the first pass, before anything reads cArray[0].
                     double[] cArray = (double[])Array.CreateInstance(typeof(double), value);
                     for (int i = 0; i < cArray.Length; i++)
                     {
                         if (irregularColumnDelta != null && i < irregularColumnDelta.Length)
                             cArray[i] = irregularColumnDelta[i];
                         else
-                            cArray[i] = cArray[0];
+                            cArray[i] = i == 0 || cArray[0] > 0 ? cArray[0] : (i > 1 ? cArray[i - 1] : 1);
                     }
                     irregularColumnDelta = cArray;
                 }
@@ -249,7 +249,7 @@ namespace C1.Win.VeldeRix
                         if (irregularRowDelta != null && i < irregularRowDelta.Length)
                             cArray[i] = irregularRowDelta[i];
                         else
-                            cArray[i] = cArray[0];
+                            cArray[i] = i == 0 || cArray[0] > 0 ? cArray[0] : (i > 1 ? cArray[i - 1] : 1);
                     }
                     irregularRowDelta = cArray;
                 }
