@@ -1257,6 +1257,7 @@ namespace C1.Win.VeldeRix
 				arr[i + j].Index = i;
 			}
 			pointData = arr;
+			series.points = px;
 			syncNeeded = false;
 		}
 
@@ -1463,6 +1464,7 @@ namespace C1.Win.VeldeRix
 				p.PosX = value.X;
 				p.PosY = value.Y;
 				p.PosZ = value.Z;
+				SeriesCollection[ser].points[num] = value;
 				// Editing a point can move the ranges, so they are recomputed on next access.
 				syncNeeded = false;
 				NotifyChanges();

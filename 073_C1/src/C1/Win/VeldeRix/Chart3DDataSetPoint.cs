@@ -675,14 +675,14 @@ namespace C1.Win.VeldeRix
 			for( i=0; i < data.Length; i ++)
 			{
 				// The replaced series' points are moved to the end, so the flat array is no longer
-				// grouped by series offset. The series' own points array and pointOffset are not
-				// updated here.
+				// grouped by series offset. The series' pointOffset is not updated here.
 				tmp[i + used] = new DepthSortedPoint( data[i]);
 				tmp[i + used].Priority = ser;
 				tmp[i + used].Order(i);
 			}
 
 			Points = tmp;
+			aser.points = data;
 			NeedsRefresh = false;
 		}
 
@@ -909,6 +909,7 @@ namespace C1.Win.VeldeRix
 			set
 			{
 				GetPoint(ser, num).Point = value;
+				seriesList[ser].points[num] = value;
 				NeedsRefresh = false;
 				NotifyChanges();
 			}
