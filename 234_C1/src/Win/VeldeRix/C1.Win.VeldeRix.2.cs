@@ -214,10 +214,12 @@ namespace C1.Win.VeldeRix
 		public int Add(Chart3DLabel label)
 		{
 			// Preparing before the add lets the name search skip the new label itself. Going
-			// through InnerList skips OnInsert and OnInsertComplete, so no repaint is requested
+			// through InnerList skips OnInsert and OnInsertComplete, so the repaint is requested
 			// here.
 			PrepareLabel(label);
-			return InnerList.Add(label);
+			int index = InnerList.Add(label);
+			NotifyChanges();
+			return index;
 		}
 
 		/// <summary>
@@ -229,6 +231,7 @@ namespace C1.Win.VeldeRix
 		{
 			PrepareLabel(label);
 			InnerList.Insert(index, label);
+			NotifyChanges();
 		}
 
 		/// <summary>

@@ -189,13 +189,16 @@ namespace C1.Win.VeldeRix
 			InitializeLabel(label);
 			// Add goes through InnerList, so OnInsert does not run and initialization happens only
 			// once.
-			return this.InnerList.Add(label);
+			int index = this.InnerList.Add(label);
+			NotifyChanges();
+			return index;
 		}
 
 		public void Insert(int index, Chart3DLabel label)
 		{
 			InitializeLabel(label);
 			this.InnerList.Insert(index, label);
+			NotifyChanges();
 		}
 
 		public int Add(string text)
