@@ -226,11 +226,11 @@ internal class BarRenderer
 			}
 			this.corners[i].Transform(this.view.aw);
 		}
-		// Each face's depth is the minimum of its corner distances. Starting from -MaxValue,
-		// though, the comparison never lowers it.
+		// Each face's depth is the minimum of its corner distances. Starting from MaxValue,
+		// the comparison lowers it to the nearest corner.
 		for(int n = 0 ;n < 3 ; n++)
 		{
-			this.visibleFaces[n].Depth = - float.MaxValue;
+			this.visibleFaces[n].Depth = float.MaxValue;
 			this.visibleFaces[n].EdgeMask = 0;
 			for(int i = 0 ;i < 4 ;i++)
 			{
