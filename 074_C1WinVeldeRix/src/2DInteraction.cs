@@ -704,7 +704,7 @@ namespace C1.Win.VeldeRix
 		}
 
 		public MouseMoveEventMap(Keys modifiers, ActionEnum action)
-			: base(InteractiveEventTypeEnum.MouseMove, modifiers, action)
+			: base(InteractiveEventTypeEnum.MouseMove, MouseButtons.Left, modifiers, action)
 		{
 		}
 		public MouseMoveEventMap(ActionEnum action)
