@@ -89,7 +89,7 @@ namespace C1.Win.VeldeRix.Designer
 		{
 			// In the designer, the click is dropped when the host refuses the component change, so
 			// no edit starts.
-			if(!m_isweb && !_designer.TryRaiseComponentChanging())
+			if(!m_isweb && _designer!=null && !_designer.TryRaiseComponentChanging())
 				return;
 			_toolTip.Text = "";
 
