@@ -131,8 +131,10 @@ namespace App.Util
 		public static extern bool DrawFrameControl(nint hDC, ref BoundsRect rect, uint type, uint state);
 		[DllImport("kernel32.dll", EntryPoint = "LoadLibrary", CharSet = CharSet.Auto)]
 		public static extern nint LoadLibrary(string fileName);
-		[DllImport("kernel32.dll", EntryPoint = "CreateWindow", CharSet = CharSet.Auto)]
-		public static extern nint CreateWindow(string className, string windowName, uint style, int x, int y, int width, int height, nint hwndParent, nint hMenu, nint hInstance, nint param);
+		public static nint CreateWindow(string className, string windowName, uint style, int x, int y, int width, int height, nint hwndParent, nint hMenu, nint hInstance, nint param)
+		{
+			return CreateWindowEx(0u, className, windowName, style, x, y, width, height, hwndParent, hMenu, hInstance, param);
+		}
 		[DllImport("user32.dll", EntryPoint = "CreateWindowEx", CharSet = CharSet.Auto)]
 		public static extern nint CreateWindowEx(uint exStyle, string className, string windowName, uint style, int x, int y, int width, int height, nint hwndParent, nint hMenu, nint hInstance, nint param);
 		[DllImport("user32.dll", EntryPoint = "DestroyWindow", CharSet = CharSet.Auto)]
@@ -503,8 +505,7 @@ namespace App.Util
 			// The limit passed is the marshalled size of the struct as declared here. Adding or
 			// reordering fields in OutlineMetricInfo changes both the limit and where GDI writes
 			// each value.
-			GetOutlineTextMetrics(hdc, (uint)Marshal.SizeOf((object)metrics), ref metrics);
-			return true;
+			return GetOutlineTextMetrics(hdc, (uint)Marshal.SizeOf((object)metrics), ref metrics) != 0;
 		}
 
 		//r, g, b
@@ -1598,7 +1599,7 @@ namespace App.Util
 			public const int PrintClient = 792;
 			public const int AppCommand = 793;
 			public const int ThemeChanged = 794;
-			public const int ClipboardUpdate = 795;
+			public const int ClipboardUpdate = 797;
 			public const int HandheldFirst = 856;
 			public const int HandheldLast = 863;
 			public const int AfxFirst = 864;
@@ -2238,7 +2239,7 @@ namespace App.Util
 					fontCollection = IntPtr.Zero;
 					return 0;
 				}
-				return DeletePrivateFontCollection(out fontCollection);
+				return NewPrivateFontCollection(out fontCollection);
 			}
 		}
 
