@@ -83,13 +83,14 @@ namespace C1.Win.CalviNix
 
 		public void PositionWindow(Point topLeft, Size size) {
 			this.Visible = true;
-			// The flag is raised only for the SetWindowPos call and cleared again afterwards.
+			// The flag is raised for the SetWindowPos call and put back to its earlier value afterwards.
+			bool wasShown = this.adornerInvalidating;
 			this.adornerInvalidating = true;
 			// 0x0080 is SWP_SHOWWINDOW, so the window is shown as it moves; a zero insert-after
 			// handle places it at the top of the z-order.
 			NativeMethods.SetWindowPos(this.Handle, IntPtr.Zero, 
 				               topLeft.X, topLeft.Y, size.Width, size.Height, 0x0080);
-			this.adornerInvalidating = false;
+			this.adornerInvalidating = wasShown;
 		}
 
         #endregion // PositionWindow
