@@ -1129,6 +1129,12 @@ namespace C1.Win.CalviNix
 
 			// allow this object to do some processing (ie. don't do upon initialization)
 			m_canProcessEvents = true;
+
+			// show the commands of the category selected above.
+			if (m_categoriesList.SelectedIndex >= 0)
+			{
+				OnCategoriesListSelectedIndexChanged(m_categoriesList, EventArgs.Empty);
+			}
 		}
 
 		/// <summary>
@@ -1332,11 +1338,11 @@ namespace C1.Win.CalviNix
 		// when "Image And Text" is checked
 		private void OnTextAndImageCheckedChanged(object sender, System.EventArgs e)
 		{
-			if (!m_canProcessEvents) return;
-
 			// Layout only matters when both text and image are shown. The layout group is disabled
 			// for the other two looks.
 			this.m_grpButtonLayout.Enabled = this.m_textAndImage.Checked;
+			if (!m_canProcessEvents) return;
+
 			if (this.m_textAndImage.Checked)
 			{
 				// Horizontal and vertical bars have separate look and layout settings. Only the
