@@ -466,17 +466,17 @@ internal class MainMenuAddIn : BarAddIn
 			CalviNixLink cl = _bar.CommandLinks[pos];
 			if (CalviNixLink.IsDisplayable(cl))
 			{
-				// Links from the "More" index on are not sized; with bSetAllLinksLayout, only the
-				// link at that index has its nested control cleared.
-				if (_hasMore && pos == _moreIndex)
+				// Links from the "More" index on are not sized; they lose their bounds and, with
+				// bSetAllLinksLayout, their nested controls are cleared.
+				if (_hasMore && pos >= _moreIndex)
 				{
-					if (!bSetAllLinksLayout)
+					cl.SetBounds(Rectangle.Empty);
+					if (bSetAllLinksLayout)
 					{
-						break;
+						// clear layout of other:
+						cl.PositionNestedControl(Rectangle.Empty);
 					}
-					// clear layout of other:
-					cl.PositionNestedControl(Rectangle.Empty);
-					break;
+					continue;
 				}
 
 				Size szXPCommand =

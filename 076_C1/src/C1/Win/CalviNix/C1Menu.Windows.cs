@@ -475,11 +475,12 @@ namespace C1.Win.CalviNix
                 {
                     // Links from the overflow index on now live in the "More" menu. They are left
                     // out of the main bar and, when showing, their hosted controls are moved off.
-                    if (_lastColumnIsIncomplete && i == _cachedBottomBarHeight)
+                    if (_lastColumnIsIncomplete && i >= _cachedBottomBarHeight)
                     {
+                        link.SetBounds(Rectangle.Empty);
                         if (showBottomBarElements)
                             link.PositionControl(Rectangle.Empty);
-                        break;
+                        continue;
                     }
                     link.SetSize(link.Bounds.Width, linkHeight);
                 }
