@@ -317,9 +317,11 @@ namespace C1.Win.CalviNix
         {
             C1ToolBar tb = new C1ToolBar(true);
 
-            // The generated name uses the current toolbar count, so after a removal it can repeat
-            // a name already in use.
-            tb.Name = "_cust_" + toolBarsTop.Count.ToString();
+            // The generated name starts from the current toolbar count and skips any name already
+            // in use.
+            int n = toolBarsTop.Count;
+            while (IsToolBarNameUsed("_cust_" + n.ToString())) n++;
+            tb.Name = "_cust_" + n.ToString();
             tb.Text = text;
             if (!backColor.IsEmpty) tb.BackColor = backColor;
             if (!foreColor.IsEmpty) tb.ForeColor = foreColor;
@@ -335,6 +337,13 @@ namespace C1.Win.CalviNix
 
             ((ICommandBarHost)tb).c(true);
             toolBarsTop.Add(tb);
+        }
+
+        private bool IsToolBarNameUsed(string name)
+        {
+            foreach (C1ToolBar b in toolBarsTop)
+                if (b.Name == name) return true;
+            return false;
         }
 
         public void RenameToolBar(int index, string name)

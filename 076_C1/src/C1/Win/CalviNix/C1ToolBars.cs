@@ -415,9 +415,10 @@ namespace C1.Win.CalviNix
 		public void AddCustomToolBar(string text, Color backcolor, Color forecolor, Font font)
 		{
 			C1ToolBar bar = new C1ToolBar();
-			// Names derive from the current count, so after a removal a new bar can get a name
-			// already in use: with two bars, removing index 0 and adding gives "_cust_1" again.
-			bar.Name = "_cust_" + _toolBars.Count.ToString();
+			// Names start from the current count and skip any name already in use.
+			int n = _toolBars.Count;
+			while (IsToolBarNameUsed("_cust_" + n.ToString())) n++;
+			bar.Name = "_cust_" + n.ToString();
 			bar.Text = text;
 			// apply properties
 			if (!backcolor.IsEmpty) bar.BackColor = backcolor;
@@ -432,6 +433,15 @@ namespace C1.Win.CalviNix
 			// finally set this bar to customization mode
 			((IBarHost)bar).CustomizeMode = true;
 			_toolBars.Add(bar);
+		}
+		private bool IsToolBarNameUsed(string name)
+		{
+			ArrayList bars = new ArrayList();
+			_holder.CollectToolBars(bars);
+			bars.AddRange(_toolBars);
+			foreach (C1ToolBar b in bars)
+				if (b != null && b.Name == name) return true;
+			return false;
 		}
 		/// <summary>
 		/// Modify toolbar's title.
