@@ -1864,7 +1864,7 @@ namespace C1.Win.CalviNix
 				ChildOrder cr = comparable as ChildOrder;
 
 				// Docks holding docking tabs sort first and therefore get lower indices. Among
-				// docks of the same kind, vertical ones come before horizontal ones, so horizontal
+				// the remaining docks, vertical ones come before horizontal ones, so horizontal
 				// docks take the outer positions and span the full width.
 				if (Dock.ContentKind == cr.Dock.ContentKind)
 				{
@@ -1874,7 +1874,7 @@ namespace C1.Win.CalviNix
 				{
 					result = -1;
 				}
-				else
+				else if (cr.Dock.ContentKind == DockContentKind.DockingTabs)
 				{
 					result = 1;
 				}
