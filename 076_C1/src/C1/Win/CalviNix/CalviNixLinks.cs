@@ -555,7 +555,15 @@ namespace C1.Win.CalviNix
 			get{ return(base[idx] as CalviNixLink); }
 			set
 			{
-				 AddCommandInMenu (value);
+				if (value == null || base[idx] != value)
+				{
+					// A link taken out of an earlier slot of this list moves the later slots down
+					// by one, idx with them.
+					int oldIndex = IndexOf(value);
+					AddCommandInMenu (value);
+					if (oldIndex >= 0 && oldIndex < idx)
+						idx--;
+				}
 				
 				base[idx]= value;
 				
