@@ -39,13 +39,13 @@ namespace C1.Win.CalviNix
 					r = q;
 					if (H < 0.0F)
 					{
-						b = V;
-						g = b - H * (q - V);
+						g = V;
+						b = g - H * (q - V);
 					}
 					else
 					{
-						g = V;
-						b = H * (q - V) + g;
+						b = V;
+						g = H * (q - V) + b;
 					}
 				}
 				else if (H < 3.0F)
