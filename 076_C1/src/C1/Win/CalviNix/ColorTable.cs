@@ -469,7 +469,7 @@ namespace C1.Win.CalviNix
 			// Different colour, bounds and direction sets can hash to the same key and share a
 			// brush. The key also shares the solid-brush table, so a gradient and a solid brush
 			// can collide too.
-			int key = backColor.GetHashCode() ^ backColorTo.GetHashCode() ^ bounds.GetHashCode() ^ HorzGradient.GetHashCode();
+			int key = unchecked(backColor.GetHashCode() * 31) ^ backColorTo.GetHashCode() ^ bounds.GetHashCode() ^ HorzGradient.GetHashCode();
 			Brush b = _brushTable[key] as Brush;
 			if (b == null)
 			{
