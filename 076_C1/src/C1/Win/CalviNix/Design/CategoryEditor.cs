@@ -51,6 +51,18 @@ namespace C1.Win.CalviNix.Design
 			lst.Click += new EventHandler(OnListBoxClick);
 
 			CalviNix command = context.Instance as CalviNix;
+			if (command == null)
+			{
+				object[] instances = context.Instance as object[];
+				if (instances != null && instances.Length > 0)
+				{
+					command = instances[0] as CalviNix;
+				}
+				if (command == null)
+				{
+					return value;
+				}
+			}
 			// With no owning holder there is nothing to list, so null is returned instead of the
 			// current value.
 			CalviNixHolder owner = command.Owner;

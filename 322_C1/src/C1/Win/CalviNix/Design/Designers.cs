@@ -424,9 +424,18 @@ internal class CategoryEditor : UITypeEditor
             System.Windows.Forms.ListBox lb = new System.Windows.Forms.ListBox();
             lb.Click += new EventHandler(OnListBoxClick);
 
-            // Assumes the edited instance is a CalviNix; any other instance gives a null from the
-            // cast and the Owner access throws. A command with no holder returns null.
-            CalviNixHolder holder = (context.Instance as CalviNix).Owner;
+            // With several commands selected the instance is an array, and its first command is
+            // used. A command with no holder returns null.
+            CalviNix command = context.Instance as CalviNix;
+            if (command == null)
+            {
+                object[] instances = context.Instance as object[];
+                if (instances != null && instances.Length > 0)
+                    command = instances[0] as CalviNix;
+                if (command == null)
+                    return value;
+            }
+            CalviNixHolder holder = command.Owner;
             if (holder == null)
                 return null;
 
