@@ -382,7 +382,7 @@ namespace C1.Win.CalviNix.Design
 				{
 					// A fresh link is created inside the same transaction, so undoing the tool
 					// creation also undoes it.
-					s_sourceLink = _designerHost.CreateComponent(typeof(CalviNixLink)) as CalviNixLink;
+					s_sourceLink = null;
 					AddControl((Control)comps.GetValue(0));
 				}
 
