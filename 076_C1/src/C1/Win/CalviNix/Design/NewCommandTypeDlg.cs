@@ -182,9 +182,9 @@ namespace C1.Win.CalviNix.Design
 			{
 				if(t == typeof(CalviNix) || t.IsSubclassOf(typeof(CalviNix)))
 				{
-					_commandType.Items.Add(new CommandTypeItem(t));
+					int index = _commandType.Items.Add(new CommandTypeItem(t));
 					if(t ==senderCommandType)
-						_commandType.SelectedIndex = _commandType.Items.Count - 1;
+						_commandType.SelectedIndex = index;
 				}
 			}
 			FillExistingCommands();
@@ -603,6 +603,7 @@ namespace C1.Win.CalviNix.Design
 		private void FillStandardCommands()
 		{
 			// Raised so that adding items cannot trigger the selection handler.
+			bool bb = _internalChange;
 			_internalChange = true;
 			StandardCommandGroup g;
 			StandardCommandItem f;
@@ -674,7 +675,7 @@ namespace C1.Win.CalviNix.Design
 			f = new StandardCommandItem("Post", ResourceImage("DBPost"));_standard.Items.Add(f);
 			f = new StandardCommandItem("Cancel", ResourceImage("DBCancel"));_standard.Items.Add(f);
 			f = new StandardCommandItem("Refresh", ResourceImage("DBRefresh"));_standard.Items.Add(f);
-			_internalChange = false;
+			_internalChange = bb;
 		}
 		/// <summary>
 		/// Loads "C1.Win.CalviNix.Resources.&lt;name&gt;.bmp" from the assembly that defines
