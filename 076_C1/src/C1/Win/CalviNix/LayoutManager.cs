@@ -273,7 +273,7 @@ namespace C1.Win.CalviNix
 				}
 				else
 				{
-					cel.SetAttribute("Command", link.Command.Name);
+					cel.SetAttribute("Command", link.Command != null ? link.Command.Name : string.Empty);
 				}
 
 				// ButtonLook and Text are written only when they differ from the defaults, so
@@ -282,7 +282,7 @@ namespace C1.Win.CalviNix
 				{
 					cel.SetAttribute("ButtonLook", link.ButtonLook.ToString());
 				}
-				if (!link.Text.Equals(link.Command.Text))
+				if (link.Command != null ? !link.Text.Equals(link.Command.Text) : !string.IsNullOrEmpty(link.Text))
 				{
 					cel.SetAttribute("Text", link.Text);
 				}
