@@ -557,7 +557,7 @@ namespace C1.Win.CalviNix
             ia.Dispose();
         }
 
-        private static System.Drawing.Pen OptDrawPen = Pens.Red;
+        private static System.Drawing.Pen OptDrawPen = SystemPens.ControlDark;
         
         /// <summary>
         /// Each color channel becomes half the sum of red, green and blue and alpha is scaled to
