@@ -215,6 +215,8 @@ namespace C1.Win.CalviNix
                             // menu invoked from the keyboard has no position
                             if (p.X < 0 && p.Y < 0)
                                 p = GetContextMenuPoint(c);
+                            else
+                                p = c.PointToClient(p);
                             handled = ShowContextMenu(c, p);
                         }
                         break;
@@ -345,8 +347,8 @@ namespace C1.Win.CalviNix
                         }
                         else
                         {
-                            // Selects the link under the cursor but does not stop the click from
-                            // reaching its target.
+                            // Selects the link under the cursor and consumes the click, as the
+                            // other versions of this filter do.
                             IBarHost bar = FindBarAt(Cursor.Position);
                             if (bar == null)
                                 break;
