@@ -68,9 +68,9 @@ namespace C1.Win.CalviNix {
 					this.isHor = true;
 					break;
 				case C1DockingTab.SplitterEdge.Bottom:
-					// Unlike the other edges, the Bottom edge places the bar above rect.Y instead
-					// of inside the client area.
-					rect = new Rectangle(rect.X, rect.Y - this.widthTo, rect.Width, this.widthTo);
+					// Like the other edges, the Bottom edge places the bar inside the client area,
+					// along its bottom.
+					rect = new Rectangle(rect.X, rect.Bottom - this.widthTo, rect.Width, this.widthTo);
 					System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.HSplit;
 					this.isHor = true;
 					break;
