@@ -685,7 +685,7 @@ namespace C1.Win.CalviNix
 				max -= TextOffsetX*2;
 				// These layouts place the image beside the text horizontally, so one image width
 				// is subtracted.
-				if (layout == ButtonLayoutEnum.TextOnLeft || layout == ButtonLayoutEnum.TextOnBelow) {
+				if (layout == ButtonLayoutEnum.TextOnLeft || layout == ButtonLayoutEnum.TextOnRight) {
 					max -= LinkHeight;
 				}
 			}
