@@ -375,6 +375,8 @@ namespace C1.Win.CalviNix
 					state = PushButtonState.Pressed;
 				else if(outbar.IsHot(page))
 					state = PushButtonState.Hot;
+				else
+					state = PushButtonState.Normal;
 			}
 			// Pages are drawn with the themed push-button part, so their look follows button
 			// states rather than toolbar ones.
@@ -415,6 +417,8 @@ namespace C1.Win.CalviNix
 					state = PushButtonState.Pressed;
 				else if(hot)
 					state = PushButtonState.Hot;
+				else
+					state = PushButtonState.Normal;
 			}
 			_theme.DrawBackgroundOnGraphics(g, r, 1, (int)state, CLASSES.BUTTON);
 			Color color = enabled ? outbar.ForeColor : SystemColors.GrayText;
