@@ -132,7 +132,7 @@ namespace C1.Util
 				_owner = owner;
 				_enumValue = enumValue;
 				// Counts set bits. For example, 0b1011 gives 3.
-				_value = System.Convert.ToUInt64(_enumValue);
+				_value = FlagsEnumEditorControl.ToUInt64(_enumValue);
 
 				_bitCount = 0;
 				ulong tmp = _value;
@@ -329,7 +329,7 @@ namespace C1.Util
 				}
 
 				_enumType = value.GetType();
-				_value = System.Convert.ToUInt64(value);
+				_value = ToUInt64(value);
 
 				this.Init();
 			}
@@ -338,6 +338,19 @@ namespace C1.Util
 		public bool Ok
 		{
 			get { return _ok; }
+		}
+
+		private static ulong ToUInt64(object value)
+		{
+			switch (Type.GetTypeCode(value.GetType()))
+			{
+				case TypeCode.SByte:
+				case TypeCode.Int16:
+				case TypeCode.Int32:
+				case TypeCode.Int64:
+					return unchecked((ulong)System.Convert.ToInt64(value));
+			}
+			return System.Convert.ToUInt64(value);
 		}
 
 

@@ -92,15 +92,11 @@ namespace C1.Util
             private ulong _value;
             private int _bitCount;
 
-            /// <summary>
-            /// A member with a negative value in a signed enum makes Convert.ToUInt64 throw
-            /// OverflowException.
-            /// </summary>
             public EnumValueDesc(EnumValueDescCollection owner, object enumValue)
             {
                 _owner = owner;
                 _enumValue = enumValue;
-                _value = Convert.ToUInt64(_enumValue);
+                _value = FlagsEnumEditorControl.ToUInt64(_enumValue);
                 _bitCount = 0;
                 // This counts the set bits. For example, 0b1011 gives 3.
                 ulong val = _value;
@@ -375,7 +371,7 @@ namespace C1.Util
                 if (value == null)
                     throw new ArgumentException();
                 _enumType = value.GetType();
-                _value = Convert.ToUInt64(value);
+                _value = ToUInt64(value);
                 Init();
             }
         }
@@ -386,6 +382,19 @@ namespace C1.Util
             {
                 return _ok;
             }
+        }
+
+        private static ulong ToUInt64(object value)
+        {
+            switch (Type.GetTypeCode(value.GetType()))
+            {
+                case TypeCode.SByte:
+                case TypeCode.Int16:
+                case TypeCode.Int32:
+                case TypeCode.Int64:
+                    return unchecked((ulong)Convert.ToInt64(value));
+            }
+            return Convert.ToUInt64(value);
         }
 
         /// <summary>

@@ -114,8 +114,7 @@ namespace C1.Util
                     throw new ArgumentException();
 
                 _enumType = value.GetType();
-                // A negative underlying value makes Convert.ToUInt64 throw OverflowException.
-                _value = Convert.ToUInt64(value);
+                _value = ToUInt64(value);
                 Init();
             }
         }
@@ -123,6 +122,19 @@ namespace C1.Util
         public bool Ok
         {
             get { return _ok; }
+        }
+
+        private static ulong ToUInt64(object value)
+        {
+            switch (Type.GetTypeCode(value.GetType()))
+            {
+                case TypeCode.SByte:
+                case TypeCode.Int16:
+                case TypeCode.Int32:
+                case TypeCode.Int64:
+                    return unchecked((ulong)Convert.ToInt64(value));
+            }
+            return Convert.ToUInt64(value);
         }
 
         private void InitializeComponent()
@@ -256,7 +268,7 @@ namespace C1.Util
             {
                 _owner = owner;
                 _enumValue = enumValue;
-                _value = Convert.ToUInt64(_enumValue);
+                _value = FlagsEnumEditorControl.ToUInt64(_enumValue);
 
                 _bitCount =0;
                 // Counts the set bits. For example, 0b1011 gives 3.
