@@ -122,7 +122,8 @@ namespace C1.Win.C1Themes.Shared
             }
             else
             {
-                // The previous brush is overwritten without being disposed here.
+                // The previous brush is released before the new one is built.
+                FreeResources();
                 _brush = _def.CreateBrush(bounds);
             }
             _lastBounds = bounds;
