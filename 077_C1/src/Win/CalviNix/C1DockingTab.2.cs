@@ -37,7 +37,12 @@ namespace C1.Win.CalviNix
 				if (Pages[i].RestoredXML && IsMySelfContainerVisible(this))
 					++i;
 				else
-					Close(Pages[i]);
+				{
+					C1DockingTabPage page = Pages[i];
+					Close(page);
+					if (Pages.IndexOf(page) == i)
+						++i;
+				}
 			}
 		}
 
@@ -1085,7 +1090,7 @@ namespace C1.Win.CalviNix
 		/// <include file="Doc\C1DockingTab.uex" path="docs/C1DockingTab/SlideHidePage/*" />
 		public void SlideHidePage()
 		{
-			if (!compactLayout && slideForm.IsShown())
+			if (!compactLayout && slideForm != null && slideForm.IsShown())
 				HideCurrentPage(true, false);
 		}
 		#endregion
@@ -1502,7 +1507,7 @@ namespace C1.Win.CalviNix
 		#region ' Internal use ' 
 		internal void HideSlidePageIfShown()
 		{
-			if (!compactLayout && slideForm.IsShown())
+			if (!compactLayout && slideForm != null && slideForm.IsShown())
 				HideCurrentPage(false, false);
 		}
 
