@@ -12,8 +12,8 @@ namespace C1.Win.CalviNix {
 		#region Methods
 		/// <summary>
 		/// Places the tabs of the strip and sets each page's TabRect and Row, then aligns them and
-		/// lays out their text and image. Tabs are placed from the far end of the strip backwards:
-		/// each tab's width is subtracted from pt before SetTabLocation is called.
+		/// lays out their text and image. Tabs are placed forward from the start of the strip:
+		/// each tab is located at pt, which then advances by the tab's width and the spacing.
 		/// </summary>
 		private void LayoutTabs() {
 			if (stripBounds.IsEmpty)
@@ -31,11 +31,6 @@ namespace C1.Win.CalviNix {
 				// get start point
 				pt = stripBounds.Location;
 
-				if (isVertical)
-					pt.Y += stripBounds.Height;
-				else
-					pt.X += stripBounds.Width;
-
 				// The border width is taken off the start edge here. saveMH is used below as the
 				// room to leave at the end of the strip.
 				saveMW = Renderer.GetBorderWidth(this) + (useBorderInset ? 2 : 0);
@@ -43,9 +38,9 @@ namespace C1.Win.CalviNix {
 				spacing = TabsSpacing;
 
 				if (isVertical)
-					pt.Y -= saveMW;
+					pt.Y += saveMW;
 				else
-					pt.X -= saveMW;
+					pt.X += saveMW;
 
 				if (tabAlignment == TabAlignment.Top)
 					pt.Y += tabStripOffset;
@@ -90,8 +85,8 @@ namespace C1.Win.CalviNix {
 							// mode a single row never overflows here, because ShrinkTabsToFit
 							// scales the tabs afterwards.
 							if ((isVertical
-									? pt.Y - oldSize.Height < bound
-									: pt.X - oldSize.Width < bound)
+									? pt.Y + oldSize.Height > stripBounds.Bottom - bound
+									: pt.X + oldSize.Width > stripBounds.Right - bound)
 								&& (multiRow || !(tabSizeMode == TabSizeModeEnum.Fit))
 							) {
 								// Multi-row: close the current row (stretching it first in
@@ -119,19 +114,19 @@ namespace C1.Win.CalviNix {
 									if (closeBoxEnabled && !buttonsHidden) bound += buttonSize;
 									if (showMenuButton && !buttonsHidden) bound += buttonSize;
 
-									int ext = isVertical ? pt.Y - bound : pt.X - bound;
+									int ext = isVertical ? stripBounds.Bottom - bound - pt.Y : stripBounds.Right - bound - pt.X;
 									// The overflowing tab is kept but cut to the space left, as
 									// long as that is more than its smaller side. The first page
 									// is also kept when the space is larger than the reserve, so
-									// at least one tab shows. For example, with pt.X = 180, bound
-									// = 60 and a tab of 150x20, the tab is cut to 120 wide.
+									// at least one tab shows. For example, with 120 pixels left
+									// before the reserve and a tab of 150x20, the tab is cut to 120 wide.
 									if (ext > Math.Min(oldSize.Height, oldSize.Width) || (i == 0 && ext > bound)) {
 										if (!isVertical) {
 											oldSize.Width = ext;
-											Pages[i].TabRect = new Rectangle(pt.X - oldSize.Width, pt.Y, oldSize.Width, oldSize.Height);
+											Pages[i].TabRect = new Rectangle(pt.X, pt.Y, oldSize.Width, oldSize.Height);
 										} else {
 											oldSize.Height = ext;
-											Pages[i].TabRect = new Rectangle(pt.X, pt.Y - oldSize.Height, oldSize.Width, oldSize.Height);
+											Pages[i].TabRect = new Rectangle(pt.X, pt.Y, oldSize.Width, oldSize.Height);
 										}
 
 										visibleTabCount++;
@@ -151,21 +146,21 @@ namespace C1.Win.CalviNix {
 
 							visibleTabCount++;
 							// update tab position
-							if (!isVertical)
-								pt.X -= oldSize.Width;
-							else
-								pt.Y -= oldSize.Height;
-
 							Pages[i].SetTabLocation(pt);
+							if (!isVertical)
+								pt.X += oldSize.Width;
+							else
+								pt.Y += oldSize.Height;
+
 							Pages[i].Row = oldRow;
 
 							if (i == selectedIndex)
 								selectedRow = oldRow;
 
 							if (!isVertical)
-								pt.X -= spacing;
+								pt.X += spacing;
 							else
-								pt.Y -= spacing;
+								pt.Y += spacing;
 						}
 					}
 				}
