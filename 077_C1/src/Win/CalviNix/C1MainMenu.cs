@@ -555,9 +555,9 @@ namespace C1.Win.CalviNix
 		protected override void OnForeColorChanged(EventArgs e)
 		{
 			base.OnForeColorChanged (e);
-			// Any change away from the default fore colour forces Custom. Returning to the default
-			// leaves the current style as it is.
-			if (ForeColor != DefaultForeColor)
+			// Any change away from the ambient fore colour (the parent's, else the default) forces
+			// Custom. Returning to it leaves the current style as it is.
+			if (ForeColor != (Parent != null ? Parent.ForeColor : DefaultForeColor))
 				VisualStyle = VisualStyle.Custom;
 		}
 

@@ -994,8 +994,9 @@ namespace C1.Win.CalviNix
 		protected override void OnForeColorChanged(EventArgs e)
 		{
 			base.OnForeColorChanged(e);
-			// Any fore color other than the control default makes the style Custom.
-			if (ForeColor != System.Windows.Forms.Control.DefaultForeColor)
+			// Any fore color other than the ambient one (the parent's, else the default) makes the
+			// style Custom.
+			if (ForeColor != (Parent != null ? Parent.ForeColor : System.Windows.Forms.Control.DefaultForeColor))
 				this.VisualStyle = VisualStyle.Custom;
 		}
 

@@ -1255,9 +1255,9 @@ namespace C1.Win.CalviNix
 		protected override void OnForeColorChanged(EventArgs e)
 		{
 			base.OnForeColorChanged(e);
-			// Any fore colour other than the control default is taken as a customization and
-			// forces Custom.
-			if (ForeColor != System.Windows.Forms.Control.DefaultForeColor)
+			// Any fore colour other than the ambient one (the parent's, else the control default)
+			// is taken as a customization and forces Custom.
+			if (ForeColor != (Parent != null ? Parent.ForeColor : System.Windows.Forms.Control.DefaultForeColor))
 			{
 				this.VisualStyle = VisualStyle.Custom;
 			}

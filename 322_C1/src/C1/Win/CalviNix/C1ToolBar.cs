@@ -1495,9 +1495,9 @@ namespace C1.Win.CalviNix {
 		{
 			base.OnForeColorChanged(e);
 
-			// A fore color other than the control default moves the toolbar to Custom. The
-			// descriptor is reset in both cases.
-			if (ForeColor != Control.DefaultForeColor)
+			// A fore color other than the ambient one (the parent's, else the control default)
+			// moves the toolbar to Custom. The descriptor is reset in both cases.
+			if (ForeColor != (Parent != null ? Parent.ForeColor : Control.DefaultForeColor))
 			{
 				VisualStyle = VisualStyle.Custom;
 			}
