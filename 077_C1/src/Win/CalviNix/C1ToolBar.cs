@@ -1868,7 +1868,7 @@ namespace C1.Win.CalviNix
 		/// <returns></returns>
 		protected bool ShouldSerializeBorder()
 		{
-			return !this.currentBorder.ShouldSerialize();
+			return this.currentBorder.ShouldSerialize();
 		}
 		#endregion
 
