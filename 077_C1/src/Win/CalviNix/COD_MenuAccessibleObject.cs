@@ -109,7 +109,7 @@ namespace C1.Win.CalviNix
             if ((object)ComponentRegistry.Instance.FocusedBar == (object)Owner)
                 return this;
 
-            CalviNixLink link = ((ICommandBarHost)Owner).Owner.CurrentLink;
+            CalviNixLink link = menu.Owner.CurrentLink;
             return (link != null) ? link.AccessibilityObject : null;
         }
 
