@@ -29,7 +29,9 @@ namespace C1.Win.CalviNix
 			size.Inflate(-1, -1);
 			Image Image = RendererFactory.FitImageToRect(link.Command.Image, link.Command.TransparentColor, ref size);
 
-			// Image is null when the command has no image, and this call does not check for that.
+			// Image is null when the command has no image; nothing is drawn then.
+			if (Image == null)
+				return;
 			if (link.Enabled)
 				g.DrawImage(Image, size, 0, 0, Image.Width, Image.Height, GraphicsUnit.Pixel);
 			else

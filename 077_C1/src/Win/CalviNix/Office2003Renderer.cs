@@ -115,6 +115,8 @@ namespace C1.Win.CalviNix
       // into temp, not r.
       Image image = RendererFactory.FitImageToRect(link.Command.Image,
         link.Command.TransparentColor, ref temp);
+      if (image == null)
+        return;
       if (link.Enabled)
         graphics.DrawImage(image, temp, 0, 0, image.Width, image.Height,
           GraphicsUnit.Pixel);

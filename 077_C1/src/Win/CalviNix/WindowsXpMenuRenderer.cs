@@ -96,6 +96,8 @@ namespace C1.Win.CalviNix
 			// R is passed by reference so the image can be fitted and R adjusted to the drawn
 			// area.
 			Image img = RendererFactory.FitImageToRect(lnk.Command.Image, lnk.Command.TransparentColor, ref R);
+			if (img == null)
+				return;
 			if (lnk.Enabled)
 			{
 				if (lnk.State == ItemStateEnum.Pressed)
