@@ -43,8 +43,8 @@ int width=Math.Min(bounds.Width,image.Width);int height=Math.Min(bounds.Height,i
 private static Image PrepareTintedImage(Image source,Color transparentColor,Color foreColor,ref Rectangle bounds){if (bounds==Rectangle.Empty){return null;}Image image=PrepareImage(source,transparentColor,ref bounds);if (image==null||foreColor==Color.Empty||foreColor==Color.Transparent||!(image is Bitmap)){return image;}Bitmap bitmap=(Bitmap)image;Color backColor=bitmap.GetPixel(0,bitmap.Height-1);for (int x=0;x<bitmap.Width;x++){for (int y=0;y<bitmap.Height;y++){if (bitmap.GetPixel(x,y)!=backColor){bitmap.SetPixel(x,y,foreColor);}}}return image;}
 /// <summary>
 /// The key combines the source hash code with both colours' ToString text, for example "123:Color
-/// [Magenta]:Color [Empty]". Results are cached per thread, including null results.
+/// [Magenta]:Color [Empty]". Results are cached per thread; empty bounds give null and are not cached.
 /// </summary>
-public static Image GetCachedImage(Image source,Color transparentColor,Color foreColor,ref Rectangle bounds){string key=string.Format("{0}:{1}:{2}",source.GetHashCode(),transparentColor.ToString(),foreColor.ToString());Image image=null;if (!Cache.ContainsKey(key)){image=PrepareTintedImage(source,transparentColor,foreColor,ref bounds);Cache.Add(key,image);}else{image=Cache[key];}return image;}}
+public static Image GetCachedImage(Image source,Color transparentColor,Color foreColor,ref Rectangle bounds){if (bounds==Rectangle.Empty){return null;}string key=string.Format("{0}:{1}:{2}",source.GetHashCode(),transparentColor.ToString(),foreColor.ToString());Image image=null;if (!Cache.ContainsKey(key)){image=PrepareTintedImage(source,transparentColor,foreColor,ref bounds);Cache.Add(key,image);}else{image=Cache[key];if (image!=null){int width=Math.Min(bounds.Width,image.Width);int height=Math.Min(bounds.Height,image.Height);bounds.Offset((bounds.Width-width)/2,(bounds.Height-height)/2);bounds.Width=width;bounds.Height=height;}}return image;}}
 #pragma warning restore 1591
 }
