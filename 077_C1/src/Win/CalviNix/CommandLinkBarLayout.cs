@@ -413,7 +413,7 @@ namespace C1.Win.CalviNix
 								p.Y = barHeight + previousCmdLink.Bounds.Top;
 
 								// Keep track of the wraps
-								_cmdLinkRefWraps.Push(i);
+								_cmdLinkRefWraps.Push(_layoutCommandLinks.Count);
 							}
 							else
 							{
