@@ -357,6 +357,10 @@ namespace C1.Win.CalviNix
 						{
 							point = GetDefaultMenuPoint(control);
 						}
+						else
+						{
+							point = control.PointToClient(point);
+						}
 						r = ProcessContextMenu(control, point);
 						break;
 					}
