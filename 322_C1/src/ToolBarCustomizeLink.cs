@@ -304,6 +304,7 @@ internal class ToolBarCustomizeLink : CalviNixLink
 		{
 			_manager.ImageList = this._SaveManager.ImageList;
 			_manager.VisualStyle = this._SaveManager.VisualStyle;
+			_SaveManager.UIStrings.CollectionChanged -= new EventHandler(OnUIStringsCollectionsChanged);
 			_SaveManager.UIStrings.CollectionChanged += new EventHandler(OnUIStringsCollectionsChanged);
 		}
 

@@ -196,6 +196,7 @@ namespace C1.Win.CalviNix
                 // copied commands can resolve their image indexes.
                 findHolderField.ImageList = this.neutralHolderField.ImageList;
                 findHolderField.VisualStyle = this.neutralHolderField.VisualStyle;
+                this.neutralHolderField.UIStrings.CollectionChanged -= new System.EventHandler(UIStringsCollectionChanged);
                 this.neutralHolderField.UIStrings.CollectionChanged += new System.EventHandler(UIStringsCollectionChanged);
             }
             if (this.tbField != null)
