@@ -403,10 +403,12 @@ namespace C1.Win.CalviNix.Design
                 Rectangle bounds = hitRects[0];
                 for (int i = 1; i < hitRects.Length; i++)
                 {
+                    int right = System.Math.Max(bounds.Right, hitRects[i].Right);
+                    int bottom = System.Math.Max(bounds.Bottom, hitRects[i].Bottom);
                     bounds.X = System.Math.Min(bounds.X, hitRects[i].X);
                     bounds.Y = System.Math.Min(bounds.Y, hitRects[i].Y);
-                    bounds.Width = System.Math.Max(bounds.Right, hitRects[i].Right) - bounds.X;
-                    bounds.Height = System.Math.Max(bounds.Bottom, hitRects[i].Bottom) - bounds.Y;
+                    bounds.Width = right - bounds.X;
+                    bounds.Height = bottom - bounds.Y;
                 }
                 return bounds;
             }
