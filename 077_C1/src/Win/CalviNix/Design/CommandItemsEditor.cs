@@ -696,6 +696,11 @@ namespace C1.Win.CalviNix.Design
                             PropertyDescriptor prop = TypeDescriptor.GetProperties(cl.Command)["Text"];
                             prop.SetValue(cl.Command, form.EditorText);
                         }
+                        if (textOnlyButtonLook)
+                        {
+                            PropertyDescriptor lookProp = TypeDescriptor.GetProperties(cl)["ButtonLook"];
+                            lookProp.SetValue(cl, button_look);
+                        }
                         scope.Commit();
                     }
     				

@@ -926,6 +926,7 @@ namespace C1.Win.CalviNix.Design
 				// text-and-image within the same transaction. Cancelling the edit rolls this back
 				// as well.
 				bool isImageLink = ( cl.GetEffectiveButtonLook ( cl.Bar ) == ButtonLookFlags.Image );
+				ButtonLookFlags buttonLook = cl.ButtonLook;
 				if ( isImageLink )
 					TypeDescriptor.GetProperties ( cl )["ButtonLook"].SetValue ( cl, ButtonLookFlags.TextAndImage );
 
@@ -979,6 +980,8 @@ namespace C1.Win.CalviNix.Design
 						TypeDescriptor.GetProperties ( cl )["Text"].SetValue ( cl, ief.EditText );
 					else
 						TypeDescriptor.GetProperties ( cl.Command )["Text"].SetValue ( cl.Command, ief.EditText );
+					if ( isImageLink )
+						TypeDescriptor.GetProperties ( cl )["ButtonLook"].SetValue ( cl, buttonLook );
 
 					dt.Commit ();
 				}
