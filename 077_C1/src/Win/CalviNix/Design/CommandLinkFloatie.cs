@@ -82,7 +82,7 @@ namespace C1.Win.CalviNix.Design
 						rr.X += _link.Bar._GetRepeaterCore().Left;
 						rr.Y += _link.Bar._GetRepeaterCore().Top;
 					}
-					else if (_link.Bar.GetCurrentHwnd() != null)
+					else if (_link.Bar != null && _link.Bar.GetCurrentHwnd() != null)
 					{
 						ctrl = _link.Bar.GetCurrentHwnd();
 					}
