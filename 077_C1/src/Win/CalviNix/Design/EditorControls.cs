@@ -60,7 +60,15 @@ namespace C1.Win.CalviNix.Design
 			listBox.Click += new EventHandler(this.OnListBoxClick);
 			// Offers only the categories already used by commands in the same holder. A command
 			// with no owner gets no list.
-			CalviNixHolder holder = (context.Instance as CalviNix).Owner;
+			CalviNix nix = context.Instance as CalviNix;
+			if (nix == null)
+			{
+				object[] instances = context.Instance as object[];
+				if (instances != null && instances.Length > 0)
+					nix = instances[0] as CalviNix;
+			}
+			if (nix == null) return null;
+			CalviNixHolder holder = nix.Owner;
 			if (holder == null) return null;
 
 			foreach (CalviNix cmd in holder.Commands)
