@@ -174,9 +174,9 @@ namespace C1.Win.CalviNix.Design
 			{
                 if ((t == typeof(CalviNix)) || t.IsSubclassOf(typeof(CalviNix)))
 				{
-					_commandType.Items.Add(new CommandTypeItem(t));
+					int index = _commandType.Items.Add(new CommandTypeItem(t));
 					if (t == ctype)
-						_commandType.SelectedIndex = _commandType.Items.Count - 1;
+						_commandType.SelectedIndex = index;
 				}
 			}
 
@@ -484,6 +484,7 @@ namespace C1.Win.CalviNix.Design
 		private void FillStandardCommands()
 		{
 			// Selecting entries while filling must not run the standard-command handler.
+			bool oldInternalChange = _internalChange;
 			_internalChange = true;
 			// File menu
 			StandardCommandMenuItem fileMenu;
@@ -661,7 +662,7 @@ namespace C1.Win.CalviNix.Design
 			_standard.Items.Add(cancelItem);
 			_standard.Items.Add(refreshItem);
 
-			_internalChange = false;
+			_internalChange = oldInternalChange;
 		}
 
 		private Image ResourceImage(string name)

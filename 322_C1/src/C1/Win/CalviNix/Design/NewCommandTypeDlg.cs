@@ -533,6 +533,7 @@ namespace C1.Win.CalviNix.Design
 		/// </summary>
 		private void FillStandardCommands()
 		{
+			bool oldChange = _internalChange;
 			_internalChange = true;
 			StandardCommandMenuItem file = new StandardCommandMenuItem(C1.Win.CalviNix.Localization.DesignStrings.StandardCommandItemFile, null);
 			StandardCommandItem new1 = new StandardCommandItem(C1.Win.CalviNix.Localization.DesignStrings.StandardCommandItemNew, ResourceImage("New"));
@@ -648,7 +649,7 @@ namespace C1.Win.CalviNix.Design
 			_standard.Items.Add(dbpost);
 			_standard.Items.Add(dbcancel);
 			_standard.Items.Add(dbrefresh);
-			_internalChange = false;
+			_internalChange = oldChange;
 		}
 
 		/// <summary>
