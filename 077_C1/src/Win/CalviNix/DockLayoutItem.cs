@@ -139,11 +139,11 @@ namespace C1.Win.CalviNix
                     returnValue = this.Bounds.Left - info.Bounds.Left;
                     if (returnValue == 0)
                     {
-                        // At identical positions the pinned item is ordered first, so the
-                        // comparison can report nonzero for both sides of a pair.
-                        if (splitter)
+                        // At identical positions the pinned item is ordered first; two pinned
+                        // items compare as equal.
+                        if (splitter && !info.IsPinned())
                             returnValue = -1;
-                        else if (info.IsPinned())
+                        else if (info.IsPinned() && !splitter)
                             returnValue = 1;
                     }
                 }

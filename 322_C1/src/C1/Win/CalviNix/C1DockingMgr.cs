@@ -177,11 +177,11 @@ internal class DockLayoutItem : IComparable
 
         if (result == 0)
         {
-          // At identical positions a pinned item sorts first. If both are pinned the result is -1
-          // in either direction.
-          if (isChild == true)
+          // At identical positions a pinned item sorts first; two pinned items go on as two
+          // unpinned ones do.
+          if (isChild == true && Right.isChild == false)
             result = -1;
-          else if (Right.isChild == true)
+          else if (Right.isChild == true && isChild == false)
             result = 1;
           else
           {
