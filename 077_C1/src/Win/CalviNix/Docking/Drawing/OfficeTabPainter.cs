@@ -547,6 +547,10 @@ namespace C1.Win.CalviNix.Docking.Drawing
             }
             DrawCollapseArrow(tab, g, nextRect, dp, textBrush);
             DrawExpandArrow(tab, g, previousRect, dp, textBrush);
+            if (textBrush != DarkBrush)
+                textBrush.Dispose();
+            if (dp != DarkPen)
+                dp.Dispose();
         }
 
 
