@@ -630,8 +630,8 @@ namespace C1.Win.CalviNix.Layout
 							}
 						}
 
-						// The right edge is compared with the tab's bottom as written.
-						if (item.Bounds.Right.Equals(next.Bounds.Bottom) && item.Bounds.Left.Equals(next.Bounds.Left))
+						// The bottom edge is compared with the tab's bottom.
+						if (item.Bounds.Bottom.Equals(next.Bounds.Bottom) && item.Bounds.Left.Equals(next.Bounds.Left))
 						{
 							switch (this.Style)
 							{
