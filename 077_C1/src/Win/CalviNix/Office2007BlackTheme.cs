@@ -21,10 +21,10 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Returns a <see cref="VisualStyle"/> enumeration value.
 		/// </summary>
-		public override VisualStyle GetVisualStyle
+		public override VisualStyle GetVisualStyle()
 		{
 			// Identifies this palette as the Office2007Black style.
-			get { return VisualStyle.Office2007Black; }
+			return VisualStyle.Office2007Black;
 		}
 
 		#endregion
@@ -34,11 +34,11 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Returns the base <see cref="Color"/> of the style.
 		/// </summary>
-		public override Color GetBaseColor
+		public override Color GetBaseColor()
 		{
 			// The colour every other part of this theme starts from. Office2010BlackTheme
 			// overrides it with its own value.
-			get { return GetColor(14935529); }
+			return GetColor(14935529);
 		}
 
 		/// <summary>

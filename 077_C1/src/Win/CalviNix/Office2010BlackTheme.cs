@@ -30,9 +30,9 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Returns a <see cref="VisualStyle"/> enumeration value.
 		/// </summary>
-		public override VisualStyle GetVisualStyle
+		public override VisualStyle GetVisualStyle()
 		{
-			get { return VisualStyle.Office2010Black; }
+			return VisualStyle.Office2010Black;
 		}
 
 		#endregion
@@ -114,9 +114,9 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Returns the base <see cref="Color"/> of the style.
 		/// </summary>
-		public override Color GetBaseColor
+		public override Color GetBaseColor()
 		{
-			get { return GetColor(12500670); }
+			return GetColor(12500670);
 		}
 
 		/// <summary>

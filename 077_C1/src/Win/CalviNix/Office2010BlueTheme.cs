@@ -30,9 +30,9 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Returns a <see cref="VisualStyle"/> enumeration value.
 		/// </summary>
-		public override VisualStyle GetVisualStyle
+		public override VisualStyle GetVisualStyle()
 		{
-			get { return VisualStyle.Office2010Blue; }
+			return VisualStyle.Office2010Blue;
 		}
 
 		#endregion
@@ -61,9 +61,9 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Returns the base <see cref="Color"/> of the style.
 		/// </summary>
-		public override Color GetBaseColor
+		public override Color GetBaseColor()
 		{
-			get { return GetColor(15726333); }
+			return GetColor(15726333);
 		}
 
 		/// <summary>

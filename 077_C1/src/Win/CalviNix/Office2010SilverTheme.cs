@@ -30,9 +30,9 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Returns a <see cref="VisualStyle"/> enumeration value.
 		/// </summary>
-		public override VisualStyle GetVisualStyle
+		public override VisualStyle GetVisualStyle()
 		{
-			get { return VisualStyle.Office2010Silver; }
+			return VisualStyle.Office2010Silver;
 		}
 
 		#endregion
@@ -61,10 +61,10 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Returns the base <see cref="Color"/> of the style.
 		/// </summary>
-		public override Color GetBaseColor
+		public override Color GetBaseColor()
 		{
 			// The base colour here is the one GetColor gives for 16777215.
-			get { return GetColor(16777215); }
+			return GetColor(16777215);
 		}
 
 		/// <summary>
