@@ -313,9 +313,9 @@ namespace C1.Win.CalviNix
 			}
 			else if (this.VisualStyleOwner.VisualStyleBase == VisualStyle.Office2003Blue || (system && sTheme == "NormalColor"))
 			{
-				// The style recorded here is Office2007Blue, even though the Blue palette is the
-				// one loaded.
-				this.os = VisualStyle.Office2007Blue;
+				// The style recorded here is Office2003Blue, matching the Blue palette that is
+				// loaded.
+				this.os = VisualStyle.Office2003Blue;
 				this.InitializeOffice2003BlueColors();
 			}
 			else if (this.VisualStyleOwner.VisualStyleBase == VisualStyle.Office2003Silver || (system && sTheme == "Metallic"))
