@@ -108,7 +108,7 @@ namespace C1.Win.Localization
             foreach (Type t in typesToSearch)
             {
                 //seach Strings class
-                if (t.IsClass && t.Name == c_StringsClassName)
+                if (t != null && t.IsClass && t.Name == c_StringsClassName)
                 {
                     s_ResourceManagerPI = t.GetProperty(c_ResourceManagerPropertyName, BindingFlags.Public | BindingFlags.Static);
                     if (s_ResourceManagerPI != null && s_ResourceManagerPI.PropertyType == typeof(ResourceManager) && s_ResourceManagerPI.CanRead)
