@@ -1215,6 +1215,8 @@ namespace C1.Win.NormeRel.Internal
 				{
 					// Only base comments get an id. Replies are found through their parent base
 					// comment, and their markers share the base comment's number.
+					while (Xhtml.Common.GetXmlElementById(_editor.Document, Const.IDs.CommentID + _currentID.ToString()) != null)
+						_currentID++;
 					XmlNodeHelper.SetAttribute(comment, "id", Const.IDs.CommentID + _currentID.ToString());
 				}
 				XmlNodeHelper.SetAttribute(comment, "class", isReply ? Const.IDs.CommentReplyStyle : Const.IDs.CommentStyle);
@@ -2107,7 +2109,7 @@ namespace C1.Win.NormeRel.Internal
 						// we check if the cursor overlaps the reply button area:
 						if (this.CursorOverReplyButton(element, pIEventObj))
 						{
-							Reply(pIEventObj.SrcElement);
+							Reply(element);
 						}
 					}
 				}
