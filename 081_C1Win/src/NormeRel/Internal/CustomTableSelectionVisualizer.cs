@@ -513,8 +513,11 @@ namespace C1.Win.NormeRel.Internal
         //Table cell is a compound object (<td></td></caption></th>, so all child TD, TH and caption should be highlighted
         private void AddCellWithChildTagsIds(IHTMLElement htmlElement)
         {
-            // The cell's own id is added even when it is empty, unlike the child ids added below.
-            _ids.Add(htmlElement.id);
+            // The cell's own id is added only when it is not empty, like the child ids added below.
+            if (!string.IsNullOrEmpty(htmlElement.id))
+            {
+                _ids.Add(htmlElement.id);
+            }
             IHTMLElement2 htmlElement2 = htmlElement as IHTMLElement2;
             AddChildTagsId("td", htmlElement2);
             AddChildTagsId("th", htmlElement2);
