@@ -120,7 +120,13 @@ namespace C1.Win.NormeRel.Internal.HTML
             foreach (IHTMLElement element in all)
             {
                 //Connect each individual event handler
-                ConnectElement(element);
+                try
+                {
+                    ConnectElement(element);
+                }
+                catch (Exception)
+                {
+                }
                 // Each element's wrapper is released once it has been connected, since the
                 // receiver keeps no reference to it.
                 Common.ReleaseComObject(element);
