@@ -26,6 +26,7 @@ namespace C1.Win.NormeRel.Internal
         private bool _underlineIgnored;
         private bool _linethroughIgnored;
         private List<string> _styleNames;
+        private bool _styleNamesSeeded;
 
         private HTMLCurrentStyle(NormeRel editor)
         {
@@ -311,8 +312,9 @@ namespace C1.Win.NormeRel.Internal
             {
                 List<string> parentNames = new List<string>(
                     XmlNodeHelper.GetQualifiedStyleNameCollection(node as XmlElement));
-                if (styleNames.Count == 0)
+                if (!_styleNamesSeeded)
                 {
+                    _styleNamesSeeded = true;
                     styleNames.AddRange(parentNames);
                 }
                 else
