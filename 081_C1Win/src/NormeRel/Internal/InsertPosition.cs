@@ -71,9 +71,9 @@ namespace C1.Win.NormeRel.Internal
 			}
 			else if (_selected != null && level < _level)
 			{
-				// Starts from the parent, so the selected node must not be at the root here; a
-				// root selection has no Parent and this would throw.
-				TreeNode ancestor = _selected.Parent;
+				// Starts from the selected node itself, so a root selection is its own
+				// top-level ancestor.
+				TreeNode ancestor = _selected;
 				while (ancestor.Parent != null)
 					ancestor = ancestor.Parent;
 				_index = ancestor.Index + 1;
