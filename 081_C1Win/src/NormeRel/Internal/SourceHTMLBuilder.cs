@@ -175,7 +175,7 @@ namespace C1.Win.NormeRel.Internal
 		{
 			// Two nbsp per nesting level, so level 3 writes 6 entities and advances the position
 			// by 6.
-			indent *= 2;
+			indent = Math.Max(indent, 0) * 2;
 
 			for (int i = 0; i < indent; ++i)
 			{
@@ -564,8 +564,9 @@ namespace C1.Win.NormeRel.Internal
 				schemaElement != null && schemaElement.IsAdHoc ||
 				schemaElement != null && schemaElement.Attributes.ContainsKey(attr.Name.ToLowerInvariant()))
 			{
-				// An unknown element under ad hoc tags accepts any value.
-				if (schemaElement == null)
+				// An unknown element under ad hoc tags, or an attribute not listed for an ad hoc
+				// element, accepts any value.
+				if (schemaElement == null || !schemaElement.Attributes.ContainsKey(attr.Name.ToLowerInvariant()))
 				{
 					return true;
 				}
