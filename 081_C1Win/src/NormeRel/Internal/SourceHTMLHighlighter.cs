@@ -271,7 +271,7 @@ namespace C1.Win.NormeRel.Internal
                     tmpStr = tmpStr.Remove(tmpStr.Length - 1); // remove last slash simbol if tag is empty
                 // An empty part means one skipped whitespace character, so pos stays in step with
                 // the original text.
-                parts = tmpStr.Split(HTMLContent._whitespaces);
+                parts = SplitOutsideQuotes(tmpStr);
                 // pos starts at 1 to skip the '<', so attribute positions are absolute in the
                 // fragment.
                 pos = 1;
@@ -294,6 +294,33 @@ namespace C1.Win.NormeRel.Internal
                 // counted, so "</p>" is looked up as "p" while offsets still include the slash.
                 if (!string.IsNullOrEmpty(_name) && _name.StartsWith("/"))
                     _name = _name.Substring(1);
+            }
+            /// <summary>
+            /// Split a string at whitespace characters that are not inside quotes
+            /// </summary>
+            /// <param name="text">Source string</param>
+            /// <returns>Parts, one more than the number of separators</returns>
+            private static string[] SplitOutsideQuotes(string text)
+            {
+                List<string> result = new List<string>();
+                StringBuilder part = new StringBuilder();
+                char quote = '\0';
+                foreach (char c in text)
+                {
+                    if (quote == '\0' && Array.IndexOf(HTMLContent._whitespaces, c) >= 0)
+                    {
+                        result.Add(part.ToString());
+                        part.Length = 0;
+                        continue;
+                    }
+                    if (quote == '\0' && (c == '"' || c == '\''))
+                        quote = c;
+                    else if (c == quote)
+                        quote = '\0';
+                    part.Append(c);
+                }
+                result.Add(part.ToString());
+                return result.ToArray();
             }
             /// <summary>
             /// Check the html tag for valid name
