@@ -118,6 +118,7 @@ namespace C1.Win.NormeRel.Internal
         void OnHTMLDocumentChange(object sender, NotifyChangeEventArgs args)
         {
             _xmlDocument.Lock();
+            _synchronizingHtml = true;
             try
             {
                 bool htmlNodeChanged = false;
@@ -147,9 +148,9 @@ namespace C1.Win.NormeRel.Internal
                 {
                     IHTMLDocument2 htmlDoc = _browser.Document;
                 }
+                _synchronizingHtml = false;
                 _xmlDocument.Unlock();
             }
-            _synchronizingHtml = false;
         }
 
         //synchronize HTML with Xml
