@@ -147,9 +147,10 @@ namespace C1.Win.NormeRel.Internal
 
         if( _isURL )
         {
-          // The value goes into the box as given, with no UrlFromCssUrl conversion, unlike the
+          // The value goes into the box converted through UrlFromCssUrl, the same as the
           // TextPropertyValue setter.
-          _textBoxPropertyValue.Text = ( value == null ) ? "" : ( value as string );
+          string text = value as string;
+          _textBoxPropertyValue.Text = string.IsNullOrEmpty( text ) ? "" : C1.Win.Util.ValuesConverter.UrlFromCssUrl( text );
 
           RefreshControlState();
         }
