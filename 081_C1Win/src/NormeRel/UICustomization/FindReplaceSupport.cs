@@ -152,6 +152,7 @@ namespace C1.Win.NormeRel.UICustomization
                     if (_positionChanged)
                     {
                         SetInitialRangePosition();
+                        _crossDocumentBound = false;
                     }
                     FindNextExecute();
                     // Cleared after the search so the new selection made by the search itself does
@@ -173,7 +174,7 @@ namespace C1.Win.NormeRel.UICustomization
             }
             // Only a non-empty current match is replaced; an empty range just moves on to the next
             // match.
-            if (!string.IsNullOrEmpty(_range.text))
+            if (_range != null && !string.IsNullOrEmpty(_range.text))
             {
                 _range.text = ReplacePattern;
             }
@@ -209,16 +210,19 @@ namespace C1.Win.NormeRel.UICustomization
                     // Moves the range to the document start (or end when searching up), so every
                     // occurrence is replaced in one pass.
                     _range.move("character", _searchUp ? int.MaxValue : -int.MaxValue);
-                    // The loop stops at the first match inside a hidden comment, even if later
-                    // matches exist.
-                    while (_range.findText(_searchPattern, int.MaxValue, GetFlags()) && IsValidRange(_range))
+                    // Matches inside a hidden comment are skipped and the loop goes on to later
+                    // matches.
+                    while (_range.findText(_searchPattern, int.MaxValue, GetFlags()))
                     {
-                        _range.text = _replacePattern;
+                        if (IsValidRange(_range))
+                        {
+                            _range.text = _replacePattern;
+                            count++;
+                        }
                         // Collapsing to the far side of the inserted text stops the replacement
                         // from being found again, which would loop forever when the replacement
                         // contains the pattern.
                         _range.collapse(_searchUp);
-                        count++;
                     }
                 }
             }
@@ -333,7 +337,10 @@ namespace C1.Win.NormeRel.UICustomization
         {
             // Collapsing to the search side first makes the next find start after the current
             // match, not on it.
-            _range.collapse(SearchUp);
+            if (_range != null)
+            {
+                _range.collapse(SearchUp);
+            }
 
             if (IsSearchComplete())
             {
