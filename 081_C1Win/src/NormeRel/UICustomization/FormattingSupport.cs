@@ -564,10 +564,14 @@ namespace C1.Win.NormeRel.UICustomization
 		private void SetValue(string tagName, bool value)
 		{
 			// An override is stored only when the value differs from the selection. Setting a tag
-			// back to its original value leaves any earlier override in place.
+			// back to its original value drops any earlier override.
 			if ((bool)GetDefaultValue(tagName) != value)
 			{
 				_overridenValues[tagName] = new StyleItem(tagName, null, null, C1StyleType.Any, value);
+			}
+			else
+			{
+				_overridenValues.Remove(tagName);
 			}
 		}
 
