@@ -452,8 +452,9 @@ namespace C1.Win.NormeRel.UICustomization
                                 File.Copy(fullpath, dlg.FileName, true);
                             }
                         }
-                        // Also reached when the save dialog is cancelled, so the default file name
-                        // is still turned into a relative URI.
+                        else
+                            return result;
+                        // Reached only after the file has been copied or downloaded.
                         return FileWorks.GetUriFromPath(docPath, dlg.FileName);
                     }
                 }
