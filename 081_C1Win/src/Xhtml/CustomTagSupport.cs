@@ -38,6 +38,8 @@ string.Format("//{0}:{1} | //{0}:{2}",
 
 		EditorSink _editorSink = new EditorSink();
 
+		HashSet<string> _importingFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
 		bool _hasCustomTags;
 		bool _hasCustomAttributes;
 
@@ -355,10 +357,9 @@ string.Format("//{0}:{1} | //{0}:{2}",
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
 				doc.LoadXml(info);
-				XmlNode node = doc.FirstChild;
-				// Only a document whose first node is the expected root is read. Any other info
-				// leaves just the two bookmark tags. An XML declaration in front would also count
-				// as the first node.
+				XmlNode node = doc.DocumentElement;
+				// Only a document whose root element is the expected root is read. Any other info
+				// leaves just the two bookmark tags.
 				if (node.Name != Const.CustomTags.RootTag)
 					return;
 
@@ -514,9 +515,9 @@ string.Format("//{0}:{1} | //{0}:{2}",
 				}
 				else if (element.Prefix == Const.Namespaces.WordPrefixO)
 				{
-					// Word "o:" elements are detached here, yet the node itself is still returned.
+					// Word "o:" elements are dropped by returning null, so the caller removes them.
 					// This reports the document as corrected.
-					XmlNodeHelper.RemoveNode(node, false);
+					newNode = null;
 					isCorrected = true;
 				}
 			}
@@ -683,6 +684,9 @@ string.Format("//{0}:{1} | //{0}:{2}",
 			string filename = Common.MakeAbsolutePath(path, true, href);
 			if (!File.Exists(filename))	// If the file doesn't exist return the blank string
 				return "";
+			string fullName = Path.GetFullPath(filename);
+			if (_importingFiles.Contains(fullName))
+				return "";
 			//Check for char's set
 			string line = null;
 			// The file is first read in the default encoding just to look for a leading @charset
@@ -713,14 +717,22 @@ string.Format("//{0}:{1} | //{0}:{2}",
 					line = sr.ReadLine();
 					string checkedLine = line.Trim().ToLowerInvariant();
 					// Nested @import lines are inlined recursively, relative to the importing
-					// file's folder. A failing import is skipped silently. Nothing guards against
-					// a cycle of imports.
+					// file's folder. A failing import is skipped silently. A file already being
+					// read further up the import chain is skipped.
 					if (checkedLine.StartsWith(Const.Style.Import))
 					{
 						try
 						{
 							string importedFileName = Common.GetImportedFileName(checkedLine);
-							cssString.Append(GetImportCSSString(importedFileName, Path.GetDirectoryName(filename)));
+							_importingFiles.Add(fullName);
+							try
+							{
+								cssString.Append(GetImportCSSString(importedFileName, Path.GetDirectoryName(filename)));
+							}
+							finally
+							{
+								_importingFiles.Remove(fullName);
+							}
 						}
 						catch
 						{ }
@@ -757,20 +769,39 @@ string.Format("//{0}:{1} | //{0}:{2}",
 
 		internal string ConvertStyleSheet(string text, ConvertMode mode)
 		{
+			return ConvertStyleSheet(text, mode, false);
+		}
+
+		private string ConvertStyleSheet(string text, ConvertMode mode, bool keepTail)
+		{
 			StringBuilder newStyle = new StringBuilder();
-			// The split on '}' keeps only the "selector{body" pieces. Text after the last rule,
-			// and braces nested inside a body, are not preserved.
-			foreach (string sel in text.Split('}'))
+			// Rules are found by brace depth, skipping comments, and each body is converted the
+			// same way so nested rules keep their braces. Text after the last top-level rule is
+			// not preserved.
+			int depth = 0, start = 0, open = -1;
+			for (int i = 0; i < text.Length; i++)
 			{
-				string[] splittedStyle = sel.Split(new char[] { '{' }, 2);
-				if (splittedStyle.Length == 2)
+				if (text[i] == '/' && i + 1 < text.Length && text[i + 1] == '*')
 				{
-					string name = splittedStyle[0];
-					string style = splittedStyle[1];
+					int close = text.IndexOf("*/", i + 2);
+					i = (close < 0) ? text.Length - 1 : close + 1;
+				}
+				else if (text[i] == '{')
+				{
+					if (depth++ == 0)
+						open = i;
+				}
+				else if (text[i] == '}' && depth > 0 && --depth == 0)
+				{
+					string name = text.Substring(start, open - start);
+					string style = text.Substring(open + 1, i - open - 1);
 					newStyle.Append(ConvertStyleNames(name, mode));
-					newStyle.Append("{" + style + "}");
+					newStyle.Append("{" + ConvertStyleSheet(style, mode, true) + "}");
+					start = i + 1;
 				}
 			}
+			if (keepTail)
+				newStyle.Append(text.Substring(start));
 			return newStyle.ToString();
 		}
 

@@ -380,10 +380,8 @@ namespace C1.Win.Xhtml
 		
 		/// <summary>
 		/// Clears all definitions and adds the built-in bookmark and hyperlink again, so HasTags is
-		/// never false afterwards. Info whose first node is not the root tag leaves only the
-		/// built-in elements, and LoadXml throws on malformed info. The first node must be the root
-		/// element, so a leading XML declaration or comment causes the rest of the info to be
-		/// ignored.
+		/// never false afterwards. Info whose root element is not the root tag leaves only the
+		/// built-in elements, and LoadXml throws on malformed info.
 		/// </summary>
 		private void ParseTagInfo(string info)
 		{
@@ -398,7 +396,7 @@ namespace C1.Win.Xhtml
 				doc.XmlResolver = null; // to ignore external resolution network access
 				doc.LoadXml(info);
 
-				XmlNode root = doc.FirstChild;
+				XmlNode root = doc.DocumentElement;
 				if (root.Name != Const.CustomTags.RootTag)
 					return;
 
@@ -899,25 +897,42 @@ namespace C1.Win.Xhtml
 		}
 
 		/// <summary>
-		/// Splits the CSS text on '}' and rewrites only the selector part of each rule. A rule text
-		/// with no '{', such as the text after the last '}', is dropped. A '}' inside a string or
-		/// comment also splits the text.
+		/// Finds the rules by brace depth, skipping comments, and rewrites only the selector part of
+		/// each rule; a rule's body is converted the same way, so nested rules (a media block) keep
+		/// their braces. The text after the last top-level rule is dropped.
 		/// </summary>
 		internal string ConvertStyleSheet(string text, ConvertMode mode)
 		{
-			string[] classes = text.Split(new char[] { '}' });
+			return ConvertStyleSheet(text, mode, false);
+		}
+
+		private string ConvertStyleSheet(string text, ConvertMode mode, bool keepTail)
+		{
 			StringBuilder sb = new StringBuilder();
-			foreach (string cl in classes)
+			int depth = 0, start = 0, open = -1;
+			for (int i = 0; i < text.Length; i++)
 			{
-				string[] arrSelAccProps = cl.Split(new char[] { '{' }, 2);
-				if (arrSelAccProps.Length == 2)
+				if (text[i] == '/' && i + 1 < text.Length && text[i + 1] == '*')
 				{
-					string selector = arrSelAccProps[0];
-					string accordingProperties = arrSelAccProps[1];
+					int close = text.IndexOf("*/", i + 2);
+					i = (close < 0) ? text.Length - 1 : close + 1;
+				}
+				else if (text[i] == '{')
+				{
+					if (depth++ == 0)
+						open = i;
+				}
+				else if (text[i] == '}' && depth > 0 && --depth == 0)
+				{
+					string selector = text.Substring(start, open - start);
+					string accordingProperties = text.Substring(open + 1, i - open - 1);
 					sb.Append(ConvertSelector(selector, mode));
-					sb.Append("{" + accordingProperties + "}");
+					sb.Append("{" + ConvertStyleSheet(accordingProperties, mode, true) + "}");
+					start = i + 1;
 				}
 			}
+			if (keepTail)
+				sb.Append(text.Substring(start));
 			return sb.ToString();
 		}
 
