@@ -306,7 +306,10 @@ namespace C1.Win.Xhtml
                     {
                         //whatever we have here or in body remove them and add to head
                         nl = body.SelectNodes("preceding-sibling::*", ns);
+                        List<XmlNode> moved = new List<XmlNode>();
                         foreach (XmlNode node in nl)
+                            moved.Add(node);
+                        foreach (XmlNode node in moved)
                         {
                             // Everything before the body is moved into the new head, keeping its
                             // order.
@@ -315,7 +318,7 @@ namespace C1.Win.Xhtml
                         head = xmlDoc.CreateElement("head", html.NamespaceURI);
                         real.InsertAfter(head, null);
 
-                        foreach (XmlNode node in nl)
+                        foreach (XmlNode node in moved)
                         {
                             head.AppendChild(node);
                         }
@@ -326,14 +329,17 @@ namespace C1.Win.Xhtml
                 {
                     //elements after head could be body
                     nl = head.SelectNodes("following-sibling::*", ns);
+                    List<XmlNode> moved = new List<XmlNode>();
                     foreach (XmlNode node in nl)
+                        moved.Add(node);
+                    foreach (XmlNode node in moved)
                     {
                         real.RemoveChild(node);
                     }
                     body = xmlDoc.CreateElement("body", html.NamespaceURI);
                     real.AppendChild(body);
 
-                    foreach (XmlNode node in nl)
+                    foreach (XmlNode node in moved)
                     {
                         body.AppendChild(node);
                     }
