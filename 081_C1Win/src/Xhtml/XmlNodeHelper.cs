@@ -170,7 +170,7 @@ namespace C1.Win.Xhtml
 				throw new InvalidOperationException();
 
 
-			string namespaceURI = firstSiblingNode.NamespaceURI;
+			string namespaceURI = firstSiblingNode.OwnerDocument.DocumentElement.NamespaceURI;
 
 			XmlNode iNode = firstSiblingNode;
 
