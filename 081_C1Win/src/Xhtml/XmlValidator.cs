@@ -643,7 +643,15 @@ namespace C1.Win.Xhtml
 
         void CorrectNodes(XmlNode node, ConvertExtraWhitespacesMode mode, string url)
         {
-            ConvertExtraWhitespaces(node, mode, false);
+            bool insidePre = false;
+            for (XmlNode p = node.ParentNode; p != null; p = p.ParentNode)
+                if (p.Name == "pre")
+                {
+                    insidePre = true;
+                    break;
+                }
+            if (!insidePre)
+                ConvertExtraWhitespaces(node, mode, false);
 
             CorrectObjectNode(node);
             CorrectPaths(node, url);

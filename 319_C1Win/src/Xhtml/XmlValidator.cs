@@ -512,7 +512,15 @@ namespace C1.Win.Xhtml
 
         private void PostProcessPastedNode(XmlNode node, ConvertExtraWhitespacesMode mode, string url)
         {
-            this.ConvertExtraWhitespaces(node, mode, false);
+            bool insidePre = false;
+            for (XmlNode p = node.ParentNode; p != null; p = p.ParentNode)
+                if (p.Name == "pre")
+                {
+                    insidePre = true;
+                    break;
+                }
+            if (!insidePre)
+                this.ConvertExtraWhitespaces(node, mode, false);
             this.CorrectFlashObject(node);
             this.CorrectUris(node, url);
             foreach (XmlNode childNode in node)
