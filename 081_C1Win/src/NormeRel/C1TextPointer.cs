@@ -998,6 +998,7 @@ namespace C1.Win.NormeRel
             {
                 // Counts text and whitespace nodes from the element down to the target text node
                 // in document order. MSHTML is then stepped over the same number of text runs.
+                // Whitespace nodes made only of CR and LF are not counted as runs.
                 int whiteSPaceAdvance = 0;
                 XmlNode currentNode = xmlMarkupPointer.Node;
                 XmlNode node = element;
@@ -1005,8 +1006,8 @@ namespace C1.Win.NormeRel
                 {
                     node = node.GetNextXmlNode(currentNode, true);
                     if (node.NodeType == XmlNodeType.Text ||
-                        node.NodeType == XmlNodeType.Whitespace ||
-                        node.NodeType == XmlNodeType.SignificantWhitespace)
+                        (node.NodeType == XmlNodeType.Whitespace || node.NodeType == XmlNodeType.SignificantWhitespace) &&
+                        node.Value.Trim(new char[] { '\r', '\n' }).Length > 0)
                         whiteSPaceAdvance++;
                 }
 
@@ -1088,9 +1089,10 @@ namespace C1.Win.NormeRel
 
         /// <summary>
         /// Forward, it skips the rest of the current word and then the separators, to reach the
-        /// start of the next word. Backward, it skips only word characters, to reach the start of
-        /// the current word. For example, forward in "ab cd" from offset 1 gives 3. Non-text scopes
-        /// are left unchanged.
+        /// start of the next word. Backward, it skips the separators before the caret and then the
+        /// word characters, to reach the start of the current or previous word. For example,
+        /// forward in "ab cd" from offset 1 gives 3, and backward from offset 3 gives 0. Non-text
+        /// scopes are left unchanged.
         /// </summary>
         private void MoveTo_StartOfWord(bool forward)
         {
@@ -1123,8 +1125,21 @@ namespace C1.Win.NormeRel
                     }
                 }
                 else
+                {
+                    // Skip the separators before the caret, so a caret at a word's start moves to
+                    // the previous word
+                    if (!moveToBeginningOfWord)
+                        while (_offset > 0 && !Char.IsLetterOrDigit(nodeValue, _offset - 1))
+                            _offset--;
+
                     while (_offset > 0 && Char.IsLetterOrDigit(nodeValue, _offset - 1))
+                    {
                         _offset--;
+                        // Once letters have been passed, a previous node is entered mid-word, so
+                        // its trailing separators belong before the word and must not be skipped.
+                        moveToBeginningOfWord = true;
+                    }
+                }
 
                 // Reaching the node boundary continues in the next text node in the move
                 // direction. The loop ends when none is found.

@@ -149,6 +149,7 @@ namespace C1.Win.NormeRel
                         edge = this.owner[0].ai_;
                     }
                 }
+                this.CopyFrom ( edge );
                 return;
             }
             if ( !isStart ) {
@@ -163,6 +164,7 @@ namespace C1.Win.NormeRel
                         edge = this.owner[this.owner.SegmentCount - 1].aj_;
                     }
                 }
+                this.CopyFrom ( edge );
             }
         }
 
@@ -603,7 +605,9 @@ namespace C1.Win.NormeRel
                         markupPointer.Left ( false, out leftContext, out leftElement, ref leftCount, out leftText );
                         rightCount = -1;
                         markupPointer.Right ( false, out rightContext, out rightElement, ref rightCount, out rightText );
-                        System.Diagnostics.Debugger.Break();
+                        if ( System.Diagnostics.Debugger.IsAttached ) {
+                            System.Diagnostics.Debugger.Break();
+                        }
                         break;
                     }
                 }
@@ -701,7 +705,7 @@ namespace C1.Win.NormeRel
                 XmlNode walker = element;
                 while ( ( object ) walker != ( object ) target ) {
                     walker = DomHelper.u ( walker, target, true );
-                    if ( walker.NodeType == XmlNodeType.Text || walker.NodeType == XmlNodeType.Whitespace || walker.NodeType == XmlNodeType.SignificantWhitespace ) {
+                    if ( walker.NodeType == XmlNodeType.Text || ( ( walker.NodeType == XmlNodeType.Whitespace || walker.NodeType == XmlNodeType.SignificantWhitespace ) && walker.Value.Trim ( new char[] {'\r','\n'} ).Length > 0 ) ) {
                         textCount++;
                     }
                 }
@@ -771,6 +775,7 @@ namespace C1.Win.NormeRel
             }
             bool done = false;
             bool skippedSeparator = false;
+            bool skippedLetter = false;
             while ( !done ) {
                 string text = "";
                 if ( this.node.Value != null ) {
@@ -788,8 +793,14 @@ namespace C1.Win.NormeRel
                         skippedSeparator = true;
                     }
                 } else {
+                    if ( !skippedLetter ) {
+                        while ( this.offset > 0 && !char.IsLetterOrDigit ( text, this.offset - 1 ) ) {
+                            this.offset--;
+                        }
+                    }
                     while ( this.offset > 0 && char.IsLetterOrDigit ( text, this.offset - 1 ) ) {
                         this.offset--;
+                        skippedLetter = true;
                     }
                 }
                 if ( this.offset == limit ) {
