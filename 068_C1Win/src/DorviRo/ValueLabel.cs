@@ -412,9 +412,10 @@ namespace C1.Win.DorviRo
 			}
 			set
 			{
-				// The date setter neither notifies the owner nor raises ValueChanged.
+				// The date setter notifies the owner but raises no ValueChanged.
 				DorviRoDataConverter cvt = new DorviRoDataConverter(value);
 				numericValue = cvt.DoubleVal;
+				NotifyChanges();
 			}
 		}
 

@@ -436,8 +436,9 @@ namespace C1.Win.DorviRo
 			set
 			{
 				DorviRoDataConverter conv = new DorviRoDataConverter((object)value);
-				// Raises no change notification and leaves movingValue unchanged.
+				// Raises no ValueChanged and leaves movingValue unchanged.
 				numericValue = conv.DoubleVal;
+				NotifyChanges();
 			}
 		}
 		/// <summary>

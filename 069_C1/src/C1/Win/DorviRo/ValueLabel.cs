@@ -178,6 +178,7 @@ namespace C1.Win.DorviRo
 				// Dates are stored as the converter's double, so Value, NumericValue and
 				// DateTimeValue share one field.
 				_val = c.DoubleVal;
+				NotifyChanges();
 			}
 		}
 		public override string ToString()
