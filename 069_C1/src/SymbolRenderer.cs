@@ -598,8 +598,8 @@ internal class SymbolRenderer
                 shapePoints[1] = new Point(halfWidth, height);
                 shapePoints[2] = new Point(-halfWidth, height);
                 this.points = shapePoints;
-                // When inverted, height is negative, so this extent can be negative.
-                this.extent = 3 * height + this.ToPixel(this.pen.Width / 2f);
+                // When inverted, height is negative, so its magnitude is used for the extent.
+                this.extent = 3 * Math.Abs(height) + this.ToPixel(this.pen.Width / 2f);
             }
             Point[] polygon;
             polygon = this.OffsetPoints(location);

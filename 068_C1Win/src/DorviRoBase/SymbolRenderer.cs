@@ -736,9 +736,8 @@ namespace C1.Win.DorviRoBase
 					// start setting up points at apex
 					path = new Point[] { new Point(0, -(height + height)), new Point(halfBase, height), new Point(-halfBase, height) };
 
-					// For an inverted triangle height is negative here, so this value can come out
-					// below the pen width.
-					this.extent = 3 * height + this.ToPixels(this.pen.Width / 2f);
+					// For an inverted triangle height is negative here, so its magnitude is used.
+					this.extent = 3 * Math.Abs(height) + this.ToPixels(this.pen.Width / 2f);
 				}
 
 				// move path points to current position
