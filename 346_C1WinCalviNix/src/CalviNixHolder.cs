@@ -328,6 +328,13 @@ namespace C1.Win.CalviNix
             ApplySorting();
             ApplyLookAndFeel();
             PerformToolBarLayout();
+            // A layout set during initialization was only stored by the Layout setter; it is
+            // applied now.
+            if (!DesignMode && _layout.Length > 0)
+            {
+                _commandXML.IsReset = false;
+                _commandXML.ApplyLayoutString(_layout);
+            }
 
             // InitComplete is raised only after sorting, styling and layout are done.
             if (InitComplete != null)

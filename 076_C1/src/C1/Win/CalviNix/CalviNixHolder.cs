@@ -170,6 +170,11 @@ namespace C1.Win.CalviNix {
 		{
 			_isInitializing = false;
 			RefreshLinks();
+			if(!DesignMode && _runtimeLayout.Length > 0)
+			{
+				_workspace.Updated = false;
+				_workspace.SetLayout(_runtimeLayout);
+			}
 
 			if(Initialized != null)
 			{

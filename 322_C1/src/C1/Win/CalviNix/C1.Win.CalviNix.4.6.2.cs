@@ -201,6 +201,13 @@ namespace C1.Win.CalviNix
 
             this.LayoutToolBars();          // while DesignMode, bar autoloads at its creation time, so some of its initialization might be done before the holder finishes initializing.
 
+            // A layout set during initialization was only stored by the Layout setter; it is applied now.
+            if (!DesignMode && _layout.Length > 0)
+            {
+                _commandXML.ResetOnLoad = false;
+                _commandXML.Restore(_layout);
+            }
+
             if (InitCompleted != null)
                 InitCompleted(this, System.EventArgs.Empty);
             MessageHandler.Install();
