@@ -597,7 +597,7 @@ namespace C1.Win.CalviNix.Design
 				comps = base.CreateToolCore (tool, x, y, width, height, hasLocation, hasSize);
 				// Only a single created Control is wrapped; multi-component tools or non-control
 				// components are left as the base created them.
-				if (comps.Length == 1 && comps.GetValue(0) is Control)
+				if (comps != null && comps.Length == 1 && comps.GetValue(0) is Control)
 				{
 					// Setting s_sourceLink makes AddControl reuse this link instead of creating a
 					// second one.

@@ -378,7 +378,7 @@ namespace C1.Win.CalviNix.Design
 				comps = base.CreateToolCore(tool, x, y, width, height, hasLocation, hasSize);
 
 				// if the only created component is a control, create and add a link
-				if(comps.Length == 1 && comps.GetValue(0) is Control)
+				if(comps != null && comps.Length == 1 && comps.GetValue(0) is Control)
 				{
 					// A fresh link is created inside the same transaction, so undoing the tool
 					// creation also undoes it.

@@ -579,7 +579,7 @@ namespace C1.Win.CalviNix.Design
       {
         a = base.CreateToolCore(tool, x, y, width, height, hasLocation, hasSize);
         // see if its a new control that they dragged in...
-        if (a.Length == 1 && a.GetValue(0) is Control)
+        if (a != null && a.Length == 1 && a.GetValue(0) is Control)
         {
           // Setting s_sourceLink makes AddControl reuse this link instead of creating a second
           // one.
