@@ -253,6 +253,7 @@ namespace C1.Win.NormeRel
                         markupPointer = _owner[_owner.Count - 1].EndPosition;
                     }
                 }
+                InitByMarkupPointer(markupPointer);
                 return;
             }
         }
@@ -867,7 +868,8 @@ namespace C1.Win.NormeRel
                             mshtmlMarkupPointer.Left(false, out contextType, out leftElement, ref offset, out unused2);
                             offset2 = -1;
                             mshtmlMarkupPointer.Right(false, out contextType2, out rightElement, ref offset2, out unused2);
-                            System.Diagnostics.Debugger.Break();
+                            if (System.Diagnostics.Debugger.IsAttached)
+                                System.Diagnostics.Debugger.Break();
                             break;
                         }
                     }

@@ -217,6 +217,7 @@ namespace C1.Win.NormeRel
 						owningPointer = _owner[_owner.Count - 1].EndPosition;
 					}
 				}
+				SetPosition(owningPointer);
 			}
 		}
 
@@ -861,7 +862,8 @@ namespace C1.Win.NormeRel
 							elementOffset2 = -1;
 							mshtmlMarkupPointer.Right(false, out type2, out rightNode, ref elementOffset2, out pointerText2);
 
-							Debugger.Break();
+							if (Debugger.IsAttached)
+								Debugger.Break();
 
 							break;
 						}

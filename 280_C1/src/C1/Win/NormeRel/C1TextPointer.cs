@@ -745,7 +745,8 @@ namespace C1.Win.NormeRel
 						rightPos = -1;
 						tp.Right(false, out rightContext, out right, ref rightPos, out rightText);
 
-						Debugger.Break();
+						if (Debugger.IsAttached)
+							Debugger.Break();
 						break;
 					}
 				}
