@@ -373,7 +373,7 @@ namespace C1.Win.NormeRel
                     // Starts from where the first part's chain stops (body), so at least that level
                     // is returned when the parts share nothing deeper.
                     result = top;
-                    while (scope[0].Count > 0)
+                    while (scope.Count > 0 && scope[0].Count > 0)
                     {
                         XmlNode current = scope[0].Pop();
                         bool isBreak = false;
@@ -839,10 +839,10 @@ namespace C1.Win.NormeRel
                 C1.Win.NormeRel.Internal.Common.ReleaseComObject(posStart);
                 C1.Win.NormeRel.Internal.Common.ReleaseComObject(posEnd);
 
-                if (isNullRange)
+                if (isNullRange && prevRange != null)
                 {
-                    // Relies on a previous part existing. The first iteration never sets
-                    // isNullRange, but prevRange stays null if earlier ends could not be mapped.
+                    // Extends the previous part when one exists. If earlier ends could not be
+                    // mapped, prevRange stays null and this part is handled on its own below.
                     prevRange.EndPosition.MoveTo(tpEnd);
                 }
                 else
