@@ -481,10 +481,10 @@ namespace C1.Win.NormeRel
 						// must match that format exactly for Replace to find it. Here the
 						// selection is widened to the whole fragment when the fragment is a single
 						// anchor wrapping one object element.
-						string str1 = String.Format( "{0:s}:{1:000000000}", StartSelectionParamName, _startSelection );
-						string str2 = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, _endSelection );
-						string str3 = String.Format( "{0:s}:{1:000000000}", StartSelectionParamName, _startFragment );
-						string str4 = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, _endFragment );
+						string str1 = String.Format( "{0:s}:{1:000000000}", StartSelectionParamName, ByteOffset( _startSelection ) );
+						string str2 = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, ByteOffset( _endSelection ) );
+						string str3 = String.Format( "{0:s}:{1:000000000}", StartSelectionParamName, ByteOffset( _startFragment ) );
+						string str4 = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, ByteOffset( _endFragment ) );
 						_clipboardData.Replace( str1, str3 );
 						_clipboardData.Replace( str2, str4 );
 						Clipboard.SetDataObject( new DataObject( DataFormats.Html, _clipboardData.ToString() ) );
@@ -511,13 +511,13 @@ namespace C1.Win.NormeRel
 				// cell of 20 bytes turns EndSelection 000000500 into 000000520.
 				int cIncr = System.Text.Encoding.UTF8.GetByteCount( str );
 				//prepare current clipboard adjusted params
-				string currEndFragm = String.Format( "{0:s}:{1:000000000}", EndFragmentParamName, _endFragment );
-				string currEndSelect = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, _endSelection );
-				string currEndHTML = String.Format( "{0:s}:{1:000000000}", EndHTML, _endHtml );
+				string currEndFragm = String.Format( "{0:s}:{1:000000000}", EndFragmentParamName, ByteOffset( _endFragment ) );
+				string currEndSelect = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, ByteOffset( _endSelection ) );
+				string currEndHTML = String.Format( "{0:s}:{1:000000000}", EndHTML, ByteOffset( _endHtml ) );
 				//prepare new clipboard adjusted params
-				string newEndFragm = String.Format( "{0:s}:{1:000000000}", EndFragmentParamName, ( _endFragment + cIncr ) );
-				string newEndSelect = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, ( _endSelection + cIncr ) );
-				string newEndHTML = String.Format( "{0:s}:{1:000000000}", EndHTML, ( _endHtml + cIncr ) );
+				string newEndFragm = String.Format( "{0:s}:{1:000000000}", EndFragmentParamName, ( ByteOffset( _endFragment ) + cIncr ) );
+				string newEndSelect = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, ( ByteOffset( _endSelection ) + cIncr ) );
+				string newEndHTML = String.Format( "{0:s}:{1:000000000}", EndHTML, ( ByteOffset( _endHtml ) + cIncr ) );
 				//replace clipboard adjusted params
 				_clipboardData.Replace( currEndFragm, newEndFragm );
 				_clipboardData.Replace( currEndSelect, newEndSelect );
@@ -527,6 +527,13 @@ namespace C1.Win.NormeRel
 				// inject editor adjusted clipboard data
 				DataObject dataObject = new DataObject( DataFormats.Html, _clipboardData.ToString() );
 				Clipboard.SetDataObject( dataObject );
+			}
+
+			// The header values count UTF-8 bytes, while the offsets read by ReadInfo count
+			// characters of _clipboardData.
+			private int ByteOffset( int charCount )
+			{
+				return System.Text.Encoding.UTF8.GetByteCount( _clipboardData.ToString( 0, charCount ) );
 			}
 
 			public bool PasteCustomTags()
@@ -712,6 +719,9 @@ namespace C1.Win.NormeRel
 				{
 					if ( _isControlElement )
 					{
+						// A new control range holds only the clicked element.
+						Common.ReleaseComObject( _controlRange );
+						_controlRange = Common.CreateControlRange( _htmlDocument2 );
 						_controlRange.Add( srcElement as IHTMLControlElement );
 						_controlRange.Select();
 					}
