@@ -3172,7 +3172,7 @@ namespace C1.Win.NormeRel
                     if (XmlNodeHelper.IsTextNode(_startPosition.Node))
                     {
                         XmlNode node = _startPosition.Node;
-                        string text = node.Value.Substring(_startPosition.Offset, _endPosition.Offset - _startPosition.Offset);
+                        string text = System.Web.HttpUtility.HtmlEncode(node.Value.Substring(_startPosition.Offset, _endPosition.Offset - _startPosition.Offset));
                         // A text-only selection is wrapped in its parent's tag, so it keeps its
                         // formatting. For example, "bc" inside b becomes "<b>bc</b>".
                         returnValue = text != string.Empty ? string.Format("<{0}>{1}</{0}>", node.ParentNode.Name, text) : string.Empty;
