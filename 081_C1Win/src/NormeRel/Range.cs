@@ -100,7 +100,7 @@ namespace C1.Win.NormeRel
 
             Invalidate();
 
-            while (node.ChildNodes.Count == 1)
+            while (node.ChildNodes.Count == 1 && !XmlNodeHelper.IsTextNode(node.FirstChild))
                 node = node.FirstChild;
 
             XmlNode firstNode = node.FirstChild;
