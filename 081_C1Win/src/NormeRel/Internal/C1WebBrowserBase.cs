@@ -489,8 +489,7 @@ namespace C1.Win.NormeRel.Internal
 
 			if (this._restoreCursorAfterUndoRedo)
 			{
-				// Document is null before a load. Errors caused by that are caught inside
-				// StoreCursor.
+				// Document is null before a load. StoreCursor then stores nothing.
 				this._undoRedoCursorKeeper = new C1WebBrowserBase.UndoRedoCursorKeeper(Document);
 				this._undoRedoCursorKeeper.StoreCursor();
 			}
@@ -2325,6 +2324,7 @@ namespace C1.Win.NormeRel.Internal
 
 			public void StoreCursor()
 			{
+				if (this._htmlDocument == null) return;
 				IHTMLSelectionObject curSel = this._htmlDocument.selection as IHTMLSelectionObject;
 				if (curSel != null)
 				{
