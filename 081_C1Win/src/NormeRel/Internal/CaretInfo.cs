@@ -297,8 +297,7 @@ namespace C1.Win.NormeRel.Internal
                     || currentElement is IHTMLTableCell)
                     && prevContext_type == MARKUP_CONTEXT_TYPE.CONTEXT_TYPE_EnterScope)
                 {
-                    // Direction 2 is the same value that CalcOffset treats as collapsing to the
-                    // start.
+                    // Direction 2 is the backward caret direction.
                     MoveCaretToMarkupPointer(markupPointer, 2);
                 }
                 else if (prevContext_type == MARKUP_CONTEXT_TYPE.CONTEXT_TYPE_NoScope
