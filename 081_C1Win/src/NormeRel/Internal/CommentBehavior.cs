@@ -203,7 +203,8 @@ namespace C1.Win.NormeRel.Internal
 				// which differs from the check used to choose elements for drawing.
 				if ((element == _selectedComment || element == _hoverComment) && _parent.IsCommentElement(element, false))
 				{
-					IntPtr hReplyBitmap = Resources.Resources.comment_reply_16x16.GetHbitmap();
+					Bitmap replyBitmap = Resources.Resources.comment_reply_16x16;
+					IntPtr hReplyBitmap = replyBitmap.GetHbitmap();
 					try
 					{
 						using (Image replyImage = Image.FromHbitmap(hReplyBitmap))
@@ -219,6 +220,7 @@ namespace C1.Win.NormeRel.Internal
 					finally
 					{
 						DeleteObject(hReplyBitmap);
+						replyBitmap.Dispose();
 					}
 
 					if (element == _hoverComment && _showReplyButtonTooltip)
