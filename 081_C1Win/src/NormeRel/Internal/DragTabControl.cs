@@ -315,13 +315,14 @@ namespace C1.Win.NormeRel.Internal
 
         public void NextPage()
         {
-            if (TabPages.Count == 0)
+            if (_visiblePages.Count == 0)
             {
                 return;
             }
             int initialIndex = SelectedIndex;
             // Wraps past the end to index 0. With no selection the start is -1, so the wrap never
-            // returns to -1 and the loop ends only when a visible page is found.
+            // returns to -1 and the loop ends only when a visible page is found, which the check
+            // above makes sure of.
             for (int i = initialIndex + 1; i != initialIndex; i++)
             {
                 if (i > TabPages.Count - 1)
