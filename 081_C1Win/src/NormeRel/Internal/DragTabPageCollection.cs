@@ -137,9 +137,11 @@ namespace C1.Win.NormeRel.Internal
 			}
 		}
 
-		protected override void OnSet(int index, object oldValue, object newValue)
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
 		{
-			base.OnSet(index, oldValue, newValue);
+			base.OnSetComplete(index, oldValue, newValue);
+			_owner.Controls.Remove((DragTabPage)oldValue);
+			_owner.Controls.Add((DragTabPage)newValue);
 			_owner.ItemsChanged();
 		}
 	}
