@@ -190,8 +190,8 @@ namespace C1.Win.NormeRel.Internal
       return sb.ToString();
     }
     /// <summary>
-    /// Both paths are made full and lowercased, then tested as a string prefix. C:\Docs and
-    /// c:\docs\a.htm give true.
+    /// Both paths are made full and lowercased, then tested as a prefix that ends at a separator.
+    /// C:\Docs and c:\docs\a.htm give true, C:\Docs and c:\docs2\a.htm false.
     /// </summary>
     internal static bool IsFolderInside(string folderPath, string path)
     {
@@ -207,7 +207,7 @@ namespace C1.Win.NormeRel.Internal
 
       folderPath = folderPath.ToLowerInvariant();
       path = path.ToLowerInvariant();
-      return path.StartsWith(folderPath);
+      return path == folderPath || path.StartsWith(folderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
     }
     /// <summary>
     /// A missing folder or any access error gives false.

@@ -199,8 +199,8 @@ namespace C1.Win.NormeRel.Internal
 		}
 
 		/// <summary>
-		/// This is a plain prefix test on lowercased full paths, so a sibling such as "c:\\ab"
-		/// counts as inside "c:\\a".
+		/// A prefix test on lowercased full paths that ends at a separator, so a sibling such as
+		/// "c:\\ab" does not count as inside "c:\\a".
 		/// </summary>
 		internal static bool IsFolderInside(string folderPath, string path)
 		{
@@ -210,7 +210,7 @@ namespace C1.Win.NormeRel.Internal
 			folderPath = folderPath.ToLowerInvariant();
 			path = path.ToLowerInvariant();
 
-			return path.StartsWith(folderPath);
+			return path == folderPath || path.StartsWith(folderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
 		}
 
 		internal static bool DirectoryHasContent(string path)
