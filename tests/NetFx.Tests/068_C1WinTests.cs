@@ -1342,6 +1342,23 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void InvertedTriangleMarkersReportTheExtentOfTheUprightOnes()
+        {
+            var upright = new global::SymbolRenderer(C1.Win.DorviRoBase.SymbolShapeEnum.Tri, Color.Red, 9);
+            var inverted = new global::SymbolRenderer(C1.Win.DorviRoBase.SymbolShapeEnum.InvertedTri, Color.Red, 9);
+            using (var bmp = new Bitmap(40, 40))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                upright.Render(g, new PointF(20, 20));
+                inverted.Render(g, new PointF(20, 20));
+            }
+            Assert.True(upright.Extent() > 0);
+            Assert.Equal(upright.Extent(), inverted.Extent());
+            upright.ReleaseResources();
+            inverted.ReleaseResources();
+        }
+
+        [Fact]
         public void ClonedGridStyleStaysAGridStyleWithItsSettings()
         {
             var grid = new ChartGridStyle();
@@ -1375,6 +1392,63 @@ namespace NetFx.Tests
             string xml = "<?xml version=\"1.0\"?><Chart2DPropBag a=\"1\"/><?xml version=\"1.0\"?><a/>";
             Assert.Null(C1.Win.DorviRoBase.SectionSerializer.GetSectionByRootName(xml, "ChartImages"));
             Assert.StartsWith("<?xml", C1.Win.DorviRoBase.SectionSerializer.GetSectionByRootName(xml, "Chart2DPropBag"));
+        }
+
+        [Fact]
+        public void LabelsOfAnOwnerWithoutAChartAreRemovedAndCleared()
+        {
+            var owner = new ChartLabels();
+            Label label = owner.LabelsCollection.AddNewLabel();
+            owner.LabelsCollection.AddNewLabel();
+            owner.LabelsCollection.Remove(label);
+            Assert.Equal(1, owner.LabelsCollection.Count);
+            owner.LabelsCollection.RemoveAll();
+            Assert.Equal(0, owner.LabelsCollection.Count);
+        }
+
+        [Fact]
+        public void ValueLabelSetToADateTellsTheChart()
+        {
+            using (var chart = DorviRoTests.NewChart())
+            {
+                ValueLabel label = chart.ChartArea.AxisX.ValueLabels.AddNewLabel();
+                int changes = 0;
+                chart.ChartChanged += (sender, e) => changes++;
+                label.DateTimeValue = new DateTime(2020, 5, 1);
+                Assert.True(changes > 0);
+                Assert.Equal(new DateTime(2020, 5, 1), label.DateTimeValue);
+            }
+        }
+
+        [Fact]
+        public void DataFileLoadsPastAnUnknownEmptyMember()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                using (var chart = DorviRoTests.NewChart())
+                {
+                    ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+                    s.X.CopyDataIn(new double[] { 1, 2, 3 });
+                    s.Y.CopyDataIn(new double[] { 4, 5, 6 });
+                    chart.ChartGroups[0].ChartData.SaveDataToFile(file);
+                }
+                // a member this version does not know, written as an empty element before the known ones
+                string xml = File.ReadAllText(file);
+                int root = xml.IndexOf('>', xml.IndexOf("<ChartDataSerializer")) + 1;
+                File.WriteAllText(file, xml.Insert(root, "<NewerSetting />"));
+
+                using (var other = DorviRoTests.NewChart())
+                {
+                    other.ChartGroups[0].ChartData.LoadDataFromFile(file);
+                    ChartDataSeries s = other.ChartGroups[0].ChartData.SeriesList[0];
+                    Assert.Equal(5.0, Convert.ToDouble(s.Y[1]));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]

@@ -842,6 +842,34 @@ namespace NetFx.Tests
             }
         }
 
+        // Ctrl+Tab with no page selected, on a strip whose only page hides its tab, returns instead of searching without
+        // end; a page set in place of another takes its place in the strip and gets the selection.
+        [Fact]
+        public void TheTabStripSkipsHiddenTabsAndTakesAPageSetInPlace()
+        {
+            var stripType = Asm.GetType("C1.Win.NormeRel.Internal.DragTabControl", true);
+            using (var strip = (System.Windows.Forms.Control)Activator.CreateInstance(stripType, true))
+            {
+                var pages = stripType.GetProperty("TabPages").GetValue(strip);
+                var item = pages.GetType().GetProperty("Item");
+                pages.GetType().GetMethod("Add", new[] { typeof(string) }).Invoke(pages, new object[] { "One" });
+                var one = (System.Windows.Forms.Control)item.GetValue(pages, new object[] { 0 });
+                one.GetType().GetProperty("TabVisible").SetValue(one, false);
+                Assert.Equal(-1, stripType.GetProperty("SelectedIndex").GetValue(strip));
+                // run aside, so a search without end fails the test instead of hanging it
+                var next = new System.Threading.Thread(() => stripType.GetMethod("NextPage").Invoke(strip, null)) { IsBackground = true };
+                next.Start();
+                Assert.True(next.Join(5000));
+
+                var two = (System.Windows.Forms.Control)Activator.CreateInstance(one.GetType(), "Two");
+                item.SetValue(pages, two, new object[] { 0 });
+                Assert.Same(strip, two.Parent);
+                Assert.Null(one.Parent);
+                Assert.Equal(0, stripType.GetProperty("SelectedIndex").GetValue(strip));
+                one.Dispose();
+            }
+        }
+
         // Undo puts a removed head back from its saved version; editing that head afterwards must not change the
         // saved version, so the next undo to it brings back the head as it was saved.
         [Fact]
@@ -1038,6 +1066,57 @@ namespace NetFx.Tests
             Assert.Equal("HELLo world", text.Value);
         }
 
+        // A range over an element's only text covers that text, and its markup escapes a less-than sign and an
+        // ampersand in it.
+        [Fact]
+        public void ARangeOverAnElementsOnlyTextCoversItWithItsMarkupEscaped()
+        {
+            var editor = NormeRelItemDialogTests.DocumentOnlyEditor(out XmlDocument doc);
+            doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body><p>1 &lt; 2 &amp; 3</p></body></html>");
+            var range = Activator.CreateInstance(Asm.GetType("C1.Win.NormeRel.Range", true), Any, null, new object[] { editor }, null);
+            range.GetType().GetMethod("MoveToNodeText").Invoke(range, new object[] { doc.GetElementsByTagName("p")[0] });
+            Assert.Equal("<p>1 &lt; 2 &amp; 3</p>", range.GetType().GetProperty("HtmlText").GetValue(range));
+        }
+
+        // Moving back to a word start from the start of a word reaches the start of the word before it.
+        [Fact]
+        public void MovingBackToAWordStartFromAWordStartReachesThePreviousWord()
+        {
+            var editor = NormeRelItemDialogTests.DocumentOnlyEditor(out XmlDocument doc);
+            doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body><p>say hello world</p></body></html>");
+            var pointer = Activator.CreateInstance(Asm.GetType("C1.Win.NormeRel.C1TextPointer", true), Any, null,
+                new object[] { editor, doc.GetElementsByTagName("p")[0].FirstChild, 10, null, null }, null);
+            pointer.GetType().GetMethod("Move", new[] { typeof(C1.Win.NormeRel.MoveUnit), typeof(int) }).Invoke(pointer, new object[] { C1.Win.NormeRel.MoveUnit.StartOfWord, -1 });
+            Assert.Equal(4, pointer.GetType().GetProperty("Offset").GetValue(pointer));
+        }
+
+        // Custom tag info that begins with an XML declaration is read, and the rules inside a media block of a style
+        // sheet keep their braces while their custom tag names are converted.
+        [Fact]
+        public void CustomTagInfoAfterADeclarationIsReadAndAMediaBlockKeepsItsRules()
+        {
+            var tagsType = Asm.GetType("C1.Win.Xhtml.CustomTagSupport", true);
+            var tags = Activator.CreateInstance(tagsType, true);
+            tagsType.GetMethod("Load", Any).Invoke(tags, new object[] { "<?xml version=\"1.0\"?><customization><elements><block>" +
+                "<element name=\"memo\" /></block></elements></customization>" });
+            var toHtml = Enum.Parse(Asm.GetType("C1.Win.Xhtml.CustomTagSupport+ConvertMode", true), "ToHTML");
+            var css = (string)tagsType.GetMethod("ConvertStyleSheet", Any, null, new[] { typeof(string), toHtml.GetType() }, null).Invoke(tags, new object[] { "@media print { memo { color: red } p { margin: 0 } }", toHtml });
+            Assert.Equal("@media print { c1\\:memo { color: red } p { margin: 0 } }", css);
+        }
+
+        // Pasted HTML keeps the line breaks of the text in an inline element inside pre.
+        [Fact]
+        public void PastedTextInAnInlineElementInsidePreKeepsItsLineBreaks()
+        {
+            var validator = NormeRelXhtmlTests.NewValidator(out Type validatorType);
+            validatorType.GetMethod("GetSchemaElement").Invoke(validator, new object[] { "p" });
+            var doc = new XmlDocument();
+            doc.LoadXml("<div><pre><b>a\nb</b>\tc</pre></div>");
+            validatorType.GetMethod("PostProcessPastedNode", Any).Invoke(validator, new object[] { doc.DocumentElement,
+                Enum.Parse(Asm.GetType("C1.Win.Xhtml.ConvertExtraWhitespacesMode", true), "Allow"), "" });
+            Assert.Equal("<pre><b>a\nb</b>\tc</pre>", doc.DocumentElement.InnerXml);
+        }
+
         // Two style sheets that import each other are read once each instead of without end.
         [Fact]
         public void StyleSheetsThatImportEachOtherAreReadOnce()
@@ -1057,6 +1136,99 @@ namespace NetFx.Tests
             {
                 Directory.Delete(dir, true);
             }
+        }
+    }
+
+    // The source view and the editor's small helpers on input they once got wrong (issue 133's mends of 081_C1Win's
+    // Internal files).
+    public class NormeRelSourceViewTests
+    {
+        static readonly Assembly Asm = Assembly.Load("C1.Win.NormeRel.4");
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+        // A comment whose second line is indented deeper than the comment's level and whose third line is not: each
+        // line is written where it belongs, and the positions the view maps the selection through count every
+        // character written.
+        [Fact]
+        public void ASourceViewCommentIndentedDeeperThanItsLevelKeepsThePositions()
+        {
+            var editor = NormeRelItemDialogTests.DocumentOnlyEditor(out XmlDocument doc);
+            editor.GetType().GetField("_xmlValidator", Any).SetValue(editor, NormeRelXhtmlTests.NewValidator(out _));
+            // the element sets the editor's constructor gives it
+            var common = Asm.GetType("C1.Win.Xhtml.Common", true);
+            foreach (string set in new[] { "Block", "Inline", "Empty" })
+                editor.GetType().GetField(set + "XHTMLElements", Any).SetValue(editor, common.GetField("Standard" + set + "XHTMLElements", Any).GetValue(null));
+            doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body><!--a\n          b\nc\nd--></body></html>");
+            var infoType = Asm.GetType("C1.Win.NormeRel.Internal.XmlNodeInfo", true);
+            var infos = (System.Collections.IDictionary)Activator.CreateInstance(typeof(System.Collections.Generic.Dictionary<,>).MakeGenericType(typeof(XmlNode), infoType));
+            var builderType = Asm.GetType("C1.Win.NormeRel.Internal.SourceHTMLBuilder", true);
+            var builder = Activator.CreateInstance(builderType, editor);
+            string html = (string)builderType.GetMethod("Execute").Invoke(builder, new object[] { doc, infos, null, null });
+
+            // what the view shows: each nbsp, br and paragraph end is one character
+            string body = html.Substring(html.IndexOf("<body>") + 6);
+            string shown = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(
+                System.Text.RegularExpressions.Regex.Replace(body, "&nbsp;|<br />|</p>", "_"), "<[^>]*>", ""));
+            Assert.Equal(shown.Length, (long)infoType.GetProperty("End").GetValue(infos[doc.DocumentElement]));
+        }
+
+        // An outline entry put at a deeper level under a selected top-level entry, then back at level 1, goes after that
+        // entry at the top level.
+        [Fact]
+        public void AnOutlineEntryUnderATopLevelSelectionGoesBackToTheTopLevel()
+        {
+            using (var view = new System.Windows.Forms.TreeView())
+            {
+                view.Nodes.Add("one");
+                view.Nodes.Add("two");
+                view.SelectedNode = view.Nodes[0];
+                var positionType = Asm.GetType("C1.Win.NormeRel.Internal.InsertPosition", true);
+                var position = Activator.CreateInstance(positionType, view);
+                positionType.GetMethod("Update").Invoke(position, new object[] { 2 });
+                Assert.Same(view.Nodes[0].Nodes, positionType.GetProperty("Nodes").GetValue(position));
+                positionType.GetMethod("Update").Invoke(position, new object[] { 1 });
+                Assert.Same(view.Nodes, positionType.GetProperty("Nodes").GetValue(position));
+                Assert.Equal(1, positionType.GetProperty("Index").GetValue(position));
+            }
+        }
+
+        // The style editor's background image box shows a style's url(...) value as the bare address, writes it back
+        // wrapped once, and gives the formatting the bare address, which the formatting wraps itself.
+        [Fact]
+        public void TheBackgroundImageBoxShowsAStyleUrlOnceUnwrapped()
+        {
+            var boxType = Asm.GetType("C1.Win.NormeRel.Internal.TextBoxStylePropertyControl", true);
+            using (var box = (System.Windows.Forms.Control)Activator.CreateInstance(boxType, true))
+            {
+                boxType.GetProperty("IsURL").SetValue(box, true);
+                boxType.GetMethod("Init").Invoke(box, new object[] { "", "" });
+                boxType.GetProperty("PropertyValue").SetValue(box, "url('images/bg.png')");
+                Assert.Equal("images/bg.png", ((System.Windows.Forms.TextBox)boxType.GetField("_textBoxPropertyValue", Any).GetValue(box)).Text);
+                Assert.Equal("url('images/bg.png')", boxType.GetProperty("TextPropertyValue").GetValue(box));
+                Assert.Equal("images/bg.png", boxType.GetProperty("PropertyValue").GetValue(box));
+            }
+        }
+
+        // A typed tag whose quoted attribute value holds a space has that one attribute, with its whole value.
+        [Fact]
+        public void TheSourceHighlighterKeepsAQuotedValueWithASpaceInOneAttribute()
+        {
+            var editor = NormeRelItemDialogTests.DocumentOnlyEditor(out _);
+            editor.GetType().GetField("_xmlValidator", Any).SetValue(editor, NormeRelXhtmlTests.NewValidator(out _));
+            var highlighterType = Asm.GetType("C1.Win.NormeRel.Internal.SourceHTMLHighlighter", true);
+            var highlighter = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(highlighterType);
+            highlighterType.GetField("_editor", Any).SetValue(highlighter, editor);
+            var tagType = highlighterType.GetNestedType("HTMLTag", Any);
+            var tag = Activator.CreateInstance(tagType, Any, null, new object[] { highlighter, "<p title=\"two words\" class=\"x\">", 0 }, null);
+
+            var attributes = ((System.Collections.IEnumerable)tagType.GetProperty("Attributes").GetValue(tag)).Cast<object>().ToList();
+            Func<object, string, string> text = (attribute, part) =>
+            {
+                var value = attribute.GetType().GetProperty(part).GetValue(attribute);
+                return (string)value.GetType().GetProperty("Value").GetValue(value);
+            };
+            Assert.Equal(new[] { "title", "class" }, attributes.Select(a => text(a, "Name")));
+            Assert.Equal("\"two words\"", text(attributes[0], "Value"));
         }
     }
 }

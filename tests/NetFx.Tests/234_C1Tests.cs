@@ -392,6 +392,109 @@ namespace NetFx.Tests
                 }
             }
         }
+
+        static int CountRed(Control chart)
+        {
+            using (var bmp = new Bitmap(chart.Width, chart.Height))
+            {
+                chart.DrawToBitmap(bmp, new Rectangle(0, 0, chart.Width, chart.Height));
+                int n = 0;
+                for (int y = 0; y < bmp.Height; y++)
+                    for (int x = 0; x < bmp.Width; x++)
+                    {
+                        Color c = bmp.GetPixel(x, y);
+                        if (c.R > 200 && c.G < 60 && c.B < 60)
+                            n++;
+                    }
+                return n;
+            }
+        }
+
+        [Fact]
+        public void DoubleBufferedChartShowsAChangeAtItsNextPaint()
+        {
+            using (var form = new Form())
+            {
+                VeldeRix chart = NewChart();
+                chart.UseDoubleBuffer = true;
+                form.Controls.Add(chart);
+                form.Show();
+                Assert.Equal(0, CountRed(chart));
+                chart.BackColor = Color.Red;
+                Assert.True(CountRed(chart) > 0);
+            }
+        }
+
+        // a negative minor unit under an automatic major unit: the axis paints and the paint returns
+        [Fact]
+        public void NegativeMinorUnitLetsTheChartPaint()
+        {
+            using (VeldeRix chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartData.Set = Saddle();
+                Chart3DAxis axis = chart.ChartArea.AxisZ;
+                Assert.True(axis.AutoMajor);
+                axis.UnitMinor = -0.5;
+                var paint = System.Threading.Tasks.Task.Run(() => chart.GetImage(ImageFormat.Png, new Size(400, 300)).Dispose());
+                Assert.True(paint.Wait(TimeSpan.FromSeconds(60)), "the paint did not return");
+            }
+        }
+
+        // grid values written as a string are ranged anew
+        [Fact]
+        public void GridDataWrittenAsAStringIsRangedAnew()
+        {
+            Chart3DDataSetGrid grid = Saddle();
+            Assert.Equal(10, grid.MaxZ, 6);
+            grid.Data = string.Join(" ", Enumerable.Range(0, 21 * 21).Select(i => (i % 50).ToString()));
+            Assert.Equal(49, grid.MaxZ, 6);
+            Assert.Equal(0, grid.MinZ, 6);
+        }
+
+        // an irregular grid whose first column and row sit at the origin, grown by columns and rows: the new ones
+        // are placed past the last one, each apart
+        [Fact]
+        public void IrregularGridGrownKeepsItsColumnsAndRowsApart()
+        {
+            var grid = new Chart3DDataSetIrGrid(new double[] { 0, 1, 3 }, new double[] { 0, 2 }, new double[3, 2]);
+            grid.ColumnCount = 5;
+            grid.RowCount = 4;
+            Assert.Equal(new double[] { 0, 1, 3, 5, 7 }, Enumerable.Range(0, 5).Select(grid.GetColumnValue).ToArray());
+            Assert.Equal(new double[] { 0, 2, 4, 6 }, Enumerable.Range(0, 4).Select(grid.GetRowValue).ToArray());
+        }
+
+        // a point set through the data set's indexer stays when the series are rebuilt
+        [Fact]
+        public void PointSetThroughTheDataSetOutlivesARebuildOfItsSeries()
+        {
+            var set = new Chart3DDataSetPoint();
+            set.AddSeries(new[] { new Chart3DPoint(0, 0, 0), new Chart3DPoint(1, 1, 1) });
+            set.AddSeries(new[] { new Chart3DPoint(2, 2, 2) });
+            set[0, 1] = new Chart3DPoint(5, 6, 7);
+            set.SeriesCollection.RemoveRange(1, 1);
+            Chart3DPoint p = set[0, 1];
+            Assert.Equal(new[] { 5.0, 6.0, 7.0 }, new[] { p.X, p.Y, p.Z });
+        }
+
+        // a label added to the chart's labels, or inserted among them, asks the chart to repaint
+        [Fact]
+        public void LabelAddedToTheChartRepaintsIt()
+        {
+            using (var form = new Form())
+            using (VeldeRix chart = NewChart())
+            {
+                form.Controls.Add(chart);
+                form.Show();
+                int invalidated = 0;
+                chart.Invalidated += (s, e) => invalidated++;
+                chart.ChartLabels.LabelsCollection.Add(new Chart3DLabel());
+                Assert.True(invalidated > 0, "added label");
+                invalidated = 0;
+                chart.ChartLabels.LabelsCollection.Insert(0, new Chart3DLabel());
+                Assert.True(invalidated > 0, "inserted label");
+                form.Close();
+            }
+        }
     }
 
     // the chart styles' border (C1.Util.Styles.Borders.Border, built here)

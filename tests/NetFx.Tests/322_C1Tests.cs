@@ -174,6 +174,30 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void LayoutGivenBetweenBeginInitAndEndInitIsAppliedWhenInitializationEnds()
+        {
+            string layout;
+            using (var form = new Form())
+            {
+                var holder = Licensed<CalviNixHolder>("Initialize");
+                holder.Owner = form;
+                holder.RecentLinksThreshold = 7;
+                layout = holder.Layout;
+            }
+            using (var form = new Form())
+            {
+                // as designer code sets it from a setting
+                var holder = Licensed<CalviNixHolder>("Initialize");
+                ((ISupportInitialize)holder).BeginInit();
+                holder.Owner = form;
+                holder.Layout = layout;
+                Assert.NotEqual(7, holder.RecentLinksThreshold);
+                ((ISupportInitialize)holder).EndInit();
+                Assert.Equal(7, holder.RecentLinksThreshold);
+            }
+        }
+
+        [Fact]
         public void HolderAddsTheNewCommandsOfARangeThatRepeatsOneItHolds()
         {
             var holder = Licensed<CalviNixHolder>("Initialize");
@@ -362,6 +386,78 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void CategoryEditorOfSeveralSelectedCommandsListsTheirHoldersCategories()
+        {
+            // the property grid with two commands selected hands the editor both of them
+            var holder = Licensed<CalviNixHolder>("Initialize");
+            var open = new Command { Text = "Open", Category = "File" };
+            var bold = new Command { Text = "Bold", Category = "Format" };
+            holder.Commands.Add(open);
+            holder.Commands.Add(bold);
+            PropertyDescriptor category = TypeDescriptor.GetProperties(open)["Category"];
+            var editor = (System.Drawing.Design.UITypeEditor)category.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+            Assert.Equal("File", editor.EditValue(new PropertyContext(new object[] { open, bold }, category), new PickFirst(), "Format"));
+        }
+
+        [Fact]
+        public void TwoPinnedLayoutItemsAtOnePlaceCompareEqual()
+        {
+            // the docking layout sorts its items; two pinned ones at the same place must not each come first
+            Type item = typeof(Command).Assembly.GetType("DockLayoutItem", true);
+            object kind = Enum.ToObject(typeof(Command).Assembly.GetType("DockKind", true), 0);
+            using (var c1 = new Control())
+            using (var c2 = new Control())
+            {
+                var a = (IComparable)Activator.CreateInstance(item, c1, new Rectangle(0, 0, 50, 20), kind, true);
+                var b = (IComparable)Activator.CreateInstance(item, c2, new Rectangle(0, 0, 50, 20), kind, true);
+                Assert.Equal(0, a.CompareTo(b));
+                Assert.Equal(0, b.CompareTo(a));
+            }
+        }
+
+        // the designer's UI service, where the user confirms each dialog
+        sealed class ConfirmingUI : IUIService
+        {
+            public System.Collections.IDictionary Styles { get; } = new System.Collections.Hashtable();
+            public DialogResult ShowDialog(Form form) => DialogResult.OK;
+            public bool CanShowComponentEditor(object component) => false;
+            public IWin32Window GetDialogOwnerWindow() => null;
+            public void SetUIDirty() { }
+            public bool ShowComponentEditor(object component, IWin32Window parent) => false;
+            public void ShowError(string message) { }
+            public void ShowError(Exception ex) { }
+            public void ShowError(Exception ex, string message) { }
+            public void ShowMessage(string message) { }
+            public void ShowMessage(string message, string caption) { }
+            public DialogResult ShowMessage(string message, string caption, MessageBoxButtons buttons) => DialogResult.OK;
+            public bool ShowToolWindow(Guid toolWindow) => false;
+        }
+
+        [Fact]
+        public void InPlaceEditOfAnImageOnlyLinkKeepsItsLook()
+        {
+            // the designer's edit key on a link drawn as an image only: the user confirms the caption editor
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                host.AddService(typeof(IUIService), new ConfirmingUI());
+                var holder = Licensed<CalviNixHolder>("Initialize");
+                host.Container.Add(holder, "holder");
+                var open = new Command { Text = "&Open" };
+                holder.Commands.Add(open);
+                host.Container.Add(open, "cmdOpen");
+                var link = new CalviNixLink(open) { ButtonLook = ButtonLookFlags.Image };
+                ToolBar((Form)host.RootComponent).CommandLinks.Add(link);
+                host.Container.Add(link, "link");
+                Type keys = typeof(Command).Assembly.GetType("C1.Win.CalviNix.Design.KeyboardService", true);
+                object service = host.GetService(keys);
+                keys.GetMethod("EditLink", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, new object[] { link });
+                Assert.Equal(ButtonLookFlags.Image, link.ButtonLook);
+                ((Form)host.RootComponent).Dispose();
+            }
+        }
+
+        [Fact]
         public void NewCommandDialogLinksTheExistingCommandFirstPicked()
         {
             // the designer's select-command action on a link to cmdExport: the user turns to a new command, then picks
@@ -401,6 +497,54 @@ namespace NetFx.Tests
                 // the designed form, given a window as the dialog's owner, stays open after Mono's surface: the test closes it
                 ((Form)host.RootComponent).Dispose();
             }
+        }
+
+        [Fact]
+        public void NewCommandDialogTurnedToANewCommandOffersANewNameUntilOneIsTyped()
+        {
+            // the designer's select-command action on a link to cmdExport: the user turns to a new command and cancels
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                // the host's naming service, which the dialog asks for a new command's name
+                ((IServiceContainer)surface.GetService(typeof(IServiceContainer))).AddService(typeof(System.ComponentModel.Design.Serialization.INameCreationService), new Names());
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var holder = Licensed<CalviNixHolder>("Initialize");
+                host.Container.Add(holder, "holder");
+                var export = new Command { Text = "&Export" };
+                holder.Commands.Add(export);
+                host.Container.Add(export, "cmdExport");
+                var link = new CalviNixLink(export);
+                ToolBar((Form)host.RootComponent).CommandLinks.Add(link);
+                host.Container.Add(link, "link");
+                string before = null, after = null;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "NewCommandTypeDlg");
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    Func<string, Control> field = name => (Control)dialog.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    before = field("_commandName").Text;
+                    ((RadioButton)field("_radioNew")).PerformClick();
+                    after = field("_commandName").Text;
+                    ((Button)field("_btnCancel")).PerformClick();
+                };
+                timer.Start();
+                Type.GetType("DesignHelper, C1.Win.CalviNix.4", true).GetMethod("EditLink", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { link });
+                timer.Dispose();
+                Assert.Equal("cmdExport", before);
+                Assert.Equal("newCalviNix", after);
+                Assert.Same(export, link.Command);
+                ((Form)host.RootComponent).Dispose();
+            }
+        }
+
+        sealed class Names : System.ComponentModel.Design.Serialization.INameCreationService
+        {
+            public string CreateName(IContainer container, Type dataType) => "new" + dataType.Name;
+            public bool IsValidName(string name) => true;
+            public void ValidateName(string name) { }
         }
 
         // a mouse click as the message loop hands it on
@@ -807,6 +951,46 @@ namespace NetFx.Tests
                 Pump();
                 Assert.True(menu.CommandLinks[7].Bounds.Top > menu.CommandLinks[0].Bounds.Top);
                 Assert.True(menu.Height > oneRow);
+            }
+        }
+
+        [Fact]
+        public void NarrowMainMenuWithoutWrapLeavesNoOverflowedLinkOnTheBar()
+        {
+            using (var form = new Form { ClientSize = new Size(500, 300) })
+            {
+                // the links that do not fit go to the "More" menu
+                C1MainMenu menu = MainMenu(form, "File", "Edit", "View", "Project", "Build");
+                menu.Wrap = false;
+                form.Show();
+                Pump();
+                form.ClientSize = new Size(100, 300);
+                Pump();
+                var links = menu.CommandLinks.Cast<CalviNixLink>().ToList();
+                Assert.True(links.Count(l => l.Bounds.IsEmpty) >= 2);
+                foreach (CalviNixLink link in links)
+                    Assert.True(link.Bounds.IsEmpty || link.Bounds.Right <= menu.Width, link.Text + " " + link.Bounds);
+            }
+        }
+
+        [Fact]
+        public void MenuAndToolbarTakeTheFormsForeColourWithoutTurningCustom()
+        {
+            using (var form = new Form { ClientSize = new Size(500, 300), ForeColor = Color.Maroon })
+            {
+                C1MainMenu menu = MainMenu(form, "File", "Edit");
+                C1ToolBar bar = ToolBar(form, "Open", "Save");
+                // the colour they inherit from the form is no customization of theirs
+                Assert.NotEqual(VisualStyle.Custom, menu.VisualStyle);
+                Assert.NotEqual(VisualStyle.Custom, bar.VisualStyle);
+                // a colour of their own is; a predefined style chosen after it takes, and its reset colour is the form's
+                menu.ForeColor = bar.ForeColor = Color.Navy;
+                Assert.Equal(VisualStyle.Custom, menu.VisualStyle);
+                Assert.Equal(VisualStyle.Custom, bar.VisualStyle);
+                menu.VisualStyle = bar.VisualStyle = VisualStyle.Office2010Blue;
+                Assert.Equal(VisualStyle.Office2010Blue, menu.VisualStyle);
+                Assert.Equal(VisualStyle.Office2010Blue, bar.VisualStyle);
+                Assert.Equal(Color.Maroon, menu.ForeColor);
             }
         }
 
