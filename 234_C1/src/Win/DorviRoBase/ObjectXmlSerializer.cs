@@ -690,8 +690,6 @@ namespace C1.Win.DorviRoBase
                                                     cnt--;
                                                     break;
                                             }
-                                            if (cnt == 0) // end element of the not recognized inner element.
-                                                break;
                                         }
                                     }
                                 }

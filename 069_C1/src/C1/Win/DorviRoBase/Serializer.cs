@@ -884,8 +884,6 @@ namespace C1.Win.DorviRoBase
 											level--;
 											break;
 									}
-									if (level == 0)
-										break;
 								}
 							}
 						}

@@ -950,11 +950,6 @@ namespace C1.Win.DorviRoBase
 										}
 										break;                        
 									} 
-
-									if (eleCount == 0)
-									{
-										break;	
-									}
 								}
 							}
 						}
