@@ -388,12 +388,6 @@ namespace C1.Win.DorviRo
 		}
 
 		/// <summary>
-		/// The date getter clamps to this bound, so any stored value at or after it reads back as
-		/// this date.
-		/// </summary>
-		private static readonly  DateTime maxtime = DateTime.MaxValue;
-
-		/// <summary>
 		/// Gets or sets the VALUE of this ValueLabel by specifying a DateTime.
 		/// </summary>
 		[
@@ -406,16 +400,13 @@ namespace C1.Win.DorviRo
 			get
 			{
 				DorviRoDataConverter cvt = new DorviRoDataConverter(numericValue);
-				if(cvt.DateVal >= maxtime)
-					return maxtime;
 				return cvt.DateVal;
 			}
 			set
 			{
 				// The date setter notifies the owner but raises no ValueChanged.
 				DorviRoDataConverter cvt = new DorviRoDataConverter(value);
-				numericValue = cvt.DoubleVal;
-				NotifyChanges();
+				NumericValue = cvt.DoubleVal;
 			}
 		}
 

@@ -437,8 +437,7 @@ namespace C1.Win.DorviRo
 			{
 				DorviRoDataConverter conv = new DorviRoDataConverter((object)value);
 				// Raises no ValueChanged and leaves movingValue unchanged.
-				numericValue = conv.DoubleVal;
-				NotifyChanges();
+				NumericValue = conv.DoubleVal;
 			}
 		}
 		/// <summary>

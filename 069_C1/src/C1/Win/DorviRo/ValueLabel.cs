@@ -177,8 +177,7 @@ namespace C1.Win.DorviRo
 				DorviRoDataConverter	c = new DorviRoDataConverter(value);
 				// Dates are stored as the converter's double, so Value, NumericValue and
 				// DateTimeValue share one field.
-				_val = c.DoubleVal;
-				NotifyChanges();
+				NumericValue = c.DoubleVal;
 			}
 		}
 		public override string ToString()
