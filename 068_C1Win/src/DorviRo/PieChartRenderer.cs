@@ -607,24 +607,17 @@ namespace C1.Win.DorviRo
 									inRect = slice.boundsF;
 									lastClip = this.SetClippingOutsidePie(g, ref inRect, innerRadius);
 								}
-								if (ev != null)
+								if (ev != null && ev.Brush != null)
 								{
-									if (ev.Brush != null)
-									{
-										g.FillPie(ev.Brush, slice.boundsF.X, slice.boundsF.Y, slice.boundsF.Width, slice.boundsF.Height, slice.startAngle, slice.sweepAngle);
-									}
-									else
-									{
-										slice.RestoreColor();
-										g.FillPie(slice.fillBrush, slice.boundsF.X, slice.boundsF.Y, slice.boundsF.Width, slice.boundsF.Height, slice.startAngle, slice.sweepAngle);
-									}
-									ev.DisposeOwned();
+									g.FillPie(ev.Brush, slice.boundsF.X, slice.boundsF.Y, slice.boundsF.Width, slice.boundsF.Height, slice.startAngle, slice.sweepAngle);
 								}
 								else
 								{
 									slice.RestoreColor();
 									g.FillPie(slice.fillBrush, slice.boundsF.X, slice.boundsF.Y, slice.boundsF.Width, slice.boundsF.Height, slice.startAngle, slice.sweepAngle);
 								}
+								if (ev != null)
+									ev.DisposeOwned();
 							}
 							if (slice.borderPen != null)
 							{
