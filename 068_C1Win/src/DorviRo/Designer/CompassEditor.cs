@@ -229,8 +229,6 @@ namespace C1.Win.DorviRo.Designer
 	{
 		public LinePatternComboBoxBase()
 		{
-			// Derived constructors call SetItems again to replace this list with their own items.
-			SetItems(Enum.GetValues(typeof(LinePatternEnum)));
 			itemList.DrawMode=DrawMode.OwnerDrawFixed;
 			itemList.DrawItem+=new DrawItemEventHandler(this.OnDrawItem);
 		}
