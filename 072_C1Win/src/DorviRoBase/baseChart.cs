@@ -279,14 +279,6 @@ namespace C1.Win.DorviRoBase
 		/// <summary>
 		/// Clean up any resources being used.
 		/// </summary>
-		public void Dispose()
-		{
-			base.Dispose();
-		}//!Dispose
-
-		/// <summary>
-		/// Clean up any resources being used.
-		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
