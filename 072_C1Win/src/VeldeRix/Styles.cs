@@ -21,7 +21,6 @@ namespace C1.Win.VeldeRix
 		/// through to the same underlying border.
 		/// </summary>
 		Rounding ruond;
-		C1.Win.DorviRoBase.baseChartStyle ruondBase;
 
 		/// <summary>
 		/// The wrapper holds no values of its own; every property below reads and writes the base
@@ -31,7 +30,6 @@ namespace C1.Win.VeldeRix
 		{
 			BaseStyle = style;
 			ruond = new Rounding(BaseStyle);
-			ruondBase = BaseStyle;
 		}
 
 		/// <summary>Gets or sets the border style</summary>
@@ -63,7 +61,7 @@ namespace C1.Win.VeldeRix
 		/// <summary>Gets the border rounding.</summary>
 		[C1Description("Gets the border rounding."), RefreshProperties(RefreshProperties.Repaint)]
 		public Rounding Rounding { 
-            get{ if (ruondBase != BaseStyle) { ruond = new Rounding(BaseStyle); ruondBase = BaseStyle; } return ruond; }		
+            get{ if (ruond._owner != BaseStyle) ruond = new Rounding(BaseStyle); return ruond; }		
 		}
 	}
     /// <summary>
@@ -76,7 +74,7 @@ namespace C1.Win.VeldeRix
         /// Rounding keeps the base style rather than the border, so it always reaches whatever
         /// border that style holds at the time of each call.
         /// </summary>
-        C1.Win.DorviRoBase.baseChartStyle _owner;
+        internal C1.Win.DorviRoBase.baseChartStyle _owner;
 
 		internal Rounding(C1.Win.DorviRoBase.baseChartStyle style)
 		{			
