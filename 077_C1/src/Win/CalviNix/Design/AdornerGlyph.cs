@@ -402,14 +402,7 @@ namespace C1.Win.CalviNix.Design
                 // Grows the first rectangle to the smallest one enclosing all hit rectangles.
                 Rectangle bounds = hitRects[0];
                 for (int i = 1; i < hitRects.Length; i++)
-                {
-                    int right = System.Math.Max(bounds.Right, hitRects[i].Right);
-                    int bottom = System.Math.Max(bounds.Bottom, hitRects[i].Bottom);
-                    bounds.X = System.Math.Min(bounds.X, hitRects[i].X);
-                    bounds.Y = System.Math.Min(bounds.Y, hitRects[i].Y);
-                    bounds.Width = right - bounds.X;
-                    bounds.Height = bottom - bounds.Y;
-                }
+                    bounds = Rectangle.Union(bounds, hitRects[i]);
                 return bounds;
             }
         }
