@@ -121,13 +121,11 @@ namespace C1.Win.CalviNix {
 									// at least one tab shows. For example, with 120 pixels left
 									// before the reserve and a tab of 150x20, the tab is cut to 120 wide.
 									if (ext > Math.Min(oldSize.Height, oldSize.Width) || (i == 0 && ext > bound)) {
-										if (!isVertical) {
+										if (!isVertical)
 											oldSize.Width = ext;
-											Pages[i].TabRect = new Rectangle(pt.X, pt.Y, oldSize.Width, oldSize.Height);
-										} else {
+										else
 											oldSize.Height = ext;
-											Pages[i].TabRect = new Rectangle(pt.X, pt.Y, oldSize.Width, oldSize.Height);
-										}
+										Pages[i].TabRect = new Rectangle(pt.X, pt.Y, oldSize.Width, oldSize.Height);
 
 										visibleTabCount++;
 										lastTabIndex = i;
