@@ -510,14 +510,15 @@ namespace C1.Win.NormeRel
 				// the new values still fit in 9 digits. The header values count UTF-8 bytes, so a
 				// cell of 20 bytes turns EndSelection 000000500 into 000000520.
 				int cIncr = System.Text.Encoding.UTF8.GetByteCount( str );
+				int endFragment = ByteOffset( _endFragment ), endSelection = ByteOffset( _endSelection ), endHtml = ByteOffset( _endHtml );
 				//prepare current clipboard adjusted params
-				string currEndFragm = String.Format( "{0:s}:{1:000000000}", EndFragmentParamName, ByteOffset( _endFragment ) );
-				string currEndSelect = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, ByteOffset( _endSelection ) );
-				string currEndHTML = String.Format( "{0:s}:{1:000000000}", EndHTML, ByteOffset( _endHtml ) );
+				string currEndFragm = String.Format( "{0:s}:{1:000000000}", EndFragmentParamName, endFragment );
+				string currEndSelect = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, endSelection );
+				string currEndHTML = String.Format( "{0:s}:{1:000000000}", EndHTML, endHtml );
 				//prepare new clipboard adjusted params
-				string newEndFragm = String.Format( "{0:s}:{1:000000000}", EndFragmentParamName, ( ByteOffset( _endFragment ) + cIncr ) );
-				string newEndSelect = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, ( ByteOffset( _endSelection ) + cIncr ) );
-				string newEndHTML = String.Format( "{0:s}:{1:000000000}", EndHTML, ( ByteOffset( _endHtml ) + cIncr ) );
+				string newEndFragm = String.Format( "{0:s}:{1:000000000}", EndFragmentParamName, ( endFragment + cIncr ) );
+				string newEndSelect = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, ( endSelection + cIncr ) );
+				string newEndHTML = String.Format( "{0:s}:{1:000000000}", EndHTML, ( endHtml + cIncr ) );
 				//replace clipboard adjusted params
 				_clipboardData.Replace( currEndFragm, newEndFragm );
 				_clipboardData.Replace( currEndSelect, newEndSelect );
