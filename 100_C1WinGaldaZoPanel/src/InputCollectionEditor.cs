@@ -110,15 +110,14 @@ namespace C1.Win.GaldaZoPanel
 			IDesignerHost designerHost = null;
 			Component component = context.Instance as Component;
 
-			if (provider != null && component != null)
-			{	
-				editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
-				designerHost = (IDesignerHost)provider.GetService(typeof(IDesignerHost));
-			}
-
 			if (component == null)
 			{
 				return value;
+			}
+			if (provider != null)
+			{	
+				editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+				designerHost = (IDesignerHost)provider.GetService(typeof(IDesignerHost));
 			}
 			if (designerHost == null && component.Site != null)
 			{

@@ -48,14 +48,14 @@ namespace C1.Win.Design.Client.Editors.InputPanel
             IWindowsFormsEditorService editorService = null;
             IDesignerHost designHost = null;
             var elementProxy = context.Instance as ComponentProxy;
-            if (provider != null && elementProxy != null)
-            {
-                editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
-                designHost = (IDesignerHost)provider.GetService(typeof(IDesignerHost));
-            }
             if (elementProxy == null)
             {
                 return value;
+            }
+            if (provider != null)
+            {
+                editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+                designHost = (IDesignerHost)provider.GetService(typeof(IDesignerHost));
             }
             // If the provider did not supply a host, the component's site is tried next.
             if (designHost == null && elementProxy.Site != null)
