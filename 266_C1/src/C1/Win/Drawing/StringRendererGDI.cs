@@ -1383,13 +1383,12 @@ namespace C1.Win.Drawing
 
             internal void TrimToWidth(TextFormatFlags flags, int maxWidth, bool isLastLine, string text)
             {
-                int num = 0;
                 // Trimming only happens with an ellipsis flag, and only when the line is too wide
                 // or is the last line shown after a cut.
                 if ((flags.HasFlag(TextFormatFlags.EndEllipsis) || flags.HasFlag(TextFormatFlags.PathEllipsis) || flags.HasFlag(TextFormatFlags.WordEllipsis)) &&
                     (this.TextWidth > maxWidth || isLastLine))
                 {
-                    int count = num;
+                    int count = 0;
                     int charCount = this.StartIndex;
                     int fitWidth = 0;
                     this.HasEllipsis = this.HasEllipsisFlag(flags);
