@@ -1353,9 +1353,9 @@ namespace C1.Win.DorviRo
 
 			if (sender != (object)btnNext)
 			{
+				m_chart.EndBatchUpdate();
 				if (!m_chart.m_isWeb)
 				{
-					m_chart.EndBatchUpdate();
 					// update preview img
 					if (m_img != null)
 					{
@@ -1369,10 +1369,6 @@ namespace C1.Win.DorviRo
 					// force repaint
 					m_chart.Repaint = true;
 					m_chart.Repaint = false;
-				}
-				else
-				{
-					m_chart.EndBatchUpdate();
 				}
 			}
 		}
