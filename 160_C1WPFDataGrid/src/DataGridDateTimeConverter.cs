@@ -91,10 +91,11 @@ namespace C1.WPF.DataGrid
             {
                 // Casting to long drops any fractional tick.
                 double dblValue = (double)value;
-                // For a nullable target, NaN gives null and other values are clamped into the
-                // DateTime range first. For a non-nullable target, NaN gives DateTime.MinValue and
-                // other values are clamped the same way.
-                return TypeEx.IsNullableType(targetType) ? (!Double.IsNaN(dblValue) ? (DateTime?)(new DateTime(Math.Max(DateTime.MinValue.Ticks, Math.Min(DateTime.MaxValue.Ticks, (long)dblValue)))) : default(DateTime?)) : (!Double.IsNaN(dblValue) ? new DateTime(Math.Max(DateTime.MinValue.Ticks, Math.Min(DateTime.MaxValue.Ticks, (long)dblValue))) : DateTime.MinValue);
+                // NaN gives null for a nullable target and DateTime.MinValue otherwise. Other values
+                // are clamped into the DateTime range first.
+                if (Double.IsNaN(dblValue))
+                    return TypeEx.IsNullableType(targetType) ? null : (object)DateTime.MinValue;
+                return new DateTime(Math.Max(DateTime.MinValue.Ticks, Math.Min(DateTime.MaxValue.Ticks, (long)dblValue)));
             }
             else
                 return value;
