@@ -560,23 +560,17 @@ namespace C1.Win.NormeRel.Internal
 		private bool IsValidAttrValue(XmlAttribute attr)
 		{
 			XHTMLElement schemaElement = _editor.XMLValidator.GetSchemaElement(attr.OwnerElement.Name.ToLowerInvariant());
-			if (schemaElement == null && _editor.AllowAdHocTags ||
-				schemaElement != null && schemaElement.IsAdHoc ||
-				schemaElement != null && schemaElement.Attributes.ContainsKey(attr.Name.ToLowerInvariant()))
+			string name = attr.Name.ToLowerInvariant();
+			// Only an attribute listed for its element has its value checked. An unknown element or
+			// an attribute not listed for an ad hoc element accepts any value, and an attribute
+			// whose name is already marked invalid is not marked again.
+			if (schemaElement == null || !schemaElement.Attributes.ContainsKey(name))
 			{
-				// An unknown element under ad hoc tags, or an attribute not listed for an ad hoc
-				// element, accepts any value.
-				if (schemaElement == null || !schemaElement.Attributes.ContainsKey(attr.Name.ToLowerInvariant()))
-				{
-					return true;
-				}
-
-				XHTMLAttribute schemaAttr = schemaElement.Attributes[attr.Name.ToLowerInvariant()] as XHTMLAttribute;
-				return schemaAttr != null && schemaAttr.IsValidValue(attr.Value.ToLowerInvariant());
+				return true;
 			}
 
-			// When the attribute name is already marked invalid, its value is not marked again.
-			return true;
+			XHTMLAttribute schemaAttr = schemaElement.Attributes[name] as XHTMLAttribute;
+			return schemaAttr != null && schemaAttr.IsValidValue(attr.Value.ToLowerInvariant());
 		}
 
 		private void StoreStartPosition(XmlNode node, XmlNodeInfo info)
