@@ -40,13 +40,16 @@ namespace C1.Win.DorviRoBase
             {
                 try
                 {
-					IntPtr hEnf = ((img as Metafile).Clone() as Metafile).GetHenhmetafile();
+                    // The handle is taken from a clone, which GetHenhmetafile leaves unusable.
+                    Metafile copy = (img as Metafile).Clone() as Metafile;
+                    IntPtr hEnf = copy.GetHenhmetafile();
                     // The first call with a null buffer returns the size needed; the second fills
                     // the buffer.
                     uint size = GetEnhMetaFileBits(hEnf, 0, null);
                     buffer = new byte[size];
                     size = GetEnhMetaFileBits(hEnf, size, buffer);
                     DeleteEnhMetaFile(hEnf);
+                    copy.Dispose();
                 }
                 catch
                 {
