@@ -43,14 +43,14 @@ namespace C1.Web.Api
         }
 
         /// <summary>
-        /// The writer closes outputStream when disposed, so its contents are copied into a new
-        /// stream; the caller owns the returned stream.
+        /// The writer leaves outputStream open when disposed, so it is returned from its start;
+        /// the caller owns the returned stream.
         /// </summary>
         public static Stream Serialize<T>(T obj)
         {
             var outputStream = new MemoryStream();
 
-            using (var writer = new StreamWriter(outputStream))
+            using (var writer = new StreamWriter(outputStream, new UTF8Encoding(false), 1024, true))
             {
                 using (var jsonWriter = new JsonTextWriter(writer))
                 {
@@ -59,7 +59,8 @@ namespace C1.Web.Api
                 }
             }
 
-            return new MemoryStream(outputStream.ToArray());
+            outputStream.Position = 0;
+            return outputStream;
         }
 
         public static void Serialize<T>(T obj, string path)
