@@ -152,7 +152,7 @@ namespace C1.UWP.Core
 
 		private void OnDown(RoutedEventArgs e)
 		{
-			// A new manipulation ends any zoom still running, such as a touch animation that had
+			// A new manipulation ends any zoom still running, such as a wheel animation that had
 			// not converged.
 			if (_zoomStarted)
 			{
