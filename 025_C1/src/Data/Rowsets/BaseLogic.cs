@@ -247,11 +247,7 @@ namespace C1.Data
                 this.schemaDef.UnregisterComponent(this);
             }
             this.schemaDef = null;
-            if (this.schemaOwner != null)
-            {
-                this.schemaOwner.UnregisterComponent(this);
-            }
-            this.schemaOwner = null;
+            this.SchemaComponent = null;
             base.Dispose(disposing);
         }
 

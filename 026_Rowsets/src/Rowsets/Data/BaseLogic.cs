@@ -30,9 +30,7 @@ namespace C1.Data
 			if (schemaDef != null)
 				schemaDef.UnregisterComponent(this);
 			schemaDef = null;
-			if (schemaComponent != null)
-				schemaComponent.UnregisterComponent(this);
-			schemaComponent = null;
+			SchemaComponent = null;
 			base.Dispose(disposing);
 		}
 

@@ -85,11 +85,7 @@ namespace C1.Data
                 this.schemaDef.RemoveComponent(this);
             }
             this.schemaDef = null;
-            if (this.schemaComponent != null)
-            {
-                this.schemaComponent.RemoveComponent(this);
-            }
-            this.schemaComponent = null;
+            this.SchemaComponent = null;
             base.Dispose(disposing);
         }
 
