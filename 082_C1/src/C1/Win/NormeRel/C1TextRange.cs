@@ -174,6 +174,7 @@ namespace C1.Win.NormeRel
                     // body. The deepest node is pushed first, so the outermost element sits on top
                     // of the stack.
                     List<Stack<XmlNode>> stacks = new List<Stack<XmlNode>>();
+                    XmlNode top = null;
 
                     // constructing parent list
                     foreach (EditorSelectionRange bi in _ranges)
@@ -191,17 +192,21 @@ namespace C1.Win.NormeRel
                                 node = node.ParentNode;
                             }
 
+                            if (stacks.Count == 0)
+                            {
+                                top = node;
+                            }
                             stacks.Add(hierarchy);
                         }
                     }
 
                     // determining node
-                    result = stacks[0].Peek().ParentNode;
+                    result = top;
 
                     // All stacks are popped in lockstep from the outermost level down. The last
                     // level at which every segment shares the same node is the deepest common
                     // ancestor.
-                    while (stacks[0].Count > 0)
+                    while (stacks.Count > 0 && stacks[0].Count > 0)
                     {
                         XmlNode parent = stacks[0].Pop();
 

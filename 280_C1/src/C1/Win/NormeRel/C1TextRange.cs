@@ -181,8 +181,7 @@ namespace C1.Win.NormeRel
 					// is returned when the zones share nothing deeper.
 					node = top;
 
-					// This throws when no zone yielded a node, because lst is then empty.
-					while ( lst[ 0 ].Count > 0 )
+					while ( lst.Count > 0 && lst[ 0 ].Count > 0 )
 					{
 						XmlNode parentCommand = lst[ 0 ].Pop();
 						bool commandBreaked = false;
