@@ -482,9 +482,9 @@ class TreeCursor
 		}
 		else if (CurrentNode != null && level < CurrentLevel)
 		{
-			TreeNode node = CurrentNode.Parent;
+			TreeNode node = CurrentNode.Parent ?? CurrentNode;
 
-			// Climbs to the top-level ancestor; this throws when CurrentNode has no parent.
+			// Climbs to the top-level ancestor, which is CurrentNode itself when it has no parent.
 			for (; node.Parent != null; node = node.Parent);
 
 			CurrentIndex	=	node.Index+ 1;
