@@ -36,6 +36,8 @@ namespace C1.Win.NormeRel.Internal
 
                     e.Graphics.FillRectangle(focusedSolidBrush, e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
                     e.Graphics.DrawString(this.Text, this.Font, brush2, e.Bounds.X, e.Bounds.Y);
+                    focusedSolidBrush.Dispose();
+                    brush2.Dispose();
 
                     int start = 1;
 

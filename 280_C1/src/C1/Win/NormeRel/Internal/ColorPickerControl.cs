@@ -46,6 +46,8 @@ namespace C1.Win.NormeRel.Internal
 
                 e.Graphics.FillRectangle(anotherBrush, e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
                 e.Graphics.DrawString(this.Text, this.Font, textBrush, e.Bounds.X, e.Bounds.Y);
+                anotherBrush.Dispose();
+                textBrush.Dispose();
 
                 // The swatch starts after the caption text plus 4 px, or 1 px in when the text is
                 // empty.
