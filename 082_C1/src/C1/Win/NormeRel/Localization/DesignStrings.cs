@@ -34,15 +34,13 @@ namespace C1.Win.NormeRel.Localization
 		/// </summary>
 		public static CultureInfo UICulture
 		{
-			// The culture is captured on the first read and cached for the lifetime of the
-			// process. Changing CultureInfo.CurrentUICulture afterwards, or reading from another
-			// thread with a different UI culture, does not change which translations are returned.
+			// The culture is read on each access, so a later change to CultureInfo.CurrentUICulture,
+			// or a read from another thread with a different UI culture, selects the matching translations.
 			get
 			{
-				// Only the first read decides the culture, because there is no setter to reset
-				// this field once it is filled.
+				// Unless this field is filled, the calling thread's current UI culture is used.
 				if (_UICulture == null)
-					_UICulture = CultureInfo.CurrentUICulture;
+					return CultureInfo.CurrentUICulture;
 				return _UICulture;
 			}
 		}
