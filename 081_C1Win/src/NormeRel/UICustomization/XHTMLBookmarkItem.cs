@@ -153,7 +153,7 @@ namespace C1.Win.NormeRel.UICustomization
                                 Range range = _editor.GetSelectionRange();
                                 // Read before insertion, because the selection changes once the
                                 // anchor is inserted.
-                                bool hrSelected = range.IsHorizontalRuleSelected();
+                                bool hrSelected = range != null && range.IsHorizontalRuleSelected();
                                 if (range != null && range.IsPositioned)
                                     range.InsertXmlElement(_sourceNode as XmlElement);
                                 // After a horizontal rule, a non-breaking space follows the anchor

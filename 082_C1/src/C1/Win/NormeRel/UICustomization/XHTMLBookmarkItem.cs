@@ -163,9 +163,8 @@ namespace C1.Win.NormeRel.UICustomization
 							if (_sourceNode.ParentNode == null)
 							{
 								EditorSelectionRange selection = _editor.GetEditorSelection();
-								// Called before the null check, so a null selection throws here
-								// and the transaction is rolled back.
-								bool isHorizontalRule = selection.IsHorizontalRule();
+								// A null selection is treated as not being a horizontal rule.
+								bool isHorizontalRule = selection != null && selection.IsHorizontalRule();
 								if (selection != null && selection.IsValid)
 								{
 									selection.InsertElement(_sourceNode as XmlElement);
@@ -267,15 +266,14 @@ namespace C1.Win.NormeRel.UICustomization
 			foreach (Bookmark bm in _bookmarks)
 			{
 				// Selects the first non-removed bookmark after the given one and stops there.
-				if (checkNextBm)
+				if (checkNextBm && !bm.IsRemoved)
 				{
 					bm.SetSelected(true);
 					//The toggle must stop in the first unmarked bookmark after the marked one
 					return;
 				}
-				// currentBM trails the loop by one item, so the given bookmark is found one
-				// iteration after it was visited.
-				if (bookmark == currentBM)
+				// currentBM holds the last non-removed bookmark visited before the given one.
+				if (bookmark == bm)
 				{
 					//Start checking where the bookmark is
 					checkNextBm = true;
