@@ -225,7 +225,11 @@ namespace C1.Win.NormeRel.UICustomization
                 if (File.Exists(src))
                 {
                     string imageExt;
-                    string data64 = ComHelper.GetBase64EncodedImage(Image.FromFile(src), out imageExt);
+                    string data64;
+                    using (Image img = Image.FromFile(src))
+                    {
+                        data64 = ComHelper.GetBase64EncodedImage(img, out imageExt);
+                    }
                     // Gives e.g. "data:image/png;base64,...", where the extension part comes from
                     // GetBase64EncodedImage.
                     src = "data:image/" + imageExt + ";base64," + data64;
