@@ -172,6 +172,10 @@ namespace C1.Win.NormeRel.UICustomization
                 }
                 return;
             }
+            if (!_initialized)
+            {
+                SetInitialRangePosition();
+            }
             // Only a non-empty current match is replaced; an empty range just moves on to the next
             // match.
             if (_range != null && !string.IsNullOrEmpty(_range.text))
@@ -207,6 +211,14 @@ namespace C1.Win.NormeRel.UICustomization
                 }
                 else
                 {
+                    if (!_initialized)
+                    {
+                        SetInitialRangePosition();
+                    }
+                    if (_range == null)
+                    {
+                        return;
+                    }
                     // Moves the range to the document start (or end when searching up), so every
                     // occurrence is replaced in one pass.
                     _range.move("character", _searchUp ? int.MaxValue : -int.MaxValue);

@@ -168,9 +168,11 @@ namespace C1.Win.NormeRel.UICustomization
 				return;
 			}
 
+			if (!_initialized) SetInitialRangePosition();
+
 			// Only non-empty current text is overwritten, so a collapsed range gets no insertion.
 			// The search then moves on to the next match.
-			if(!String.IsNullOrEmpty(_range.text))
+			if(_range != null && !String.IsNullOrEmpty(_range.text))
 			{
 				_range.text = ReplacePattern;
 			}
@@ -205,6 +207,9 @@ namespace C1.Win.NormeRel.UICustomization
 					return;
 				}
 				
+				if (!_initialized) SetInitialRangePosition();
+				if (_range == null) return;
+
 				// Moves the range to the far end of the document from the search direction, so
 				// every match is visited in a single pass.
 				_range.move( "character", SearchUp ? int.MaxValue : -int.MaxValue );
@@ -330,6 +335,12 @@ namespace C1.Win.NormeRel.UICustomization
 
 		private void FindNextExecute()
 		{
+			if (_range == null)
+			{
+				OnSearchComplete();
+				return;
+			}
+
 			// Collapsing past the current match, in the search direction, keeps the next search
 			// from finding the same text again.
 			_range.collapse(SearchUp?true:false);
