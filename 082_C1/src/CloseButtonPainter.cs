@@ -240,6 +240,11 @@ internal class CloseButtonPainter
         // DoEvents lets the Click2 handler's effects (e.g. a closed or moved window) settle before
         // hover is recomputed from the live cursor position rather than the mouse-up location, and
         // pressed is always cleared here.
+        if (this.control.IsDisposed)
+        {
+            this.pressed = false;
+            return;
+        }
         this.SetState(this.bounds.Contains(this.control.PointToClient(Control.MousePosition)), false);
     }
 

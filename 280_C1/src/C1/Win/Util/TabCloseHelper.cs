@@ -161,6 +161,11 @@ namespace C1.Win.Util
             // Pending messages are processed first. Hover is then re-read from the live cursor
             // position rather than e.Location.
             Application.DoEvents();
+            if (_OwnerControl.IsDisposed)
+            {
+                _LButtonDown = false;
+                return;
+            }
             ChangeState(_Bounds.Contains(_OwnerControl.PointToClient(Control.MousePosition)), false);
         }
 
