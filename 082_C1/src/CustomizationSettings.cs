@@ -1071,7 +1071,7 @@ internal class CustomizationSettings
                                 workstring.Substring(after);
                             // The scan resumes right after the inserted text, so the name inside
                             // an inserted prefix is not matched again.
-                            offset = before + lentags;
+                            offset = before + 1 + lentags;
                             continue;
                         }
                     }
