@@ -116,6 +116,7 @@ internal class DocumentSync : IDisposable
 
 	private void EditorBrowserExRunEvent(object sender, CommandEventArgs args)
 	{
+		isUpdating = true;
 		store.e();
 		try
 		{
@@ -141,12 +142,9 @@ internal class DocumentSync : IDisposable
 			{
 				IHTMLDocument2 document = browser.Document;
 			}
+			isUpdating = false;
 			store.f();
 		}
-
-		// isUpdating is cleared here only after the finally block, so it stays set if an exception
-		// other than EditorException escapes.
-		isUpdating = false;
 	}
 
 	private void XmlOnInserted(object sender, XmlNodeChangedEventArgs e)

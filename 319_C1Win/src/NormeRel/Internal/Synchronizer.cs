@@ -179,6 +179,7 @@ namespace C1.Win.NormeRel.Internal
         void OnOnNotifyChange(object sender, NotifyChangeEventArgs e)
         {
             _xmlDocument.Lock();
+            _syncInProgress = true;
 
             try
             {
@@ -209,12 +210,9 @@ namespace C1.Win.NormeRel.Internal
                     IHTMLDocument2 document = _browser.Document;
                 }
 
+                _syncInProgress = false;
                 _xmlDocument.Unlock();
             }
-
-            // Cleared here rather than in finally, so an exception other than SyncException leaves
-            // it unchanged.
-            _syncInProgress = false;
         }
 
         void OnChange(object sender, XmlNodeChangedEventArgs e)

@@ -98,6 +98,7 @@ namespace C1.Win.NormeRel.Internal
 		private void OnBrowserNotifyChange(object sender, MarkupEditArgs args)
 		{
 			this.documentManager.BeginSuppress();
+			this.suppressSync = true;
 			try
 			{
 				bool flag = false;
@@ -119,9 +120,9 @@ namespace C1.Win.NormeRel.Internal
 				{
 					IHTMLDocument2 document = this.browser.Document;
 				}
+				this.suppressSync = false;
 				this.documentManager.EndSuppress();
 			}
-			this.suppressSync = false;
 		}
 		private void OnNodeChanged(object sender, XmlNodeChangedEventArgs e)
 		{
