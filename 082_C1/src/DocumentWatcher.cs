@@ -138,8 +138,9 @@ internal class DocumentWatcher : IDisposable
 
 	private void ApplyTagImages(bool showTagImages, bool showCustomImage)
 	{
-		// m_parent must be attached before this runs. This command runs on every call; the second
-		// runs only when a flag is set.
+		// Nothing runs until m_parent is attached; AttachBrowser then refreshes. This command runs on
+		// every call; the second runs only when a flag is set.
+		if (this.m_parent == null) return;
 		ComHelper.ExecuteCommand(this.m_parent.Document, StatusCode.Value2336);
 
 		if (showTagImages || showCustomImage)

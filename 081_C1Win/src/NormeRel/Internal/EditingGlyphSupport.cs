@@ -157,8 +157,10 @@ namespace C1.Win.NormeRel.Internal
 		/// <param name="showBookmarks">Show/hide bookmarks.</param>
 		private void SetGlyphTable(bool showCustomGlyphs, bool showBookmarks)
 		{
-			// The table is always emptied first, so each call replaces the previous entries rather
-			// than appending to them.
+			// Nothing runs until a browser is loaded; LoadBrowser then refreshes. The table is
+			// always emptied first, so each call replaces the previous entries rather than
+			// appending to them.
+			if (_browser == null) return;
 			Common.ExecuteCommand(_browser.Document, MSHTML_COMMAND_IDS.IDM_EMPTYGLYPHTABLE);
 
 			if (showCustomGlyphs || showBookmarks)

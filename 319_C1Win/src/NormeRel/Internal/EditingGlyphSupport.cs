@@ -113,8 +113,9 @@ namespace C1.Win.NormeRel.Internal
 
 		private void Glyphing(bool active, bool bookmarkVisibled)
 		{
-			// The browser glyph table is always emptied first, so the table ends up holding
-			// exactly the glyphs built here.
+			// Nothing runs until a browser is set. The browser glyph table is always emptied
+			// first, so the table ends up holding exactly the glyphs built here.
+			if (webBrowser == null) return;
 			Common.ExecuteCommand(webBrowser.Document, MSHTML_COMMAND_IDS.IDM_EMPTYGLYPHTABLE);
 			if ((active | bookmarkVisibled))
 			{

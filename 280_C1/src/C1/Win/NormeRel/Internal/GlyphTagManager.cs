@@ -135,8 +135,9 @@ namespace C1.Win.NormeRel.Internal
         /// </param>
         private void RefreshSettings(bool refreshGlyphSetting, bool refreshStartPage)
         {
-            // The first command clears the current glyph settings. The second one is sent only
-            // when glyphs or the start page are included.
+            // Nothing runs until a browser is attached. The first command clears the current
+            // glyph settings. The second one is sent only when glyphs or the start page are included.
+            if (_parent == null) return;
             ComHelper.ExecCommand(_parent.Document, ResourceId.V2336);
             if (refreshGlyphSetting | refreshStartPage)
             {
