@@ -157,7 +157,7 @@ internal class DomChangeApplier
 				case InsertLocation.a:
 					return "afterBegin";
 				case InsertLocation.b:
-					return "beforeBegin";
+					return "beforeEnd";
 				case InsertLocation.c:
 					return "beforeBegin";
 				case InsertLocation.d:
@@ -533,11 +533,17 @@ internal class DomChangeApplier
 			{
 				if (item.Action == XmlNodeChangedAction.Insert)
 				{
-					IHTMLElement parentElement = element.parentElement;
-					element.insertAdjacentHTML(item.AdjacentHtmlPosition, item.HtmlText);
-					if (parentElement != null)
+					try
 					{
-						browser.l(parentElement, true);
+						IHTMLElement parentElement = element.parentElement;
+						element.insertAdjacentHTML(item.AdjacentHtmlPosition, item.HtmlText);
+						if (parentElement != null)
+						{
+							browser.l(parentElement, true);
+						}
+					}
+					catch (System.Runtime.InteropServices.COMException)
+					{
 					}
 				}
 				else
