@@ -688,7 +688,7 @@ internal class EditorSchema
 			if (unique)
 			{
 				this.UsedIds[candidate] = element;
-				if (counter > 1)
+				if (candidate != id)
 					element.SetAttribute("id", candidate);
 			}
 			else
@@ -1313,7 +1313,7 @@ internal class EditorSchema
 		AttributeDefinition cellSpacingAttr = new AttributeDefinition("cellspacing", AttributeDefinition.AttributeKind.Plain, AttributeDefinition.AttributeMode.Optional, null, null);
 		AttributeDefinition cellPaddingAttr = new AttributeDefinition("cellpadding", AttributeDefinition.AttributeKind.Plain, AttributeDefinition.AttributeMode.Optional, null, null);
 		AttributeDefinition selectedAttr = new AttributeDefinition("selected", AttributeDefinition.AttributeKind.Enumerated, AttributeDefinition.AttributeMode.Optional, "selected", new string[]{"selected"});
-		AttributeDefinition spanAttr = new AttributeDefinition("span", AttributeDefinition.AttributeKind.Enumerated, AttributeDefinition.AttributeMode.Optional, "1", null);
+		AttributeDefinition spanAttr = new AttributeDefinition("span", AttributeDefinition.AttributeKind.Plain, AttributeDefinition.AttributeMode.Optional, "1", null);
 		AttributeDefinition abbrAttr = new AttributeDefinition("abbr", AttributeDefinition.AttributeKind.Plain, AttributeDefinition.AttributeMode.Optional, null, null);
 		AttributeDefinition axisAttr = new AttributeDefinition("axis", AttributeDefinition.AttributeKind.Plain, AttributeDefinition.AttributeMode.Optional, null, null);
 		AttributeDefinition headersAttr = new AttributeDefinition("headers", AttributeDefinition.AttributeKind.IdRefs, AttributeDefinition.AttributeMode.Optional, null, null);
