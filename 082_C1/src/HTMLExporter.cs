@@ -38,6 +38,7 @@ internal class HtmlExporter
 		_selectionInfo = selectionInfo;
 		_lastNodeInfo = lastNodeInfo;
 		_retainWhitespace = false;
+		_length = 0;
 
 		if ( doc.DocumentElement == null )
 			return string.Empty;
