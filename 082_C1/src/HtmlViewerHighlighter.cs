@@ -456,7 +456,7 @@ internal class ListFormatter
 	/// </summary>
 	public void ClearClasses()
 	{
-        if (!CanCreateList)
+        if (!CanCreateList || !InList)
             return;
 
         XmlNode c = _first.ListItem;
@@ -856,9 +856,9 @@ internal class ListFormatter
             if (apply)
             {
                 if (tag == OL)
-                    range.RemoveElement(OL, new EditorSelectionRange.ToggleBehaviour(apply));
-                else if (tag == UL)
                     range.RemoveElement(UL, new EditorSelectionRange.ToggleBehaviour(apply));
+                else if (tag == UL)
+                    range.RemoveElement(OL, new EditorSelectionRange.ToggleBehaviour(apply));
                 range.InsertElement(tag, null, null);
                 // Merging with neighbouring lists of the same kind happens only for a
                 // single-segment selection.
@@ -913,9 +913,12 @@ internal class ListFormatter
         XmlNode previous = _first.ListElement.PreviousSibling;
         XmlDocument xdoc = _first.ListElement.OwnerDocument;
         XmlNode list = xdoc.CreateElement(ordered ? OL : UL, xdoc.DocumentElement.NamespaceURI);
-        // Needs a previous sibling of the first block. When the first block has none, this throws
-        // and the transaction is rolled back.
-        previous.ParentNode.InsertAfter(list, previous);
+        // The list goes after the previous sibling of the first block, or before the first block
+        // when it has none.
+        if (previous != null)
+            previous.ParentNode.InsertAfter(list, previous);
+        else
+            _first.ListElement.ParentNode.InsertBefore(list, _first.ListElement);
         List<XmlNode> toRemove = new List<XmlNode>();
         XmlNode next;
         for (XmlNode c = _first.ListElement; c != null; c = next)

@@ -858,11 +858,11 @@ namespace C1.Win.NormeRel.Internal
 				{
 					if (command == _orderedListTag)
 					{
-						range.RemoveFormatting(_orderedListTag, new Range.RemoveStyleBehaviour(apply));
+						range.RemoveFormatting(_unorderedListTag, new Range.RemoveStyleBehaviour(apply));
 					}
 					else if (command == _unorderedListTag)
 					{
-						range.RemoveFormatting(_unorderedListTag, new Range.RemoveStyleBehaviour(apply));
+						range.RemoveFormatting(_orderedListTag, new Range.RemoveStyleBehaviour(apply));
 					}
 
 

@@ -591,12 +591,12 @@ namespace C1.Win.NormeRel.Internal
 				if (apply)
 				{
 					// The first call keeps the remove behaviour for this tag; the second clears
-					// this same list tag again before applying a new list.
+					// the other list tag before applying a new list.
 					if (command == sOrderedList)
-						selection.RemoveFormatting(sOrderedList,
+						selection.RemoveFormatting(sUnorderedList,
 							new Range.RemoveStyleBehaviour(apply));
 					else if (command == sUnorderedList)
-						selection.RemoveFormatting(sUnorderedList,
+						selection.RemoveFormatting(sOrderedList,
 							new Range.RemoveStyleBehaviour(apply));
 					selection.ApplyFormatting(command, null, null);
 					// join the new list with adjacent lists of the same kind

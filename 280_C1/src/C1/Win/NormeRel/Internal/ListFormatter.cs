@@ -719,11 +719,11 @@ namespace C1.Win.NormeRel.Internal
 				{
 					if (listName == NUMBERING_LIST_NAME)
 					{
-						range.Remove(NUMBERING_LIST_NAME, new TextRangeStyler.ListToggleBehaviour(isApply));
+						range.Remove(BULLETING_LIST_NAME, new TextRangeStyler.ListToggleBehaviour(isApply));
 					}
 					else if (listName == BULLETING_LIST_NAME)
 					{
-						range.Remove(BULLETING_LIST_NAME, new TextRangeStyler.ListToggleBehaviour(isApply));
+						range.Remove(NUMBERING_LIST_NAME, new TextRangeStyler.ListToggleBehaviour(isApply));
 					}
 
 					range.Apply(listName, null, (IApplyStyleBehaviour)null);

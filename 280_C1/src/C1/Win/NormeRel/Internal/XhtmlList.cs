@@ -924,11 +924,11 @@ namespace C1.Win.NormeRel.Internal
 				{
 					if (command == _ol)
 	{
-                        sr.RemoveFormatting(_ol, new Range.RemoveStyleBehaviour(apply));
+                        sr.RemoveFormatting(_ul, new Range.RemoveStyleBehaviour(apply));
 					}
 					else if (command == _ul)
 					{
-                        sr.RemoveFormatting(_ul, new Range.RemoveStyleBehaviour(apply));
+                        sr.RemoveFormatting(_ol, new Range.RemoveStyleBehaviour(apply));
 					}
 
                     sr.ApplyFormatting(command, null, null);
