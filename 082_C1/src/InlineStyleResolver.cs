@@ -20,6 +20,7 @@ internal class InlineStyleResolver
 	private bool underlinedByElement;
 	private bool struckByElement;
 	private System.Collections.Generic.List<string> classNames;
+	private bool classNamesSeeded;
 
 	// Methods
 	private InlineStyleResolver(C1.Win.NormeRel.NormeRel editor)
@@ -190,8 +191,9 @@ internal class InlineStyleResolver
 			// The first element seeds the set, and later ones narrow it. An element with no
 			// classes after the first empties the set for good. Example: {a,b} then {b,c} gives
 			// {b}.
-			if (names.Count == 0)
+			if (!this.classNamesSeeded)
 			{
+				this.classNamesSeeded = true;
 				names.AddRange(elementNames);
 			}
 			else

@@ -28,6 +28,7 @@ namespace C1.Win.NormeRel.Internal
     private bool _underlineOverride;
     private bool _lineThroughOverride;
     private List<string> _styleNames;
+    private bool _styleNamesSeeded;
     #endregion
 
     #region ctor
@@ -304,8 +305,9 @@ namespace C1.Win.NormeRel.Internal
       {
         List<string> currentNodesStyles = new List<string>( Xhtml.XmlNodeHelper.GetQualifiedStyleNameCollection( node as XmlElement ) );
         // The first element seeds the list; later elements can only remove names, never add them.
-        if ( resultCollection.Count == 0 )
+        if ( !_styleNamesSeeded )
         {
+          _styleNamesSeeded = true;
           resultCollection.AddRange( currentNodesStyles );
         }
         else

@@ -27,6 +27,7 @@ namespace C1.Win.NormeRel.Internal
     private bool _leftUnderline;
     private bool _rightStrike;
     private List<string> _tagsList;
+    private bool _tagsListSeeded;
 
     private RangeStyle(NormeRel editor)
     {
@@ -269,8 +270,9 @@ namespace C1.Win.NormeRel.Internal
         List<string> tagsList = new List<string>(XhtmlDomHelpers.BuildSelectorPaths(node as XmlElement));
         // The first node seeds the list. Each later node keeps only the selector paths it has in
         // common with it.
-        if (processedList.Count == 0)
+        if (!_tagsListSeeded)
         {
+          _tagsListSeeded = true;
           processedList.AddRange(tagsList);
           return;
         }
