@@ -253,11 +253,11 @@ internal class DashedLinePainter : HtmlPainterBase
 		{
 			if (this.Horizontal)
 			{
-				graphics.DrawLine(linePen, x, y + horizontalLineOffset, width, y + horizontalLineOffset);
+				graphics.DrawLine(linePen, x, y + horizontalLineOffset, x + width, y + horizontalLineOffset);
 			}
 			else
 			{
-				graphics.DrawLine(linePen, x + lineOffset, y, x + lineOffset, height);
+				graphics.DrawLine(linePen, x + lineOffset, y, x + lineOffset, y + height);
 			}
 		}
 	}
