@@ -789,6 +789,11 @@ internal class TableSelection
     public List<XmlNode> GetSelectedNodes()
     {
         List<XmlNode> nodes = new List<XmlNode>();
+        if (!this.IsSelectionValid)
+        {
+            return nodes;
+        }
+
         for (int row = this.firstRow; row <= this.lastRow; row++)
         {
             for (int column = this.firstColumn; column <= this.lastColumn; column++)
