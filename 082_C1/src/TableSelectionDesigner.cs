@@ -416,7 +416,7 @@ internal class TableSelectionDesigner : IDisposable, IHTMLEditDesigner
 			IHTMLTxtRange range = el_body.createTextRange();
 			ComHelper.ReleaseComObject(el_body);
 			range.moveToElementText(target);
-			if (moveBackward)
+			if (moveBackward || isCharacter)
 			{
 				range.collapse(true);
 			}
