@@ -266,7 +266,9 @@ internal class XhtmlConverter
     XmlElement root = documentElement;
 
     if (String.Compare(root.Name, "html", true) != 0)
-      documentElement = documentElement.SelectSingleNode("//xhtml:html", xmlnsmgr) as XmlElement;
+      root = documentElement.SelectSingleNode("//xhtml:html", xmlnsmgr) as XmlElement;
+    if (root == null)
+      return;
 
     // fix up missing head/body tags if they are missing
     try
