@@ -254,6 +254,7 @@ internal class TableGrid
 				if (CellsAtPosAlreadyMerged(row, indent, srcCell))
 				{
 					indent++;
+					colOffset--;
 					continue;
 				}
 				else
@@ -374,9 +375,11 @@ internal class TableGrid
 			}
 			break;
 		}
-		XmlNode lastColGroup = colNodes[colNodes.Count - 1];
+		// With no col node they go first in the table, after its caption.
+		XmlNode lastColGroup = colNodes.Count > 0 ? colNodes[colNodes.Count - 1] : _node.SelectSingleNode("xhtml:caption", _nsmgr);
+		XmlNode colParent = colNodes.Count > 0 ? lastColGroup.ParentNode : _node;
 		for (int i = 0; i < colCount - curCol; i++)
-			lastColGroup.ParentNode.InsertAfter(CreateNode("col"), lastColGroup);
+			colParent.InsertAfter(CreateNode("col"), lastColGroup);
 	}
 
 	/// <summary>
@@ -392,7 +395,7 @@ internal class TableGrid
 	public void InsertColumn(int ncolumnIndex, bool before)
 	{
 		TableColumn column = GetColumn(ncolumnIndex);
-		column.DuplicateColumn(before);
+		_columns.Insert(before ? ncolumnIndex : ncolumnIndex + 1, column.DuplicateColumn(before));
 	}
 	/// <summary>
 	/// Splits a merged cell into 1x1 cells: covered cells are dropped, spans reset, then new td
@@ -446,11 +449,6 @@ internal class TableGrid
 			if (cell.RowSpan > 1)
 				cell.RowSpan--;
 			int incstep = cell.ColumnSpan;
-			if (!cell.IsCovered)
-			{
-				if (!(incstep == 1))
-					incstep--;
-			}
 			colIndex += incstep;
 		}
 		// The tr is removed from the DOM as well as from the grid.
