@@ -352,7 +352,7 @@ internal sealed class EditorSelectionRange
 		XmlNode endChild = node.LastChild;
 		bool endIsText = endChild != null && DomHelper.n(endChild);
 		_startPosition = new C1TextPointer(_editor, startIsText ? startChild : node, 0, startIsText ? null : node, startIsText ? null : startChild != null ? startChild : node);
-		_endPosition = new C1TextPointer(_editor, endIsText ? endChild : node, endIsText ? endChild.Value.Length : 0, endIsText ? null : endChild != null ? endChild : node, startIsText ? null : node);
+		_endPosition = new C1TextPointer(_editor, endIsText ? endChild : node, endIsText ? endChild.Value.Length : 0, endIsText ? null : endChild != null ? endChild : node, endIsText ? null : node);
 	}
 
 	/// <summary>
@@ -3187,10 +3187,11 @@ internal sealed class EditorSelectionRange
 
 	private bool AreContainStyleAttributes(IDictionary<string, string> attributes, List<XmlNode> nodes)
 	{
+		EditorSelectionRange range = Clone();
 		for (int i = 0; i < nodes.Count; i++)
 		{
-			SelectNode(nodes[i]);
-			if (!HasStyleAttributes(attributes))
+			range.SelectNode(nodes[i]);
+			if (!range.HasStyleAttributes(attributes))
 				return true;
 		}
 		return false;
