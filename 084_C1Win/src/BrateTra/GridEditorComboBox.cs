@@ -52,6 +52,7 @@ namespace C1.Win.BrateTra
 		void IC1EmbeddedEditor.NormeRelInitialize(object value, IDictionary atts)
 		{
 			_wasDown = false;
+			_keyDownFinish = false;
 			_atStart = _atEnd = false;
 			_row = _view.Row;
 			_col = _view.Col;
