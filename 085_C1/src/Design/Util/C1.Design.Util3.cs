@@ -56,10 +56,12 @@ namespace C1.Design.Util {
       if ( e.Index > -1 ) {
         int width = 0;
         string fontName = this.Items[e.Index].ToString();
-        System.Drawing.Graphics graphics = this.CreateGraphics();
-        // Each name is measured in its own face at 10 points so the list previews the font.
-        e.ItemHeight = (int)graphics.MeasureString(fontName, new System.Drawing.Font(fontName, 10)).Height;
-        width = (int)graphics.MeasureString(fontName, new System.Drawing.Font(fontName, 10)).Width;
+        using ( System.Drawing.Graphics graphics = this.CreateGraphics() )
+        using ( System.Drawing.Font measureFont = new System.Drawing.Font(fontName, 10) ) {
+          // Each name is measured in its own face at 10 points so the list previews the font.
+          e.ItemHeight = (int)graphics.MeasureString(fontName, measureFont).Height;
+          width = (int)graphics.MeasureString(fontName, measureFont).Width;
+        }
         width = width + this.iconWidth;
         // maxItemWidth only grows; it is read by OnDropDown to size the open list.
         if ( width > this.maxItemWidth ) 
@@ -93,6 +95,10 @@ namespace C1.Design.Util {
         e.Graphics.DrawString(fontName, font, (System.Drawing.Brush)foreBrush, (float)e.Bounds.X + offset, (float)e.Bounds.Y);
         if ( offset != 0 ) 
           e.Graphics.DrawImage((System.Drawing.Image)this.fontIcon, new System.Drawing.Point(e.Bounds.X, e.Bounds.Y));
+        backBrush.Dispose();
+        foreBrush.Dispose();
+        if ( offset != 0 ) 
+          font.Dispose();
       }
       base.OnDrawItem(e);
     }

@@ -90,9 +90,12 @@ namespace C1.Design.Util
 				int wid = 0;
 				string s = Items[e.Index].ToString();
 				// Measuring needs a Graphics for this control, since no Graphics is passed in.
-				Graphics g = this.CreateGraphics();
-				e.ItemHeight = (int) g.MeasureString (s, new Font (s, 10f)).Height;
-				wid = (int) g.MeasureString (s, new Font (s, 10f)).Width;
+				using (Graphics g = this.CreateGraphics())
+				using (Font f = new Font (s, 10f))
+				{
+					e.ItemHeight = (int) g.MeasureString (s, f).Height;
+					wid = (int) g.MeasureString (s, f).Width;
+				}
 				//add the image size, since some fonts may have the image beside it.
 				wid += _imgWidth;
 
@@ -149,6 +152,7 @@ namespace C1.Design.Util
 				if (imgOfset != 0)
 				{
 					e.Graphics.DrawImage (_ttimg, new Point (e.Bounds.X, e.Bounds.Y));
+					font.Dispose();
 				}
 			}
 			base.OnDrawItem(e);
