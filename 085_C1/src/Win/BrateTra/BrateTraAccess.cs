@@ -177,9 +177,9 @@ namespace C1.Win.BrateTra
             get
             {
                 AccessibleStates state = AccessibleStates.Default;
-                // Strict greater-than: the first row after the fixed rows is not marked focusable
-                // or selectable, nor can it report Selected.
-                if (this.RowIndex > this.GetGrid().Rows.Fixed)
+                // Every row after the fixed rows, the first one included, is marked focusable
+                // and selectable, and can report Selected.
+                if (this.RowIndex >= this.GetGrid().Rows.Fixed)
                 {
                     state |= AccessibleStates.Focusable | AccessibleStates.Selectable;
                     if (this.GetGrid().Rows[this.RowIndex].Selected ||
