@@ -190,7 +190,7 @@ namespace C1.Win.BrateTra
                 case System.Windows.Forms.AccessibleNavigation.Previous:
                     ret = _parent._parent.GetCell(_row, _col - 1);
                     if (ret == null)
-                        ret = _parent._parent.GetCell(_row - 1, 0);
+                        ret = _parent._parent.GetCell(_row - 1, Grid.Cols.Count - 1);
                     return ret;
             }
             // Other directions, such as FirstChild, have no target.
