@@ -427,8 +427,8 @@ namespace C1.Win.BrateTra
             if (flex == null || !flex.AllowEditing) return;
 
             // execute events
-            for (int r = this.StartRow; r <= this.EndRow; r++)
-                for (int c = this.StartCol; c <= this.EndCol; c++)
+            for (int r = this.TopRow; r <= this.BottomRow; r++)
+                for (int c = this.LeftCol; c <= this.RightCol; c++)
                 {
                     // ignore the everything-but cell
                     if (except.Contains(r, c)) continue;
