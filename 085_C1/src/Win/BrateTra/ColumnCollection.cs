@@ -186,12 +186,11 @@ namespace C1.Win.BrateTra
 		{
 			Column c = this[index];
 
-			// A fixed column removed during painting goes through the Fixed setter so the column
+			// A fixed column removed during painting also lowers the fixed count so the column
 			// count and the fixed count drop together.
 			if (ownerGrid.CellPainting && index < fixedCount && fixedCount > 0)
 			{
-				Fixed -= 1;
-				return c;
+				fixedCount--;
 			}
 
 			DeleteColumn(index);
@@ -232,7 +231,7 @@ namespace C1.Win.BrateTra
 			for (int i = 0; i < count; i++)
 				DeleteColumn(index);
 			RecalcBounds();
-			NotifyChangedIndex(GridChangedTypeEnum.ColRemoved, index, -1);
+			NotifyChangedIndex(GridChangedTypeEnum.ColRemoved, -1, index);
 		}
 
 		/// <summary>
@@ -389,6 +388,8 @@ namespace C1.Win.BrateTra
 			}
 			catch (Exception)
 			{
+				isLocked = false;
+				RecalcBounds();
 				result = false;
 			}
 			return result;

@@ -230,13 +230,11 @@ namespace C1.Win.BrateTra
 		public Column Remove(int index)
 		{
 			Column col = this[index];
-			// Removing a fixed column from a data-bound grid goes through the Fixed setter, which
-			// itself calls Remove on the last fixed column, so the removed column is that one
-			// rather than the one at index while the returned col is still the one at index.
+			// Removing a fixed column from a data-bound grid also lowers the fixed count, so the
+			// column count and the fixed count drop together.
 			if (owner.IsDataBound() && index < fixedCount && fixedCount > 0)
 			{
-				this.Fixed--;
-				return(col);
+				fixedCount--;
 			}
 			DeleteColumnAt(index);
 			this.MarkDirty();
@@ -282,9 +280,7 @@ namespace C1.Win.BrateTra
 				DeleteColumnAt(index);
 			}
 			this.MarkDirty();
-			// Notification passes the start index in the row slot with -1 for the column, unlike
-			// the other removal paths.
-			this.NotifyChangedAt(GridChangedTypeEnum.ColRemoved, index, -1);
+			this.NotifyChangedAt(GridChangedTypeEnum.ColRemoved, -1, index);
 		}
 		#endregion
 
