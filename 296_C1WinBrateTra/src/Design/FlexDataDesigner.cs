@@ -739,6 +739,8 @@ namespace C1.Win.BrateTra.Design
 
 		private void btnRemove_Click(object sender, System.EventArgs e)
 		{
+			if (_fgStyleList.Row < 0)
+				return;
 			SellaRex cs = this._fgStyleList.Rows[_fgStyleList.Row].UserData as SellaRex;
 			if (cs == null || _styles.IndexOf(cs) < this._builtInCount)
 				return;

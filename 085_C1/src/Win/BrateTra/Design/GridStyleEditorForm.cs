@@ -401,9 +401,11 @@ namespace C1.Win.BrateTra.Design
         private void _btnRemove_Click(object sender, System.EventArgs e)
 		{
 			// get style and row
+			if (_fgStyleList.Row < 0)
+				return;
 			SellaRex cs = _fgStyleList.Rows[_fgStyleList.Row].UserData as SellaRex;
-			// The style check runs before the row check, so Rows[Row] is read before Row is tested
-			// for a negative value.
+			// Row is tested for a negative value before Rows[Row] is read; the style check runs
+			// before the header row check.
 			if (cs == null || _cscStyles.IndexOf(cs) < _minUser)
 				return;
 			int r = _fgStyleList.Row;

@@ -360,6 +360,8 @@ namespace C1.Win.BrateTra.Design
 
         private void btnRemove_Click(object sender, EventArgs e)
         {
+            if (this._fgStyleList.Row < 0)
+                return;
             SellaRex userData = this._fgStyleList.Rows[this._fgStyleList.Row].UserData as SellaRex;
             if (userData == null)
                 return;
