@@ -130,7 +130,7 @@ namespace C1.Win.BrateTra.Design
         public StyleEditorControl(SellaRex value)
         {
             InitializeComponent();
-            _style = value;
+            Style = value;
         }
 
         /// <summary>
