@@ -199,6 +199,8 @@ namespace C1.Win.BrateTra.Design
 
         private void _cmbFontName_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (_cmbFontName.SelectedItem == null)
+                return;
             float fontSize = _style.Font.Size;
             FontStyle fs = _style.Font.Style;
             Font f = new Font(_cmbFontName.SelectedItem.ToString(), fontSize, fs);
