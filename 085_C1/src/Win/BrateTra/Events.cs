@@ -256,8 +256,8 @@ namespace C1.Win.BrateTra
 				if (ds.Equals(s) || ds.Equals(c))
 					return s;
 
-				// Merges the grid's display style for this cell into the handler's style.
-				return s.MergeWith(ds, false);
+				// Merges the grid's display style for this cell into a copy of the handler's style.
+				return c.MergeWith(ds, false);
 			}
 		}
 	}
