@@ -482,8 +482,8 @@ namespace C1.Win.BrateTra {
             if (printerSettings != null) {
                 pageSetup = sheet.GetPageSetup();
                 pageSetup.PaperSize(printerSettings.DefaultPageSettings.PaperSize.Kind);
-                // The Landscape value is passed through directly to IsPortrait.
-                pageSetup.IsPortrait(printerSettings.DefaultPageSettings.Landscape);
+                // The negated Landscape value is passed to IsPortrait.
+                pageSetup.IsPortrait(!printerSettings.DefaultPageSettings.Landscape);
                 margins = printerSettings.DefaultPageSettings.Margins;
                 // Printer margins are in hundredths of an inch, so dividing by 100 gives inches.
                 // For example, 100 becomes 1.0.
