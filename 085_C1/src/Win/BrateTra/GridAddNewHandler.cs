@@ -185,6 +185,7 @@ namespace C1.Win.BrateTra
 			if (row == _newIndex)
 			{
 				_keepEditing = true;
+				TryAddNew();
 				_keepEditing = false;
 			}
 			_editing = false;
