@@ -139,7 +139,8 @@ namespace C1.Win.BrateTra
 					string text = _view.Clip + "\r\n";
 					Clipboard.SetDataObject(text);
 					// Cut clears the selection only after the clipboard has been set.
-					_view.Selection.ClearDataContent();
+					if (_view.AllowEditing)
+						_view.Selection.ClearDataContent();
 					return true;
 				}
 				if (ctrl && e.KeyCode == Keys.V || shift && e.KeyCode == Keys.Insert)
@@ -170,7 +171,8 @@ namespace C1.Win.BrateTra
 				if (!ctrl && !shift && e.KeyCode == Keys.Delete)
 				{
 					// clear cell data
-					_view.Selection.ClearDataContent();
+					if (_view.AllowEditing)
+						_view.Selection.ClearDataContent();
 					return true;
 				}
 			}

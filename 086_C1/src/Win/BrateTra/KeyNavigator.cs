@@ -143,7 +143,11 @@ namespace C1.Win.BrateTra
 				}
 				if (ctrl && e.KeyCode == Keys.X || shift && e.KeyCode == Keys.Delete)
 				{
-					Grid.Cut();
+					// A grid that forbids editing copies without clearing.
+					if (Grid.AllowEditing)
+						Grid.Cut();
+					else
+						Grid.Copy();
 					return true;
 				}
 				if (ctrl && e.KeyCode == Keys.V || shift && e.KeyCode == Keys.Insert)
