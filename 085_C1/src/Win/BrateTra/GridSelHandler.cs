@@ -204,7 +204,7 @@ namespace C1.Win.BrateTra
 			SaveRange(newRange);
 
 			// position editor in the cursor cell if there is one
-			_grid._addNewHandler.SelectionChanged(newd.r1, newd.c1);
+			_grid._addNewHandler.SelectionChanged(newRange.r1, newRange.c1);
 
 			// notify grid
 			_grid.NotifyViews(GridChangedTypeEnum.AfterSelChange);
@@ -258,6 +258,7 @@ namespace C1.Win.BrateTra
 				if (_selCancel)
 				{
 					rows._selChanged = false;
+					return;
 				}
 
 				// Rows that drop out of the range go back to their state in selRows.
