@@ -167,7 +167,7 @@ namespace C1.Win.BrateTra
 			SetRange(rng);
 
 			// update the current cell
-			Grid.ih.b(newSel.StartRow, newSel.StartCol);
+			Grid.ih.b(rng.StartRow, rng.StartCol);
 
 			// AfterChanged notification
 			Grid.a(GridChangedTypeEnum.AfterSelChange);
@@ -242,11 +242,12 @@ namespace C1.Win.BrateTra
 			// before changed notification
 			grid.a(GridChangedTypeEnum.BeforeSelChange);
 
-			// Here a suspended selection only turns off the row suspension and goes on; in the
-			// single-row branch above it returns.
+			// Here a suspended selection turns off the row suspension and returns, as the
+			// single-row branch above does.
 			if (Suspended)
 			{
 				rows.isSuspended = false;
+				return;
 			}
 
 			// notify cells about to be deselected

@@ -184,10 +184,11 @@ namespace C1.Win.BrateTra {
    PendingSelection.r2 = row;
 
    grid.NotifyChangedType( GridChangedTypeEnum.BeforeSelChange);
-   // In the extended-selection path a lock does not return early; the rows below are still
-   // updated.
-   if( IsSelectionLocked )
+   // A lock returns here too, as in the single-row path, after turning off the row flags.
+   if( IsSelectionLocked ) {
     rows.isBuilt = false;
+    return;
+   }
    // Rows leaving the range go back to the state captured in previousRows before the drag began.
    for( int index = Selection.TopRow; index <= Selection.BottomRow; index++ ) {
     if( !PendingSelection.ContainsRow( index ) ) {
