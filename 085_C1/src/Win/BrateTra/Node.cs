@@ -387,9 +387,10 @@ namespace C1.Win.BrateTra
 			if (img != null) n.Image = img;
 			if (key != null) n.Key = key;
 
-			// if inserting into a collapsed node, collapse the new node:
-			if (pos > 0 && !grid.Rows[pos-1].Visible)
-				n.Collapsed = true;
+			// if inserting into a collapsed node, or below one, hide the new node as its siblings are:
+			Node parent = n.GetNode(NodeTypeEnum.Parent);
+			if (parent != null && (parent.Collapsed || (parent.Row.flags & RowFlags.ParentCollapsed) != 0))
+				r.SetFlag(RowFlags.ParentCollapsed, true);
 			return n;
         }
 
