@@ -247,7 +247,7 @@ namespace C1.Win.BrateTra
                 {
                     this.SelectionPending = false;
                     if (rowIndex >= this.NewRowIndex)
-                        rowIndex = this.NewRowIndex;
+                        rowIndex = rowIndex - 1;
                     this.Controller.Grid.Select(rowIndex, colIndex);
                 }
                 this.SuppressSelection = false;
@@ -297,6 +297,9 @@ namespace C1.Win.BrateTra
 
                 if (r != null)
                     r.Invalidate();
+
+                // A fresh new-row line is appended below the committed row.
+                this.SyncNewRow();
             }
             else
             {

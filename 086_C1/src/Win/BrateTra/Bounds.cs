@@ -739,6 +739,8 @@ namespace C1.Win.BrateTra {
 				if (row != null) {
 					row.Invalidate();
 				}
+				// A fresh placeholder is appended below the committed row.
+				this.SyncNewRow();
 			} else {
 				this.Owner.Rows.Add();
 				grid.SelHandler.ClearRowBounds();
