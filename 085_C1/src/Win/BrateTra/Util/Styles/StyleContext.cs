@@ -360,10 +360,12 @@ namespace C1.Win.BrateTra.Util.Styles
 
 			// add into result
 			if (disp == DisplayEnum.Stack && (ImageOnTop(ai) || ImageOnBottom(ai))) {
-				// Both parts must be present for the stacked sum; if either is missing, nothing is
-				// added, so a lone image or a lone text contributes no content height here.
+				// Both parts must be present for the stacked sum with spacing; if either is missing,
+				// only the part that is present is added.
 				if (imghgt > 0 && texthgt > 0) 
 					hgt += (imghgt + spacing + texthgt);
+				else
+					hgt += imghgt + texthgt;
 			} else {
 				hgt += Math.Max(imghgt, texthgt);
 			}
@@ -499,15 +501,17 @@ namespace C1.Win.BrateTra.Util.Styles
 							// For a metafile larger than its target cell, the image is first
 							// turned into a bitmap so that the pixel source rectangle crops it
 							// rather than scaling it.
+							Image tmpBmp = null;
 							if (img is Metafile) {
 								if (img.Width > imgr.Width || img.Height > imgr.Height) {
-									img = new Bitmap(img);
+									img = tmpBmp = new Bitmap(img);
 								}
 							}
 							// The source rectangle starts at the image origin and is the size of
 							// the target, so images larger than the cell are cropped, not scaled.
 							Rectangle srcRect = new Rectangle(0, 0, imgr.Width, imgr.Height);
 							g.DrawImage(img, imgr, srcRect, GraphicsUnit.Pixel);
+							if (tmpBmp != null) tmpBmp.Dispose();
 						}
 					}
 					break;
