@@ -18,7 +18,7 @@ namespace C1.ZenraFen {
     int CreateStreamLarge([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPWStr)] string name, System.IntPtr reserved1, int mode, int reserved2, out System.Runtime.InteropServices.ComTypes.IStream stream);
     int CreateStorage([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPWStr)] string name, int mode, int reserved1, int reserved2, out UCOMIStorage storage);
     int CreateStorageLarge([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPWStr)] string name, System.IntPtr priority, int mode, System.IntPtr exclude, int reserved, out UCOMIStorage storage);
-    int OpenStorage(int excludeCount, System.IntPtr excludeIds, System.IntPtr excludeNames, out UCOMIStorage destination);
+    int OpenStorage(int excludeCount, System.IntPtr excludeIds, System.IntPtr excludeNames, [System.Runtime.InteropServices.In] UCOMIStorage destination);
     int CopyTo([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPWStr)] string name, System.IntPtr destination, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPWStr)] string newName, int flags);
     int Commit(int flags);
   }

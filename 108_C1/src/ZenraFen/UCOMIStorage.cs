@@ -24,7 +24,7 @@ namespace C1.ZenraFen
 		int OpenStream([MarshalAs(UnmanagedType.LPWStr)] string name, IntPtr reserved1, int mode, int reserved2, out UCOMIStream stream);
 		int OpenStorage([MarshalAs(UnmanagedType.LPWStr)] string name, int mode, int reserved1, int reserved2, out UCOMIStorage storage);
 		int OpenStorageEx([MarshalAs(UnmanagedType.LPWStr)] string name, IntPtr priority, int mode, IntPtr exclude, int reserved, out UCOMIStorage storage);
-		int OpenStorageById(int count, IntPtr ids, IntPtr exclude, out UCOMIStorage storage);
+		int OpenStorageById(int count, IntPtr ids, IntPtr exclude, UCOMIStorage storage);
 		int RenameElement([MarshalAs(UnmanagedType.LPWStr)] string name, IntPtr destination, [MarshalAs(UnmanagedType.LPWStr)] string newName, int flags);
 		/// <summary>
 		/// Must stay in this position, because it binds by slot order like the methods above it.
