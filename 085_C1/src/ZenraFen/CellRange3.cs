@@ -141,16 +141,16 @@ namespace C1.ZenraFen {
             // Row:Col..Row2:Col2
             if(this.FirstRow != this.LastRow || this.FirstColumn != this.LastColumn) {
                 int rel1 = this.RowCount > 0 ? this.FirstRow : -1;
-                int rel2 = this.ColumnCount > 0 && this.ColumnCount != this.Workbook.m() ? this.FirstColumn : -1;
+                int rel2 = this.ColumnCount > 0 && (this.Workbook == null || this.ColumnCount != this.Workbook.m()) ? this.FirstColumn : -1;
                 CellReference kk1 = new CellReference(rel1, rel2, this.RowStartRefType, this.ColStartRefType);
                 sb.Append(kk1.ToString()).Append(':');
-                rel2 = this.ColumnCount != this.Workbook.m() ? this.LastColumn : -1;
+                rel2 = this.Workbook == null || this.ColumnCount != this.Workbook.m() ? this.LastColumn : -1;
                 kk1 = new CellReference(this.LastRow, rel2, this.RowEndRefType, this.ColEndRefType);
                 sb.Append(kk1.ToString());
             }
             else {
                 int rel1 = this.RowCount > 0 ? this.FirstRow : -1;
-                int rel2 = this.ColumnCount > 0 && this.ColumnCount != this.Workbook.m() ? this.FirstColumn : -1;
+                int rel2 = this.ColumnCount > 0 && (this.Workbook == null || this.ColumnCount != this.Workbook.m()) ? this.FirstColumn : -1;
                 CellReference kk = new CellReference(rel1, rel2, this.RowStartRefType, this.ColStartRefType);
                 sb.Append(kk.ToString());
             }
@@ -480,7 +480,7 @@ namespace C1.ZenraFen {
         }
         internal void ExpandTo(CellRange3 br)
         {
-            if(this.Workbook != null && br.Workbook != null && this.Workbook != br.Workbook) {
+            if(this.Workbook != null && br.Workbook != null && this.Workbook == br.Workbook) {
                 this.sheet = System.Math.Min(this.sheet, br.FirstSheet);
                 this.sheet2 = System.Math.Max(this.sheet2, br.LastSheet);
             }
