@@ -81,9 +81,11 @@ namespace C1.ZenraFen
 			if (exprMarker == 0xFFFF && iType == 0x00)
 			{
 				// If the next record is not a String record, the value stays an empty string.
-				reader.NextRecord();
-				if (reader.GetRecordType() == BiffRecordType.String)
+				if (reader.PeekRecordType() == BiffRecordType.String)
+				{
+					reader.NextRecord();
 					this._value = reader.ReadString();
+				}
 			}
 		}
 
