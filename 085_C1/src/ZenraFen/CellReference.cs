@@ -94,13 +94,14 @@ namespace C1.ZenraFen
             // here.
             int c = base_.IndexOf('C', 1);
             StringBuilder sb = new StringBuilder();
-            if (IsRelative(base_.Substring(c), out col))
+            if (IsRelative(base_.Substring(c + 1), out col))
             {
                 col += offsetCol;
             }
             else
             {
                 sb.Append('$');
+                col--;
             }
             sb.Append(ColumnLetters(col));
             if (IsRelative(base_.Substring(1, c - 1), out row))
@@ -110,6 +111,7 @@ namespace C1.ZenraFen
             else
             {
                 sb.Append('$');
+                row--;
             }
             sb.Append(row + 1); // +1 to from 0-based to 1-based
             return sb.ToString();
@@ -128,7 +130,7 @@ namespace C1.ZenraFen
             if (this.RowReferenceType == ReferenceType.Relative)
             {
                 sb.Append('[');
-                int relRowIndex = row - _row;
+                int relRowIndex = _row - row;
                 if (relRowIndex != 0)
                 {
                     sb.Append(relRowIndex);
@@ -143,7 +145,7 @@ namespace C1.ZenraFen
             if (this.ColumnReferenceType == ReferenceType.Relative)
             {
                 sb.Append('[');
-                int relColIndex = col - _col;
+                int relColIndex = _col - col;
                 if (relColIndex != 0)
                 {
                     sb.Append(relColIndex);
@@ -221,7 +223,7 @@ namespace C1.ZenraFen
                 s = s.Substring(1, s.Length - 2);
             }
 
-            n = Convert.ToInt32(s);
+            n = s.Length == 0 ? 0 : Convert.ToInt32(s);
 
             return isrel;
         }
