@@ -99,20 +99,19 @@ namespace C1.ZenraFen
 			// data lands at index zero anyway.
 			if (offset == 0)
 			{
-				ReadFromComStream(buffer, count);
-				return count;
+				return ReadCountFromComStream(buffer, count);
 			}
 
 			// The native Read always fills from index zero, so data for a nonzero offset goes
 			// through a temporary buffer and is then copied to buffer[offset..].
 			byte[] buf = new byte[count];
-			ReadFromComStream(buf, count);
-			for (int i = 0; i < count; i++)
+			int read = ReadCountFromComStream(buf, count);
+			for (int i = 0; i < read; i++)
 			{
 				buffer[i + offset] = buf[i];
 			}
 
-			return count;
+			return read;
 		}
 
 		public override void Write(byte[] buffer, int offset, int count)
@@ -156,10 +155,25 @@ namespace C1.ZenraFen
 
 		internal void ReadFromComStream(byte[] pv, int cb)
 		{
-			iStreamRef.Read(pv, cb, IntPtr.Zero);
-			// The cached position moves by the requested count, whatever the native call actually
-			// transferred.
-			currentPosition += cb;
+			// The cached position moves by the count the native call actually transferred.
+			ReadCountFromComStream(pv, cb);
+		}
+
+		private int ReadCountFromComStream(byte[] pv, int cb)
+		{
+			IntPtr pcbRead = Marshal.AllocHGlobal(sizeof(int));
+			try
+			{
+				Marshal.WriteInt32(pcbRead, 0);
+				iStreamRef.Read(pv, cb, pcbRead);
+				int read = Marshal.ReadInt32(pcbRead);
+				currentPosition += read;
+				return read;
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(pcbRead);
+			}
 		}
 
 		internal void WriteToComStream(byte[] pv, int cb)
@@ -230,7 +244,7 @@ namespace C1.ZenraFen
 		{
 			pstatstg = new System.Runtime.InteropServices.ComTypes.STATSTG();
 			// Only cbSize is filled in; every other field stays at its default value.
-			pstatstg.cbSize = Marshal.SizeOf(pstatstg);
+			pstatstg.cbSize = target.Length;
 		}
 	}
 	#endregion //ILockByte

@@ -154,7 +154,7 @@ namespace C1.ZenraFen
         private UCOMIStream streamWrapped = null;
 
         /// <summary>
-        /// Kept locally and advanced by the requested byte counts. The COM stream is only seeked
+        /// Kept locally and advanced by the byte counts moved. The COM stream is only seeked
         /// when Position is assigned.
         /// </summary>
         private Int64 position = 0;
@@ -228,16 +228,15 @@ namespace C1.ZenraFen
         {
             if (offset == 0)
             {
-                this.ReadBytes(buffer, count);
-                return count;
+                return this.ReadBytes(buffer, count);
             }
             else
             {
                 Byte[] rgh = new Byte[count];
-                this.ReadBytes(rgh, count);
-                for (int i = 0; i < count; i++)
+                int read = this.ReadBytes(rgh, count);
+                for (int i = 0; i < read; i++)
                     buffer[i + offset] = rgh[i];
-                return count;
+                return read;
             }
         }
 
@@ -287,11 +286,15 @@ namespace C1.ZenraFen
             throw new NotSupportedException(Metafile.Util.Localization.C1Localizer.GetString("Cannot set stream length."));
         }
 
-        internal void ReadBytes(Byte[] buffer, int bytesToRead)
+        internal int ReadBytes(Byte[] buffer, int bytesToRead)
         {
-            this.streamWrapped.Read(buffer, bytesToRead, IntPtr.Zero);
-            this.position += bytesToRead;
-
+            IntPtr pcbRead = Marshal.AllocHGlobal(sizeof(int));
+            Marshal.WriteInt32(pcbRead, 0);
+            this.streamWrapped.Read(buffer, bytesToRead, pcbRead);
+            int read = Marshal.ReadInt32(pcbRead);
+            Marshal.FreeHGlobal(pcbRead);
+            this.position += read;
+            return read;
         }
 
         internal void WriteBytes(Byte[] buffer, int bytesToWrite)
