@@ -664,7 +664,18 @@ namespace C1.ZenraFen
             }
             for (int i = 0; i < parts.Length; i++)
             {
-                if (parts[i].Length == 0) continue;
+                if (parts[i].Length == 0)
+                {
+                    if (i == 0 || i + 1 >= parts.Length) continue;
+                    // A doubled '&' is a literal ampersand; keep it with the text that follows it.
+                    string literal = "&&" + parts[++i];
+                    if (arr == null)
+                    {
+                        arr = center;
+                    }
+                    arr.Add(literal);
+                    continue;
+                }
                 // Splitting removed the '&', so it is put back on every part after the first
                 // before the code check.
                 string part = (i > 0) ? '&' + parts[i] : parts[i];
