@@ -1175,7 +1175,9 @@ namespace C1.Win.BrateTra
 			{
 				if (reader.NodeType == XmlNodeType.Element && reader.Name == "ConditionFilter")
 				{
-					ReadConditionFilter(reader, cf.ConditionFilter, colType);
+					XmlReader condReader = reader.ReadSubtree();
+					condReader.Read();
+					ReadConditionFilter(condReader, cf.ConditionFilter, colType);
 				}
 				if (reader.NodeType == XmlNodeType.Element && reader.Name == "ValueFilter")
 				{
