@@ -369,7 +369,7 @@ namespace C1.Win.BrateTra
 			// reset values
 			grid.DataSource = null;
 			grid.DataSource = new BrateTra();
-			foreach ( PropertyInfo prop in typeof( BrateTra ).GetProperties() )
+			foreach ( PropertyInfo prop in grid.GetType().GetProperties() )
 			{
 				if ( !( (IList) controlExcludedProperties ).Contains( prop.Name ) && prop.CanWrite )
 				{
