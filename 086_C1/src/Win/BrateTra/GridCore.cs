@@ -750,7 +750,7 @@ namespace C1.Win.BrateTra
 				return false;
 
 			// ...or a format with separate true/false strings
-			if (this.GetCellFormat(row, col).Length > 0 &&
+			if (this.GetCellFormat(row, col) != null &&
 				this.GetCellFormat(row, col).IndexOf(';') > -1)
 				return false;
 
