@@ -57,9 +57,12 @@ namespace C1.Win.BrateTra
 		/// </summary>
 		public void Clear()
 		{
-			// Replaces the whole tree object, so line colour, style, column and indent also return
-			// to their defaults. This instance is then no longer the grid's tree.
-			Grid.Tree = new GridTree(Grid);
+			// Clears the node and collapse flags on every row, so rows hidden under a collapsed
+			// node show again. Line colour, style, column and indent are kept.
+			RowCollection rows = Grid.Rows;
+			for (int r = 0; r < rows.Count; r++)
+				rows[r].SetFlag(RowFlags.Node | RowFlags.Collapsed | RowFlags.ParentCollapsed, false);
+			rows.MarkDirty();
 			Grid.NotifyChangedType(GridChangedTypeEnum.GridChanged);
 		}
 
@@ -200,8 +203,7 @@ namespace C1.Win.BrateTra
 			//
 			Grid.NotifyChangedCell(GridChangedTypeEnum.BeforeCollapse, -1, -1);
             // This is checked after BeforeCollapse is raised, so setting IsSuspended from that
-            // notification stops the operation, and AfterCollapse is then not raised. Grid.Tree
-            // may be a different instance from this one after Clear.
+            // notification stops the operation, and AfterCollapse is then not raised.
             if (Grid.Tree.IsSuspended)
                 return;
 			//
