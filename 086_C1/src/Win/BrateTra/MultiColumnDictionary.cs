@@ -290,12 +290,14 @@ namespace C1.Win.BrateTra
 			foreach (object listElement in (IList)source)
 			{
 				StringBuilder value = new StringBuilder();
+				bool firstColumn = true;
 				foreach (PropertyDescriptor column in columns)
 				{
-					if (value.Length > 0)
+					if (!firstColumn)
 					{
 						value.Append('\0');
 					}
+					firstColumn = false;
 					// A null property value formats as an empty string, so the column positions
 					// stay aligned.
 					value.AppendFormat("{0}", column.GetValue(listElement));
