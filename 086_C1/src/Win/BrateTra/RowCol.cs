@@ -647,7 +647,8 @@ namespace C1.Win.BrateTra
 			// layout and repaint notifications.
 			if (flags == prevFlags)
 				return false;
-			parentCollection.isBuilt = true;
+			if (parentCollection != null)
+				parentCollection.isBuilt = true;
 			return true;
 		}
 
