@@ -172,6 +172,7 @@ namespace C1.Win.BrateTra.Util.BaseControls
 			if (_update <= 0)
 			{
 				_update = 0;
+				_clientsize = Size.Empty;
 				this.ScrollSize = _scrollsize;
 				this.ScrollPosition = _scrollpos;
 				Invalidate();
@@ -736,9 +737,9 @@ namespace C1.Win.BrateTra.Util.BaseControls
 					if (yScroll > 0)
 						doit.bottom = doit.top + yScroll;
 					if (xScroll < 0)
-						doit.left = doit.GetWidth() + xScroll;
+						doit.left = doit.right + xScroll;
 					if (yScroll < 0)
-						doit.top = doit.GetHeight() + yScroll;
+						doit.top = doit.bottom + yScroll;
 					
 					OnInvalidated(new InvalidateEventArgs(GridControlHelper.LayoutRect.ToRectangle(doit)));
 				}
