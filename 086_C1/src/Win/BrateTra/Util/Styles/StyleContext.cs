@@ -461,11 +461,15 @@ namespace C1.Win.BrateTra.Util.Styles
             // account for top/bottom image
             if (d == DisplayKind.ImageAndText && (IsImageTop(ai) || IsImageBottom(ai)))
             {
-                // The stacked image + Spacing + text height is added only when both the image and
+                // Spacing between the stacked image and text is added only when both the image and
                 // the text have height.
                 if (imgHeight > 0 && textHeight > 0)
                 {
                     y += imgHeight + spacing + textHeight;
+                }
+                else
+                {
+                    y += Math.Max(imgHeight, textHeight);
                 }
             }
             else
@@ -669,17 +673,19 @@ namespace C1.Win.BrateTra.Util.Styles
                         else
                         {
                             //cut this image extensions
+                            Image tmpBmp = null;
                             if (image is Metafile)
                             {
                                 if (image.Width > ri.Width || image.Height > ri.Height)
                                 {
                                     // A Metafile larger than the target is turned into a Bitmap so
                                     // that the pixel source rectangle crops it.
-                                    image = new Bitmap(image);
+                                    image = tmpBmp = new Bitmap(image);
                                 }
                             }
                             Rectangle src = new Rectangle(0, 0, ri.Width, ri.Height);
                             g.DrawImage(image, ri, src, GraphicsUnit.Pixel);
+                            if (tmpBmp != null) tmpBmp.Dispose();
                         }
                     }
                     break;
