@@ -394,8 +394,7 @@ namespace C1.Win.BrateTra
                 switch (e.KeyCode)
                 {
                     case Keys.Up:
-                        // Stops before index 0, so the first item is never reached by Ctrl+Up.
-                        for (int i = this.SelectedIndex - 1; i > 0; i--)
+                        for (int i = this.SelectedIndex - 1; i >= 0; i--)
                         {
                             if (IsCheckedIndex(i))
                             {
@@ -408,9 +407,7 @@ namespace C1.Win.BrateTra
                         e.Handled = true;
                         break;
                     case Keys.Down:
-                        // Stops before the last index, so the last item is never reached by
-                        // Ctrl+Down.
-                        for (int i = this.SelectedIndex + 1; i < Items.Count - 1; i++)
+                        for (int i = this.SelectedIndex + 1; i < Items.Count; i++)
                         {
                             if (IsCheckedIndex(i))
                             {

@@ -368,7 +368,7 @@ namespace C1.Win.BrateTra
 				switch (e.KeyCode)
 				{
 					case Keys.Up:
-						for (int i = this.SelectedIndex - 1; i > 0; i--)
+						for (int i = this.SelectedIndex - 1; i >= 0; i--)
 						{
 							if (IsItemChecked(i))
 							{
@@ -380,7 +380,7 @@ namespace C1.Win.BrateTra
 						break;
 
 					case Keys.Down:
-						for (int i = this.SelectedIndex + 1; i < Items.Count - 1; i++)
+						for (int i = this.SelectedIndex + 1; i < Items.Count; i++)
 						{
 							if (IsItemChecked(i))
 							{
