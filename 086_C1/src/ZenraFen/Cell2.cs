@@ -181,7 +181,14 @@ namespace C1.ZenraFen
             {
                 return ((DateTime)this.StoredValue).ToShortDateString();
             }
-            return Convert.ToDouble(this.StoredValue).ToString();
+            try
+            {
+                return Convert.ToDouble(this.StoredValue).ToString();
+            }
+            catch (InvalidCastException)
+            {
+                return this.StoredValue.ToString();
+            }
         }
 
         /// <summary>
@@ -403,19 +410,22 @@ namespace C1.ZenraFen
                 for (int j = row + 1; j < sheet.Rows.Count; j++)
                 {
                     int matched = 0;
-                    // A row joins only when all colCount cells match. A partial match still clears
-                    // the matching cells, but it ends the rectangle.
+                    // A row joins only when all colCount cells match. A partial match leaves the
+                    // cells' text in place and ends the rectangle.
                     for (int k = col; k < (col + colCount); k++)
                     {
                         if (cell.Text.Equals(sheet.EnsureCell(j, k).Text))
                         {
-                            sheet.EnsureCell(j, k).Text = null;
                             matched++;
                         }
                     }
                     if (matched != colCount)
                     {
                         break;
+                    }
+                    for (int k = col; k < (col + colCount); k++)
+                    {
+                        sheet.EnsureCell(j, k).Text = null;
                     }
                     rowCount++;
                 }
