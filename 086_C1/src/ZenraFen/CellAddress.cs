@@ -127,7 +127,7 @@ namespace C1.ZenraFen
 			if (this._rowRel == ReferenceFlag.Relative)
 			{
 				sb.Append('[');
-				var r = row - _row;
+				var r = _row - row;
 				if (r != 0) sb.Append(r);
 				sb.Append(']');
 			}
@@ -139,7 +139,7 @@ namespace C1.ZenraFen
 			if (this._colRel == ReferenceFlag.Relative)
 			{
 				sb.Append('[');
-				var c = col - _col;
+				var c = _col - col;
 				if (c != 0) sb.Append(c);
 				sb.Append(']');
 			}
