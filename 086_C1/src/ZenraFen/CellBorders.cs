@@ -160,7 +160,7 @@ namespace C1.ZenraFen
 			this.SetTopColor((topIndex > 0) ? SellaRex2.IndexToColor(topIndex) : Color.FromArgb(0, 0xff, 0xff, 0xff));
 			this.SetBottomColor((bottomIndex > 0) ? SellaRex2.IndexToColor(bottomIndex) : Color.FromArgb(0, 0xff, 0xff, 0xff));
 			this.SetDiagonal((BorderStyle2) ((byte) ((second & 0x1fc000L) >> 14)));
-			int diagonalIndex = (int) ((second & 0x1e00000L) >> 21);
+			int diagonalIndex = (int) ((second & 0xfe00000L) >> 21);
 			this.SetDiagonalColor((diagonalIndex > 0) ? SellaRex2.IndexToColor(diagonalIndex) : Color.FromArgb(0, 0xff, 0xff, 0xff));
 		}
 
