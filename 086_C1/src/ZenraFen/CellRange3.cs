@@ -110,7 +110,7 @@ namespace C1.ZenraFen
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return ((((this.MinRow() * 397) ^ this.MaxRow()) * 397 ^ this.MinCol()) * 397) ^ this.MaxCol();
 		}
 
 		public override bool Equals(object obj)
