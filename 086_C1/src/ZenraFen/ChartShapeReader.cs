@@ -185,10 +185,8 @@ namespace C1.ZenraFen
                             if (length >= 0 && length <= reader.Length - reader.Position)
                             {
                                 byte[] bytes = reader.ReadBytes(length);
-                                using (MemoryStream imageStream = new MemoryStream(bytes))
-                                {
-                                    image = Image.FromStream(imageStream);
-                                }
+                                MemoryStream imageStream = new MemoryStream(bytes);
+                                image = Image.FromStream(imageStream);
                             }
                             if (image != null)
                             {
@@ -545,8 +543,11 @@ namespace C1.ZenraFen
                         long start = reader.Position;
                         int width = reader.ReadInt32();
                         int height = reader.ReadInt32();
-                        this._currentShape.SetTopLeft(new Point(0, 0));
-                        this._currentShape.SetBottomRight(new Point(Workbook.PixelsToTwips(width), Workbook.PixelsToTwips(height)));
+                        if (this._currentShape != null)
+                        {
+                            this._currentShape.SetTopLeft(new Point(0, 0));
+                            this._currentShape.SetBottomRight(new Point(Workbook.PixelsToTwips(width), Workbook.PixelsToTwips(height)));
+                        }
                         long consumed = reader.Position - start;
                         remaining -= (int)consumed;
                         cb -= (int)consumed;
