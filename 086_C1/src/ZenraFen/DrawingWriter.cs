@@ -130,7 +130,7 @@ namespace C1.ZenraFen
 				int nextId = 1;
 				Worksheet sheet = (Worksheet)this.owner;
 				List<Shape> shapes = new List<Shape>();
-				BiffRecordCollection cachedRecords = (BiffRecordCollection)sheet.RecordCache.Clone();
+				BiffRecordCollection cachedRecords = sheet.RecordCache != null ? (BiffRecordCollection)sheet.RecordCache.Clone() : null;
 				if (sheet.Shapes().b() > 0)
 				{
 					for (int i = 0; i < sheet.Shapes().b(); i++)
@@ -292,6 +292,7 @@ namespace C1.ZenraFen
 					}
 					// Drawing data already cached on the sheet is counted, so the patched lengths
 					// also span those records.
+					if (cachedRecords != null)
 					foreach (BiffRecord record in cachedRecords)
 					{
 						if (record.Type == RecordType.bl)
@@ -328,6 +329,14 @@ namespace C1.ZenraFen
 			flags |= ((short)comment.Binding().HorizontalAlignment()) << 1;
 			flags |= ((short)comment.Binding().VerticalAlignment()) << 4;
 			flags |= comment.Binding().Wrapped() ? 512 : 0;
+			int runCount = 1 + parser.FontIndexes().Keys.Count;
+			foreach(int position in parser.FontIndexes().Keys)
+			{
+				// A leading run at position 0 is written when the first run starts later.
+				if(position != 0)
+					runCount++;
+				break;
+			}
 			using (MemoryStream headerStream = new MemoryStream())
 			{
 				using (BinaryWriter headerWriter = new BinaryWriter(headerStream))
@@ -340,7 +349,7 @@ namespace C1.ZenraFen
 					headerWriter.Write((ushort)parser.PlainText().Length);
 					// Each run is 8 bytes, and the extra 1 accounts for the terminating run
 					// written below.
-					headerWriter.Write((ushort)((1 + parser.FontIndexes().Keys.Count) * 8));
+					headerWriter.Write((ushort)(runCount * 8));
 					headerWriter.Write(0);
 					this.records.InsertRecord((RecordType)438, headerStream.ToArray(), style);
 				}
@@ -1030,7 +1039,7 @@ namespace C1.ZenraFen
 						propertyWriter.Write(Encoding.Unicode.GetBytes(this.shape.Title()));
 						propertyWriter.Write((ushort)0);
 					}
-					if(this.shape.Description() != string.Empty)
+					if(!headerFooter && this.shape.Description() != string.Empty)
 					{
 						propertyWriter.Write(Encoding.Unicode.GetBytes(this.shape.Description()));
 						propertyWriter.Write((ushort)0);
