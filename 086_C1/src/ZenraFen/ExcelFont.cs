@@ -17,6 +17,7 @@ namespace C1.ZenraFen
 		private XLFontScript script;
 		private XLUnderlineStyle underline;
 		private FontStyleFlags styleFlags;
+		private bool strikeout;
 		private Font cachedFont;
 
 		/// <summary>
@@ -53,7 +54,7 @@ namespace C1.ZenraFen
 			}
 			if (strikeout)
 			{
-				this.styleFlags |= FontStyleFlags.Strikeout;
+				this.strikeout = true;
 			}
 			this.script = script;
 			this.underline = underline;
@@ -91,7 +92,7 @@ namespace C1.ZenraFen
 			}
 			if ((options & 8) != 0)
 			{
-				this.styleFlags |= FontStyleFlags.Strikeout;
+				this.strikeout = true;
 			}
 			// Bold comes from either option bit 1 or a weight of 700 or more, so 400 with bit 1
 			// set still reads as bold.
@@ -150,7 +151,7 @@ namespace C1.ZenraFen
 
 		public bool IsStrikeout()
 		{
-			return ((this.styleFlags & FontStyleFlags.Strikeout) != 0);
+			return this.strikeout;
 		}
 
 		public XLUnderlineStyle Underline()
