@@ -181,7 +181,7 @@ namespace C1.ZenraFen
             int lenMax = _lenMax;
             // Each chunk after the first goes into a new CONTINUE record, and every chunk begins
             // with its own flag byte.
-            for (int i = 0; i < text.Length; i += lenMax)
+            for (int i = 0; i < text.Length || i == 0; i += lenMax)
             {
                 if (i > 0)
                 {

@@ -543,7 +543,7 @@ namespace C1.ZenraFen
 			int pageSize = 8214;
 			// Each 8214-byte chunk after the first goes into its own Continue record, and every
 			// chunk starts with its own flag byte.
-			for (int i = 0; i < bytesUnicode.Length; i += pageSize)
+			for (int i = 0; i < bytesUnicode.Length || i == 0; i += pageSize)
 			{
 				if (i > 0)
 				{
@@ -609,7 +609,7 @@ namespace C1.ZenraFen
 		{
 			bool unicode;
 			GetValueToBytes(value, false, out unicode);
-			return (unicode == false);
+			return unicode;
 		}
 
 		internal void WriteEncodedString(string value, bool bUnicode)

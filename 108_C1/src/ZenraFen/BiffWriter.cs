@@ -147,7 +147,7 @@ namespace C1.ZenraFen
             }
             int num3 = 0x2016;
             int src = 0;
-            while (src < data.Length)
+            while (src < data.Length || src == 0)
             {
                 if (src > 0)
                 {
