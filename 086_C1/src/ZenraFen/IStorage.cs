@@ -50,7 +50,7 @@ namespace C1.ZenraFen
 	    /// </summary>
 	    [return: MarshalAs(UnmanagedType.I4)]
 	    [PreserveSig]
-	    int CopyTo([MarshalAs(UnmanagedType.U4)] [In] int excludeCount, [MarshalAs(UnmanagedType.SysInt)] [In] IntPtr excludeIds, [MarshalAs(UnmanagedType.SysInt)] [In] IntPtr exclude, [MarshalAs(UnmanagedType.Interface)] [Out] out IStorage destination);
+	    int CopyTo([MarshalAs(UnmanagedType.U4)] [In] int excludeCount, [MarshalAs(UnmanagedType.SysInt)] [In] IntPtr excludeIds, [MarshalAs(UnmanagedType.SysInt)] [In] IntPtr exclude, [MarshalAs(UnmanagedType.Interface)] [In] IStorage destination);
 
 	    [PreserveSig]
 	    [return: MarshalAs(UnmanagedType.I4)]
