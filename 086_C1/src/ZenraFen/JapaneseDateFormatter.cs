@@ -11,9 +11,9 @@ namespace C1.ZenraFen
 	internal class JapaneseDateFormatter
 	{
 		private static System.Collections.IDictionary _builtinNumberIdx_To_NumberFormat = null;
-		private static string[] _japanEraName_Full = new string[] { "明治", "大正", "昭和","平成"};
-		private static string[] _japanEraName_Simple = new string[] { "明", "大", "昭","平"};//ShortEraName
-		private static string[] _japanEraName_One = new string[] { "'M'", "'T'", "'S'","'H'"};//Rarely used
+		private static string[] _japanEraName_Full = new string[] { "明治", "大正", "昭和","平成","令和"};
+		private static string[] _japanEraName_Simple = new string[] { "明", "大", "昭","平","令"};//ShortEraName
+		private static string[] _japanEraName_One = new string[] { "'M'", "'T'", "'S'","'H'","'R'"};//Rarely used
 		private static System.DateTime _minDateTimeForEra = new System.DateTime(1868, 9, 8);
 
 		private static System.Globalization.Calendar _jpnCalendar;
