@@ -826,18 +826,18 @@ namespace C1.ZenraFen
 			if (sheet == null || (object)sheet.Book != (object)this.Book)
 				return false;
 			int index = this.Book.Sheets.IndexOf(sheet);
-			// The result comes from the first area that decides it. An area after the removed
+			// Each area is updated in turn. An area after the removed
 			// sheet moves down by one. A range that covers the sheet shrinks by one, and a
 			// single-sheet area on that sheet makes the name report that it should be removed.
 			foreach (CellRange4 area in this._areas)
 			{
 				if (index > area.LastSheet)
-					return false;
+					continue;
 				if (index < area.FirstSheet)
 				{
 					area.FirstSheet = area.FirstSheet - 1;
 					area.LastSheet = area.LastSheet - 1;
-					return false;
+					continue;
 				}
 				if (area.SheetCount == 1)
 					return true;
@@ -941,7 +941,7 @@ namespace C1.ZenraFen
 
 			bool unicode = false;
 			if (!string.IsNullOrEmpty(this._name))
-				unicode = BiffWriter.CanEncodeAnsi(this._name);
+				unicode = !BiffWriter.CanEncodeAnsi(this._name);
 
 			writer.WriteInt16((short)formulaSize);
 			writer.WriteUInt16(0);
@@ -1003,7 +1003,7 @@ namespace C1.ZenraFen
 				writer.WriteByte(unicode ? (byte)1 : (byte)0);
 				writer.WriteEncodedString(this._name, unicode);
 				// The comment gets its own encoding flag, chosen apart from the name's.
-				unicode = BiffWriter.CanEncodeAnsi(this._comment);
+				unicode = !BiffWriter.CanEncodeAnsi(this._comment);
 				writer.WriteByte(unicode ? (byte)1 : (byte)0);
 				writer.WriteEncodedString(this._comment, unicode);
 				writer.EndRecord();
