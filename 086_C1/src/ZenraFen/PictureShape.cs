@@ -298,7 +298,7 @@ namespace C1.ZenraFen
                 case 260:
                     // Image references are 1-based indexes into the workbook's loaded images; this
                     // assumes the shape has a workbook.
-                    if (data <= this.Workbook().LoadedImages.Count)
+                    if (data > 0 && data <= this.Workbook().LoadedImages.Count)
                     {
                         this.Picture = this.Workbook().LoadedImages[data - 1];
                     }
