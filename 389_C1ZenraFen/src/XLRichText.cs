@@ -262,6 +262,13 @@ namespace C1.ZenraFen
 					{
 						defLevel = -1;
 					}
+					// A style defined in its own group is saved when that group closes, before
+					// its formatting is restored.
+					if (stsLevel >= 0 && stsLevel + 1 == curlevel && rst != string.Empty)
+					{
+						sts.Add(rst, cfont.Clone());
+						rst = string.Empty;
+					}
 					if (stsLevel >= curlevel)
 					{
 						if (rst != string.Empty)
@@ -424,7 +431,7 @@ namespace C1.ZenraFen
 							int R = 0;
 							int G = 0;
 							int B = 0;
-							while ((ch = ReadChar()) != '}')
+							while ((ch = ReadChar()) != '}' && ch != '\0')
 							{
 								if (ch == ';')
 								{
@@ -770,7 +777,7 @@ namespace C1.ZenraFen
 								{
 									if (rst != string.Empty)
 									{
-										sts.Add(rst, cfont);
+										sts.Add(rst, cfont.Clone());
 									}
 									rst = key;
 									continue;
@@ -1187,9 +1194,17 @@ namespace C1.ZenraFen
 					return false;
 				}
 				sb.Append((char) u);
-				if (PeekChar() == ' ')
+				ch = PeekChar();
+				if (ch == ' ')
 				{
 					ReadChar();
+				}
+				if (ReadTest("\\'"))
+				{
+					ReadInt(2, out u);
+				}
+				else if (ch == ' ')
+				{
 					ReadChar();
 				}
 				return true;

@@ -199,6 +199,13 @@ namespace C1.ZenraFen
                     {
                         attrGrp = -1;
                     }
+                    // A style defined in its own group is saved when that group closes, before
+                    // its formatting is restored.
+                    if (styleGrp >= 0 && styleGrp + 1 == braces && style != string.Empty)
+                    {
+                        styles.Add(style, curFont.Clone());
+                        style = string.Empty;
+                    }
                     if (styleGrp >= braces)
                     {
                         if (style != string.Empty)
@@ -331,7 +338,7 @@ namespace C1.ZenraFen
                             int red = 0;
                             int green = 0;
                             int blue = 0;
-                            while ((c = NextChar) != '}')
+                            while ((c = NextChar) != '}' && c != '\0')
                             {
                                 if (c == ';')
                                 {
@@ -581,7 +588,7 @@ namespace C1.ZenraFen
                             {
                                 if (style != string.Empty)
                                 {
-                                    styles.Add(style, curFont);
+                                    styles.Add(style, curFont.Clone());
                                 }
                                 style = styleName;
                             }
@@ -989,9 +996,17 @@ namespace C1.ZenraFen
                     return false;
                 }
                 sb.Append((char)c2);
-                if (PeekChar() == ' ')
+                c = PeekChar();
+                if (c == ' ')
                 {
                     _pos++;
+                }
+                if (IsToken("\\'"))
+                {
+                    GetNumber_IntErr(2, out c2);
+                }
+                else if (c == ' ')
+                {
                     c = NextChar;
                 }
                 return true;

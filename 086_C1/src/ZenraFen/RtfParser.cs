@@ -124,6 +124,13 @@ namespace C1.ZenraFen
 	                // Leaving a deeper group does not end the body.
 	                if (FootnoteOverrideDepth > RtfDepth)
 	                    FootnoteOverrideDepth = -1;
+	                // A style defined in its own group inside the style sheet is stored when that
+	                // group closes, before its attributes are restored.
+	                if (StyleSheetDepth >= 0 && StyleSheetDepth + 1 == RtfDepth && styLe != string.Empty)
+	                {
+	                    styles.Add(styLe, currentFormat.Clone());
+	                    styLe = string.Empty;
+	                }
 	                if (StyleSheetDepth >= RtfDepth)
 	                {
 	                    if (styLe != string.Empty)
@@ -185,6 +192,7 @@ namespace C1.ZenraFen
 	                                fontIndex = -1;
 	                            }
 	                            chTok = getByte();
+	                            if (chTok == '\0') break;
 	                            if (chTok == '{')
 	                            {
 	                                RtfDepth++;
@@ -261,7 +269,7 @@ namespace C1.ZenraFen
 	                        // Red, green and blue are not reset between entries, so a component
 	                        // left out keeps its previous value. An entry that is just ';' at the
 	                        // start of the table becomes black (0,0,0).
-	                        while ((chTok = getByte()) != '}')
+	                        while ((chTok = getByte()) != '}' && chTok != '\0')
 	                        {
 	                            if (chTok == ';')
 	                                colorTable.Add(Color.FromArgb(255, (byte)red, (byte)green, (byte)blue));
@@ -536,7 +544,7 @@ namespace C1.ZenraFen
 	                            if (StyleSheetDepth >= 0)
 	                            {
 	                                if (styLe != string.Empty)
-	                                    styles.Add(styLe, currentFormat);
+	                                    styles.Add(styLe, currentFormat.Clone());
 	                                styLe = sStyle;
 	                                continue;
 	                            }
@@ -938,6 +946,8 @@ namespace C1.ZenraFen
 	                    // The original character is replaced by the backslash and the escape word
 	                    // is inserted after it. So "a{b" becomes "a\{b", and the offset grows by
 	                    // the length of the word.
+	                    if (char.IsLetter(cp[cp.Length - 1]) && t + 1 < sbRtfText.Length && (char.IsLetter(sbRtfText[t + 1]) || sbRtfText[t + 1] == ' '))
+	                        cp += " ";
 	                    sbRtfText[t] = '\\';
 	                    sbRtfText.Insert(t + 1, cp);
 	                    offset += cp.Length;
@@ -1107,6 +1117,19 @@ namespace C1.ZenraFen
 	    }
 
 	    /// <summary>
+	    /// Matches a control word whose first letter ch1 is already read. A single space after
+	    /// the word is its delimiter and is read with it.
+	    /// </summary>
+	    private bool peekWord(char ch1, string keyword)
+	    {
+	        if (ch1 != keyword[0] || !peekKeyword(keyword.Substring(1)))
+	            return false;
+	        if (peekByte() == ' ')
+	            getByte();
+	        return true;
+	    }
+
+	    /// <summary>
 	    /// Called just after a backslash. It decodes one escape into sb and returns true. On false,
 	    /// position is back on the character after the backslash.
 	    /// </summary>
@@ -1118,32 +1141,32 @@ namespace C1.ZenraFen
 	            sb.Append(ch1);
 	            return true;
 	        }
-	        if (peekKeyword("tab"))
+	        if (peekWord(ch1, "tab"))
 	        {
 	            sb.Append('\t');
 	            return true;
 	        }
-	        if (peekKeyword("emdash"))
+	        if (peekWord(ch1, "emdash"))
 	        {
 	            sb.Append('\u0097');
 	            return true;
 	        }
-	        if (peekKeyword("endash"))
+	        if (peekWord(ch1, "endash"))
 	        {
 	            sb.Append('\u0096');
 	            return true;
 	        }
-	        if (peekKeyword("bullet"))
+	        if (peekWord(ch1, "bullet"))
 	        {
 	            sb.Append('\u0095');
 	            return true;
 	        }
-	        if (peekKeyword("lquote"))
+	        if (peekWord(ch1, "lquote"))
 	        {
 	            sb.Append('\u0091');
 	            return true;
 	        }
-	        if (peekKeyword("rquote"))
+	        if (peekWord(ch1, "rquote"))
 	        {
 	            sb.Append('\u0092');
 	            return true;
@@ -1175,11 +1198,13 @@ namespace C1.ZenraFen
 	                return false;
 	            }
 	            sb.Append((char)encoded);
-	            if (peekByte() == ' ')
-	            {
+	            ch1 = peekByte();
+	            if (ch1 == ' ')
 	                getByte();
-	                ch1 = getByte();
-	            }
+	            if (peekKeyword(@"\'"))
+	                tryParseInteger(2, out encoded);
+	            else if (ch1 == ' ')
+	                getByte();
 	            return true;
 	        }
 	        position--;
