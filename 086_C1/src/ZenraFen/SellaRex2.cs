@@ -989,7 +989,7 @@ namespace C1.ZenraFen
 			set
 			{
 				this.numberFormat = value;
-				this.isDateFormat = (SellaRex2.IndexOfUnquoted(this.numberFormat, SellaRex2.NumberChars) < 0 && SellaRex2.IndexOfUnquoted(this.numberFormat, SellaRex2.DateTimeChars) > -1);
+				this.isDateFormat = (SellaRex2.IndexOfUnquoted(this.NumberFormat, SellaRex2.NumberChars) < 0 && SellaRex2.IndexOfUnquoted(this.NumberFormat, SellaRex2.DateTimeChars) > -1);
 			}
 		}
 
