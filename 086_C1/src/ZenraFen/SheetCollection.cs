@@ -194,14 +194,16 @@ namespace C1.ZenraFen
         internal SheetCollection CloneForWorkbook(Workbook target)
         {
             SheetCollection copy = new SheetCollection(target);
-            copy.FirstVisibleIndex(this.FirstVisibleIndex());
             for (int i = 0; i < this.Count(); i++)
             {
                 // Sheets are added directly, and the clone's indices are validated only once,
-                // before any sheets are added.
+                // after all sheets are added.
                 Worksheet sheet = this.Item(i).CloneFor(target);
                 copy.sheets.Add(sheet);
             }
+            copy.activeIndex = this.ActiveIndex();
+            copy.firstVisibleIndex = this.FirstVisibleIndex();
+            copy.ValidateIndices();
             return copy;
         }
 
