@@ -102,7 +102,7 @@ namespace C1.ZenraFen.Tokens
                     // Assumes m_dataList holds at least RowCount * ColumnCount items. Otherwise
                     // the indexer throws.
                     int index = i * this.ColumnCount + j;
-                    builder.Append(m_dataList[index].ToString());
+                    builder.Append(m_dataList[index]);
                 }
             }
             builder.Append("}");
@@ -112,7 +112,7 @@ namespace C1.ZenraFen.Tokens
         public void AddValue(string strData)
         {
             // The order of tests matters. "true"/"false" match in any case, and anything
-            // containing a digit, '-' or '.' is parsed as a double before the error names are
+            // that is a plain number is parsed as a double before the error names are
             // checked. Error names must match exactly.
             if (strData.ToLower().Equals("true"))
                 m_dataList.Add(true);
@@ -287,6 +287,6 @@ namespace C1.ZenraFen.Tokens
             return length;
         }
 
-        static Regex m_pattern = new Regex(@"([-0-9.]+)", RegexOptions.Singleline);
+        static Regex m_pattern = new Regex(@"^[-+]?([0-9]+\.?[0-9]*|\.[0-9]+)([eE][-+]?[0-9]+)?$", RegexOptions.Singleline);
     }
 }
