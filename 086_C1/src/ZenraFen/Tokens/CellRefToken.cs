@@ -198,7 +198,7 @@ namespace C1.ZenraFen.Tokens {
             }
             base.SetParamClass(ParamClass.Reference);
             Worksheet sheet = this.GetWorkbook().Sheets().GetAt(this.GetSheetIndex());
-            Cell2 cell = sheet.FindCell(this.GetFirstRow(), this.GetFirstColumn());
+            Cell2 cell = sheet != null ? sheet.FindCell(this.GetFirstRow(), this.GetFirstColumn()) : null;
             if (cell != null && cell.FormulaObject != null) {
                 ParamClass kind = ParamClass.Missing;
                 FormulaToken[] tokens = cell.FormulaObject.Tokens();
