@@ -2092,7 +2092,7 @@ namespace C1.ZenraFen
 
                     if (idx.PatternFormat.Pattern != 0)
 					{
-                        xmlWriter.WriteAttributeString("pattern", PatternToString(idx.PatternFormat.Pattern));
+                        xmlWriter.WriteAttributeString("patternType", PatternToString(idx.PatternFormat.Pattern));
 					}
 
                     // A white or transparent fore colour is not written.
