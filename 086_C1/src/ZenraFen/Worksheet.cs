@@ -92,7 +92,9 @@ namespace C1.ZenraFen
             VisibilityCode = reader.ReadByte();
             KindCode = reader.ReadByte();
             SheetNameValue = reader.ReadStringWithFlag(true);
+            byte kind = KindCode;
             Initialize();
+            KindCode = kind;
         }
 
         private void Initialize()
@@ -135,6 +137,7 @@ namespace C1.ZenraFen
             copy.RowList = Rows().CopyToSheet(copy);
             copy.ColumnList = Columns().CopyToSheet(copy);
             copy.MergeRanges = Merges().CloneForSheet(copy);
+            copy.PrintRanges = PrintAreas().CloneForSheet(copy);
             copy.ShapeList = Shapes().CloneFor(copy);
             if (FormatSettings() != null) copy.FormatSettingsValue = FormatSettings().Copy();
             copy.PageSetup(PageSetup().Clone(copy));
@@ -1323,7 +1326,7 @@ namespace C1.ZenraFen
         internal System.Int32 RowAtOffsetFrom(System.Int32 start, System.Int32 offset)
         {
             System.Int32 remainder;
-            return this.RowAtOffsetFromOut(0, offset, out remainder);
+            return this.RowAtOffsetFromOut(start, offset, out remainder);
         }
 
         internal System.Int32 RowAtOffsetFromOut(System.Int32 start, System.Int32 offset, out System.Int32 remainder)
@@ -1359,7 +1362,7 @@ namespace C1.ZenraFen
         internal System.Int32 ColumnAtOffsetFrom(System.Int32 start, System.Int32 offset)
         {
             System.Int32 remainder;
-            return this.ColumnAtOffsetFromOut(0, offset, out remainder);
+            return this.ColumnAtOffsetFromOut(start, offset, out remainder);
         }
 
         internal System.Int32 ColumnAtOffsetFromOut(System.Int32 start, System.Int32 offset, out System.Int32 remainder)
