@@ -744,7 +744,7 @@ namespace C1.ZenraFen
                                 int iValue;
 
                                 // http://msdn.microsoft.com/en-us/library/office/gg278314.aspx
-                                if ((i < value.Length - 7) && 
+                                if ((i <= value.Length - 7) && 
                                     (value[i] == '_') && 
                                     (value[i + 1] == 'x') && 
                                     (value[i + 6] == '_') && 

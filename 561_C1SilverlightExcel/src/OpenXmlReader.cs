@@ -658,7 +658,7 @@ namespace C1.Silverlight.Excel
                             for (int index = 0; index < text.Length; index++)
                             {
                                 int value;
-                                if (index < text.Length - 7 && text[index] == '_' && text[index + 1] == 'x' && text[index + 6] == '_' &&
+                                if (index <= text.Length - 7 && text[index] == '_' && text[index + 1] == 'x' && text[index + 6] == '_' &&
                                     Int32.TryParse(text.Substring(index + 2, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
                                 {
                                     sb.Append((char)value);

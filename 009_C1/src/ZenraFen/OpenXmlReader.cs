@@ -723,7 +723,7 @@ namespace C1.ZenraFen
 							for (int k = 0; k < value.Length; k++)
 							{
 								int hex;
-								if (k < value.Length - 7 && value[k] == '_' && value[k + 1] == 'x' && value[k + 6] == '_' && int.TryParse(value.Substring(k + 2, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out hex))
+								if (k <= value.Length - 7 && value[k] == '_' && value[k + 1] == 'x' && value[k + 6] == '_' && int.TryParse(value.Substring(k + 2, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out hex))
 								{
 									sb.Append((char)hex);
 									k += 6;
@@ -2522,7 +2522,7 @@ namespace C1.ZenraFen
 							}
 							sb.Append(reader.Value.Replace(Environment.NewLine, "\n"));
 						}
-						if (level == 0 && authorIndex == authors.Count && reader.Value.Length < 20)
+						if (level == 0 && authorIndex == authors.Count)
 							authors.Add(reader.Value);
 						break;
 
@@ -3133,7 +3133,13 @@ namespace C1.ZenraFen
 														Assert(entry != null);
 														using (var stream = entry.OpenReader())
 														{
-															Image img = Image.FromStream(stream);
+															System.IO.MemoryStream ms = new System.IO.MemoryStream();
+															byte[] buf = new byte[4096];
+															int n;
+															while ((n = stream.Read(buf, 0, buf.Length)) > 0)
+																ms.Write(buf, 0, n);
+															ms.Position = 0;
+															Image img = Image.FromStream(ms);
 															_imgs.Add(path, img);
 															((XLPictureShape)shape)._img = img;
 														}

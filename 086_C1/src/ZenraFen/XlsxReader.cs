@@ -625,7 +625,7 @@ namespace C1.ZenraFen
                             for (int position = 0; position < content.Length; position++)
                             {
                                 int code;
-                                if ((position < (content.Length - 7)) && (content[position] == '_') && (content[position + 1] == 'x') && (content[position + 6] == '_') && int.TryParse(content.Substring(position + 2, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out code))
+                                if ((position <= (content.Length - 7)) && (content[position] == '_') && (content[position + 1] == 'x') && (content[position + 6] == '_') && int.TryParse(content.Substring(position + 2, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out code))
                                 {
                                     text.Append((char) code);
                                     position += 6;
@@ -1647,7 +1647,7 @@ namespace C1.ZenraFen
                                 {
                                     Check((row >= 0) && (column >= 0) && (rowCount > 0) && (columnCount > 0));
                                     int sheetNumber = 1 + this.book.Sheets().b(sheet);
-                                    Dictionary<int, string> targets = this.relationships["sheet" + sheetNumber.ToString()];
+                                    Dictionary<int, string> targets = this.relationships[string.IsNullOrEmpty(sheet.CodeName()) ? ("sheet" + sheetNumber.ToString()) : sheet.CodeName()];
                                     Check((targets != null) && targets.ContainsKey(relationId));
                                     for (int rowOffset = 0; rowOffset < rowCount; rowOffset++)
                                     {
@@ -2074,7 +2074,7 @@ namespace C1.ZenraFen
                                     {
                                         int relationId = ParseInt(reader.Value.Substring(3));
                                         int sheetNumber = 1 + this.book.Sheets().b(sheet);
-                                        Dictionary<int, string> targets = this.relationships["sheet" + sheetNumber.ToString()];
+                                        Dictionary<int, string> targets = this.relationships[string.IsNullOrEmpty(sheet.CodeName()) ? ("sheet" + sheetNumber.ToString()) : sheet.CodeName()];
                                         Check((targets != null) && targets.ContainsKey(relationId));
                                         drawings.Add(Path.GetFileName(targets[relationId]));
                                     }
@@ -2340,7 +2340,7 @@ namespace C1.ZenraFen
                             }
                             text.Append(reader.Value.Replace(Environment.NewLine, "\n"));
                         }
-                        if ((level == 0) && (authorIndex == authors.Count) && (reader.Value.Length < 20))
+                        if ((level == 0) && (authorIndex == authors.Count))
                         {
                             authors.Add(reader.Value);
                         }
@@ -2568,7 +2568,7 @@ namespace C1.ZenraFen
                                         {
                                             try
                                             {
-                                                Image image = Image.FromStream(stream);
+                                                Image image = LoadImage(stream);
                                                 this.imageCache.Add(path, image);
                                                 ((PictureShape) shape).Picture = image;
                                             }
@@ -2752,6 +2752,19 @@ namespace C1.ZenraFen
                         break;
                 }
             }
+        }
+
+        private static Image LoadImage(Stream stream)
+        {
+            MemoryStream buffer = new MemoryStream();
+            byte[] chunk = new byte[4096];
+            int count;
+            while ((count = stream.Read(chunk, 0, chunk.Length)) > 0)
+            {
+                buffer.Write(chunk, 0, count);
+            }
+            buffer.Position = 0;
+            return Image.FromStream(buffer);
         }
 
         private static int ParseLength(string value)
@@ -2968,7 +2981,7 @@ namespace C1.ZenraFen
                                                 Check(entry != null);
                                                 using (Stream stream = entry.m())
                                                 {
-                                                    Image image = Image.FromStream(stream);
+                                                    Image image = LoadImage(stream);
                                                     this.imageCache.Add(path, image);
                                                     ((PictureShape) shape).Picture = image;
                                                 }
