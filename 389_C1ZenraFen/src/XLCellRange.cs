@@ -677,9 +677,9 @@ namespace C1.ZenraFen
             set
             {
                 if (Book == null) return;
-                Book._loading = true;
                 XLSheet[] sheets = Sheets;
                 if (sheets.Length == 0) return;
+                Book._loading = true;
                 foreach (XLSheet sheet in sheets)
                     for (int rowIndex = _rowFrom; rowIndex <= _rowTo; rowIndex++)
                         for (int colIndex = _colFrom; colIndex <= _colTo; colIndex++)

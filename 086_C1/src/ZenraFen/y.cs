@@ -152,8 +152,8 @@ namespace C1.ZenraFen
                 r = r.Substring(7, r.Length - 8);
                 _rangeEncodeMode = ReferenceKind.Offset;
                 List<int> l = new List<int>();
-                // The reference part keeps any trailing offset text, so for "OFFSET(A1,1,2)" r is
-                // still "A1,1,2" when it is split on '!' below.
+                // Only the first field is kept as the reference, so for "OFFSET(A1,1,2)" r becomes
+                // "A1" before it is split on '!' below.
                 string[] pp = r.Split(",".ToCharArray());
                 for (int l1 = 1; l1 < pp.Length; ++l1)
                 {
@@ -162,6 +162,7 @@ namespace C1.ZenraFen
                         l.Add(v);
                 }
                 _offsets = l.ToArray();
+                r = pp[0];
             }
 
             // Split into sheetname and cellref portions.
@@ -602,19 +603,20 @@ namespace C1.ZenraFen
         {
             // No workbook
             if (Workbook == null) return;
-            // ReadInProgress stays true while values are written. The early return for an empty
-            // sheet list and the merged-area return both exit without setting it back to false.
+            // ReadInProgress stays true while values are written and is set back to false on
+            // every exit.
             Workbook.ReadInProgress = true;
             Worksheet[] sa = Sheets;
 
             // No sheets
-            if (sa.Length == 0) return;
+            if (sa.Length == 0) { Workbook.ReadInProgress = false; return; }
 
             // Common case: single-sheet range that is a merged range
             if (sa.Length == 1 && sa[0].Merges.Contains(this))
             {
                 // A merged area stores the value only in its top-left cell.
                 sa[0].EnsureCell(_row1, _col1).Value = o;
+                Workbook.ReadInProgress = false;
                 return;
             }
             // Uncommon case: every cell of every sheet in the range
@@ -671,13 +673,13 @@ namespace C1.ZenraFen
         {
             // No workbook
             if (Workbook == null) return;
-            // Set for the whole loop; it is not cleared when the sheet list is empty.
+            // Set for the whole loop and cleared on every exit.
             Workbook.ReadInProgress = true;
 
             Worksheet[] sa = Sheets;
 
             // No sheets
-            if (sa.Length == 0) return;
+            if (sa.Length == 0) { Workbook.ReadInProgress = false; return; }
 
             foreach (Worksheet s in sa)
             {
@@ -1129,7 +1131,7 @@ namespace C1.ZenraFen
         {
             CommentCollection cc = new CommentCollection(ds);
             foreach (Comment2 cell in this)
-                cc._cells.Add(cell.CloneDetached());
+                cc._cells.Add(cell.CloneFor(ds));
             return cc;
         }
     }
