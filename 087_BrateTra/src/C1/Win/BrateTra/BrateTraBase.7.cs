@@ -746,6 +746,11 @@ namespace C1.Win.BrateTra
 
                 int maxRow = -1, maxExtraRow = -1;
                 int maxIconWidth = 0;
+                if (!sameSize)
+                {
+                    symWidth = 0;
+                    symExtent = 0;
+                }
                 for (r = row1; r <= row2; r++)
                 {
                     // Cells that always show a button reserve one scroll-bar width for it.
