@@ -277,16 +277,8 @@ namespace C1.Win.BrateTra
 				
 				if (haveActiveEditor)
 				{
-                    // An editor found on a tab is still stored as null unless it is one of the two
-                    // built-in editors, but its tab stays checked.
-                    if (value == ConditionFilterEditor || value == ValueFilterEditor)
-                    {
-                        _activeEditor = value;
-                    }
-                    else
-                    {
-                        _activeEditor = null;
-                    }
+                    // An editor found on a tab is stored as the active editor, and its tab stays checked.
+                    _activeEditor = value;
 				}
 				else
 				{
