@@ -820,6 +820,7 @@ namespace C1.Win.BrateTra.Design
             // mode.
             _btnToggleFixedScrollable.Image = (_btnToggleFixedScrollable.Checked) ?
                 btnHeader1.Image : btnHeader2.Image; 
+            SyncButtonState();
         }
         #endregion
 

@@ -968,6 +968,7 @@ namespace C1.Win.BrateTra.Design
             _btnToggleFixedScrollable.Image = _btnToggleFixedScrollable.Checked
                 ? btnHeader2.Image
                 : btnHeader1.Image;
+            UpdateState();
         }
 
         #endregion

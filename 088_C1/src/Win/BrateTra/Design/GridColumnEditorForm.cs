@@ -862,6 +862,7 @@ namespace C1.Win.BrateTra.Design
 		private void btnHeader_CheckStateChanged(object sender, EventArgs e)
 		{
 			this._btnToggleFixedScrollable.Image = this._btnToggleFixedScrollable.Checked ? btnHeader2.Image : btnHeader1.Image;
+			SyncButtonState();
 		}
 
 	}

@@ -953,6 +953,7 @@ namespace C1.Win.BrateTra.Design
             _btnToggleFixedScrollable.Image = _btnToggleFixedScrollable.Checked
 				? btnHeader1.Image
 				: btnHeader2.Image;
+            SyncButtonState();
 		}
 
 		#endregion//** property grid
