@@ -252,16 +252,13 @@ namespace C1.Win.BrateTra
                     object value = GetMappedCellValue(grid, r, columnIndex);
                     if (_filter.ValuesLimit > 0)
                     {
-                        if (uniqueValues.Count < _filter.ValuesLimit)
-                        {
-                            uniqueValues.Add(value);
-                        }
-                        else
+                        uniqueValues.Add(value);
+                        if (uniqueValues.Count > _filter.ValuesLimit)
                         {
                             _filter._reachedLimit = true;
                             // Returning null leaves _uniqueValues null, and GetListBoxValues then
-                            // yields no entries. The limit is checked before each add, so with a
-                            // limit of 3 the fourth visible row ends the scan.
+                            // yields no entries. The limit is checked after each add, so with a
+                            // limit of 3 the fourth distinct value ends the scan.
                             return null;
                         }
                     }
@@ -419,10 +416,8 @@ namespace C1.Win.BrateTra
                     b.Style = _defaultItemStyle;
             }
 
-            // s and sHot are disposed once their values have been copied into Style and into the
-            // item styles through the Hot property.
-            s.Dispose();
-            sHot.Dispose();
+            // s and sHot stay in use as Style and as the Hot style of the item styles, so they
+            // are not disposed here.
         }
 
 
