@@ -29,7 +29,7 @@ namespace C1.Win.BrateTra
         /// <param name="onlyVisibleRows">Scan only rows that are in the scrolled area. </param>
         public SearchAppliedEventArgs(string text, SearchHighlightMode highlightMode, bool filter, bool onlyVisibleColumns, bool onlyVisibleRows)
         {
-            // Highlight, the obsolete bool property, is never set and so always reads false; read
+            // Highlight, the obsolete bool property, is derived from HighlightMode; prefer reading
             // HighlightMode.
             Text = text;
             HighlightMode = highlightMode;
@@ -43,7 +43,7 @@ namespace C1.Win.BrateTra
 
         /// <summary>Gets a value indicating whether the search string should be highlighted in found cells.</summary>
         [Obsolete("Use HighlightMode instead.")]
-        public bool Highlight { get; }
+        public bool Highlight => HighlightMode != SearchHighlightMode.None;
 
         /// <summary>The mode of search highlight.</summary>
         public SearchHighlightMode HighlightMode { get; }
