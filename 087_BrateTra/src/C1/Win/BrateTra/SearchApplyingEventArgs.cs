@@ -30,10 +30,13 @@ namespace C1.Win.BrateTra
         /// <param name="onlyVisibleRows">Scan only rows that are in the scrolled area.</param>
         public SearchApplyingEventArgs(string text, SearchHighlightMode highlightMode, bool filter, bool onlyVisibleColumns, bool onlyVisibleRows)
         {
-            // Highlight, the obsolete bool property, is never set and so always reads false; read
-            // HighlightMode.
+            // Highlight, the obsolete bool property, is true when HighlightMode is other than None;
+            // prefer HighlightMode.
             Text = text;
             HighlightMode = highlightMode;
+#pragma warning disable CS0618
+            Highlight = highlightMode != SearchHighlightMode.None;
+#pragma warning restore CS0618
             Filter = filter;
             OnlyVisibleColumns = onlyVisibleColumns;
             OnlyVisibleRows = onlyVisibleRows;
