@@ -172,7 +172,8 @@ using C1.Win.Util;
           {
             // Strings compare by ordinal, so the result does not depend on culture and is
             // case-sensitive.
-            return string.Compare(o1.ToString(), o2.ToString(), StringComparison.Ordinal);
+            int stringComparison = string.Compare(o1.ToString(), o2.ToString(), StringComparison.Ordinal);
+            return stringComparison < 0 ? -1 : stringComparison > 0 ? 1 : 0;
           }
           if (o1 is IComparable)
           {
