@@ -180,15 +180,15 @@ namespace C1.Win.BrateTra.Util.Styles
         #region public instance methods
 
         /// <summary>
-        /// Copies the attributes into a new table; the table entries still refer to the same value
-        /// objects, since clone is passed as false.
+        /// Copies the attributes into a new table; margins values are copied as well, since clone
+        /// is passed as true.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public Style DeepClone(bool notify = true)
         {
             //don't copy deference style to the clone (only basic style)
             Style newStyle = new Style(this._Context, this._parent, null);
-            newStyle.CopyAttributesFrom(this, notify, false);
+            newStyle.CopyAttributesFrom(this, notify, true);
             return newStyle;
         }
 
@@ -205,8 +205,8 @@ namespace C1.Win.BrateTra.Util.Styles
         }
 
         /// <summary>
-        /// Init runs after the context is set, so the style arrives in the new context with no
-        /// local attributes.
+        /// Init runs after the context is set; the local attribute table is kept, so the style
+        /// arrives in the new context with its attributes.
         /// </summary>
         internal void MoveToContext(StyleContext context)
         {
@@ -215,7 +215,9 @@ namespace C1.Win.BrateTra.Util.Styles
             ValidateParentStyle(context, this._parent);
 
             this._Context = context;
+            Hashtable attrs = this._attrs;
             Init(context, this._parent);
+            this._attrs = attrs;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
