@@ -95,8 +95,9 @@ internal static class CellPainter
         if ((additionalImage != null) && !rightToLeft)
         {
             // In left-to-right layout the additional image sits on the left, so the area shifts
-            // right but keeps its width and can run past rc's right edge.
+            // right and narrows by the same amount.
             rc.Offset(additionalImage.Width + spacing, 0);
+            rc.Width -= additionalImage.Width + spacing;
         }
         else if ((additionalImage != null) & rightToLeft)
         {
@@ -439,11 +440,13 @@ internal static class CellPainter
                 else
                 {
                     // avoid too big image dimensions that lead to bad quality
-                    if (value is Metafile && (value.Width > r.Width || value.Height > r.Height)) value = new Bitmap(value);
+                    Bitmap bmp = null;
+                    if (value is Metafile && (value.Width > r.Width || value.Height > r.Height)) value = bmp = new Bitmap(value);
                     Rectangle srcRect = new Rectangle(0, 0, r.Width, r.Height);
                     // The source crop starts at the top-left, so an image larger than its bounds
                     // is cut off, not scaled.
                     grfx.DrawImage(value, r, srcRect, GraphicsUnit.Pixel);
+                    bmp?.Dispose();
                 }
             }
         }
