@@ -133,6 +133,7 @@ internal class ColumnExpressionSource : ColumnEngineBase
     public void ClearColumnAlias(Column a)
     {
         ClearAlias(a.Name);
+        ExpressionAliases.Remove(a.Caption);
     }
 
     /// <summary>
@@ -156,6 +157,7 @@ internal class ColumnExpressionSource : ColumnEngineBase
     {
         if (!Rename(oldName, newColumn.Name))
         { return false; }
+        ExpressionAliases.Remove(newColumn.Caption);
         AddAlias(newColumn); //update the alias-based expressions
         return true;
     }
