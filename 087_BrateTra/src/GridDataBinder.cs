@@ -1671,15 +1671,14 @@ internal class GridDataBinder
         int dSrcRowCount = ListManager.List.Count;
         if (rowCount != dSrcRowCount)
         {
-            // Maps a position on a scale of rowCount onto the list. Integer division truncates the
-            // ratio. Example: 100 items, rowCount 30, ratio 3, position 10 maps to 30. rowCount 0
-            // throws.
-            firstVisibleRow = firstVisibleRow * (dSrcRowCount / rowCount);
+            // Maps a position on a scale of rowCount onto the list. Example: 100 items, rowCount
+            // 30, position 10 maps to 33. rowCount 0 throws.
+            firstVisibleRow = (int)((long)firstVisibleRow * dSrcRowCount / rowCount);
         }
         if (firstVisibleRow >= dSrcRowCount)
         {
-            // Clamps to Count, which no item has. GetGridRowIndex then returns -1.
-            firstVisibleRow = dSrcRowCount;
+            // Clamps to the last item.
+            firstVisibleRow = dSrcRowCount - 1;
         }
         Grid.TopRow = GetGridRowIndex(firstVisibleRow);
         int topDataIndex = GetDataIndex(Grid.TopRow);
