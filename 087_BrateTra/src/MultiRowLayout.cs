@@ -20,7 +20,7 @@ internal class MultiRowLayout : BindingSettings, IFlexGridMultiRow
     private int _deferredUpdatesCounter;
     private DataBinder _binder;
     /// <summary>
-    /// Only ever set to true by UpdateDataFields; nothing shown resets it to false.
+    /// Recomputed by UpdateDataFields from the current data fields.
     /// </summary>
     private bool _anyDataFieldMultiRow;
     //** Data Field multi-row properties
@@ -117,6 +117,7 @@ internal class MultiRowLayout : BindingSettings, IFlexGridMultiRow
 
     private void UpdateDataFields()
     {
+        _anyDataFieldMultiRow = false;
         if (_dataFields.Count == 0)
         {
             ResetDataRowCount();
@@ -127,14 +128,13 @@ internal class MultiRowLayout : BindingSettings, IFlexGridMultiRow
 
         int maxBestWidth = 0;
 
-        // Only the width of the last field enumerated is kept, so the rows are padded to that
-        // field's LastCol + 1, not to the widest field.
+        // The widest field's LastCol + 1 is kept, so the rows are padded to that width.
         foreach (var kvPair in _dataFields)
         {
             var item = kvPair.Value;
             //** dataField is multirow, if its last col differs from its first col
             _anyDataFieldMultiRow |= item.FirstCol != item.LastCol;
-            maxBestWidth = FillLayout(_dataFieldsMultiRowLayout, kvPair.Value);
+            maxBestWidth = System.Math.Max(maxBestWidth, FillLayout(_dataFieldsMultiRowLayout, kvPair.Value));
         }
 
         //** data fields count is based on _dataFieldsMultiRowLayout count
@@ -161,7 +161,7 @@ internal class MultiRowLayout : BindingSettings, IFlexGridMultiRow
         int bestWidth = 0;
         foreach (var item in _headerFields)
         {
-            bestWidth = FillLayout(_headersMultiRowLayout, item);
+            bestWidth = System.Math.Max(bestWidth, FillLayout(_headersMultiRowLayout, item));
         }
 
         HeaderRowCount = Enumerable.Count(_headersMultiRowLayout);
@@ -755,8 +755,8 @@ internal class MultiRowLayout : BindingSettings, IFlexGridMultiRow
                 }
                 else
                 {
-                    // The column is passed where GetRowSpanOffset expects a data index.
-                    this._row = _owner.GetRowSpanOffset(row, col);
+                    // The row's data index identifies the record block for GetRowSpanOffset.
+                    this._row = _owner.GetRowSpanOffset(row, _owner._binder.Rows[row].DataIndex);
                 }
             }
             this.Index = col;
