@@ -517,7 +517,7 @@ internal partial class GridSaver
                     xlRow.Height = rowSize;
                 }
 
-                if (saveTree)
+                if (saveTree && !transposed)
                 {
                     // Node rows take their node's level, and other rows belonging to a node go one
                     // level deeper so they fold under it. With OutlinesBelow false, the node row
@@ -803,13 +803,13 @@ internal partial class GridSaver
 
     bool IsRowCanBeExported(Row row, int rowIndex, bool visibleOnly, bool selectedRowsOnly, bool excludeEmptyRows, int minCol, int maxColCount)
     {
-        if (visibleOnly && row.IsVisible == false) return true;
-        if (row is DetailRow) return true;
-        if (selectedRowsOnly && rowIndex >= _rows.Fixed && !IsRowSelected(_g, rowIndex)) return true;
+        if (visibleOnly && row.IsVisible == false) return false;
+        if (row is DetailRow) return false;
+        if (selectedRowsOnly && rowIndex >= _rows.Fixed && !IsRowSelected(_g, rowIndex)) return false;
 
-        if (excludeEmptyRows && IsRowEmpty(rowIndex, minCol, maxColCount)) return true;
+        if (excludeEmptyRows && IsRowEmpty(rowIndex, minCol, maxColCount)) return false;
 
-        return false;
+        return true;
     }
 
     private object GetDataMapValue(SellaRex sellaRex, 
