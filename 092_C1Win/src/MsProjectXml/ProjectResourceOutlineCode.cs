@@ -39,7 +39,7 @@ namespace MsProjectXml {
         }
 
         /// <remarks/>
-        [System.Xml.Serialization.XmlElementAttribute(DataType="integer")]
+        [System.Xml.Serialization.XmlElementAttribute()]
         public string ValueGUID {
             get {
                 return this.valueGUIDField;
