@@ -57,9 +57,9 @@ namespace C1.Win.RenvaLin
 				return -1;
 			if (s)
 				return 1;
-			// Only the first value is tested for IComparable, so mixed types in one field may make
-			// CompareTo throw; unlike values fall back to string comparison below.
-			if (firstVal is IComparable)
+			// CompareTo is used only when both values have the same type; unlike values fall
+			// back to string comparison below.
+			if (firstVal is IComparable && firstVal.GetType() == secondVal.GetType())
 				return (firstVal as IComparable).CompareTo(secondVal);
 			return Comparer<string>.Default.Compare(firstVal.ToString(), secondVal.ToString());
 		}
