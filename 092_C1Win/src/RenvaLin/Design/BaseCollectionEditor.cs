@@ -148,6 +148,7 @@ namespace C1.Win.RenvaLin.Design
 		/// </summary>
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
+			bool prevCanceled = _canceled;
 			_canceled = false;
 			IWindowsFormsEditorService edSvc = null;
 			if (provider != null)
@@ -155,6 +156,8 @@ namespace C1.Win.RenvaLin.Design
 			if (edSvc == null)
 				return value;
 			ITypeDescriptorContext prevContext = _currentContext;
+			object[] prevSnapshot = _prevItems;
+			_prevItems = null;
 			_currentContext = context;
 			// The base class keeps its own private context field; it is set through reflection so
 			// that base members see the same context, and restored afterwards for nested edits.
@@ -236,6 +239,8 @@ namespace C1.Win.RenvaLin.Design
 				}
 				_prevItems = null;
 			}
+			_prevItems = prevSnapshot;
+			_canceled = prevCanceled;
 			return value;
 		}
 
