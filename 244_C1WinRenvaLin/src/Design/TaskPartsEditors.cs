@@ -69,7 +69,10 @@ namespace C1.Win.RenvaLin.Design
 				// Only OK returns the edited storage; cancel or a missing editor service return
 				// null.
 				if (form.DialogResult == DialogResult.OK)
+				{
+					changeSvc.OnComponentChanged(value, null, null, null);
 					return value;
+				}
 			}
 			return null;
 		}

@@ -76,7 +76,10 @@ namespace C1.Win.MisaVia.Design
 					// Only OK returns the same storage instance; any other result falls through
 					// and ends in null.
 					if (pageDialog.DialogResult == DialogResult.OK)
+					{
+						changeSvc.OnComponentChanged(value, null, null, null);
 						return appointmentStorage;
+					}
 				}
 				if (value is C1.MisaVia.CategoryStorage)
 				{
@@ -91,7 +94,10 @@ namespace C1.Win.MisaVia.Design
 					pageDialog.Name = pageDialog.Text = string.Format(DesignStrings.Misc.StorageProperties, "Category");
 					_edSvc.ShowDialog(pageDialog);
 					if (pageDialog.DialogResult == DialogResult.OK)
+					{
+						changeSvc.OnComponentChanged(value, null, null, null);
 						return categoryStorage;
+					}
 				}
 				if (value is ContactStorage)
 				{
@@ -112,7 +118,10 @@ namespace C1.Win.MisaVia.Design
 						pageDialog.Name = pageDialog.Text = string.Format(DesignStrings.Misc.StorageProperties, "Contact");
 					_edSvc.ShowDialog(pageDialog);
 					if (pageDialog.DialogResult == DialogResult.OK)
+					{
+						changeSvc.OnComponentChanged(value, null, null, null);
 						return contactStorage;
+					}
 				}
 				if (value is LabelStorage)
 				{
@@ -127,7 +136,10 @@ namespace C1.Win.MisaVia.Design
 					pageDialog.Name = pageDialog.Text = string.Format(DesignStrings.Misc.StorageProperties, "Label");
 					_edSvc.ShowDialog(pageDialog);
 					if (pageDialog.DialogResult == DialogResult.OK)
+					{
+						changeSvc.OnComponentChanged(value, null, null, null);
 						return labelStorage;
+					}
 				}
 				if (value is ResourceStorage)
 				{
@@ -142,7 +154,10 @@ namespace C1.Win.MisaVia.Design
 					pageDialog.Name = pageDialog.Text = string.Format(DesignStrings.Misc.StorageProperties, "Resource");
 					_edSvc.ShowDialog(pageDialog);
 					if (pageDialog.DialogResult == DialogResult.OK)
+					{
+						changeSvc.OnComponentChanged(value, null, null, null);
 						return res;
+					}
 				}
 				if (value is StatusStorage)
 				{
@@ -157,7 +172,10 @@ namespace C1.Win.MisaVia.Design
 					pageDialog.Name = pageDialog.Text = string.Format(DesignStrings.Misc.StorageProperties, "Status");
 					_edSvc.ShowDialog(pageDialog);
 					if (pageDialog.DialogResult == DialogResult.OK)
+					{
+						changeSvc.OnComponentChanged(value, null, null, null);
 						return stat;
+					}
 				}
 			}
 			// Reached when there is no editor service, the dialog was not accepted, or the value

@@ -91,6 +91,7 @@ namespace C1.Win.RenvaLin.Design
 				// other result, or no editor service, returns null.
 				if (container.DialogResult == System.Windows.Forms.DialogResult.OK)
 				{
+					componentService.OnComponentChanged(value, null, null, null);
 					return value;
 				}
 			}
