@@ -267,7 +267,7 @@ namespace C1.Win.RenvaLin
 			}
 			if (this.IsFontSet())
 			{
-				@style.Font = this.Font;
+				@style.Font = (Font)this.Font.Clone();
 			}
 			return @style;
 		}
