@@ -1283,7 +1283,7 @@ namespace C1.Win.RenvaLin
 			// The modified flag is per selected task; it is stored on the item before switching,
 			// because OnFormClosed reads IsChanged from every item.
 			if (_selectedTaskItem != null)
-			    _selectedTaskItem.IsChanged = _bBarStylesModified;
+			    _selectedTaskItem.IsChanged |= _bBarStylesModified;
 
 			_selectedTaskItem = cbTask.SelectedItem as TaskStyleItem;
 			_bBarStylesModified = false;
@@ -1489,14 +1489,15 @@ namespace C1.Win.RenvaLin
 			ComboBox cb = (ComboBox)sender;
 
 			int idx = cb.SelectedIndex;
-			// columnId2parent starts at 1 and becomes the negated property for property columns,
+			// columnId2parent starts as the column id and becomes the negated property for property columns,
 			// so a style storing either the column id or the -property form counts as unchanged.
-			int columnId = 0, columnId2parent = 1;
+			int columnId = 0, columnId2parent = 0;
 
 			if (idx > 0)
 			{
 				BaseColumn bc = (BaseColumn)cb.Items[idx];
 				columnId = bc.ID;
+				columnId2parent = columnId;
 				if (bc is TaskPropertyColumn)
 				{
 					columnId2parent = -(int)(bc as TaskPropertyColumn).Property;
@@ -1588,7 +1589,7 @@ namespace C1.Win.RenvaLin
                 // The last selected task's flag is only saved on task switch, so it is stored here
                 // before collecting the changes.
                 if (_selectedTaskItem != null)
-                    _selectedTaskItem.IsChanged = _bBarStylesModified;
+                    _selectedTaskItem.IsChanged |= _bBarStylesModified;
 
                 // The current view state is captured as origin and the edited copies as target, so
                 // the whole dialog applies as one undoable command.
