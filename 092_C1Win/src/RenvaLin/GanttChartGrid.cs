@@ -2161,6 +2161,11 @@ namespace C1.Win.RenvaLin
                     }
                 }
             }
+            else if (bmp != null)
+            {
+                bmpForPrin.Dispose();
+                bmp.Dispose();
+            }
 
             // Progress line:
             if (element.ProgressLine.Visible && task != null)
