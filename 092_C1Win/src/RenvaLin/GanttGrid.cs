@@ -100,7 +100,7 @@ namespace C1.Win.RenvaLin
                     this.EndUpdate();
 
                     // attempt to select older current range
-                    if (IsCellValid(range.r1, range.c1) || IsCellValid(range.r2, range.c2))
+                    if (IsCellValid(range.r1, range.c1) && IsCellValid(range.r2, range.c2))
                     {
                         this.Select(range);
                     }
