@@ -485,6 +485,7 @@ namespace C1.Win.RenvaLin
 					// is stored here.
 					OutlineParentID = newParentID;
 					realParent = value;
+					realParentID = newParentID;
 				}
 			}
 		}
