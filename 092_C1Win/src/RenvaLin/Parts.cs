@@ -72,6 +72,7 @@ namespace C1.Win.RenvaLin
             {
               _parts.RemoveAt(index - 1);
             }
+            _task.Duration = WorkDuration;
             if (_parts.Count == 1)
             {
               // Once a single part is left, the task goes back to having no split parts.
