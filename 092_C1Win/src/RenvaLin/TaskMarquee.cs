@@ -338,9 +338,9 @@ namespace C1.Win.RenvaLin
 								{
 									double duration = GanttHelpers.GetWorkingDuration(task.Calendar, chart.OwnerView().Schedule, DurationUnits.Days, start, finish);
 									start = nextDay;
-									// Adding the skipped days keeps the finish date the same when
-									// the start moves forward.
-									finish = GanttHelpers.SubtractWorkingDuration(task.Calendar, chart.OwnerView().Schedule, start, duration + days, DurationUnits.Days);
+									// Keeping the working duration keeps the finish date the same
+									// when the start moves forward.
+									finish = GanttHelpers.SubtractWorkingDuration(task.Calendar, chart.OwnerView().Schedule, start, duration, DurationUnits.Days);
 								}
 							}
 						}
