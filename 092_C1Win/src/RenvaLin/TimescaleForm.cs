@@ -68,6 +68,8 @@ namespace C1.Win.RenvaLin
 
         private bool ready;
 
+        private bool layoutSuspended;
+
         #region controls
         private IContainer components;
         private Button btnCancel;
@@ -889,6 +891,21 @@ namespace C1.Win.RenvaLin
             base.OnShown(e);
 
             view.SuspendTimescaleLayout();
+            layoutSuspended = true;
+        }
+
+        /// <summary>
+        /// Resumes timescale layout when the dialog closes without going through btnOK_Click.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+
+            if (layoutSuspended)
+            {
+                layoutSuspended = false;
+                view.ResumeTimescaleLayout();
+            }
         }
 
         // Approve settings.
@@ -904,6 +921,7 @@ namespace C1.Win.RenvaLin
             if (!ready)
             {
                 view.ResumeTimescaleLayout();
+                layoutSuspended = false;
                 Close();
                 return;
             }
@@ -1003,6 +1021,7 @@ namespace C1.Win.RenvaLin
             // with all the new values.
             new ReplaceA5ValueCommand(this.view, oldSettings, st).Execute();
             view.ResumeTimescaleLayout();
+            layoutSuspended = false;
             Close();
         }
 
