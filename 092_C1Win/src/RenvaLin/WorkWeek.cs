@@ -153,12 +153,12 @@ namespace C1.Win.RenvaLin
 
 		internal override bool IsWorkingDay(int dow, DateTime dt0, DateTime dt1)
 		{
-			// The range is clipped to this week's dates. For example, a week from Mar 4 to Mar 8
-			// with dt0 = Mar 2 and dt1 = Mar 10 is checked as Mar 4 to Mar 8.
+			// The range is clipped to this week's days, the finish date included. For example, a week
+			// from Mar 4 to Mar 8 with dt0 = Mar 2 and dt1 = Mar 10 is checked as Mar 4 to Mar 9.
 			if (_start > dt0)
 				dt0 = _start;
-			if (_finish < dt1)
-				dt1 = _finish;
+			if (_finish.AddDays(1) < dt1)
+				dt1 = _finish.AddDays(1);
 
 			// If the clipped range is empty, which includes a range lying outside the week, the
 			// day counts as working here and no day rules are applied.
