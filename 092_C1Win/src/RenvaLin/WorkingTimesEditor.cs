@@ -234,6 +234,9 @@ namespace C1.Win.RenvaLin
 					// 15 and 30 give 10 * 60 - 30 = 570, which is 9:30.
 					fromTime[ i ] = ( 25 - _fromHourBars[ i ].Value ) * 60 - _fromMinuteBars[ i ].Value;
 					toTime[ i ] = ( 25 - _toHourBars[ i ].Value ) * 60 - _toMinuteBars[ i ].Value;
+					// An end of 0 minutes is shown as 24:00 and means the end of the day.
+					if ( toTime[ i ] == 0 )
+						toTime[ i ] = 24 * 60;
 
 					if ( fromTime[ i ] > toTime[ i ] )
 					{
