@@ -332,7 +332,7 @@ namespace C1.Win.RenvaLin
 							// column, or the cell shows no matching entry.
 							_gridView[1, idx].Value = GetKey(condFilter.FilterField, condFilter.FilterFieldName);
 							SetTestOperators(idx, condFilter.FilterField, condFilter.FilterFieldName);
-							_gridView[2, idx].Value = condFilter.TestOperator.Name;
+							_gridView[2, idx].Value = FindTestOperator(idx, condFilter.TestOperator.Name);
 						}
 						SetValueEditor(idx, condFilter.FilterField, condFilter.FilterFieldType);
 						BaseTestOperator operator0 = condFilter.TestOperator;
@@ -813,6 +813,22 @@ namespace C1.Win.RenvaLin
 			};
 		}
 
+		private BaseTestOperator FindTestOperator(int rowIndex, string name)
+		{
+			List<BaseTestOperator> operators = ((DataGridViewComboBoxCell)_gridView[2, rowIndex]).DataSource as List<BaseTestOperator>;
+			if (operators != null)
+			{
+				foreach (BaseTestOperator operator0 in operators)
+				{
+					if (operator0.Name == name)
+					{
+						return operator0;
+					}
+				}
+			}
+			return null;
+		}
+
 		private void UpdateTestOperatorCell(int rowIndex, BaseTestOperator op)
 		{
 			ConditionTaskFilter condition = _conditionFilters[rowIndex];
@@ -1041,9 +1057,9 @@ namespace C1.Win.RenvaLin
 			if (nameCell != null)
 			{
 				// A combo cell rejects values that are not among its Items, so free text is added
-				// as an item before it is assigned. This returns false for other cells or a value
-				// already listed.
-				if (!nameCell.Items.Contains(val))
+				// as an item before it is assigned. This returns false for other cells, a null
+				// value or a value already listed.
+				if (val != null && !nameCell.Items.Contains(val))
 				{
 					nameCell.Items.Add(val);
 					nameCell.Value = val;
