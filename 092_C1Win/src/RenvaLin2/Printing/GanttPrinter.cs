@@ -255,8 +255,8 @@ namespace C1.Win.RenvaLin.Printing
 
                                     PrintMetafileHelper.GetInstance().SetBorderValue(ref renderParametersBorders, "Top", bottomBorder);
                                 }
-                                PrintMetafileHelper.GetInstance().SetCellValue(ref splitCell, "RenderObject", renderObject);
-                            }                        
+                            }
+                            PrintMetafileHelper.GetInstance().SetCellValue(ref splitCell, "RenderObject", renderObject);
                         }
                         else
                         {
@@ -405,7 +405,7 @@ namespace C1.Win.RenvaLin.Printing
         /// </summary>
         private string GetRenderKey(SellaRex style, Type type, AdditionalEmptyAreaSizes emptyAreaSizes, object leftBorder, object topBorder)
         {
-            return string.Format(CultureInfo.InvariantCulture,"{0:X}{1:X}{2:X}{3:X}{4:X}{5:X}{6:X}{7:X}{8:X}{9:X}{10:X}{11:X}{12:X}", 
+            return string.Format(CultureInfo.InvariantCulture,"{0:X}{1:X}{2:X}{3:X}{4:X}{5:X}{6:X}{7:X}{8:X}{9:X}{10:X}{11:X}{12:X}|{13:X}|{14:X}|{15:X}|{16:X}", 
                 style.Display.GetHashCode(),
                 style.Font.GetHashCode(),
                 style.BackColor.GetHashCode(),
@@ -418,7 +418,11 @@ namespace C1.Win.RenvaLin.Printing
                 style.Border.Direction.GetHashCode(),
                 style.Border.Width.GetHashCode(),
                 style.BackgroundImage == null || style.BackgroundImageLayout == ImageAlignEnum.Hide ? 0 : style.BackgroundImage.GetHashCode(),
-                style.BackgroundImageLayout.GetHashCode());
+                style.BackgroundImageLayout.GetHashCode(),
+                type == null ? 0 : type.GetHashCode(),
+                ((int)emptyAreaSizes).GetHashCode(),
+                leftBorder == null ? 0 : leftBorder.GetHashCode(),
+                topBorder == null ? 0 : topBorder.GetHashCode());
         }
 
         /// <summary>
@@ -428,7 +432,8 @@ namespace C1.Win.RenvaLin.Printing
         /// </summary>
         private object CreateTableCellRenderParent(SellaRex sellaRex, object renderStyle, string text, AdditionalEmptyAreaSizes emptyAreaSizes, object leftBorder, object topBorder, bool addBorders)
         {
-            var rendersCacheKey = GetRenderKey(sellaRex, sellaRex.DataType, emptyAreaSizes, leftBorder, topBorder);
+            var rendersCacheKey = GetRenderKey(sellaRex, sellaRex.DataType, emptyAreaSizes, leftBorder, topBorder)
+                + "|" + CorrectStylesForTypes(sellaRex, sellaRex.DataType, text).ToString() + "|" + addBorders.ToString();
             if (this._rendersCache.ContainsKey(rendersCacheKey))
                 return this._rendersCache[rendersCacheKey];
 
