@@ -175,14 +175,16 @@ namespace C1.Win.RenvaLin
 			CustomTaskPropertyDescriptor customTaskPropertyDescriptor = propertyInfo.PropertyDescriptor as CustomTaskPropertyDescriptor;
 			if (customTaskPropertyDescriptor != null)
 			{
-				int startIndex = 0;
+				int startIndex = -1;
+				int foundIndex;
 				string name = customTaskPropertyDescriptor.Name;
-				while (-1 != (startIndex = cbFirstComparer.FindString(name, startIndex)))
+				while (-1 != (foundIndex = cbFirstComparer.FindString(name, startIndex)) && foundIndex > startIndex)
 				{
-					customTaskPropertyDescriptor = ((SortOption)cbFirstComparer.Items[startIndex]).PropertyDescriptor as CustomTaskPropertyDescriptor;
-					if (null != customTaskPropertyDescriptor)
+					startIndex = foundIndex;
+					CustomTaskPropertyDescriptor matchDescriptor = ((SortOption)cbFirstComparer.Items[startIndex]).PropertyDescriptor as CustomTaskPropertyDescriptor;
+					if (null != matchDescriptor)
 					{
-						return customTaskPropertyDescriptor;
+						return matchDescriptor;
 					}
 				}
 				return customTaskPropertyDescriptor;
