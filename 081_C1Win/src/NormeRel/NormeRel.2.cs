@@ -1156,11 +1156,14 @@ namespace C1.Win.NormeRel
             {
                 try
                 {
-                    // The format is chosen from the file name. Exceptions are swallowed, and false
-                    // is returned.
+                    // The format is chosen from the file name. An exception is shown to the user,
+                    // and false is returned.
                     result = SaveDocument(fileName, Common.GetDocumentFormat(fileName));
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    ShowMessageBox(ex.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
             return result;
         }

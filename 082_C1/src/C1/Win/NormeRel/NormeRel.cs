@@ -2998,8 +2998,9 @@ namespace C1.Win.NormeRel {
                 {
                     result = this.SaveToFile(fileName, ComHelper.GetFileFormat(fileName));
                 }
-                catch
+                catch (Exception ex)
                 {
+                    this.ShowMessage(ex.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             return result;
@@ -4465,6 +4466,10 @@ namespace C1.Win.NormeRel {
             while (position > 0 && position < headEnd)
             {
                 int metaStart = xml.IndexOf("<meta", position);
+                if (metaStart < 0)
+                {
+                    break;
+                }
                 int metaEnd = xml.IndexOf("/>", metaStart);
                 if (xml.IndexOf("http-equiv=\"X-UA-Compatible\"", metaStart, metaEnd - metaStart) > 0)
                 {

@@ -1171,8 +1171,9 @@ namespace C1.Win.NormeRel
 				{
 					result = SaveDocument(fileName, ComHelper.GetFormatType(fileName));
 				}
-				catch
+				catch (Exception ex)
 				{
+					ShowMessageBox(ex.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 			return result;
