@@ -724,7 +724,7 @@ internal class EditorSession : IDisposable
 		{
 			foreach (XmlNode node in htmlNode.ChildNodes)
 			{
-				string content = node.InnerText;
+				string content = node.OuterXml;
 
 				// Content inside style, pre or white-space:pre keeps its breaks as real newlines,
 				// because InnerText below would otherwise drop them.
