@@ -600,8 +600,8 @@ internal sealed class FileUtility
 			FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 			FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
-			int b1 = fs1.ReadByte();
-			int b2 = fs2.ReadByte();
+			int b1;
+			int b2;
 
 			do
 			{
