@@ -601,9 +601,9 @@ namespace C1.ZenraFen
                 if (IsEqualGuid(tempGuid, _guidLinkFile))
                 {
                     // This file-moniker branch reads fields in the order GetLinkBuffer writes
-                    // them. First comes the up-level count, which is skipped here, then the ANSI
-                    // name with its byte count, then 24 fixed bytes.
-                    br.ReadInt16();
+                    // them. First comes the up-level count, put back as one ..\ a level, then the
+                    // ANSI name with its byte count, then 24 fixed bytes.
+                    var up = new StringBuilder().Insert(0, "..\\", br.ReadInt16()).ToString();
                     var count = br.ReadInt32();
                     var chars = ReadBytes(br, count);
                     br.ReadBytes(24);
@@ -614,10 +614,10 @@ namespace C1.ZenraFen
                     {
                         int len = br.ReadInt32();
                         br.ReadInt16();
-                        link = "file:///" + ReadText(br, len / 2, false);
+                        link = "file:///" + up + ReadText(br, len / 2, false);
                     }
                     else
-                        link = "file:///" + ASCIIEncoding.ASCII.GetString(chars);
+                        link = "file:///" + up + ASCIIEncoding.ASCII.GetString(chars).TrimEnd('\0');
                 }
                 else if (IsEqualGuid(tempGuid, _guidLinkUrl))
                 {

@@ -115,7 +115,7 @@ namespace C1.ZenraFen
                 guid = br.ReadBytes(16);
                 if (EqualGuids(guid, guid_FileMoniker))
                 {
-                    br.ReadInt16();
+                    string up = new StringBuilder().Insert(0, "..\\", br.ReadInt16()).ToString();
                     int nSize = br.ReadInt32();
                     byte[] buffer = ReadBytes(br, nSize);
                     br.ReadBytes(24);
@@ -123,11 +123,11 @@ namespace C1.ZenraFen
                     {
                         int nSize2 = br.ReadInt32();
                         br.ReadInt16();
-                        link = "file:///" + ReadString(br, nSize2 / 2, false);
+                        link = "file:///" + up + ReadString(br, nSize2 / 2, false);
                     }
                     else
                     {
-                        link = "file:///" + Encoding.ASCII.GetString(buffer);
+                        link = "file:///" + up + Encoding.ASCII.GetString(buffer).TrimEnd('\0');
                     }
                 }
                 else if (EqualGuids(guid, guid_UrlMoniker))

@@ -98,8 +98,8 @@ namespace C1.ZenraFen
                 if (BytesEqual(fileName, FileMonikerGuid))
                 {
                     //file moniker
-                    //number of up-levels in path
-                    reader.ReadInt16();
+                    //number of up-levels in path, put back as one ..\ a level
+                    string up = new System.Text.StringBuilder().Insert(0, "..\\", reader.ReadInt16()).ToString();
                     int characters = reader.ReadInt32();
                     byte[] resultBytes = ReadByteChars(reader, characters);
                     //unknown bytes
@@ -112,10 +112,10 @@ namespace C1.ZenraFen
                     {
                         int extendedLength = reader.ReadInt32();
                         int encoding = reader.ReadInt16();
-                        result = ReadUnicodeChars(reader, extendedLength / 2, false);
+                        result = up + ReadUnicodeChars(reader, extendedLength / 2, false);
                     }
                     else
-                        result = System.Text.Encoding.ASCII.GetString(resultBytes).TrimEnd('\0');
+                        result = up + System.Text.Encoding.ASCII.GetString(resultBytes).TrimEnd('\0');
                 }
                 else if (BytesEqual(fileName, UrlMonikerGuid))
                 {

@@ -42,7 +42,7 @@ namespace C1.ZenraFen {
 			else if((flags & HyperlinkFlags.HasMoniker) == HyperlinkFlags.HasMoniker) {
 				streamGuid = s.c(16);
 				if (GuidEquals (streamGuid, fileMonikerGuid)) {
-					s.o ();
+					string up = new System.Text.StringBuilder ().Insert (0, "..\\", s.o ()).ToString ();
 					int size = s.d ();
 					byte[] path = s.c (size);
 					s.c (24);
@@ -50,9 +50,9 @@ namespace C1.ZenraFen {
 					if(extraSize > 0) {
 						int len = s.d ();
 						s.o ();
-						hLink = "file:///" + ReadChars (s, len / 2, false);
+						hLink = "file:///" + up + ReadChars (s, len / 2, false);
 					}
-					else hLink = "file:///" + System.Text.Encoding.ASCII.GetString (path).TrimEnd('\0');
+					else hLink = "file:///" + up + System.Text.Encoding.ASCII.GetString (path).TrimEnd('\0');
 				} else if (GuidEquals(streamGuid, urlMonikerGuid)) {
 					hLink = ReadChars (s, s.d() / 2, true);
 					hLink = hLink.Split ('\0')[0];

@@ -70,7 +70,7 @@ namespace C1.ZenraFen
 				sGuid=A_0.ReadBytes( 16 );
 				if ( SameGuid( sGuid, urlMonikerGuid ) )
 				{ //Standard
-					A_0.ReadInt16();
+					string up=new StringBuilder().Insert( 0, "..\\", A_0.ReadInt16() ).ToString(); // up-levels
 					// Lengths read from the file are clamped to the bytes left in the record, so
 					// bad lengths can't read past it.
 					int urlLength=ClampToRecord( A_0, A_0.ReadInt32(), 1 ); // URL
@@ -83,11 +83,11 @@ namespace C1.ZenraFen
 						int charByteCount=A_0.ReadInt32(); //TCHAR Character Count
 						int rv=A_0.ReadInt16(); // reserved
 						// The count is in bytes; two bytes per character.
-						sres=ReadChars( A_0, charByteCount/2, false ); // 2 bytes for TCHAR
+						sres=up + ReadChars( A_0, charByteCount/2, false ); // 2 bytes for TCHAR
 					}
 					else
 					{
-						sres=System.Text.Encoding.ASCII.GetString( arUrl );
+						sres=up + System.Text.Encoding.ASCII.GetString( arUrl ).TrimEnd( '\0' );
 					}
 				}
 				else if ( SameGuid( sGuid, fileMonikerGuid ) ) // we prefer to use filename instead of url
