@@ -96,7 +96,7 @@ namespace C1.ZenraFen
                 guid = br.ReadBytes(16);
                 if (IsGUID(guid, FILEnURI))
                 {
-                    br.ReadInt16();
+                    string upPrefix = new StringBuilder().Insert(0, "..\\", br.ReadInt16()).ToString();
                     int ansiLen = br.ReadInt32();
                     byte[] ansiPath = ReadHlinkBytes(br, ansiLen);
                     br.ReadBytes(24);
@@ -107,13 +107,13 @@ namespace C1.ZenraFen
                         br.ReadInt16();
                         // The extended path length is in bytes, so it is halved to get a UTF-16
                         // character count; this copy has no terminator to drop.
-                        url = "file:///" + ReadHlinkString(br, controlledLen / 2, false);
+                        url = "file:///" + upPrefix + ReadHlinkString(br, controlledLen / 2, false);
                     }
                     else
                     {
                         // With no extended section the path comes from the ANSI bytes, decoded as
                         // ASCII.
-                        url = "file:///" + Encoding.ASCII.GetString(ansiPath).TrimEnd('\0');
+                        url = "file:///" + upPrefix + Encoding.ASCII.GetString(ansiPath).TrimEnd('\0');
                     }
                 }
                 else if (IsGUID(guid, uRelTargetFrame))
