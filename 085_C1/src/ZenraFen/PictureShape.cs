@@ -444,7 +444,7 @@ namespace C1.ZenraFen
 			{
 				num *= 2f;
 			}
-			return (int)System.Math.Round( (double)( num * 65536f ) );
+			return (int)System.Math.Min( (double)int.MaxValue, System.Math.Round( (double)( num * 65536f ) ) );
 		}
 	}
 }

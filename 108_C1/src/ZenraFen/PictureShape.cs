@@ -352,7 +352,7 @@ namespace C1.ZenraFen
             {
                 num *= 2f;
             }
-            return (int)Math.Round((double)(num * 65536f));
+            return (int)Math.Min((double)int.MaxValue, Math.Round((double)(num * 65536f)));
         }
     }
 }
