@@ -2318,9 +2318,9 @@ namespace C1.WPF.Excel
 					ts.Add(_tokens.Pop());
 				}
 				_tokens.Push(new PercentToken(Book));
-				foreach (Token t in ts)
+				for (int i = ts.Count - 1; i >= 0; i--)
 				{
-					_tokens.Push(t);
+					_tokens.Push(ts[i]);
 				}
 			}
 

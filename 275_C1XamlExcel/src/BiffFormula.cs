@@ -2591,8 +2591,8 @@ namespace C1.Xaml.Excel
 
 				_tokens.Push(new PercentToken(Book));
 
-                foreach (var t in tkns)
-                    _tokens.Push(t);
+                for (int i = tkns.Count - 1; i >= 0; i--)
+                    _tokens.Push(tkns[i]);
             }
 
 			private void Less()

@@ -2499,9 +2499,9 @@ namespace C1.ZenraFen
           lst.Add(_tokens.Pop());
         }
         _tokens.Push(new PercentToken(Book));
-        foreach (var t in lst)
+        for (int i = lst.Count - 1; i >= 0; i--)
         {
-          _tokens.Push(t);
+          _tokens.Push(lst[i]);
         }
       }
 

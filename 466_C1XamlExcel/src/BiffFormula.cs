@@ -1661,8 +1661,8 @@ namespace C1.Xaml.Excel
 				}
 
 				_tokens.Push(new PercentToken(Book));
-				foreach (var token in stack)
-					_tokens.Push(token);
+				for (int i = stack.Count - 1; i >= 0; i--)
+					_tokens.Push(stack[i]);
 			}
 
 			private void Less()

@@ -2592,9 +2592,9 @@ namespace C1.ZenraFen
 				}
 
 				_output.Push(new PercentToken(Book));
-				foreach (Token token in args)
+				for (int i = args.Count - 1; i >= 0; i--)
 				{
-					_output.Push(token);
+					_output.Push(args[i]);
 				}
 			}
 

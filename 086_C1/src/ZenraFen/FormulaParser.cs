@@ -341,6 +341,7 @@ namespace C1.ZenraFen
 		public void SetFormulaText(string text)
 		{
 			this.tokens = ParseText(this.owner, text, FormulaKind.Plain);
+			this.arrayTokens = null;
 			// Clearing arrayBytes makes ArrayBytes return null until new array tokens are set.
 			this.arrayBytes = null;
 		}
@@ -371,7 +372,7 @@ namespace C1.ZenraFen
 			{
 				// A shared formula is cloned as its rendered text rather than by tokens, because
 				// its pointer token refers to a cell in the source sheet.
-				clone = new CellFormula(clone.ToText());
+				clone = new CellFormula(this.ToText());
 				clone.owner = newOwner;
 			}
 			else if (this.tokens != null)
@@ -2528,9 +2529,9 @@ namespace C1.ZenraFen
 				}
 
 				_stack.Push(new PercentToken(this.GetSheet()));
-				foreach (FormulaToken token in popped)
+				for (int i = popped.Count - 1; i >= 0; i--)
 				{
-					_stack.Push(token);
+					_stack.Push(popped[i]);
 				}
 			}
 
