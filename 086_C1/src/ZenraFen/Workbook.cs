@@ -417,7 +417,7 @@ namespace C1.ZenraFen
 				List<Color> ret = new List<Color>();
 				for (int i = 0; i < vExcelColors.Length; i++)
 				{
-					if (i < colors.Length || SellaRex2.IsZeroArgb(colors[i]))
+					if (i < colors.Length && !SellaRex2.IsZeroArgb(colors[i]))
 					{
 						ret.Add(colors[i]);
 					}
@@ -837,13 +837,13 @@ namespace C1.ZenraFen
 			// This starts as a shallow copy. Sheets and names are then rebuilt so they belong to
 			// the copy.
 			Workbook copy = (Workbook)this.MemberwiseClone();
-			copy.CellFormats.Clear();
+			copy.CellFormats = new List<SellaRex2>();
 			foreach (SellaRex2 item in CellFormats)
 			{
 				copy.CellFormats.Add(item.CloneWithSheet(copy));
 			}
 
-			FontRecords.Clear();
+			copy.FontRecords = new List<ExcelFont>();
 			copy.Worksheets = this.Sheets.CloneForWorkbook(copy);
 			copy.NameTable = this.DefinedNames.CloneFor(copy);
 			return copy;
@@ -1161,6 +1161,8 @@ namespace C1.ZenraFen
 						this.ReadBiff(stream, readAll);
 					}
 				}
+				else
+					throw;
 			}
 			// The XML stream is read only when a CustomXml record was seen, because that record
 			// sets xmlStreamText to empty.
@@ -1174,11 +1176,13 @@ namespace C1.ZenraFen
 							StringBuilder sbXml = new StringBuilder();
 							// Lines are appended until the text parses as XML. Parse errors
 							// starting with "Unexpected " are treated as incomplete input and
-							// reading continues. Any other error throws a COMException, which the
-							// handler below turns into dropping the XML stream.
+							// reading continues. Any other error, or the end of the stream, throws a
+							// COMException, which the handler below turns into dropping the XML stream.
 							while (true)
 							{
 								String buff = swXml.ReadLine();
+								if (buff == null)
+									throw new COMException();
 								sbXml.Append(buff);
 								XmlDocument xDoc = new XmlDocument();
 								xDoc.XmlResolver = null;
@@ -1242,8 +1246,7 @@ namespace C1.ZenraFen
 					{
 						if (record3 != null)
 							record3.ReadRecords(reader);
-						else
-							reader.LoadNextBlock();
+						reader.LoadNextBlock();
 					} while (reader.Type != RecordType.Eof);
 					break;
 
