@@ -924,6 +924,33 @@ namespace NetFx.Tests
                 Directory.Delete(root, true);
             }
         }
+
+        // Glyphs set before a document has loaded the browser (as the designer's code does) wait for it; the close
+        // button survives a click whose handler closes the form that holds it.
+        [Fact]
+        public void GlyphsBeforeLoadAndACloseClickThatClosesTheForm()
+        {
+            var glyphType = Asm.GetType("C1.Win.NormeRel.Internal.EditingGlyphSupport", true);
+            var glyphs = Activator.CreateInstance(glyphType, true);
+            glyphType.GetProperty("Active").SetValue(glyphs, true);
+            Assert.True((bool)glyphType.GetProperty("Active").GetValue(glyphs));
+
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var host = new System.Windows.Forms.Panel { Size = new System.Drawing.Size(100, 100) };
+                form.Controls.Add(host);
+                var buttonType = Asm.GetType("C1.Win.Util.ToolTipCloseButton", true);
+                var button = Activator.CreateInstance(buttonType, host);
+                buttonType.GetProperty("Visible").SetValue(button, true);
+                buttonType.GetProperty("Location").SetValue(button, new System.Drawing.Point(10, 10));
+                buttonType.GetEvent("Click").AddEventHandler(button, new EventHandler((s, e) => form.Close()));
+                form.Show();
+                var click = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 12, 12, 0);
+                typeof(System.Windows.Forms.Control).GetMethod("OnMouseDown", Any).Invoke(host, new object[] { click });
+                typeof(System.Windows.Forms.Control).GetMethod("OnMouseUp", Any).Invoke(host, new object[] { click });
+                Assert.True(host.IsDisposed);
+            }
+        }
     }
 
     // The editor's table model, schema, length parser, shortcuts, range and style sheet reader on input they once got
@@ -1229,6 +1256,34 @@ namespace NetFx.Tests
             };
             Assert.Equal(new[] { "title", "class" }, attributes.Select(a => text(a, "Name")));
             Assert.Equal("\"two words\"", text(attributes[0], "Value"));
+        }
+
+        // An application's own resource manager translating the colour names: each read takes the UI culture then
+        // in force, also after the culture changed.
+        class ColorNames : System.Resources.ResourceManager
+        {
+            public override string GetString(string name, System.Globalization.CultureInfo culture) =>
+                name == "Colors.SystemColors.Control" ? "Control-" + culture.Name : null;
+        }
+
+        [Fact]
+        public void TheDesignStringsFollowTheUICultureWhenItChanges()
+        {
+            var thread = System.Threading.Thread.CurrentThread;
+            var culture = thread.CurrentUICulture;
+            C1.Win.NormeRel.Localization.DesignStrings.ResourceManager = new ColorNames();
+            try
+            {
+                thread.CurrentUICulture = new System.Globalization.CultureInfo("fr-FR");
+                Assert.Equal("Control-fr-FR", C1.Win.NormeRel.Localization.DesignStrings.Colors.SystemColors.Control);
+                thread.CurrentUICulture = new System.Globalization.CultureInfo("de-DE");
+                Assert.Equal("Control-de-DE", C1.Win.NormeRel.Localization.DesignStrings.Colors.SystemColors.Control);
+            }
+            finally
+            {
+                thread.CurrentUICulture = culture;
+                C1.Win.NormeRel.Localization.DesignStrings.ResourceManager = null;
+            }
         }
     }
 }

@@ -91,6 +91,44 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void ABoundGridRemovesTheFixedColumnAsked()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                grid.DataSource = Orders();
+                grid.Cols.Fixed = 2;
+                Column first = grid.Cols[0];
+                Assert.Same(first, grid.Cols.Remove(0));
+                Assert.DoesNotContain(first, grid.Cols.Cast<Column>());
+                Assert.Equal(1, grid.Cols.Fixed);
+                Assert.Equal("Product", grid.Cols[grid.Cols.Fixed].Name);
+            }
+        }
+
+        [Fact]
+        public void EditingTheNewRowLineAddsARowAndANewLine()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                form.Show();
+                grid.AllowAddNew = true;
+                int added = 0, cancelled = 0;
+                grid.AfterAddRow += (s, e) => added++;
+                grid.CancelAddRow += (s, e) => cancelled++;
+                int count = grid.Rows.Count;
+                Assert.True(grid.Rows[count - 1].IsNew);
+                grid.StartEditing(count - 1, 1);
+                Assert.Equal(new[] { 1, 0 }, new[] { added, cancelled });
+                Assert.Equal(count + 1, grid.Rows.Count);
+                Assert.False(grid.Rows[count - 1].IsNew);
+                Assert.True(grid.Rows[count].IsNew);
+            }
+        }
+
+        [Fact]
         public void EditsACellThroughItsEditor()
         {
             using (var form = new Form())
@@ -571,6 +609,24 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void SearchEventsReportHighlighting()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                // a handler that still reads the obsolete Highlight sees the highlighting asked for
+                var seen = new System.Collections.Generic.List<bool>();
+#pragma warning disable CS0618
+                grid.SearchApplying += (s, e) => seen.Add(e.Highlight);
+                grid.SearchApplied += (s, e) => seen.Add(e.Highlight);
+#pragma warning restore CS0618
+                grid.ApplySearch("Tea", true, false, false);
+                Assert.Equal(new[] { true, true }, seen);
+            }
+        }
+
+        [Fact]
         public void ScrollsToARow()
         {
             using (var form = new Form { Size = new Size(300, 200) })
@@ -1035,6 +1091,60 @@ namespace NetFx.Tests.Grid
                 grid[1, "Qty"] = 11;
                 Assert.Equal(11, t.Rows[0]["Qty"]);
             }
+        }
+
+        [Fact]
+        public void ClearingTheTreeTurnsItsNodesBackIntoRows()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.Tree.Column = 1;
+                grid.Subtotal(AggregateEnum.Sum, 0, 1, 2, "Total {0}");
+                var rows = Enumerable.Range(1, grid.Rows.Count - 1);
+                grid.Rows[rows.First(r => grid.Rows[r].IsNode)].Node.Collapsed = true;
+
+                // no node is left, the collapsed group shows again and the tree keeps its settings
+                grid.Tree.Clear();
+                Assert.DoesNotContain(rows, r => grid.Rows[r].IsNode);
+                Assert.All(rows, r => Assert.True(grid.Rows[r].IsVisible, "row " + r));
+                Assert.Equal(1, grid.Tree.Column);
+            }
+        }
+
+        [Fact]
+        public void AColumnsConditionAndValueFiltersBothReload()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.AllowFiltering = true;
+                var cf = new ColumnFilter();
+                cf.ConditionFilter.Condition1.Operator = ConditionOperator.Contains;
+                cf.ConditionFilter.Condition1.Parameter = "o";
+                cf.ValueFilter.ShowValues = new object[] { "Tea", "Cocoa" };
+                grid.Cols[1].Filter = cf;
+                string definition = grid.FilterDefinition;
+                grid.FilterDefinition = null;
+                grid.FilterDefinition = definition;
+                grid.ApplyFilters();
+                Assert.Equal(new[] { false, false, true }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+            }
+        }
+
+        [Fact]
+        public void AMultiColumnDictionaryKeepsAnEmptyFirstColumn()
+        {
+            var t = new DataTable();
+            t.Columns.Add("Id", typeof(int));
+            t.Columns.Add("Code");
+            t.Columns.Add("Name");
+            t.Rows.Add(1, "", "Tea");
+            var map = new MultiColumnDictionary(t, "Id", new[] { "Code", "Name" }, 1);
+            Assert.Equal("Tea", map.GetColumnValue(1, 1));
+            Assert.Equal("Tea", ((IC1MultiColumnDictionary)map).GetDisplayValue(1));
         }
     }
 
@@ -1657,6 +1767,20 @@ namespace NetFx.Tests.Grid
             Assert.False(CellPainter.IsLeftAligned(ImageAlignEnum.CenterCenter, false));
             Assert.True(CellPainter.HasZeroWidthChars("a\u200Db", C1.Win.BrateTra.Util.Styles.TextDirectionKind.Vertical, false));
             Assert.False(CellPainter.HasZeroWidthChars("ab", C1.Win.BrateTra.Util.Styles.TextDirectionKind.Vertical, false));
+        }
+
+        [Fact]
+        public void CellImageBesideACheckBoxStaysInTheCell()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            using (var image = new Bitmap(10, 10))
+            using (var check = new Bitmap(16, 16))
+            {
+                // a right-aligned image beside the check box on the left ends at the cell's right edge
+                var r = CellPainter.GetImageBounds(grid.Styles.Normal.nativeStyle, new Rectangle(0, 0, 100, 20), image, ImageAlignEnum.RightCenter, false, check);
+                Assert.Equal(100, r.Right);
+            }
         }
 
         [Fact]

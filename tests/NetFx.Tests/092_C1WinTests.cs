@@ -181,6 +181,18 @@ namespace NetFx.Tests
             // a condition on a property the task does not have lets no task pass
             Assert.False(new ConditionTaskFilter("NoSuchField", FilterOperator.Equals, "x").ApplyFilter(NewTask("A", 0)));
         }
+
+        [Fact]
+        public void GroupingOnANumericCustomFieldSortsAHeaderRowBesideATaskByText()
+        {
+            // a group's header row compares by its text, a task by the field's number
+            var group = new CustomFieldGroup("Cost", true);
+            var header = new GroupTask2 { Name = "Cost: 5" };
+            Task task = NewTask("Paint", 0);
+            task.SetFieldValue("Cost", 3m);
+            Assert.True(group.GetCompareValue(header, task) > 0);
+            Assert.True(group.GetCompareValue(task, header) < 0);
+        }
     }
 }
 
@@ -425,13 +437,14 @@ namespace NetFx.Tests
                 Assert.False(completeBefore);
                 Assert.Equal(new[] { "(none)", "ResId", "Kind" }, idChoices);
                 // the storage takes the table (its reload then stops at the unstarted view's chart, so the page's change
-                // notice for DataSource is not sent here); each mapping chosen is written through the change service
+                // notice for DataSource is not sent here); each mapping chosen is written through the change service, and
+                // the storage's own change, announced before the dialog, is reported done on OK
                 Assert.Same(table, storage.DataSource);
                 Assert.Equal("ResId", storage.Mappings.ResourceID.MappingName);
                 Assert.Equal("ResName", storage.Mappings.Name.MappingName);
                 Assert.Equal("Rate", storage.Mappings.Cost.MappingName);
                 Assert.True(string.IsNullOrEmpty(storage.Mappings.Notes.MappingName));
-                Assert.Equal(new[] { "MappingName", "MappingName", "MappingName" }, changed);
+                Assert.Equal(new[] { "MappingName", "MappingName", "MappingName", null }, changed);
             }
         }
 

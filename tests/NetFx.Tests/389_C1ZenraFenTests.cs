@@ -152,6 +152,13 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void Formula_PercentKeepsTheOrderOfTheTokensItLooksThrough()
+        {
+            byte[] data = BiffFormula.ToArray(BiffFormula.ToStack(null, "1+PI()*RAND()%", FormulaType.Cell));
+            Assert.Contains("PI()*RAND()", BiffFormula.ToString(BiffFormula.Parse(data.Skip(2).ToArray(), null)));
+        }
+
+        [Fact]
         public void Shapes_ReadAndRemoved()
         {
             // two new pictures both have the id -1: removing the second leaves the first
@@ -186,6 +193,21 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void Hyperlink_ToAFileInAParentFolder_SavedAndLoaded()
+        {
+            var ms = new MemoryStream();
+            var bw = new BiffWriter(ms);
+            bw.Open(BiffCode.HLINK);
+            new XLHyperlink(2, 1, @"..\..\data\a.xls").Save(bw);
+            bw.Close();
+
+            ms.Position = 0;
+            var br = new BiffReader(ms);
+            br.Read();
+            Assert.Equal(@"file:///..\..\data\a.xls", new XLHyperlink(br).Link);
+        }
+
+        [Fact]
         public void BiffRecords_WriteAndRead()
         {
             string longText = new string('x', 9000), wide = "Größe Ω";
@@ -214,6 +236,23 @@ namespace NetFx.Tests
 
             Assert.Equal(12.34, BiffReader.ToRK((1234 << 2) | 3), 10);                                     // integer / 100
             Assert.Equal(1.5, BiffReader.ToRK((int)(BitConverter.DoubleToInt64Bits(1.5) >> 32)));           // top bits of a double
+        }
+
+        [Fact]
+        public void BiffRecords_EmptyStringKeepsItsFlagByte()
+        {
+            var ms = new MemoryStream();
+            var bw = new BiffWriter(ms);
+            bw.Open(BiffCode.LABEL);
+            bw.Write("");
+            bw.Write(2.5);
+            bw.Close();
+
+            ms.Position = 0;
+            var br = new BiffReader(ms);
+            br.Read();
+            Assert.Equal("", br.ReadString());
+            Assert.Equal(2.5, br.ReadDouble());
         }
 
         [Theory]
