@@ -723,8 +723,9 @@ namespace C1.Win.BrateTra
                     return s;
                 }
 
-                // otherwise combine with the grid's style
-                return s.SetParent(c, false);
+                // otherwise combine a copy with the grid's style, so the handler's style,
+                // which other cells may share, keeps its own parent
+                return s.DeepCopy().SetParent(c, false);
             }
         }
 	}
