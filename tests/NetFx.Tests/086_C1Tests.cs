@@ -577,6 +577,26 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void AnOwnerDrawnCellLeavesTheHandlersStyleAsItWas()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            using (var bmp = new Bitmap(100, 20))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                Fill(grid);
+                SellaRex mark = grid.Styles.Add("Mark");
+                mark.ForeColor = Color.Red;
+                Color back = mark.BackColor;
+                Assert.NotEqual(back, grid.Styles.Fixed.BackColor);
+
+                // a header drawn with the handler's style takes the header's colours for that cell only
+                new OwnerDrawCellEventArgs(grid, g, 0, 1, mark, new Rectangle(0, 0, 100, 20), "Product", null).DrawCell();
+                Assert.Equal(back, grid.Styles["Mark"].BackColor);
+            }
+        }
+
+        [Fact]
         public void SearchesItsCells()
         {
             using (var form = new Form())
