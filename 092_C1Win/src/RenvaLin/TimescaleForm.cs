@@ -68,8 +68,6 @@ namespace C1.Win.RenvaLin
 
         private bool ready;
 
-        private bool layoutSuspended;
-
         #region controls
         private IContainer components;
         private Button btnCancel;
@@ -883,29 +881,24 @@ namespace C1.Win.RenvaLin
         #region event handlers
         /// <summary>
         /// Timescale layout is suspended once the dialog is visible, so edits do not relayout the
-        /// chart. btnOK_Click resumes it on both of its closing paths. The validation-error path
-        /// returns without resuming, because the dialog stays open.
+        /// chart. OnFormClosed resumes it, however the dialog closes. The validation-error path
+        /// of btnOK_Click leaves it suspended, because the dialog stays open.
         /// </summary>
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
 
             view.SuspendTimescaleLayout();
-            layoutSuspended = true;
         }
 
         /// <summary>
-        /// Resumes timescale layout when the dialog closes without going through btnOK_Click.
+        /// Resumes the timescale layout that OnShown suspended, after any command that OK ran.
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
 
-            if (layoutSuspended)
-            {
-                layoutSuspended = false;
-                view.ResumeTimescaleLayout();
-            }
+            view.ResumeTimescaleLayout();
         }
 
         // Approve settings.
@@ -916,12 +909,9 @@ namespace C1.Win.RenvaLin
             // read below.
             ActiveControl = btnOK;
             // ready is false when nothing has changed since LoadSettings. In that case no command
-            // is built and no undo step is recorded. Layout is still resumed, because OnShown
-            // suspended it.
+            // is built and no undo step is recorded.
             if (!ready)
             {
-                view.ResumeTimescaleLayout();
-                layoutSuspended = false;
                 Close();
                 return;
             }
@@ -1017,11 +1007,9 @@ namespace C1.Win.RenvaLin
             st.ShowStartFinish = chkShowStartFinish.Checked;
             st.StartFinishLineColor = cpStartFinishColor.Color;
             st.MarqueeColor = cpMarqueeColor.Color;
-            // The command is executed before layout is resumed, so the timescale is laid out once
-            // with all the new values.
+            // The command is executed before layout is resumed on closing, so the timescale is
+            // laid out once with all the new values.
             new ReplaceA5ValueCommand(this.view, oldSettings, st).Execute();
-            view.ResumeTimescaleLayout();
-            layoutSuspended = false;
             Close();
         }
 
