@@ -2759,13 +2759,7 @@ namespace C1.ZenraFen
 											{
 												try
 												{
-													System.IO.MemoryStream ms = new System.IO.MemoryStream();
-													byte[] buf = new byte[4096];
-													int n;
-													while ((n = stream.Read(buf, 0, buf.Length)) > 0)
-														ms.Write(buf, 0, n);
-													ms.Position = 0;
-													Image img = Image.FromStream(ms);
+													Image img = Image.FromStream(new System.IO.MemoryStream(ReadAllBytes(stream)));
 													_imgs.Add(path, img);
 													picture._img = img;
 												}
@@ -2954,6 +2948,15 @@ namespace C1.ZenraFen
 			}
 		}
 
+		private static byte[] ReadAllBytes(System.IO.Stream stream)
+		{
+			using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+			{
+				stream.CopyTo(ms);
+				return ms.ToArray();
+			}
+		}
+
 		private static int ToTwips(string value)
 		{
 			if (value.EndsWith("pt"))
@@ -3133,13 +3136,7 @@ namespace C1.ZenraFen
 														Assert(entry != null);
 														using (var stream = entry.OpenReader())
 														{
-															System.IO.MemoryStream ms = new System.IO.MemoryStream();
-															byte[] buf = new byte[4096];
-															int n;
-															while ((n = stream.Read(buf, 0, buf.Length)) > 0)
-																ms.Write(buf, 0, n);
-															ms.Position = 0;
-															Image img = Image.FromStream(ms);
+															Image img = Image.FromStream(new System.IO.MemoryStream(ReadAllBytes(stream)));
 															_imgs.Add(path, img);
 															((XLPictureShape)shape)._img = img;
 														}
