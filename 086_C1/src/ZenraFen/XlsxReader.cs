@@ -2757,12 +2757,7 @@ namespace C1.ZenraFen
         private static Image LoadImage(Stream stream)
         {
             MemoryStream buffer = new MemoryStream();
-            byte[] chunk = new byte[4096];
-            int count;
-            while ((count = stream.Read(chunk, 0, chunk.Length)) > 0)
-            {
-                buffer.Write(chunk, 0, count);
-            }
+            stream.CopyTo(buffer);
             buffer.Position = 0;
             return Image.FromStream(buffer);
         }
