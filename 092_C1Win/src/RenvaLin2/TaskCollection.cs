@@ -393,6 +393,7 @@ namespace C1.Win.RenvaLin
                 Updating = false;
                 this.ResumeDataChanging();
                 _useDoActionIntercept = false;
+                this.ResetBindings();
                 view.RestoreSelectionState();
             }
         }
@@ -434,8 +435,8 @@ namespace C1.Win.RenvaLin
                 }
                 else if (index > this.Count - 1)
                 {
-                    if (this.Count > 0)
-                        prevItem = this[this.Count - 1];
+                    if (_originalList.Count > 0)
+                        prevItem = _originalList[_originalList.Count - 1];
                     // A refID of -1 marks the new task as the end of the NextID chain.
                     refID = -1;
                 }
@@ -605,16 +606,17 @@ namespace C1.Win.RenvaLin
             if (!_useDoActionIntercept)
             {
                 Updating = true;
+                int n = _originalList.IndexOf(task);
                 _originalList.Remove(task);
                 int taskCount = _originalList.Count;
                 OnTaskRemoved(task);
                 Updating = false;
-                // Splices the NextID chain by giving the removed task's NextID to the entry at
-                // index - 1. Nothing is updated when the first row or the last remaining task is
-                // removed.
-                if (taskCount > 0 && index > 0)
+                // Splices the NextID chain by giving the removed task's NextID to the task before
+                // it in entry order. Nothing is updated when the first task in entry order or the
+                // last remaining task is removed.
+                if (taskCount > 0 && n > 0)
                 {
-                    _originalList[index - 1].NextID = task.NextID;
+                    _originalList[n - 1].NextID = task.NextID;
                 }
             }
             task.PropertyChanged -= new PropertyChangedEventHandler(OnTaskPropertyChanged);
