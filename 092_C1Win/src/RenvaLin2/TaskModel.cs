@@ -377,6 +377,20 @@ namespace C1.Win.RenvaLin
 			}
 		}
 
+		private int IndexOfRow(Task task)
+		{
+			int index = base.IndexOf(task);
+			for (int i = 0; index == -1 && i < base.Count; i++)
+			{
+				TaskRowSource rowSource = this.Items[i] as TaskRowSource;
+				if (rowSource != null && rowSource.aq() == task)
+				{
+					index = i;
+				}
+			}
+			return index;
+		}
+
 		private int GetIndexAfter(BaseTask task)
 		{
 			BaseTask last = task.bc();
@@ -389,8 +403,8 @@ namespace C1.Win.RenvaLin
 
 		private int GetChildInsertIndex(BaseTask parent, Task task)
 		{
-			// Keeps wrapped siblings in task-collection order. Example: parent at row 4 with 2
-			// children and no later sibling gives 4 + 2 + 1 = 7.
+			// Keeps wrapped siblings in task-collection order. With no later sibling, the row goes
+			// after the parent's last descendant row.
 			int taskIndex = this.tasks.IndexOf(task);
 			ChildCollection outlineChildren = parent.OutlineChildren;
 			for (int i = 0; i < outlineChildren.Count; i++)
@@ -405,7 +419,7 @@ namespace C1.Win.RenvaLin
 					}
 				}
 			}
-			return base.IndexOf(parent) + outlineChildren.Count + 1;
+			return this.GetIndexAfter(parent);
 		}
 
 		internal void SortChildren(BaseTask parent)
@@ -539,7 +553,7 @@ namespace C1.Win.RenvaLin
 			// when the new task is last.
 			if (e.Index < this.tasks.Count - 1)
 			{
-				index = base.IndexOf(this.tasks[e.Index + 1]);
+				index = this.IndexOfRow(this.tasks[e.Index + 1]);
 			}
 			if (this.GetGroupDefinition().Items.Count == 0)
 			{
