@@ -96,8 +96,12 @@ namespace C1.Win.RenvaLin {
             }
             set {
                 // A null is stored as empty so that ToString and GetHashCode always have a string.
-                // This setter raises no change notification.
-                name = value ?? string.Empty;
+                // Notification fires only on an actual change.
+                string newName = value ?? string.Empty;
+                if (name != newName) {
+                    name = newName;
+                    this.RaisePropertyChanged("Name");
+                }
             }
         }
         [C1.Win.RenvaLin.Localization.C1Description("CustomCalendar.HonorDefaultExceptions", "Indicates if the default calendar exceptions should be taken into account.")]
