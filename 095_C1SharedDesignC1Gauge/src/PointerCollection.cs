@@ -129,13 +129,19 @@ namespace C1.Shared.Design.C1Gauge
         public void AddRange(C1GaugePointer[] pointers)
         {
             ArrayList items = InnerList;
-            foreach (C1GaugePointer pointer in pointers)
+            try
             {
-                OnValidate(pointer);
-                items.Add(pointer);
-                SetItemOwner(pointer);
+                foreach (C1GaugePointer pointer in pointers)
+                {
+                    OnValidate(pointer);
+                    SetItemOwner(pointer);
+                    items.Add(pointer);
+                }
             }
-            _owner.Redraw(true);
+            finally
+            {
+                _owner.Redraw(true);
+            }
         }
 
         public void Insert(int index, C1GaugePointer pointer)
