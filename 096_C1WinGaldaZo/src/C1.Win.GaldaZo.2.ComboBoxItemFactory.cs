@@ -46,7 +46,7 @@ namespace C1.Win.GaldaZo
                 imageTable = new Dictionary<string, Image>();
                 foreach (string key in _owner.ItemsImageList.Images.Keys)
                 {
-                    imageTable.Add(key, _owner.ItemsImageList.Images[key]);
+                    imageTable[key] = _owner.ItemsImageList.Images[key];
                 }
             }
 

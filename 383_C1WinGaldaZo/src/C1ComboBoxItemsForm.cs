@@ -803,7 +803,7 @@ namespace C1.Win.GaldaZo
                 htmlImages = new Dictionary<string, Image>();
                 foreach (string key in ComboBox.ItemsImageList.Images.Keys)
                 {
-                    htmlImages.Add(key, ComboBox.ItemsImageList.Images[key]);
+                    htmlImages[key] = ComboBox.ItemsImageList.Images[key];
                 }
             }
             html = C1ComboBox.GetHtmlItem(ComboBox.Items[index], ComboBox.ActualHtmlPattern, ComboBox.ItemMode, ComboBox.ItemsDisplayMember);

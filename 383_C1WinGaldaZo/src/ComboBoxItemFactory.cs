@@ -147,7 +147,7 @@ namespace C1.Win.GaldaZo
                 images = new Dictionary<string, Image>();
                 foreach (string key in ComboBox.ItemsImageList.Images.Keys)
                 {
-                    images.Add(key, ComboBox.ItemsImageList.Images[key]);
+                    images[key] = ComboBox.ItemsImageList.Images[key];
                 }
             }
             return images;
