@@ -159,9 +159,9 @@ namespace C1.Win.GaldaZo
             if (Count != c)
             {
                 OnListChanged();
-                // The end index here is index plus count, one past the last removed element,
-                // unlike the inclusive ranges reported by Clear and RemoveAt.
-                OnRemoved(index, index + count);
+                // The end index here is index plus count minus one, the last removed element,
+                // like the inclusive ranges reported by Clear and RemoveAt.
+                OnRemoved(index, index + count - 1);
             }
         }
 
