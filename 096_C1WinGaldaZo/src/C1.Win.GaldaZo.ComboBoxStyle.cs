@@ -370,6 +370,10 @@ namespace C1.Win.GaldaZo
         internal void EndInit()
         {
             _is_initializing = false;
+            _item_style = null;
+            _item_hot_style = null;
+            UpdateDefaultItemStyle();
+            UpdateHotItemStyle();
         }
 
         /// <summary>

@@ -460,6 +460,10 @@ namespace C1.Win.GaldaZo
 		internal void EndInit()
 		{
 			this._initialization = false;
+			this._defaultItem = null;
+			this._hotItem = null;
+			this.UpdateDefaultItemStyle();
+			this.UpdateHotItemStyle();
 		}
 
 		private void PredifinedStyleChanged(object sender, EventArgs e)
