@@ -696,6 +696,10 @@ namespace C1.Framework
 									c.Bounds = chr;
 								}
 							}
+							else
+							{
+								c.Bounds = chr;
+							}
 						}
 					}
 				}
