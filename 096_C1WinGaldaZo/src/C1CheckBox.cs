@@ -607,12 +607,12 @@ namespace C1.Win.GaldaZo {
             {
                 if (borderStyle != value)
                 {
-                    borderStyle = value;
                     // A value that the current style does not define switches the control to
                     // Custom, so the style no longer overrides it.
                     if (_visualStyleRenderer.IsStyledProperty("BorderStyle")
                         && !_visualStyleRenderer.PropertyHasStyleValue(this, "BorderStyle", value))
                         VsrHelper.SetVisualStyle(this, VisualStyle.Custom);
+                    borderStyle = value;
                     Invalidate();
                 }
             }
@@ -995,9 +995,9 @@ namespace C1.Win.GaldaZo {
             if (!inValueChanged)
             {
                 inCheckedChange = true;
-                // Writes the plain bool. OnCheckStateChanged writes the TranslateValues result for
-                // the same change as well.
-                Value = this.Checked;
+                // Writes the TranslateValues result. OnCheckStateChanged writes the same value for
+                // the same change, so ValueChanged is raised once.
+                Value = TranslateValues.CheckStateToValue(CheckState, DataType);
                 inCheckedChange = false;
             }
             base.OnCheckedChanged(e);
