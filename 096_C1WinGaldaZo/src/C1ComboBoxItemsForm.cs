@@ -287,6 +287,11 @@ namespace C1.Win.GaldaZo
 		{
 			if (CheckIndex(itemIndex))
 			{
+				if (!select)
+				{
+					_containerElement.Children[itemIndex].OnMouseLeave(new EventArgs());
+					return;
+				}
 				// The current item is marked by raising a mouse-enter on it, then scrolling it
 				// into view.
 				_containerElement.Children[itemIndex].OnMouseEnter(new EventArgs());
