@@ -2378,6 +2378,7 @@ namespace C1.Win.GaldaZo
 					BorderStyle = System.Windows.Forms.BorderStyle.None;
 
 					useTheme = true;
+					AdjustPadding();
 					// ThemeDescriptor reads label.Font and label.ForeColor as fallbacks, so it is
 					// built after the theme font and fore color have been applied above.
 					visualStyleRenderer = new C1.Win.GaldaZo.C1LabelThemeRenderer(new ThemeDescriptor(themeProxy, this));
