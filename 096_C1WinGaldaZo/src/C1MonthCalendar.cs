@@ -257,7 +257,7 @@ namespace C1.Win.GaldaZo
             {
                 case Keys.Left:
                 case Keys.Control | Keys.Left:
-                dt = SelectedDate.AddDays(-1);
+                dt = (DateIsNull ? TodayDate : SelectedDate).AddDays(-1);
                 break;
 
                 case Keys.Right:
@@ -267,7 +267,7 @@ namespace C1.Win.GaldaZo
 
                 case Keys.Up:
                 case Keys.Control | Keys.Up:
-                dt = SelectedDate.AddDays(-7);
+                dt = (DateIsNull ? TodayDate : SelectedDate).AddDays(-7);
                 break;
 
                 case Keys.Down:
@@ -276,7 +276,7 @@ namespace C1.Win.GaldaZo
                 break;
 
                 case Keys.Prior:
-                dt = SelectedDate.AddMonths(-1);
+                dt = (DateIsNull ? TodayDate : SelectedDate).AddMonths(-1);
                 break;
 
                 case Keys.Next:
@@ -284,7 +284,7 @@ namespace C1.Win.GaldaZo
                 break;
 
                 case Keys.Control | Keys.Prior:
-                dt = SelectedDate.AddYears(-1);
+                dt = (DateIsNull ? TodayDate : SelectedDate).AddYears(-1);
                 break;
 
                 case Keys.Control | Keys.Next:
@@ -899,6 +899,7 @@ namespace C1.Win.GaldaZo
                     // The new cells have no months until this forced update fills them around the
                     // selection.
                     this._updateCalendars(_selectedDate, true);
+                    this._updateLayout();
                 }
             }
         }
@@ -911,7 +912,7 @@ namespace C1.Win.GaldaZo
 
         protected void ResetCalendarDimensions()
         {
-            _calendarDimensions = new Size(1, 1);
+            this.CalendarDimensions = new Size(1, 1);
         }
 
         public Day FirstDayOfWeek
@@ -1036,6 +1037,7 @@ namespace C1.Win.GaldaZo
                     // The button set changes the child controls, and their sizes change the
                     // overall size, so both steps are needed.
                     this._updateControls();
+                    this._updateCalendars(_lastMonth, true);
                     this._updateLayout();
                 }
             }
@@ -1050,6 +1052,7 @@ namespace C1.Win.GaldaZo
                 {
                     _showClearButton = value;
                     this._updateControls();
+                    this._updateCalendars(_lastMonth, true);
                     this._updateLayout();
                 }
             }
