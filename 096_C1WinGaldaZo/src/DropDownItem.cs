@@ -92,7 +92,7 @@ namespace C1.Win.GaldaZo
 
                 if (_owner != null)
                 {
-                    DropDownItemCollection items = this.Items;
+                    DropDownItemCollection items = _owner.Items;
                     if (items != null && items.Count > 0)
                         items.Remove(this);
                     _owner = null;
