@@ -44,8 +44,8 @@ namespace C1.Win.GaldaZo
 
         /// <summary>
         /// Builds a rounded rectangle from four quarter arcs, drawn clockwise from top-left.
-        /// arcSize is the arc diameter; zero is not valid for AddArc, so callers route a corners
-        /// value of 0 through the other branch only when the square fast path applies.
+        /// arcSize is the arc diameter; zero is not valid for AddArc, so an arcSize of 0 gives a
+        /// plain rectangle.
         /// </summary>
         private GraphicsPath GetBorderedPath(Rectangle rect, ThemedBorder border, int arcSize)
         {
@@ -56,6 +56,12 @@ namespace C1.Win.GaldaZo
             // of 96x26 at offset 2,2.
             Rectangle workingArea =
                 Rectangle.Inflate(rect, -borderThickness, -borderThickness);
+
+            if (arcSize == 0)
+            {
+                outterRegion.AddRectangle(workingArea);
+                return outterRegion;
+            }
 
             // top start
             outterRegion.AddArc(
@@ -215,11 +221,11 @@ namespace C1.Win.GaldaZo
                     // TOP BORDER
                     if (border.Thickness.Top > 0)
                     {
-                        g.Clip.MakeInfinite();
+                        g.SetClip(oldClip, CombineMode.Replace);
                         // Each edge is stroked along the whole path and then clipped to a band the
                         // width of its thickness plus the corner size, so the corner arcs are
                         // painted by both adjoining edges.
-                        g.Clip.Intersect(new Rectangle(r.Left, r.Top, r.Width, border.Thickness.Top + corners));
+                        g.IntersectClip(new Rectangle(r.Left, r.Top, r.Width, border.Thickness.Top + corners));
                         Pen borderPen = this.CreatePenFromBorder(top, border.Thickness.Top);
                         g.DrawPath(borderPen, gp);
                     }
@@ -227,8 +233,8 @@ namespace C1.Win.GaldaZo
                     // RIGHT BORDER
                     if (border.Thickness.Right > 0)
                     {
-                        g.Clip.MakeInfinite();
-                        g.Clip.Intersect(
+                        g.SetClip(oldClip, CombineMode.Replace);
+                        g.IntersectClip(
                             new Rectangle(
                                 r.Right - corners - border.Thickness.Right,
                                 r.Top,
@@ -241,8 +247,8 @@ namespace C1.Win.GaldaZo
                     // BOTTOM BORDER
                     if (border.Thickness.Bottom > 0)
                     {
-                        g.Clip.MakeInfinite();
-                        g.Clip.Intersect(
+                        g.SetClip(oldClip, CombineMode.Replace);
+                        g.IntersectClip(
                             new Rectangle(
                                 r.Left,
                                 r.Bottom - border.Thickness.Bottom - corners,
@@ -256,8 +262,8 @@ namespace C1.Win.GaldaZo
                     // LEFT BORDER
                     if (border.Thickness.Left > 0)
                     {
-                        g.Clip.MakeInfinite();
-                        g.Clip.Intersect(new Rectangle(r.Left, r.Top, corners + border.Thickness.Left, r.Height));
+                        g.SetClip(oldClip, CombineMode.Replace);
+                        g.IntersectClip(new Rectangle(r.Left, r.Top, corners + border.Thickness.Left, r.Height));
                         Pen borderPen = this.CreatePenFromBorder(left, border.Thickness.Left);
                         g.DrawPath(borderPen, gp);
                     }
