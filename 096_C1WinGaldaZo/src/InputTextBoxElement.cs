@@ -121,7 +121,7 @@ namespace C1.Win.GaldaZo
       bool changed;
       // Restyles only when the enabled state actually flipped relative to the Disabled bit in the
       // old flags.
-      changed = Enabled ^ (((int)oldFlags & (int)ElementFlags.Disabled) == (int)ElementFlags.Disabled);
+      changed = Enabled == (((int)oldFlags & (int)ElementFlags.Disabled) == (int)ElementFlags.Disabled);
       if (changed)
       {
         ApplyStyle();
