@@ -74,8 +74,8 @@ namespace C1.Win.GaldaZo
             new EraInfo(1, new DateTime(1868, 9, 8), new DateTime(1912, 7, 30).AddTicks(-1), "明治", "明", "Meiji", "M"),
             new EraInfo(2, new DateTime(1912, 7, 30), new DateTime(1926, 12, 25).AddTicks(-1), "大正", "大", "Taisho", "T"),
             new EraInfo(3, new DateTime(1926, 12, 25), new DateTime(1989, 1, 8).AddTicks(-1), "昭和", "昭", "Showa", "S"),
-            new EraInfo(4, new DateTime(1989, 1, 8), new DateTime(2015, 5, 1).AddTicks(-1), "平成", "平", "Heisei", "H"),
-            new EraInfo(5, new DateTime(2015, 5, 1), new DateTime(2088, 1, 1).AddTicks(-1), "令和", "令", "Reiwa", "R")
+            new EraInfo(4, new DateTime(1989, 1, 8), new DateTime(2019, 5, 1).AddTicks(-1), "平成", "平", "Heisei", "H"),
+            new EraInfo(5, new DateTime(2019, 5, 1), new DateTime(2088, 1, 1).AddTicks(-1), "令和", "令", "Reiwa", "R")
         };
 
         internal override EraInfo[] DefaultErasInfo
