@@ -81,7 +81,7 @@ namespace C1.Win.GaldaZo
             else if (section is NameValueConfigurationCollection)
             {
                 // .Net 3.5 & up
-                NameValueCollection nameValueCollection = (NameValueCollection)section;
+                NameValueConfigurationCollection nameValueCollection = (NameValueConfigurationCollection)section;
 
                 if (nameValueCollection.Count > 0)
                 {
@@ -100,7 +100,7 @@ namespace C1.Win.GaldaZo
                             DateTime.ParseExact(keys[i + 1], "yyyy MM dd",
                             CultureInfo.InvariantCulture).AddTicks(-1) :
                             DateTime.MaxValue;
-                        string eraInfoStr = nameValueCollection[keys[i]];
+                        string eraInfoStr = nameValueCollection[keys[i]].Value;
                         int era = int.Parse(eraInfoStr.Split(',')[0].Split('_')[3]);
                         string eraName = eraInfoStr.Split('_')[0];
                         string abbreviatedEraName = eraInfoStr.Split('_')[1];

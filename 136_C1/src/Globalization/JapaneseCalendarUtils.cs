@@ -840,7 +840,7 @@ namespace C1.Globalization
 			}
 			else if (eraSectionObj is NameValueConfigurationCollection)
 			{
-				NameValueCollection eraSectionOriginal2 = (NameValueCollection)eraSectionObj;
+				NameValueConfigurationCollection eraSectionOriginal2 = (NameValueConfigurationCollection)eraSectionObj;
 
 				if (eraSectionOriginal2.Count > 0)
 				{
@@ -854,7 +854,7 @@ namespace C1.Globalization
 						DateTime endTime = (i < eraSectionKeys.Length - 1) ?
 							DateTime.ParseExact(eraSectionKeys[i + 1],
 							"yyyy MM dd", CultureInfo.InvariantCulture).AddTicks(-1) : DateTime.MaxValue;
-						string temp = eraSectionOriginal2[eraSectionKeys[i]];
+						string temp = eraSectionOriginal2[eraSectionKeys[i]].Value;
 						int era = Int32.Parse(temp.Split(',')[0].Split('_')[3]);
 						string eraName = temp.Split('_')[0];
 						string abbreviatedEraName = temp.Split('_')[1];
