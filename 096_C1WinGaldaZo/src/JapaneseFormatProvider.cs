@@ -19,7 +19,7 @@ namespace C1.Win.GaldaZo
 
 		public object GetFormat(Type formatType)
 		{
-			if (formatType == typeof(DateTimeFormatInfo))
+			if (formatType == typeof(ICustomFormatter))
 			{
 				return this;
 			}

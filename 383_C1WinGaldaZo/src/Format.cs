@@ -718,9 +718,9 @@ namespace C1.Win.GaldaZo
 
         public object GetFormat(Type formatType)
         {
-            // This provider is returned when DateTimeFormatInfo is requested, so that Format(...)
-            // calls on it can be routed here. Any other request is passed on to the culture.
-            if (formatType == typeof(DateTimeFormatInfo))
+            // This provider is returned when ICustomFormatter is requested, so that composite
+            // formatting is routed to Format(...). Any other request is passed on to the culture.
+            if (formatType == typeof(ICustomFormatter))
             {
                 return this;
             }
