@@ -1329,11 +1329,11 @@ namespace C1.Win.GaldaZo
 		{
 			if (this.AnyMaskedMode)
 			{
-				// Stored text loses leading blanks, so one space is prepended for each space in
-				// the mask before parsing.
+				// Stored text loses leading blanks, so one space is prepended for each leading
+				// space in the mask before parsing.
 				if (!this.RegexpMaskMode && (qualifiedMask.TrimStart() != qualifiedMask) && !Util.IsStringEmpty(storedContent))
 				{
-					for (int i = 0; i < maskLen; i++)
+					for (int i = 0; i < maskLen && qualifiedMask[i] == ' '; i++)
 					{
 						if (qualifiedMask[i] == ' ')
 						{
