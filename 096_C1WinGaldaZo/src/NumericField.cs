@@ -757,9 +757,13 @@ namespace C1.Win.GaldaZo
 					// Typing the separator inside the integer digits turns the digits right of the
 					// caret into decimals; for "12345" with the caret after "123", "45" becomes
 					// the fraction.
-					if(cursorPos < _value._digitCount)
+					int delta = 0;
+					for(int i = cursorPos; i < _digits.Length; i++)
+					{
+						if(_digits[i] == HEXDIGIT) delta++;
+					}
+					if(delta > 0)
 					{// move fractional digits since we're typing decimal separator instead of one of them
-						int delta = _value._digitCount - cursorPos;
 						string intDigits = _value._intDigits.Substring(0, _value._intDigits.Length - delta);
 						string decDigits = _value._intDigits.Substring(_value._intDigits.Length - delta, delta);
 						_value = new UniversalNumber(_value._isNegative, intDigits, decDigits, 

@@ -851,8 +851,11 @@ namespace C1.Win.GaldaZo
 					_decPartVisible = true;
 					//translate position of cursor above the dec. separator
 					//into the position of cursor in the fractional part of number:
-					if (selStart < _number._digitCount) {
-						int off = _number._digitCount - selStart;
+					int off = 0;
+					for (int i = selStart; i < _formatStr.Length; i++) {
+						if (_formatStr[i] == nfIntegerPartDigit) off++;
+					}
+					if (off > 0) {
 						string intDigits = _number._intDigits.Substring(0, _number._intDigits.Length - off);
 						string decDigits = _number._intDigits.Substring(_number._intDigits.Length - off, off);
 						_number = new UniversalNumber(_number._isNegative, intDigits, decDigits, _number._expDigits, _number._isExpNegative, _number._isHex, _number._scaleShift);
