@@ -203,10 +203,10 @@ namespace C1.Win.GaldaZo
 				{
 					if (!Util.IsObjectDbNull(value))
 					{
-						// When the type already matches, or the data type is object, the value is
-						// stored as given; otherwise it is converted with the control's culture,
-						// which can throw.
-						if (value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object)))
+						// When no data type is set yet, the type already matches, or the data type
+						// is object, the value is stored as given; otherwise it is converted with
+						// the control's culture, which can throw.
+						if (_dataType == null || value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object)))
 							_minValue = value;
 						else
 							_minValue = Util.ChangeType(value, _dataType, _control.GetCultureInfo());
@@ -245,7 +245,7 @@ namespace C1.Win.GaldaZo
 				{
 					if (!Util.IsObjectDbNull(value))
 					{
-						if (value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object)))
+						if (_dataType == null || value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object)))
 							_maxValue = value;
 						else
 							_maxValue = Util.ChangeType(value, _dataType, _control.GetCultureInfo());

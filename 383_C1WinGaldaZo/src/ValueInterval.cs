@@ -155,7 +155,7 @@ namespace C1.Win.GaldaZo
 				{
 					if (!Util.IsObjectDbNull(value))
 					{
-						if (value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object)))
+						if (_dataType == null || value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object)))
 						{
 							_minValue = value;
 						}
@@ -214,7 +214,7 @@ namespace C1.Win.GaldaZo
 				{
 					if (!Util.IsObjectDbNull(value))
 					{
-						if (value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object)))
+						if (_dataType == null || value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object)))
 						{
 							_maxValue = value;
 						}
