@@ -186,22 +186,17 @@ namespace C1.Win.GaldaZo
                 }
                 else if(type == typeof(bool))
                 {
-                    if (Convert.ToBoolean(value) &&
-                        (Checked == null ||
-                           Checked.GetType() != typeof(bool) ||
-                           Checked.GetType() != typeof(string)  ||
-                           ((Checked.GetType() == typeof(bool) ||
-                           Checked.GetType() == typeof(string)) &&
-                           Convert.ToBoolean(Checked))))
+                    if ((Checked == null ||
+                           (Checked.GetType() != typeof(bool) &&
+                           Checked.GetType() != typeof(string))) ? Convert.ToBoolean(value) :
+                           Convert.ToBoolean(Checked) == Convert.ToBoolean(value))
                     {
                         retVal = CheckState.Checked;
                     }
-                    else if(Unchecked == null ||
-                          Unchecked.GetType() != typeof(bool) ||
-                          Unchecked.GetType() != typeof(string) ||
-                          ((Unchecked.GetType() == typeof(bool) ||
-                          Unchecked.GetType() == typeof(string)) &&
-                          Convert.ToBoolean(Unchecked)))
+                    else if((Unchecked == null ||
+                          (Unchecked.GetType() != typeof(bool) &&
+                          Unchecked.GetType() != typeof(string))) ? !Convert.ToBoolean(value) :
+                          Convert.ToBoolean(Unchecked) == Convert.ToBoolean(value))
                     {
                         retVal = CheckState.Unchecked;
                     }
