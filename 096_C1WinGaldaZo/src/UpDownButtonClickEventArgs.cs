@@ -12,6 +12,7 @@ namespace C1.Win.GaldaZo
 		internal UpDownButtonClickEventArgs(int delta, bool done)
 		{
 			_delta = delta;
+			_done = done;
 		}
 
 		#endregion
@@ -54,7 +55,7 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		private int _delta;
 		/// <summary>
-		/// Starts false. A handler sets it to take over the step from the default logic.
+		/// Starts as given at construction. A handler sets it to take over the step from the default logic.
 		/// </summary>
 		private bool _done;
 
