@@ -511,6 +511,7 @@ namespace C1.Win.GaldaZo
 					this.m_buttonElement.IsPressed = false;
 			}
 
+			base.OnLostFocus(e);
 			this.InputComponent.RaiseLostFocus();
 		}
 

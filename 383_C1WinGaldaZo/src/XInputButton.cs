@@ -415,6 +415,7 @@ namespace C1.Win.GaldaZo
                 if (!CheckOnClick)
                     _buttonElement.IsPressed = false;
             }
+            base.OnLostFocus(e);
             InputComponent.RaiseLostFocus();
         }
 
