@@ -399,9 +399,11 @@ namespace C1.Win.GaldaZo
 				if(this._hTbPushButton != IntPtr.Zero)
 				{
 					DrawItem(dc, this._hTbPushButton, rc, BP_PUSHBUTTON, (int)state);
+					if(String.IsNullOrEmpty(text) && this._hTbPushButton != IntPtr.Zero)
+						return true;
 				}
-				// When the text is empty, the method falls through to ControlPaint and returns
-				// false, even after a themed background has been drawn.
+				// When the text is empty, the method returns true after a successful themed
+				// background draw, and falls through to ControlPaint only if that draw failed.
 				if(!String.IsNullOrEmpty(text)
 					&& this._hTbPushButton != IntPtr.Zero)
 				{
