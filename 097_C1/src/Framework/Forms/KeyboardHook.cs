@@ -96,7 +96,7 @@ namespace C1.Framework.Forms
 				KeyEventArgs e = new KeyEventArgs((Keys)wParam | Control.ModifierKeys);
 
 				// Plus(KeyDown)/ Minus(KeyUp) judgment
-				if ((int)(((uint)(int)lParam) & 0x80000000) == 0)
+				if ((lParam.ToInt64() & 0x80000000) == 0)
 				{
 					// Fire KeyDown notification
 					this.OnKeyDown(e);
