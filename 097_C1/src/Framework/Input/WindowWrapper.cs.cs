@@ -236,7 +236,7 @@ namespace C1.Framework.Input
 
 		public void Dispose()
 		{
-			if (_window != null)
+			if (_window != null || _hooks.Count > 0)
 			{
 				_stack.Clear();
 				_window = null;
