@@ -368,7 +368,7 @@ internal class ListItemProvider : ElementProviderBase, IScrollItemProvider
 }
 
 // support class represents collection of all items in our list
-internal class ListProvider : UiaControl, IRawElementProviderFragmentRoot, IScrollProvider
+internal class ListProvider : UiaControl, IRawElementProviderFragmentRoot, IScrollProvider, ISelectionProvider
 {
     private MenuPopupForm.MenuContentView _host;
     private MenuPopupForm _sourceItem;
@@ -610,6 +610,30 @@ internal class ListProvider : UiaControl, IRawElementProviderFragmentRoot, IScro
                 return i as IRawElementProviderFragment;
         }
         return null;
+    }
+
+    public IRawElementProviderSimple[] GetSelection()
+    {
+        IRawElementProviderFragment focused = GetFocus();
+        if (focused != null)
+            return new IRawElementProviderSimple[] { focused };
+        return new IRawElementProviderSimple[] { };
+    }
+
+    public bool CanSelectMultiple
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    public bool IsSelectionRequired
+    {
+        get
+        {
+            return false;
+        }
     }
 
     /// <summary>
