@@ -336,7 +336,11 @@ namespace C1.Win.GaldaZo
 
                     if (_selectedIndex == -1)
                     {
-                        _selectedValue = null;
+                        if (_selectedValue != null)
+                        {
+                            _selectedValue = null;
+                            OnSelectedItemChanged();
+                        }
                     }
                     else
                     {
