@@ -2805,7 +2805,7 @@ namespace C1.Win.GaldaZo
 					bm = (CurrencyManager)BindingContext[ds, dm];
 				}
 			}
-			catch { }
+			catch (InvalidCastException) { }
 			// Handlers move only when the manager actually changes, so rebinding to the same list
 			// never subscribes twice.
 			if (!Equals(currencyManager, bm))
