@@ -957,7 +957,22 @@ namespace C1.Win.GaldaZo
 						if(Multiline == false) return;
 						break;
 					case 0x00C2: // EM_REPLACESEL
+						IntPtr origLParam = m.LParam;
 						HandleStringMessage(ref m);
+						if (m.LParam != origLParam)
+						{
+							IntPtr replacedText = m.LParam;
+							try
+							{
+								base.WndProc(ref m);
+							}
+							finally
+							{
+								Marshal.FreeHGlobal(replacedText);
+								m.LParam = origLParam;
+							}
+							return;
+						}
 						break;
 					case 0x0302: // WM_PASTE
 						PasteFromClipboard();
