@@ -152,6 +152,7 @@ using C1.Win.GaldaZo.Localization;
 		private bool _failedValidating;
         private BufferedGraphicsContext _bufferedGraphicsContext;
         private BufferedGraphics _bufferedGraphics;
+        private Graphics _bufferTargetGraphics;
 
 		private int _imeChars = 0;
         private static bool _internalChangeOfTabIndex;
@@ -336,7 +337,9 @@ using C1.Win.GaldaZo.Localization;
                     _bufferedGraphics.Dispose();
                     _bufferedGraphics = null;
                 }
-                _bufferedGraphics = _bufferedGraphicsContext.Allocate(CreateGraphics(),
+                _bufferTargetGraphics?.Dispose();
+                _bufferTargetGraphics = CreateGraphics();
+                _bufferedGraphics = _bufferedGraphicsContext.Allocate(_bufferTargetGraphics,
                     new Rectangle(0, 0, Width, Height));
             }
         }
@@ -390,6 +393,8 @@ using C1.Win.GaldaZo.Localization;
                     _bufferedGraphics.Dispose();
                     _bufferedGraphics = null;
                 }
+                _bufferTargetGraphics?.Dispose();
+                _bufferTargetGraphics = null;
                 if (MouseObserver != null)
                     MouseObserver.Dispose();
                 if (_roundedRegion != null)

@@ -122,6 +122,7 @@ namespace C1.Win.GaldaZo
 		private bool isDrawing;
 		private System.Drawing.BufferedGraphicsContext bufferedGraphicsContext;
 		private System.Drawing.BufferedGraphics bufferedGraphics;
+		private Graphics bufferTargetGraphics;
 		private int bufferLimit;
 		private bool isBufferDirty;
 		private Region cachedRegion;
@@ -331,7 +332,9 @@ namespace C1.Win.GaldaZo
 					bufferedGraphics.Dispose();
 					bufferedGraphics = null;
 				}
-				bufferedGraphics = bufferedGraphicsContext.Allocate(CreateGraphics(), new Rectangle(0, 0, Width, Height));
+				bufferTargetGraphics?.Dispose();
+				bufferTargetGraphics = CreateGraphics();
+				bufferedGraphics = bufferedGraphicsContext.Allocate(bufferTargetGraphics, new Rectangle(0, 0, Width, Height));
 			}
 		}
 
@@ -361,6 +364,8 @@ namespace C1.Win.GaldaZo
 					bufferedGraphics.Dispose();
 					bufferedGraphics = null;
 				}
+				bufferTargetGraphics?.Dispose();
+				bufferTargetGraphics = null;
 				RegexState?.Release();
 				cachedRegion?.Dispose();
 				accessibility?.Detach();
