@@ -200,12 +200,11 @@ namespace C1.Win.GaldaZo
 		}
 		private static string ColorToString(Color value)
 		{
-			// A plain TypeConverter is used here rather than ColorConverter.
-			return (string)new TypeConverter().ConvertTo(null, CultureInfo.InvariantCulture, value, typeof(string));
+			return (string)new ColorConverter().ConvertTo(null, CultureInfo.InvariantCulture, value, typeof(string));
 		}
 		private static Color ColorFromString(string s)
 		{
-			return (Color)new TypeConverter().ConvertFrom(null, CultureInfo.InvariantCulture, s);
+			return (Color)new ColorConverter().ConvertFrom(null, CultureInfo.InvariantCulture, s);
 		}
 		private static string FormatColor(Color value, string nullColorName)
 		{
