@@ -3166,10 +3166,10 @@ namespace C1.Win.GaldaZo
 			}
 
 			internal override void Increment() {
-				// The branches here are the reverse of Decrement and OffsetMinutesSegment. When
-				// cycling is off, the hours simply wrap from 23 to 0. When cycling is on, the
+				// The branches here match Decrement and OffsetMinutesSegment. When
+				// cycling is on, the hours simply wrap from 23 to 0. When cycling is off, the
 				// value steps toward positive and crosses zero by flipping the sign.
-				if (!state.cycleSegmentsValue) {
+				if (state.cycleSegmentsValue) {
 					if (hours < 23) {
 						hours++;
 					} else {
