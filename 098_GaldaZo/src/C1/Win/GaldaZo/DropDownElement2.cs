@@ -60,6 +60,7 @@ namespace C1.Win.GaldaZo
 
 		private const int DefaultBit = 0x00000001;
 		private const int InitialBoundsSetBit = 0x00000002;
+		private const int CurrentItemBit = 0x00000004;
 
 		private BitVector32 _state = new BitVector32();
 
@@ -554,13 +555,12 @@ namespace C1.Win.GaldaZo
 		{
 			get
 			{
-				return this.GetFlags(ElementFlags.HitTestInvisible);
+				return _state2[CurrentItemBit];
 			}
 			set
 			{
-				// Current-item status is stored in the HitTestInvisible element flag, not in its
-				// own bit.
-				this.SetFlags(ElementFlags.HitTestInvisible, value);
+				// Current-item status is stored in its own bit.
+				_state2[CurrentItemBit] = value;
 			}
 		}
 
