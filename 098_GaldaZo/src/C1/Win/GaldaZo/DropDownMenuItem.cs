@@ -437,8 +437,7 @@ namespace C1.Win.GaldaZo {  using System;using System.IO;using System.Text;using
                     this.itemStack.IsPressed = false;
                 }
             }
-            // OnGotFocus is called here, not OnLostFocus.
-            base.OnGotFocus(e);
+            base.OnLostFocus(e);
             this.DropDownItem.RaiseLostFocus();
         }
 
