@@ -42,8 +42,19 @@ namespace C1.Win.GaldaZo
         /// <param name="c">The <see cref="CustomPlaceholder"/> array to be added to the end of the <see cref="PlaceholderCollection"/>.</param>
         public void AddRange(CustomPlaceholder[] c)
         {
-            // AddRange skips CheckItemBeforeAdding, so it can bring in empty, reserved or
-            // duplicate placeholders; Changed is raised once for the whole batch.
+            // Every item is checked before any is added; Changed is raised once for the whole
+            // batch.
+            for (int i = 0; i < c.Length; i++)
+            {
+                CheckItemBeforeAdding(c[i]);
+                for (int j = 0; j < i; j++)
+                {
+                    if (c[j].Placeholder == c[i].Placeholder)
+                    {
+                        throw new System.Exception(GaldaZoStrings.errDuplicatePlaceholder);
+                    }
+                }
+            }
             InnerList.AddRange(c);
             OnChanged(System.EventArgs.Empty);
         }

@@ -22,6 +22,14 @@ namespace C1.Win.GaldaZo
 		public CustomPlaceholder this[int index] { get { return (CustomPlaceholder)List[index]; } }
 		public void AddRange(CustomPlaceholder[] c)
 		{
+			for (int i = 0; i < c.Length; i++)
+			{
+				CheckItemBeforeAdding(c[i]);
+				for (int j = 0; j < i; j++)
+				{
+					if (c[j].Placeholder == c[i].Placeholder) throw new Exception(GaldaZoStrings.errDuplicatePlaceholder);
+				}
+			}
 			this.InnerList.AddRange(c);
 			OnChanged(EventArgs.Empty);
 		}
