@@ -136,7 +136,7 @@ namespace C1.Win.GaldaZo
 					// false; anything else falls through to the Unchecked test.
 					if (Convert.ToBoolean(value) &&
 						((this.Checked == null ||
-								this.Checked.GetType() != typeof(bool) || this.Checked.GetType() != typeof(string)) ||
+								this.Checked.GetType() != typeof(bool) && this.Checked.GetType() != typeof(string)) ||
 								((this.Checked.GetType() == typeof(bool) || this.Checked.GetType() == typeof(string)) &&
 								Convert.ToBoolean(this.Checked))))
 					{
