@@ -30,8 +30,8 @@ namespace C1.Win.GaldaZo.UIAutomation
             if (propertyId == AutomationElementIdentifiers.NameProperty.Id)
             {
                 // Drops the first two characters of the control name; a name shorter than two
-                // characters throws.
-                return _ctrl.Name.Substring(2);
+                // characters gives an empty name.
+                return _ctrl.Name.Length < 2 ? string.Empty : _ctrl.Name.Substring(2);
             }
             return base.GetPropertyValue(propertyId);
         }
