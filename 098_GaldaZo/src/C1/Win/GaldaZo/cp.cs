@@ -67,7 +67,7 @@ namespace C1.Win.GaldaZo { using System; using System.Windows.Forms; using C1.Fr
                 if (this.isChecked != value) {
                     this.isChecked = value;
                     if (this.isToggle) {
-                        this.owner.IsDisposing.IsPressed = value;
+                        base.IsPressed = value;
                     }
                 }
             }
