@@ -94,6 +94,7 @@ internal class ColorPalette2 : Control
 
 	public void Reset()
 	{
+		_items.Clear();
 		CreateRainbow(this);
 
 		ChangeSelectedItem(null);
