@@ -77,9 +77,8 @@ internal class ComboListItemProvider : ElementProviderBase, ISelectionItemProvid
 		bool oldVal = !(sender as Control).Visible;
 		bool newVal = (sender as Control).Visible;
 
-		// Visible true means not offscreen, but these values are sent to IsOffscreen unchanged,
-		// without being inverted.
-		UiAutomationExt.RaiseUiaEvent(this, new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, oldVal, newVal));
+		// Visible true means not offscreen, so these values are inverted for IsOffscreen.
+		UiAutomationExt.RaiseUiaEvent(this, new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, !oldVal, !newVal));
 	}
 
 	private void UiaFocusChanged(object sender, System.EventArgs e)
@@ -94,9 +93,9 @@ internal class ComboListItemProvider : ElementProviderBase, ISelectionItemProvid
 	}
 	private void UiaSelectionChanged(object sender, EventArgs e)
 	{
-		// Every item raises ElementSelected on any selection change, including items that were not
-		// the one selected.
-		UiAutomationExt.RaiseUiaEvent(this, SelectionItemPattern.ElementSelectedEvent);
+		// Only the item that is now selected raises ElementSelected on a selection change.
+		if (IsSelected)
+			UiAutomationExt.RaiseUiaEvent(this, SelectionItemPattern.ElementSelectedEvent);
 	}
 	#endregion //.private
 	#region **interface implementation
