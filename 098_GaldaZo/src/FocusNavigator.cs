@@ -43,7 +43,7 @@ internal static class FocusNavigator
 				if (cc is Form)
 				{
 					// first try the next control(s) in the focus list within the active control
-					if (cc.SelectNextControl(cc.ActiveControl, bForward, true, true, true))
+					if (cc.SelectNextControl(cc.ActiveControl, bForward, true, true, false))
 						return true;
 
 					// if there is nothing in its focus list, then try what doesn't have focus.  This will get us onto the
