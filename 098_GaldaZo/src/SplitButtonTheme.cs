@@ -401,7 +401,15 @@ internal class SplitButtonTheme : C1.Framework.Theme, IDisposable
 	{
 		get
 		{
-			return this[MenuStyles.DropDownArrow].BackImage;
+			Style arrowStyle = this[MenuStyles.DropDownArrow];
+			switch (state)
+			{
+				case DropDownArrowState.Disabled:
+					return arrowStyle.Disabled.BackImage;
+				case DropDownArrowState.HotPressed:
+					return arrowStyle.Hot.BackImage;
+			}
+			return arrowStyle.BackImage;
 		}
 	}
 
