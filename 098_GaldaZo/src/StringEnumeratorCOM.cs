@@ -82,9 +82,8 @@ class StringEnumeratorCOM : ComTypes.IEnumString
         if (pointer != IntPtr.Zero)
             Marshal.WriteInt32(pointer, fetched);
 
-        // 1 is S_FALSE and 0 is S_OK; any fetched string yields S_FALSE even when the full count
-        // requested was filled.
-        return (fetched > 0 ? 1 : 0);
+        // 1 is S_FALSE and 0 is S_OK; S_OK only when the full count requested was filled.
+        return (elementsNumber == 0 ? 0 : 1);
     }
 
     /// <summary>
