@@ -414,7 +414,7 @@ abstract class StyleBase
             // Only a call with a theme passes it to the renderer. Otherwise only renderers
             // deriving from RendererBase are given the style, and the no-op themes are left as
             // built.
-            if (theme != null)
+            if (theme != null && renderer is OfficeRenderers.RendererBase)
                 ((OfficeRenderers.RendererBase)renderer).cri(theme);
             else if (renderer is OfficeRenderers.RendererBase)
                 ((OfficeRenderers.RendererBase)renderer).b(style);
@@ -475,9 +475,9 @@ class SystemStyle : StyleBase
         settings.PressedBorderColor = SystemColors.Highlight;
         settings.PressedForeColor = SystemColors.HighlightText;
         settings.FocusColor = SystemColors.HotTrack;
-        // Selection back and fore colors are both WindowText here.
-        settings.SelectionBackColor = SystemColors.WindowText;
-        settings.SelectionForeColor = SystemColors.WindowText;
+        // Selection back and fore colors use the system highlight colors here.
+        settings.SelectionBackColor = SystemColors.Highlight;
+        settings.SelectionForeColor = SystemColors.HighlightText;
         settings.BorderWidth = 2;
         settings.Spacing = 0;
         settings.AllowFocus = false;
