@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 
 using C1.Win.GaldaZo;
+using ButtonRenderer = C1.Win.GaldaZo.ButtonRenderer;
 
 /// <summary>
 /// Container for themes that draw nothing. They report neutral values so a control falls back to
