@@ -84,6 +84,10 @@ internal class VisualStyleImages
   /// </summary>
   private Image GetImagePart(Image source, bool vertical, int index, int count)
   {
+    if (source == null)
+    {
+      return null;
+    }
     if (!this.imageParts.ContainsKey(source))
     {
       // The part array is sized by the count of the first call for this source; a later call with

@@ -90,6 +90,10 @@ internal class VisualStyleImageCache
     {
         // Sub-images are keyed by the source Image reference. Both plain and mirrored slots share
         // one array of 2*count entries.
+        if (src == null)
+        {
+            return null;
+        }
         if (!_subImages.ContainsKey(src))
         {
             _subImages.Add(src, new Image[count * 2]);
