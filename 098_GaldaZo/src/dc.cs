@@ -348,7 +348,7 @@ internal abstract class DropDownPopupForm : Form, IMessageFilter
         {
             if (e.Top - workingArea.Top > d)
             {
-                b = e.Top - workingArea.Top - d;
+                b = e.Top - d;
                 return;
             }
             if (workingArea.Bottom - e.Bottom > e.Top - workingArea.Top)
