@@ -31,7 +31,7 @@ namespace C1.Win.GaldaZo.Design
 		protected override CollectionForm CreateCollectionForm()
 		{
 			// no need to customize collection editor
-			return null;
+			return base.CreateCollectionForm();
 		}
 	}
 }
