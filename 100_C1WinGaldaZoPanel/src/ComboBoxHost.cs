@@ -750,9 +750,9 @@ namespace C1.Win.GaldaZoPanel
 			// Text field
 			if (_editor != null)
 			{
-				// The XOR is true only when the enabled state flipped compared with oldFlags, so
-				// repaints happen on enable and disable changes only.
-				if (Enabled ^ ((oldFlags & ElementFlags.Disabled) == ElementFlags.Disabled))
+				// The comparison is true only when the enabled state flipped compared with oldFlags,
+				// so repaints happen on enable and disable changes only.
+				if (Enabled == ((oldFlags & ElementFlags.Disabled) == ElementFlags.Disabled))
 				{
 					Invalidate();
 				}
@@ -1575,7 +1575,7 @@ namespace C1.Win.GaldaZoPanel
 				int startIndex = 0;
 				if (fromSelection && _selectedItem != null)
 				{
-					startIndex = _items.IndexOf(_selectedItem);
+					startIndex = Math.Max(0, _items.IndexOf(_selectedItem));
 				}
 				for (int i = startIndex; i < _items.Count; i++)
 				{
@@ -2192,7 +2192,7 @@ namespace C1.Win.GaldaZoPanel
 			{
 				// Each wheel notch scrolls a fixed 20 px whatever the Delta size, and Ctrl
 				// multiplies this by _visibleItemCount (8 gives 160 px). A negative Delta
-				// increases ScrollPosition.Y.
+				// decreases ScrollPosition.Y (0 at the top, negative below), so the list scrolls down.
 				int direction = (e.Delta < 0) ? -20 : 20;
 				if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
 				{
