@@ -41,6 +41,7 @@ namespace C1.Win.GaldaZoPanel
 		private static MenuCommand _selectAllCommand;
 		private static bool _ignoreSelectionChanges;
 		private static bool _stdCommandsRevoked;
+		private static byte[] _clipboardData;
 
 		public override void Initialize(IComponent component)
 		{
@@ -529,7 +530,10 @@ namespace C1.Win.GaldaZoPanel
 						ppc.ControlPasteCommand.Invoke();
 					return;
 				}
+				// only accept input components placed on the clipboard by this process
 				o = data.GetData("CF_DESIGNERINPUTCOMPONENTS", false);
+				if (!(o is byte[]) || _clipboardData == null || !System.Linq.Enumerable.SequenceEqual((byte[])o, _clipboardData))
+					return;
 			}
 			if (!(o is byte[]))
 				return;
@@ -796,6 +800,7 @@ namespace C1.Win.GaldaZoPanel
 			ms.Seek(0, SeekOrigin.Begin);
 			byte[] bb = ms.GetBuffer();
 			IDataObject data = new DataObject("CF_DESIGNERINPUTCOMPONENTS", bb);
+			_clipboardData = bb;
 			Clipboard.SetDataObject(data);
 		}
 

@@ -519,6 +519,7 @@ namespace C1.Win.GaldaZoPanel.Design
         #region Constants
 
         const string InputComponents_ClipboardFormat = "CF_DESIGNERINPUTCOMPONENTS";
+        static byte[] _clipboardData;
         const string VisualStudio_ClipboardFormat = "CF_DESIGNERCOMPONENTS_V2";
 
         #endregion
@@ -1191,6 +1192,11 @@ namespace C1.Win.GaldaZoPanel.Design
                 }
 
                 data = dataObject.GetData(InputComponents_ClipboardFormat, false);
+                // only accept input components placed on the clipboard by this process
+                if (!(data is byte[]) || _clipboardData == null || !System.Linq.Enumerable.SequenceEqual((byte[])data, _clipboardData))
+                {
+                    return;
+                }
             }
 
             PropertyDescriptor pd = TypeDescriptor.GetProperties(_inputPanel).Find("Items", false);
@@ -1496,6 +1502,7 @@ namespace C1.Win.GaldaZoPanel.Design
             bf.Serialize(ms, data);
             ms.Seek(0, SeekOrigin.Begin);
             byte[] arr = ms.GetBuffer();
+            _clipboardData = arr;
             Clipboard.SetDataObject(new DataObject(InputComponents_ClipboardFormat, arr));
         }
 
