@@ -190,7 +190,7 @@ namespace C1.Win.GaldaZoPanel
 						return true;
 					}
 				}
-				if (i > 1)
+				if (i > 0)
 				{
 					IElement s = children[i - 1] as IElement;
 					if (s != null && s.Activate(false))
@@ -716,12 +716,12 @@ namespace C1.Win.GaldaZoPanel
 
 		internal bool IsOverwriteMode()
 		{
-			return _te.IsReadOnly();
+			return _te.TextBox().IsOverwriteMode;
 		}
 
 		internal void SetOverwriteMode(bool value)
 		{
-			_te.SetReadOnly(value);
+			_te.TextBox().InsertKeyMode = value ? InsertKeyMode.Overwrite : InsertKeyMode.Insert;
 		}
 
 		internal override int GetHeight()
