@@ -53,6 +53,7 @@ namespace C1.Win.GaldaZoPanel
             if (s.Length > 0) this.PromptChar = s[0];
             else this.PromptChar = '_';
             this.ResetOnPrompt = InputUtil.Read(node, "resetOnPrompt", true);
+            this.ResetOnSpace = InputUtil.Read(node, "resetOnSpace", true);
             this.AllowPromptAsInput = InputUtil.Read(node, "allowPromptAsInput", true);
             this.HidePromptOnLeave = InputUtil.Read(node, "hidePromptOnLeave", false);
             this.AsciiOnly = InputUtil.Read(node, "asciiOnly", false);
@@ -102,6 +103,7 @@ namespace C1.Win.GaldaZoPanel
             if (this.PromptChar != '_') 
                 writer.WriteAttributeString("promptChar", this.PromptChar.ToString());
             InputUtil.Write(writer, "resetOnPrompt", this.ResetOnPrompt, true);
+            InputUtil.Write(writer, "resetOnSpace", this.ResetOnSpace, true);
             InputUtil.Write(writer, "allowPromptAsInput", this.AllowPromptAsInput, true);
             InputUtil.Write(writer, "hidePromptOnLeave", this.HidePromptOnLeave, false);
             InputUtil.Write(writer, "asciiOnly", this.AsciiOnly, false);
