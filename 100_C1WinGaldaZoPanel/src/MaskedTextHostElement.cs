@@ -230,7 +230,7 @@ namespace C1.Win.GaldaZoPanel {
             protected override void WndProc(ref Message m) {
                 // The box's default context menu is shown only when the panel did not show its
                 // own.
-                if (m.Msg != WM_CONTEXTMENU || !HandleContextMenu((uint)(int)m.LParam)) {
+                if (m.Msg != WM_CONTEXTMENU || !HandleContextMenu(unchecked((uint)m.LParam.ToInt64()))) {
                     base.WndProc(ref m);
                 }
             }

@@ -2104,7 +2104,7 @@ namespace C1.Win.GaldaZoPanel
         {
             // A context menu message that a component handles is consumed; all others take the
             // default path.
-            if (m.Msg == Win32.WM_CONTEXTMENU && HandleContextMenu((uint)(int)m.LParam))
+            if (m.Msg == Win32.WM_CONTEXTMENU && HandleContextMenu(unchecked((uint)m.LParam.ToInt64())))
                 return;
             base.WndProc(ref m);
         }

@@ -105,7 +105,7 @@ namespace C1.Win.GaldaZoPanel
                 {
                     // Context menu, paste, clear, cut and copy messages, in that order.
                     case 0x007B:
-                        if (HandleContextMenu((uint)(int)m.LParam)) return;
+                        if (HandleContextMenu(unchecked((uint)m.LParam.ToInt64()))) return;
                         break;
 
                     case 0x0302:
