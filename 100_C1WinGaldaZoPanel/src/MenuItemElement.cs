@@ -66,10 +66,10 @@ namespace C1.Win.GaldaZoPanel
 		}
 
 		/// <summary>
-		/// Applies only to items not inside a menu, and marks the cells as initialized.
+		/// Applies only to items inside a menu, and marks the cells as initialized.
 		/// </summary>
 		protected override void EnsureCellsVisible() {
-			if (!IsInMenu()) {
+			if (IsInMenu()) {
 				textRow.Visible = true;
 				imageRow.Visible = true;
 				this.SetCellsInitialized(true);
