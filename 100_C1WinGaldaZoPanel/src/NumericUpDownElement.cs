@@ -295,9 +295,10 @@ namespace C1.Win.GaldaZoPanel
 
                     // Reset so that a separator character in the string enters the fraction.
                     this.__decimalKeyHandled = false;
-                    this.__clearData();
-
                     this.IsBatchEditing = true;
+                    this.__clearData();
+                    this.__updateText();
+
                     for (int i = 0; i < value.Length; i++)
                         this.__processChar(value[i]);
                     this.IsBatchEditing = false;
