@@ -336,7 +336,7 @@ namespace C1.Util.BaseControls
 			string		text = ApplyMask();
 
 			if(text == m_Ctl.Text)
-				return false;
+				return true;
 
 			m_Updating = true;
 			
