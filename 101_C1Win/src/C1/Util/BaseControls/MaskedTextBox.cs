@@ -53,7 +53,11 @@ namespace C1.Util.BaseControls
 			get { return m_Mask.PlaceHolder; }
 			set 
 			{ 
+				char oldPlaceHolder = m_Mask.PlaceHolder;
 				m_Mask.PlaceHolder = value; 
+				// Empty slots still hold the old placeholder; swap it so they keep their positions.
+				if(oldPlaceHolder != value)
+					Text = Text.Replace(oldPlaceHolder, value);
 				// The new placeholder appears in the text only after this reformat.
 				OnTextChanged(null);
 			}
