@@ -194,9 +194,10 @@ namespace C1.Util.TDbComboBox
 			
 			base.OnDragDrop (drgevent);	
 			
-			if(!_canDrag(this.SelectionStart , this.SelectionLength))
+			object dropText = drgevent.Data.GetData(DataFormats.Text);
+			if(dropText != null && !_canDrag(this.SelectionStart , this.SelectionLength))
 			{
-				this.Text =  drgevent.Data.GetData(DataFormats.Text).ToString();
+				this.Text =  dropText.ToString();
 				drgevent = null;
 			}
 		}
