@@ -108,6 +108,7 @@ namespace C1.Win.C1List
 
 				if (dlg.ShowDialog() == DialogResult.OK)
 				{
+					OnChanging();
 					grid.LoadLayout(dlg.FileName);
 					OnChanged();
 				}
@@ -128,6 +129,7 @@ namespace C1.Win.C1List
 			C1List grid = Control as C1List;
 			if (grid != null)
 			{
+				OnChanging();
 				grid.RetrieveFields();
 				SetStatus();
 
@@ -140,6 +142,7 @@ namespace C1.Win.C1List
 			C1List grid = Control as C1List;
 			if (grid != null)
 			{
+				OnChanging();
 				grid.ClearFields();
 				SetStatus();
 
@@ -148,8 +151,8 @@ namespace C1.Win.C1List
 		}
 
 		/// <summary>
-		/// Changing and changed are both raised on PropBag. Skipping OnComponentChanging would
-		/// break undo and the dirty tracking.
+		/// Changing (OnChanging, before the grid is modified) and changed are both raised on
+		/// PropBag. Skipping OnComponentChanging would break undo and the dirty tracking.
 		/// </summary>
 		internal void OnChanged()
 		{
@@ -157,8 +160,17 @@ namespace C1.Win.C1List
 			if (service != null)
 			{
 				PropertyDescriptor member = TypeDescriptor.GetProperties(typeof(C1List))["PropBag"];
-				service.OnComponentChanging(Control, member);
 				service.OnComponentChanged(Control, member, null, null);
+			}
+		}
+
+		private void OnChanging()
+		{
+			IComponentChangeService service = (IComponentChangeService)GetService(typeof(IComponentChangeService));
+			if (service != null)
+			{
+				PropertyDescriptor member = TypeDescriptor.GetProperties(typeof(C1List))["PropBag"];
+				service.OnComponentChanging(Control, member);
 			}
 		}
 
@@ -172,6 +184,7 @@ namespace C1.Win.C1List
 					 grid,
 					 DesignerRegion.SavedSortsText
 					);
+				OnChanging();
 				DialogResult result = editor.ShowDialog();
 				if (result == DialogResult.OK)
 				{

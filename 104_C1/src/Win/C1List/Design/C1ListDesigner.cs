@@ -341,6 +341,7 @@ namespace C1.Win.C1List.Design
 
 				if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 				{
+					OnChanging();
 					c1list.LoadLayout(dlg.FileName);
 					// Without this notification the loaded layout would not be marked as changed
 					// and would not be serialized.
@@ -363,6 +364,7 @@ namespace C1.Win.C1List.Design
 
 			if (c1list != null)
 			{
+				OnChanging();
 				c1list.deriveLayout();
 
 				SetStatus();
@@ -378,6 +380,7 @@ namespace C1.Win.C1List.Design
 
 			if (c1list != null)
 			{
+				OnChanging();
 				c1list.ClearFields();
 				SetStatus();
 				OnChanged();
@@ -406,6 +409,13 @@ namespace C1.Win.C1List.Design
 			}
 		}
 
+		// raised before the grid is modified, so undo keeps the old state
+		private void OnChanging()
+		{
+			if (this._changeService != null)
+				this._changeService.OnComponentChanging(this._control, TypeDescriptor.GetProperties(typeof(C1List))["PropBag"]);
+		}
+
 		// shows the GridColumnDlg custom dialog
 		internal void EditColumns()
 		{
@@ -417,7 +427,10 @@ namespace C1.Win.C1List.Design
 			C1List c1list = (this.Control as C1List);
 
 			// pop up column editor dialog and notify the change if it's been closed OK
-			if (c1list != null && (new GridColumnEditorForm2(c1list)).ShowDialog() == DialogResult.OK)
+			if (c1list == null)
+				return;
+			OnChanging();
+			if ((new GridColumnEditorForm2(c1list)).ShowDialog() == DialogResult.OK)
 				OnChanged();
 		}
 		#endregion
