@@ -100,6 +100,7 @@ namespace C1.Win.C1List.Designer
 		private int coStyles = 0;
 		private Style selectedStyle = null;
 		private StyleEntry[] images = null;
+		private bool closedByButton = false;
 
 		private Hashtable baseNames = new Hashtable();
         private GridStyleCollection styles;
@@ -431,7 +432,7 @@ namespace C1.Win.C1List.Designer
 
 			// After any toolbar action, the grid, the sample and the button states are refreshed.
 			StyleToPPG();
-			InterfaceDublicate();
+			if (selectedStyle != null) InterfaceDublicate();
 			ppg.Refresh();
 		}
 		private void DoButton(ToolBarButton tbutton)
@@ -507,6 +508,7 @@ namespace C1.Win.C1List.Designer
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
 			// OK and Cancel share this handler, and the sender tells them apart.
+			closedByButton = true;
 			if (sender == this.btnCancel) {
 				this.DialogResult = DialogResult.Cancel;
 				// This runs before the restore loop. It removes custom styles added in this
@@ -546,6 +548,14 @@ namespace C1.Win.C1List.Designer
 			} else this.DialogResult = DialogResult.OK;
 
 			Close();
+		}
+
+		protected override void OnClosing(CancelEventArgs e)
+		{
+			// Closing the window without OK or Cancel restores the styles as Cancel does.
+			if (!closedByButton && !e.Cancel && this.DialogResult != DialogResult.OK)
+				btnOK_Click(this.btnCancel, EventArgs.Empty);
+			base.OnClosing(e);
 		}
 
 		private void lblTextSample_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
