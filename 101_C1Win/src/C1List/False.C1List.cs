@@ -491,7 +491,7 @@ namespace C1.Win.C1List
 
 				return OwnerFrame.__n98010bd9270f9b100b6214a2( this );
 			}
-			// Writes value.ToString(), so assigning null throws a NullReferenceException.
+			// Writes value.ToString(); assigning null writes an empty string.
 			set
 			{
 				if( OwnerFrame.ZX.bdo.CF() )
@@ -499,7 +499,7 @@ namespace C1.Win.C1List
 					OwnerFrame.ir();
 				}
 	
-				OwnerFrame.__n6551f17434f1db464c530bc3( this, value.ToString() );
+				OwnerFrame.__n6551f17434f1db464c530bc3( this, value == null ? string.Empty : value.ToString() );
 			}
 		}
 
@@ -1831,6 +1831,9 @@ namespace C1.Win.C1List
 
 		internal void ClearSelection()
 		{
+			for( int i = 0; i < view.kt.Count; ++i )
+				view.kt[i].dataColumn.isSelected = false;
+
 			anchorColumn = null;
 			selectedColumns.Clear();
 		}
