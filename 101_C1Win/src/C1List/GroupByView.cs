@@ -266,7 +266,7 @@ namespace C1.Win.C1List
 				m_colHeaderHeight + Math.Max(0, m_groupList.Count - 1) * m_colHeaderHeight / 2;
 
 			m_headerRect.Y = m_groupRect.Bottom;
-			m_headerRect.Height -= m_groupRect.Height;
+			m_headerRect.Height = m_dataRect.Height - m_groupRect.Height;
 
 			m_dataRect = m_headerRect;
 			m_dataRect.X += StatusWidth;
@@ -662,6 +662,9 @@ exit:
 
 			string s;
 
+			if (start > end)
+				return;
+
 			// Rows are assumed already sorted by the grouped columns, so equal values are
 			// contiguous; a change of the cell text closes the current run. Example: values
 			// A,A,B,B,B on rows 0..4 give groups A(0..1) and B(2..4).
@@ -676,8 +679,7 @@ exit:
 					start = i;
 				}
 			}
-			// The final run is never closed inside the loop, so it is added here; when start > end
-			// (no rows) this still adds one group for the empty range.
+			// The final run is never closed inside the loop, so it is added here.
 			_addGroup(vrl, start, end, level, s);
 		}
 		#endregion
