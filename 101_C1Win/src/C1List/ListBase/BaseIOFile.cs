@@ -558,6 +558,7 @@ namespace C1.Win.C1List.ListBase
 				if (_baseIOStreamReader == null)
 					throw new Exception("StreamReader is not initialized.");
 
+				_baseIOStreamReader.DiscardBufferedData();
 				return _baseIOStreamReader.BaseStream.Seek(0, SeekOrigin.Begin);
 			}
 
@@ -565,6 +566,7 @@ namespace C1.Win.C1List.ListBase
 			{
 				if (_baseIOStreamReader == null)
 					throw new Exception("StreamReader is not initialized.");
+				_baseIOStreamReader.DiscardBufferedData();
 				
 				return _baseIOStreamReader.BaseStream.Seek(0, SeekOrigin.End);
 
@@ -578,6 +580,7 @@ namespace C1.Win.C1List.ListBase
 				if (_baseIOStreamReader == null)
 					throw new Exception("StreamReader is not initialized.");
 					
+				_baseIOStreamReader.DiscardBufferedData();
 				return _baseIOStreamReader.BaseStream.Seek(pos, SeekOrigin.Begin);
 			}
 
@@ -601,6 +604,7 @@ namespace C1.Win.C1List.ListBase
 					
 				// Rewinds the shared stream, so any earlier binary or line position is lost.
 				_baseIOStreamReader.BaseStream.Seek(0, SeekOrigin.Begin);
+				_baseIOStreamReader.DiscardBufferedData();
 				return _baseIOStreamReader.ReadLine();
 			}
 
@@ -748,11 +752,11 @@ namespace C1.Win.C1List.ListBase
 			/// </summary>
 			internal void Close()
 			{
-				CloseStreamReader();
-				CloseBinaryReader();
-
 				CloseStreamWriter();
 				CloseBinaryWriter();
+
+				CloseStreamReader();
+				CloseBinaryReader();
 
 				if (_baseIOFileStream != null)
 				{

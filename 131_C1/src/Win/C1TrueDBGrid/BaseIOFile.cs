@@ -544,6 +544,7 @@ namespace C1.Win.C1TrueDBGrid
 				throw new Exception(C1Localizer.GetString("StreamReader is not initialized."));
 			}
 
+			_baseIOStreamReader.DiscardBufferedData();
 			return _baseIOStreamReader.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
 		}
 
@@ -554,6 +555,7 @@ namespace C1.Win.C1TrueDBGrid
 				throw new Exception(C1Localizer.GetString("StreamReader is not initialized."));
 			}
 
+			_baseIOStreamReader.DiscardBufferedData();
 			return _baseIOStreamReader.BaseStream.Seek(0, System.IO.SeekOrigin.End);
 		}
 
@@ -567,6 +569,7 @@ namespace C1.Win.C1TrueDBGrid
 				throw new Exception(C1Localizer.GetString("StreamReader is not initialized."));
 			}
 
+			_baseIOStreamReader.DiscardBufferedData();
 			return _baseIOStreamReader.BaseStream.Seek( pos, System.IO.SeekOrigin.Begin );
 		}      
 
@@ -591,6 +594,7 @@ namespace C1.Win.C1TrueDBGrid
 			}
 
 			_baseIOStreamReader.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
+			_baseIOStreamReader.DiscardBufferedData();
 			return _baseIOStreamReader.ReadLine();
 		}
 
@@ -781,10 +785,10 @@ namespace C1.Win.C1TrueDBGrid
 		/// </summary>
 		internal void Close()
 		{
-			CloseStreamReader();
-			CloseBinaryReader();
 			CloseStreamWriter();
 			CloseBinaryWriter();
+			CloseStreamReader();
+			CloseBinaryReader();
 			if(_baseIOFileStream!=null)
 			{
 				_baseIOFileStream.Close();

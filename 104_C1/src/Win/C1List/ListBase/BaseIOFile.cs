@@ -484,6 +484,7 @@ namespace C1.Win.C1List.ListBase
 			if(this.sr == null)
 				throw new Exception(C1.Win.C1List.Localization.Strings.StreamReaderNotInitialized);
 
+			this.sr.DiscardBufferedData();
 			return this.sr.BaseStream.Seek(0, SeekOrigin.Begin);
 		}
 
@@ -492,6 +493,7 @@ namespace C1.Win.C1List.ListBase
 			if(this.sr == null)
 				throw new Exception(C1.Win.C1List.Localization.Strings.StreamReaderNotInitialized);
 
+			this.sr.DiscardBufferedData();
 			return this.sr.BaseStream.Seek(0, SeekOrigin.End);
 		}
 
@@ -503,6 +505,7 @@ namespace C1.Win.C1List.ListBase
 			if(this.sr == null)
 				throw new Exception(C1.Win.C1List.Localization.Strings.StreamReaderNotInitialized);
 
+			sr.DiscardBufferedData();
 			return sr.BaseStream.Seek(pos, SeekOrigin.Begin);
 		}
 
@@ -523,6 +526,7 @@ namespace C1.Win.C1List.ListBase
 				throw new Exception(C1.Win.C1List.Localization.Strings.StreamReaderNotInitialized);
 			
 			sr.BaseStream.Seek(0, SeekOrigin.Begin);
+			sr.DiscardBufferedData();
 			return sr.ReadLine();
 		}
 
@@ -647,10 +651,10 @@ namespace C1.Win.C1List.ListBase
 		/// </summary>
 		internal void Close()
 		{
-			this.CloseStreamReader();
-			this.CloseBinaryReader();
 			this.CloseStreamWriter();
 			this.CloseBinaryWriter();
+			this.CloseStreamReader();
+			this.CloseBinaryReader();
 			if(this.io != null)
 			{
 				this.io.Close();
