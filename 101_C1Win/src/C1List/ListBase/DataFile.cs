@@ -569,6 +569,7 @@ namespace C1.Win.C1List.ListBase
             if (streamReader == null)
 				throw new Exception(C1Localizer.GetString("StreamReader is not initialized."));
 
+			streamReader.DiscardBufferedData();
 			return streamReader.BaseStream.Seek(0,System.IO.SeekOrigin.Begin);
 		}
 
@@ -588,6 +589,7 @@ namespace C1.Win.C1List.ListBase
 			if (streamReader == null)
 				throw new Exception(C1Localizer.GetString("StreamReader is not initialized."));
 
+			streamReader.DiscardBufferedData();
 			return streamReader.BaseStream.Seek(index,System.IO.SeekOrigin.Begin);
 		}
 		#endregion
@@ -614,8 +616,9 @@ namespace C1.Win.C1List.ListBase
 			if (streamReader == null)
 				throw new Exception(C1Localizer.GetString("StreamReader is not initialized."));
 
-			// Seeking the base stream does not clear text the StreamReader has already buffered.
-			// After an earlier read, ReadLine may return buffered text instead of the first line.
+			// Seeking the base stream does not clear text the StreamReader has already buffered,
+			// so that buffer is discarded before reading the first line.
+			streamReader.DiscardBufferedData();
 			streamReader.BaseStream.Seek(0,System.IO.SeekOrigin.Begin);
 			return streamReader.ReadLine();
 		}
@@ -749,10 +752,10 @@ namespace C1.Win.C1List.ListBase
 		/// </summary>
 		internal void CloseAll()
 		{
-			CloseTextReader();
-			CloseBinaryReader();
 			CloseTextWriter();
 			CloseBinaryWriter();
+			CloseTextReader();
+			CloseBinaryReader();
 
 			if (fileStream != null)
 			{

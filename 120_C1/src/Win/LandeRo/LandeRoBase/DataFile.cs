@@ -718,6 +718,7 @@ namespace C1.Win.LandeRo.LandeRoBase
 				throw new Exception("StreamReader is not initialized.");
 			}
 			
+			_srReader.DiscardBufferedData();
 			return _srReader.BaseStream.Seek(0, SeekOrigin.Begin);
 		}
 
@@ -731,6 +732,7 @@ namespace C1.Win.LandeRo.LandeRoBase
 				throw new Exception("StreamReader is not initialized.");
 			}
 			
+			_srReader.DiscardBufferedData();
 			return _srReader.BaseStream.Seek(0, SeekOrigin.End);
 		}
 
@@ -749,6 +751,7 @@ namespace C1.Win.LandeRo.LandeRoBase
 				throw new Exception("StreamReader is not initialized.");
 			}
 			
+			_srReader.DiscardBufferedData();
 			return _srReader.BaseStream.Seek(lOffset, SeekOrigin.Begin);
 		}
 
@@ -977,12 +980,12 @@ namespace C1.Win.LandeRo.LandeRoBase
 		public void CloseAll()
 		{
 			//Close the other stream readers/writers if they exist
-			this.CloseStreamReader();
+			this.CloseStreamWriter();
 			// The other Close calls still run and only release their wrappers. A second Close on
 			// an already-closed stream does nothing.
-			this.CloseBinaryReader();
-			this.CloseStreamWriter();
 			this.CloseBinaryWriter();
+			this.CloseStreamReader();
+			this.CloseBinaryReader();
 
 			// Finally Close the File stream.
 			if (_sFSystem != null)
