@@ -64,6 +64,7 @@ namespace C1.Win.C1List.ListBase
 			}
 
 			int lo = 0, hi = 0;
+			int[] rows = null;
 			switch(Selector)
 			{
 				case RowSelectorEnum.AllRows:
@@ -87,11 +88,13 @@ namespace C1.Win.C1List.ListBase
 					}
 					else
 					{
-						// Only the first and last selected indices are used, so every row between
-						// them is exported, selected or not; with selections 2 and 5 the rows 2,
-						// 3, 4 and 5 are written.
-						lo = grid.SelectedIndices[0];
-						hi = grid.SelectedIndices[curSelectCout-1];
+						// Only the selected rows are exported, in the order of the selection;
+						// with selections 5 and 2 the rows 5 and 2 are written.
+						rows = new int[curSelectCout];
+						for(int i = 0; i < curSelectCout; i++)
+							rows[i] = grid.SelectedIndices[i];
+						lo = 0;
+						hi = curSelectCout - 1;
 					}
 					break;
 				case RowSelectorEnum.CurrentRow:
@@ -112,7 +115,7 @@ namespace C1.Win.C1List.ListBase
 						{
 							if(grid.Splits[splitIndex].m_columns[colIndex].Visible)
 							{
-								string currChar = grid.Splits[splitIndex].getData(r,
+								string currChar = grid.Splits[splitIndex].getData(rows != null ? rows[r] : r,
 									grid.Splits[splitIndex].m_columns[colIndex]);
 								localBuffer += Prefix + currChar
 									+ Suffix + Delim;
