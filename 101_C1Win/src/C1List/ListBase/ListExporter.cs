@@ -78,9 +78,9 @@ namespace C1.Win.C1List.ListBase
 			{
 				case (RowSelectorEnum.AllRows):
 					rowIndex = 0;
-					// The return value of UpdateData is used as the row count here. For example,
+					// The list's row count is used here. For example,
 					// 10 gives rows 0 to 9.
-					lastRowIndex = grid.UpdateData() - 1;
+					lastRowIndex = grid.ListCount - 1;
 					break;
 				case (RowSelectorEnum.SelectedRows):
 					rowIndex = 0;
