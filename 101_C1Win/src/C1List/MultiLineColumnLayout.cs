@@ -813,7 +813,7 @@ namespace C1.Win.C1List
 			int nCol2 = this.IsColumnClicked(mouseDownPos);
 			if (nCol2 != -1)
 			{
-				this.m_Grid.OnColDblClick(new ColEventArgs(nCol2));
+				this.m_Grid.OnColClick(new ColEventArgs(nCol2));
 			}
 
 		}
