@@ -190,8 +190,8 @@ namespace C1.Win.C1List
 				// check the total widths
 				int cumWidth = _getTotalWidths(subline) ;
 
-				// do nothing if ratio is 1 - no need to adjust columns
-				if (cumWidth == m_dataRect.Width)
+				// do nothing if ratio is 1 or the subline has no visible column - no need to adjust columns
+				if (cumWidth == 0 || cumWidth == m_dataRect.Width)
 					continue;
 
 				// ratio to fit the data area
