@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Design;
+using System.Globalization;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Xml.Serialization;
@@ -446,19 +447,25 @@ namespace C1.Win.C1List
 
                     if (v.Length > 0)
                     {
+                        DateTime d = DateTime.MinValue;
                         if (dc.ColumnType == typeof(System.DateTime))
                         {
                             // A date filter that does not parse is dropped entirely. Because
                             // continue runs before " AND " is appended, no dangling conjunction is
                             // left behind.
-                            try { DateTime.Parse(dc.FilterData); }
+                            try { d = DateTime.Parse(dc.FilterData); }
+                            catch { continue; }
+                        }
+                        else if (dc.ColumnType != typeof(string))
+                        {
+                            try { Convert.ChangeType(dc.FilterData, dc.ColumnType, CultureInfo.InvariantCulture); }
                             catch { continue; }
                         }
                         if (filter.Length > 0) filter += " AND ";
                         if (dc.ColumnType == typeof(string))
                             filter += dc.DataField + " Like '" + dc.FilterData.Replace("'", "''") + "*'";
                         else if (dc.ColumnType == typeof(System.DateTime))
-                            filter += dc.DataField + " = #" + dc.FilterData + "#"; // #7/01/2003#
+                            filter += dc.DataField + " = #" + d.ToString(CultureInfo.InvariantCulture) + "#"; // #7/01/2003#
                         else filter += dc.DataField + " = " + dc.FilterData; // 12
                     }
                 }

@@ -453,22 +453,27 @@ namespace C1.Win.C1List
 					C1DataColumn col = display.m_dataCol;
 					if (col.FilterText.Length > 0)
 					{
+						DateTime d = DateTime.MinValue;
+						try
+						{
+							// Text that does not parse as a date or as the column's type adds no
+							// term.
+							if (col.DataType == typeof(DateTime))
+								d = DateTime.Parse(col.FilterText);
+							else if (col.DataType != typeof(string))
+								Convert.ChangeType(col.FilterText, col.DataType, System.Globalization.CultureInfo.InvariantCulture);
+						}
+						catch (Exception)
+						{
+							continue;
+						}
 						if (expr.Length > 0)
 							expr += " AND ";
 						if (col.DataType == typeof(string))
 							expr += col.DataField + " Like '" + col.FilterText.Replace("'", "''") + "*'";
 						else if (col.DataType == typeof(DateTime))
 						{
-							try
-							{
-								// Text that does not parse as a date adds no date term.
-								DateTime.Parse(col.FilterText);
-							}
-							catch (Exception)
-							{
-								continue;
-							}
-							expr += col.DataField + " = #" + col.FilterText + "#";
+							expr += col.DataField + " = #" + d.ToString(System.Globalization.CultureInfo.InvariantCulture) + "#";
 						}
 						else
 							expr += col.DataField + " = " + col.FilterText;
