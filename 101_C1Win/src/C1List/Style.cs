@@ -533,7 +533,7 @@ namespace C1.Win.C1List
 		
 			if(style.GetAttribute(AttributeFlags.CellCondition)!=null)
 			{
-				ArrayList arr = (ArrayList) Node.GetAttribute(AttributeFlags.CellCondition);
+				ArrayList arr = (ArrayList) style.GetAttribute(AttributeFlags.CellCondition);
 				int nCnt=arr.Count;
 				
 				// When no state flag is given, the rules are scanned with flags 0. Otherwise the
