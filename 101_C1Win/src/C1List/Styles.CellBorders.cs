@@ -133,11 +133,11 @@ namespace C1.Win.C1List {
 			set {
 				C1.Win.C1List.Styles.Borders.BorderBase r = GetBorder();
 				Margins e = r.GetMargins();
-				// Width changes are ignored for the None kind. Otherwise the shared border object
-				// is changed in place, and the style gets no change notification.
+				// Width changes are ignored for the None kind. Otherwise a new border object
+				// is stored on the style.
 				if (e.Left != value && r.Kind != BorderTypeEnum.None) {
 					e.Left = value;
-					GetBorder().SetMargins(e);
+					SetBorderMargins(e);
 					OnBorderChanged();
 				}
 			}
@@ -154,7 +154,7 @@ namespace C1.Win.C1List {
 				Margins e = r.GetMargins();
 				if (e.Right != value && r.Kind != BorderTypeEnum.None) {
 					e.Right = value;
-					GetBorder().SetMargins(e);
+					SetBorderMargins(e);
 					OnBorderChanged();
 				}
 			}
@@ -171,7 +171,7 @@ namespace C1.Win.C1List {
 				Margins e = r.GetMargins();
 				if (e.Top != value && r.Kind != BorderTypeEnum.None) {
 					e.Top = value;
-					GetBorder().SetMargins(e);
+					SetBorderMargins(e);
 					OnBorderChanged();
 				}
 			}
@@ -188,7 +188,7 @@ namespace C1.Win.C1List {
 				Margins e = r.GetMargins();
 				if (e.Bottom != value && r.Kind != BorderTypeEnum.None) {
 					e.Bottom = value;
-					GetBorder().SetMargins(e);
+					SetBorderMargins(e);
 					OnBorderChanged();
 				}
 			}
@@ -203,9 +203,8 @@ namespace C1.Win.C1List {
 			set {
 				C1.Win.C1List.Styles.Borders.BorderBase r = GetBorder();
 				if (r.GetColor() != value) {
-					// The colour is changed in place on the border, which may be inherited and
-					// shared with other styles.
-					r.SetColor(value);
+					// The colour change builds a new border object stored on this style.
+					SetBorderColor(value);
 					OnBorderChanged();
 				}
 			}

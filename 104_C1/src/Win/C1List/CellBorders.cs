@@ -227,9 +227,8 @@ namespace C1.Win.C1List
 					border.BorderType != BorderTypeEnum.None)
 				{
 					margins.Left = value;
-					// The edited margins are written back to the cached border in place, with no
-					// call to update(), so the style keeps the same Border object.
-					getBorder().SetInsets(margins);
+					// The edited margins build a new Border object stored on this style.
+					update(margins);
 					fireBorderChanged();
 				}
 			}
@@ -249,7 +248,7 @@ namespace C1.Win.C1List
 					border.BorderType != BorderTypeEnum.None)
 				{
 					margins.Right = value;
-					getBorder().SetInsets(margins);
+					update(margins);
 					fireBorderChanged();
 				}
 			}
@@ -269,7 +268,7 @@ namespace C1.Win.C1List
 					border.BorderType != BorderTypeEnum.None)
 				{
 					margins.Top = value;
-					getBorder().SetInsets(margins);
+					update(margins);
 					fireBorderChanged();
 				}
 			}
@@ -289,7 +288,7 @@ namespace C1.Win.C1List
 					border.BorderType != BorderTypeEnum.None)
 				{
 					margins.Bottom = value;
-					getBorder().SetInsets(margins);
+					update(margins);
 					fireBorderChanged();
 				}
 			}
@@ -304,11 +303,11 @@ namespace C1.Win.C1List
 			set
 			{
 				Border border = getBorder();
-				// The colour is changed on the existing border object, and the event fires only
-				// when the value differs.
+				// The colour change builds a new Border object stored on this style, and the event
+				// fires only when the value differs.
 				if (border.GetColor() != value)
 				{
-					border.SetColor(value);
+					update(value);
 					fireBorderChanged();
 				}
 			}
