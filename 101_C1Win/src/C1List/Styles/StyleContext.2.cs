@@ -114,7 +114,7 @@ namespace C1.Win.C1List.Styles
 		/// </summary>
 		internal BaseStyle AddStyle(string name)
 		{
-			return AddStyle(name, null);
+			return AddStyle(name, (BaseStyle)null);
 		}
 
 		/// <summary>
@@ -604,6 +604,7 @@ namespace C1.Win.C1List.Styles
 					{
 						bRect.Width = imgsz.Width;
 						tRect.X = bRect.Right + 1;
+						tRect.Width = cRect.Right - tRect.X;
 						_alignRectHorz(textAlignH, ref tRect, textsz.Width);
 					}
 					else 
@@ -736,9 +737,9 @@ namespace C1.Win.C1List.Styles
 				if (img != null)
 					sz2 = img.Size;
 
-				// Only this path takes margins, padding and border insets off r again. Render
+				// Margins, padding and border insets are not taken off r again. Render
 				// already removed them in RenderBorders.
-				cRect = GetContentRectangle(s, r);
+				cRect = r;
 
 				Rectangle tRect, iRect;
 				Rectangle tmpRect;

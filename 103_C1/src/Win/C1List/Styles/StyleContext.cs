@@ -496,7 +496,7 @@ namespace C1.Win.C1List.Styles
 				Size textsz = Size.Empty, pixsz = Size.Empty;
 				if (img != null)
 					pixsz = img.Size;
-				Rectangle tRect, bRect, cRect = GetContentRectangle(style, r);
+				Rectangle tRect, bRect, cRect = r;
 				tRect = bRect = cRect;
 
 				// Side-by-side positions measure the text in the width left after the image.
