@@ -467,7 +467,7 @@ namespace C1.Win.C1List.Styles
 				}
 			}
 
-			Margins marg = (Margins)BaseStyle.GetAttribute(AttributeFlags.Margins);
+			Margins marg = (Margins)cs.GetAttribute(AttributeFlags.Margins);
 			clientRect = ApplyMargins (clientRect, marg);
 
 			// Draw the border
