@@ -139,8 +139,8 @@ namespace C1.Win.C1List.Util {
 				if(treeViewTheme==System.IntPtr.Zero) {
 					treeViewTheme = OpenThemeData(ownerControl.Handle, "TREEVIEW");
 				}
-				// Expanded maps to state 1 and collapsed to state 2 of part 2.
-				int state = expanded?1:2;
+				// Expanded maps to state 2 and collapsed to state 1 of part 2.
+				int state = expanded?2:1;
 				DrawThemeBackgroundRaw(treeViewTheme, 2, state, bounds, clip);
 			} finally {
 				// ReleaseHdc in finally keeps the Graphics usable even when the native draw
@@ -175,9 +175,9 @@ namespace C1.Win.C1List.Util {
 				int part = 1;
 				int state = 1;
 				if(itemState==ThemeItemState.Selected) {
-					state = 4;
-				} else if(itemState==ThemeItemState.Disabled) {
 					state = 3;
+				} else if(itemState==ThemeItemState.Disabled) {
+					state = 4;
 				} else if(itemState==ThemeItemState.Hot) {
 					state = 2;
 				}
@@ -319,7 +319,7 @@ namespace C1.Win.C1List.Util {
 				if(toolBarTheme==System.IntPtr.Zero) {
 					toolBarTheme = OpenThemeData(ownerControl.Handle, "TOOLBAR");
 				}
-				DrawThemeBackgroundInClient(toolBarTheme,4 ,  (int)itemState, bounds);
+				DrawThemeBackgroundInClient(toolBarTheme,5 ,  (int)itemState, bounds);
 			} finally {
 				g.ReleaseHdc(hdc);
 			}
@@ -361,10 +361,10 @@ namespace C1.Win.C1List.Util {
 				if(trackBarTheme==System.IntPtr.Zero) {
 					trackBarTheme = OpenThemeData(ownerControl.Handle, "TRACKBAR");
 				}
-				// Horizontal maps to part 6 and vertical to part 3; the state mapping below
+				// Horizontal maps to part 3 and vertical to part 6; the state mapping below
 				// differs from the raw enum values.
 				int part = 3;
-				if(orientation==Orientation.Horizontal) {
+				if(orientation==Orientation.Vertical) {
 					part = 6;
 				}
 				int state = 1;
@@ -388,14 +388,14 @@ namespace C1.Win.C1List.Util {
 				if(trackBarTheme==System.IntPtr.Zero) {
 					trackBarTheme = OpenThemeData(ownerControl.Handle, "TRACKBAR");
 				}
-				// Part 4 or 5 chosen by side, then raised by 2 when horizontal; for example
-				// horizontal and not bottomOrRight gives 7.
+				// Part 4 or 5 chosen by side when horizontal, and 8 or 7 when vertical; for example
+				// vertical and not bottomOrRight gives 7.
 				int part = 4;
 				if(!bottomOrRight) {
 					part = 5;
 				}
-				if(orientation==Orientation.Horizontal) {
-					part += 2;
+				if(orientation==Orientation.Vertical) {
+					part = bottomOrRight?8:7;
 				}
 				int state = 1;
 				if(itemState==ThemeItemState.Selected) {
