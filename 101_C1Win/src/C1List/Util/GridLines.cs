@@ -51,6 +51,8 @@ namespace C1.Win.C1List.Util
 		public static bool operator==(GridLines a, GridLines b)
 		{
 			// Equality is by value: colour, style and thickness.
+			if(object.ReferenceEquals(a,b)) return true;
+			if(object.ReferenceEquals(a,null)||object.ReferenceEquals(b,null)) return false;
 			return a.Color==b.Color&&a.Style==b.Style&&a.Thickness==b.Thickness;
 		}
 		public static bool operator!=(GridLines a, GridLines b)
