@@ -106,7 +106,9 @@ namespace C1.Win.C1List.Util.Xml.Serialization
 			bits.Write(buffer, 0, buffer.Length);
 			bits.Flush();
 			bits.Seek(0, System.IO.SeekOrigin.Begin);
-			Image b = Image.FromStream(bits);
+			Image img = Image.FromStream(bits);
+			Image b = new Bitmap(img);
+			img.Dispose();
 			bits.Close();
 			return b;
 		}
@@ -314,8 +316,8 @@ namespace C1.Win.C1List.Util.Xml.Serialization
 				XmlQualifiedName[] names = namespaces.ToArray();
 				for (int i = 0; i < names.Length; i++)
 				{
-					//Removing "xmlns:" as it is already there in the name.
-					writer.WriteAttributeString("xmlns", names[i].Name.Remove(0, 6), null, names[i].Namespace);
+					//The name holds the bare prefix; "xmlns" is written as the attribute prefix.
+					writer.WriteAttributeString("xmlns", names[i].Name, null, names[i].Namespace);
 				}
 			}
 		}
@@ -837,14 +839,15 @@ namespace C1.Win.C1List.Util.Xml.Serialization
 							}
 							else
 							{
-								int depth = 1;
-								while (reader.Read())
+								int depth = reader.IsEmptyElement ? 0 : 1;
+								while (depth > 0 && reader.Read())
 								{
 									nType = reader.NodeType;
 									switch (nType)
 									{
 										case XmlNodeType.Element:
-											depth++;
+											if (!reader.IsEmptyElement)
+												depth++;
 											break;
 										case XmlNodeType.EndElement:
 											depth--;

@@ -218,7 +218,7 @@ namespace C1.Win.C1List.Util.Xml.Serialization
 			{
 				XmlQualifiedName[] names = namespaces.ToArray();
 				for (int i=0; i < names.Length; i++)
-					writer.WriteAttributeString("xmlns", names[i].Name.Remove(0, 6), null, names[i].Namespace); // 6 is the length of "xmlns:"
+					writer.WriteAttributeString("xmlns", names[i].Name, null, names[i].Namespace); // the name is the bare prefix
 			}
 		}
 
