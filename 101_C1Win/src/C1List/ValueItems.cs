@@ -57,6 +57,7 @@ namespace C1.Win.C1List
 			v.Presentation =  Presentation;
 			v.Translate = Translate;
 			v.Validate = Validate;
+			v._defaultItem = _defaultItem;
 			return v;
 		}
 
@@ -68,6 +69,7 @@ namespace C1.Win.C1List
 			Presentation =  c.Presentation;
 			Translate = c.Translate;
 			Validate = c.Validate;
+			_defaultItem = c._defaultItem;
 			_items.CopyFrom(c._items);
 		}
 		#endregion
@@ -627,7 +629,7 @@ namespace C1.Win.C1List
 			}
 			else
 			{
-				str = (string)item;
+				str = item == null ? null : item.ToString();
 			}
 			s.DrawTextDefault(gr, r, str);
 		}

@@ -183,7 +183,8 @@ namespace C1.Win.C1List
 		{
 			return new ValueItems{_values = _values.DesignClone(),_annotatePicture = _annotatePicture,
 				_cycleOnClick = _cycleOnClick,_maxComboItems = _maxComboItems,
-				_presentation = _presentation,_validate = _validate,_translate = _translate};
+				_presentation = _presentation,_validate = _validate,_translate = _translate,
+				_defaultItem = _defaultItem};
 		}
 
 		internal void SetDesignProp(ValueItems vis)
@@ -194,6 +195,7 @@ namespace C1.Win.C1List
 			this.Presentation = vis.Presentation;
 			this.Translate = vis.Translate;
 			this.Validate = vis.Validate;
+			this._defaultItem = vis._defaultItem;
 			this._values.SetDesignProp(vis._values);
 		}
 
@@ -646,7 +648,7 @@ namespace C1.Win.C1List
 			else
 			{
 				// set the text
-				text = (string)draw;
+				text = draw == null ? null : draw.ToString();
 			}
 
 			style.Draw(Graphics, cellRect, text);
