@@ -63,7 +63,7 @@ namespace C1.FenleVelClient
 			// removing the name lets the same name be used again.
 			base.OnRemoveComplete(index, value);
 			// synchronize local cache with collection
-			if(_namesTable != null)
+			if(_namesTable != null && ((DictionaryItem)value).Name != null)
 			{
 				_namesTable.Remove(((DictionaryItem)value).Name);
 			}
@@ -81,11 +81,12 @@ namespace C1.FenleVelClient
 			// to leave the cache.
 			base.OnSetComplete(index, oldValue, newValue);
 			// synchronize local cache with collection
-			if(_namesTable != null)
+			string oldName = ((DictionaryItem)oldValue).Name;
+			if(_namesTable != null && oldName != null && oldValue != newValue && _namesTable[oldName] == oldValue)
 			{
-				// If the new item shares the old item's name, this removes the entry OnSet just
-				// added, and the new item can no longer be found by name.
-				_namesTable.Remove(((DictionaryItem)oldValue).Name);
+				// The entry is removed only while it still points to the replaced item, so an
+				// entry taken over by the new item stays.
+				_namesTable.Remove(oldName);
 			}
 		}
 
@@ -100,6 +101,14 @@ namespace C1.FenleVelClient
 			// Runs before the slot changes, so a duplicate name throws and leaves the collection
 			// untouched.
 			base.OnSet(index, oldValue, newValue);
+			DictionaryItem oldItem = (DictionaryItem)oldValue;
+			DictionaryItem newItem = (DictionaryItem)newValue;
+			// an item that keeps the replaced item's name takes over its cache entry
+			if(_namesTable != null && oldItem.Name != null && oldItem.Name == newItem.Name && _namesTable[oldItem.Name] == oldItem)
+			{
+				_namesTable[oldItem.Name] = newItem;
+				return;
+			}
 			// check
 			CheckDictionaryItemName((DictionaryItem)newValue, ((DictionaryItem)newValue).Name);
 		}
