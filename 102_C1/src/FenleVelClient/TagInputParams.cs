@@ -39,7 +39,7 @@ namespace C1.FenleVelClient
 		{
 			// Clone relies on a public parameterless constructor: a subclass without one makes ci
 			// null and Invoke throws a NullReferenceException.
-			ConstructorInfo ci = GetType().GetConstructor(null);
+			ConstructorInfo ci = GetType().GetConstructor(Type.EmptyTypes);
 			
 			TagInputParams inst =(TagInputParams)ci.Invoke(null);
 			
