@@ -2756,7 +2756,7 @@ namespace C1.Win.C1List
 					if (length > 0)
 						tempTxt = s.Remove(start, length);
 					else
-						tempTxt = s.Substring(0, length);
+						tempTxt = s.Substring(0, start);
 					break;
 
 				case Keys.Shift | Keys.Delete:
