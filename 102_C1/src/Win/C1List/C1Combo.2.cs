@@ -955,7 +955,7 @@ namespace C1.Win.C1List
                     break;
                 case Keys.Delete | Keys.Control:
                     if (sl > 0) nt = ctl.Remove(ss, sl);
-                    else nt = ctl.Substring(0, sl);
+                    else nt = ctl.Substring(0, ss);
                     break;
                 case Keys.Delete | Keys.Shift:
                     // Shift+Delete is predicted with the Backspace rule.

@@ -2453,7 +2453,7 @@ namespace C1.Win.C1List
                     }
                     else
                     {
-                        result = text.Substring(0, length);
+                        result = text.Substring(0, start);
                     }
                     break;
                 // Shift+Delete is treated like a backspace.

@@ -4375,7 +4375,7 @@ namespace C1.Win.C1List
 						}
 						else
 						{
-							newStr = editorStr.Substring(0, selectionLen);
+							newStr = editorStr.Substring(0, selectionStart);
 						}
 					}
 					break;
