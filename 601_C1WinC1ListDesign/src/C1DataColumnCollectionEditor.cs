@@ -88,6 +88,8 @@ namespace C1.Win.C1List.Design
 		{
 			// Set on every OK, so a full layout is requested whenever an owner was recorded.
 			m_dirty = true;
+			if (m_owner == null && m_propGrid.SelectedObject is C1DataColumn)
+				m_owner = ((C1DataColumn)m_propGrid.SelectedObject).m_owner;
 
 			//refresh layout
 			if (m_dirty && m_owner != null)

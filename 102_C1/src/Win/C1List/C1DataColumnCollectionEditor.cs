@@ -12,8 +12,8 @@ namespace C1.Win.C1List
 	class C1DataColumnCollectionEditor : System.ComponentModel.Design.CollectionEditor
 	{
 		/// <summary>
-		/// Captured from the last column offered for removal; stays null if no removal was
-		/// attempted in this session.
+		/// Captured from the last column offered for removal, or from the selected column when
+		/// OK is pressed.
 		/// </summary>
 		private ListBase.Frame frame;
 		private bool _modified;
@@ -63,6 +63,8 @@ namespace C1.Win.C1List
 		{
 			// hard refresh required when new column added
 			_modified = true;
+			if (frame == null && propGrid.SelectedObject is C1DataColumn)
+				frame = ((C1DataColumn)propGrid.SelectedObject).Frame;
 			// _modified is forced true just above, so only a null frame skips marking the layout
 			// as modified.
 			if (_modified && frame!=null)
