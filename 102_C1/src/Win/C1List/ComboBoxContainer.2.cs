@@ -1485,7 +1485,7 @@ namespace C1.Win.C1List
 			// Wheel messages are forwarded only when this test lets them through. The position is
 			// converted from content-control coordinates to this control's coordinates in the same
 			// way as the other mouse messages.
-			if (delta > 1024 || delta < 1024) return;
+			if (delta > 1024 || delta < -1024) return;
 			
 			Point pt = new Point(x, y);
 			Point ptCtl = this.contentCtrl.PointToScreen(pt);
@@ -1568,9 +1568,8 @@ namespace C1.Win.C1List
 				return false;
 
 			// The combo's own CausesValidation is considered only for got-focus messages. The
-			// content control's setting always counts, so a content control must be present
-			// outside design mode.
-			bool needSetFocus = (triggerValidation ? this.CausesValidation : false) || this.contentCtrl.CausesValidation;
+			// content control's setting always counts when a content control is present.
+			bool needSetFocus = (triggerValidation ? this.CausesValidation : false) || (this.contentCtrl != null && this.contentCtrl.CausesValidation);
 				
 			if (needSetFocus)
 				return true;

@@ -2133,7 +2133,7 @@ namespace C1.Win.C1List
 
 			// when NOT assigned, follow the CausesValidation of the One
 			// when assigned, follow both self and the One
-			if ( ( asigned ? CausesValidation : false )  || _contentControl.CausesValidation )
+			if ( ( asigned ? CausesValidation : false )  || (_contentControl != null && _contentControl.CausesValidation) )
 				return true;
 
 			// Otherwise the event is handled here only when the container's active control is this
