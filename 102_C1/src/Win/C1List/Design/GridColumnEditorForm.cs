@@ -706,7 +706,7 @@ namespace C1.Win.C1List.Design
 					SelectedColumnCollection col = new SelectedColumnCollection(_c1List);
 					C1DisplayColumnCollection dispCols = _c1List.Splits[SplitIndex].DisplayColumns;
 					if (dispCols.Count > 0)
-						col.Add(dispCols[0].DataColumn);
+						col.Add(m_vc.DataColumn);
 					return col;
 				}
 			}

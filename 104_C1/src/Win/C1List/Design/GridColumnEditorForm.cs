@@ -696,7 +696,7 @@ namespace C1.Win.C1List.Design
 		}
 
 		/// <summary>
-		/// Falls back to the first display column of the current split when nothing is selected.
+		/// Falls back to the current display column of the current split when nothing is selected.
 		/// The result is empty if that split has no display columns.
 		/// </summary>
 		SelectedColumnCollection GetSelectedCols
@@ -710,7 +710,7 @@ namespace C1.Win.C1List.Design
 
 				C1DisplayColumnCollection vcols = _c1List.Splits[SplitIndex].DisplayColumns;
 				if (vcols.Count > 0)
-					cols.Add(vcols[0].DataColumn);
+					cols.Add(m_vc.DataColumn);
 
 				return cols;
 			}
