@@ -37,7 +37,7 @@ namespace C1.Win.C1List
         {
             foreach (Control c in control.Controls)
             {
-                if (c is IButtonControl)
+                if (c is IButtonControl || c is PropertyGrid)
                 {
                     switch (c.Name)
                     {
