@@ -573,7 +573,8 @@ namespace C1.Win.C1List
         }
 
         /// <summary>
-        /// formatExt null means any format: exactly one provider must match, otherwise this throws.
+        /// formatExt null means any format and the user picks among the providers; otherwise exactly
+        /// one provider must match, or this throws.
         /// The save dialog is shown only when no file name or format was given and the options
         /// dialog is off; with the options dialog on, that dialog picks the file and only the
         /// Export action proceeds.
@@ -587,7 +588,8 @@ namespace C1.Win.C1List
             if (!ReflectedPreviewLoaded())
                 return;
             List<object> exportProviders = ReflectedPreview.GetExportProviders(formatExt);
-            if (exportProviders == null || exportProviders.Count != 1)
+            if (exportProviders == null || exportProviders.Count == 0 ||
+                (formatExt != null && exportProviders.Count != 1))
                 throw new Exception(C1Localizer.GetString("Could not create an export provider"));
             object ep = exportProviders[0];
             if((!_showOptionsDialog) && 

@@ -528,7 +528,8 @@ namespace C1.Win.C1List
 
 		/// <summary>
 		/// Does nothing when there is nothing to print or the preview assembly is unavailable;
-		/// throws when no single export provider matches formatExt.
+		/// throws when no export provider, or several for a given formatExt, match it (with no
+		/// formatExt the user picks among the providers).
 		/// </summary>
 		private void _Export( string formatExt, string outputFileName, ExportParameters exportParameters, int pagesPerDoc = int.MaxValue, int contentPerDoc = int.MaxValue)
 		{
@@ -539,9 +540,10 @@ namespace C1.Win.C1List
                 return;
 
             List<object> exportProviders = ReflectedPreview.GetExportProviders( formatExt );
-            // Exactly one provider must match the extension; zero or several matches are both
-            // treated as a failure, because the export format would be ambiguous.
-            if ( exportProviders == null || exportProviders.Count != 1 )
+            // Exactly one provider must match a given extension; with no extension the save
+            // dialog below lets the user pick among the providers.
+            if ( exportProviders == null || exportProviders.Count == 0 ||
+                ( formatExt != null && exportProviders.Count != 1 ) )
                 throw new Exception(Strings.CouldNotCreateExportProvider);
 			object exportProvider = exportProviders[0];
 
