@@ -265,7 +265,7 @@ namespace C1.Win.C1List
 							return true;
 					}
 					if (vi.Presentation == PresentationEnum.CheckBox && val == "")
-						val = "INDETERMINATE";
+						tval = "INDETERMINATE";
 					vi.Draw(g, tval, r, style);
 					rc = true;
 					return rc;
@@ -321,7 +321,7 @@ namespace C1.Win.C1List
 			{
 				c.r1--;
 			}
-			while (c.r2 < MaxRows && _shouldMerge(str, c.r2 + 1, col))
+			while (c.r2 < MaxRows - 1 && _shouldMerge(str, c.r2 + 1, col))
 			{
 				c.r2++;
 			}
@@ -399,7 +399,13 @@ namespace C1.Win.C1List
 								// column's condition, while the other columns still filter.
 								DateTime.Parse(ds.FilterText);
 							}
-							catch (Exception) {continue;}			// skip invalid filter text
+							catch (Exception)
+							{
+								// skip invalid filter text, together with its separator
+								if (cond.EndsWith(" AND "))
+									cond = cond.Substring(0, cond.Length - 5);
+								continue;
+							}
 							// Other types are inserted as the filter text stands, with no quoting.
 							cond += (ds.DataField + " = #" + ds.FilterText + "#");
 						}

@@ -330,7 +330,7 @@ namespace C1.Win.C1List
 					}
 
 					if (vitems.Presentation == PresentationEnum.CheckBox && val == "")
-						val = "INDETERMINATE";
+						dataval = "INDETERMINATE";
 
 					vitems.Draw(g, dataval, r, style);
 					baseretval = true;
@@ -374,12 +374,12 @@ namespace C1.Win.C1List
 		{
 			// The range grows upward and downward while the neighbouring cells hold the same
 			// string. Upward it stops at the top displayed row. Downward it keeps going while r2
-			// is below MaxRows.
+			// is below the last row.
 			string s = getData(row, m_columns[col]);
 			CellRange cr = new CellRange(row, col);
 			while (cr.r1 > getTopRow() && isMerge(s, cr.r1 - 1, col))
 				cr.r1--;
-			while (cr.r2 < MaxRows && isMerge(s, cr.r2 + 1, col))
+			while (cr.r2 < MaxRows - 1 && isMerge(s, cr.r2 + 1, col))
 				cr.r2++;
 			return cr;
 		}
