@@ -81,6 +81,8 @@ namespace C1.Win.C1List.Util
 				// or Dispose.
 				if (_msgHandler != null)
 					_msgHandler.HandleMsg(ref m);
+			} else {
+				BaseHandler(ref m);
 			}
 		}
 
