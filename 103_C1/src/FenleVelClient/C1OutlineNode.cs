@@ -326,7 +326,7 @@ namespace C1.FenleVelClient
 						return _owner.Owner as C1PrintDocument;
 				}
 				else
-					return topParent.Owner.Owner as C1PrintDocument;
+					return (topParent.Owner != null) ? topParent.Owner.Owner as C1PrintDocument : null;
 			}
 		}
 		#endregion

@@ -1174,7 +1174,7 @@ namespace C1.FenleVelClient
 				}
 				else
 				{
-					return parentNode.Owner.Owner as C1PrintDocument;
+					return (parentNode.Owner != null) ? parentNode.Owner.Owner as C1PrintDocument : null;
 				}
 			}
 		}
