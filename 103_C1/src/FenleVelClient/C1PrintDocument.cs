@@ -653,8 +653,8 @@ namespace C1.FenleVelClient
 		/// </summary>
 		internal static GraphicsHolder CloneMeasurementGraphics()
         {
-			// This rebuilds the shared holder on every call, disposing the previous one.
-			InitMeasurementDevice();
+			// This creates the shared holder only if it does not exist yet.
+			EnsureMeasurementDeviceCreated();
             
 			IntPtr dc;
             lock(typeof(C1PrintDocument))
@@ -689,6 +689,7 @@ namespace C1.FenleVelClient
 				if(s_MeasurementGraphicsHolder != null)
 				{
 					s_MeasurementGraphicsHolder.Dispose();
+					s_MeasurementGraphicsHolder = null;
 				}
 				
 				switch(s_MeasurementDevice)

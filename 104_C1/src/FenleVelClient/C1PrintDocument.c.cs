@@ -513,7 +513,7 @@ namespace C1.FenleVelClient {
         /// printer cannot be opened, a screen holder is returned instead.
         /// </summary>
         internal static GraphicsHolder CloneMeasurementGraphics() {
-            InitMeasurementDevice();
+            EnsureMeasurementDeviceCreated();
             lock (typeof(C1PrintDocument)) {
                 switch (_measurementDevice) {
                     case MeasurementDeviceEnum.Printer: {
@@ -534,10 +534,11 @@ namespace C1.FenleVelClient {
         [SmartAssembly.Attributes.DoNotObfuscate()]
         internal static void InitMeasurementDevice() {
             // The old holder is disposed first and then replaced. If the code below throws, the
-            // static field still refers to the disposed holder.
+            // static field is left null, so the next use creates a new holder.
             lock (typeof(C1PrintDocument)) {
                 if (_measurementGraphics != null) {
                     _measurementGraphics.Dispose();
+                    _measurementGraphics = null;
                 }
 
                 switch (_measurementDevice) {
