@@ -299,7 +299,7 @@ namespace C1.FenleVelClient.NativeSerialization
 			// stream.
 			PathGradientBrush pgb = new PathGradientBrush(new PointF[] { });
 
-			pgb.Blend = (Blend)reader.ReadObject(null, ColorBlendSerializer.Instance, typeof(Blend));
+			pgb.Blend = (Blend)reader.ReadObject(null, BlendSerializer.Instance, typeof(Blend));
 
 			pgb.CenterColor = reader.ReadColor();
 			pgb.CenterPoint = reader.ReadPointF();
@@ -309,6 +309,7 @@ namespace C1.FenleVelClient.NativeSerialization
 			if (ic != null)
 				pgb.InterpolationColors = ic;
 
+			reader.ReadRectangleF();
 			pgb.SurroundColors = reader.ReadColorArray();
 			
 			pgb.Transform = reader.ReadMatrixObject();
