@@ -21,7 +21,7 @@ namespace C1.FenleVelClient
         internal const int c_flgMaxRenderGraphics = c_flgRenderObjectLast << 1;
 
         public RenderImage()
-            : this(null)
+            : this((C1PrintDocument)null)
         {
         }
 
