@@ -814,6 +814,8 @@ namespace C1.FenleVelClient
 			_splitVertBehavior = source._splitVertBehavior;
 			_visibility = source._visibility;
 			_clip = source._clip;
+			_bordersSplitVertMode = source._bordersSplitVertMode;
+			_bordersSplitHorzMode = source._bordersSplitHorzMode;
 
 			if (assignName)
 				this.Name = source.Name;

@@ -666,6 +666,8 @@ namespace C1.FenleVelClient
 			_splitVertBehavior = source._splitVertBehavior;
 			_visibility = source._visibility;
 			_clip = source._clip;
+			_bordersSplitVertMode = source._bordersSplitVertMode;
+			_bordersSplitHorzMode = source._bordersSplitHorzMode;
 			if (assignName)
 				Name = source.Name;
 			_layoutChangeBefore = source._layoutChangeBefore != null ? source._layoutChangeBefore.Clone() : null;
