@@ -67,10 +67,11 @@ namespace C1.FenleVelClient
         protected override void OnSetComplete(int index, Object oldValue, Object newValue)
         {
             base.OnSetComplete(index, oldValue, newValue);
-            // The old item's name is removed after the replacement; the new name was already added
-            // in OnSet.
-            if (_namesTable != null)
-                _namesTable.Remove(((RenderObject) oldValue).Name);
+            // The old item's name is removed after the replacement unless it now maps to the new item;
+            // the new name was already added in OnSet.
+            string oldName = ((RenderObject) oldValue).Name;
+            if (_namesTable != null && _namesTable[oldName] != newValue)
+                _namesTable.Remove(oldName);
         }
 
         protected override void OnSet(int index, object oldValue, object newValue)
@@ -78,7 +79,11 @@ namespace C1.FenleVelClient
             base.OnSet(index, oldValue, newValue);
             // Checked before the set completes so a duplicate name throws and the list is left
             // unchanged.
-            CheckRenderObjectName((RenderObject) newValue, ((RenderObject) newValue).Name);
+            RenderObject newRO = (RenderObject) newValue;
+            if (_namesTable != null && !String.IsNullOrEmpty(newRO.Name) && newRO.Name == ((RenderObject) oldValue).Name)
+                _namesTable[newRO.Name] = newRO;
+            else
+                CheckRenderObjectName(newRO, newRO.Name);
         }
 
         protected override void OnInsert(int index, object value)

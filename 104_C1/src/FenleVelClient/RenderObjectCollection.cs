@@ -80,10 +80,10 @@ namespace C1.FenleVelClient
 		protected override void OnSetComplete(int index, object oldValue, object newValue)
 		{
 			base.OnSetComplete(index, oldValue, newValue);
-			if (_names != null)
+			if (_names != null && _names[((RenderObject)oldValue).Name] != newValue)
 			{
-				// The old item's name is freed after replacement; the new one was registered in
-				// OnSet.
+				// The old item's name is freed after replacement unless it now maps to the new
+				// item; the new one was registered in OnSet.
 				_names.Remove(((RenderObject)oldValue).Name);
 			}
 		}
@@ -91,7 +91,11 @@ namespace C1.FenleVelClient
 		{
 			base.OnSet(index, oldValue, newValue);
 			// Runs before the change so a duplicate name throws and the set is cancelled.
-			CheckRenderObjectName((RenderObject)newValue, ((RenderObject)newValue).Name);
+			RenderObject newRO = (RenderObject)newValue;
+			if (_names != null && !string.IsNullOrEmpty(newRO.Name) && newRO.Name == ((RenderObject)oldValue).Name)
+				_names[newRO.Name] = newRO;
+			else
+				CheckRenderObjectName(newRO, newRO.Name);
 		}
 		protected override void OnInsert(int index, object value)
 		{
