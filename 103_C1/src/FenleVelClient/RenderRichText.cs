@@ -163,6 +163,13 @@ namespace C1.FenleVelClient {
         /// <param name="fileName">The name of the file to load.</param>
         /// <param name="streamType">One of the <see cref="System.Windows.Forms.RichTextBoxStreamType"/> values.</param>
         public void Load(string fileName, System.Windows.Forms.RichTextBoxStreamType streamType) {
+            if (streamType != System.Windows.Forms.RichTextBoxStreamType.RichText) {
+                using (RichTextBox rtb = new RichTextBox()) {
+                    rtb.LoadFile(fileName, streamType);
+                    _rtf = rtb.Rtf;
+                }
+                return;
+            }
            using ( FileStream file = new FileStream( fileName, FileMode.Open, FileAccess.Read, FileShare.Read ) ) {                
                using(StreamReader reader = new StreamReader(file))
                    _rtf = reader.ReadToEnd();
@@ -183,6 +190,14 @@ namespace C1.FenleVelClient {
         /// <param name="stream">The stream from which to load.</param>
         /// <param name="streamType">One of the <see cref="System.Windows.Forms.RichTextBoxStreamType"/> values.</param>
         public void Load(Stream stream, System.Windows.Forms.RichTextBoxStreamType streamType) {
+            if (streamType != System.Windows.Forms.RichTextBoxStreamType.RichText) {
+                using (stream)
+                using (RichTextBox rtb = new RichTextBox()) {
+                    rtb.LoadFile(stream, streamType);
+                    _rtf = rtb.Rtf;
+                }
+                return;
+            }
             using (StreamReader streamReader = new StreamReader(stream))
                 _rtf = streamReader.ReadToEnd();
         }

@@ -1259,13 +1259,20 @@ namespace C1.FenleVelClient
 		/// <param name="streamType"></param>
 		public void Load(string fileName, RichTextBoxStreamType streamType) 
 		{
+			if (streamType != RichTextBoxStreamType.RichText)
+			{
+				using (RichTextBox rtb = new RichTextBox())
+				{
+					rtb.LoadFile(fileName, streamType);
+					m_rtf = rtb.Rtf;
+				}
+				return;
+			}
 			// Opens read-only with shared read access so the file can be loaded while other
 			// readers have it open.
 			using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
-				// The whole file is read as text with the reader's default encoding detection. The
-				// stream type argument is not used: the content is stored as RTF markup whatever
-				// value is passed.
+				// The whole file is read as text with the reader's default encoding detection.
 				using (StreamReader sr = new StreamReader(fs))
 				{
 					m_rtf = sr.ReadToEnd();
@@ -1290,6 +1297,16 @@ namespace C1.FenleVelClient
 		/// <param name="streamType"></param>
 		public void Load(Stream stream, RichTextBoxStreamType streamType) 
 		{
+			if (streamType != RichTextBoxStreamType.RichText)
+			{
+				using (stream)
+				using (RichTextBox rtb = new RichTextBox())
+				{
+					rtb.LoadFile(stream, streamType);
+					m_rtf = rtb.Rtf;
+				}
+				return;
+			}
 			// Disposing the reader also closes the caller's stream, so the stream cannot be used
 			// after this call. Reading starts at the stream's current position.
 			using(StreamReader sr = new StreamReader(stream))
