@@ -1417,10 +1417,9 @@ namespace C1.FenleVelClient.Serialization
               string itemName = null;
               if (typeInfoItem.Aliases != null)
               {
-                // When aliases are registered, every item type must have one. GetAliasByType is
-                // dereferenced directly, so the null fallback below covers only an alias whose
-                // text is null.
-                itemName = typeInfoItem.Aliases.GetAliasByType(collectionItem.GetType()).Alias;
+                // An item type with no registered alias, or an alias whose text is null, falls
+                // back to the type name below.
+                itemName = typeInfoItem.Aliases.GetAliasByType(collectionItem.GetType())?.Alias;
               }
               if (itemName == null)
               {

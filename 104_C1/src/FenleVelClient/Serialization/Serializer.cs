@@ -1595,7 +1595,7 @@ namespace C1.FenleVelClient.Serialization
 						string alias = null;
 
 						if (item.Aliases != null)
-							alias = item.Aliases.GetAliasByType(obj.GetType()).Alias;
+							alias = item.Aliases.GetAliasByType(obj.GetType())?.Alias;
 
 						if (alias == null)
 							alias = GetAlias(obj, C1TypeSerializationEnum.Default);
