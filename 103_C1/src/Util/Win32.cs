@@ -119,11 +119,11 @@ namespace C1.Util.Win
 		/// SW_ERASE, SW_INVALIDATE and SW_SCROLLCHILDREN are ScrollWindowEx flags and overlap the
 		/// SW_ show commands above in value, so the call decides what a given number means.
 		/// </summary>
-		internal const int SW_ERASE = 0x1;
+		internal const int SW_ERASE = 0x4;
 
 		// ScrollWindowEx flags
 		internal const int SW_INVALIDATE = 0x2;
-		internal const int SW_SCROLLCHILDREN = 0x4;
+		internal const int SW_SCROLLCHILDREN = 0x1;
 
 		internal const int SWP_NOSIZE = 0x0001;
 		internal const int SWP_NOMOVE = 0x0002;
