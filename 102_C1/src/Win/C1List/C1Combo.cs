@@ -3626,7 +3626,7 @@ namespace C1.Win.C1List
             Font = (Font)GetAttribute(atts, "Font", Parent != null ? Parent.Font : Font);
             BackColor = (Color)GetAttribute(atts, "BackColor", Parent != null ? Parent.BackColor : BackColor);
             ForeColor = (Color)GetAttribute(atts, "ForeColor", Parent != null ? Parent.ForeColor : ForeColor);
-            Text = value is string ? value as string : value.ToString();
+            Text = value is string ? value as string : (value == null ? string.Empty : value.ToString());
         }
 
         private static object GetAttribute(IDictionary atts, string name, object defaultValue)

@@ -4797,7 +4797,7 @@ namespace C1.Win.C1List
 			ForeColor = (Color)GetAttribute(atts, "ForeColor", Parent != null ? Parent.ForeColor : ForeColor);
 			// The text is assigned last, after font and colors, and goes through the Text setter
 			// so the matching row is selected.
-			Text = value is string ? value as string : value.ToString();
+			Text = value is string ? value as string : (value == null ? string.Empty : value.ToString());
 		}
 
 		private static object GetAttribute(IDictionary atts, string name, object defaultValue)

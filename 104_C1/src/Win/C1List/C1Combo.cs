@@ -4078,7 +4078,7 @@ namespace C1.Win.C1List
             Font = (Font)_GetAttribute(atts, "Font", (Parent != null ? Parent.Font : Font));
 			BackColor = (Color)_GetAttribute(atts, "BackColor", (Parent != null ? Parent.BackColor : BackColor));
 			ForeColor = (Color)_GetAttribute(atts, "ForeColor", (Parent != null ? Parent.ForeColor : ForeColor));
-			Text = value is string ? (string)value : value.ToString();
+			Text = value is string ? (string)value : (value == null ? string.Empty : value.ToString());
 		}
 
 		private static object _GetAttribute(System.Collections.IDictionary atts, string name, object defVal)
