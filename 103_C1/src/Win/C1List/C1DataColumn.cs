@@ -283,9 +283,9 @@ namespace C1.Win.C1List
         }
         public override string ToString()
         {
-            // Fails when no data column is attached, as with a column built only for design
-            // copying.
-            return m_dataCol.ToString();
+            // Falls back to the default text when no data column is attached, as with a column
+            // built only for design copying.
+            return m_dataCol != null ? m_dataCol.ToString() : base.ToString();
         }
         private void _syncStyleEvents()
         {
@@ -459,9 +459,9 @@ namespace C1.Win.C1List
                     // that it can come into view.
                     if (value)
                     {
-                        // Needs m_owner to be non-null; unlike the hide branch, this branch does
-                        // not check for null.
-                        if (DCIdx <= m_owner.getLeftCol())
+                        // Like the hide branch, this branch skips the reset when there is no
+                        // owner.
+                        if (m_owner != null && DCIdx <= m_owner.getLeftCol())
                         {
                             m_owner.m_leftColumn = -1;
                             m_owner.m_owner.NotifyLeftColChange(new SplitEventArgs(m_owner.m_owner.m_splits.IndexOf(m_owner)));
@@ -984,7 +984,7 @@ namespace C1.Win.C1List
         /// <summary>
         /// Returns the name of this column (the header text).
         /// </summary>
-        public string Name { get { return m_dataCol.Caption; } }
+        public string Name { get { return m_dataCol != null ? m_dataCol.Caption : string.Empty; } }
 
     }
 

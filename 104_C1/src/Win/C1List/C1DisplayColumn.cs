@@ -180,9 +180,9 @@ namespace C1.Win.C1List {
 				if (m_visible != value) {
 					if (value) {
 						// Showing a column at or before the current left column resets the left
-						// column so the scroll origin is worked out again; this branch reads
-						// m_owner without a null check.
-						if (DCIdx <= m_owner.getLeftCol())
+						// column so the scroll origin is worked out again; like the hide branch, it
+						// skips this when there is no owner.
+						if ((m_owner != null) && (DCIdx <= m_owner.getLeftCol()))
 						{
 							m_owner.m_leftColumn = -1;
 							m_owner.m_owner.NotifyLeftColChange(new SplitEventArgs(m_owner.m_owner.m_splits.IndexOf(m_owner)));
@@ -966,7 +966,7 @@ namespace C1.Win.C1List {
 		///  Convert a C1DisplayColumn to a String
 		/// </summary>
 		public override string ToString() {
-			return this.m_dataCol.ToString();
+			return this.m_dataCol != null ? this.m_dataCol.ToString() : base.ToString();
 		}
 
 		//
@@ -1066,7 +1066,7 @@ namespace C1.Win.C1List {
 		/// Gets the caption of the associated data column.
 		/// </summary>
 		public string Name {
-			get { return m_dataCol.Caption;}
+			get { return m_dataCol != null ? m_dataCol.Caption : string.Empty;}
 		}
 	}
 
