@@ -150,6 +150,7 @@ namespace C1.Win.C1List
                     ri.Style.ImageAlign.TileVert = true;
                     break;
             }
+            ri.Image = image;
             ri.Width = new Unit(width.ToString());
             ri.Height = new Unit(height.ToString());
             ri.X = new Unit(x.ToString());
