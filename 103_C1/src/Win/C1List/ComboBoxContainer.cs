@@ -799,7 +799,11 @@ namespace C1.Win.C1List
 			if( String.IsNullOrEmpty(ToolTip) )
 			{
 				if( _toolTip != null )
+				{
+					_toolTip.RemoveAll();
+					_toolTip.Dispose();
 					_toolTip = null;
+				}
 			}
 			else
 			{

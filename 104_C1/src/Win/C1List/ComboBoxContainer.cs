@@ -915,10 +915,13 @@ namespace C1.Win.C1List
 
 			if (string.IsNullOrEmpty(ToolTip))
 			{
-				// An empty tooltip drops the ToolTip object; text that was already set on controls
-				// is not cleared here.
+				// An empty tooltip drops the ToolTip object and the text it set on the controls.
 				if (_ttip != null)
+				{
+					_ttip.RemoveAll();
+					_ttip.Dispose();
 					_ttip = null;
+				}
 			}
 			else
 			{
