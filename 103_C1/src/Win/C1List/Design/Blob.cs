@@ -184,9 +184,9 @@ namespace C1.Win.C1List.Design
 			m_owner.m_splits.m_colCount = b.m_splitColCount;
 			m_owner.m_splits.m_rowCount = b.m_splitRowCount;
 			m_owner.m_namedStyles = b.m_namedStyles;
-			// The owner link is set again on the view collection after the swap, so it points at
+			// The owner link is set again on the split collection after the swap, so it points at
 			// this frame.
-			m_owner.m_views.m_owner = m_owner;
+			m_owner.m_splits.m_owner = m_owner;
 			m_owner.m_layout = b.m_layout;
 
 			// default record selector width might change (for example Vista OS)

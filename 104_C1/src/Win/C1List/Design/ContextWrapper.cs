@@ -417,7 +417,7 @@ namespace C1.Win.C1List.Design {
 				m_owner.m_namedStyles = blb.m_namedStyles;
 				// Deserialization creates new splits without their owner, so the back reference
 				// has to be restored.
-				m_owner.m_views.m_owner = m_owner; // splitcollection lost its _owner because new splits created on deserialize
+				m_owner.m_splits.m_owner = m_owner; // splitcollection lost its _owner because new splits created on deserialize
 				m_owner.m_layout = blb.m_layout;
 				if (m_owner.m_recSelWidth == blb.m_defRecSelWidth)
 					m_owner.m_recSelWidth = SystemInformation.VerticalScrollBarWidth;
