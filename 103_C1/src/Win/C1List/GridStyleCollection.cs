@@ -98,6 +98,7 @@ namespace C1.Win.C1List
 				throw new System.ArgumentException("Can not remove built in Style");
 			}
 			this._owner._styleContext.RemoveStyle(style.Name);
+			this._namedStyles.Remove(style.Name);
 			base.RemoveAt(index);
 		}
 	}

@@ -1608,6 +1608,7 @@ namespace C1.Win.C1List
 			if (style._isBuiltIn)
 				throw new ArgumentException("Can not remove built in Style");
 			_owner._styleContext.RemoveStyle(style.Name);
+			_nameStyles.Remove(style.Name);
 			base.RemoveAt(index);
 		}
 	}
