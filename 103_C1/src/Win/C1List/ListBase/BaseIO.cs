@@ -785,7 +785,7 @@ namespace C1.Win.C1List.ListBase
 
 		internal bool OpenFile()
 		{
-			FileOpenResult res = OpenOrCreateForWriteFile(false);
+			FileOpenResult res = CreateForWriteFile(false);
 			if (res != FileOpenResult.Success)
 			{
 				return false;

@@ -12,12 +12,11 @@ namespace C1.Win.C1List.ListBase
         }
 
         /// <summary>
-        /// OpenOrCreate does not truncate, and WriteLine seeks to the end first, so exporting into
-        /// an existing file appends to what is already there.
+        /// Create truncates an existing file, so an export replaces what is already there.
         /// </summary>
         internal bool OpenFile()
         {
-            FileOpenResult openResult = this.OpenOrCreateForWriteFile(false);
+            FileOpenResult openResult = this.CreateForWriteFile(false);
             if (openResult != FileOpenResult.Success)
                 return false;
             this.InitStreamWriter();
