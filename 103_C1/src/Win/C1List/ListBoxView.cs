@@ -100,7 +100,8 @@ namespace C1.Win.C1List
 							oldRow = topRow;
 						else if(_shiftStart < bottomRow)
 							oldRow = bottomRow;
-						HandleMultiExtended(oldRow - 1);
+						if (oldRow > 0)
+							HandleMultiExtended(oldRow - 1);
 					}
 					else
 					{
@@ -169,7 +170,8 @@ namespace C1.Win.C1List
 								oldRow = topRow;
 							else if(_shiftStart < bottomRow)
 								oldRow = bottomRow;						
-						HandleMultiExtended(oldRow + 1);
+						if (oldRow < maxRows - 1)
+							HandleMultiExtended(oldRow + 1);
 						m_currentRow = oldRow;
 					}
 					else
@@ -378,7 +380,8 @@ namespace C1.Win.C1List
 						_shiftStart = newRow;
 				}
 				// SelectRange only adds rows and never removes them, so rows already selected
-				// outside the anchor-to-newRow span stay selected.
+				// are cleared first and only the anchor-to-newRow span stays selected.
+				m_rowSelectionHandler.deSelectRows();
 				SelectRange(_shiftStart, newRow);
 				c1List.FireSelChangeEvent(newRow);
 			}

@@ -107,7 +107,8 @@ namespace C1.Win.C1List
 								newRow = end;
 							}
 						}
-						HandleMultiExtended(newRow - 1);
+						if (newRow > 0)
+							HandleMultiExtended(newRow - 1);
 					}
 					else
 					{
@@ -182,7 +183,8 @@ namespace C1.Win.C1List
 								newRow = end;
 							}
 						}
-						HandleMultiExtended(newRow + 1);
+						if (newRow < mOwnerAsC1EndRow - 1)
+							HandleMultiExtended(newRow + 1);
 						// This keeps the focus row at the moving end, and the next Down continues
 						// from there.
 						m_currentRow = newRow;
@@ -408,6 +410,8 @@ namespace C1.Win.C1List
 						se = newRow;
 					}
 				}
+				// Rows outside the anchor-to-newRow span are cleared first, so the range can shrink.
+				this.m_rowSelectionHandler.deSelectRows();
 				selectRows(se, newRow);
 				// The event is raised after the range is applied and carries the new end row.
 				c1List.FireSelChangeEvent(newRow);
