@@ -156,7 +156,7 @@ namespace C1.Win.C1List
                     // A negative remainder makes it grow.
                     int nRemainder = nTotWidths - m_dataRect.Width;
                     C1DisplayColumn c = m_columns[_getLastColinSubline(subline)];
-                    if (c == null)
+                    if (c == null || c.SubLine != subline)
                         return;
                     int newWidth = c.Width - nRemainder;
                     if (newWidth < 0)

@@ -155,7 +155,7 @@ namespace C1.Win.C1List
 					int delta = subLineWidth - m_dataRect.Width;
 					C1DisplayColumn dc = (C1DisplayColumn) 
 						m_columns[LastVisibleInSubLine(subLine)];
-					if (dc == null)
+					if (dc == null || dc.SubLine != subLine)
 						return;
 					// The last visible column on the sub-line absorbs the remaining difference,
 					// but never goes below zero width.
