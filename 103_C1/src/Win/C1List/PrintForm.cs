@@ -91,6 +91,8 @@ namespace C1.Win.C1List
             if (formClassName == null || formClassName.Length == 0)
             {
                 form = Activator.CreateInstance(GetDefaultPreviewFormType()) as PrintForm;
+                form.Grid = grid;
+                form.Init();
             }
             else
             {

@@ -70,7 +70,11 @@ namespace C1.Win.C1TrueDBGrid
 
 			// A null or empty class name selects the built-in PrintForm.
 			if ( formClassName == null || formClassName.Length == 0 )
+			{
 				previewForm = System.Activator.CreateInstance( GetDefaultPreviewFormType() ) as PrintForm;
+				previewForm.Grid = grid;
+				previewForm.Init();
+			}
 			else
 			{
 				Type formType = FindTypeByName.Find( formClassName );
