@@ -879,16 +879,16 @@ namespace C1.Win.C1List
         /// <param name="maxRows">specifies the maximum grid cell rows to export</param>
         void _export(string formatExt, string outputFileName, ExportParameters exportParameters, int maxCols = int.MaxValue, int maxRows = int.MaxValue)
         {
-            // When no export provider is found, or more than one matches, this throws. So
-            // formatExt must map to exactly one provider. A null format, as passed by Export, only
-            // works when the library gives exactly one provider for it.
+            // When no export provider is found, this throws. The first provider is the default.
+            // With a null format, as passed by Export, the save dialog lets the user pick among
+            // the providers.
             if (!HaveSomethingToPrint)
                 return;
 
             if (!ReflectedPreviewLoaded())
                 return;
             List<object> exportProviders = ReflectedPreview.GetExportProviders(formatExt);
-            if (exportProviders == null || exportProviders.Count != 1)
+            if (exportProviders == null || exportProviders.Count == 0)
                 throw new Exception(C1Localizer.GetString("Could not create an export provider"));
             object theProvider = exportProviders[0]; ;
             // The save file dialog is shown only when the options dialog is off and either the
@@ -1120,10 +1120,10 @@ namespace C1.Win.C1List
             dlg.Exporter = exporter;
             dlg.SetExportDocument = new SetExportDocument(_setExportDocument);
             dlg.OutputFileName = outputfn;
-            // Print and Preview are both preset as the dialog's action. The caller then compares
+            // The requested action is preset as the dialog's action. The caller then compares
             // the returned action with the one it asked for, so a dialog that leaves this value
-            // alone during an Export gives an action that is not Export, and the export stops.
-            dlg.Action = ActionFlags.Print | ActionFlags.Preview;
+            // alone carries on with the requested action.
+            dlg.Action = actionMask;
             dlg.ActionMask = actionMask;
 
             dlg.RowHeight = VarRowHeight;
