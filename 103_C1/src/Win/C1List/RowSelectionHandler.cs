@@ -34,9 +34,11 @@ namespace C1.Win.C1List
 			}
 			else if ((modKeys & Keys.Control) != 0)
 			{  // Don't clear existing selection
-				// Ctrl only adds rows. A row that is already selected is left selected.
+				// Ctrl toggles the row. A row that is already selected is deselected.
 				if (m_selRows.IndexOf(row) == -1)
 					selectRow(row);
+				else
+					deSelectRow(row);
 			}
 			else 
 			{   // Clear Exist Selection and highlight current row

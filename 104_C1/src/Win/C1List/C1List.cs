@@ -158,6 +158,8 @@ namespace C1.Win.C1List
 			{
 				if (m_rows.IndexOf(row) == -1)
 					selectRow(row);
+				else
+					deSelectRow(row);
 			}
 			else
 			{
