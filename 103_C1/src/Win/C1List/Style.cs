@@ -287,9 +287,9 @@ namespace C1.Win.C1List
 
 			// Index 0 is treated as "no image", so an image stored at position 0 of m_propImages
 			// is never restored. Out-of-range indexes are ignored.
-			if(this.m_foreImg != 0 && _owner.m_propImages != null && this.m_foreImg < _owner.m_propImages.Count)
+			if(this.m_foreImg > 0 && _owner.m_propImages != null && this.m_foreImg < _owner.m_propImages.Count)
 				this.ForegroundImage = _owner.m_propImages[this.m_foreImg];
-			if(this.m_backImg != 0 && _owner.m_propImages != null && this.m_backImg < _owner.m_propImages.Count)
+			if(this.m_backImg > 0 && _owner.m_propImages != null && this.m_backImg < _owner.m_propImages.Count)
 				this.BackgroundImage = _owner.m_propImages[this.m_backImg];
 		}
 			
@@ -1213,9 +1213,8 @@ namespace C1.Win.C1List
 			result = null;
 			if (style.GetAttribute(AttributeFlags.CellCondition) != null) 
 			{
-				// This reads this style's condition list even while the recursion is checking a
-				// parent style.
-				ArrayList conditions = (ArrayList)BaseStyle.GetAttribute(AttributeFlags.CellCondition);
+				// This reads the condition list of the style currently being checked.
+				ArrayList conditions = (ArrayList)style.GetAttribute(AttributeFlags.CellCondition);
 
 				if (status == SellaRexFlag.None) 
 				{

@@ -458,7 +458,7 @@ namespace C1.Win.C1List
 
 			if (basestyle.GetAttribute(AttributeFlags.CellCondition) != null)
 			{
-				ArrayList a = (ArrayList)BaseStyle.GetAttribute(AttributeFlags.CellCondition);
+				ArrayList a = (ArrayList)basestyle.GetAttribute(AttributeFlags.CellCondition);
 
 				if (status == SellaRexFlag.Normal)
 				{
