@@ -179,7 +179,7 @@ namespace C1.Win.C1List.Styles
 		/// <returns>the clone</returns>
 		internal BaseStyle Clone()
 		{
-			BaseStyle o = new BaseStyle(_context, this);
+			BaseStyle o = new BaseStyle(_context, _parent);
 			o._atts = (Hashtable)_atts.Clone();
 			// The mask is copied with the table so the clone reports the same own attributes.
 			o._mask = _mask;
