@@ -304,6 +304,8 @@ namespace C1.Win.C1List.Styles
 				// Fills the full rectangle including the border area before the context draws
 				// content.
 				g.FillRectangle(b, r); 
+				if (b != GetAttribute(AttributeFlags.BackColor) && b != SystemBrushes.Control)
+					b.Dispose();
 			}
 			_context.RenderNoBDR(this, g, r, str);
 		}

@@ -303,7 +303,7 @@ namespace C1.Win.C1List.Styles
 			Brush b = (Brush)s.GetAttribute(AttributeFlags.BackColor);
 			int nAlpha = (int)s.GetAttribute(AttributeFlags.Alpha);
 			// This assumes BackColor always holds a SolidBrush, and the cast throws otherwise. A
-			// new brush is created on each call when alpha differs, and it is never disposed here.
+			// new brush is created on each call when alpha differs, and it is disposed after use.
 			if (((SolidBrush)b).Color.A != nAlpha)
 				b = new SolidBrush(Color.FromArgb(nAlpha, ((SolidBrush)b).Color));
 			GradientModeEnum gm = (GradientModeEnum)s.GetAttribute(AttributeFlags.GradientMode);
@@ -312,10 +312,15 @@ namespace C1.Win.C1List.Styles
 				SolidBrush b1 = (SolidBrush)s.GetAttribute(AttributeFlags.BackColor2);
 				if (b1.Color.A != nAlpha)
 					b1 = new SolidBrush(Color.FromArgb(nAlpha, b1.Color));
-				return new LinearGradientBrush(r, ((SolidBrush)b).Color, b1.Color, mapGradientMode(gm))
+				Brush lgb = new LinearGradientBrush(r, ((SolidBrush)b).Color, b1.Color, mapGradientMode(gm))
 				{
 					GammaCorrection = (bool)s.GetAttribute(AttributeFlags.GammaCorrection)
 				};
+				if (b != s.GetAttribute(AttributeFlags.BackColor))
+					b.Dispose();
+				if (b1 != s.GetAttribute(AttributeFlags.BackColor2))
+					b1.Dispose();
+				return lgb;
 			}
 			return b;
 		}
@@ -334,12 +339,14 @@ namespace C1.Win.C1List.Styles
 				{
 					Brush b = GetBrush(s, r);
 					g.FillRectangle(b, r);
+					if (b != s.GetAttribute(AttributeFlags.BackColor) && b != SystemBrushes.Control)
+						b.Dispose();
 				}
 			}
 
 			// then shrink rc by margins...
-			Margins m = (Margins)_baseStyle.GetAttribute(AttributeFlags.Margins);
-			// Margins are read from the base style, not from s, unlike GetContentRectangle.
+			Margins m = (Margins)s.GetAttribute(AttributeFlags.Margins);
+			// Margins are read from s, like GetContentRectangle.
 			r = InnerRect(r, m);
 
 			// now the border...
