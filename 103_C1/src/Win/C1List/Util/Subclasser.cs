@@ -35,6 +35,7 @@ namespace C1.Win.C1List.Util
 		{
 			_msgHandler = null;
 			_hWnd = IntPtr.Zero;
+			ReleaseHandle ();
 		}
 
 		public void Subclass(IntPtr hwnd, IMsgHandler handler)

@@ -23,6 +23,7 @@ namespace C1.Win.C1List.Util
 		{
 			m_pWndHandler = null;
 			hWndSubclass = IntPtr.Zero;
+			ReleaseHandle();
 		}
 
 		public void Subclass(IntPtr hwnd, IMsgHandler handler)
