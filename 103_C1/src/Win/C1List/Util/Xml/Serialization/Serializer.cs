@@ -86,8 +86,10 @@ namespace C1.Win.C1List.Util.Xml.Serialization
 			ms.Flush();
 			ms.Seek(0, SeekOrigin.Begin);
 			// Image.FromStream normally needs its stream kept open for the image's lifetime. This
-			// stream is closed right after loading.
-			Image img = Image.FromStream(ms);
+			// image is copied so that this stream can be closed right after loading.
+			Image loaded = Image.FromStream(ms);
+			Image img = new Bitmap(loaded);
+			loaded.Dispose();
 			ms.Close();
 			return img;
 		}
@@ -499,7 +501,7 @@ namespace C1.Win.C1List.Util.Xml.Serialization
 					itemsTypeConv = o as IMemberTypeEncoder;
 				object[] ats = new object[]{new TypeSerializationAttribute(type_ns)};
 				foreach (object value in (ICollection)o)
-					SerializeType(writer, value, itemsTypeConv != null ? itemsTypeConv.TypeToString(value) : value.GetType().Name, ats, null, null);
+					SerializeType(writer, value, itemsTypeConv != null ? itemsTypeConv.TypeToString(value) : (value != null ? value.GetType().Name : null), ats, null, null);
 				writer.WriteEndElement();
 			}
 		}
@@ -650,12 +652,12 @@ namespace C1.Win.C1List.Util.Xml.Serialization
 						{
 							// An unknown element is skipped by counting depth until its matching
 							// end tag, so the reader stays aligned with the parent.
-							int elevel = 1;
-							while (reader.Read())
+							int elevel = reader.IsEmptyElement ? 0 : 1;
+							while (elevel > 0 && reader.Read())
 							{
 								switch(reader.NodeType)
 								{
-									case XmlNodeType.Element: elevel++; break;
+									case XmlNodeType.Element: if (!reader.IsEmptyElement) elevel++; break;
 									case XmlNodeType.EndElement: elevel--; break;
 								}
 								if (elevel == 0)
