@@ -183,6 +183,10 @@ namespace C1.Win.GaldaZo
 			{
 				SelectedIndex = -1;
 			}
+			else if (_selectedIndex > e.To)
+			{
+				_selectedIndex -= e.To - e.From + 1;
+			}
 		}
 
 		#endregion
@@ -685,7 +689,10 @@ namespace C1.Win.GaldaZo
 
 		private void _bindingSource_PositionChanged(object sender, EventArgs e)
 		{
-			SyncToBindingSourcePosition();
+			if (UseItemsBindingSource)
+			{
+				SyncToBindingSourcePosition();
+			}
 		}
 
 		private void OnUseItemsBindingSourceChanged()

@@ -200,10 +200,13 @@ namespace C1.Win.GaldaZo
                 case NotifyCollectionChangedAction.Remove:
                 case NotifyCollectionChangedAction.Reset:
                     // A removal or reset clears the selection when the selected index falls in the
-                    // removed range. The upper bound is inclusive, so the index one past the
-                    // removed block is cleared as well. For example, removing 2 items at 3 clears
-                    // a selection at 3, 4 or 5.
-                    if ((_selectedIndex == e.OldStartingIndex) ||
+                    // removed range; a selection after a removed block moves up with its item.
+                    if (e.OldItems != null && e.OldStartingIndex >= 0 &&
+                        _selectedIndex >= e.OldStartingIndex + e.OldItems.Count)
+                    {
+                        _selectedIndex -= e.OldItems.Count;
+                    }
+                    else if ((_selectedIndex == e.OldStartingIndex) ||
                         (e.OldItems != null && 
                         _selectedIndex >= e.OldStartingIndex &&
                         _selectedIndex <= e.OldItems.Count + e.OldStartingIndex ))
@@ -834,7 +837,10 @@ namespace C1.Win.GaldaZo
 
         void _bindingSource_PositionChanged(object sender, EventArgs e)
         {
-            SyncToBindingSourcePosition();
+            if (UseItemsBindingSource)
+            {
+                SyncToBindingSourcePosition();
+            }
         }
 
         void OnUseItemsBindingSourceChanged()
