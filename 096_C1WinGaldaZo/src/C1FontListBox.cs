@@ -212,6 +212,8 @@ namespace C1.Win.GaldaZo
 		/// <param name="e">Event arguments.</param>
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
+			if (e.Index < 0)
+				return;
 			Item item = (Item)Items[e.Index];
 
 			Rectangle capRect = Rectangle.Empty;
