@@ -1202,9 +1202,9 @@ namespace C1.Framework
 			byte[] data = item as byte[];
 			if (data != null)
 			{
-				Image img = Style.ImageOf(data);
-				if (img != null)
-					return img.Size;
+				using (Image img = Style.ImageOf(data))
+					if (img != null)
+						return img.Size;
 			}
 
 			Font f = Style.FontOf(ra);
@@ -1393,11 +1393,11 @@ namespace C1.Framework
 						TextRenderer.DrawText(g, s, Style.FontOf(ra), br, Style.ForeColorOf(ra), tfFormat);
 						break;
 					case TextDirection.Up:
-						using (Matrix m = new Matrix())
+						using (Matrix m = g.Transform)
 						{
 							Matrix mOld = g.Transform;
-							// The rotation replaces the current transform while drawing and the
-							// old one is restored afterwards. A 180-degree turn about the centre
+							// The rotation is combined with the current transform while drawing and
+							// the old one is restored afterwards. A 180-degree turn about the centre
 							// keeps the text inside br.
 							m.RotateAt(180.0f, new Point(br.X + br.Width / 2, br.Y + br.Height / 2));	
 							g.Transform = m;
@@ -1425,10 +1425,15 @@ namespace C1.Framework
 
 			if (img != null)
 			{
+				Image src = img;
 				// A greyed copy is made on every paint of a disabled image item.
 				if (!ra.IsEnabled)
 					img = DisabledImage(img);
 				Style.Render(g, img, br, this.ImageScaling, this.ImageAlignment);
+				if (!object.ReferenceEquals(img, src))
+					img.Dispose();
+				if (!object.ReferenceEquals(src, item))
+					src.Dispose();
 				return;
 			}
 			// Fall back for the text based item
@@ -1705,7 +1710,7 @@ namespace C1.Framework
 				}
 				// Without a "BM" marker, headed data is rejected. Data without the marker is
 				// handed to the decoder from offset 0.
-				if ((data[index] != 'B') || (data[index + 1] != 'M'))
+				if (index >= data.Length - 1 || (data[index] != 'B') || (data[index + 1] != 'M'))
 					return null;
 			}
 			try
