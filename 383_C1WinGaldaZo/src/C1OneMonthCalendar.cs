@@ -1398,8 +1398,6 @@ namespace C1.Win.GaldaZo
             {
                 return _calendar == null ? CultureInfo.CurrentCulture.Calendar : _calendar;
             }
-            // Assigning null sends a null reference into OnCalendarChanged, which reads it at
-            // once.
             set
             {
                 _calendar = value;
@@ -1414,9 +1412,9 @@ namespace C1.Win.GaldaZo
         {
             // A month before the new calendar's first supported date is moved to one month after
             // that date. No redraw happens here.
-            if (_calendar.MinSupportedDateTime > _month)
+            if (this.Calendar.MinSupportedDateTime > _month)
             {
-                _month = _calendar.MinSupportedDateTime.AddMonths(1);
+                _month = this.Calendar.MinSupportedDateTime.AddMonths(1);
             }
             if (m_lblMonth != null)
             {

@@ -700,9 +700,9 @@ namespace C1.Win.GaldaZo
 		{
 			// A month earlier than the new calendar's first supported date is moved to one month
 			// after that date.
-			if (_calendar.MinSupportedDateTime > _month)
+			if (this.Calendar.MinSupportedDateTime > _month)
 			{
-				_month = _calendar.MinSupportedDateTime.AddMonths(1);
+				_month = this.Calendar.MinSupportedDateTime.AddMonths(1);
 			}
 			if (m_lblMonth != null)
 			{
