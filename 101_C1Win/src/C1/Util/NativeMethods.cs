@@ -307,7 +307,7 @@ namespace C1.Util
 		{
 			// Reverses PointToIntPtr. The low word becomes X and the high bits, shifted
 			// arithmetically, become Y. 0x00050003 gives (3, 5).
-			return new Point( (int)p & 0xffff, (int)p >> 16);
+			return new Point( unchecked((short)((int)p & 0xffff)), (int)p >> 16);
 		}
 
 		internal static int HiWord( int n )
