@@ -280,6 +280,21 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void CellConditionsOfAParentStyleMatchBehindTheChildsOwn()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            {
+                var a = new Style { BackColor = System.Drawing.Color.Red };
+                var b = new Style { BackColor = System.Drawing.Color.Blue };
+                Call(list.Styles["Normal"], "addRegexCondition", SellaRexFlag.NormalCell, "^A", a);
+                Call(list.EvenRowStyle, "addRegexCondition", SellaRexFlag.NormalCell, "^B", b);
+                Assert.Same(b, Matched(list.EvenRowStyle, SellaRexFlag.NormalCell, "Banana"));
+                Assert.Same(a, Matched(list.EvenRowStyle, SellaRexFlag.NormalCell, "Apple"));
+            }
+        }
+
+        [Fact]
         public void NumberFormatFormatsByNameOrPatternAndMarksValuesThatDoNotConvert()
         {
             Type nf = typeof(C1List).Assembly.GetType("C1.Win.C1List.Util.NumberFormat");
@@ -425,12 +440,110 @@ namespace NetFx.Tests
                 Assert.Equal(System.Drawing.Color.Red.ToArgb(), bmp.GetPixel(5, 5).ToArgb());
             }
         }
+
+        [Fact]
+        public void FilterLeavesOutTextThatIsNoValueOfItsColumnAndReadsDatesInTheUsersCulture()
+        {
+            var t = new System.Data.DataTable("Days");
+            t.Columns.Add("Id", typeof(int));
+            t.Columns.Add("Day", typeof(DateTime));
+            t.Rows.Add(1, new DateTime(2024, 1, 2));
+            t.Rows.Add(2, new DateTime(2024, 2, 1));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            using (var form = new Form())
+            using (var list = BoundList(form, t))
+            {
+                PropertyInfo text = typeof(C1DataColumn).GetProperty("FilterText", BindingFlags.Instance | BindingFlags.NonPublic);
+                Action<string, string> filter = (id, day) =>
+                {
+                    text.SetValue(list.Columns["Id"], id);
+                    text.SetValue(list.Columns["Day"], day);
+                    Call(list.Splits[0], "OnFilterChanged");
+                };
+                try
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                    filter("abc", "");              // no number: no term
+                    Assert.Equal(2, list.ListCount);
+                    filter("", "02.01.2024");        // day first, as the user's culture writes it
+                    Assert.Equal(1, list.ListCount);
+                    Assert.Equal("1", list.GetItemText(0, "Id"));
+                    filter("2", "no date");          // the term left out takes its AND along
+                    Assert.Equal(1, list.ListCount);
+                    Assert.Equal("2", list.GetItemText(0, "Id"));
+                }
+                finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+            }
+        }
+
+        [Fact]
+        public void TranslatedValueItemsPaintADisplayValueThatIsANumber()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            using (var bmp = new System.Drawing.Bitmap(300, 200))
+            {
+                ValueItems vis = list.Columns["Id"].ValueItems;
+                vis.Values.Add(new ValueItem("1", 100));
+                vis.Translate = true;
+                list.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, 300, 200));
+            }
+        }
+
+        [Fact]
+        public void BorderWidthsAndColourSetOnAStyleLeaveItsParentStylesBorderAlone()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            {
+                Style normal = list.Styles["Normal"];
+                normal.Borders.BorderType = BorderTypeEnum.Flat;
+                list.EvenRowStyle.Borders.Left = 5;
+                list.EvenRowStyle.Borders.Color = System.Drawing.Color.Red;
+                Assert.Equal(5, list.EvenRowStyle.Borders.Left);
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), list.EvenRowStyle.Borders.Color.ToArgb());
+                Assert.NotEqual(5, normal.Borders.Left);
+                Assert.NotEqual(System.Drawing.Color.Red.ToArgb(), normal.Borders.Color.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void AStyleRemovedByIndexIsGoneByNameAndItsNameCanBeTakenAgain()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            {
+                // as the style editor adds a custom style: a copy of another, named, then added
+                Func<Style> custom = () =>
+                {
+                    var s = (Style)Activator.CreateInstance(typeof(Style), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { list.Styles["Normal"] }, null);
+                    s.Name = "Mine";
+                    list.Styles.Add(s);
+                    return s;
+                };
+                list.Styles.RemoveAt(list.Styles.IndexOf(custom()));
+                Assert.Null(list.Styles["Mine"]);
+                Style again = custom();
+                Assert.Same(again, list.Styles["Mine"]);
+            }
+        }
+
             [Fact]
         public void PreviewFormIsMadeByClassNameOnlyForAPrintForm()
         {
             MethodInfo create = typeof(PrintForm).GetMethod("CreateInstanceOfPreviewForm", BindingFlags.Static | BindingFlags.NonPublic);
-            using (var form = (PrintForm)create.Invoke(null, new object[] { "", null }))
-                Assert.Equal(typeof(PrintForm), form.GetType());
+            using (var owner = new Form())
+            {
+                // the default form takes its caption from the list's PreviewInfo (which NewList leaves unmade)
+                C1List list = NewList(owner);
+                typeof(C1List).GetField("m_previewSettings", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(list, Activator.CreateInstance(typeof(PrintPreviewWinSettings), true));
+                list.PreviewInfo.Caption = "Fruit preview";
+                using (var form = (PrintForm)create.Invoke(null, new object[] { "", list }))
+                {
+                    Assert.Equal(typeof(PrintForm), form.GetType());
+                    Assert.Equal("Fruit preview", form.Text);
+                }
+            }
             var e = Assert.Throws<TargetInvocationException>(() => create.Invoke(null, new object[] { "System.Windows.Forms.Form", null }));
             Assert.Contains("must inherit from C1.Win.C1List.PrintForm", e.InnerException.Message);
             e = Assert.Throws<TargetInvocationException>(() => create.Invoke(null, new object[] { "No.Such.PreviewForm", null }));
@@ -490,6 +603,38 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ExportToDelimitedFileReplacesAnEarlierExport()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "list137_" + Guid.NewGuid().ToString("N") + ".txt");
+            try
+            {
+                using (var form = new Form())
+                {
+                    C1List list = BoundList(form);
+                    list.ExportToDelimitedFile(file, RowSelectorEnum.AllRows, ",");
+                    list.ExportToDelimitedFile(file, RowSelectorEnum.AllRows, ",");
+                }
+                Assert.Equal(4, System.IO.File.ReadAllLines(file).Length);
+            }
+            finally { System.IO.File.Delete(file); }
+        }
+
+        [Fact]
+        public void OwnerDrawnImagePutsThePictureIntoTheDocument()
+        {
+            object doc = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.C1PrintDocument"), true);
+            var odp = (C1OwnerDrawPrint)Activator.CreateInstance(typeof(C1OwnerDrawPrint), BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { doc }, null);
+            Call(odp, "StartDrawing");
+            using (var bmp = new System.Drawing.Bitmap(12, 7))
+            {
+                odp.RenderDirectImage("1in", 0, bmp, "2in", "1in", BackgroundPictureDrawModeEnum.Stretch);
+                object image = ((System.Collections.IEnumerable)EngineProp(Call(odp, "GetRootObject"), "Children")).Cast<object>().Single();
+                var printed = Assert.IsAssignableFrom<System.Drawing.Image>(EngineProp(image, "Image"));
+                Assert.Equal(bmp.Size, printed.Size);
+            }
+        }
+
+        [Fact]
         public void PrintProgressWindowReportsACancel()
         {
             Type progress = typeof(C1List).Assembly.GetType("C1.Win.C1List.C1PrintProgress");
@@ -520,6 +665,93 @@ namespace NetFx.Tests
 
             object doc = preview.GetMethod("CreatePrintDoc", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             Assert.True(Assert.IsType<C1.FenleVel.C1PrintDocument>(doc)._addNagWatermark);
+        }
+
+        // the combo's base container, made bare (no edit part, no list), as a derived control starts
+        [Fact]
+        public void ComboContainerWithoutAnEditPartTakesALeftClick()
+        {
+            using (var form = new Form())
+            using (var box = new ComboBoxContainer())
+            {
+                form.Controls.Add(box);
+                form.Show();
+                Call(box, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            }
+        }
+
+        [Fact]
+        public void ComboContainerToolTipClearedToEmptyLeavesNoTextOnTheControl()
+        {
+            using (var form = new Form())
+            using (var box = new ComboBoxContainer())
+            {
+                form.Controls.Add(box);
+                box.ToolTip = "Pick a fruit";
+                var tip = (ToolTip)typeof(ComboBoxContainer).GetField("_ttip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                Assert.Equal("Pick a fruit", tip.GetToolTip(box));
+                box.ToolTip = "";
+                Assert.Equal("", tip.GetToolTip(box));
+            }
+        }
+
+        // issue 137: print engine outlines, render objects, rich text and the shared measurement graphics
+        [Fact]
+        public void ChildOfAnOutlineNodeOutsideAnyDocumentHasNoDocument()
+        {
+            Type node = Engine.GetType("C1.FenleVelClient.OutlineNode");
+            object top = Activator.CreateInstance(node, "Top"), child = Activator.CreateInstance(node, "Child");
+            object children = EngineProp(top, "Children");
+            children.GetType().GetMethod("Add", new[] { node }).Invoke(children, new[] { child });
+            Assert.Null(EngineProp(child, "Document"));
+        }
+
+        [Fact]
+        public void ACloneKeepsItsBordersSplitModes()
+        {
+            object ro = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.RenderEmpty"));
+            Type mode = Engine.GetType("C1.FenleVelClient.BordersSplitMode");
+            ro.GetType().GetProperty("BordersSplitVertMode").SetValue(ro, Enum.Parse(mode, "Round"), null);
+            ro.GetType().GetProperty("BordersSplitHorzMode").SetValue(ro, Enum.Parse(mode, "Square"), null);
+            object copy = ro.GetType().GetMethod("Clone", Type.EmptyTypes).Invoke(ro, null);
+            Assert.Equal("Round", EngineProp(copy, "BordersSplitVertMode").ToString());
+            Assert.Equal("Square", EngineProp(copy, "BordersSplitHorzMode").ToString());
+        }
+
+        [Fact]
+        public void AChildReplacedByAnotherOfTheSameNameIsFoundByThatName()
+        {
+            Type empty = Engine.GetType("C1.FenleVelClient.RenderEmpty");
+            object parent = Activator.CreateInstance(empty), first = Activator.CreateInstance(empty), second = Activator.CreateInstance(empty);
+            object children = EngineProp(parent, "Children");
+            children.GetType().GetMethod("Add", new[] { Engine.GetType("C1.FenleVelClient.RenderObject") }).Invoke(children, new[] { first });
+            empty.GetProperty("Name").SetValue(first, "Logo", null);
+            empty.GetProperty("Name").SetValue(second, "Logo", null);
+            children.GetType().GetProperty("Item", new[] { typeof(int) }).SetValue(children, second, new object[] { 0 });
+            Assert.Same(second, children.GetType().GetProperty("Item", new[] { typeof(string) }).GetValue(children, new object[] { "Logo" }));
+        }
+
+        [Fact]
+        public void CloningTheMeasurementGraphicsLeavesTheSharedOneUsable()
+        {
+            Type docType = Engine.GetType("C1.FenleVelClient.C1PrintDocument");
+            var shared = (System.Drawing.Graphics)docType.GetProperty("MeasurementGraphics").GetValue(null, null);
+            using ((IDisposable)docType.GetMethod("CloneMeasurementGraphics", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null)) { }
+            using (var font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10))
+                Assert.True(shared.MeasureString("Total", font).Width > 0);
+        }
+
+        [Fact]
+        public void RichTextLoadedFromAPlainTextFileIsStoredAsRtf()
+        {
+            object rt = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.RenderRichText"));
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, "Plain text");
+            rt.GetType().GetMethod("Load", new[] { typeof(string), typeof(RichTextBoxStreamType) }).Invoke(rt, new object[] { path, RichTextBoxStreamType.PlainText });
+            System.IO.File.Delete(path);
+            string rtf = (string)EngineProp(rt, "Rtf");
+            Assert.StartsWith("{\\rtf", rtf);
+            Assert.Contains("Plain text", rtf);
         }
     }
 }

@@ -117,6 +117,40 @@ namespace NetFx.Tests
             }
         }
 
+        // a bound set in code before the interval joins the collection that gives it its type
+        [Fact]
+        public void PostValidation_ABoundSetBeforeTheIntervalIsAddedIsKept()
+        {
+            using (var host = new Host())
+            {
+                var post = host.NewPostValidation();
+                post.SetItemType(typeof(int), false);
+                var interval = new ValueInterval();
+                interval.MinValue = 5;
+                post.Intervals.Add(interval);
+                Assert.True(post.Validate(7, host.Errors));
+                Assert.False(post.Validate(4, host.Errors));
+            }
+        }
+
+        [Fact]
+        public void MonthCalendar_ANullCalendarFallsBackToTheCulturesCalendar()
+        {
+            using (var calendar = new C1OneMonthCalendar())
+            {
+                calendar.Calendar = null;
+                Assert.IsType(CultureInfo.CurrentCulture.Calendar.GetType(), calendar.Calendar);
+            }
+        }
+
+        // the Heisei era ran from 1989 to April 2019
+        [Fact]
+        public void JapaneseDates_2017IsTheHeiseiErasTwentyNinthYear()
+        {
+            var japanese = new JapaneseFormatProvider(CultureInfo.GetCultureInfo("ja-JP"));
+            Assert.Equal("平成29", japanese.Format("ggy", new DateTime(2017, 1, 1), japanese));
+        }
+
         [Fact]
         public void MonthCalendar_MovesToADateSelectedInAnotherMonthAndKeepsTheFirstWeekWhenLeadingDaysAreShown()
         {
@@ -201,6 +235,18 @@ namespace NetFx.Tests
             }
         }
 
+        // stored text loses the blanks the mask begins with; the space inside the mask is no leading blank
+        [Fact]
+        public void EditMask_StoredTextGetsBackOnlyTheLeadingBlanksOfTheMask()
+        {
+            using (var host = new Host())
+            {
+                var mask = host.Mask;
+                mask.EditMask = "  00 00";
+                Assert.Equal("  12 34", mask.FormatStoredContent("12 34"));
+            }
+        }
+
         [Fact]
         public void NumericInput_GroupsTypedDigitsAndChangesTheSign()
         {
@@ -222,6 +268,25 @@ namespace NetFx.Tests
                 Assert.Equal("-1,234.5", host.Text);
                 // a date type is no number
                 Assert.False(numbers.SetFormat(FormatTypeEnum.StandardNumber, null, typeof(DateTime)));
+            }
+        }
+
+        // the separator typed after "1,2" of "1,234" makes the two digits right of the caret the fraction
+        [Fact]
+        public void NumericInput_TheDecimalSeparatorTypedBetweenGroupedDigitsSplitsTheNumberAtTheCaret()
+        {
+            using (var host = new Host())
+            {
+                var numbers = new NumericInputHelper(host);
+                Assert.True(numbers.SetFormat(FormatTypeEnum.StandardNumber, null, typeof(decimal)));
+                numbers.SetData(0m);
+                host.SelectAll();
+                foreach (char c in "1234")
+                    numbers.OnKeyPress(new KeyPressEventArgs(c));
+                Assert.Equal("1,234", host.Text);
+                host.Select(3, 0);
+                numbers.OnKeyPress(new KeyPressEventArgs('.'));
+                Assert.Equal(12.34m, numbers.GetData());
             }
         }
 
@@ -331,6 +396,21 @@ namespace NetFx.Tests
             }
         }
 
+        // a drop-down item disposed leaves its parent item's list
+        [Fact]
+        public void DropDownItem_DisposedLeavesItsParentsItems()
+        {
+            using (var parent = new DropDownItem())
+            {
+                var child = new DropDownItem();
+                parent.Items.Add(child);
+                parent.Items.Add(new DropDownItem());
+                child.Dispose();
+                Assert.Equal(1, parent.Items.Count);
+                Assert.DoesNotContain(child, parent.Items.Cast<DropDownItem>());
+            }
+        }
+
         [Fact]
         public void VisualStyle_ButtonTakesItsContainersStyleUntilItsOwnIsSet()
         {
@@ -351,6 +431,45 @@ namespace NetFx.Tests
                 ((IVisualStyleHolder)button).ResetVisualStyle();
                 Assert.Equal(VisualStyle.System, button.VisualStyle);
             }
+        }
+
+        // a theme with a border thickness, applied to a label the first time, adds the border to the label's padding
+        [Fact]
+        public void Label_AThemeBorderIsAddedToThePaddingTheFirstTime()
+        {
+            var theme = new C1.Win.C1Themes.C1Theme();
+            C1.Win.C1Themes.ThemeItem item = theme;
+            foreach (string name in new[] { "GaldaZo", "C1Label", "Default", "Border" })
+                item.Children.AddInt(item = new C1.Win.C1Themes.ThemeItem(name));
+            var thickness = new C1.Win.C1Themes.ThicknessProp { Name = "Thickness" };
+            item.Children.AddInt(thickness);
+            thickness.Value = new Padding(3);
+            using (var label = new C1Label(true))
+            {
+                label.Padding = new Padding(2);
+                label.ThemeChanged(theme);
+                Assert.Equal(new Padding(5), ((Control)label).Padding);
+            }
+        }
+
+        // a style whose image strips are not among the resources gives no image instead of throwing
+        [Fact]
+        public void VisualStyleImages_AMissingStripGivesNoImage()
+        {
+            Assert.Null(VisualStyleImages.GetInstance(VisualStyle.Office2010Blue).GetDropDownArrow(DropDownArrowState.Normal));
+            Assert.Null(VisualStyleImageCache.GetInstance(VisualStyle.Office2010Blue).GetDropDownArrowImage(DropDownArrowState.Normal));
+        }
+
+        // the auto-suggest string list answers S_OK (0) for a full batch and S_FALSE (1) once it runs out
+        [Fact]
+        public void StringEnumerator_AnswersOkOnlyForAFullBatch()
+        {
+            var list = new StringEnumeratorCOM();
+            list.SetItems(new[] { "apple", "apricot" });
+            var strings = new string[2];
+            Assert.Equal(0, list.Next(2, strings, IntPtr.Zero));
+            Assert.Equal(new[] { "apple", "apricot" }, strings);
+            Assert.Equal(1, list.Next(1, strings, IntPtr.Zero));
         }
 
         private sealed class StyledPanel : Panel
@@ -831,6 +950,19 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ComboBox_OpensItsListWithImagesAddedWithoutKeys()
+        {
+            var combo = Editor<C1ComboBox>();
+            combo.ItemsImageList = new ImageList();
+            combo.ItemsImageList.Images.Add(new Bitmap(16, 16));
+            combo.ItemsImageList.Images.Add(new Bitmap(16, 16));
+            combo.Items.AddRange(new object[] { "red", "green" });
+            Show(combo);
+            ClickDropDownButton(combo);
+            Assert.Equal(2, All(combo.DropDownForm).OfType<C1.Framework.XView>().Single().Element.Children.Count);
+        }
+
+        [Fact]
         public void DropDown_AClickOutsideItClosesItWithoutChange()
         {
             var combo = Editor<C1ComboBox>();
@@ -892,6 +1024,32 @@ namespace NetFx.Tests
             combo.SelectedIndex = 2;
             combo.Items.Clear();
             Assert.Equal(-1, combo.SelectedIndex);
+        }
+
+        [Fact]
+        public void ComboBox_RemovingItemsBeforeTheSelectionKeepsTheSelectedItem()
+        {
+            var combo = Editor<C1ComboBox>();
+            combo.Items.AddRange(new object[] { "red", "green", "blue", "black" });
+            combo.SelectedIndex = 3;
+            combo.Items.RemoveAt(2);
+            Assert.Equal(2, combo.SelectedIndex);
+            combo.Items.RemoveAt(0);
+            Assert.Equal(1, combo.SelectedIndex);
+            Assert.Equal("black", combo.SelectedItem);
+        }
+
+        [Fact]
+        public void ComboBox_ClearingTheSelectedIndexReportsTheSelectedItemChange()
+        {
+            var combo = Editor<C1ComboBox>();
+            combo.Items.AddRange(new object[] { "red", "green" });
+            combo.SelectedIndex = 1;
+            int changes = 0;
+            combo.SelectedItemChanged += (o, a) => changes++;
+            combo.SelectedIndex = -1;
+            Assert.Null(combo.SelectedItem);
+            Assert.Equal(1, changes);
         }
 
         [Fact]

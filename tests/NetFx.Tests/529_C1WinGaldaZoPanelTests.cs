@@ -115,6 +115,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void Layout_SavesAMaskedBoxsResetOnSpace()
+        {
+            var box = (InputMaskedTextBox)LoadLayout("<inputPanel><maskedTextBox/></inputPanel>")[0];
+            box.ResetOnSpace = false;
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                box.Save(w);
+            Assert.Contains("resetOnSpace=", sb.ToString());
+        }
+
+        [Fact]
         public void Layout_KeepsEveryComponentsOwnSettings()
         {
             var items = LoadLayout("<inputPanel><numericBox text='12' maximum='50'/>" +
