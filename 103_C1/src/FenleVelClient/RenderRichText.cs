@@ -163,16 +163,8 @@ namespace C1.FenleVelClient {
         /// <param name="fileName">The name of the file to load.</param>
         /// <param name="streamType">One of the <see cref="System.Windows.Forms.RichTextBoxStreamType"/> values.</param>
         public void Load(string fileName, System.Windows.Forms.RichTextBoxStreamType streamType) {
-            if (streamType != System.Windows.Forms.RichTextBoxStreamType.RichText) {
-                using (RichTextBox rtb = new RichTextBox()) {
-                    rtb.LoadFile(fileName, streamType);
-                    _rtf = rtb.Rtf;
-                }
-                return;
-            }
            using ( FileStream file = new FileStream( fileName, FileMode.Open, FileAccess.Read, FileShare.Read ) ) {                
-               using(StreamReader reader = new StreamReader(file))
-                   _rtf = reader.ReadToEnd();
+               Load(file, streamType);
             }            
         }
 

@@ -1259,24 +1259,11 @@ namespace C1.FenleVelClient
 		/// <param name="streamType"></param>
 		public void Load(string fileName, RichTextBoxStreamType streamType) 
 		{
-			if (streamType != RichTextBoxStreamType.RichText)
-			{
-				using (RichTextBox rtb = new RichTextBox())
-				{
-					rtb.LoadFile(fileName, streamType);
-					m_rtf = rtb.Rtf;
-				}
-				return;
-			}
 			// Opens read-only with shared read access so the file can be loaded while other
 			// readers have it open.
 			using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
-				// The whole file is read as text with the reader's default encoding detection.
-				using (StreamReader sr = new StreamReader(fs))
-				{
-					m_rtf = sr.ReadToEnd();
-				}
+				Load(fs, streamType);
 			}
 		}
 		
