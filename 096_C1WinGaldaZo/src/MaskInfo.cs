@@ -1335,10 +1335,7 @@ namespace C1.Win.GaldaZo
 				{
 					for (int i = 0; i < maskLen && qualifiedMask[i] == ' '; i++)
 					{
-						if (qualifiedMask[i] == ' ')
-						{
-							storedContent = " " + storedContent;
-						}
+						storedContent = " " + storedContent;
 					}
 				}
 				return GetDisplayText(this.GetContent(storedContent, saveLiterals, saveBlanks, storedEmptyChar), this.suppressed);
