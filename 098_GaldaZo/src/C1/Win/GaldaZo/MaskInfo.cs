@@ -1107,12 +1107,11 @@ namespace C1.Win.GaldaZo {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public string FormatStoredContent(string storedContent) {
 			if (UsesMaskProcessing) {
-				// Leading spaces in the mask are added to the stored content, one per space
-				// anywhere in the mask.
+				// Leading spaces in the mask are added to the stored content, one per leading
+				// space of the mask.
 				if (!IsRegexpActive && m_editMask.TrimStart() != m_editMask && !StringHelper.IsNullOrEmpty(storedContent))
-					for (int i = 0; i < m_length; i++)
-						if (m_editMask[i] == ' ')
-							storedContent = " " + storedContent;
+					for (int i = 0; i < m_length && m_editMask[i] == ' '; i++)
+						storedContent = " " + storedContent;
 				return GetDisplayText(GetContent(storedContent, m_saveLiterals, m_saveBlanks, m_storedEmptyChar), m_suspended);
 			}
 			return storedContent;
