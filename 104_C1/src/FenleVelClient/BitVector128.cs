@@ -61,10 +61,10 @@ namespace C1.FenleVelClient
 
 		public decimal GetValue()
 		{
-			// The value is high plus low times ulong.MaxValue. SetValue splits a value by the same
+			// The value is high plus low times 2^64. SetValue splits a value by the same
 			// base.
 			if (low > 0)
-				return ((decimal)high + ((decimal)low * (decimal)ulong.MaxValue));
+				return ((decimal)high + ((decimal)low * ((decimal)ulong.MaxValue + 1)));
 			else
 				return (decimal)high;
 		}
@@ -73,8 +73,8 @@ namespace C1.FenleVelClient
 		{
 			if (value > (decimal)ulong.MaxValue)
 			{
-				low = (ulong)(value / (decimal)ulong.MaxValue);
-				high = (ulong)(value % (decimal)ulong.MaxValue);
+				low = (ulong)(value / ((decimal)ulong.MaxValue + 1));
+				high = (ulong)(value % ((decimal)ulong.MaxValue + 1));
 			}
 			else
 			{
