@@ -385,7 +385,8 @@ namespace C1.FenleVelClient
         {
             base.NS_Serialize(writer);
 
-            writer.WriteObjectPropIfNotNull((int)c_pidValue, _value, false);
+            if (SerializeValue)
+                writer.WriteObjectPropIfNotNull((int)c_pidValue, _value, false);
             writer.WriteStringPropIfNotEmpty(c_pidDescription, _description);
             // Flags are omitted when equal to c_DefFlags, so changing the default changes how
             // older stored tags load.
