@@ -88,6 +88,7 @@ namespace C1.FenleVelClient
 		internal static string GetTypeName(Type type, bool assemblyQualified)
 		{
 			string assemblyName = null;
+			bool qualifyArguments = assemblyQualified;
 			if (assemblyQualified)
 			{
 				assemblyName = type.Assembly.GetName().Name;
@@ -113,7 +114,7 @@ namespace C1.FenleVelClient
 				foreach (Type typeArgument in type.GetGenericArguments())
 				{
 					sb.Append('[');
-					sb.Append(SerializerBase.GetTypeName(typeArgument, assemblyQualified));
+					sb.Append(SerializerBase.GetTypeName(typeArgument, qualifyArguments));
 					sb.Append(']');
 				}
 				sb.Append(']');

@@ -1388,6 +1388,7 @@ namespace C1.FenleVelClient.Serialization {
 		/// </summary>
 		internal static string GetTypeName(Type type, bool assemblyQualified) {
 			string assemblyName = null;
+			bool qualifyArguments = assemblyQualified;
 			if (assemblyQualified) {
 				assemblyName = type.Assembly.GetName().Name;
 				if (s_SystemAssemblies.ContainsKey(assemblyName.ToLower()))
@@ -1402,7 +1403,7 @@ namespace C1.FenleVelClient.Serialization {
 				Type[] typeArguments = type.GetGenericArguments();
 				foreach (Type typeArgument in typeArguments) {
 					builder.Append('[');
-					builder.Append(GetTypeName(typeArgument, assemblyQualified));
+					builder.Append(GetTypeName(typeArgument, qualifyArguments));
 					builder.Append(']');
 				}
 				builder.Append(']');
