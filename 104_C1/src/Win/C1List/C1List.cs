@@ -192,13 +192,13 @@ namespace C1.Win.C1List
 		{
 			if (m_rows.Count > 0)
 			{
+				m_lastClicked = row;
 				if (m_rows.IndexOf (row) == -1)
 					m_rows.Add(row);
 			}
 			else
 			{
-				// Only the first row selected into an empty set becomes the anchor for Shift
-				// clicks.
+				// The selected row becomes the anchor for Shift clicks.
 				m_lastClicked = row;
 				m_rows.Add(row);
 			}
