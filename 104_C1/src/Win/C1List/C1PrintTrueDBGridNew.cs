@@ -1467,8 +1467,9 @@ namespace C1.Win.C1List
 				    th++;
 				    maxcount--;
                 }
-                else if (_AllColHeaderExist && _printInfo.RepeatColumnHeaders == false)
+                else
                 {
+				    th++;
    				    maxcount--;
                 }
 			}
@@ -1878,7 +1879,7 @@ namespace C1.Win.C1List
 				System.IO.MemoryStream _strim = new System.IO.MemoryStream();
 
 				// The owner-drawn cell is recorded into an EMF+ metafile backed by a memory
-				// stream. The metafile is disposed first so the stream holds the complete image
+				// stream. The recording graphics and then the metafile are disposed first so the stream holds the complete image
 				// before it is reread.
 				System.Drawing.Imaging.Metafile _myImage =
 					new System.Drawing.Imaging.Metafile(_strim, _wdc,
@@ -1894,8 +1895,8 @@ namespace C1.Win.C1List
 					
 				this._grid.NotifyOwnerDrawCellPrint(_args);
 
-				_myImage.Dispose();
 				_pG.Dispose();
+				_myImage.Dispose();
 				
 				_strim.Flush();
 				_strim.Seek(0, System.IO.SeekOrigin.Begin);
@@ -2122,7 +2123,7 @@ namespace C1.Win.C1List
 				_normalWidths[i]	= _cw;
 
 				int curcolwidth	    = (int)(_pageW * _cw._printW / 100.0);
-				int measureheight   = Measure(_cw._cellText, _cw._style.Font, curcolwidth);
+				int measureheight   = convert_value(Measure(_cw._cellText, _cw._style.Font, curcolwidth));
                 if (measureheight > _maxheight) 
 					_maxheight = measureheight;
 			}
