@@ -727,7 +727,7 @@ namespace C1.Win.C1List
 		#region ** FlatStyle
 		[
 		C1Description("ComboBoxContainer.FlatStyle", "Controls the 3D look of the combo box."),
-		DefaultValue(FlatModeEnum.Standard),
+		DefaultValue(FlatModeEnum.System),
 		C1Category("Appearance")
 		]
 		public FlatModeEnum FlatStyle
