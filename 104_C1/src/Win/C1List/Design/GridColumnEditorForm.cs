@@ -898,6 +898,13 @@ namespace C1.Win.C1List.Design
 			}
 		}
 
+		private int SelectedDisplayIndex(int i)
+		{
+			if (_c1List.SelectedCols.Count == 0)
+				return m_col1;
+			return _c1List.Splits[SplitIndex].DisplayColumns.IndexOf(_c1List.SelectedCols[i]);
+		}
+
 		private void HandleButton(System.Windows.Forms.ToolBarButton btn)
 		{
 			// Shift changes the width buttons to reset to 100, and makes the visibility button
@@ -1011,40 +1018,40 @@ namespace C1.Win.C1List.Design
 				// set alignment
 			else if (btn == tbAlignLeft)
 			{
-				// Alignment covers m_nCount adjacent display columns starting at m_col1. For
-				// example, m_col1 = 1 and m_nCount = 2 touches indices 1 and 2.
+				// Alignment covers the m_nCount selected display columns, or the current column
+				// when nothing is selected.
 				for(int i = 0; i < m_nCount; i++)
-					_c1List.Splits[SplitIndex].DisplayColumns[m_col1 + i].Style.HorizontalAlignment = AlignHorzEnum.Near;
+					_c1List.Splits[SplitIndex].DisplayColumns[SelectedDisplayIndex(i)].Style.HorizontalAlignment = AlignHorzEnum.Near;
 			}
 			else if (btn == tbAlignCenter)
 			{
 				for(int i = 0; i < m_nCount; i++)
-					_c1List.Splits[SplitIndex].DisplayColumns[m_col1 + i].Style.HorizontalAlignment = AlignHorzEnum.Center;
+					_c1List.Splits[SplitIndex].DisplayColumns[SelectedDisplayIndex(i)].Style.HorizontalAlignment = AlignHorzEnum.Center;
 			}
 			else if (btn == tbAlignRight)
 			{
 				for(int i = 0; i < m_nCount; i++)
-					_c1List.Splits[SplitIndex].DisplayColumns[m_col1 + i].Style.HorizontalAlignment = AlignHorzEnum.Far;
+					_c1List.Splits[SplitIndex].DisplayColumns[SelectedDisplayIndex(i)].Style.HorizontalAlignment = AlignHorzEnum.Far;
 			}
 			else if (btn == tbAlignJustify)
 			{
 				for(int i = 0; i < m_nCount; i++)
-					_c1List.Splits[SplitIndex].DisplayColumns[m_col1 + i].Style.HorizontalAlignment = AlignHorzEnum.Justify;
+					_c1List.Splits[SplitIndex].DisplayColumns[SelectedDisplayIndex(i)].Style.HorizontalAlignment = AlignHorzEnum.Justify;
 			}
 			else if (btn == tbAlignTop)
 			{
 				for(int i = 0; i < m_nCount; i++)
-					_c1List.Splits[SplitIndex].DisplayColumns[m_col1 + i].Style.VerticalAlignment = AlignVertEnum.Top;
+					_c1List.Splits[SplitIndex].DisplayColumns[SelectedDisplayIndex(i)].Style.VerticalAlignment = AlignVertEnum.Top;
 			}
 			else if (btn == tbAlignMiddle)
 			{
 				for(int i = 0; i < m_nCount; i++)
-					_c1List.Splits[SplitIndex].DisplayColumns[m_col1 + i].Style.VerticalAlignment = AlignVertEnum.Center;
+					_c1List.Splits[SplitIndex].DisplayColumns[SelectedDisplayIndex(i)].Style.VerticalAlignment = AlignVertEnum.Center;
 			}
 			else if (btn == tbAlignBottom)
 			{
 				for(int i = 0; i < m_nCount; i++)
-					_c1List.Splits[SplitIndex].DisplayColumns[m_col1 + i].Style.VerticalAlignment = AlignVertEnum.Bottom;
+					_c1List.Splits[SplitIndex].DisplayColumns[SelectedDisplayIndex(i)].Style.VerticalAlignment = AlignVertEnum.Bottom;
 			}
 				// split views
 			else if (btn == tbVertSplit)
