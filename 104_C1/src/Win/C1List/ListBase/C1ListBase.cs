@@ -2956,9 +2956,13 @@ namespace C1.Win.C1List.ListBase
 			{
 				dc.m_sortDir = dir;
 
-				// None records the direction and returns without raising AfterSort.
+				// None removes the sort from the binding list and raises no AfterSort.
 				if (dir == SortDirEnum.None)
+				{
+					if (this.m_bindingList.IsSorted)
+						this.m_bindingList.RemoveSort();
 					return;
+				}
 
 				if (dir == SortDirEnum.ASC)
 				{	
