@@ -1136,9 +1136,7 @@ namespace C1.Win.C1List.ListBase
 
 		internal void ClearSort()
 		{
-			//clear cached column sizes
-			foreach(View v in m_splits)
-				v.ClearCols ();
+			m_owner.ClearSorts();
 		}
 
 		internal void CalcSpringColumnRatio()

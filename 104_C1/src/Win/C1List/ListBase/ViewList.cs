@@ -1220,10 +1220,7 @@ namespace C1.Win.C1List.ListBase
 		
         internal void ClearSort()
         {
-            foreach(View v in m_splits)
-            {
-                v.ClearCols();
-            }
+            m_owner.ClearSorts();
         }
 		
 		/// <summary>
