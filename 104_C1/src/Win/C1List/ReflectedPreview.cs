@@ -464,6 +464,8 @@ namespace C1.Win.C1List
 				{
 					GetExportProviders();
 				}
+				if (registeredList == null)
+					return string.Empty;
 				for (int i = 0; i < registeredList.Count; i++)
 				{
 					// Each provider adds "Name (*.ext)|*.ext". For two providers the result is
