@@ -36,9 +36,9 @@ namespace C1.Win.C1List.Util
 
 			using( Graphics g = CreateGraphics() )
 			{
-				// Measured with the style argument, so a null style throws here even though the
-				// null check above skips it.
-				SizeF size	= style.GetTextSize( g , text , layout );
+				// Measured with the style argument, or with the control's font when no style is
+				// given.
+				SizeF size	= style != null ? style.GetTextSize( g , text , layout ) : g.MeasureString( text , Font , layout );
 				// Two extra pixels of width keep the ceiling-rounded text from being clipped at
 				// the edge.
 				size.Width += 2;
