@@ -77,7 +77,6 @@ namespace C1.Win.C1List.Util
 		}
 
 		[C1Description("Sets or retrieves the style of the line.")]
-		[DefaultValue(LineStyleEnum.Single)]
 		public LineStyleEnum Style
 		{
 			get

@@ -123,7 +123,6 @@ namespace C1.Win.C1List.Util
 		/// <summary>
 		///  Sets or retrieves the style of the line.
 		/// </summary>
-		[DefaultValue(LineStyleEnum.None)]
         [C1.Win.C1List.Localization.C1Description("GridLines.Style", "Sets or retrieves the style of the line.")]
 		public LineStyleEnum Style
 		{
