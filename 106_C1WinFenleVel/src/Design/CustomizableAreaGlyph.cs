@@ -102,8 +102,8 @@ namespace C1.Win.FenleVel.Design
                     return Point.Empty;
 
                 // The floatie sits at the top-left of the last hit area, or of area 0 when none
-                // was hit.
-                int i = LastArea >= 0 ? LastArea : 0;
+                // was hit or it is no longer among the areas.
+                int i = LastArea >= 0 && LastArea < Areas.Length ? LastArea : 0;
 
                 Point pos = Areas[i].Location;
                 pos = AdornerWindowToScreen(pos);
