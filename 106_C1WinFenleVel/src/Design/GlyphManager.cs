@@ -134,7 +134,8 @@ namespace C1.Win.FenleVel.Design
 			_glyphUnderMouse = value;
 			_tempGlyphUnderMouse = value;
 
-			_toolTip.Text = (_glyphUnderMouse == null) ? string.Empty : _glyphUnderMouse.ToolTipText;
+			if(_toolTip != null)
+				_toolTip.Text = (_glyphUnderMouse == null) ? string.Empty : _glyphUnderMouse.ToolTipText;
 
 			OnGlyphUnderMouseChanged();		
 		}
