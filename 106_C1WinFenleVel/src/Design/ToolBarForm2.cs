@@ -61,7 +61,12 @@ namespace C1.Win.FenleVel.Design
 			// to. Item images are appended after it.
 			m_tree.ImageList = new ImageList();
 			m_tree.ImageList.Images.Add(FenleVelDesignerBase.s_imageNoImage);
-			// Glyph may be null here, in which case the tree is built with no manager.
+			// Glyph may be null here, in which case there is no manager and the tree is left empty.
+			if (Glyph == null)
+			{
+				EndUpdate();
+				return;
+			}
 			ToolBarsNode rootNode = new ToolBarsNode(Glyph != null ? Glyph.Manager : null, _toolBars);
 			rootNode.PopulateChildNodes(m_tree.ImageList);
 			m_tree.Nodes.Add(rootNode);
