@@ -149,7 +149,7 @@ namespace C1.Win.FenleVel
 			{
 				return 0;
 			}
-			// Elements on the same line are ordered by X alone, so a small vertical offset within
+			// Elements on the same line are ordered by X first, so a small vertical offset within
 			// a line does not change the order.
 			if (EmfPageMap.SameLine(_rect, other.Rect))
 			{
@@ -157,6 +157,18 @@ namespace C1.Win.FenleVel
 				if (_rect.X > other.Rect.X)
 				{
 					return 1;
+				}
+				if (_rect.X == other.Rect.X)
+				{
+					if (_rect.Y != other.Rect.Y)
+					{
+						return _rect.Y.CompareTo(other.Rect.Y);
+					}
+					if (_rect.Width != other.Rect.Width)
+					{
+						return _rect.Width.CompareTo(other.Rect.Width);
+					}
+					return _rect.Height.CompareTo(other.Rect.Height);
 				}
 				return -1;
 			}
