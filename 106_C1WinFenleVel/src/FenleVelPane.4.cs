@@ -282,11 +282,21 @@ namespace C1.Win.FenleVel
 		{
 			if (_updateSinglePageDesc(pageIdx))
 			{
-				if (pageIdx >= _visibleRowIdx && pageIdx < _visibleRowIdx + _visibleRowCount)
+				if (_isPageInVisibleRows(pageIdx))
 					Invalidate();
 			}
 			else
 				_updatePreviewLayout(true, false);
+		}
+
+		bool _isPageInVisibleRows(int pageIdx)
+		{
+			var rows = Math.Min(_visibleRowIdx + _visibleRowCount, _pageDescs.GetLength(0));
+			for (int row = _visibleRowIdx; row < rows; ++row)
+				for (int clmn = 0; clmn < _pageDescs.GetLength(1); ++clmn)
+					if (_pageDescs[row, clmn] != null && _pageDescs[row, clmn].PageIdx == pageIdx)
+						return true;
+			return false;
 		}
 
 		float _findTextWidth(out float offset)
