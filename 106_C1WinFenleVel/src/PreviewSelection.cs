@@ -254,6 +254,7 @@ namespace C1.Win.FenleVel
 				if (IsEmpty)
 				{
 					// With nothing selected, resuming starts at the top of the first page.
+					Clear();
 					_start(0, Point.Empty);
 				}
 				else
@@ -433,10 +434,11 @@ namespace C1.Win.FenleVel
 					CharMapElem cme = (CharMapElem)charmap[pos];
 					EmfPageMapElem frag = map.ElemAt(cme.FragIdx);
 					tf.Prefix = frag.Text.Substring(0, cme.CharIdx);
-					// Assumes the match lies within a single element; Substring throws if it runs
-					// past the element's end.
-					tf.Text = frag.Text.Substring(cme.CharIdx, searchTxt.Length);
-					tf.Suffix = frag.Text.Substring(cme.CharIdx + searchTxt.Length);
+					// The match may run past this element's end; Text and Suffix keep to the part
+					// inside the element.
+					int inFragLen = Math.Min(searchTxt.Length, frag.Text.Length - cme.CharIdx);
+					tf.Text = frag.Text.Substring(cme.CharIdx, inFragLen);
+					tf.Suffix = frag.Text.Substring(cme.CharIdx + inFragLen);
 					ret.Add(tf);
 				}
 			}
@@ -490,7 +492,7 @@ namespace C1.Win.FenleVel
 				ArrayList charmap = new ArrayList();
 				int fragFirst = ps.FirstFragIdx(Forward);
 				int fragLast = ps.LastFragIdx(Forward);
-				string line = _makeMappedLine(pg, fragFirst, fragLast, 0, 0, out charIdxInLine, charmap);
+				string line = _makeMappedLine(pg, fragFirst, fragLast, fragFirst, 0, out charIdxInLine, charmap);
 				int[] findPos;
 				int first, last;
 				if (fromSelection && (searchIdx == firstPg))
@@ -500,7 +502,7 @@ namespace C1.Win.FenleVel
 						int firstCharIdx = ps.FirstCharIdx(Forward, map.ElemAt(fragFirst).Text.Length);
 						// Starts one past the current selection's first character so the same
 						// match is not found again.
-						findPos = TextSearchUtil.FindTextInstances(searchTxt, line, firstCharIdx + 1, int.MaxValue, 1, forward, matchCase, wholeWord);
+						findPos = TextSearchUtil.FindTextInstances(searchTxt, line, charIdxInLine + firstCharIdx + 1, int.MaxValue, 1, forward, matchCase, wholeWord);
 					}
 					else
 					{
@@ -943,9 +945,9 @@ namespace C1.Win.FenleVel
 			{
 				EmfPageMap map = pg.GetPageMap(pane.DpiX, pane.DpiY);
 				StartFragIdx = map.ElemCount - 1;
-				// Starts at the last character of the final element; Max keeps 0 when its text is
-				// empty.
-				StartCharIdx = Math.Max(map.ElemAt(map.ElemCount - 1).Text.Length - 1, 0);
+				// Starts just past the last character of the final element, as backward ends are
+				// exclusive; Max keeps 0 when its text is empty.
+				StartCharIdx = Math.Max(map.ElemAt(map.ElemCount - 1).Text.Length, 0);
 				FragCount = map.ElemCount;
 				CharCountInFinalFrag = map.ElemAt(0).Text.Length;
 			}
