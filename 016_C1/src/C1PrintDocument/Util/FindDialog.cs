@@ -226,13 +226,17 @@ namespace C1.C1PrintDocument.Util
 		}
 
 		/// <summary>
-		/// Closing is always cancelled and the form only hidden, so the single form instance
-		/// survives and its recent terms and options persist for the next Show or ShowDialog.
+		/// Closing of a modeless form is cancelled and the form only hidden, and a modal form is
+		/// not disposed on close, so the single form instance survives and its recent terms and
+		/// options persist for the next Show or ShowDialog.
 		/// </summary>
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
 		{
-			e.Cancel = true;
-			this.Hide();
+			if (!this.Modal)
+			{
+				e.Cancel = true;
+				this.Hide();
+			}
 		}
 
 		#endregion // Internal methods
