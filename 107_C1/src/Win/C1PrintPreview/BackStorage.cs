@@ -336,6 +336,7 @@ namespace C1.Win.C1PrintPreview
 						// an image made with Image.FromStream.
 						MemoryStream memoryStream = new MemoryStream();
 						memoryStream.Write(pageContent, 0, pageContent.Length);
+						memoryStream.Seek(0, SeekOrigin.Begin);
 						pageImage = Image.FromStream(memoryStream);
 					}
 
