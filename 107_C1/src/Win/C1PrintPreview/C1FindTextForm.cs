@@ -214,13 +214,18 @@ namespace C1.Win.C1PrintPreview
 		}
 
 		/// <summary>
-		/// Every close, including the title bar button, becomes a hide. The form held by FindDialog
+		/// Every modeless close, including the title bar button, becomes a hide; a modal close ends
+		/// ShowDialog, which also only hides. The form held by FindDialog
 		/// is never disposed this way and keeps its history and options.
 		/// </summary>
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
 		{
-			e.Cancel = true;
-			Hide();
+			base.OnClosing(e);
+			if (!Modal)
+			{
+				e.Cancel = true;
+				Hide();
+			}
 		}
 
 		#region internal access properties
