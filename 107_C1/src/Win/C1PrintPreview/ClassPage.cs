@@ -469,7 +469,11 @@ namespace C1.Win.C1PrintPreview
 			{
 				Rectangle rec = Rectangle.Empty;
 				if (C1.C1PrintDocument.EmfHyperlinksAndAnchorsHelper.GetEmfRecordRect(recordType, data, ref rec))
+				{
 					_curAnchor.Bounds = rec;
+					if (!InnerList.Contains(_curAnchor))
+						AddAnchor(_curAnchor);
+				}
 			}
 			return true;
 		}
