@@ -344,9 +344,9 @@ namespace C1.Win.FenleVel
 			// find the word in the line
 			int wordPos, wordLen;
 			_locateWord(line, lineCharIdx, out wordPos, out wordLen);
-			if (wordLen == 0)
+			if (wordLen == 0 || wordPos > lineCharIdx)
 			{
-				// no word found, probably empty line.
+				// no word found, probably empty line, or the point is between words.
 				return false;
 			}
 

@@ -39,13 +39,13 @@ namespace C1.Win.C1PrintPreview
 			}
 
 			/// <summary>
-			/// Backward spans start at the last character of the last fragment and run back to the
+			/// Backward spans start just after the last character of the last fragment and run back to the
 			/// end of fragment zero, which is fully included.
 			/// </summary>
 			public void InitFromPageReverse(PreviewPage page)
 			{
 				StartFragment = page.bgs.bfy-1;
-                StartChar = Math.Max(page.bgs.kb(page.bgs.bfy - 1).Text.Length - 1, 0);
+                StartChar = page.bgs.kb(page.bgs.bfy - 1).Text.Length;
                 FragmentCount = page.bgs.bfy;
                 EndChar = page.bgs.kb(0).Text.Length;
 			}
@@ -442,7 +442,7 @@ namespace C1.Win.C1PrintPreview
 			int wordStart, wordEnd;
 			FindWord(s, idxInLine, out wordStart, out wordEnd);
 			// A zero length means the point was not on a letter or digit.
-			if (wordEnd == 0)
+			if (wordEnd == 0 || wordStart > idxInLine)
 				return false;
 
             FragmentPosition chStart = (FragmentPosition)charMap[wordStart];
