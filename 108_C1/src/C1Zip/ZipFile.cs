@@ -157,6 +157,7 @@ namespace C1.C1Zip
         /// <param name="fileName">Name of the file to open or create.</param>
         public void OpenFile(string fileName)
         {
+			this.CloseStream();
 			// A missing file is not an error: a new empty archive is written under that name.
 			if (!File.Exists(fileName))
             {
@@ -299,6 +300,7 @@ namespace C1.C1Zip
                 // Cuts off the old central dir and comment; WriteArchive then writes both again
                 // from the stream's current position, which has to be the end of the entry data.
                 stream.SetLength(this.BytesBeforeZip + this.CentralDirOffset);
+                stream.Position = stream.Length;
                 if (comment == null)
                 {
                     comment = string.Empty;

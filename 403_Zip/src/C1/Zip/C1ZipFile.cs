@@ -162,6 +162,7 @@ namespace C1.Zip
 		/// <param name="fileName">Name of the zip file to open.</param>
 		public void Open(string fileName)
 		{
+			_stream = null;
 			_entries.Clear();
 			using (Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
