@@ -222,14 +222,17 @@ namespace C1.TorveRex
 					// Table 0 asks for the whole font file. The null-buffer call returns its size,
 					// and the second call fills the buffer.
 					int size = GetFontData(hdc, 0, 0, null, 0);
-					_fontData = new byte[size];
-					GetFontData(hdc, 0, 0, _fontData, size);
-					_fss = new FontSubSet(this);
-					// A subset that can't be built drops to the non-embedded path, and
-					// IsEmbedAllowed reports false.
-					if (_fss._invalid)
+					if (size > 0)
 					{
-						_fss = null;
+						_fontData = new byte[size];
+						GetFontData(hdc, 0, 0, _fontData, size);
+						_fss = new FontSubSet(this);
+						// A subset that can't be built drops to the non-embedded path, and
+						// IsEmbedAllowed reports false.
+						if (_fss._invalid)
+						{
+							_fss = null;
+						}
 					}
 				}
 
