@@ -264,7 +264,7 @@ namespace C1.TorveRex
 				{
 					halign = StringAlignment.Far;
 				}
-				bool baseline = (textAlign & 24) != 0;
+				bool baseline = (textAlign & 24) == 24;
 
 				// Clipped unrotated text passes its box height as a limit; 0 means no limit.
 				float maxy = (clip && currentFont.Scale() == 0) ? rc.Height : 0;
@@ -522,7 +522,7 @@ namespace C1.TorveRex
 
 		#region transform methods
 		/// <summary>
-		/// Maps to page space, scales and offsets by _trans as [sx, sy, dx, dy], then maps again;
+		/// Maps to page space, then scales and offsets by _trans as [sx, sy, dx, dy];
 		/// with no transform the rectangle is unchanged.
 		/// </summary>
 		internal RectangleF ApplyTransform(RectangleF rc)
@@ -534,7 +534,6 @@ namespace C1.TorveRex
 				rc.Y = rc.Y * _trans[1] + _trans[3];
 				rc.Width *= _trans[0];
 				rc.Height *= _trans[1];
-				rc = _document.DeviceToPage(rc);
 			}
 			return rc;
 		}
