@@ -903,10 +903,10 @@ namespace C1.Util
 
 				for (int i = 1; i < textBytes.Length; i += 2)
 				{
-					// A NUL low byte followed by 0xF0 is a UTF-16 code unit in the U+F000 block,
+					// A high byte of 0xF0 marks a UTF-16 code unit in the U+F000 block,
 					// often used by symbol fonts; the high byte is zeroed so it decodes as the
 					// plain character (0xF041 becomes 0x0041).
-					if (textBytes[i - 1] == 0x0 && textBytes[i] == 0xf0)
+					if (textBytes[i] == 0xf0)
 					{
 						textBytes[i] = 0x0;
 					}
