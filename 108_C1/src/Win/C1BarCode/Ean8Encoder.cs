@@ -36,7 +36,7 @@ namespace C1.Win.C1BarCode
 			rc1.Width = rc.Width * (4 * 6) / 77; 
 			DrawCenteredText(g, s1, font, fontBrush, rc1);
 
-			string s2 = text.Substring(4) + CalculateCheckDigit(text);
+			string s2 = text.Substring(4) + CalculateCheckDigit(text.PadLeft(12, '0'));
 			rc1.X = rc.Width * 41 / 77;
 			DrawCenteredText(g, s2, font, fontBrush, rc1);
 		}

@@ -46,7 +46,7 @@ namespace C1.Win.C1BarCode
 		{
 			if (IsInvalid(text))
 				throw new ArgumentException("Ean8 requires exactly 7 digits.");
-			string digits = text + CalculateCheckDigit(text);
+			string digits = text + CalculateCheckDigit(text.PadLeft(12, '0'));
 
 			DrawBars(g, brush, "101");
 			for (int n = 0; n < 4; n++)
