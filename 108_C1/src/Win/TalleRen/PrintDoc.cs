@@ -218,7 +218,7 @@ namespace C1.Win.TalleRen
 			}
 
 			_currPage = 0;
-			_lastPage = _pages.Count - 1;
+			_lastPage = (_pages == null) ? -1 : _pages.Count - 1;
 
 			// Dialog page numbers are 1-based and _currPage is 0-based; Selection prints only the
 			// single page FromPage.
