@@ -307,6 +307,7 @@ namespace C1.Win.TalleRen
 					ds.Locale = CultureInfo.CurrentCulture;
 					ds.EnforceConstraints = false;
 					ds.ReadXml(conn);
+					_maxRecords = maxRecords;
 					// Selects the table named by the record source; null if the file has no such
 					// table.
 					return ds.Tables[rs];
@@ -343,6 +344,7 @@ namespace C1.Win.TalleRen
 				catch (Exception x)
 				{
 					_exception = x;
+					ds.Tables.Clear();
 				}
 				// Failures are not thrown; the exception is kept for the caller's error message
 				// and null is returned if nothing was filled.
