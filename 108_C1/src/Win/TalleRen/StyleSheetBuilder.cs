@@ -261,8 +261,8 @@ namespace C1.Win.TalleRen
 			if (border)
 			{
 				// A plain box smaller than 1pt in either direction gets no border. A slanted line
-				// keeps a border only when it is at most 20 twips thick in one direction, i.e.
-				// when it is really horizontal or vertical.
+				// keeps a border only when it is no thicker than its line width (at least 20
+				// twips) in one direction, i.e. when it is really horizontal or vertical.
 				switch (field.LineSlant)
 				{
 					case LineSlantEnum.NoLine:
@@ -270,7 +270,7 @@ namespace C1.Win.TalleRen
 						break;
 					case LineSlantEnum.Down:
 					case LineSlantEnum.Up:
-						if (width > 20 && height > 20 ) border = false;
+						if (width > Math.Max(20, field.LineWidth) && height > Math.Max(20, field.LineWidth)) border = false;
 						break;
 				}
 			}
