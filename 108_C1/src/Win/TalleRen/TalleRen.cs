@@ -1806,6 +1806,12 @@ namespace C1.Win.TalleRen
 				}
 				catch
 				{}
+				if (disposeOnExit)
+				{
+					IDisposable disposable = filter as IDisposable;
+					if (disposable != null)
+						disposable.Dispose();
+				}
 			}
 		}
 
