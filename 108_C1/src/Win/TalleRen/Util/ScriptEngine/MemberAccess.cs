@@ -54,7 +54,7 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
             ResolveTarget(out pi, out target);
             // The walk may end on a plain value, such as a method result, which has no property
             // left to read.
-            if (target != null && (target is string || target.GetType().IsValueType))
+            if (pi == null && target != null && (target is string || target.GetType().IsValueType))
                 return target;
 
             if (pi != null)

@@ -619,7 +619,7 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
             // After resolution, obj is the last object reached and pi the final property, if one
             // is still pending.
             ResolveObject(out pi, out obj);
-            if (obj is string || obj.GetType().IsValueType)
+            if (pi == null && (obj is string || obj.GetType().IsValueType))
             {
                 return obj;
             }
