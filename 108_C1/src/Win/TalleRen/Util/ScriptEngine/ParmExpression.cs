@@ -132,7 +132,7 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
                 case TKID.ACOS:
                     return Math.Acos(ParmDbl(0));
                 case TKID.ASC:
-                    return Strings.Asc((string)Parm(0));
+                    return Strings.Asc(ParmStr(0));
                 case TKID.ASIN:
                     return Math.Asin(ParmDbl(0));
                 case TKID.ATN:
