@@ -26,7 +26,7 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
         /// EndIf.
         /// </summary>
         static Regex _rxIf = new Regex(@"(?<stmt>if[ \t]+.*[ \t]+then[ \t]+[^'\n\r]+)[^\n\r]" + 
-            @"*[\n\r]+", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            @"*[\n\r]+", RegexOptions.IgnoreCase);
         static Regex _rxEndIf = new Regex(@"end if", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
         /// <summary>
@@ -1482,15 +1482,15 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
             switch (_token._id)
             {
                 case TKID.ADD:
-                    // The operand must already be a boxed double, because an unboxing cast throws
-                    // for any other type.
-                    return ((double)val);
+                    // The operand is converted to a double with CDbl, so any numeric or logical
+                    // value is accepted.
+                    return (CDbl(val));
                 case TKID.SUB:
-                    return (-(double)val);
+                    return (-CDbl(val));
                 case TKID.NOT:
-                    // Not is a bitwise complement, which needs a boxed int. This keeps VB logic
+                    // Not is a bitwise complement on the value truncated to int. This keeps VB logic
                     // consistent: ~0 is -1 and ~-1 is 0.
-                    return (~(int)val);
+                    return (~(int)CDbl(val));
             }
             throw new ArgumentException("Bad expression.");
         }
