@@ -142,7 +142,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 			string s = _type.ToString() + "." + _id.ToString();
 			if (_type == TKTYPE.LIT || _type == TKTYPE.USER)
 			{
-				s += " (" + _literal.ToString() + ")";
+				s += " (" + Convert.ToString(_literal) + ")";
 			}
 
 			return s;

@@ -101,7 +101,7 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
 			// Only literal and user tokens show their value; other tokens are fully named by type
 			// and id.
 			if (_type == TKTYPE.LIT || _type == TKTYPE.USER)
-				s += " (" + _literal.ToString() + ")";
+				s += " (" + Convert.ToString(_literal) + ")";
 			return s;
 		}
 

@@ -71,7 +71,7 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
 
 		public override string ToString()
 		{
-			return category.ToString() + "." + kind.ToString() + (category == TokenCategory.Literal || category == TokenCategory.Identifier ? " (" + Value.ToString() + ")" : ""); 
+			return category.ToString() + "." + kind.ToString() + (category == TokenCategory.Literal || category == TokenCategory.Identifier ? " (" + Convert.ToString(Value) + ")" : ""); 
 		}
 
 		internal static Hashtable GetOperators()
