@@ -74,8 +74,8 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
 			// compute value
 			switch (token.kind) 
 			{
-				case ScriptToken.Plus: return (double)Convert.ToDouble(val);
-				case ScriptToken.Minus: return -Convert.ToDouble(val);
+				case ScriptToken.Plus: return (double)ToDouble(val);
+				case ScriptToken.Minus: return -ToDouble(val);
 				case ScriptToken.Not: 
 					if (val is bool)
 					{
