@@ -1080,7 +1080,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 			}
 
 			// symbol?
-			if (char.IsLetterOrDigit(c) == false && (c != '.' || _ptr >= _len || char.IsDigit(_expr[_ptr + 1]) == false))
+			if (char.IsLetterOrDigit(c) == false && (c != '.' || _ptr + 1 >= _len || char.IsDigit(_expr[_ptr + 1]) == false))
 			{
 				object entry = _symbolTbl[c];
 				if (entry != null)
@@ -1133,7 +1133,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 								break;
 							}
 							fExponent = fDecimal = true;
-							c = _expr[_ptr + i + 1];
+							c = (_ptr + i + 1 < _len) ? _expr[_ptr + i + 1] : ' ';
 							if (c == '+' || c == '-')
 							{
 								i++;
@@ -1147,7 +1147,12 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 				_ptr += i;
 				_token._type = TKTYPE.LIT;
 				_token._id = TKID.NUMBER;
-				_token._literal = double.Parse(s, NumberStyles.Any, _cinfo);
+				double d;
+				if (!double.TryParse(s, NumberStyles.Any, _cinfo, out d))
+				{
+					Throw();
+				}
+				_token._literal = d;
 				return;
 			}
 

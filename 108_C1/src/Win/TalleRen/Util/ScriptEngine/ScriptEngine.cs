@@ -809,8 +809,8 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
                     {
                         exp = period = true;
 
-                        // skip the sign of the exponent
-                        c = _expr[_ptr + i + 1];
+                        // skip the sign of the exponent (a blank stands in past the end)
+                        c = (_ptr + i + 1 < _len) ? _expr[_ptr + i + 1] : ' ';
                         if (c == '+' || c == '-')
                         {
                             i++;
@@ -827,8 +827,13 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
                 _token._id = TKID.NUMBER;
                 // Numbers are parsed with the invariant culture, so '.' is always the decimal
                 // separator.
-                _token._literal = double.Parse(n, NumberStyles.Any, _cinfo);
+                double d;
                 _lastLiteral = n; // for error msgs...
+                if (!double.TryParse(n, NumberStyles.Any, _cinfo, out d))
+                {
+                    ThrowSyntax();
+                }
+                _token._literal = d;
 
                 // done
                 return;

@@ -958,7 +958,7 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
             {
                 // A '.' followed by a digit is read as the start of a number, such as .5, and not
                 // as the member operator.
-                if (ch != '.' || cchInputPos >= cchInputMax || !Char.IsDigit(input[cchInputPos + 1]))
+                if (ch != '.' || cchInputPos + 1 >= cchInputMax || !Char.IsDigit(input[cchInputPos + 1]))
                 {
                     object symbol;
                     if ((symbol = symbols[ch]) != null)
@@ -1019,9 +1019,9 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
                             // After an exponent a '.' is no longer allowed. For example, in
                             // "1e5.2" the number stops at "1e5".
                             exp_found = dot_found = true;
-                            // Looks one character ahead without a bounds check, so an input ending
-                            // in 'e' would read past the end.
-                            ch = input[cchInputPos + iNext + 1];
+                            // Looks one character ahead. At the end of the input a space stands in
+                            // for the next character.
+                            ch = (cchInputPos + iNext + 1 < cchInputMax) ? input[cchInputPos + iNext + 1] : ' ';
                             if (ch == '+' || ch == '-')
                             {
                                 iNext++;
@@ -1041,7 +1041,12 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
                 // build token
                 token.category = TokenCategory.Literal;
                 token.kind = ScriptToken.Number;
-                token.value = Double.Parse(s, NumberStyles.Any, invariantCulture);
+                double number;
+                if (!Double.TryParse(s, NumberStyles.Any, invariantCulture, out number))
+                {
+                    SyntaxError();
+                }
+                token.value = number;
                 return;
             }
 
