@@ -282,6 +282,10 @@ namespace C1.Win.TalleRen.Util.Styles
 			DisplayEnum d = (DisplayEnum) s.GetAttribute("Display");
 			switch(d)
 			{
+				case DisplayEnum.None:
+					str = null;
+					img = null;
+					break;
 				case DisplayEnum.ImageOnly:
 					str = null;
 					break;
@@ -420,6 +424,10 @@ namespace C1.Win.TalleRen.Util.Styles
 			DisplayEnum d = (DisplayEnum) s.GetAttribute("Display");
 			switch(d)
 			{
+				case DisplayEnum.None:
+					str = null;
+					img = null;
+					break;
 				case DisplayEnum.ImageOnly:
 					str = null;
 					break;
@@ -471,6 +479,7 @@ namespace C1.Win.TalleRen.Util.Styles
 						break;
 					}
 					System.Drawing.Drawing2D.GraphicsState stt = null;
+					Bitmap bmp = null;
 					if(ai != AlignImageEnum.Scale)
 					{
 						if(Rectangle.Intersect(rr, r) != rr)
@@ -478,13 +487,18 @@ namespace C1.Win.TalleRen.Util.Styles
 							if(img is Metafile)
 							{
 								// get rid of classic SetClip(r) clipping GDI+ bugs
-								img = new Bitmap(img);
+								bmp = new Bitmap(img);
+								img = bmp;
 							}
 							stt = g.Save();
 							g.SetClip(r);
 						}
 					}
 					g.DrawImage(img, rr);
+					if(bmp != null)
+					{
+						bmp.Dispose();
+					}
 					if(stt != null)
 					{
 						g.Restore(stt);
@@ -519,7 +533,7 @@ namespace C1.Win.TalleRen.Util.Styles
 					stt = g.Save();
 					mat = new System.Drawing.Drawing2D.Matrix();
 					mat.RotateAt(180, new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
-					g.Transform = mat;
+					g.MultiplyTransform(mat);
 					break;
 				case TextDirEnum.Down:
 					SetFormatFlag(StringFormatFlags.DirectionVertical, true);

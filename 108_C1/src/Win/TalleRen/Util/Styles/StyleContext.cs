@@ -169,6 +169,11 @@ namespace C1.Win.TalleRen.Util.Styles
             FillKind display = (FillKind) style.GetProperty("Display");
             switch (display)
             {
+                case FillKind.None:
+                    text = null;
+                    image = null;
+                    break;
+
                 case FillKind.ImageOnly:
                     text = null;
                     break;
@@ -219,8 +224,7 @@ namespace C1.Win.TalleRen.Util.Styles
             FillKind display = (FillKind) style.GetProperty("Display");
             switch (display)
             {
-                // Unlike MeasureHeight, None drops both text and image here, so only the frame
-                // width is returned.
+                // None drops both text and image, so only the frame width is returned.
                 case FillKind.None:
                     text = null;
                     image = null;
@@ -359,6 +363,11 @@ namespace C1.Win.TalleRen.Util.Styles
                 FillKind display = (FillKind) style.GetProperty("Display");
                 switch (display)
                 {
+                    case FillKind.None:
+                        text = null;
+                        image = null;
+                        break;
+
                     case FillKind.ImageOnly:
                         text = null;
                         break;
@@ -456,14 +465,20 @@ namespace C1.Win.TalleRen.Util.Styles
                     else
                     {
                         // The metafile is turned into a bitmap before drawing through the clip.
+                        Bitmap bitmap = null;
                         if (image is Metafile)
                         {
-                            image = new Bitmap(image);
+                            bitmap = new Bitmap(image);
+                            image = bitmap;
                         }
                         GraphicsState state = graphics.Save();
                         graphics.IntersectClip(bounds);
                         graphics.DrawImage(image, imageRect);
                         graphics.Restore(state);
+                        if (bitmap != null)
+                        {
+                            bitmap.Dispose();
+                        }
                     }
                 }
             }
