@@ -577,7 +577,7 @@ namespace C1.Win.TalleRen.Util.Styles
                         this.SetFormatFlag(StringFormatFlags.DirectionVertical, true);
                         this.SetFormatFlag(StringFormatFlags.DirectionRightToLeft, true);
                         state = graphics.Save();
-                        matrix = new Matrix();
+                        matrix = graphics.Transform;
                         matrix.RotateAt(180f, new Point(bounds.X + (bounds.Width / 2), bounds.Y + (bounds.Height / 2)));
                         graphics.Transform = matrix;
                         break;
