@@ -141,13 +141,13 @@ namespace C1.Win.TalleRen.Util
 			int pct = s.IndexOf('%');
 			if (pct < 0)
 			{
-				return double.Parse(s, NumberStyles.Any, CultureInfo.InvariantCulture);
+				return double.Parse(s, NumberStyles.Any, CultureInfo.CurrentCulture);
 			}
 
 			// remove percentage sign
 			s = s.Substring(0, pct);
 			// For example "50%" parses as 50 and returns 0.5.
-			return double.Parse(s, NumberStyles.Any, CultureInfo.InvariantCulture)/100.0;
+			return double.Parse(s, NumberStyles.Any, CultureInfo.CurrentCulture)/100.0;
 		}
 		/// <summary>
 		/// Compares two objects, handles nulls and DBNulls.
