@@ -22,7 +22,7 @@ namespace C1.Win.TalleRen.Util
                 return false;
 
             // Rules are checked against the current culture's currency symbol and separators,
-            // while ParseNumber parses with the invariant culture.
+            // matching the culture ParseNumber parses with.
             const char chPcts = '%';
             System.Globalization.NumberFormatInfo nfmt = System.Globalization.NumberFormatInfo.CurrentInfo;
             string szCurrency  = nfmt.CurrencySymbol;
@@ -149,10 +149,10 @@ namespace C1.Win.TalleRen.Util
             int k = pszText.IndexOf('%');
             // not a percente
             if( k<0)
-                return double.Parse( pszText, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                return double.Parse( pszText, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture);
             // remove the pcts sign
             pszText = pszText.Substring(0,k);
-            return double.Parse( pszText, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture) / (double)100;
+            return double.Parse( pszText, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture) / (double)100;
         }
         #endregion
 
