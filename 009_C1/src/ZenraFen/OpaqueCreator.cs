@@ -1176,15 +1176,22 @@ namespace C1.ZenraFen
 				using (Graphics g = Graphics.FromImage(bmp))
 				{
 					IntPtr h = g.GetHdc();
-					const float k = 1;
-					MetafileHeader header = mf.GetMetafileHeader();
-					Rectangle rc = header == null || header.Bounds.IsEmpty ? new Rectangle(0, 0, mf.Width, mf.Height) : header.Bounds;
-					RectangleF rcf = new RectangleF(0, 0, mf.Width, mf.Height);
-					using (Graphics gg = Graphics.FromImage(new Metafile(stream, h, rcf, MetafileFrameUnit.Pixel, EmfType.EmfOnly)))
+					try
 					{
-						gg.DrawImage(mf, rc.X * k, rc.Y * k, rc.Width * k, rc.Height * k);
+						const float k = 1;
+						MetafileHeader header = mf.GetMetafileHeader();
+						Rectangle rc = header == null || header.Bounds.IsEmpty ? new Rectangle(0, 0, mf.Width, mf.Height) : header.Bounds;
+						RectangleF rcf = new RectangleF(0, 0, mf.Width, mf.Height);
+						using (Metafile emf = new Metafile(stream, h, rcf, MetafileFrameUnit.Pixel, EmfType.EmfOnly))
+						using (Graphics gg = Graphics.FromImage(emf))
+						{
+							gg.DrawImage(mf, rc.X * k, rc.Y * k, rc.Width * k, rc.Height * k);
+						}
 					}
-					g.ReleaseHdc(h);
+					finally
+					{
+						g.ReleaseHdc(h);
+					}
 				}
 				stream.Flush();
 				buffer = stream.ToArray();

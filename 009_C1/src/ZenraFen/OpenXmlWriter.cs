@@ -3556,12 +3556,19 @@ namespace C1.ZenraFen
                 using (Graphics g = Graphics.FromImage(bmp))
                 {
                     IntPtr hdc = g.GetHdc();
-                    RectangleF rect = new RectangleF(0f, 0f, mf.Width, mf.Height);
-                    using (Graphics gMeta = Graphics.FromImage(new Metafile(ms, hdc, rect, MetafileFrameUnit.Pixel, EmfType.EmfOnly)))
+                    try
                     {
-                        gMeta.DrawImage(mf, 0f, 0f);
+                        RectangleF rect = new RectangleF(0f, 0f, mf.Width, mf.Height);
+                        using (Metafile emf = new Metafile(ms, hdc, rect, MetafileFrameUnit.Pixel, EmfType.EmfOnly))
+                        using (Graphics gMeta = Graphics.FromImage(emf))
+                        {
+                            gMeta.DrawImage(mf, 0f, 0f);
+                        }
                     }
-                    g.ReleaseHdc(hdc);
+                    finally
+                    {
+                        g.ReleaseHdc(hdc);
+                    }
                     ms.Flush();
                 }
                 buffer = ms.ToArray();

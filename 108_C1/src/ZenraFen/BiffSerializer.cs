@@ -132,9 +132,9 @@ namespace C1.ZenraFen
                             // in order in front of the record found by FindInsertIndex.
                             this.records.Insert(index, record);
                             index++;
-                            // Only the first chunk of a DrawingGroup keeps its own type; every
-                            // later chunk, and every chunk after the first of any other type,
-                            // becomes a Continue record.
+                            // The first two chunks of a DrawingGroup keep its own type (as the
+                            // workbook library writes and reads it); every later chunk, and every
+                            // chunk after the first of any other type, becomes a Continue record.
                             if (((data.Length - remaining) > 0) || (type != ColorIndex.DrawingGroup))
                             {
                                 type = ColorIndex.Continue;
@@ -951,15 +951,23 @@ namespace C1.ZenraFen
                 using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
                 {
                     IntPtr hdc = graphics.GetHdc();
-                    RectangleF destRect = new RectangleF(0f, 0f, (float) metafile.Width, (float) metafile.Height);
-                    Metafile image = new Metafile(stream, hdc, destRect, MetafileFrameUnit.Pixel, EmfType.EmfOnly);
-                    using (Graphics graphics2 = Graphics.FromImage(image))
+                    try
                     {
-                        graphics2.DrawImage(metafile, 0f, 0f);
+                        RectangleF destRect = new RectangleF(0f, 0f, (float) metafile.Width, (float) metafile.Height);
+                        using (Metafile image = new Metafile(stream, hdc, destRect, MetafileFrameUnit.Pixel, EmfType.EmfOnly))
+                        {
+                            using (Graphics graphics2 = Graphics.FromImage(image))
+                            {
+                                graphics2.DrawImage(metafile, 0f, 0f);
+                            }
+                        }
                     }
-                    // The device context is given back only after drawing is done, since the new
-                    // metafile was created against it.
-                    graphics.ReleaseHdc(hdc);
+                    finally
+                    {
+                        // The device context is given back only after drawing is done, since the new
+                        // metafile was created against it.
+                        graphics.ReleaseHdc(hdc);
+                    }
                     stream.Flush();
                 }
                 return stream.ToArray();
