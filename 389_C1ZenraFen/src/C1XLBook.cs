@@ -1288,9 +1288,9 @@ namespace C1.ZenraFen
                         using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
                         {
                             StringBuilder sb = new StringBuilder();
-                            // The XML stream is read line by line until it parses. "Unexpected
-                            // ..." errors mean the document is still incomplete. Running out of
-                            // lines, or any other error, drops the map info.
+                            // The XML stream is read line by line until it parses; parse errors
+                            // mean the document is still incomplete. Running out of lines drops
+                            // the map info.
                             while (true)
                             {
                                 string line = reader.ReadLine();
@@ -1304,10 +1304,9 @@ namespace C1.ZenraFen
                                     doc.LoadXml(sb.ToString());
                                     break;
                                 }
-                                catch (XmlException ex)
+                                catch (XmlException)
                                 {
-                                    if (!ex.Message.StartsWith("Unexpected "))
-                                        throw new COMException();
+                                    // incomplete input; read the next line
                                 }
                             }
                             _xmlMapInfo = sb.ToString();

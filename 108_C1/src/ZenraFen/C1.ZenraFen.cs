@@ -228,9 +228,8 @@ namespace C1.ZenraFen
 						{
 							StringBuilder sb = new StringBuilder();
 							// Lines are collected until the text parses as a complete document.
-							// Parse errors starting with "Unexpected " are treated as incomplete
-							// input. Any other error, or the end of the stream, becomes a
-							// COMException, which leaves XmlData null.
+							// Parse errors are treated as incomplete input. The end of the stream
+							// becomes a COMException, which leaves XmlData null.
 							while (true)
 							{
 								string line = reader.ReadLine();
@@ -246,10 +245,9 @@ namespace C1.ZenraFen
 									doc.LoadXml(sb.ToString());
 									break;
 								}
-								catch (XmlException ex)
+								catch (XmlException)
 								{
-									if (!ex.Message.StartsWith("Unexpected "))
-										throw new COMException();
+									// incomplete input; read the next line
 								}
 							}
 							XmlData = sb.ToString();
@@ -598,14 +596,14 @@ namespace C1.ZenraFen
 				while (i < sheet.GetSheets().Count)
 				{
 					GraphicShape r = sheet.GetSheets().GetShape(i);
-					if (r is PictureShape)
+					if (r != null)
 					{
 						Cell data = sheet.FindCell(r.GetRowIndex(), r.GetColumnIndex());
 						if (data != null)
 						{
 							// Shapes that were created from cell values during this save are
 							// removed, so that repeated saves do not add them again.
-							if (data.Value as GraphicShape == r || data.Value as Image == ((PictureShape)r).GetPicture())
+							if (data.Value as GraphicShape == r || (r is PictureShape && data.Value as Image == ((PictureShape)r).GetPicture()))
 							{
 								// then this record is saved as part of cell data; remove from worksheet collection
 								sheet.GetSheets().RemoveShape(r);
