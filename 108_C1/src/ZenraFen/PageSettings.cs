@@ -254,7 +254,6 @@ namespace C1.ZenraFen
                 value = 0;
             }
             this.startPageNumber = (short) value;
-            this.FitToPage(true);
         }
 
         public int Copies()
