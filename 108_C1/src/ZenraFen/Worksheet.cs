@@ -67,7 +67,7 @@ namespace C1.ZenraFen
 
         internal ShapeCollection Sheets = null;
 
-        internal static WorksheetFlags BaseFlags = WorksheetFlags.Frozen;
+        internal static WorksheetFlags BaseFlags = WorksheetFlags.Frozen | WorksheetFlags.ShowGridlinesFlag;
 
 		#region Constructors
         internal Worksheet(Workbook book)
