@@ -769,6 +769,7 @@ namespace C1.ZenraFen
 
             // by default, preserve original number of decimal places
             int lenDec = nfi.NumberDecimalDigits;
+            bool hasDigits = false;
             if (format.StartsWith("c") || format.StartsWith("C")) {
                 lenDec = nfi.CurrencyDecimalDigits;
             }
@@ -779,6 +780,7 @@ namespace C1.ZenraFen
                     lenDec = System.Int32.Parse(format.Substring(1));
                     format = format.Substring(0, 1);
                     isDate = false;
+                    hasDigits = true;
                 } catch { }
             }
 
@@ -819,7 +821,7 @@ namespace C1.ZenraFen
                     case "d":
                     case "D":
                         // For example, "D5" gives "00000"; at least one zero is always written.
-                        return new string('0', Math.Max(1, lenDec));
+                        return new string('0', hasDigits ? Math.Max(1, lenDec) : 1);
                     case "f":
                     case "F":
                         return string.Format("0{0}", digits);

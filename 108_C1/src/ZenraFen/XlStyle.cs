@@ -798,7 +798,7 @@ namespace C1.ZenraFen
 			if (format == null || format.Length == 0)
 			{
 				if (type != typeof(DateTime)) return string.Empty;
-				return "d";
+				format = "d";
 			}
 			// Single letters are read as date patterns only when the type is unknown, object or
 			// DateTime. Otherwise "d" and "f" are numeric.
@@ -807,6 +807,7 @@ namespace C1.ZenraFen
 			DateTimeFormatInfo di = CultureInfo.CurrentCulture.DateTimeFormat;
 
 			int precision = ni.NumberDecimalDigits;
+			bool hasPrecision = false;
 			if (format.StartsWith("c") || format.StartsWith("C")) precision = ni.CurrencyDecimalDigits;
 			// A letter followed by digits, such as "N2", sets the precision and forces numeric
 			// handling. "N2" becomes "#,##0.00" and "D3" becomes "000". If parsing fails, the
@@ -818,6 +819,7 @@ namespace C1.ZenraFen
 					precision = int.Parse(format.Substring(1));
 					format = format.Substring(0, 1);
 					mapping = false;
+					hasPrecision = true;
 				}
 				catch {}
 			}
@@ -854,7 +856,7 @@ namespace C1.ZenraFen
 						return string.Empty; 
 					case "D":
 					case "d":
-						return  new string('0', Math.Max(1, precision));
+						return  new string('0', hasPrecision ? Math.Max(1, precision) : 1);
 					case "F":
 					case "f":
 						return string.Format("0{0}", ed);
