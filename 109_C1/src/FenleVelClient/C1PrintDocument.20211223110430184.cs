@@ -289,7 +289,11 @@ namespace C1.FenleVelClient
                         {
                             return Graphics.FromHwnd(IntPtr.Zero);
                         }
-                        return Graphics.FromHdc(hdc);
+                        C1.Util.Win.a.DeleteDC(hdc);
+                        PrinterSettings printerSettings = new PrinterSettings();
+                        printerSettings.PrinterName = measurementPrinterName;
+                        // Disposing this Graphics also releases its printer device context.
+                        return printerSettings.CreateMeasurementGraphics();
                     }
             }
             // Reached only for a MeasurementDeviceEnum value not handled above.
