@@ -1051,9 +1051,8 @@ namespace C1.FenleVelClient
 		public ParagraphObject this[int index]
 		{
 			get { return (ParagraphObject)InnerList[index]; }
-			// Writes the list directly, so the new item's owner is not set here the way Add sets
-			// it.
-			set { InnerList[index] = value; }
+			// Writes through List, so the checks and set hooks run and the owner is updated.
+			set { List[index] = value; }
 		}
 
 	}

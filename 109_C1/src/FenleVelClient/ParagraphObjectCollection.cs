@@ -261,15 +261,15 @@ namespace C1.FenleVelClient
 		}
 		
 				/// <summary>
-				/// The setter writes InnerList directly, so it skips the OnSet hooks and the owner
-				/// is not updated.
+				/// The setter writes through List, so the validation and OnSet hooks run and the owner
+				/// is updated.
 				/// </summary>
 				public ParagraphObject this[ int index ] {
 			get {
 				return (ParagraphObject)InnerList[ index ];
 			}
 			set {
-				InnerList[ index ] = value;
+				List[ index ] = value;
 			}
 		}
 	}
