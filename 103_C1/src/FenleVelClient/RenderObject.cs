@@ -1454,7 +1454,11 @@ namespace C1.FenleVelClient
 		{
 			if (sender == _children)
 			{
+				RenderObject oldItem = (RenderObject)oldValue;
+				OnChildRemove(oldItem);
+				oldItem.OnParentRemove(this);
 				RenderObject roItem = (RenderObject)newValue;
+				roItem.SetDocument(_document);
 				OnChildAdd(roItem);
 				roItem.OnParentAdd(this);
 			}

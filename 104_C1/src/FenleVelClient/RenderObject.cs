@@ -1265,9 +1265,12 @@ namespace C1.FenleVelClient
 		{
 			if (sender == _children)
 			{
-				// Replacing a child does not set its document or notify the replaced child, unlike
-				// an insert.
+				// As a remove of the replaced child and an insert of the new one.
+				RenderObject oldChild = (RenderObject)oldValue;
+				OnChildRemove(oldChild);
+				oldChild.OnParentRemove(this);
 				RenderObject child = (RenderObject)newValue;
+				child.SetDocument(_document);
 				OnChildAdd(child);
 				child.OnParentAdd(this);
 			}

@@ -472,9 +472,9 @@ namespace C1.FenleVelClient
 			else
 				m_LayoutChangeAfter = null;
 
-			// The style copy is controlled by copyChangePageNumberCounter, not copyStyle;
-			// copyStyle is only forwarded to the children's clones.
-			if (copyChangePageNumberCounter)
+			// The style copy is controlled by copyStyle;
+			// copyStyle is also forwarded to the children's clones.
+			if (copyStyle)
 			{
 				if (whatCopy.m_Style != null)
 					Style.CopyFrom(whatCopy.Style);	// create our own Style anyway
@@ -1098,16 +1098,20 @@ namespace C1.FenleVelClient
 		}
 
 		/// <summary>
-		/// Replacing an item runs OnInsert for the new object and then OnRemoveComplete on it, not
-		/// on the replaced object.
+		/// Replacing an item runs the remove notifications for the replaced object and the insert
+		/// notifications for the new object.
 		/// </summary>
 		void ICollectionOwner.OnSet(object sender, int index, object oldValue, object newValue)
 		{
 			if (sender == m_Children)
 			{
+				RenderObject oldObj = (RenderObject)oldValue;
+				OnRemove(oldObj);
+				oldObj.OnRemoveComplete(this);
 				RenderObject obj = (RenderObject)newValue;
+				obj.SetDocumentRecursive(m_Document);
 				OnInsert(obj);
-				obj.OnRemoveComplete(this);
+				obj.OnInsertComplete(this);
 			}
 		}
 		#endregion
