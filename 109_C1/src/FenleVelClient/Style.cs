@@ -1535,11 +1535,11 @@ namespace C1.FenleVelClient
 				return null; 
 			}
 			// The first assignment creates a link owned by this style. A link inherited from a
-			// parent is updated in place, which changes the parent's image as well.
+			// parent is left untouched, and this style gets its own link instead.
 			// BackgroundImageName behaves the same way.
 			set 
 			{
-				DictionaryImageLink backImage = (DictionaryImageLink) this.value( Index_BackgroundImage );
+				DictionaryImageLink backImage = (DictionaryImageLink) this.optionalValue( Index_BackgroundImage, null );
 				if(backImage == null)
 				{
 					backImage = new DictionaryImageLink( this );
@@ -1559,7 +1559,7 @@ namespace C1.FenleVelClient
 			}
 			set 
 			{
-				DictionaryImageLink backImage = (DictionaryImageLink) this.value( Index_BackgroundImage );
+				DictionaryImageLink backImage = (DictionaryImageLink) this.optionalValue( Index_BackgroundImage, null );
 				if(backImage == null)
 				{
 					backImage = new DictionaryImageLink( this );
