@@ -238,14 +238,14 @@ namespace C1.FenleVelClient
 		}
 
 		/// <summary>
-		/// Position must lie within the current Count, so this cannot append past the end. Vectors
+		/// Position must lie within the current Count or equal it, which appends at the end. Vectors
 		/// at or after the position shift up by count. Cells, groups and user cell groups shift by
 		/// the same amount.
 		/// </summary>
 		public void Insert(int position, int count)
 		{
 			int total = Count;
-			if (position < 0 || position >= total)
+			if (position < 0 || position > total)
 			{
 				throw new ArgumentException();
 			}

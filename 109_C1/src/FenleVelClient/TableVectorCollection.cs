@@ -188,8 +188,8 @@ namespace C1.FenleVelClient
         public void InsertRange(int ordinal, int range)
         {
             int count = Count;
-            // Inserting at or past Count throws, so this cannot append at the end.
-            if (ordinal < 0 || ordinal >= count)
+            // Inserting past Count throws; inserting at Count appends at the end.
+            if (ordinal < 0 || ordinal > count)
             {
                 throw new ArgumentException();
             }
