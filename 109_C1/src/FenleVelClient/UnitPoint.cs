@@ -48,7 +48,7 @@ namespace C1.FenleVelClient
 		{
 			// Doubled braces print literal braces, so the text reads {X=..., Y=...}. This form is
 			// for display only; the type converter writes the plain comma form that Parse reads.
-			return string.Format( "{{X={0}, Y={1}}", X.ToString(), Y.ToString() );
+			return string.Format( "{{X={0}, Y={1}}}", X.ToString(), Y.ToString() );
 		}
 
 		/// <summary>
