@@ -91,7 +91,7 @@ namespace C1.Win.FenleVel
                 if (printDialog.PrinterSettings.FromPage == 0)
                     printDialog.PrinterSettings.FromPage = printDialog.PrinterSettings.MinimumPage;
                 else
-                    printDialog.PrinterSettings.FromPage = Math.Max(printDialog.PrinterSettings.FromPage, printDialog.PrinterSettings.MinimumPage);
+                    printDialog.PrinterSettings.FromPage = Math.Max(Math.Min(printDialog.PrinterSettings.FromPage, printDialog.PrinterSettings.MaximumPage), printDialog.PrinterSettings.MinimumPage);
                 if (printDialog.PrinterSettings.ToPage == 0)
                     printDialog.PrinterSettings.ToPage = printDialog.PrinterSettings.MaximumPage;
                 else
