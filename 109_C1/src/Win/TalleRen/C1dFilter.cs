@@ -334,8 +334,8 @@ namespace C1.Win.TalleRen
 		}
 
 		/// <summary>
-		/// Writes the document once. It is called from Dispose as well, so disposing after an
-		/// explicit EndReport writes the output again.
+		/// Writes the document once. It is called from Dispose as well, unless the report was
+		/// never started or has already ended.
 		/// </summary>
 		public override void EndReport()
 		{
@@ -384,9 +384,10 @@ namespace C1.Win.TalleRen
 
             sw.Flush();
             stream.Close();
-            // The output is rewound so the file copy below reads it from the start. A caller's
-            // stream is also left positioned at its beginning.
-            s.Seek(0, SeekOrigin.Begin);
+            // The output is rewound so the file copy below reads it from the start. A seekable
+            // caller's stream is also left positioned at its beginning.
+            if (s.CanSeek)
+                s.Seek(0, SeekOrigin.Begin);
 			
             // A file is written only when the filter was built with a file name. With a stream,
             // fileName stays empty and only the stream gets the data.
@@ -405,6 +406,7 @@ namespace C1.Win.TalleRen
             {
                 s.Close();
             }
+            this.document = null;
         }
 
 		/// <summary>
@@ -512,7 +514,8 @@ namespace C1.Win.TalleRen
 
 		public override void Dispose()
 		{
-            this.EndReport();
+            if (this.document != null)
+                this.EndReport();
 		}
 
 		#endregion
