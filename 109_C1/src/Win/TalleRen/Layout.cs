@@ -943,13 +943,11 @@ namespace C1.Win.TalleRen
 					if (m_printerPaperSize == PaperKind.Custom && CustomHeight > 0 && CustomWidth > 0)
 					{
 						// Twips to hundredths of an inch for PaperSize. For example, 12240 / 1440
-						// * 100 = 850. Width and height are swapped when the page settings are
-						// landscape.
+						// * 100 = 850. Bounds already reflect a landscape setting, so the size is
+						// given unrotated.
 						double w = CustomWidth / KTwip * 100;
 						double h = CustomHeight / KTwip * 100;
-						pageSettings.PaperSize = pageSettings.Landscape
-							? new System.Drawing.Printing.PaperSize("Custom", (int)h, (int)w)
-							: new System.Drawing.Printing.PaperSize("Custom", (int)w, (int)h);
+						pageSettings.PaperSize = new System.Drawing.Printing.PaperSize("Custom", (int)w, (int)h);
 					}
 
 					Rectangle bounds = pageSettings.Bounds;
@@ -1173,7 +1171,7 @@ namespace C1.Win.TalleRen
 			// is not subtracted when PageFooter suppresses it.
 			double available = m_pageHeight - m_marginBottom - m_ExportExtraTopMargin;
 			Section footer = prtReport.GetSection(SectionTypeEnum.PageFooter, false);
-			if (nPage == 1)
+			if (nPage == 1 && prtReport.GetSection(SectionTypeEnum.Header, false) != null)
 			{
 				if (PageFooter == HdrFtrEnum.NotWithReportHdr || PageFooter == HdrFtrEnum.NotWithReportHdrFtr)
 					footer = null;
