@@ -88,6 +88,12 @@ namespace C1.Win.TalleRen
 							}
 						}
 					}
+					if (lastbreak >= 0 && lastbreak + 1 < text.Length)
+					{
+						AddTextSingle(f, x, y, text.Substring(0, lastbreak));
+						return h + 
+							AddTextInternal(f, x, y+h, text.Substring(lastbreak+1));
+					}
 					AddTextSingle(f, x, y, text);
 					return h;
 				}
