@@ -792,9 +792,7 @@ namespace C1.Win.TalleRen
 		{
 			Layout layout = this.parentReport.GetRootLayout();
 			Rectangle rcResult = Rectangle.Empty;
-			// Despite their names, zy is used as the X value and zFooter as the Y value, in
-			// inches, before conversion to device points.
-			rcResult.Location = new Point((int)zy, (int)zFooter);
+			rcResult.Location = new Point((int)layout.cx, (int)zy);
 			rcResult.Width = (int)layout.cxMaxPrintableArea;
 			rcResult.Height = (int)this.renderHeight;
 

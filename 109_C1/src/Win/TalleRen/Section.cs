@@ -832,7 +832,7 @@ namespace C1.Win.TalleRen
 		{
 			Layout layout = this.cParent.GetLayout();
 			Rectangle r = Rectangle.Empty;
-			r.Location = new Point((int)y, (int)bottom);
+			r.Location = new Point(0, (int)y);
 			r.Width = (int)layout.dPageWidth;
 			r.Height = (int)dResizedHeight;
 			if (layout.Columns > 1)
