@@ -270,6 +270,13 @@ namespace C1.Win.TalleRen
                         }
                     }
 
+                    // trailing word overflows, break at the last separator that fits
+                    if (brk >= 0 && brk + 1 < text.Length)
+                    {
+                        AddString(field, x, y, text.Substring(0, brk));
+                        return lineHgt + AddLine(field, x, y + lineHgt, text.Substring(brk + 1));
+                    }
+
                     // nothing found, just output whole thing
                     AddString(field, x, y, text);
                     // Text with no separator is never split, even if wider than the field.
