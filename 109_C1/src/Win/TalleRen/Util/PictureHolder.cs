@@ -276,7 +276,13 @@ namespace C1.Win.TalleRen.Util
         using ( WebResponse resp = wr.GetResponse() )
         using ( Stream s = resp.GetResponseStream() )
         {
-          image = Image.FromStream( s );
+          MemoryStream ms = new MemoryStream();
+          byte[] buf = new byte[0x4000];
+          int n;
+          while ( ( n = s.Read( buf, 0, buf.Length ) ) > 0 )
+            ms.Write( buf, 0, n );
+          ms.Position = 0;
+          image = Image.FromStream( ms );
           s.Close();
           return true;
         }
@@ -396,7 +402,7 @@ namespace C1.Win.TalleRen.Util
     internal static void SetReportFile( string fileName )
     {
       fullFileName = Path.GetDirectoryName( fileName );
-      if ( fullFileName != null )
+      if ( fullFileName != null && fullFileName.Length > 0 )
       {
         // A trailing slash is added and backslashes are turned into slashes, so a relative name
         // can simply be appended.
