@@ -102,6 +102,7 @@ namespace C1.Win.ElteRo
         public bool Delete()
         {
             if (!CanCut) return false;
+            _owner.SaveUndoState();
             _owner.DeleteSelection();
             // Listeners are notified only after the selection has been deleted, so they see the
             // emptied state.
