@@ -394,6 +394,7 @@ namespace C1.Win.ElteRo.Util
 					_redraw = value;
 					if (_redraw)
 					{
+						_clientSize = Size.Empty;
 						ScrollSize = _scrollSize;
 						ScrollPosition = _scrollPos;
 						Invalidate();
