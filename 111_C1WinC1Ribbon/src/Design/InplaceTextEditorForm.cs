@@ -89,7 +89,7 @@ namespace C1.Win.C1Ribbon.Design
 				{
 					string newText = this.textBox.Text;
 					// Writing only a changed value avoids an undo entry for an unchanged caption.
-					if (!this._descriptor.GetValue(_component).Equals(newText))
+					if (!object.Equals(this._descriptor.GetValue(_component), newText))
 					{
 						this._descriptor.SetValue(_component, newText);
 						editInRibbon = true;
