@@ -47,8 +47,8 @@ namespace C1.Win.C1Ribbon.Design
 		}
 
 		/// <summary>
-		/// Label, Text and CueBanner are read only for the five input item types below; for any
-		/// other item those boxes keep whatever they held before.
+		/// Label, Text and CueBanner are read directly for the five input item types below; for any
+		/// other item they are read through property descriptors.
 		/// </summary>
 		protected override void LoadValues()
 		{
@@ -91,6 +91,14 @@ namespace C1.Win.C1Ribbon.Design
 				txtItemLabel.Text = timePicker.Label;
 				txtItemText.Text = timePicker.Text;
 				txtItemCue.Text = timePicker.CueBanner;
+			}
+			else
+			{
+				PropertyDescriptor labelProperty = ComponentPropertyAccessor.GetProperty(this._item, "Label");
+				txtItemLabel.Text = labelProperty != null ? labelProperty.GetValue(this._item) as string : string.Empty;
+				txtItemText.Text = this._item.Text;
+				PropertyDescriptor cueProperty = ComponentPropertyAccessor.GetProperty(this._item, "CueBanner");
+				txtItemCue.Text = cueProperty != null ? cueProperty.GetValue(this._item) as string : string.Empty;
 			}
 			txtItemToolTip.Text = this._item.ToolTip;
 
