@@ -57,14 +57,15 @@ namespace C1.Win.C1Ribbon
 				// close ribbon
 				ExRibbonPanel panel = this.OwnerPanel;
 				// The ribbon is closed before Bottom changes, so the position switch happens while
-				// it is closed; it is reopened below only if still reported open.
+				// it is closed; it is reopened below only if it was open before.
+				bool wasOpen = panel.IsRibbonOpen;
 				panel.CloseRibbon();
 
 				// change value and update
 				Bottom = set;
 
 				// restore ribbon now
-				if (panel.IsRibbonOpen)
+				if (wasOpen)
 				{
 					panel.OpenRibbon(false, false);
 				}
