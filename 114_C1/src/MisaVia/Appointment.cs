@@ -289,7 +289,7 @@ namespace C1.MisaVia
 					if (value)
 					{
 						DateTime newStart = _startTime.Date;
-						DateTime newEnd = newStart + _duration;
+						DateTime newEnd = _startTime + _duration;
 
 						// The zero test uses the old duration, so an appointment at 00:00 with no
 						// length still becomes 24 hours.
@@ -1948,7 +1948,7 @@ namespace C1.MisaVia
 		/// <returns>A TimeSpan object representing how much time is left until the appointment starts</returns>
 		public TimeSpan GetTimeTillEvent()
 		{
-			return DateTime.Now - Start;
+			return Start - DateTime.Now;
 		}
 
 		/// <summary>
