@@ -682,9 +682,9 @@ namespace C1.MisaVia
 					if (apt.IsRecurring)
 					{
 						RecurrencePattern rp = apt.GetRecurrencePattern();
-						// A series is rebuilt when its pattern starts inside [start, end), or when
+						// A series is rebuilt when its pattern starts before end, or when
 						// one of its exceptions overlaps the range.
-						bool inRange = rp.PatternStartDate >= start && rp.PatternStartDate < end;
+						bool inRange = rp.PatternStartDate < end;
 						// a recurrence that stops before the specified date is out of range
 						if (!rp.NoEndDate && rp.Occurrences == 0 && rp.PatternEndDate < start)
 						{
