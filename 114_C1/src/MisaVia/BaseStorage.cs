@@ -98,6 +98,7 @@ namespace C1.MisaVia
 			}
 			set
 			{
+				TMappingCollection previous = this.mappings;
                 this.mappings = value;
 				if (null != this.mappings)
 				{
@@ -106,10 +107,10 @@ namespace C1.MisaVia
 					this.Mappings.IdMapping = this.mappings["Id"];
 					this.Mappings.IndexMapping = this.mappings["Index"];
 				}
-				else
+				else if (null != previous)
 				{
-					this.Mappings.IdMapping = null;
-					this.Mappings.IndexMapping = null;
+					previous.IdMapping = null;
+					previous.IndexMapping = null;
 				}
 			}
 		}
@@ -149,7 +150,7 @@ namespace C1.MisaVia
             }
             set
             {
-                if (null != objects && value == null)
+                if (null != objects)
                 {
                     this.objects.ItemAdded -= this.OnObjectItemAdded;
                     this.objects.ItemChanged -= this.OnObjectItemChanged;

@@ -143,7 +143,7 @@ namespace C1.MisaVia
 			}
 			set
 			{
-                if (_objects != null && value == null)
+                if (_objects != null)
 				{
 					_objects.ItemAdded -= new EventHandler<BaseCollectionEventArgs<T>>(Objects_ItemAdded);
 					_objects.ItemChanged -= new EventHandler<BaseCollectionEventArgs<T>>(Objects_ItemChanged);

@@ -140,9 +140,8 @@ namespace C1.MisaVia {
                 return _objects;
             }
             set {
-                // Handlers are detached only when clearing to null; assigning a new collection
-                // over an old one leaves the old handlers attached.
-                if(_objects != null && value == null) {
+                // The old collection's handlers are detached before the new one is attached.
+                if(_objects != null) {
                     _objects.ItemAdded -= _objects_ItemAdded;
                     _objects.ItemChanged -= _objects_ItemChanged;
                     _objects.ItemRemoved -= _objects_ItemRemoved;
