@@ -76,6 +76,8 @@ namespace C1.MisaVia
 
           public override Type BindToType(string assemblyName, string typeName)
           {
+              string originalAssemblyName = assemblyName;
+              string originalTypeName = typeName;
               // Map types from any version of this assembly
               // and from the other product assemblies to the executing assembly
               var asmName = Assembly.GetExecutingAssembly().GetName();
@@ -98,7 +100,30 @@ namespace C1.MisaVia
               {
                   typeName = "System.Collections.Generic.List`1[[C1.MisaVia.Appointment]]";
               }
-              return Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
+              Type type = Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
+              if (type == null)
+                  type = Type.GetType(string.Format("{0}, {1}", originalTypeName, originalAssemblyName));
+              if (type == null || !IsAllowedType(type))
+                  throw new System.Runtime.Serialization.SerializationException(string.Format("Type '{0}' is not allowed.", originalTypeName));
+              return type;
+          }
+
+          private static bool IsAllowedType(Type type)
+          {
+              if (type.IsArray)
+                  return IsAllowedType(type.GetElementType());
+              if (type.IsGenericType && !type.IsGenericTypeDefinition)
+              {
+                  foreach (Type arg in type.GetGenericArguments())
+                      if (!IsAllowedType(arg))
+                          return false;
+                  type = type.GetGenericTypeDefinition();
+              }
+              if (type.Assembly == Assembly.GetExecutingAssembly() || type.IsValueType)
+                  return true;
+              if (type.Assembly != typeof(object).Assembly || typeof(Delegate).IsAssignableFrom(type) || type.FullName == "System.DelegateSerializationHolder")
+                  return false;
+              return type.Namespace == "System" || type.Namespace == "System.Collections.Generic";
           }
       } // LegacyTypeBinder
       #endregion
