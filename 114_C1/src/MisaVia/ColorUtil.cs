@@ -18,7 +18,7 @@ namespace C1.MisaVia
 
 		public static Color ParseColor(string value)
 		{
-			int[] aRGB = new int[4];
+			int[] aRGB = new int[4] { 255, 0, 0, 0 };
 			bool noValidData = true;
 			if (!String.IsNullOrEmpty(value))
 			{

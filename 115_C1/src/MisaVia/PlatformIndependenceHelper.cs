@@ -19,11 +19,11 @@ namespace C1.MisaVia
 
         /// <summary>
         /// Reads "A,R,G,B" or "R,G,B"; parts are matched from the end, so with three values alpha
-        /// stays 0.
+        /// stays 255.
         /// </summary>
         public static Color ParseARGBString(string str)
         {
-            int[] colorComponents = new int[4];
+            int[] colorComponents = new int[4] { 255, 0, 0, 0 };
             bool isEmpty = true;
 
             if (!string.IsNullOrEmpty(str))

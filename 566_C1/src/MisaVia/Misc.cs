@@ -46,7 +46,7 @@ namespace C1.MisaVia
         /// <returns></returns>
         public static Color ParseARGBString(string str)
         {
-            int[] colors = new int[4];
+            int[] colors = new int[4] { 255, 0, 0, 0 };
             bool isEmpty = true;
 
             if (!string.IsNullOrEmpty(str))
@@ -59,7 +59,7 @@ namespace C1.MisaVia
                     int j = 3;
 
                     // Parts are filled from the end into slots 3 down to 0, so "10,20,30" sets R,
-                    // G and B and leaves A at 0, while "255,10,20,30" sets A to 255 too.
+                    // G and B and leaves A opaque (255), while "0,10,20,30" sets A to 0 too.
                     for (int i = array.Length - 1; i >= 0; i--)
                     {
                         int col = 0;
