@@ -412,13 +412,18 @@ namespace C1.MisaVia
 
                     if (rule.fMonths.Count > 0)
                     {
-                        app.SetMonthOfYear(rule.fMonths[0]);
+                        int n = l.Count;
+                        foreach (RecurrenceRule2 r in l)
+                            r.SetMonthOfYear(rule.fMonths[0]);
                         rule.fMonths.RemoveAt(0);
                         while (rule.fMonths.Count > 0)
                         {
-                            RecurrenceRule2 a = new RecurrenceRule2(app);
-                            a.SetMonthOfYear(rule.fMonths[0]);
-                            l.Add(a);
+                            for (int j = 0; j < n; j++)
+                            {
+                                RecurrenceRule2 a = new RecurrenceRule2(l[j]);
+                                a.SetMonthOfYear(rule.fMonths[0]);
+                                l.Add(a);
+                            }
 
                             rule.fMonths.RemoveAt(0);
                         }
@@ -451,9 +456,9 @@ namespace C1.MisaVia
             }
 
             // A COUNT cannot be shared across several split rules, so a rule with a count that
-            // produced more than one entry in the caller's list is rejected; the new rules are not
+            // was split into more than one rule is rejected; the new rules are not
             // added in that case.
-            if (rules.Count > 1 && rule.fOccurrences > 0)
+            if (l.Count > 1 && rule.fOccurrences > 0)
                 return false;
 
             // The rules built here go after any rules the caller already held, and after the
@@ -1066,7 +1071,8 @@ namespace C1.MisaVia
                             {
                                 if (d2 >= d && s.IsOccurrenceOn(d2, fStorage.Info))
                                 {
-                                    fBehaviors.Add(d2, new TimeZoneRule(rule, d2));
+                                    if (!fBehaviors.ContainsKey(d2))
+                                        fBehaviors.Add(d2, new TimeZoneRule(rule, d2));
                                     break;
                                 }
                                 d2 = d2.AddDays(1);

@@ -389,7 +389,8 @@ namespace C1.MisaVia
 						}
 					}
 					// In yearly rules month days and months are applied after the day handling, so
-					// copies made here duplicate whatever the first pattern holds at this point.
+					// month-day copies duplicate whatever the first pattern holds at this point; each
+					// month is set on every pattern made so far.
 					if (pattern._monthDays.Count > 0)
 					{
 						newPattern.DayOfMonth = pattern._monthDays[0];
@@ -404,13 +405,18 @@ namespace C1.MisaVia
 					}
 					if (pattern._months.Count > 0)
 					{
-						newPattern.MonthOfYear = pattern._months[0];
+						int n = newpat.Count;
+						foreach (ICalPattern p in newpat)
+							p.MonthOfYear = pattern._months[0];
 						pattern._months.RemoveAt(0);
 						while (pattern._months.Count > 0)
 						{
-							ICalPattern newPattern1 = new ICalPattern(newPattern);
-							newPattern1.MonthOfYear = pattern._months[0];
-							newpat.Add(newPattern1);
+							for (int j = 0; j < n; j++)
+							{
+								ICalPattern newPattern1 = new ICalPattern(newpat[j]);
+								newPattern1.MonthOfYear = pattern._months[0];
+								newpat.Add(newPattern1);
+							}
 							pattern._months.RemoveAt(0);
 						}
 					}
