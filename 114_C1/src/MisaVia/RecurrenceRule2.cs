@@ -54,6 +54,7 @@ namespace C1.MisaVia
 			this.firstDayOfWeek = other.GetFirstDayOfWeek();
             this.patternStartDate = other.PatternStartDate;
 			this.patternEndDate = other.GetPatternEndDate();
+			this.weekOfMonth = other.GetWeekOfMonth();
             // The day list is not copied. It is rebuilt from weekDays on first use, which keeps it
             // consistent with the copied mask.
             this.daysOfWeek = new List<DayOfWeek>();
@@ -373,9 +374,9 @@ namespace C1.MisaVia
 					}
 					break;
 				case RecurrenceTypeEnum.Monthly:
-					// The month difference is shifted by one before the modulo. With interval 2
-					// and a March start, April gives (4 - 3 + 1) % 2 == 0.
-					if ( ( ( ( date.Month - PatternStartDate.Month ) + 1 ) % this.interval ) == 0 )
+					// The month difference, counted across years, is taken modulo the interval.
+					// With interval 2 and a March start, May gives (5 - 3) % 2 == 0.
+					if ( ( ( ( date.Year - PatternStartDate.Year ) * 12 + date.Month - PatternStartDate.Month ) % this.interval ) == 0 )
 					{
 						int num = CalendarInfo.Culture.Calendar.GetDaysInMonth( date.Year, date.Month );
 						// A day past the end of the month falls back to the last day. Day 31 in a
@@ -408,7 +409,7 @@ namespace C1.MisaVia
 					}
 					break;
 				case RecurrenceTypeEnum.Yearly:
-					if ( date.Month == this.monthOfYear )
+					if ( ( ( ( date.Year - PatternStartDate.Year ) % this.interval ) == 0 ) && ( date.Month == this.monthOfYear ) )
 					{
 						int num2 = CalendarInfo.Culture.Calendar.GetDaysInMonth( date.Year, date.Month );
 						int num5 = ( this.dayOfMonth > num2 ) ? num2 : this.dayOfMonth;
@@ -504,11 +505,11 @@ namespace C1.MisaVia
 				if ( ( date >= time2 ) && ( date < time ) )
 				{
 					flag = true;
-					// After the window test, scan back from the day before date, stopping short of
-					// the window start. Any selected weekday found there clears the match.
+					// After the window test, scan back from the day before date, down to and
+					// including the window start. Any selected weekday found there clears the match.
 					time = date.AddDays( -1.0 );
 				}
-                while (time2 < time)
+                while (time2 <= time)
 				{
                     if (this.daysOfWeek.Contains(time.DayOfWeek))
 					{

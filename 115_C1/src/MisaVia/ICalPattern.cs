@@ -268,9 +268,9 @@ namespace C1.MisaVia
           }
           break;
         case RecurrenceTypeEnum.Monthly:
-          // Only the month number is compared, not the year. With an interval of 2 and a start in
-          // January, even months match.
-          if ((date.Month - PatternStartDate.Month + 1) % interval == 0)
+          // The month difference, counted across years, is taken modulo the interval. With an
+          // interval of 2 and a start in January, odd months match.
+          if (((date.Year - PatternStartDate.Year) * 12 + date.Month - PatternStartDate.Month) % interval == 0)
           {
             int days = CalendarInfo.Culture.Calendar.GetDaysInMonth(date.Year, date.Month);
             // A day past the end of the month is clamped to its last day. A rule for day 31
@@ -285,7 +285,7 @@ namespace C1.MisaVia
         case RecurrenceTypeEnum.MonthlyNth:
           if (this.days.Count > 0)
           {
-            if ((date.Month - PatternStartDate.Month + 1) % interval == 0)
+            if (((date.Year - PatternStartDate.Year) * 12 + date.Month - PatternStartDate.Month) % interval == 0)
             {
               if (this.days.Contains(date.DayOfWeek))
               {
@@ -321,7 +321,7 @@ namespace C1.MisaVia
         case RecurrenceTypeEnum.YearlyNth:
           if (this.days.Count > 0)
           {
-            if ((date.Year - PatternStartDate.Year + 1) % interval == 0)
+            if ((date.Year - PatternStartDate.Year) % interval == 0)
             {
               if (date.Month == month)
               {
