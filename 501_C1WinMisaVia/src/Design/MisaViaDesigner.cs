@@ -68,6 +68,17 @@ namespace C1.Win.MisaVia.Design
             _cmbView.SelectedItem = _schedule.ViewType;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _schedule.SelectionChanged -= _schedule_SelectionChanged;
+                if (_componentChangeService != null)
+                    _componentChangeService.ComponentChanged -= _componentChangeService_ComponentChanged;
+            }
+            base.Dispose(disposing);
+        }
+
         internal MisaVia Schedule { get { return _schedule; } }
 
         #region Designer, DesignActionList and UITypeEditor

@@ -824,6 +824,17 @@ namespace C1.Win.MisaVia.Design
 			_cmbView.SelectedItem = _schedule.ViewType;
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				_schedule.SelectionChanged -= new System.EventHandler<SelectionChangedEventArgs>(_schedule_SelectionChanged);
+				if (_componentChangeService != null)
+					_componentChangeService.ComponentChanged -= new System.ComponentModel.Design.ComponentChangedEventHandler(_componentChangeService_ComponentChanged);
+			}
+			base.Dispose(disposing);
+		}
+
 		#region public properties
 		internal MisaVia Schedule
 		{
