@@ -299,6 +299,7 @@ namespace C1.Win.MisaVia.Forms
         btnPrint.Visible = false;
       }
 
+      _schedule.ReminderRemove -= new EventHandler<ReminderEventArgs>(_schedule_ReminderRemove);
       _schedule.ReminderRemove += new EventHandler<ReminderEventArgs>(_schedule_ReminderRemove);
 
       chkPrivate.Checked = _appointment.Private;

@@ -280,6 +280,7 @@ namespace C1.Win.MisaVia.Forms
             if (!_schedule.PrintInfo.IsPrintingEnabled)
                 btnPrint.Visible = false;
 
+            _schedule.ReminderRemove -= new EventHandler<ReminderEventArgs>(_schedule_ReminderRemove);
             _schedule.ReminderRemove += new EventHandler<ReminderEventArgs>(_schedule_ReminderRemove);
             // 1) properties
             chkPrivate.Checked = _appointment.Private;
@@ -1395,12 +1396,14 @@ namespace C1.Win.MisaVia.Forms
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (disposing && components != null)
+            if (disposing)
             {
                 // Detaches from the schedule's event so the schedule no longer references this
                 // form.
-                _schedule.ReminderRemove -= new EventHandler<ReminderEventArgs>(_schedule_ReminderRemove);
-                components.Dispose();
+                if (_schedule != null)
+                    _schedule.ReminderRemove -= new EventHandler<ReminderEventArgs>(_schedule_ReminderRemove);
+                if (components != null)
+                    components.Dispose();
             }
             base.Dispose(disposing);
         }
