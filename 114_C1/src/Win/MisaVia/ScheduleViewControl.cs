@@ -662,7 +662,7 @@ namespace C1.Win.MisaVia
 			if (el == null)
 				return;
 
-			ScheduleViewBase2 appointmentElement = scheduler.GetGroupViewAt(e.Location);
+			ScheduleViewBase2 appointmentElement = scheduler.GetGroupViewAt(scheduler.ToContentPoint(e.Location));
 			if ( appointmentElement != null )
 				appointmentElement.GroupItem.IsSelected = true;
 
@@ -833,7 +833,7 @@ namespace C1.Win.MisaVia
 			{
 				if (!e.Data.GetDataPresent(DataFormats.FileDrop))
 				{
-					Point cp = new Point(e.X, e.Y);
+					Point cp = PointToClient(new Point(e.X, e.Y));
 					if (schedule.GetDateAtClientPoint(cp) == DateTime.MinValue)
 					{
 						e.Effect = DragDropEffects.None;
