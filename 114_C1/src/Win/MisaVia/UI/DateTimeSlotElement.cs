@@ -193,8 +193,8 @@ namespace C1.Win.MisaVia.UI
             // An empty content area leaves the children as they are.
             if (shft.Height > 0 && shft.Width > 0)
             {
-                // Stops before the last child, so the more button keeps its own width.
-                for (int num = 0; num < Children.Count - 1; num++)
+                // Stops before the more button, when there is one, so it keeps its own width.
+                for (int num = 0; num < Children.Count - (showMoreIndicator ? 1 : 0); num++)
                 {
                     Element element = Children[num];
                     if (element.Visible)
