@@ -729,7 +729,7 @@ namespace C1.Win.MisaVia.UI
             base.RefreshView(refresh);
             for (int i = 0; i < _dayCount; i++)
             {
-                ClearSlotStatus(i);
+                UpdateSlotStatus(i);
             }
         }
 
