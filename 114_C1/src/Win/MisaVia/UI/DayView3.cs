@@ -483,11 +483,15 @@ namespace C1.Win.MisaVia.UI
         }
 
         /// <summary>
-        /// All-day appointments are not moved later by this method, unlike MoveEarlier.
+        /// All-day appointments are moved to the next slot, like MoveEarlier.
         /// </summary>
         protected override void MoveLater(C1.MisaVia.Appointment appointment)
         {
-            if (!appointment.AllDayEvent)
+            if (appointment.AllDayEvent)
+            {
+                MoveToNextSlot(appointment);
+            }
+            else
             {
                 ShiftAppointment(appointment, this.aai.TimeScale);
             }
