@@ -49,9 +49,10 @@ namespace C1.Win.MisaVia.UI
         // sets the date and raises event that occurs when the displayed calendar changes
         internal void ApplyDate(DateTime dateTime)
         {
-            // Sets the field directly without UpdateUI, so the title and cells keep their old
-            // text. Handlers receive null event args.
+            // Sets the field and refreshes the title and cells through UpdateUI.
+            // Handlers receive null event args.
             date = dateTime;
+            this.UpdateUI();
             if (this.dateChanged != null)
                 this.dateChanged(this, null);
         }
