@@ -20,7 +20,7 @@ namespace C1.Win.MisaVia.UI
 			SetHeaderStyle(palette.WeekDayHeader.Clone());
 			SetSelectedHeaderStyle(palette.WeekDayHeaderSelected.Clone());
 			// Three rows per whole week; any days left over past a multiple of seven get no rows.
-			gridPanel = new GridLayoutPanel(((max-min).Days + 1) / 7 * 3, 2);
+			gridPanel = new GridLayoutPanel(2, ((max-min).Days + 1) / 7 * 3);
 			((Element)appointmentPanel).Children.Add(gridPanel);
 			this[1,1].Element = appointmentPanel;
 
