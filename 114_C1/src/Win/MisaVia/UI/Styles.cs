@@ -173,9 +173,10 @@ namespace C1.Win.MisaVia.UI
 					{
 						if (current.GroupItem().IsSelected)
 						{
+							DateTime target = A_0;
 							if (current.Appointments.Count > 0)
-								A_0 = A_0.Add(current.Appointments[0].Start().TimeOfDay);
-							current.ScrollToDate(A_0, true);
+								target = A_0.Add(current.Appointments[0].Start().TimeOfDay);
+							current.ScrollToDate(target, true);
 						}
 					}
 				}
