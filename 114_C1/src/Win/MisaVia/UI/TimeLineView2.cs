@@ -117,8 +117,8 @@ namespace C1.Win.MisaVia.UI
 
 		protected override void SnapEnd(Appointment apsSnap)
 		{
-			apsSnap.Start = ((DayTimeRulerElement)(object)State).CalculateAppointmentSnap(apsSnap.Start, true);
-			Appointments[0].SetDate(apsSnap.Start);
+			apsSnap.End = ((DayTimeRulerElement)(object)State).CalculateAppointmentSnap(apsSnap.End, true);
+			Appointments[0].SetDate(apsSnap.End);
 		}
 
 		internal override void OnRefresh(bool refresh)
