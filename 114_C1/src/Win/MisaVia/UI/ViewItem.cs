@@ -196,6 +196,11 @@ namespace C1.Win.MisaVia.UI
     {
       Point location = host.d(e.Location);
       DateTime s = host.b(location);
+      if (s == DateTime.MinValue)
+      {
+        base.OnMouseDown(e);
+        return;
+      }
 
       // Only Shift alone extends the selection here. Shift with another modifier falls through to
       // single-day selection.

@@ -271,7 +271,7 @@ namespace C1.Win.MisaVia.UI
 		{
 			Point pt = _owner.GetLocation(e.Location);
 			DateTime dt = _owner.GetDateTime(pt);
-			if (Control.ModifierKeys == Keys.Shift)		// shift pressed- extend selection
+			if (Control.ModifierKeys == Keys.Shift && dt != DateTime.MinValue)		// shift pressed- extend selection
 			{
 				// Shift-click keeps CurrentDate as the anchor. Clicking forward selects up to and
 				// including the clicked day. Clicking backward selects from the clicked day to the
