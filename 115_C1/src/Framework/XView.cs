@@ -866,7 +866,7 @@ namespace C1.Framework
 					bool forward = (ModifierKeys & Keys.Shift) == 0;
 					ElementCollection ec = Element.Children;
 					Element start = forward ? ec.GetElementInFront(0) : ec.GetElementInFront(ec.Count - 1);
-					Element next = GetNextElement(start, forward, true, true, false);
+					Element next = forward ? GetNextTabStopForward(ec, 0, ec.Count - 1, true, true) : GetNextTabStopBackward(ec, ec.Count - 1, 0, true, true);
 					if (next != null)
 						IsFocusable(next);
 				}
@@ -1311,12 +1311,12 @@ namespace C1.Framework
 			if (_focusedElement != null)
 			{
 				// A focused element that is hidden or detached is cleared before hosted controls
-				// are updated. IsFocusable(null) then runs the leave and validation steps as
-				// usual.
+				// are updated. IsFocusable(null) runs the leave and validation steps as
+				// usual, and the field is cleared even if validation is cancelled.
 				if (!_focusedElement.IsVisible || _focusedElement.HostControl == null)
 				{
-					_focusedElement = null;
-					this.IsFocusable((Element)null);
+					if (!this.IsFocusable((Element)null))
+						_focusedElement = null;
 				}
 			}
 
