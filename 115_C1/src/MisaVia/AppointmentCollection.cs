@@ -485,7 +485,7 @@ namespace C1.MisaVia
 					if (app.IsRecurring)
 					{
 						RecurrencePattern pattern = app.GetRecurrencePattern();
-						bool isInRange = pattern.PatternStartDate >= start && pattern.PatternStartDate < end;
+						bool isInRange = pattern.PatternStartDate < end;
 						// An end date limits a pattern only when it has no occurrence count.
 						if (!pattern.NoEndDate && pattern.Occurrences == 0)
 						{
