@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
 
 namespace C1.MisaVia
 {
@@ -13,8 +14,7 @@ namespace C1.MisaVia
 		[NonSerialized]
 		static AppointmentComparer _comparer = AppointmentComparer.Default;
 		/// <summary>
-		/// Both comparers are ignored when serializing, so a deserialized list has no comparer
-		/// until new ones are set.
+		/// Both comparers are ignored when serializing; a deserialized list takes the defaults again.
 		/// </summary>
 		[NonSerialized]
 		AppointmentUniqueComparer _uniqueComparer = AppointmentUniqueComparer.Default;
@@ -35,6 +35,12 @@ namespace C1.MisaVia
 		{
 			_parentCollection = owner;
 			_innerList = (List<Appointment>)this.Items;
+		}
+		[OnDeserialized]
+		private void OnDeserialized(StreamingContext context)
+		{
+			_innerList = (List<Appointment>)this.Items;
+			_uniqueComparer = AppointmentUniqueComparer.Default;
 		}
 		internal Collection<Appointment> ParentCollection
 		{
