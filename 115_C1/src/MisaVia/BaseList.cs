@@ -92,7 +92,7 @@ namespace C1.MisaVia
 		{
 			// Keeps the list a duplicate-free subset of its owner; items the owner does not hold
 			// are dropped silently.
-			if (_owner.Contains(item) && !this.Contains(item)) base.InsertItem(index, item);
+			if ((_owner == null || _owner.Contains(item)) && !this.Contains(item)) base.InsertItem(index, item);
 		}
 		/// <summary>
 		/// Replaces the item in collection by index.
