@@ -62,6 +62,7 @@ namespace C1.MisaVia
       starttime = source.StartTime;
       duration = source.Duration;
       dayofweek = source.DayOfWeekMask;
+      instance = source.Instance;
       weekstart = source.WeekStart;
       start = source.PatternStartDate;
       end = source.PatternEndDate;
@@ -296,10 +297,10 @@ namespace C1.MisaVia
           else return false;
           break;
         case RecurrenceTypeEnum.Weekly:
-          // Compares against the full start value, time included. With an interval of 2, the days
+          // Compares against the start date, its time of day ignored. With an interval of 2, the days
           // from 0 up to 7 after the start fall in an active week, and the days from 7 up to 14 do
           // not.
-          if ((date - start).TotalDays % (7 * interval) < 7)
+          if ((date - start.Date).TotalDays % (7 * interval) < 7)
           {
             if (this.days.Contains(date.DayOfWeek))
             {
@@ -308,7 +309,7 @@ namespace C1.MisaVia
           }
           break;
         case RecurrenceTypeEnum.Yearly:
-          if (date.Month == month)
+          if ((date.Year - PatternStartDate.Year) % interval == 0 && date.Month == month)
           {
             int days = CalendarInfo.Culture.Calendar.GetDaysInMonth(date.Year, date.Month);
             int dom = dayofmonth > days ? days : dayofmonth;
@@ -335,12 +336,12 @@ namespace C1.MisaVia
           else return false;
           break;
       }
-      // Each newly matched date uses up one occurrence. Once the count reaches zero, later matches
-      // are still accepted but no longer counted or cached.
+      // Each newly matched date uses up one occurrence. Once all occurrences are used, later
+      // matches are rejected.
       if (res && Occurrences > 0 && !NoEndDate)
       {
-        dates.Add(date.Date);
-        occurrences--;
+        if (dates.Count < occurrences) dates.Add(date.Date);
+        else res = false;
       }
       return res;
     }
@@ -394,7 +395,7 @@ namespace C1.MisaVia
         }
         // The date passes only if no matching weekday comes before it inside that window.
         if (start >= temp && start < finish) { res = true; finish = start.AddDays(-1); }
-        while (temp < finish)
+        while (temp <= finish)
         {
           if (days.Contains(finish.DayOfWeek)) { res = false; break; }
           finish = finish.AddDays(-1);
