@@ -19,7 +19,7 @@ namespace C1.MisaVia
         {
         }
 
-        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object changedItem) : this(action, NotifyCollectionChangedEventArgs.ItemAsList(changedItem))
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object changedItem) : this(action, new object[] { changedItem })
         {
         }
 
@@ -28,8 +28,7 @@ namespace C1.MisaVia
         }
 
         /// <summary>
-        /// The startingIndex argument is not passed on, so both indexes stay -1 through this
-        /// constructor.
+        /// The startingIndex argument becomes the new index for Add and the old index for Remove.
         /// </summary>
         public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, IList changedItems, int startingIndex)
         {
@@ -37,23 +36,27 @@ namespace C1.MisaVia
             // the new side.
             IList newItems = changedItems;
             IList oldItems = changedItems;
+            int newIndex = startingIndex;
+            int oldIndex = startingIndex;
 
             if (action == NotifyCollectionChangedAction.Add)
             {
                 oldItems = null;
+                oldIndex = -1;
             }
             else if (action == NotifyCollectionChangedAction.Remove)
             {
                 newItems = null;
+                newIndex = -1;
             }
-            Initialize(action, newItems, oldItems, -1, -1);
+            Initialize(action, newItems, oldItems, newIndex, oldIndex);
         }
 
-        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object changedItem, int index) : this(action, NotifyCollectionChangedEventArgs.ItemAsList(changedItem), index)
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object changedItem, int index) : this(action, new object[] { changedItem }, index)
         {
         }
 
-        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object newItem, object oldItem) : this(action, NotifyCollectionChangedEventArgs.ItemAsList(newItem), NotifyCollectionChangedEventArgs.ItemAsList(oldItem))
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object newItem, object oldItem) : this(action, new object[] { newItem }, new object[] { oldItem })
         {
         }
 
@@ -67,11 +70,11 @@ namespace C1.MisaVia
             Initialize(action, changedItems, changedItems, index, oldIndex);
         }
 
-        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object changedItem, int index, int oldIndex) : this(action, NotifyCollectionChangedEventArgs.ItemAsList(changedItem), index, oldIndex)
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object changedItem, int index, int oldIndex) : this(action, new object[] { changedItem }, index, oldIndex)
         {
         }
 
-        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object newItem, object oldItem, int index) : this(action, NotifyCollectionChangedEventArgs.ItemAsList(newItem), NotifyCollectionChangedEventArgs.ItemAsList(oldItem), index)
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, object newItem, object oldItem, int index) : this(action, new object[] { newItem }, new object[] { oldItem }, index)
         {
         }
 
