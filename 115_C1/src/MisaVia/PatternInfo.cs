@@ -444,7 +444,7 @@ namespace C1.MisaVia
 			}
 			// A COUNT cannot be split across several patterns, so a rule that yields more than one
 			// pattern with a count is rejected.
-			if (list.Count > 1 && pattern._count > 0)
+			if (newpat.Count > 1 && pattern._count > 0)
 				return false;
 			list.AddRange(newpat);
 			return true;
