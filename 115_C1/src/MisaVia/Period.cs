@@ -22,6 +22,8 @@ namespace C1.MisaVia
 		{
 			Period period = new Period();
 			string[] parts = value.Split('/');
+			if (parts.Length < 2)
+				return null;
 			if (!ICalUtils.ParseTime(parts[0], tzid, out period._start))
 				return null;
 			if (!ICalUtils.ParseTime(parts[1], tzid, out period._end))
