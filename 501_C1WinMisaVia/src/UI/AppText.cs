@@ -260,7 +260,7 @@ namespace C1.Win.MisaVia.UI
 		public override void OnMouseMove(MouseEventArgs e)
 		{
 			_owner.OnMouseMove(e);
-			if (_editModeClickTimer.Enabled && (e.Delta != 0))
+			if (_editModeClickTimer.Enabled)
 			{
 				Point p = e.Location;
 				Size delta = SystemInformation.DoubleClickSize;

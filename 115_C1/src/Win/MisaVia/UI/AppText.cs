@@ -309,7 +309,7 @@ namespace C1.Win.MisaVia.UI
 			_owner.OnMouseMove(e);
 			// The timer is stopped only when the pointer moves at least the system double-click
 			// distance from the press point, which cancels a pending rename.
-			if( _timer.Enabled && e.Delta != 0 )
+			if( _timer.Enabled )
 			{
 				Point newLocation = e.Location;
 				Size tolerance = SystemInformation.DoubleClickSize;
