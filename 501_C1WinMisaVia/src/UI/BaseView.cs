@@ -389,7 +389,7 @@ namespace C1.Win.MisaVia.UI
 			}
 			bool selected = false;
 			// A changed occurrence may not yet have elements of its own. Elements of a sibling
-			// exception on the same date are removed here, and their selection is carried over to
+			// occurrence on the same date are removed here, and their selection is carried over to
 			// the new elements.
 			if (appointment.RecurrenceState == RecurrenceStateEnum.Exception && this[appointment].Count == 0)
 			{
@@ -398,7 +398,7 @@ namespace C1.Win.MisaVia.UI
 					AppElement appItem = _appointments[i];
 					if (appItem != null &&
 						appItem.Appointment.ParentRecurrence == appointment.ParentRecurrence &&
-						appItem.Appointment.RecurrenceState == RecurrenceStateEnum.Exception)
+						appItem.Appointment.RecurrenceState == RecurrenceStateEnum.Occurrence)
 					{
 						if (appItem.Appointment.Start.Date == appointment.Start.Date)
 						{

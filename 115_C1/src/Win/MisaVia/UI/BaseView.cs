@@ -354,7 +354,7 @@ namespace C1.Win.MisaVia.UI
      for (int i = _appointments.Count - 1; i >= 0; i--)
      {
       AppElement app = (AppElement)_appointments[i];
-      if (app != null && (app.Appointment.ParentRecurrence == appointment.ParentRecurrence) && (app.Appointment.RecurrenceState == C1.MisaVia.RecurrenceStateEnum.Exception))
+      if (app != null && (app.Appointment.ParentRecurrence == appointment.ParentRecurrence) && (app.Appointment.RecurrenceState == C1.MisaVia.RecurrenceStateEnum.Occurrence))
        if (app.Appointment.Start.Date == appointment.Start.Date)
        {
         selected = app.IsSelected;
