@@ -112,7 +112,7 @@ namespace C1.Win.MisaVia.UI
 
         internal override C1.Framework.Style GetDayStyle()
         {
-            return _theme.Common;
+            return this.Common;
         }
 
         internal override Color GetTodayColor()
