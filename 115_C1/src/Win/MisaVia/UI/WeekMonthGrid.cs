@@ -285,8 +285,8 @@ namespace C1.Win.MisaVia.UI
 					this.CheckDays(dt, _schedule.SelectionEnd);
 				}
 			}
-			else if (e.Button == MouseButtons.Left || (e.Button == MouseButtons.Right &&
-				!_schedule.SelectedInterval.Contains(dt)))
+			else if (dt != DateTime.MinValue && (e.Button == MouseButtons.Left || (e.Button == MouseButtons.Right &&
+				!_schedule.SelectedInterval.Contains(dt))))
 			{
 				this.CheckDays(dt, dt.AddDays(1));
 			}
@@ -342,7 +342,7 @@ namespace C1.Win.MisaVia.UI
 			if (left < this._schedule.CalendarInfo.FirstDate)
 			{
 				left = this._schedule.CalendarInfo.FirstDate;
-				if (right < left)
+				if (right <= left)
 					right = left.AddDays(1);
 				start = left;
 				end = right;
