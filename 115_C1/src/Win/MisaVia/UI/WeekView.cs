@@ -82,7 +82,7 @@ namespace C1.Win.MisaVia.UI
             }
 
             // The scroll height gives one client height per week in the range.
-            Owner.ScrollSize = new Size(Owner.ScrollableRectangle.Width, Owner.ClientSize.Height * (lastDate - firstDate).Days / 7);
+            Owner.ScrollSize = new Size(Owner.ScrollableRectangle.Width, Owner.ClientSize.Height * ((lastDate - firstDate).Days + 1) / 7);
 
             this.GoToDate(this.FirstDate, false);
         }
