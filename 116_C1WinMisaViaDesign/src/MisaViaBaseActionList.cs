@@ -46,7 +46,7 @@ namespace C1.Win.MisaVia.Design
             {
                 PropertyDescriptor pp = GetProperty(obj, propname);
                 pp.SetValue(obj, val);
-                _bd.OnComponentChanged(obj, pp);
+                _bd.OnComponentChanged(Component, obj == Component ? pp : null);
             }
             return b;
         }

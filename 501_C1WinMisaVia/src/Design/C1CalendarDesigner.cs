@@ -174,7 +174,7 @@ namespace C1.Win.MisaVia.Design
 				// Setting through the property descriptor rather than directly routes the change
 				// through the designer, so it is serialized and can be undone.
 				prop.SetValue(obj, val);
-				((IFloatieService)_bd).OnComponentChanged(obj, prop);
+				((IFloatieService)_bd).OnComponentChanged(this.Component, obj == this.Component ? prop : null);
 			}
 
 			return result;
