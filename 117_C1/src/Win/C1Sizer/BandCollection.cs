@@ -23,7 +23,7 @@ namespace C1.Win.C1Sizer
 				// insert/remove...
 				while (value > this.Count)
 					this.Insert(0);
-				while (value < this.Count)
+				while (value < this.Count && this.Count > 1)
 					this.Remove(0);
 			}
 		}
