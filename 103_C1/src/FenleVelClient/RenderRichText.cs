@@ -183,15 +183,14 @@ namespace C1.FenleVelClient {
         /// <param name="streamType">One of the <see cref="System.Windows.Forms.RichTextBoxStreamType"/> values.</param>
         public void Load(Stream stream, System.Windows.Forms.RichTextBoxStreamType streamType) {
             if (streamType != System.Windows.Forms.RichTextBoxStreamType.RichText) {
-                using (stream)
                 using (RichTextBox rtb = new RichTextBox()) {
                     rtb.LoadFile(stream, streamType);
                     _rtf = rtb.Rtf;
                 }
                 return;
             }
-            using (StreamReader streamReader = new StreamReader(stream))
-                _rtf = streamReader.ReadToEnd();
+            // The reader is not disposed, so the caller's stream stays open.
+            _rtf = new StreamReader(stream).ReadToEnd();
         }
 
         //-------------------------------------------------------------

@@ -1285,7 +1285,6 @@ namespace C1.FenleVelClient
 		{
 			if (streamType != RichTextBoxStreamType.RichText)
 			{
-				using (stream)
 				using (RichTextBox rtb = new RichTextBox())
 				{
 					rtb.LoadFile(stream, streamType);
@@ -1293,12 +1292,10 @@ namespace C1.FenleVelClient
 				}
 				return;
 			}
-			// Disposing the reader also closes the caller's stream, so the stream cannot be used
-			// after this call. Reading starts at the stream's current position.
-			using(StreamReader sr = new StreamReader(stream))
-			{
-				m_rtf = sr.ReadToEnd();
-			}
+			// The reader is not disposed, so the caller's stream stays open after this call.
+			// Reading starts at the stream's current position.
+			StreamReader sr = new StreamReader(stream);
+			m_rtf = sr.ReadToEnd();
 		}
 
 		/// <summary>
