@@ -498,7 +498,9 @@ namespace C1.FenleVelClient.Serialization
 			}
 			else if ( this._type == typeof( PathGradientBrush ) )
 			{
-				PathGradientBrush brush = new PathGradientBrush( new PointF[] {} );
+				PathGradientBrush brush = new PathGradientBrush( new PointF[] {
+					new PointF( _rect.Left, _rect.Top ), new PointF( _rect.Right, _rect.Top ),
+					new PointF( _rect.Right, _rect.Bottom ), new PointF( _rect.Left, _rect.Bottom ) } );
 				brush.Blend = CreateBlend();
 				brush.CenterColor = _centerColor;
 				brush.CenterPoint = _centerPoint;
