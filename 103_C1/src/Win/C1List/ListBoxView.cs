@@ -171,7 +171,7 @@ namespace C1.Win.C1List
 							else if(_shiftStart < bottomRow)
 								oldRow = bottomRow;						
 						if (oldRow < maxRows - 1)
-							HandleMultiExtended(oldRow + 1);
+							HandleMultiExtended(++oldRow);
 						m_currentRow = oldRow;
 					}
 					else
@@ -381,9 +381,10 @@ namespace C1.Win.C1List
 				}
 				// SelectRange only adds rows and never removes them, so rows already selected
 				// are cleared first and only the anchor-to-newRow span stays selected.
+				if (!c1List.FireSelChangeEvent(newRow))
+					return;
 				m_rowSelectionHandler.deSelectRows();
 				SelectRange(_shiftStart, newRow);
-				c1List.FireSelChangeEvent(newRow);
 			}
 			else
 			{

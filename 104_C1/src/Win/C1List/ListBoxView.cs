@@ -184,7 +184,7 @@ namespace C1.Win.C1List
 							}
 						}
 						if (newRow < mOwnerAsC1EndRow - 1)
-							HandleMultiExtended(newRow + 1);
+							HandleMultiExtended(++newRow);
 						// This keeps the focus row at the moving end, and the next Down continues
 						// from there.
 						m_currentRow = newRow;
@@ -410,11 +410,15 @@ namespace C1.Win.C1List
 						se = newRow;
 					}
 				}
+				// The event is raised before the range is applied and carries the new end row, so a
+				// listener can veto it.
+				if (!c1List.FireSelChangeEvent(newRow))
+				{
+					return;
+				}
 				// Rows outside the anchor-to-newRow span are cleared first, so the range can shrink.
 				this.m_rowSelectionHandler.deSelectRows();
 				selectRows(se, newRow);
-				// The event is raised after the range is applied and carries the new end row.
-				c1List.FireSelChangeEvent(newRow);
 			}
 			else
 			{
