@@ -142,7 +142,7 @@ namespace C1.Win.C1List
 		/// </summary>
 		internal static Style AddSibling(String s, Style style)
 		{
-			StyleContext cv = style.Parent.StyleContext;
+			StyleContext cv = style._baseStyle.StyleContext;
 			BaseStyle bc = cv.AddStyle(s, style.Parent);
 			return new Style(bc, style._owner);
 		}

@@ -117,7 +117,7 @@ namespace C1.Win.C1List
 		internal static Style AddSibling(string s, Style style)
 		{
 			// add the style with the same parent (who may by null so that the new style has no parent)
-			return new Style(style.Parent.StyleContext.AddStyle(s, style.Parent), style._owner);
+			return new Style(style._baseStyle.StyleContext.AddStyle(s, style.Parent), style._owner);
 		}
 		public override string ToString()
 		{
