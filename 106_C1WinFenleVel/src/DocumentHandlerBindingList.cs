@@ -121,19 +121,19 @@ namespace C1.Win.FenleVel
 			switch (marginIndex)
 			{
 				case MarginIndexEnum.Left:
-					// Margins are stored as whole pixels: value is converted from document units
-					// at the pane's horizontal DPI and rounded, so a fraction of a pixel is lost.
-					_printDoc.DefaultPageSettings.Margins.Left = (int) Math.Round(Utils.ConvertUnits((double)value, UnitTypeEnum.Document, UnitTypeEnum.Pixel, _pane.DpiX, 0));
+					// Margins are stored in whole hundredths of an inch: value is converted from
+					// document units and rounded.
+					_printDoc.DefaultPageSettings.Margins.Left = (int) Math.Round(Utils.ConvertUnits((double)value, UnitTypeEnum.Document, UnitTypeEnum.Hundredths_Inch, _pane.DpiX, 0));
 					break;
 				case MarginIndexEnum.Right:
-					_printDoc.DefaultPageSettings.Margins.Right = (int) Math.Round(Utils.ConvertUnits((double)value, UnitTypeEnum.Document, UnitTypeEnum.Pixel, _pane.DpiX, 0));
+					_printDoc.DefaultPageSettings.Margins.Right = (int) Math.Round(Utils.ConvertUnits((double)value, UnitTypeEnum.Document, UnitTypeEnum.Hundredths_Inch, _pane.DpiX, 0));
 					break;
 				case MarginIndexEnum.Top:
 					// Top and bottom use the vertical DPI, left and right the horizontal one.
-					_printDoc.DefaultPageSettings.Margins.Top = (int) Math.Round(Utils.ConvertUnits((double)value, UnitTypeEnum.Document, UnitTypeEnum.Pixel, _pane.DpiY, 0));
+					_printDoc.DefaultPageSettings.Margins.Top = (int) Math.Round(Utils.ConvertUnits((double)value, UnitTypeEnum.Document, UnitTypeEnum.Hundredths_Inch, _pane.DpiY, 0));
 					break;
 				case MarginIndexEnum.Bottom:
-					_printDoc.DefaultPageSettings.Margins.Bottom = (int) Math.Round(Utils.ConvertUnits((double)value, UnitTypeEnum.Document, UnitTypeEnum.Pixel, _pane.DpiY, 0));
+					_printDoc.DefaultPageSettings.Margins.Bottom = (int) Math.Round(Utils.ConvertUnits((double)value, UnitTypeEnum.Document, UnitTypeEnum.Hundredths_Inch, _pane.DpiY, 0));
 					break;
 			}
 
