@@ -433,7 +433,7 @@ namespace C1.Win.FenleVel
 					C1.FenleVel.C1PageSettings ps = C1.FenleVel.C1PageSettings.CreateDefaultPageSettings();
 					// Without a usable printer, the default page size stands in for the paper, and
 					// the whole page counts as printable.
-					_printerPageSize = new SizeF((float)ps.Width.ConvertUnit(UnitTypeEnum.HundredthsOfInch, DpiX), (float)ps.Height.ConvertUnit(UnitTypeEnum.HundredthsOfInch, DpiY));
+					_printerPageSize = new SizeF((float)ps.Width.ConvertUnit(UnitTypeEnum.Pixel, DpiX), (float)ps.Height.ConvertUnit(UnitTypeEnum.Pixel, DpiY));
 					_printableArea = new RectangleF(Point.Empty, _printerPageSize);
 				}
 			}
