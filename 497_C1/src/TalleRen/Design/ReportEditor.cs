@@ -197,15 +197,16 @@ namespace C1.TalleRen.Design
 				return DialogResult.Cancel;
 
 			// try using this file, modified by the designer
-			//
-			// report.ReportName may not be valid in the new file, so we
-			// catch exceptions here and ignore them...
 			try
 			{
-				// Load errors are ignored, and the method still goes on to return OK.
 				LoadReport(report, filenameIn);
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				// keep the edited layout file on disk so the changes are not lost
+				MessageBox.Show(ex.Message + "\r\n" + filenameIn, _designerExeName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return DialogResult.Cancel;
+			}
 
 			// delete temp file
 			File.Delete(filenameIn);

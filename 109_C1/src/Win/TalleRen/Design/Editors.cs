@@ -295,7 +295,12 @@ namespace C1.Win.TalleRen.Design
 			{
 				LoadReport(report, tmp1);
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				// keep the edited layout file on disk so the changes are not lost
+				MessageBox.Show(ex.Message + "\r\n" + tmp1, C1Localizer.GetString("Report Designer"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return DialogResult.Cancel;
+			}
 
 			//Delete temp file
 			File.Delete(tmp1);
