@@ -760,9 +760,9 @@ namespace C1.Win.MisaVia
 		{
 			if (MinimumSize.Height > 0)
 			{
-				// This uses Math.Min, so a positive MinimumSize acts as an upper bound here before
+				// This uses Math.Max, so a positive MinimumSize acts as a lower bound here before
 				// the DefaultSize floor is applied.
-				height = Math.Min(height, MinimumSize.Height);
+				height = Math.Max(height, MinimumSize.Height);
 			}
 
 			// During BeginInit/EndInit a nonzero size is kept as given. Otherwise the height is
@@ -786,7 +786,7 @@ namespace C1.Win.MisaVia
 		{
 			if (MinimumSize.Width > 0)
 			{
-				width = Math.Min(width, MinimumSize.Width);
+				width = Math.Max(width, MinimumSize.Width);
 			}
 
 			if (initialized || width == 0)

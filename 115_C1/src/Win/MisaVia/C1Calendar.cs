@@ -649,7 +649,7 @@ namespace C1.Win.MisaVia
 		private int CheckHeightForBoundsSet( int height )
 		{
 			if( this.MinimumSize.Height > 0 )
-				height = Math.Min( height, this.MinimumSize.Height );
+				height = Math.Max( height, this.MinimumSize.Height );
 
 			// should not make less than default unless it is uninitialized (when _initialized == false)
 			if( _initialized || height == 0 )
@@ -665,7 +665,7 @@ namespace C1.Win.MisaVia
 		private int CheckWidthForBoundsSet( int width )
 		{
 			if( this.MinimumSize.Width > 0 )
-				width = Math.Min( width, this.MinimumSize.Width );
+				width = Math.Max( width, this.MinimumSize.Width );
 
 			// should not make less than default unless it is uninitialized (when _initialized == false)
 			if( _initialized || width == 0 )
