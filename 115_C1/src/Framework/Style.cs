@@ -1267,9 +1267,11 @@ namespace C1.Framework
 			byte[] bytes = content as byte[];
 			if (bytes != null)
 			{
-				img = ByteArrayToImage(bytes);
-				if (img != null)
-					return img.Size;
+				using (Image decoded = ByteArrayToImage(bytes))
+				{
+					if (decoded != null)
+						return decoded.Size;
+				}
 			}
 
 			// get font, string
@@ -1393,7 +1395,7 @@ namespace C1.Framework
 				{
 					if (!isEnabled && Object.ReferenceEquals(s, e.Style))
 						return SystemColors.GrayText;
-					return s.ForeColor;
+					return s._foreColor;
 				}
 				e = e.Parent;
 			}
@@ -1456,7 +1458,7 @@ namespace C1.Framework
 							// around the rectangle's centre, so the text stays inside rect. The
 							// previous transform is put back afterwards.
 							m.RotateAt(180f, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2));
-							g.Transform = m;
+							g.MultiplyTransform(m);
 							g.DrawString(s, GetFont(element), GetForeBrush(element), rect, _stringFormat);
 							g.Transform = old;
 						}
@@ -1468,18 +1470,36 @@ namespace C1.Framework
 				return;
 			}
 			Image img = content as Image;
+			bool ownImage = false;
 			if (img == null)
 			{
 				byte[] bytes = content as byte[];
 				if (bytes != null)
+				{
 					img = ByteArrayToImage(bytes);
+					ownImage = img != null;
+				}
 			}
 			if (img != null)
 			{
-				// A disabled element gets a freshly greyed copy of its image on every draw.
-				if (!element.IsEnabled)
-					img = DisableImage(img);
-				DrawImage(g, img, rect, ImageScaling, ImageAlignment);
+				try
+				{
+					// A disabled element gets a greyed copy of its image, disposed after the draw.
+					if (!element.IsEnabled)
+					{
+						Image disabled = DisableImage(img);
+						if (ownImage)
+							img.Dispose();
+						img = disabled;
+						ownImage = true;
+					}
+					DrawImage(g, img, rect, ImageScaling, ImageAlignment);
+				}
+				finally
+				{
+					if (ownImage)
+						img.Dispose();
+				}
 				return;
 			}
 			// Content that is neither a string nor an image is formatted and drawn with
