@@ -130,7 +130,7 @@ namespace C1.FenleVelClient
 				OutlineNode topParent = TopParent;
 				if (topParent != null)
 				{
-					return topParent.Owner.Owner as C1PrintDocument;
+					return (topParent.Owner != null) ? topParent.Owner.Owner as C1PrintDocument : null;
 				}
 				else
 				{
