@@ -128,6 +128,42 @@ namespace NetFx.Tests
             }
         }
 
+        // the same dialog shown modally: Find ends ShowDialog with OK and keeps the text
+        [Fact]
+        public void FindInTheModalFindDialogEndsItWithOK()
+        {
+            var dialog = new FindDialog();
+            Form form = null;
+            int ticks = 0;
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "FindDialogForm" && f.Visible);
+                    if (form == null || ++ticks > 100)
+                        return;
+                    if (ticks == 1)
+                    {
+                        dialog.Text = "total";
+                        form.Controls.OfType<Button>().Single(b => b.Name == "FindButton").PerformClick();
+                    }
+                    else
+                        form.Dispose(); // the modal loop did not end: end it so the test fails instead of hanging
+                };
+                timer.Start();
+                try
+                {
+                    Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                    Assert.Equal("total", dialog.Text);
+                }
+                finally
+                {
+                    timer.Stop();
+                    form?.Dispose();
+                }
+            }
+        }
+
         // the lengths and side widths of the document's styles: parsed, written back in the shortest form, converted
         [Fact]
         public void LengthsAndWidthsParseConvertAndWriteBack()

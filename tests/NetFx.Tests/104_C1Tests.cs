@@ -195,6 +195,19 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void SortingByColumnNameWithNoneRemovesTheSort()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            {
+                list.Sort("Name", SortDirEnum.ASC);
+                Assert.Equal("Apple", list.GetItemText(0, "Name"));
+                list.Sort("Name", SortDirEnum.None);
+                Assert.Equal("Cherry", list.GetItemText(0, "Name"));
+            }
+        }
+
+        [Fact]
         public void FindStringIgnoresCaseAndFindsNothingInAnUnknownFieldOrPastTheEnd()
         {
             using (var form = new Form())
@@ -752,6 +765,88 @@ namespace NetFx.Tests
             string rtf = (string)EngineProp(rt, "Rtf");
             Assert.StartsWith("{\\rtf", rtf);
             Assert.Contains("Plain text", rtf);
+        }
+
+        [Fact]
+        public void AChildReplacedByIndexJoinsTheDocument()
+        {
+            object doc = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.C1PrintDocument"), true);
+            Type empty = Engine.GetType("C1.FenleVelClient.RenderEmpty");
+            Type ro = Engine.GetType("C1.FenleVelClient.RenderObject");
+            object area = Activator.CreateInstance(empty), first = Activator.CreateInstance(empty), second = Activator.CreateInstance(empty);
+            object body = EngineProp(EngineProp(doc, "Body"), "Children");
+            body.GetType().GetMethod("Add", new[] { ro }).Invoke(body, new[] { area });
+            object children = EngineProp(area, "Children");
+            children.GetType().GetMethod("Add", new[] { ro }).Invoke(children, new[] { first });
+            Assert.Same(doc, EngineProp(first, "Document"));
+            children.GetType().GetProperty("Item", new[] { typeof(int) }).SetValue(children, second, new object[] { 0 });
+            Assert.Same(doc, EngineProp(second, "Document"));
+        }
+
+        [Fact]
+        public void ARunReplacedByIndexBelongsToTheParagraph()
+        {
+            object para = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.RenderParagraph"));
+            object content = EngineProp(para, "Content");
+            object first = content.GetType().GetMethod("AddText", new[] { typeof(string) }).Invoke(content, new object[] { "one" });
+            object second = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.ParagraphText"), "two");
+            content.GetType().GetProperty("Item", new[] { typeof(int) }).SetValue(content, second, new object[] { 0 });
+            Assert.Same(content, EngineProp(second, "Owner"));
+            Assert.Null(EngineProp(first, "Owner"));
+        }
+
+        [Fact]
+        public void ARowInsertedAtTheEndOfATableIsAppended()
+        {
+            object doc = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.C1PrintDocument"), true);
+            var data = new System.Data.DataTable();
+            data.Columns.Add("A");
+            data.Rows.Add("a0");
+            data.Rows.Add("a1");
+            object table = TableOf(doc, data);
+            object rows = EngineProp(table, "Rows");
+            rows.GetType().GetMethod("Insert", new[] { typeof(int) }).Invoke(rows, new object[] { 2 });
+            Assert.Equal("a1", EngineProp(Cell(table, 1, 0), "Text"));
+        }
+
+        [Fact]
+        public void AUnitPointShowsItsCoordinatesInBraces()
+        {
+            object point = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.UnitPoint"));
+            string text = point.ToString();
+            Assert.StartsWith("{X=", text);
+            Assert.EndsWith("}", text);
+        }
+
+        [Fact]
+        public void AStoredPathGradientBrushMakesABrushOverItsRectangle()
+        {
+            var points = new[] { new System.Drawing.PointF(0, 0), new System.Drawing.PointF(40, 0), new System.Drawing.PointF(40, 20), new System.Drawing.PointF(0, 20) };
+            using (var path = new System.Drawing.Drawing2D.PathGradientBrush(points))
+            {
+                path.Blend = new System.Drawing.Drawing2D.Blend(2) { Factors = new[] { 0f, 1f }, Positions = new[] { 0f, 1f } };
+                Type c1dBrush = Engine.GetType("C1.FenleVelClient.Serialization.C1DBrush");
+                object saved = Activator.CreateInstance(c1dBrush, path), loaded = Activator.CreateInstance(c1dBrush);
+                // the attributes that the saved brush holds, read back as loading does (it has no interpolation colours)
+                foreach (string name in new[] { "BrushType", "Rectangle", "BlendFactors", "BlendPositions", "Transform", "CenterPoint", "FocusScales", "SurroundColors" })
+                {
+                    PropertyInfo attribute = c1dBrush.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                    attribute.SetValue(loaded, attribute.GetValue(saved, null), null);
+                }
+                using (var brush = (System.Drawing.Drawing2D.PathGradientBrush)c1dBrush.GetMethod("ToBrush").Invoke(loaded, null))
+                    Assert.Equal(new System.Drawing.RectangleF(0, 0, 40, 20), brush.Rectangle);
+            }
+        }
+
+        [Fact]
+        public void ATagTypedAsAListOfAUserTypeFindsThatTypeByItsStoredName()
+        {
+            Type tagType = Engine.GetType("C1.FenleVelClient.Tag");
+            PropertyInfo stored = tagType.GetProperty("SerializeType", BindingFlags.Instance | BindingFlags.NonPublic);
+            object tag = Activator.CreateInstance(tagType, "Rows"), loaded = Activator.CreateInstance(tagType, "Rows");
+            tagType.GetProperty("Type").SetValue(tag, typeof(System.Collections.Generic.List<C1ListTests>), null);
+            stored.SetValue(loaded, stored.GetValue(tag, null), null);
+            Assert.Equal(typeof(System.Collections.Generic.List<C1ListTests>), tagType.GetProperty("Type").GetValue(loaded, null));
         }
     }
 }

@@ -97,6 +97,41 @@ namespace NetFx.Tests
             }
         }
 
+        // shown modally, Find Next ends ShowDialog with OK and keeps the text
+        [Fact]
+        public void FindNextInTheModalDialogEndsItWithOK()
+        {
+            var dialog = new FindDialog(typeof(PreviewTestFindForm).FullName);
+            var form = PreviewTestFindForm.Last;
+            int ticks = 0;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    if (!form.Visible || form.IsDisposed || ++ticks > 100)
+                        return;
+                    if (ticks == 1)
+                    {
+                        dialog.Text = "Total";
+                        form.ClickFindNext();
+                    }
+                    else
+                        form.Dispose(); // the modal loop did not end: end it so the test fails instead of hanging
+                };
+                timer.Start();
+                try
+                {
+                    Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                    Assert.Equal("Total", dialog.Text);
+                }
+                finally
+                {
+                    timer.Stop();
+                    form.Dispose();
+                }
+            }
+        }
+
         [Fact]
         public void FindFormClassMustBeAFindTextForm()
         {

@@ -63,6 +63,34 @@ namespace NetFx.Tests
             Assert.Equal(3.0, Convert.ToDouble(e.Evaluate("rate")));
             Assert.Throws<ScriptException>(() => e.Execute("rate = 4"));
         }
+
+        [Fact]
+        public void TwoSingleLineIfsOnConsecutiveLinesRun()
+        {
+            var e = Engine();
+            e.Execute("If Quantity > 10 Then a = 1\r\nIf Quantity > 5 Then b = 2");
+            Assert.Equal(1.0, Convert.ToDouble(e.Evaluate("a")));
+            Assert.Equal(2.0, Convert.ToDouble(e.Evaluate("b")));
+        }
+
+        [Fact]
+        public void AscUnaryMinusAndStructMembersEvaluate()
+        {
+            var e = Engine();
+            Assert.Equal(53, Convert.ToInt32(e.Evaluate("Asc(\"5\")")));
+            Assert.Equal(-12.0, Convert.ToDouble(e.Evaluate("-Quantity")));
+            using (var pic = new System.Drawing.Bitmap(10, 20))
+            {
+                e.AddScriptObject("pic", pic);
+                Assert.Equal(20, Convert.ToInt32(e.Evaluate("pic.Size.Height")));
+            }
+        }
+
+        [Fact]
+        public void ANumberEndingInItsExponentIsASyntaxError()
+        {
+            Assert.Throws<ArgumentException>(() => Engine().Evaluate("1e"));
+        }
     }
 
     // the script property editor of the report's OnFormat/OnPrint scripts: a modal form edits the text
@@ -204,6 +232,22 @@ namespace NetFx.Tests
                 Assert.False(Ink(bmp, new Rectangle(12, 12, 96, 36)).IsEmpty);
             }
         }
+
+        [Fact]
+        public void AStyleThatDisplaysNothingDrawsAndMeasuresNoText()
+        {
+            var ctx = new StyleContext(StringFormat.GenericTypographic);
+            Style s = FieldStyle(ctx, FieldAlignEnum.LeftTop);
+            s.SetProperty("Display", FillKind.None);
+            using (var bmp = new Bitmap(200, 100))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                s.Draw(g, new Rectangle(0, 0, 200, 100), "Chai");
+                Assert.True(Ink(bmp, new Rectangle(0, 0, 200, 100)).IsEmpty);
+                Assert.Equal(s.MeasureHeight(g, 200, "", null), s.MeasureHeight(g, 200, "Chai", null));
+            }
+        }
     }
 }
 
@@ -258,6 +302,28 @@ namespace NetFx.Tests
                 // the leading 5 is carried by the parity of the left-hand digits
                 Assert.Equal("oeeooe", parity);
                 Assert.Equal("123457", rightDigits);
+            }
+        }
+
+        private class Ean8Probe : Ean8Encoder
+        {
+            public Ean8Probe(BarCodeControl owner) : base(owner) { }
+            public int Draw(Graphics g, string text) { return DrawBarCode(g, Brushes.Black, text); }
+        }
+
+        [Fact]
+        public void Ean8BarsCarryTheEan8CheckDigit()
+        {
+            using (var ctl = new BarCodeControl())
+            using (var bmp = new Bitmap(80, 50))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                Assert.Equal(67, new Ean8Probe(ctl).Draw(g, "1234567"));
+                var modules = new string(Enumerable.Range(0, 67).Select(x => bmp.GetPixel(x, 20).ToArgb() == Color.Black.ToArgb() ? '1' : '0').ToArray());
+                string[] right = { "1110010", "1100110", "1101100", "1000010", "1011100", "1001110", "1010000", "1000100", "1001000", "1110100" };
+                // weights 3,1,3,1,3,1,3: 3+2+9+4+15+6+21 = 60, check digit 0
+                Assert.Equal("5670", string.Concat(Enumerable.Range(0, 4).Select(i => Code(right, modules, 36 + 7 * i))));
             }
         }
 
@@ -511,6 +577,38 @@ namespace NetFx.Tests
             headers = 0;
             r.Render();
             Assert.Equal(2 + pages - 1, headers);
+        }
+
+        [Fact]
+        public void ASectionsBackColorFillsItsOwnBand()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            r.Layout.PaperSize = System.Drawing.Printing.PaperKind.Letter;
+            r.Sections.Header.BackColor = System.Drawing.Color.Yellow;
+            r.Render();
+            // the header is 500 twips (33 pixels) tall at the 1 inch margins, 9000 twips (600 pixels) wide; its
+            // title field ends at 6000 twips, so the band's right end is only its fill
+            var bmp = (System.Drawing.Bitmap)r.PageImages[0];
+            Assert.Equal(System.Drawing.Color.Yellow.ToArgb(), bmp.GetPixel(96 + 580, 96 + 16).ToArgb());
+            Assert.NotEqual(System.Drawing.Color.Yellow.ToArgb(), bmp.GetPixel(96 + 580, 96 + 33 + 10).ToArgb());
+        }
+
+        [Fact]
+        public void TextExportWrapsAnOverlongLastWord()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            string word = new string('B', 40);
+            r.Fields["fTitle"].Text = "A " + word;
+            r.Fields["fTitle"].Width = 1440;
+            var text = new System.IO.MemoryStream();
+            r.RenderToStream(text, FileFormatEnum.Text);
+            string s = System.Text.Encoding.UTF8.GetString(text.ToArray());
+            Assert.Contains(word, s);
+            Assert.DoesNotContain("A " + word, s);
         }
 
         [Fact]

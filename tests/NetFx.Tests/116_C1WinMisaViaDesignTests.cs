@@ -260,6 +260,32 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void CalendarsPanelReportsAThemeFormatChangeOnTheCalendar()
+        {
+            C1Calendar calendar = CalendarBehindItsLicenceCheck();
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                host.Container.Add(calendar, "c1Calendar1");
+                calendar.VisualStyle = VisualStyle.System;
+                DesignerActionList panel = ((ComponentDesigner)host.GetDesigner(calendar)).ActionLists[0];
+                Assert.Contains("DayHeader", panel.GetSortedActionItems().OfType<DesignerActionPropertyItem>().Select(i => i.MemberName));
+
+                var changing = new List<object>();
+                var changed = new List<object>();
+                var changes = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                changes.ComponentChanging += (s, e) => changing.Add(e.Component);
+                changes.ComponentChanged += (s, e) => changed.Add(e.Component);
+                TypeDescriptor.GetProperties(panel)["DayHeader"].SetValue(panel, "dddd");
+                Assert.Equal("dddd", TypeDescriptor.GetProperties(panel)["DayHeader"].GetValue(panel));
+                // the change announced on the calendar is completed on the calendar
+                Assert.Equal(new object[] { calendar }, changing);
+                Assert.Contains(calendar, changed);
+            }
+        }
+
         // the calendar dropped on a form being designed: the designer its [Designer] attribute names
         static ComponentDesigner CalendarsDesigner(DesignSurface surface, C1Calendar calendar)
         {

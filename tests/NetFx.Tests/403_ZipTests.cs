@@ -189,5 +189,18 @@ namespace NetFx.Tests
             Assert.Throws<IndexOutOfRangeException>(() => zip.Entries.Extract("nope.txt", Path.Combine(_dir, "n.txt")));
             Assert.Throws<ZipFileException>(() => new C1ZipFile().Open(WriteFile("plain.txt", "not a zip file")));
         }
+
+        [Fact]
+        public void FileOpenedAfterAStreamIsReadFromTheFile()
+        {
+            var onDisk = new C1ZipFile();
+            onDisk.Create(_zip);
+            onDisk.Entries.Add(Data("from the file"), "b.txt");
+
+            var zip = new C1ZipFile(new MemoryStream(), true);
+            zip.Entries.Add(Data("from the stream, a longer text"), "a.txt");
+            zip.Open(_zip);
+            Assert.Equal("from the file", Read(zip.Entries["b.txt"]));
+        }
     }
 }

@@ -446,6 +446,43 @@ namespace NetFx.Tests
                 System.Threading.Thread.Sleep(20);
             Assert.Same(app.Reminder, fired);
         }
+
+        [Fact]
+        public void AllDayOnAnAppointmentPastMidnightCoversItsLastDay()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment app = storage.AppointmentStorage.Appointments.Add(Monday.Date.AddHours(23), TimeSpan.FromHours(2), "Night");
+            app.AllDayEvent = true;
+            Assert.Equal(Monday.Date, app.Start);
+            Assert.Equal(Monday.Date.AddDays(2), app.End);
+        }
+
+        [Fact]
+        public void ResourceColourWithoutAlphaIsOpaque()
+        {
+            var rooms = new System.ComponentModel.BindingList<Room> { new Room { Id = Guid.NewGuid(), Name = "Hall", Argb = "0, 0, 255" } };
+            ResourceStorage resources = NewStorage().ResourceStorage;
+            resources.Mappings.IdMapping.MappingName = "Id";
+            resources.Mappings.TextMapping.MappingName = "Name";
+            resources.Mappings.ColorMapping.MappingName = "Argb";
+            resources.DataSource = rooms;
+            Assert.Equal(System.Drawing.Color.Blue.ToArgb(), resources.Resources.Single().Color.ToArgb());
+        }
+
+        [Fact]
+        public void AppointmentListReadBackFromAStreamCanBeSorted()
+        {
+            MisaViaStorage storage = NewStorage();
+            storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromHours(1), "Sorted");
+            AppointmentList list = storage.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(1));
+            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            var stream = new MemoryStream();
+            formatter.Serialize(stream, list);
+            stream.Position = 0;
+            var copy = (AppointmentList)formatter.Deserialize(stream);
+            copy.Sort();
+            Assert.Equal("Sorted", copy.Single().Subject);
+        }
     }
 
     /// <summary>
