@@ -1462,16 +1462,8 @@ namespace C1.Win.C1List
 			}
 			if (_gridHeadersExist && _printInfo.RepeatSplitHeaders == false)
 			{
-                if (th > 0)
-                {
-				    th++;
-				    maxcount--;
-                }
-                else
-                {
-				    th++;
-   				    maxcount--;
-                }
+				th++;
+				maxcount--;
 			}
 			if (_AllColHeaderExist && _printInfo.RepeatColumnHeaders == false)
 			{
