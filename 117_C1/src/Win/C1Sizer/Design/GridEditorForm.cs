@@ -249,10 +249,10 @@ namespace C1.Win.C1Sizer.Design
                 _listRows.Items.Add(row);
             foreach(Column col in _grid.Columns)
                 _listCols.Items.Add(col);
-            // Setting index 0 assumes there is at least one row and one column, since it throws on
+            // Index 0 is selected only in a list that has items, since setting it throws on
             // an empty list.
-            _listRows.SelectedIndex = 0;
-            _listCols.SelectedIndex = 0;
+            if (_listRows.Items.Count > 0) _listRows.SelectedIndex = 0;
+            if (_listCols.Items.Count > 0) _listCols.SelectedIndex = 0;
         }
         // get current items selected in current tab
         object[] GetSelectedItems()
@@ -338,7 +338,7 @@ namespace C1.Win.C1Sizer.Design
             FillListBoxes();
             lb.ClearSelected();
             // Selects the band just above the first deleted one, or index 0.
-            lb.SelectedIndex = i > 0 ? i - 1 : 0;
+            if (lb.Items.Count > 0) lb.SelectedIndex = i > 0 ? i - 1 : 0;
             RefreshPropGrid();
         }
         // clear collections
@@ -357,8 +357,8 @@ namespace C1.Win.C1Sizer.Design
             _grid.FixedBands = null;
             _grid.AutoGenerate();
             FillListBoxes();
-            _listRows.SelectedIndex = 0;
-            _listCols.SelectedIndex = 0;
+            if (_listRows.Items.Count > 0) _listRows.SelectedIndex = 0;
+            if (_listCols.Items.Count > 0) _listCols.SelectedIndex = 0;
             RefreshPropGrid();
         }
         void OnOK(object sender, System.EventArgs e)
