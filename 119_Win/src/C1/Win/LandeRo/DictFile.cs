@@ -235,6 +235,8 @@ namespace C1.Win.LandeRo
 							continue;
 						// In normal mode only a zero followed by an uppercase letter or digit
 						// counts as a boundary; other zeros end compressed words.
+						if(lookX + 1 >= bytesRead)
+							continue;
 						if(char.IsUpper((char)buffArr[lookX + 1]) || char.IsNumber((char)buffArr[lookX + 1]))
 							break;
 					}
@@ -423,7 +425,7 @@ namespace C1.Win.LandeRo
 		{
 			string returnStr = "";
 			// Words are cut at 50 bytes or at the first zero byte.
-			for(int X = 0; X < MAXWORDLEN; X ++)
+			for(int X = 0; X < MAXWORDLEN && startPos + X < buffArr.Length; X ++)
 			{
 				if(buffArr[startPos + X] == 0)
 					break;
