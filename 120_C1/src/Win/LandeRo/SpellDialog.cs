@@ -845,6 +845,9 @@ namespace C1.Win.LandeRo
 			{
 				string word = WordTextBox.Text.Trim();
 				bool eventFired = checkWord(word) > 0;
+				// A refused unknown word leaves the dialog open for another edit.
+				if(!eventFired)
+					return;
 				if(eventFired)
 				{
 					ltSpell.DialogChangedWord = word;
@@ -1067,6 +1070,9 @@ namespace C1.Win.LandeRo
 		{
 			string word = WordTextBox.Text.Trim();
 			bool eventFired = checkWord(word) > 0;
+			// A refused unknown word leaves the dialog open for another edit.
+			if(!eventFired)
+				return;
 			if(eventFired)
 			{
 				ltSpell.DialogChangedWord = word;

@@ -114,6 +114,7 @@ namespace C1.Win.LandeRo
 		private bool _isFromInit;
 		private bool _isTitleDefault;
 		private bool _isCancellBtnClicked;
+		private bool _isChangeStopped;
 		
 		#region private members
 		private LoadSuggestionsEventHandler onLoadSuggestions;
@@ -412,10 +413,12 @@ namespace C1.Win.LandeRo
 							if (_spellCtrl.UseFileNameInComb)
 								fileName = util.GetFileNameFromPath(fileName);
 
-							// Blank entries are skipped, so combo indices can fall out of line
+							// Blank entries are kept as empty items, so combo indices stay in line
 							// with custom dictionary numbers when some file names are blank.
 							if (fileName.Trim() != "")
 								addWordComb.Items.Add(fileName);
+							else
+								addWordComb.Items.Add("");
 						}
 						addWordComb.MaxDropDownItems = addWordComb.Items.Count;
 					}
@@ -622,9 +625,11 @@ namespace C1.Win.LandeRo
 			LoadSuggestionsEvent += new LoadSuggestionsEventHandler(LoadSuggestionsHandle);
 
 			// Activated re-runs InitDialog after Load has run it, so every return from the options
-			// dialog or another window rebuilds captions and reloads suggestions, and the word
-			// text box is reset to the current search word.
+			// dialog or another window rebuilds captions and reloads suggestions, while the text
+			// in the word box is kept.
+			string editedWord = wordTextBox.Text;
 			this.InitDialog();
+			wordTextBox.Text = editedWord;
 			LoadSuggestions();
 		}
 		
@@ -802,6 +807,8 @@ namespace C1.Win.LandeRo
 			{
 				ChangeButtonMouseDownHandle();
 				this.Cursor = Cursors.Default;
+				if (_isChangeStopped)
+					return;
 				_isCancellBtnClicked = false;
 
 				this.Close();
@@ -862,6 +869,8 @@ namespace C1.Win.LandeRo
 						}
 						_isDialogClose = true;
 					}
+					else
+						return;
 				}
 				else
 				{
@@ -972,13 +981,16 @@ namespace C1.Win.LandeRo
 		}
 		private void ChangeButtonMouseDownHandle()
 		{
+			_isChangeStopped = true;
 			if (!FireDialogActionEvent(DialogActionEnum.Change))
 				return;
+			_isChangeStopped = false;
 
 			if (!_spellCtrl.DontCorrectText)
 			{
 				string changedWord = wordTextBox.Text.Trim();
 				int foundWord = DialogWordFound(changedWord, false);
+				_isChangeStopped = foundWord == 0;
 				if (foundWord > 0)
 				{
 					_spellCtrl.DialogChangedWord = changedWord;
