@@ -367,7 +367,9 @@ namespace Win.LandeRo {
 							// get first part of word
 							do {
 								startPnt = wrapper.GetCharPosition ( start );				// where's first char now
-								int count = wrapper.GetLineLength ( start );			// how many avail in line
+								int lineStart = start;
+								while ( lineStart > 0 && wrapper.GetCharPosition ( lineStart - 1 ).Y == startPnt.Y ) lineStart--;
+								int count = wrapper.GetLineLength ( start ) - ( start - lineStart );			// how many avail in line
 								// e.g. start 10 with a line length of 6 gives the last character
 								// at 15 and the next segment at 16.
 								endPnt = wrapper.GetCharPosition ( start + count - 1 );	// last possible char in line

@@ -213,7 +213,9 @@ namespace C1.Win.LandeRo
 							do // go to next segment until successful GetCharPos: segment.Y is set
 							{
 								misspellStart = adapter.GetCharPosition(position);
-                                int misspellartlen = adapter.GetLineLength(position);
+                                int lineStart = position;
+                                while (lineStart > 0 && adapter.GetCharPosition(lineStart - 1).Y == misspellStart.Y) lineStart--;
+                                int misspellartlen = adapter.GetLineLength(position) - (position - lineStart);
                                 misspellEnd = adapter.GetCharPosition(position + misspellartlen - 1);
                                 segment = adapter.GetControl().Text.Substring(position, misspellartlen);
 								position += misspellartlen;
