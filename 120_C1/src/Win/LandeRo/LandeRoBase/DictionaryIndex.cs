@@ -197,6 +197,11 @@ namespace C1.Win.LandeRo.LandeRoBase
 			int iIndex;
 			int iLower = 0;
 			int iUpper = Size;
+			if(Size==0)
+			{
+				pos = 0;
+				return false;
+			}
 			
 			while(true)
 			{
