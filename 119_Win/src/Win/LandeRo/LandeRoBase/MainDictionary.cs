@@ -289,7 +289,7 @@ namespace Win.LandeRo.LandeRoBase
                             // When searching for the first word, a word start is a zero terminator
                             // followed by an upper-case letter or a digit; otherwise any zero
                             // terminator counts.
-                            if ((IsUpperCaseByte(searchedBytes[pos + 1])) || (Char.IsNumber((char)searchedBytes[pos + 1])))
+                            if ((pos + 1 < ActuallyReadedBytesNumber) && ((IsUpperCaseByte(searchedBytes[pos + 1])) || (Char.IsNumber((char)searchedBytes[pos + 1]))))
                             {
                                 break;
                             }
@@ -371,7 +371,7 @@ namespace Win.LandeRo.LandeRoBase
 		{
 			int sizeString = 0;
 			// Words end at a zero byte and are capped at m_BuffSize (50) bytes.
-			for (sizeString = 0; sizeString < m_BuffSize; sizeString++)
+			for (sizeString = 0; (sizeString < m_BuffSize) && (Index + sizeString < source.Length); sizeString++)
 			{
 				if (source[Index + sizeString] == 0)
 				{

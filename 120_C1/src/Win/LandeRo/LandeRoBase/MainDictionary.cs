@@ -472,7 +472,7 @@ namespace C1.Win.LandeRo.LandeRoBase
 		private string ReadWord(byte[] buffer, long offset)
 		{
 			int length = 0;
-			for (length = 0; length < 50 && buffer[offset + (long)length] != 0; length++)
+			for (length = 0; length < 50 && offset + (long)length < buffer.Length && buffer[offset + (long)length] != 0; length++)
 			{
 			}
 			return System.Text.Encoding.Default.GetString(buffer, (int)offset, length);
