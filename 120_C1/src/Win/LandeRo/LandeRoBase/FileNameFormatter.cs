@@ -520,7 +520,7 @@ namespace C1.Win.LandeRo.LandeRoBase
 			{
 				oFirstIndex--;
 			}
-			int a = source.IndexOfAny(arrayToCheck, oFirstIndex);
+			int a = source.IndexOfAny(arrayToCheck, oStart);
 			if (a < 0)
 			{
 				a = source.Length;
