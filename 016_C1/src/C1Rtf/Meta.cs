@@ -964,7 +964,7 @@ namespace C1.C1Rtf
 
 		internal static IntPtr PointToIntPtr(Point p)
 		{
-			return (IntPtr)((int)p.X | ((int)p.Y << 16));
+			return (IntPtr)(((int)p.X & 0xFFFF) | ((int)p.Y << 16));
 		}
 		
 		internal static Point IntPtrToPoint(IntPtr ip)

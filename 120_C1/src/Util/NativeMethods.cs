@@ -47,7 +47,7 @@ namespace C1.Util
 		/// </summary>
 		internal static int PointToLParam(Point p)
 		{
-			return (p.X | (p.Y << 16));
+			return ((p.X & 0xffff) | (p.Y << 16));
 		}
 	}
 }

@@ -101,8 +101,8 @@ namespace  C1.Util
 		internal static IntPtr IntPtrFromPoint(System.Drawing.Point pt)
 		{
 			// Packs x into the low word and y into the high word. For example (3, 2) becomes
-			// 0x20003. A negative x sets the high bits and corrupts y.
-			return (IntPtr)(pt.X | (pt.Y << 16));
+			// 0x20003. x is masked to its low word, so a negative x leaves y intact.
+			return (IntPtr)((pt.X & 0xffff) | (pt.Y << 16));
 		}
 		internal static System.Drawing.Point PointFromIntPtr(IntPtr intPtr)
 		{

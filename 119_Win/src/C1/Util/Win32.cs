@@ -125,7 +125,7 @@ namespace C1.Util
 		/// </summary>
 		internal static IntPtr IntPtrFromPoint(Point pt)
 		{
-			Int32 lParam = (Int32)(pt.X | pt.Y << 16);
+			Int32 lParam = (Int32)((pt.X & 0xFFFF) | pt.Y << 16);
 			return (IntPtr)lParam;
 		}
 

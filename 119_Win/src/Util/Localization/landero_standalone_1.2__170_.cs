@@ -628,9 +628,9 @@ namespace Util {
 		/// <param name="point">Point to convert</param>
 		/// <returns>Integer that represents the x and y coordinates</returns>
 		internal static int PointToLParam ( Point point ) {
-			// Y goes into the high word and X into the low word; X is not masked, so a negative X
-			// would fill the high word with ones and replace Y.
-			return ( point.X | point.Y << 16 );
+			// Y goes into the high word and X into the low word; X is masked to its low word, so a
+			// negative X leaves Y intact.
+			return ( ( point.X & 0xffff ) | point.Y << 16 );
 		}
 	}
 	#endregion

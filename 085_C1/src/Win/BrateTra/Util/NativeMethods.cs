@@ -338,12 +338,11 @@ namespace C1.Win.BrateTra.Util
 		}
 
 		/// <summary>
-		/// X is not masked, so a negative X sets the upper 16 bits and corrupts Y; callers should
-		/// pass non-negative coordinates.
+		/// X is masked to its low word, so a negative X leaves Y intact.
 		/// </summary>
 		internal static IntPtr PackPoint(Point p)
 		{
-			return (IntPtr)(p.X | (p.Y << 16));
+			return (IntPtr)((p.X & 0xffff) | (p.Y << 16));
 		}
 		#endregion
 
