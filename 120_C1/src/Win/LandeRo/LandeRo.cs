@@ -1142,8 +1142,10 @@ namespace C1.Win.LandeRo
 		]
 		public string CheckHTMLString(string htmlStr, BadWordDialogEnum dialog, bool ignoreWithNumbers, bool ignoreInUpperCase, bool ignoreInMixedCase)
 		{
-			// This overload skips _OnChecking, so counters, state and option loading from the
-			// previous run are not reset before checking.
+			_OnChecking(true);
+
+			// This overload calls _OnChecking, so counters, state and option loading from the
+			// previous run are reset before checking.
 			if (htmlStr.Trim().Length > 0)
 			{
 				BadWordDialogEnum preDialog = m_badWordDialog;
