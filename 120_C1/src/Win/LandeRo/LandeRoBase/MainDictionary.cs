@@ -238,12 +238,12 @@ namespace C1.Win.LandeRo.LandeRoBase
 					{
 						if (fullEntry)
 						{
-							if (buffer[offset] != 0)
+							if (buffer[offset] != 0 || (long)offset + 1L >= count)
 							{
 								continue;
 							}
-							// Reading offset + 1 assumes a zero byte is never the last byte of the
-							// buffer.
+							// A zero byte that is the last byte read is passed, so offset + 1 is
+							// always within the bytes read.
 							if (this.IsUpperByte(buffer[offset + 1]))
 							{
 								break;
