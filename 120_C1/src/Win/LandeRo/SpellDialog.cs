@@ -868,10 +868,10 @@ namespace C1.Win.LandeRo
 			{
 				if(OnDialogAction(DialogActionEnum.ChangeAll) == false)
 					return;
-				ltSpell.CheckWord = WordTextBox.Text.Trim();
-				// CheckWord has just been set to the same trimmed text, so both parts of the pair
-				// are equal.
+				// The pair maps the original word to the trimmed replacement, and CheckWord is
+				// then set to the replacement.
 				ltSpell.ChangeAllPair.Add(ltSpell.CheckWord, WordTextBox.Text.Trim());
+				ltSpell.CheckWord = WordTextBox.Text.Trim();
 			}
 			bCloseSelf = false;
 
@@ -1103,14 +1103,17 @@ namespace C1.Win.LandeRo
 		}
 
 		/// <summary>
-		/// Maps the combo selection back to a 1-based WhichCustomDict. The match only succeeds when
-		/// the combo shows full paths, not the names shortened by UseFileNameInComb.
+		/// Maps the combo selection back to a 1-based WhichCustomDict. Each file is compared in the
+		/// form the combo shows, either the full path or the name shortened by UseFileNameInComb.
 		/// </summary>
 		private void OnAddWordSelect(object sender, System.EventArgs e)
 		{
 			for (int i = 0; i < ltSpell.CustomDictFiles.Length; i++)
 			{
-				if (ltSpell.CustomDictFiles[i] == (string)addWordComb.SelectedItem)
+				string str = ltSpell.CustomDictFiles[i];
+				if (ltSpell.UseFileNameInComb == true)
+					str = System.IO.Path.GetFileNameWithoutExtension(str);
+				if (str == (string)addWordComb.SelectedItem)
 				{
 					ltSpell.WhichCustomDict = i + 1;
 					break;
