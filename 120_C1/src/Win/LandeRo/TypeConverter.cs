@@ -94,16 +94,30 @@ namespace C1.Win.LandeRo
 				return "Title=" + cA.Title + ",Font=" + fS + ",Location=" + pS;
 			}
 
+			private static string[] SplitPairs(string str)
+			{
+				string[] parts = str.Split(new char[]{','});
+				System.Collections.ArrayList pairs = new System.Collections.ArrayList();
+				foreach (string p in parts)
+				{
+					if (pairs.Count == 0 || p.StartsWith("Title=") || p.StartsWith("Font=") || p.StartsWith("Location="))
+						pairs.Add(p);
+					else
+						pairs[pairs.Count - 1] = (string)pairs[pairs.Count - 1] + "," + p;
+				}
+				return (string[])pairs.ToArray(typeof(string));
+			}
+
 			protected override object ObjFromString(string str)
 			{
 				DialogProperty ctrl = new DialogProperty();
-				// Each comma-separated piece is read as a name=value pair.
-				string[] nvPairs = str.Split(new char[]{','});
+				// Comma-separated pieces are grouped by their name= prefix and read as name=value pairs.
+				string[] nvPairs = SplitPairs(str);
 				if (nvPairs != null)
 				{
 					foreach (string nv in nvPairs)
 					{
-						string[] ns = nv.Split(new char[]{'='});
+						string[] ns = nv.Split(new char[]{'='}, 2);
 						// A piece that does not split into exactly two parts is skipped. Names are
 						// matched with exact case, and an unknown name is ignored.
 						if (ns != null && ns.Length == 2)
