@@ -291,7 +291,10 @@ namespace C1.Win.LandeRoChecker
 
             // process comments
             if (string.Compare(text, start, "<!--", 0, 4, true) == 0)
-                return -1;
+            {
+                int commentEnd = text.IndexOf("-->", start + 4, StringComparison.Ordinal);
+                return commentEnd > -1 ? commentEnd + 2 : -1;
+            }
             // look for closing bracket
             return text.IndexOf(">", start, StringComparison.InvariantCultureIgnoreCase);
         }

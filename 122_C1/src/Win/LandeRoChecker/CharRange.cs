@@ -351,8 +351,10 @@ namespace C1.Win.LandeRoChecker
             const string tokenComment = "<!--";
             if (string.Compare(text, pos, tokenComment, 0, tokenComment.Length, true) == 0)
             {
-                // -1 makes the caller skip only the '<' character.
-                return -1; // special case, need manual process from the last '>'
+                // The comment is skipped up to the '>' of its closing "-->"; with none, -1 makes the
+                // caller skip only the '<' character.
+                int commentEndIndex = text.IndexOf("-->", pos + tokenComment.Length, StringComparison.Ordinal);
+                return commentEndIndex > -1 ? commentEndIndex + 2 : -1;
             }
 
             // simple tag

@@ -290,7 +290,10 @@ namespace C1.Xaml.SpellChecker
                 return text.IndexOf("</script>", start, StringComparison.OrdinalIgnoreCase);
 
             if (string.Compare(text, start, "<!--", 0, 4, StringComparison.OrdinalIgnoreCase) == 0)
-                return -1; // we don't handle comments... just let the CHECK pass
+            {
+                int commentEnd = text.IndexOf("-->", start + 4, StringComparison.Ordinal);
+                return commentEnd > -1 ? commentEnd + 2 : -1;
+            }
 
             return text.IndexOf(">", start, StringComparison.OrdinalIgnoreCase);
         }
