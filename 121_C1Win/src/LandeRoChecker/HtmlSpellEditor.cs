@@ -48,7 +48,7 @@ namespace C1.Win.LandeRoChecker
 		bool ignoreUrls = true;
 		bool ignoreMarkup = true;
 		Regex reSpec = new Regex(@"&([a-z]+)|(#dd+);", RegexOptions.Compiled);
-		Regex urlRe = new Regex(@"(((?:(?:[a-z]+)://|www\.|ftp\.)[-A-Z0-9+&@@#/%=~_|$?!:,.]*[A-Z0-9+&@@#/%=~_|$])|(((?:mailto:)?[A-Z0-9._%+-]+@@[A-Z0-9._%-]+\.[A-Z]{2,4})))|([A-Z0-9._%+-]+\.(com|net|org))", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+		Regex urlRe = new Regex(@"(((?:(?:[a-z]+)://|www\.|ftp\.)[-A-Z0-9+&@#/%=~_|$?!:,.]*[A-Z0-9+&@#/%=~_|$])|(((?:mailto:)?[A-Z0-9._%+-]+@[A-Z0-9._%-]+\.[A-Z]{2,4})))|([A-Z0-9._%+-]+\.(com|net|org))", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 		/// <summary>
 		/// Elements known to be excluded from spell checking.
 		/// </summary>
