@@ -158,7 +158,7 @@ namespace C1.C1Zip
                 // offset for the next added entry.
                 myStream.Position = myStream.Length;
 
-                _owner._offset = myStream.Position;
+                _owner._offset = myStream.Position - _owner._bytesBeforeZip;
                 _owner.WriteCentralDir(myStream);
             }
             finally

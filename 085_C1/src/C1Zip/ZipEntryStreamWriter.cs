@@ -151,7 +151,7 @@ namespace C1.C1Zip
                 zipFile.Position = zipFile.Length;
                 // The next entry is written from this offset, overwriting the directory written
                 // here.
-                _owner._offset = (uint)zipFile.Position;
+                _owner._offset = (uint)(zipFile.Position - _owner._bytesBeforeZip);
                 _owner.WriteCentralDir(zipFile);
             }
             finally

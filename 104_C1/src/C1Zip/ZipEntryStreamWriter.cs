@@ -162,7 +162,7 @@ namespace C1.C1Zip
 				zipStream.Position = zipStream.Length;
 				// The central directory starts at the new end of data. The next merge truncates
 				// back to this offset.
-				zipFileObject._offset = zipStream.Position;
+				zipFileObject._offset = zipStream.Position - zipFileObject._bytesBeforeZip;
 
 				zipFileObject.WriteCentralDir(zipStream);
 			}

@@ -210,7 +210,7 @@ namespace C1.C1Zip
                 // The central directory goes after the new entry's data. _zip._offset records
                 // where it starts so the next addition begins there.
                 outStreamZip.Position = outStreamZip.Length;
-                _zip._offset = outStreamZip.Position;
+                _zip._offset = outStreamZip.Position - _zip._bytesBeforeZip;
                 _zip.WriteCentralDir(outStreamZip);
 
             }
