@@ -203,8 +203,8 @@ namespace C1.Win.LandeRoChecker
 
 		public int GetCharIndexFromPosition(Point pt)
 		{
-			// Keeps only the low 16 bits of the result, so indices above 65535 wrap.
-			return _editor.GetCharIndexFromPosition(pt) & 0xffff;
+			// The control's result is returned as is, so indices above 65535 stay intact.
+			return _editor.GetCharIndexFromPosition(pt);
 		}
 
 		public Point GetPositionFromCharIndex(int index)
