@@ -1567,7 +1567,7 @@ namespace C1.Win.LandeRoChecker
 		{
 			// Key code 93 is the context-menu key. The menu is placed at the caret, one text line
 			// lower, or 20 pixels lower when no line information is available.
-			if (e.keyCode == 93)
+			if (e.keyCode == 93 && ErrorContextMenu != null)
 			{
 				bool isError;
 				IHTMLTxtRange range = _GetCursorRange(out isError);
@@ -1993,7 +1993,7 @@ namespace C1.Win.LandeRoChecker
 
 			_SetCursorToPoint(offset, x, y, element);
 
-			for (int i = 0; i < m_cursorSegments.Count; i++)
+			for (int i = 0; m_cursorSegments != null && i < m_cursorSegments.Count; i++)
 			{
 				m_cursorSegments[i].Segment.GetPointers(pStart, pFinish);
 				int res;
