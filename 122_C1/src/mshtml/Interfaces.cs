@@ -538,7 +538,7 @@ namespace C1.Win.LandeRoChecker.Interfaces
         /// There is only one object out parameter, so each call receives at most one element.
         /// pceltFetched reports how many were actually returned.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
+        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         bool RemoteNext([In] uint celt, [MarshalAs(UnmanagedType.IUnknown)] out object rgelt, out uint pceltFetched);
 
     }
