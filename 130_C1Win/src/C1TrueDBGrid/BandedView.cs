@@ -1021,7 +1021,6 @@ namespace C1.Win.C1TrueDBGrid
 			if (rci == _rowCol_RowIndex)
 			{
 				MoveDown();
-				MoveDown();
 			}
 		}
 
