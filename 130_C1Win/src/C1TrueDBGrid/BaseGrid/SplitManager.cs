@@ -507,14 +507,14 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal void SyncRowHeight(View posted, C1DataColumn data, int height, bool resizeHeight)
 		{
 			// Rows of one horizontal band share heights. The local keeps the vertical name, and
-			// the height flag is stored in _resizeWidth. Unlike the width sync, a missing column
-			// is not checked here.
+			// the height flag is stored in _resizeWidth. As in the width sync, panes without the
+			// column are skipped.
 			int verticalIndex = posted.HorizIndex;
 			foreach(View v in Splits)
 			{
 				if(verticalIndex == v.HorizIndex)
 				{
-					if(v == posted)
+					if(v == posted || v._displayColumns.IndexOf(data) == -1)
 					{
 						continue;
 					}
