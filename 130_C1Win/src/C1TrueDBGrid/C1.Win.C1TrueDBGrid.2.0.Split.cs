@@ -256,13 +256,16 @@ namespace C1.Win.C1TrueDBGrid
 		}
 
 		/// <summary>
-		/// This is the strip directly above fRect, which LayoutRegions reserved as the header
-		/// height plus its 1-pixel separator.
+		/// This is the strip directly above fRect, or above the frozen area when there is one,
+		/// which LayoutRegions reserved as the header height plus its 1-pixel separator.
 		/// </summary>
 		private System.Drawing.Rectangle getAreaHeaderRowRect()
 		{
 			System.Drawing.Rectangle r = fRect;
-			r.Y = fRect.Top - headerHeight - 1;
+			if(FrozenIndex > -1)
+				r.Y = rAreaFrozen.Top - headerHeight - 1;
+			else
+				r.Y = fRect.Top - headerHeight - 1;
 			r.Height = headerHeight;
 
 			return r;
