@@ -32,8 +32,8 @@ namespace C1.Win.C1TrueDBGrid
 		}
 
 		/// <summary>
-		/// The copy takes its own ChildRows list built from the source's, and it does not copy
-		/// RowKind, which stays at its default.
+		/// The copy takes its own ChildRows list built from the source's, and it copies
+		/// RowKind from the source.
 		/// </summary>
 		internal GroupRow(GroupRow other) : base(other)
 		{
@@ -41,6 +41,7 @@ namespace C1.Win.C1TrueDBGrid
 			LastRow = other.LastRow;
 			GroupCaption = other.GroupCaption;
             GroupDepth = other.GroupDepth;
+            RowKind = other.RowKind;
             ChildRows = new C1.Win.C1TrueDBGrid.BaseGrid.ViewRowList(null, other.ChildRows);
 			IsExpanded = other.IsExpanded; 
 		}
