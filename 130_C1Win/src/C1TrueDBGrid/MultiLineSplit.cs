@@ -574,7 +574,7 @@ namespace C1.Win.C1TrueDBGrid
 		internal override Rectangle GetSubHeaderRect(int c)
 		{
 			Rectangle r = adv;
-			r.Height = aed;
+			r.Height = aeh;
 			C1DisplayColumn dc = (C1DisplayColumn)adq[c];
 			r.X = adu.Left + cew + dc.cga - agt;
 			r.Width = AN(c);
@@ -656,7 +656,7 @@ namespace C1.Win.C1TrueDBGrid
 			}
 			// Turns a total height back into a per-line height; if that is not positive the whole
 			// height is used.
-			int rh = (height/SubRows)-((SubRows-1) * cff.cge);
+			int rh = (height-((SubRows-1) * cff.cge))/SubRows;
 			ado.ri = (rh <= 0) ? height : rh;
 		}
 		#endregion

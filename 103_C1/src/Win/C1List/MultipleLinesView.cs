@@ -639,9 +639,9 @@ namespace C1.Win.C1List
                 base.setRowHeight(height);
                 return;
             }
-            // Splits the requested whole-row height across sublines. Example: 60px over 3 sublines
-            // with a 1px divider gives 60/3 - 2 = 18.
-            height = height / SubRows - (SubRows - 1) * RowDivider.Width;
+            // Splits the requested whole-row height across sublines. Example: 63px over 3 sublines
+            // with a 1px divider gives (63 - 3) / 3 = 20.
+            height = (height - SubRows * RowDivider.Width) / SubRows;
             m_owner._rowHeight = height;
         }
 
