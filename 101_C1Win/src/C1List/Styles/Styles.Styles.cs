@@ -109,11 +109,11 @@ internal class Style2 {
 		get {return SetFlags;}
 	}
 	/// <summary>
-	/// The clone's parent is this style, not this style's parent, and it is left without a name.
+	/// The clone's parent is this style's parent, and it is left without a name.
 	/// The value table is copied shallowly, so mutable values such as borders stay shared.
 	/// </summary>
 	internal Style2 Clone() {
-		Style2 r = new Style2(Context, this);
+		Style2 r = new Style2(Context, Parent);
 		r.AttributeValues = (Hashtable)(AttributeValues.Clone());
 		r.SetFlags = SetFlags;
 		return r;
@@ -146,9 +146,8 @@ internal class Style2 {
 		}
 		object c = Context.GetBaseStyle().GetAttribute(a);
 		// A value must be of the base value's type or a type derived from it. For example, any
-		// border subclass passes when the base holds a BorderBase. A null 'b' throws a
-		// NullReferenceException here.
-		if (c != null
+		// border subclass passes when the base holds a BorderBase. A null 'b' is accepted.
+		if (c != null && b != null
 			&& !c.GetType().IsAssignableFrom(b.GetType())) 
 		{
 			throw new ArgumentException("Incompatible attribute value for '" + a.ToString() + "'");

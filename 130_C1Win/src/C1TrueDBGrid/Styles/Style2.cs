@@ -200,9 +200,9 @@ namespace C1.Win.C1TrueDBGrid.Styles
 		/// <returns>The cloned <see cref="Style2"/> object.</returns>
 		internal Style2 Clone()
 		{
-			// The clone takes this style as its parent, so anything not copied below still
-			// resolves through the source.
-			Style2 clone = new Style2(Context, this);
+			// The clone takes the source's parent as its parent, so anything not copied below
+			// resolves as it did for the source, without depending on the source itself.
+			Style2 clone = new Style2(Context, Parent);
 			// copy all values
 			clone.Attributes = (Hashtable)Attributes.Clone();
 			// Flags must be copied with the table, otherwise the copied values would be ignored by
@@ -232,9 +232,8 @@ namespace C1.Win.C1TrueDBGrid.Styles
 				// Every later value must be assignable to the type the default style holds; an
 				// attribute the default style has no value for is never checked.
 				object current = Context.GetDefaultStyle().GetAttribute(attr);
-				// value.GetType() on a null value throws NullReferenceException here once the
-				// default style holds a value for attr.
-				if(current != null && !current.GetType().IsAssignableFrom(value.GetType()))
+				// A null value is accepted without a type check.
+				if(current != null && value != null && !current.GetType().IsAssignableFrom(value.GetType()))
 					throw new System.ArgumentException(Localizer.GetString("Incompatible attribute value for '") + attr.ToString() + "'");
 
 				Attributes[attr] = value;
