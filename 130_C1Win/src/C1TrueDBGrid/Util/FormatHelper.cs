@@ -75,7 +75,7 @@ namespace C1.Win.C1TrueDBGrid.Util
 						s = "T";
 						break;
 					case 10:
-						s = "hh/mm tt";
+						s = "hh:mm tt";
 						break;
 					case 11:
 						s = "t";
@@ -169,7 +169,7 @@ namespace C1.Win.C1TrueDBGrid.Util
 							mask1 = Convert.ToDateTime(c).ToString("T");
 							break;
 						case FormatData.FormatKind.MediumTime:
-							mask1 = Convert.ToDateTime(c).ToString("hh/mm tt");
+							mask1 = Convert.ToDateTime(c).ToString("hh:mm tt");
 							break;
 						case FormatData.FormatKind.ShortTime:
 							mask1 = Convert.ToDateTime(c).ToString("t");
