@@ -99,13 +99,13 @@ namespace C1.Win.C1TrueDBGrid.Util
 			if (value is string) 
 			{
 				// With a context, the target object comes from the context's service for
-				// GridLines; a new one is made only when no context is given.
+				// GridLines; a new one is made when no context or no such service is given.
 				object gridLines = null;
 				if (context != null) 
 				{
 					gridLines = context.GetService(typeof(GridLines));
 				}
-				else 
+				if (gridLines == null) 
 				{
 					GridLines ss = new GridLines();
 					gridLines = ss;
