@@ -546,9 +546,8 @@ namespace C1.Win.C1TrueDBGrid.Util
 
 				// states: TUS_NORMAL = 1, TUS_HOT = 2, TUS_PRESSED = 3, TUS_FOCUSED = 4, TUS_DISABLED = 5
 				int part = 3; // TKP_THUMB
-				// Horizontal orientation selects part 6 and vertical selects part 3; the mapping
-				// is kept as written.
-				if (orientation == Orientation.Horizontal)
+				// Horizontal orientation selects part 3 and vertical selects part 6.
+				if (orientation == Orientation.Vertical)
 					part = 6; // TKP_THUMBVERT
 				int themeState = 1; // normal
 				if (state == LogLevel.Disabled)
@@ -584,10 +583,10 @@ namespace C1.Win.C1TrueDBGrid.Util
 				int part = 4; // TKP_THUMBBOTTOM
 				if (!bottom)
 					part = 5; // TKP_THUMBTOP
-				// Adding 2 moves from the bottom and top thumbs (4 and 5) to the
-				// horizontal-orientation parts (6 and 7).
-				if (orientation == Orientation.Horizontal)
-					part += 2;
+				// Vertical orientation uses the right and left thumbs (8 and 7) in place of the
+				// bottom and top thumbs (4 and 5).
+				if (orientation == Orientation.Vertical)
+					part = bottom ? 8 : 7;
 				int themeState = 1; // normal
 				if (state == LogLevel.Disabled)
 					themeState = 5; // disabled
