@@ -97,6 +97,7 @@ namespace C1.Win.C1TrueDBGrid
     /// <param name="vi">Value item to insert.</param>
     public void Insert(int index, ValueItem vi)
     {
+      vi.C1Collection = Owner;
       this.InnerList.Insert(index, vi);
     }
 

@@ -1087,9 +1087,8 @@ namespace C1.Win.C1TrueDBGrid
         /// <returns>The index into the collection where the ValueItem was added.</returns>
         public int Add(ValueItem vi)
         {
-            // Add bypasses CollectionBase's OnInsert, so the owner is set here by hand. Insert
-            // also uses InnerList, so OnInsert never runs for it and items inserted that way keep
-            // their old owner.
+            // Add bypasses CollectionBase's OnInsert, so the owner is set here by hand, as
+            // Insert does.
             vi.m_owner = m_owner;
             return InnerList.Add(vi);
         }
@@ -1112,6 +1111,7 @@ namespace C1.Win.C1TrueDBGrid
         /// <param name="vi">The ValueItem to be added.</param>
         public void Insert(int index, ValueItem vi) 
         {
+            vi.m_owner = m_owner;
             InnerList.Insert(index, vi);
         }
 
