@@ -878,8 +878,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid {
 				if (typeof(IList).IsAssignableFrom(props[n].PropertyType)) {
 					var tytl = m_currencyManager.List as ITypedList;
 					if (tytl != null) {
-						listAccessors = GetListAccessors(props[n], parent);
-						PropertyDescriptorCollection listProps = tytl.GetItemProperties(listAccessors);
+						var accessors = GetListAccessors(props[n], parent);
+						PropertyDescriptorCollection listProps = tytl.GetItemProperties(accessors);
 						// The relation name is looked up under the list property's name. When no
 						// DataRelation is found, the first column at this level is marked as a
 						// relation. Otherwise the columns that match the relation's parent columns
@@ -887,6 +887,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid {
 						if (!(listProps.Equals(props)) && !(contains(_schemaDesc, listProps)) ) {
 							relatedProperty = props[n];
 							childPropertyDesc = listProps;
+							listAccessors = accessors;
 							if (m_data != null) {
 								if (typeof(DataSet).IsInstanceOfType(m_data)) {
 									var ds = m_data as DataSet;
