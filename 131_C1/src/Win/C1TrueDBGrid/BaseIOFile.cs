@@ -121,11 +121,11 @@ namespace C1.Win.C1TrueDBGrid
 				case FileAccess.ReadWrite:
 					_baseIOStreamReader = new StreamReader( _baseIOFileStream );
 					_baseIOBinaryReader = new BinaryReader( _baseIOFileStream );
-					_baseIOStreamWriter = new StreamWriter( _baseIOFileStream );
+					InitStreamWriter();
 					_baseIOBinaryWriter = new BinaryWriter( _baseIOFileStream );
 					break;
 				case FileAccess.Write:
-					_baseIOStreamWriter = new StreamWriter( _baseIOFileStream );
+					InitStreamWriter();
 					_baseIOBinaryWriter = new BinaryWriter( _baseIOFileStream );
 					break;
 			}
