@@ -309,11 +309,11 @@ namespace C1.Win.C1TrueDBGrid
 			C1DataColumn dc = this[index];
 			m_owner.m_views.RefreshColumn(dc);
 
-			// Turning view updates off stops the base RemoveAt from removing the display column
-			// from the views.
+			// The column leaves the list directly, so it keeps its display column, expression
+			// editors and grid attachment.
 			m_updateViews = false;
 			m_owner.SaveSelectionState();
-			base.RemoveAt(index);
+			InnerList.RemoveAt(index);
 			m_owner.MaybeRestoreSelectionState();
 
 			if(InnerList.Count == 0 && m_owner != null) m_owner.m_selRange = false;
@@ -347,11 +347,11 @@ namespace C1.Win.C1TrueDBGrid
 		{
 			dc.m_selected = true;
 			m_owner.m_views.RefreshColumn(dc);
-			m_owner.SaveSelectionState();
+			if (_save) m_owner.SaveSelectionState();
 			int ret = InnerList.Add(dc);
 			// When restoring selection state reports true, the add is treated as undone for this
 			// column, so its selected mark is dropped.
-			if (m_owner.MaybeRestoreSelectionState())
+			if (_save && m_owner.MaybeRestoreSelectionState())
 			{
 				dc.m_selected = false;
 			}
@@ -696,9 +696,9 @@ namespace C1.Win.C1TrueDBGrid
 				return -1; // if adding a new row into the SelectedRowCollection should be canceled
 			if (_save) m_owner.SaveSelectionState();
 			int ret = InnerList.Add(row);
-			// -1 is returned when restoring selection state reports false, even though the row is
-			// already in the list.
-			if (this._save && !m_owner.MaybeRestoreSelectionState())
+			// -1 is returned when restoring selection state reports true, meaning the add was
+			// undone.
+			if (this._save && m_owner.MaybeRestoreSelectionState())
 				ret = -1;
 			return ret;
 		}
