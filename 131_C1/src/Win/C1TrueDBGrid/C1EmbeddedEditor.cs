@@ -128,7 +128,7 @@ namespace C1.Win.C1TrueDBGrid
 				{
 				}
 			}
-			_editor.Text = value.ToString();
+			_editor.Text = (value == null) ? string.Empty : value.ToString();
 		}
 		
 		/// <summary>
@@ -236,7 +236,7 @@ namespace C1.Win.C1TrueDBGrid
 				{
 				}
 			}
-			return value.ToString();
+			return (value == null) ? string.Empty : value.ToString();
 		}
 
 		/// <summary>
