@@ -128,8 +128,17 @@ namespace C1.Win.C1TrueDBGrid
 			// A custom editor is judged by its converted value, not by its raw text.
 			if (owner is IConditionValueEditor)
 			{
-				object val = valueEditor.GetValue();
-				text = val == null ? null : val.ToString();
+				try
+				{
+					object val = valueEditor.GetValue();
+					text = val == null ? null : val.ToString();
+				}
+				catch (Exception err)
+				{
+					e.Cancel = true;
+					_error.SetError(owner, err.Message);
+					return;
+				}
 			}
 
 			// An empty value counts as valid and clears any error mark.
@@ -177,7 +186,7 @@ namespace C1.Win.C1TrueDBGrid
 			else
 			{
 				if (type == typeof(DateTime))
-					ret = new ConditionValueEditor(new DateTimePicker() { MinDate = DateTime.MinValue, MaxDate = DateTime.MaxValue, Format = DateTimePickerFormat.Short }, type);
+					ret = new ConditionValueEditor(new DateTimePicker() { MinDate = DateTimePicker.MinimumDateTime, MaxDate = DateTimePicker.MaximumDateTime, Format = DateTimePickerFormat.Short }, type);
 				else
 					ret = new ConditionValueEditor(new TextBox(), type);
 			}
