@@ -208,7 +208,7 @@ namespace C1.Win.C1TrueDBGrid
                 xw.WriteStartElement("Condition");
                 xw.WriteAttributeString("Operator", c.Operator.ToString());
                 xw.WriteAttributeString("Parameter", EncodeValue(c.Parameter));
-                xw.WriteAttributeString("ParameterText", string.Format(CultureInfo.InvariantCulture, c.ParameterText));
+                xw.WriteAttributeString("ParameterText", c.ParameterText);
                 xw.WriteEndElement();
             }
         }
@@ -255,7 +255,7 @@ namespace C1.Win.C1TrueDBGrid
                     {
                         //try to read AllowFiltering
                         col.AllowFiltering = C1.Win.C1TrueDBGrid.AllowFiltering.Default;
-                        string afiltering = subTree.GetAttribute("AllowFiltering");
+                        string afiltering = xr.GetAttribute("AllowFiltering");
                         if(afiltering != null)
                         {
                             try
@@ -431,7 +431,7 @@ namespace C1.Win.C1TrueDBGrid
                 // A double that will not parse comes back as 0, because TryParse writes 0 on
                 // failure.
                 dValue = double.NaN;
-                double.TryParse(text, out dValue);
+                double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue);
                 return dValue;
             }
             if (type == typeof(DateTime) && string.IsNullOrEmpty(text))
