@@ -127,8 +127,9 @@ namespace C1.Win.C1TrueDBGrid
 		/// </remarks>
 		public void Insert(int index, Style style)
 		{
-			// The owner is assigned unconditionally and the style is not registered with the
-			// owner's style context, unlike Add.
+			// The owner is assigned unconditionally; a style without an owner is registered with
+			// the owner's style context through OnInsert.
+			OnInsert(index, style);
 			style.m_owner = m_owner;
 			m_names.Add(style.Name, style);
 			InnerList.Insert(index, style);
