@@ -302,7 +302,7 @@ namespace C1.Win.C1TrueDBGrid
 		/// <summary>
         /// Sets or retrieves the text that is displayed near the aggregates value.
 		/// </summary>
-		[DefaultValue(""),
+		[DefaultValue("{0}"),
 		 TypeConverter(typeof(GroupTextConverter)),
 		C1Description("GroupInfo.AggregatesText", "Sets or retrieves the text that is displayed near the aggregates value.")]
 		public string AggregatesText

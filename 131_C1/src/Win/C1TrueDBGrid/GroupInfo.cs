@@ -121,7 +121,7 @@ namespace C1.Win.C1TrueDBGrid
     /// <summary>
     /// Sets or retrieves the text that is displayed in the group's Aggregates cells.
     /// </summary>
-    [DefaultValue("")]
+    [DefaultValue("{0}")]
 	  [TypeConverter(typeof(GroupTextConverter))]
     [C1Description("Sets or retrieves the text that is displayed near the aggregates value.")]
     public string AggregatesText
