@@ -29,8 +29,8 @@ namespace C1.Win.C1TrueDBGrid
 			set { _opened = value; }
 		}
 		/// <summary>
-		/// The child row list is copied into a new list. The aggregate and custom tables and the
-		/// row type are not copied; the clone starts with empty tables and the default row type.
+		/// The child row list is copied into a new list. The aggregate and custom tables are
+		/// copied into new tables, and the row type is kept.
 		/// </summary>
 		internal GroupRow(GroupRow other)
 			: base(other)
@@ -42,6 +42,8 @@ namespace C1.Win.C1TrueDBGrid
 			_rowType = other._rowType;
 			m_rows = new BaseGrid.ViewRowList(null, other.m_rows);
 			_opened = other.Opened;
+			_aggregates = new Hashtable(other._aggregates);
+			_custom = new Hashtable(other._custom);
 		}
 
 		internal override BaseGrid.ViewRow Clone()
