@@ -461,6 +461,18 @@ namespace C1.Win.C1TrueDBGrid
         int bot = GetBottomRow();
         for (int i = GetTopRow(); i >= 0 && i <= bot; i++)
         {
+          if (FrozenIndex > -1)
+          {
+            for (int j = 0; j <= FrozenIndex; j++)
+            {
+              C1DisplayColumn fdc = m_columns[j];
+              if (fdc.HitTestExpressionGlyph(p))
+              {
+                m_owner.OpenExpressionEditorForm(fdc.DataColumn);
+                return;
+              }
+            }
+          }
           int lc = GetLeftCol(false);
           int rc = GetRightCol(false);
 
