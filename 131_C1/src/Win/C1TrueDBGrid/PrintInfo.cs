@@ -1000,9 +1000,10 @@ namespace C1.Win.C1TrueDBGrid
             if (!HaveSomethingToPrint) return;
             if (!ReflectedPreviewLoaded()) return;
             List<Object> availableProviders = ReflectedPreview.GetExportProviders(formatExt);
-            // Exactly one provider must match the format. Both none and several are treated as a
-            // failure, because the first entry is used without asking the user.
-            if (availableProviders == null || availableProviders.Count != 1)
+            // When a format is given, exactly one provider must match it. Both none and several
+            // are treated as a failure, because the first entry is used without asking the user.
+            // With no format, any non-empty list is accepted so that one can be selected below.
+            if (availableProviders == null || availableProviders.Count == 0 || (formatExt != null && availableProviders.Count != 1))
             {
                 throw new Exception(C1Localizer.GetString("Could not create an export provider"));
             }
