@@ -124,7 +124,7 @@ namespace C1.Win.C1TrueDBGrid.Util
 					sFormat = "T";
 					break;
 				case "Medium Time":
-					sFormat = "hh/mm tt";
+					sFormat = "hh:mm tt";
 					break;
 				case "Short Time":
 					sFormat = "t";
@@ -278,7 +278,7 @@ namespace C1.Win.C1TrueDBGrid.Util
 						case NumberFormatOptions.FormatEnum.MediumTime:
 							{
 								DateTime dt = Convert.ToDateTime (oSource);
-								return dt.ToString("hh/mm tt");
+								return dt.ToString("hh:mm tt");
 							}
 
 						case NumberFormatOptions.FormatEnum.ShortTime:
