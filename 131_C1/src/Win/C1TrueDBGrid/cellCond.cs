@@ -84,7 +84,7 @@ namespace C1.Win.C1TrueDBGrid
 		}
 
 		internal override bool isEqual(cellCond other) {
-			if (base.isEqual(other)) return false;
+			if (!base.isEqual(other)) return false;
 
 			string other_txt = ((cellCondRegex) other).expr_text;
 			if (other_txt.Length>0 && expr_text.Length>0)
