@@ -39,9 +39,8 @@ namespace C1.Win.C1TrueDBGrid.Design
 		{
 			CollectionForm form = base.CreateCollectionForm();
 			form.Text = C1Localizer.GetString("C1DataColumnCollection Editor");
-			// Only the form's direct children are searched here, with no recursion into nested
-			// containers.
-			foreach (Control ctrl in form.Controls)
+			// The form's children are searched, including those inside nested containers.
+			foreach (Control ctrl in AllControls(form))
 			{
 				switch (ctrl.Name)
 				{
@@ -54,6 +53,17 @@ namespace C1.Win.C1TrueDBGrid.Design
 				}
 			}
 			return form;
+		}
+
+		private static System.Collections.ArrayList AllControls(Control parent)
+		{
+			System.Collections.ArrayList list = new System.Collections.ArrayList();
+			foreach (Control c in parent.Controls)
+			{
+				list.Add(c);
+				list.AddRange(AllControls(c));
+			}
+			return list;
 		}
 
 		protected void OnOK(object sender, EventArgs e)
