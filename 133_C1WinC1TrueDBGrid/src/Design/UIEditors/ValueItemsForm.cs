@@ -45,6 +45,9 @@ namespace C1.Win.C1TrueDBGrid.Design.UIEditors
 
             // Allows -1, an index below any row.
             this.txtItemIndex.Minimum = -1;
+            // Lifts the default maximum of 100 so that any int value can be shown.
+            this.txtItemIndex.Maximum = int.MaxValue;
+            this.txtComboItems.Maximum = int.MaxValue;
 		}
         public ValueListCtl ValueListControl
         {
@@ -81,8 +84,8 @@ namespace C1.Win.C1TrueDBGrid.Design.UIEditors
             // Set directly as well, because CheckedChanged does not fire when the check box
             // already holds this value.
             this.valueListCtl1.Translate = vi.Translate;
-            // NumericUpDown throws when the value lies outside Minimum..Maximum, and no Maximum is
-            // set, so the default of 100 applies.
+            // NumericUpDown throws when the value lies outside Minimum..Maximum. Maximum is raised
+            // to the int range in the constructor.
             txtComboItems.Value = vi.MaxComboItems;
             // Items must be loaded before the default index is set, because
             // txtItemIndex_ValueChanged clamps the index against the rows present at that moment.
