@@ -45,9 +45,12 @@ namespace C1.Win.C1TrueDBGrid.Designer
 		public void GroupByTasks()
 		{
 			_relatedDesigner._designerActionUISvc.HideUI(_grid);
-			// Indexes the focused column, which throws when the split has no columns at the
-			// current index.
-			C1DisplayColumn column = _grid.FocusedSplit.DisplayColumns[_grid.Col];
+			// Indexes the focused column only when columns are visible, since the lookup throws
+			// when the split has no columns at the current index.
+			if (_grid.VisibleCols > 0)
+			{
+				C1DisplayColumn column = _grid.FocusedSplit.DisplayColumns[_grid.Col];
+			}
 			_relatedDesigner.ActionLists.Clear();
 			_relatedDesigner.ActionLists.Add(new C1GroupbyActionList(_relatedDesigner, _grid));
 			_relatedDesigner._designerActionUISvc.ShowUI(_grid);
