@@ -80,6 +80,7 @@ namespace C1.Win.C1TrueDBGrid
             C1TrueDBDropdown g = Control as C1TrueDBDropdown;
             if (g != null)
             {
+                OnChanging();
 				g.deriveLayout();
                 OnChanged();
             }
@@ -90,21 +91,31 @@ namespace C1.Win.C1TrueDBGrid
             C1TrueDBDropdown g = Control as C1TrueDBDropdown;
             if (g != null)
             {
+                OnChanging();
                 g.clearFields();
                 OnChanged();
             }
         }
 
+        private void OnChanging()
+        {
+            IComponentChangeService srv = (IComponentChangeService) GetService(typeof(IComponentChangeService));
+            if(srv != null)
+            {
+                PropertyDescriptor propDesc = TypeDescriptor.GetProperties(typeof(C1TrueDBDropdown))["PropBag"];
+                srv.OnComponentChanging(Control, propDesc);
+            }
+        }
+
         private void OnChanged()
         {
-            // Raising changing then changed on the PropBag property marks the dropdown as
+            // Raising changing before the edit and changed after it on the PropBag property marks the dropdown as
             // modified, so the designer saves the new layout and records an undo step. Without a
             // change service the edit still happens but is not reported.
             IComponentChangeService srv = (IComponentChangeService) GetService(typeof(IComponentChangeService));
             if(srv != null)
             {
                 PropertyDescriptor propDesc = TypeDescriptor.GetProperties(typeof(C1TrueDBDropdown))["PropBag"];
-                srv.OnComponentChanging(Control, propDesc);
                 srv.OnComponentChanged(Control, propDesc, null, null);
             }
         }
