@@ -310,7 +310,7 @@ namespace C1.CalendarView
                     // If the current calendar is not optional for the new culture, the model
                     // switches to the culture's default calendar.
                     if (!IsCalendarSupported(Calendar))
-                        Calendar = _culture.Calendar;
+                        Calendar = CurrentCulture.Calendar;
                     IsBusy = false;
                     OnPropertyChanged("CurrentCulture");
                 }
@@ -458,8 +458,8 @@ namespace C1.CalendarView
         }
 
         /// <summary>
-        /// Entries are filtered by month only, so every entry in the start and end months is
-        /// included whatever its day. When the years differ, months from start onward get start's
+        /// Entries are filtered by month, and a day that the month lacks in that year (29 February)
+        /// is left out. When the years differ, months from start onward get start's
         /// year and months up to end get end's year.
         /// </summary>
         public DateTime[] GetAnnuallyBoldedDatesInRange(DateTime start, DateTime end)
@@ -469,14 +469,17 @@ namespace C1.CalendarView
             {
                 return annuallyBolded
                     .Where(item => item.Month >= start.Month && item.Month <= end.Month)
+                    .Where(item => item.Day <= DateTime.DaysInMonth(start.Year, item.Month))
                     .Select(item => new DateTime(start.Year, item.Month, item.Day)).ToArray();
             }
             else
             {
                 var temp_1 = annuallyBolded.Where(item => item.Month >= start.Month)
+                    .Where(item => item.Day <= DateTime.DaysInMonth(start.Year, item.Month))
                     .Select(item => new DateTime(start.Year, item.Month, item.Day));
 
                 var temp_2 = annuallyBolded.Where(item => item.Month <= end.Month)
+                    .Where(item => item.Day <= DateTime.DaysInMonth(end.Year, item.Month))
                     .Select(item => new DateTime(end.Year, item.Month, item.Day));
 
                 return temp_1.Concat(temp_2).ToArray();
