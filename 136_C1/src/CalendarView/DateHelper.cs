@@ -175,6 +175,8 @@ namespace C1.CalendarView
                     // For an unparsable date, the year is counted from the year after the prior
                     // era ended. If that era ended in year 1988, year 3 gives 1989 + 3 - 1 = 1991.
                     EraInfo eraToChange = PriorNearestEra(date);
+                    if (eraToChange == null)
+                        throw new ArgumentOutOfRangeException(Strings.Errors.UnsupportedDate);
                     return new DateTime(eraToChange.EndTime.AddDays(1).Year + year - 1, date.Month, date.Day);
                 }
             }
@@ -197,7 +199,7 @@ namespace C1.CalendarView
                 if (isValid)
                     return ToDateTime(parsedDate.Year, parsedDate.Month, parsedDate.Day, era);
                 else
-                    return ChangeEra(date, PriorNearestEra(date).Era);
+                    return ToDateTime(GetUnknownYear(date), date.Month, date.Day, era);
             }
             else
                 return result;
