@@ -383,8 +383,8 @@ namespace C1.Win.GaldaZo
 				}
 			}
 
-			// Outside the era's final month the full month length of this calendar applies.
-			return this.GetDaysInMonth(dateTime.Year, dateTime.Month);
+			// Outside the era's final month the full length of the Gregorian month applies.
+			return DateTime.DaysInMonth(dateTime.Year, dateTime.Month);
 		}
 
 		/// <summary>

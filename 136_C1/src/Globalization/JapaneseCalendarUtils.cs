@@ -437,7 +437,7 @@ namespace C1.Globalization
 			}
 			else
 			{
-				return GetDaysInMonth(dateTime.Year, dateTime.Month);
+				return DateTime.DaysInMonth(dateTime.Year, dateTime.Month);
 			}
 		}
 
