@@ -356,9 +356,9 @@ namespace C1.Win.Calendar
 			}
 			set
 			{
-				// Any assignment clears the selection, even assigning false; nothing here restores
-				// a previous date.
-				this.SelectedDate = _noDate;
+				// Assigning true clears the selection; assigning false keeps the current date.
+				if (value)
+					this.SelectedDate = _noDate;
 			}
 		}
 		#endregion

@@ -321,8 +321,8 @@ namespace C1.Win.Calendar
         }
 
         /// <summary>
-        /// The assigned value is ignored. Any assignment, true or false, clears the selection to
-        /// the sentinel.
+        /// Assigning true clears the selection to the sentinel. Assigning false keeps the current
+        /// selection.
         /// </summary>
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -331,7 +331,8 @@ namespace C1.Win.Calendar
             get { return _selectedDate == _noDate; }
             set
             {
-                SelectedDate = _noDate;
+                if (value)
+                    SelectedDate = _noDate;
             }
         }
         #endregion
