@@ -35,7 +35,7 @@ namespace C1.Win.Calendar.UI
             AltName name;
             // An era key missing from the name table falls back to the view model's unknown-era
             // name.
-            if (_eras.TryGetValue(this.InitValue, out name))
+            if (_eras != null && _eras.TryGetValue(this.InitValue, out name))
                 this.TextElement.Text = (this.IsHorizontal) ? name.FormattedName : name.ShortName;
             else
                 this.TextElement.Text = (this.IsHorizontal) ? Owner.ViewModel.UnknownEraName.Name : Owner.ViewModel.UnknownEraName.ShortName;
