@@ -569,7 +569,7 @@ namespace C1.Win.Calendar.UI
 
                 // A top-most parent would cover the popup. Its TopMost is dropped here and
                 // restored in ClosePopupInt.
-                if (parentForm.TopMost && !parentForm.IsHandleCreated)
+                if (parentForm.TopMost && parentForm.IsHandleCreated)
                 {
                     _topMostParentForm = parentForm;
                     parentForm.TopMost = false;
