@@ -77,9 +77,10 @@ namespace C1.Win.Calendar.UI
 
         public override DateTime GetCurrentMonth()
         {
-            // The year is kept and only the month is replaced. The DateTime constructor throws if
-            // the current day does not exist in the chosen month.
-            return new DateTime(Owner.ViewModel.CurrentMonth.Year, SelectedIndex + 1, Owner.ViewModel.CurrentMonth.Day);
+            // The year is kept and only the month is replaced. The day is limited to the last day
+            // of the chosen month when the current day does not exist in it.
+            int day = Math.Min(Owner.ViewModel.CurrentMonth.Day, DateTime.DaysInMonth(Owner.ViewModel.CurrentMonth.Year, SelectedIndex + 1));
+            return new DateTime(Owner.ViewModel.CurrentMonth.Year, SelectedIndex + 1, day);
         }
 
         protected override void UpdateText()
