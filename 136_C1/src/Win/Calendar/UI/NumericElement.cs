@@ -139,7 +139,7 @@ namespace C1.Win.Calendar.UI
         #region Public properties
         /// <summary>
         /// The getter has a side effect: empty text is replaced with the minimum before parsing.
-        /// int.Parse throws if the text is not an integer or overflows Int32.
+        /// Text that is not an integer or overflows Int32 is also replaced with the minimum.
         /// </summary>
         public int Value
         {
@@ -147,7 +147,13 @@ namespace C1.Win.Calendar.UI
             {
                 if (string.IsNullOrEmpty(this._textBoxElement.TextBox.Text))
                     this._textBoxElement.TextBox.Text = this._minValue.ToString();
-                return int.Parse(this._textBoxElement.TextBox.Text);
+                int result;
+                if (!int.TryParse(this._textBoxElement.TextBox.Text, out result))
+                {
+                    result = this._minValue;
+                    this._textBoxElement.TextBox.Text = result.ToString();
+                }
+                return result;
             }
 
             set { this._textBoxElement.TextBox.Text = value.ToString(); }
