@@ -22,10 +22,10 @@ namespace C1.Win.Calendar.UI
 				Style.BorderColor = tp.GetColor(elementPath + C1.Win.C1Themes.Shared.C1ThemeProxy.THEME_SEPARATOR + "Default" + 
 					C1.Win.C1Themes.Shared.C1ThemeProxy.THEME_SEPARATOR + "BorderColor",
 					defaultStyle.BorderColor);
-				// The fallback for the text colour is the default border colour.
+				// The fallback for the text colour is the default text colour.
 				Style.ForeColor = tp.GetColor(elementPath + C1.Win.C1Themes.Shared.C1ThemeProxy.THEME_SEPARATOR + "Default" + 
 					C1.Win.C1Themes.Shared.C1ThemeProxy.THEME_SEPARATOR + "TextColor",
-					defaultStyle.BorderColor);
+					defaultStyle.Style.ForeColor);
 				ApplyBrush(Style.BackBrushProvider, tp, elementPath + C1.Win.C1Themes.Shared.C1ThemeProxy.THEME_SEPARATOR + "Default" + 
 					C1.Win.C1Themes.Shared.C1ThemeProxy.THEME_SEPARATOR + "Background");
 
