@@ -77,7 +77,10 @@ namespace C1.Win.Command
                 }
                 else
                 {
-                    Close(_pages[i]);
+                    C1DockingTabPage page = _pages[i];
+                    Close(page);
+                    if (i < _pages.Count && _pages[i] == page)
+                        i++;
                 }
             }
         }
