@@ -478,7 +478,6 @@ namespace C1.Win.Command
             rect = TextBounds;
           }
         }
-        Invalidate();
         ControlPaint.DrawFocusRectangle(e.Graphics, rect);
       }
     }
