@@ -408,7 +408,7 @@ namespace C1.Win.Command
 
 		#region  Invalidation methods
 		/// <summary>
-		/// Only the button and navigation bar tables are rebuilt here. Menu and tab tables are
+		/// Only the button, page and navigation bar tables are rebuilt here. Menu and tab tables are
 		/// built lazily on first access and kept afterwards. Assigning through the indexer replaces
 		/// existing entries, so repeated resets do not duplicate states.
 		/// </summary>
@@ -416,6 +416,7 @@ namespace C1.Win.Command
 		{
 			base.InternalReset();
 			FillBtnColorTable(_btnColorTable);
+			FillBtnColorTable(_pageColorTable);
 			_navBarColorTable = FillNavBarColorTable();
 		}
 
