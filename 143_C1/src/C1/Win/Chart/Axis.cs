@@ -109,10 +109,10 @@ namespace C1.Win.Chart
             }
         }
         /// <summary>
-        /// The stored default is Position.None, which is not the value named in the DefaultValue
+        /// The stored default is Position.Auto, matching the value named in the DefaultValue
         /// attribute.
         /// </summary>
-        Position _position = Position.None;
+        Position _position = Position.Auto;
 
         /// <summary>
         /// Gets axis type.
