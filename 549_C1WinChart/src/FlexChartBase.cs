@@ -345,11 +345,10 @@ namespace C1.Win.Chart
 
                         Renderer.RenderChart(this, svg, 0, 0, w, h);
 
-                        // Disposing the writer also closes the caller's stream.
-                        using (var writer = new StreamWriter(stream))
-                        {
-                            writer.Write(svg.ToString());
-                        }
+                        // The writer is flushed but not disposed, so the caller's stream stays open.
+                        var writer = new StreamWriter(stream);
+                        writer.Write(svg.ToString());
+                        writer.Flush();
                     }
                     break;
                 default:
@@ -395,8 +394,7 @@ namespace C1.Win.Chart
                 if (clr.IsEmpty || clr == Color.Transparent)
                     BackColor = (ForeColor.R * 299 + ForeColor.G * 587 + ForeColor.B * 114) / 1000 >= 128 ? Color.Black : Color.White;
 
-                // The PNG stream is left open here, because the SVG path is the only one that
-                // closes it.
+                // SaveImage leaves the stream open, so it is read back below.
                 this.SaveImage(stream, ImageFormat.Png, w, h);
 
                 // BackColor is restored at once, but each assignment raises a change and may

@@ -586,10 +586,11 @@ namespace C1.Win.Chart
                     engine.SetFill(null);
                 }
                 _chartRenderer.RenderChart(this, engine, w, h);
-                // Disposing the StreamWriter also closes the caller's stream.
-                using (var writer = new System.IO.StreamWriter(stream))
+                // The writer is flushed but not disposed, so the caller's stream stays open.
+                var writer = new System.IO.StreamWriter(stream);
                 {
                     writer.Write(engine.ToString());
+                    writer.Flush();
                 }
             }
             else
@@ -1106,6 +1107,24 @@ namespace C1.Win.Chart
         private void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // A change in the bound collection clears every series' data and redraws.
+            if (e.OldItems != null)
+            {
+                foreach (var item in e.OldItems)
+                {
+                    var npc = item as INotifyPropertyChanged;
+                    if (npc != null)
+                        npc.PropertyChanged -= notifyingProperty_PropertyChanged;
+                }
+            }
+            if (e.NewItems != null)
+            {
+                foreach (var item in e.NewItems)
+                {
+                    var npc = item as INotifyPropertyChanged;
+                    if (npc != null)
+                        npc.PropertyChanged += notifyingProperty_PropertyChanged;
+                }
+            }
             int count = this.Series.Count;
             for (int i = 0; i < count; i++)
             {

@@ -231,8 +231,7 @@ namespace C1.Win.Chart
 					}
 					ClearDataCache();
 					Redraw();
-					// Hooks are made per item at assignment time only. Items added to the list
-					// later get no PropertyChanged handler.
+					// Items added to the list later are hooked by CollectionChanged.
 					setPropertyChanged(true);
 				}
 			}
@@ -945,6 +944,12 @@ namespace C1.Win.Chart
 
 		private void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
+			if (e.OldItems != null)
+				foreach (var item in e.OldItems.OfType<INotifyPropertyChanged>())
+					item.PropertyChanged -= notifyingProperty_PropertyChanged;
+			if (e.NewItems != null)
+				foreach (var item in e.NewItems.OfType<INotifyPropertyChanged>())
+					item.PropertyChanged += notifyingProperty_PropertyChanged;
 			ClearDataCache();
 			Redraw();
 		}
@@ -973,11 +978,10 @@ namespace C1.Win.Chart
 					engine.SetFill(null);
 				}
 				this._renderer.Render(engine, w, h);
-				// Disposing the writer also closes the caller's stream.
-				using (StreamWriter writer = new StreamWriter(stream))
-				{
-					writer.Write(engine.ToString());
-				}
+				// The writer is flushed but not disposed, so the caller's stream stays open.
+				StreamWriter writer = new StreamWriter(stream);
+				writer.Write(engine.ToString());
+				writer.Flush();
 			}
 			else 
 			{

@@ -388,8 +388,8 @@ namespace C1.Win.Chart
 		public void SaveImage(Stream stream, ImageFormat fmt, int w, int h)
 		{
 			// SVG output is text from the render engine; the background is filled first so the
-			// image is not transparent. Disposing the StreamWriter also closes the caller's
-			// stream.
+			// image is not transparent. The writer is flushed but not disposed, so the caller's
+			// stream stays open.
 			if (fmt == ImageFormat.Svg)
 			{
 				var engine = new SvgRenderEngine(w, h);
@@ -403,10 +403,9 @@ namespace C1.Win.Chart
 
 				this._renderer.Render(engine, w, h);
 
-				using (StreamWriter sw = new StreamWriter(stream))
-				{
-					sw.Write(engine.ToString());
-				}
+				StreamWriter sw = new StreamWriter(stream);
+				sw.Write(engine.ToString());
+				sw.Flush();
 			}
 			else
 			{

@@ -1251,6 +1251,12 @@ namespace C1.Win.Chart
         }
         private void DataChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.OldItems != null)
+                foreach (var o in e.OldItems.OfType<INotifyPropertyChanged>())
+                    o.PropertyChanged -= OnItemChanged;
+            if (e.NewItems != null)
+                foreach (var o in e.NewItems.OfType<INotifyPropertyChanged>())
+                    o.PropertyChanged += OnItemChanged;
             ResetData();
             Redraw();
         }

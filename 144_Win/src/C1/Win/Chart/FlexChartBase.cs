@@ -458,11 +458,10 @@ namespace C1.Win.Chart
 					}
 					Renderer.RenderChart(this, svg, 0, 0, w, h);
 
-					// Disposing the StreamWriter also closes the caller's stream.
-					using (StreamWriter wr = new StreamWriter(stream))
-					{
-						wr.Write(svg.ToString());
-					}
+					// The writer is flushed but not disposed, so the caller's stream stays open.
+					StreamWriter wr = new StreamWriter(stream);
+					wr.Write(svg.ToString());
+					wr.Flush();
 				}
 			}
 			else

@@ -849,6 +849,12 @@ namespace C1.Win.Chart
 
 		private void DataSourceCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
 		{
+			if (e.OldItems != null)
+				foreach (var item in e.OldItems.OfType<INotifyPropertyChanged>())
+					item.PropertyChanged -= new PropertyChangedEventHandler(this.MyPropertyChanged);
+			if (e.NewItems != null)
+				foreach (var item in e.NewItems.OfType<INotifyPropertyChanged>())
+					item.PropertyChanged += new PropertyChangedEventHandler(this.MyPropertyChanged);
 			SourceData_Modified();
 			Redraw();
 		}
