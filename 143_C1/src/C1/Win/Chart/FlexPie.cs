@@ -674,12 +674,13 @@ namespace C1.Win.Chart
 		}
 
 		/// <summary>
-		/// Only invalidates the cache and does not call Redraw, unlike CollectionChanged and
+		/// Invalidates the cache and calls Redraw, like CollectionChanged and
 		/// PropertyChanged.
 		/// </summary>
 		private void notifyingList_ListChanged(object sender, ListChangedEventArgs e)
 		{
 			ClearDataCache();
+			Redraw();
 		}
 
 
@@ -700,12 +701,13 @@ namespace C1.Win.Chart
 		}
 
 		/// <summary>
-		/// Clears only _values. _names and _dirty stay as they are, so names are not reread until
-		/// something else clears the cache.
+		/// Clears _values and marks the cache dirty, so the next getter rebinds values and
+		/// names.
 		/// </summary>
 		private void currencyManager_ListChanged(object sender, ListChangedEventArgs e)
 		{
 			_values = null;
+			_dirty = true;
 			Invalidate();
 		}
 
