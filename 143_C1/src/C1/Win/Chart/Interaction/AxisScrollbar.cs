@@ -407,7 +407,7 @@ namespace C1.Win.Chart.Interaction
         {
             if (this.Orientation == Orientation.Horizontal)
             {
-                if (this.Width == this._parentChart.PlotRect.Width)
+                if (this.Width == this._parentChart.PlotRect.Width && _oldSize == this._parentChart.PlotRect.Size)
                 {
                     return;
                 }
@@ -420,7 +420,7 @@ namespace C1.Win.Chart.Interaction
             }
             else
             {
-                if (this.Height == this._parentChart.PlotRect.Height)
+                if (this.Height == this._parentChart.PlotRect.Height && _oldSize == this._parentChart.PlotRect.Size)
                 {
                     return;
                 }
