@@ -115,7 +115,7 @@ namespace C1.Win.Chart.Interaction
             {
                 Point pt = _lineMarker._parentChart.PointToClient(_contentForm.PointToScreen(e.Location));
                 MouseEventArgs newArgs = new MouseEventArgs(e.Button, e.Clicks, pt.X, pt.Y, e.Delta);
-                MouseMoveOverlay(this, newArgs);
+                MouseMoveOverlay(_lineMarker._parentChart, newArgs);
             }
         }
 
