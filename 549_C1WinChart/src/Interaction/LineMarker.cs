@@ -100,6 +100,7 @@ namespace C1.Win.Chart.Interaction
         {
             _parentChart.Rendered += ChartRenderedEvent;
             _parentChart.Disposed += _parentChart_Disposed;
+            _parentChart.ParentChanged += ParentChanged;
             AddEventHandlersToParents();
         }
 
@@ -660,6 +661,7 @@ namespace C1.Win.Chart.Interaction
             // Unsubscribes from the chart before disposing the overlay so a render during removal
             // cannot reach a disposed window.
             _parentChart.Rendered -= ChartRenderedEvent;
+            _parentChart.ParentChanged -= ParentChanged;
             RemoveEventHandlersFromParents();
             _chartOverlay.Hide();
             _chartOverlay.Dispose();

@@ -73,6 +73,7 @@ namespace C1.Win.Chart.Interaction
         {
             this._parentChart.Rendered += new EventHandler<RenderEventArgs>(this.ChartRenderedEvent);
             this._parentChart.Disposed += new EventHandler(this._parentChart_Disposed);
+            this._parentChart.ParentChanged += new EventHandler(this.ParentChanged);
 
             this.AddEventHandlersToParents();
         }
@@ -419,6 +420,10 @@ namespace C1.Win.Chart.Interaction
                 if (this._selectedPoint.X != value)
                 {
                     this._selectedPoint.X = value;
+                    if (!float.IsNaN(this._chartPoint.X) && !float.IsNaN(this._chartPoint.Y))
+                    {
+                        this._chartPoint = this._parentChart.PointToData(this._selectedPoint);
+                    }
                     this._chartOverlay.Invalidate();
                 }
             }
@@ -439,6 +444,10 @@ namespace C1.Win.Chart.Interaction
                 if (this._selectedPoint.Y != value)
                 {
                     this._selectedPoint.Y = value;
+                    if (!float.IsNaN(this._chartPoint.X) && !float.IsNaN(this._chartPoint.Y))
+                    {
+                        this._chartPoint = this._parentChart.PointToData(this._selectedPoint);
+                    }
                     this._chartOverlay.Invalidate();
                 }
             }
@@ -645,6 +654,7 @@ namespace C1.Win.Chart.Interaction
             // Handlers are detached before the overlay is disposed so later chart or parent events
             // do not reach it.
             this._parentChart.Rendered -= new EventHandler<RenderEventArgs>(this.ChartRenderedEvent);
+            this._parentChart.ParentChanged -= new EventHandler(this.ParentChanged);
 
             this.RemoveEventHandlersFromParents();
 
