@@ -465,13 +465,13 @@ namespace C1.Win.Chart
 					if (MaxDepth < 2)
 					{
 						// With MaxDepth below 2 the view is the grandparent's children, the parent
-						// and its siblings. If there is no grandparent, the list stays empty.
+						// and its siblings. If there is no grandparent, the view returns to the full tree.
 						if (oitem.ParentItem.ParentItem != null && oitem.ParentItem.ParentItem.Items.Any())
 							vitems.AddRange(oitem.ParentItem.ParentItem.Items);
 					}
 					else
 						vitems.Add(oitem.ParentItem);
-					this.CurrentItems = vitems;
+					this.CurrentItems = vitems.Count > 0 ? vitems : null;
 				}
 				else
 					this.CurrentItems = null;
