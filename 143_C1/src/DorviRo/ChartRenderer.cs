@@ -185,17 +185,16 @@ namespace DorviRo
             // obtain data
             var sd = chart.Series;
             _dataInfo.InitGroupData(sd);
-			// _xvals still holds the values bound on the previous render when Analyse runs,
-			// because BindX refreshes them only afterwards.
-			_dataInfo.Analyse(sd, isRotated, stacking,
-				(_xvals != null && _xvals.Count > 0) ? _xvals : null,
-				ax.LogBase > 0, ay.LogBase > 0);
             // Histogram series bin their own X values, so category binding is skipped and the X
             // values and labels from the last non-histogram render stay in place.
             if (!sd.Any(s => s.ChartType == ChartType.Histogram || s.ChartType == ChartType.RangedHistogram))
             {
                 BindX();
             }
+			// BindX runs before Analyse, so _xvals holds the values bound for this render.
+			_dataInfo.Analyse(sd, isRotated, stacking,
+				(_xvals != null && _xvals.Count > 0) ? _xvals : null,
+				ax.LogBase > 0, ay.LogBase > 0);
 			
 			// adjust limits according to the plotter
 			_Rect limits = new _Rect(_dataInfo.getMinX(), _dataInfo.getMinY(),
@@ -1115,10 +1114,10 @@ namespace DorviRo
                 bottom0 = Math.Min(bottom0, def.bottom);
             }
 
-            double left = left0 = Math.Max(left0, 0);
-            double right = right0 = Math.Min(w, right0);
-            double top = top0 = Math.Max(top0, 0);
-            double bottom = bottom0 = Math.Min(h, bottom0);
+            double left = left0 = Math.Max(left0, 0) + rect.Left;
+            double right = right0 = Math.Min(w, right0) + rect.Left;
+            double top = top0 = Math.Max(top0, 0) + rect.Top;
+            double bottom = bottom0 = Math.Min(h, bottom0) + rect.Top;
 
             // plot size
             _plotRect = new _Rect(left0, top0, right0 - left0, bottom0 - top0);
@@ -1384,10 +1383,9 @@ namespace DorviRo
                     }
                 }
                 // The index passed to GetDataType is 1 for an X axis and 0 otherwise. The first
-                // bound series sets the type, so an axis that no series uses has no element at
-                // index 0 to read.
+                // bound series sets the type, so an axis that no series uses gets no type.
                 int n = (axis.AxisType == AxisType.X) ? 1 : 0;
-                var dt = seriesList[0].GetDataType(n);
+                var dt = seriesList.Count > 0 ? seriesList[0].GetDataType(n) : (DataType?)null;
                 axes[i].UpdateActualLimits(dt, min, max, null, null);
             }
         }
