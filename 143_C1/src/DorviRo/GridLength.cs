@@ -30,15 +30,15 @@ namespace DorviRo
                     this._unitType = GridUnitType.Star;
                     // "*" parses as empty and falls back to 1.0; "2.5*" gives 2.5.
                     s = s.Replace("*", "");
-                    // TryParse uses the current culture, so a decimal separator follows the user's
-                    // locale.
-                    if (!double.TryParse(s, out _value))
+                    // TryParse uses the invariant culture, so the decimal separator is always a dot
+                    // regardless of the user's locale.
+                    if (!double.TryParse(s, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out _value))
                         _value = 1.0;
                 }
                 else
                 {
                     this._unitType = GridUnitType.Pixel;
-                    if (!double.TryParse(s, out _value))
+                    if (!double.TryParse(s, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out _value))
                     {
                         this._unitType = GridUnitType.Auto;
                         _value = 1.0;
