@@ -209,7 +209,7 @@ namespace DorviRo
                             var ds = segment as DonutSegment;
                             // A handler returning false suppresses this label; the handler may
                             // also rewrite the text by ref.
-                            if (_chart.OnLabelRendering(engine, ref text, segment.Center.X, segment.Center.Y, i,
+                            if (_chart.OnLabelRendering(engine, ref text, segment.Center.X, segment.Center.Y, (int)segment.Tag,
                                 segment.Radius, ds == null ? 0 : ds.InnerRadius, segment.Angle, segment.Sweep))
                             {
                                 //Handle overlapping
@@ -239,7 +239,7 @@ namespace DorviRo
                                 else
                                     RenderUtils.RenderRotatedText(engine, text, pt, ha, va, pt, extraAngle, textStyle, style);
 
-                                _chart.OnLabelRendered(engine, text, segment.Center.X, segment.Center.Y, i,
+                                _chart.OnLabelRendered(engine, text, segment.Center.X, segment.Center.Y, (int)segment.Tag,
                                     segment.Radius, ds == null ? 0 : ds.InnerRadius, segment.Angle, segment.Sweep);
                             }
                         }
