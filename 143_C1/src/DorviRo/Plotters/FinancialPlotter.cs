@@ -320,7 +320,7 @@ namespace DorviRo.Plotters
         private void DrawCustomSymbol(IRenderEngine engine, ISeries series, IAxis ax, IAxis ay, int si, int pi, double w, FinItem item, bool isCandle)
         {
             var x0 = ax.Convert(item.X);
-            var y0 = ax.Convert(0.5*(item.High+item.Low));
+            var y0 = ay.Convert(0.5*(item.High+item.Low));
             if (series.OnSymbolRendering(engine, pi, x0, y0))
             {
                 this.DrawSymbol(engine, ax, ay, si, pi, w, item, isCandle);
@@ -334,9 +334,9 @@ namespace DorviRo.Plotters
                        {
                            X = x,
                            High = _highs[i],
-                           Low = _lows != null ? _lows[i] : double.NaN,
-                           Open = _opens != null ? _opens[i] : double.NaN,
-                           Close = _closes != null ? _closes[i] : double.NaN,
+                           Low = _lows != null && i < _lows.Length ? _lows[i] : double.NaN,
+                           Open = _opens != null && i < _opens.Length ? _opens[i] : double.NaN,
+                           Close = _closes != null && i < _closes.Length ? _closes[i] : double.NaN,
                        };
         }
 
