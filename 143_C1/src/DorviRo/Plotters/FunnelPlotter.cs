@@ -213,8 +213,8 @@ namespace DorviRo.Plotters
 			object fill = (style != null && style.Fill != null) ? style.Fill : Chart.GetColor(i);
 			engine.SetStroke(stroke);
 			engine.SetFill(fill);
-			engine.SetStrokeThickness(style.StrokeThickness);
-			engine.SetStrokePattern(style.StrokePattern);
+			if (style != null) engine.SetStrokeThickness(style.StrokeThickness);
+			if (style != null) engine.SetStrokePattern(style.StrokePattern);
 
 			// The selected-point style wins over the alternate style, which applies only to
 			// negative values.
