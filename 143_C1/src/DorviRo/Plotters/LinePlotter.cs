@@ -280,10 +280,10 @@ namespace DorviRo.Plotters
 					}
 					if (xs1.Count > 1)
 					{
-						if (polar)
+						if (polar && !double.IsNaN(xs[0]))
 						{
-							xs.Add(xs[0]);
-							ys.Add(ys[0]);
+							xs1.Add(xs[0]);
+							ys1.Add(ys[0]);
 						}
 
 						DrawLines(engine, xs1, ys1);
@@ -297,6 +297,8 @@ namespace DorviRo.Plotters
 					{
 						xs.Add(xs[0]);
 						ys.Add(ys[0]);
+						if (negativeYs != null)
+							negativeYs.Add(negativeYs[0]);
 					}
 					DrawLines(engine, xs, ys);
 					HitTester.Add(new LinesArea(xs, ys), idx);
