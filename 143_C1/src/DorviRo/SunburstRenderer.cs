@@ -346,8 +346,16 @@ namespace DorviRo
             {
                 _processedData = value;
                 _legendLabels.Clear();
-                // Recomputes the values for a new item set; the other flat lists and the index
-                // counters are not reset here.
+                _rootIndex = 0;
+                _index = 0;
+                _level = 1;
+                _values.Clear();
+                _names.Clear();
+                _maps.Clear();
+                _parents.Clear();
+                _selectedSlices.Clear();
+                // Recomputes the values for a new item set; the flat lists and the index
+                // counters are reset first.
                 _sum = CalculateValueAndLevel(_processedData, 1);
             }
         }
