@@ -101,7 +101,7 @@ namespace C1.UWP.Chart
                     var sb = new StringBuilder();
                     for (var i = 0; i < len; i++)
                     {
-                        sb.Append(Round(xs[i]) + "," + Round(ys[i]) + " ");
+                        sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1} ", Round(xs[i]), Round(ys[i])));
                     }
                     line.SetAttributeValue("points", sb);
                     // The clip in effect at draw time is recorded. Changing the clip later doesn't
@@ -189,7 +189,7 @@ namespace C1.UWP.Chart
                     var sb = new StringBuilder();
                     for (var i = 0; i < len; i++)
                     {
-                        sb.Append(Round(xs[i]) + "," + Round(ys[i]) + " ");
+                        sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1} ", Round(xs[i]), Round(ys[i])));
                     }
                     line.SetAttributeValue("points", sb.ToString());
                     if (clipId != null)
@@ -268,7 +268,7 @@ namespace C1.UWP.Chart
             text.SetAttributeValue("y", pos.Y);
             text.SetAttributeValue("font-size", _fontSize);
             text.SetAttributeValue("font-family", _fontFamily);
-            text.SetAttributeValue("transform", String.Format("rotate({0},{1},{2})", -angle, center.X, center.Y));
+            text.SetAttributeValue("transform", String.Format(System.Globalization.CultureInfo.InvariantCulture, "rotate({0},{1},{2})", -angle, center.X, center.Y));
             _svg.Add(text);
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Xml.Linq;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace DorviRo
 {
@@ -31,6 +32,8 @@ namespace DorviRo
         {
             _doc = new XDocument();
             _svg = new XElement(xn + "svg");
+            _svg.SetAttributeValue("width", w);
+            _svg.SetAttributeValue("height", h);
             _doc.Add(_svg);
         }
 
@@ -56,7 +59,7 @@ namespace DorviRo
                     // Values are joined with commas and no trailing one, e.g. {4, 2} becomes
                     // "4,2".
                     string s = (i == len - 1) ? string.Empty : ",";
-                    _strokePattern = _strokePattern + pattern[i] + s;
+                    _strokePattern = _strokePattern + pattern[i].ToString(CultureInfo.InvariantCulture) + s;
                 }
             }
         }
@@ -122,7 +125,7 @@ namespace DorviRo
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < count; i++)
             {
-                sb.Append(Round(xs[i]) + "," + Round(ys[i]) + " ");
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1} ", Round(xs[i]), Round(ys[i])));
             }
             polyline.SetAttributeValue("points", sb);
 
@@ -216,7 +219,7 @@ namespace DorviRo
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < count; i++)
             {
-                sb.Append(Round(xs[i]) + "," + Round(ys[i]) + " ");
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1} ", Round(xs[i]), Round(ys[i])));
             }
             polygon.SetAttributeValue("points", sb.ToString());
 
@@ -265,7 +268,7 @@ namespace DorviRo
             // position down to the baseline.
             t.SetAttributeValue("y", pos.Y + _fontSize);
             // Falls back to pixels when no font unit is set.
-            t.SetAttributeValue("font-size", _fontSize + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit));
+            t.SetAttributeValue("font-size", _fontSize.ToString(CultureInfo.InvariantCulture) + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit));
             t.SetAttributeValue("font-family", _fontFamily);
 
             _svg.Add(t);
@@ -287,7 +290,7 @@ namespace DorviRo
 
             Dictionary<string, string> style = new Dictionary<string, string>();
             style.Add("color", ArgbToHex(_fill));
-            style.Add("font-size", _fontSize + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit));
+            style.Add("font-size", _fontSize.ToString(CultureInfo.InvariantCulture) + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit));
             style.Add("font-family", _fontFamily);
             style.Add("margin", "0px");
             style.Add("padding", "0px");
@@ -329,7 +332,7 @@ namespace DorviRo
             t.SetAttributeValue("font-family", _fontFamily);
             // SVG turns clockwise for positive angles, so the angle is negated to turn the other
             // way.
-            t.SetAttributeValue("transform", string.Format("rotate({0},{1},{2})", -angle, center.X, center.Y));
+            t.SetAttributeValue("transform", string.Format(CultureInfo.InvariantCulture, "rotate({0},{1},{2})", -angle, center.X, center.Y));
 
             _svg.Add(t);
         }
@@ -394,12 +397,12 @@ namespace DorviRo
             // below its start.
             if (sweep >= 2* Math.PI)
             {
-                pathData = string.Format("M{0} {1} A{2} {3} 0 {4} 1 {5} {6} Z",
+                pathData = string.Format(CultureInfo.InvariantCulture, "M{0} {1} A{2} {3} 0 {4} 1 {5} {6} Z",
                 startEdge.X, startEdge.Y, radius, radius, largeArcFlag, startEdge.X, startEdge.Y + 0.1);
             }
             else
             {
-                pathData = string.Format("M{0} {1} L{2} {3} A{4} {5} 0 {6} 1 {7} {8} Z",
+                pathData = string.Format(CultureInfo.InvariantCulture, "M{0} {1} L{2} {3} A{4} {5} 0 {6} 1 {7} {8} Z",
                                  start.X, start.Y, startEdge.X, startEdge.Y, radius, radius, largeArcFlag, endEdge.X, endEdge.Y);
             }
             path.SetAttributeValue("d", pathData);
@@ -425,7 +428,7 @@ namespace DorviRo
                 
                 // The inner circle runs in the opposite direction to the outer, so the even-odd or
                 // nonzero fill leaves the hole empty.
-                pathData = string.Format("M{0} {1} " + // start point
+                pathData = string.Format(CultureInfo.InvariantCulture, "M{0} {1} " + // start point
                                  // outer circle
                                  " A{2} {3} 0 {4} 1 {5} {6}" + // arc command
                                  "z " + 
@@ -446,7 +449,7 @@ namespace DorviRo
             {
                 // Outer arc from start to end, a line in to the inner end, the inner arc back,
                 // then closing out to the outer start.
-                pathData = string.Format("M{0} {1} " + // start point
+                pathData = string.Format(CultureInfo.InvariantCulture, "M{0} {1} " + // start point
                                  // outer circle
                                  " A{2} {3} 0 {4} 1 {5} {6} " + // arc command
                                  // draw a line to the inner start edge
