@@ -37,8 +37,8 @@ namespace DorviRo
                 _intermediateTotalPos.Clear();
                 double[] yvalues;
                 List<double> values;
-                // Relative data sums each value with its immediate predecessor only, not a running
-                // total: {1, 2, 3} becomes {1, 3, 5}.
+                // Relative data sums each value with the running total of its predecessors:
+                // {1, 2, 3} becomes {1, 3, 6}.
                 if (_waterfall.RelativeData)
                 {
                     double prev = 0, current = 0;
@@ -47,7 +47,7 @@ namespace DorviRo
                     {
                         current = original[j];
                         yvalues[j] = prev + current;
-                        prev = current;
+                        prev = yvalues[j];
                     }
                     _yValues = yvalues; // get original values for tooltip
                 }
