@@ -235,6 +235,10 @@ internal class BindingValueReader
                 {
                     o = pi.ObjectGetter(item);
                 }
+                else
+                {
+                    o = pi.Property.GetValue(item, null);
+                }
             }
         }
         else if (pi != null)
@@ -426,13 +430,14 @@ internal class BindingValueReader
             {
                 foreach (var item in coll)
                 {
-                    if (pi.ObjectGetter(item) != null)
+                    double d = double.NaN;
+                    var o = pi.ObjectGetter(item);
+                    if (o != null && !double.TryParse((string)o, out d))
                     {
-                        double d = double.NaN;
-                        double.TryParse((string)val, out d);
+                        d = double.NaN;
                     }
 
-                    arr[++i] = double.NaN;
+                    arr[++i] = d;
                 }
             }
             else
