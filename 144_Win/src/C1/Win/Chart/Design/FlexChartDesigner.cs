@@ -1088,10 +1088,10 @@ namespace C1.Win.Chart.Design
 			public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 			{
 				var pnl = context.Instance as FlexChartActionList;
-				// An X axis offers only Top and Right and a Y axis only None and Left. Without a
+				// An X axis offers only Bottom and Top and a Y axis only None and Left. Without a
 				// panel or a selected axis, every enum value is offered.
 				if (pnl != null && pnl.SelectedAxis?.AxisType == AxisType.X)
-					return new TypeConverter.StandardValuesCollection(new DorviRo.Position[] { DorviRo.Position.Top, DorviRo.Position.Right });
+					return new TypeConverter.StandardValuesCollection(new DorviRo.Position[] { DorviRo.Position.Bottom, DorviRo.Position.Top });
 
 				if (pnl != null && pnl.SelectedAxis?.AxisType == AxisType.Y)
 					return new TypeConverter.StandardValuesCollection(new DorviRo.Position[] { DorviRo.Position.None, DorviRo.Position.Left });
