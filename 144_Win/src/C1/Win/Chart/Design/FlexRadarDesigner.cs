@@ -140,9 +140,10 @@ namespace C1.Win.Chart.Design
 
             public void ToAxes()
             {
-                // Only the selection changes here; the panel then shows the AddAxisItems content
-                // for the axis element.
+                // The selection changes and the list is refreshed; the panel then shows the
+                // AddAxisItems content for the axis element.
                 _designer._selectedItemId = ChartElement.Axis;
+                OnListChanged(false);
             }
 
 
