@@ -401,8 +401,8 @@ namespace C1.Win.Chart
                 // repaint the control.
                 BackColor = clr;
 
-                // The stream position is still at the end after writing; decoding relies on
-                // Image.FromStream handling that.
+                // The stream is rewound, since writing left its position at the end.
+                stream.Position = 0;
                 using (var img = Image.FromStream(stream))
                 {
                     Clipboard.SetImage(img);

@@ -513,6 +513,7 @@ namespace C1.Win.Chart
 					this.BackColor = (clrVal >= 128) ? Color.Black : Color.White;
 				}
 				SaveImage(ms, ImageFormat.Png, w, h);
+				ms.Position = 0;
 				// The temporary BackColor is restored before copying to the clipboard, though
 				// setting it may trigger a redraw.
 				this.BackColor = old;
