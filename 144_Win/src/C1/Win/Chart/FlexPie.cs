@@ -585,12 +585,13 @@ namespace C1.Win.Chart
 		}
 
 		/// <summary>
-		/// A currency-manager change only drops the cached values and repaints. It does not set
-		/// _dirty, so the values come back only through another path that rebinds.
+		/// A currency-manager change drops the cached values, marks the data dirty so the next
+		/// read rebinds, and repaints.
 		/// </summary>
 		void CMList_Changed(object sender, ListChangedEventArgs e)
 		{
 			_values = null;
+			_dirty = true;
 			this.Invalidate();
 
 		}
