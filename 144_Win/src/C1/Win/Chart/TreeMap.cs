@@ -442,11 +442,15 @@ namespace C1.Win.Chart
 					var newLayout = new List<TreeItem>();
 					if (MaxDepth < 2)
 					{
-						// At the second level the grandparent is missing, so newLayout stays empty
-						// rather than null.
+						// At the second level the grandparent is missing, so newLayout is set to null
+						// to return to the full top-level layout.
 						if (firstTreeItem.ParentItem.ParentItem != null && firstTreeItem.ParentItem.ParentItem.Items.Any())
 						{
 							 newLayout.AddRange(firstTreeItem.ParentItem.ParentItem.Items);
+						}
+						else
+						{
+							newLayout = null;
 						}
 					}
 					else 
