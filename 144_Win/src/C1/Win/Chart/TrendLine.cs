@@ -137,6 +137,8 @@ namespace C1.Win.Chart
 			switch (FitType)
 			{
 				case FitType.Exponent:
+					degreesOfFreedom = 2;
+					break;
 				case FitType.Polynom:
 					degreesOfFreedom = Order + 1;
 					break;
