@@ -310,11 +310,11 @@ internal class DataSeries
 
         _bindings = DataUtils.SplitBindings(bnd);
 
-        // swap because we need to always put XBinding at 0
-        bnd = _bindings[0];
+        // move the last cell to the front because we need to always put XBinding at 0
+        bnd = _bindings[_bindings.Length - 1];
         // SplitBindings must return at least two cells here.
-        _bindings[0] = _bindings[1];
-        _bindings[1] = bnd;
+        Array.Copy(_bindings, 0, _bindings, 1, _bindings.Length - 1);
+        _bindings[0] = bnd;
 
         // The arrays start empty and are filled lazily by EnsureData.
         _endpoints = new double[_bindings.Length][];
