@@ -13,11 +13,11 @@ internal class FlexChartStyleLoader
     protected const string PlotStylePath = @"DorviRo\FlexChart\Styles\Plot\";
     protected const string SelectionStylePath = @"DorviRo\FlexChart\Styles\Selection\";
     /// <summary>
-    /// This path and the header border path point under the Selection section, so header styles are
-    /// read from the same keys as the selection style.
+    /// This path and the header border path point under the Header section, so header styles are
+    /// read from their own keys.
     /// </summary>
-    protected const string HeaderStylePath = @"DorviRo\FlexChart\Styles\Selection\";
-    protected const string HeaderBorderStylePath = @"DorviRo\FlexChart\Styles\Selection\Border\";
+    protected const string HeaderStylePath = @"DorviRo\FlexChart\Styles\Header\";
+    protected const string HeaderBorderStylePath = @"DorviRo\FlexChart\Styles\Header\Border\";
     protected const string FooterStylePath = @"DorviRo\FlexChart\Styles\Footer\";
     protected const string FooterBorderStylePath = @"DorviRo\FlexChart\Styles\Footer\Border\";
     protected const string LegendStylePath = @"DorviRo\FlexChart\Styles\Legend\";
