@@ -66,6 +66,7 @@ internal class LineClipper
     {
         double tin1 = 0.0, tin2 = 0.0, tx;
         bool flag = false;
+        bool swapped = false;
         _Point p1 = new _Point(p[0].X, p[0].Y);
         _Point p2 = new _Point(p[1].X, p[1].Y);
 
@@ -112,6 +113,7 @@ internal class LineClipper
                 uint tempk = k1;
                 k1 = k2;
                 k2 = tempk;
+                swapped = !swapped;
                 tx = p1.X;
                 p1.X = p2.X;
                 p2.X = tx;
@@ -146,7 +148,9 @@ internal class LineClipper
             k1 = ComputeOutCode(r, p1.X, p1.Y);
         }
         if (flag)
-            return new _Point[] { new _Point(p1.X, p1.Y), new _Point(p2.X, p2.Y) };
+            return swapped
+                ? new _Point[] { new _Point(p2.X, p2.Y), new _Point(p1.X, p1.Y) }
+                : new _Point[] { new _Point(p1.X, p1.Y), new _Point(p2.X, p2.Y) };
         return null;
     }
 

@@ -71,6 +71,7 @@ namespace C1.Win.Chart
 			double scale;
 			double x0, y0, x1, y1;
 			bool draw = false;
+			bool swapped = false;
 			double swap;
 			Point p0 = new Point(pts[0].X, pts[0].Y);
 			Point p1 = new Point(pts[1].X, pts[1].Y);
@@ -113,10 +114,11 @@ namespace C1.Win.Chart
 					draw = true;
 					break;
 				}
-				// The swap makes p0 always the point outside the rectangle, so the returned points
-				// may come back in reverse order.
+				// The swap makes p0 always the point outside the rectangle; it is undone on return,
+				// so the points keep the segment's direction.
 				if (outcode0 == 0)
 				{
+					swapped = !swapped;
 					int outcode_t;
 					outcode_t = outcode0;
 					outcode0 = outcode1;
@@ -153,7 +155,7 @@ namespace C1.Win.Chart
 			}
 			while (max_loops-- > 0);
 			if (draw)
-				return new Point[] {
+				return swapped ? new Point[] { new Point(p1.X, p1.Y), new Point(p0.X, p0.Y) } : new Point[] {
 							new Point(p0.X, p0.Y),
 							new Point(p1.X, p1.Y)
 						};
