@@ -122,7 +122,7 @@ internal class FlexChartBehavior : AdornerBehaviorBase
                 }
                 else if (this._selectedElement == ChartElement.AxisY)
                 {
-                    this._selectedAxis = this._chart.AxisY;
+                    this._selectedAxis = (this.ChartElement == ChartElement.AxisY && this._axis != null) ? this._axis : this._chart.AxisY;
                 }
                 this._chart.Invalidate();
                 this.Ignore = true;
