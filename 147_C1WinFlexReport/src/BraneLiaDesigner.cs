@@ -81,9 +81,9 @@ namespace C1.Win.FlexReport
                         brickTransform.M22 = _zoomFactor;
                         dc.SetTransform(ref brickTransform);
 
-                        _solidBrush.SetColor(Theme.BrickUnderMouseBorderColor);
-                        dc.FillRectangle(band.Bricks[_mouseHTI.BrickIdx].Bounds, _solidBrush);
                         _solidBrush.SetColor(Theme.BrickUnderMouseFillColor);
+                        dc.FillRectangle(band.Bricks[_mouseHTI.BrickIdx].Bounds, _solidBrush);
+                        _solidBrush.SetColor(Theme.BrickUnderMouseBorderColor);
                         // A stroke width of 1/zoom stays one device unit wide after scaling.
                         dc.DrawRectangle(band.Bricks[_mouseHTI.BrickIdx].Bounds, _solidBrush, 1f / _zoomFactor, null);
                     }
@@ -312,7 +312,7 @@ namespace C1.Win.FlexReport
 
         public bool Delete()
         {
-            if (!CanCut)
+            if (!CanDelete)
                 return false;
 
             _owner.DeleteSelection();
