@@ -27,7 +27,7 @@ namespace C1.FlexMap
             get
             {
                 // Only exterior rings are scanned; interior rings never widen the bounds.
-                return _bounds ?? (C1.Win.Interop.Rect)(_bounds = GetPointsBounds(Polygons.SelectMany(x => x.ExteriorRing.Points)));
+                return _bounds ?? (C1.Win.Interop.Rect)(_bounds = GetPointsBounds(Polygons.Where(x => x.ExteriorRing != null).SelectMany(x => x.ExteriorRing.Points)));
             }
         }
 
