@@ -105,7 +105,7 @@ namespace C1.FlexMap
             get
             {
                 return (_bounds ??
-                    (_bounds = GetPointsBounds(Polygons.SelectMany(x => x.ExteriorRing.Points)))).Value;
+                    (_bounds = GetPointsBounds(Polygons.Where(x => x.ExteriorRing != null).SelectMany(x => x.ExteriorRing.Points)))).Value;
             }
         }
     }

@@ -112,7 +112,7 @@ namespace C1.FlexMap
             {
                 // Only exterior rings feed the bounds. Polygon rectangles (0,0,2,2) and (2,0,2,2)
                 // give (0,0,4,2).
-                return (_bounds ?? (_bounds = GetPointsBounds(Polygons.SelectMany(x => x.ExteriorRing.Points)))).Value;
+                return (_bounds ?? (_bounds = GetPointsBounds(Polygons.Where(x => x.ExteriorRing != null).SelectMany(x => x.ExteriorRing.Points)))).Value;
             }
         }
     }
