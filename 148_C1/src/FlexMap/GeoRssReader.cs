@@ -36,7 +36,7 @@ namespace C1.FlexMap
             XElement tree = XElement.Parse(s);
             XNamespace dns = tree.GetDefaultNamespace();
 
-            IEnumerable<XElement> root = null;
+            IEnumerable<XElement> root = new XElement[0];
             if (tree.Name == dns + "rss")
             { // RSS
                 root = tree.Descendants("channel").Descendants("item");
