@@ -318,10 +318,10 @@ namespace C1.FlexMap
                 new GeoGeometryRecordField(StyleFillColor, GeoGeometryRecordFieldType.String),
                 new GeoGeometryRecordField(StyleStrokeColor, GeoGeometryRecordFieldType.String)
             };
-            // Schema fields follow the three fixed ones. A schema field called "name" therefore
-            // appears twice in the list.
+            // Schema fields follow the three fixed ones. A field called "name" is left out here,
+            // since the fixed list already holds it.
             recordFields.AddRange(
-                simpleFields.Select(f =>
+                simpleFields.Where(f => f.Name != ItemName).Select(f =>
                     (IGeoGeometryRecordField)new GeoGeometryRecordField(f.Name, ConvertDataType(f.Type))));
             return recordFields;
         }

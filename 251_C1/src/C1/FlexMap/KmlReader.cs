@@ -312,8 +312,8 @@ namespace C1.FlexMap
         new GeoRecordField( StyleStrokeColor, GeoGeometryRecordFieldType.String ),
       };
 
-      // A schema field called "name" appears again after the fixed name field.
-      fieldDefs.AddRange( from f in fields select (IGeoGeometryRecordField)new GeoRecordField( f.Name, ConvertType( f.Type ) ) );
+      // A field called "name" is left out here, since the fixed list already holds it.
+      fieldDefs.AddRange( from f in fields where f.Name != ItemName select (IGeoGeometryRecordField)new GeoRecordField( f.Name, ConvertType( f.Type ) ) );
       return fieldDefs;
     }
 
