@@ -37,7 +37,7 @@ namespace C1.FlexMap
         /// </summary>
         public const float InchesPerMile = 63360f;
         public const float FeetPerMile = 5280f;
-        public const float FathsPerMile = 3520f;
+        public const float FathsPerMile = 880f;
         public const float YardsPerMile = 1760f;
         public const float FurlongsPerMile = 8f;
         public const float MilesPerMile = 1f;
