@@ -70,7 +70,7 @@ namespace C1.FlexMap
 
       // The width is the sum of the column maxima, not the widest row, because every row is
       // arranged on the same column grid.
-      double width = colWidths.Sum();
+      double width = colWidths == null ? 0.0 : colWidths.Sum();
       double height = 0.0;
       foreach (double item in LegendRows.Select(item => item.MeasuredSize.Height))
       {
