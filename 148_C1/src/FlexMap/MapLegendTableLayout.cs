@@ -66,7 +66,10 @@ namespace C1.FlexMap
       {
         row.IsHidden = isHidden;
         if (isHidden)
+        {
+          isFit = false;
           continue;
+        }
 
         double x = startLeft;
         double y = startTop;
@@ -96,7 +99,6 @@ namespace C1.FlexMap
           }
           else
           {
-            isFit = false;
             isHidden = true;
           }
         }
