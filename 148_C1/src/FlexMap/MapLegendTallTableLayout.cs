@@ -43,7 +43,7 @@ namespace C1.FlexMap
         {
           // With equal spacing, growing this column's width to minColWidth widens every earlier
           // column as well, so that growth is taken from the width left.
-          startLeftSpaceWidth -= (column.Width - minColWidth) * (columns.Count - 1);
+          startLeftSpaceWidth -= (minColWidth - column.Width) * (columns.Count - 1);
         }
 
         if ((column.Height + maxHeight <= constraints.Height) && (minColWidth <= startLeftSpaceWidth))
@@ -91,10 +91,11 @@ namespace C1.FlexMap
         }
         else
         {
-          // Even the first row does not fit in an empty column. All columns are dropped, but the
-          // loop keeps going with the same column object.
+          // Even the first row does not fit in an empty column. All columns are dropped and the
+          // loop stops.
           isFit = false;
           columns.Clear();
+          break;
         }
       }
 
