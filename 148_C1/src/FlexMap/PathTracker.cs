@@ -122,7 +122,7 @@ namespace C1.FlexMap
                 double distance = Math.Abs((p2.Y - p1.Y) * p.X - (p2.X - p1.X) * p.Y + p2.X * p1.Y - p2.Y * p1.X) / 
                     Math.Sqrt(Math.Pow(p2.Y - p1.Y, 2) + Math.Pow(p2.X - p1.X, 2));
 
-                if (distance > tolerance)
+                if (!(distance <= tolerance))
                     return false;
 
                 // signed distance
