@@ -115,11 +115,16 @@ namespace C1.Win.Map.Rendering
         }
         else
         {
-          Stream stream = this.GetType().Assembly.GetManifestResourceStream("C1.Win.Map.BlankImage.png"); 
-          if (stream != null)
+          using (Stream stream = this.GetType().Assembly.GetManifestResourceStream("C1.Win.Map.BlankImage.png"))
           {
-            image = Image.FromStream(stream);
-            cropBounds = new System.Drawing.Rectangle(0,0,image.Width, image.Height);
+            if (stream != null)
+            {
+              using (Image blankImage = Image.FromStream(stream))
+              {
+                g.DrawImage(blankImage, tileBounds, new System.Drawing.Rectangle(0, 0, blankImage.Width, blankImage.Height), GraphicsUnit.Pixel);
+              }
+              image = null;
+            }
           }
         }
       }
