@@ -64,7 +64,7 @@ namespace C1.Win.Map.Rendering
       // A stream that cannot be decoded leaves the tile undrawn.
       try
       {
-        Image tileImage = Image.FromStream(dataStream);
+        using (Image tileImage = Image.FromStream(dataStream))
         g.DrawImage(tileImage, RenderingUtils.RoundRect(tile.Bounds),
           new System.Drawing.Rectangle(0, 0, tileImage.Width, tileImage.Height), GraphicsUnit.Pixel);
       }
