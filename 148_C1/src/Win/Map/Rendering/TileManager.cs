@@ -273,16 +273,19 @@ namespace C1.Win.Map.Rendering
 			int x = tile.Col;
 			int y = tile.Row;
 			zoom = tile.ZoomLevel - 1;
-			for (; zoom >= 0; zoom--)
+			lock (_sync)
 			{
-				x = x / 2;
-				y = y / 2;
-				Layer layer = GetLayer(zoom);
-				Tile tileCache = layer.GetTile(x, y);
-				if (tileCache.Image != null)
+				for (; zoom >= 0; zoom--)
 				{
-					image = tileCache.Image;
-					return true;
+					x = x / 2;
+					y = y / 2;
+					Layer layer = GetLayer(zoom);
+					Tile tileCache = layer.GetTile(x, y);
+					if (tileCache.Image != null)
+					{
+						image = tileCache.Image;
+						return true;
+					}
 				}
 			}
 
@@ -323,8 +326,13 @@ namespace C1.Win.Map.Rendering
 		/// </summary>
 		public void GetImageAsync(TileItem tile, int timeout, Action<TileItem, Image> success, Action<TileItem, Exception> failed)
 		{
-			Layer layer = GetLayer(tile.ZoomLevel);
-			Tile tileCache = layer.GetTile(tile.Col, tile.Row);
+			Layer layer;
+			Tile tileCache;
+			lock (_sync)
+			{
+				layer = GetLayer(tile.ZoomLevel);
+				tileCache = layer.GetTile(tile.Col, tile.Row);
+			}
 			if (tileCache.IsFetching)
 				return;
 			if (tileCache.IsCached)
@@ -335,6 +343,8 @@ namespace C1.Win.Map.Rendering
 				{
 					tileCache.IsCached = false;
 				}
+				else
+					return;
 			}
 			_taskFactory.StartNew(() =>
 			{
