@@ -72,7 +72,7 @@ namespace C1.Win.Map.Rendering
 			{
 				try
 				{
-					var r = wr.GetResponse();
+					var r = wr.EndGetResponse(ar);
 
 					var ws = new MemoryStream();
 					r.GetResponseStream().CopyTo(ws);
