@@ -202,7 +202,9 @@ namespace C1.Win.Map
 			{
 				DataContractJsonSerializer js = new DataContractJsonSerializer(typeof(ResponseSummary));
 				var rs = js.ReadObject(stream) as ResponseSummary;
-				_imageryMetadataResult = rs.ResourceSets[0].Resources[0];
+				if (rs != null && rs.ResourceSets != null && rs.ResourceSets.Any() && rs.ResourceSets[0] != null &&
+					rs.ResourceSets[0].Resources != null && rs.ResourceSets[0].Resources.Any())
+					_imageryMetadataResult = rs.ResourceSets[0].Resources[0];
 			}
 		}
 		#endregion
