@@ -219,12 +219,12 @@ namespace C1.Win.Olap
             dlg.Font = Font;    // so the dialog fits the control (and not the other way around)
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
-                // ShowValues is reset and the list rebuilt before the conditions are copied in.
-                // The list is therefore built without the new conditions, and the conditions then
-                // take over from any checked values.
+                // The conditions are copied in first, then ShowValues is reset and the list rebuilt.
+                // The list is therefore built with the new conditions, which take over from any
+                // checked values.
+                _filter.Copy(cf);
                 _filter.ShowValues = null;
                 Initialize();
-                _filter.Copy(cf);
                 _changed = true;
             }
             UpdateFilterStateIndicator();
@@ -238,7 +238,7 @@ namespace C1.Win.Olap
             {
                 _changed = false;
                 // With the root checked, every value shows and no explicit list is kept.
-                if (_listValues.GetItemChecked(0))
+                if (_listValues.GetItemCheckState(0) == CheckState.Checked)
                 {
                     _filter.ShowValues = null;
                     return;
