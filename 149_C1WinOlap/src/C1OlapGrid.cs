@@ -735,7 +735,7 @@ namespace C1.Win.Olap
                     {
                         column = table.Columns[i - Cols.Fixed];
                         key = engine.GetOlapKey(column);
-                        if (key != null && key.ValueField.Equals(valueField))
+                        if (key != null && valueField.Equals(key.ValueField))
                         {
                             Cols[i].Width = width;
                         }

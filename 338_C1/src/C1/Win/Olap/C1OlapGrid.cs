@@ -670,7 +670,7 @@ namespace C1.Win.Olap
 					{
 						DataColumn col = dtView.Columns[c - Cols.Fixed];
 						key = engine.GetOlapKey(col);
-						if (key != null && key.ValueField.Equals(field))
+						if (key != null && field.Equals(key.ValueField))
 						{
 							Cols[c].Width = newWidth;
 						}
