@@ -215,7 +215,7 @@ namespace C1.Win.TreeView
 			}
 
 			if (_allowEdit.Length <= idx) {
-				return _extended && _allowEdit[_allowEdit.Length - 1];
+				return _extended && _allowEdit.Length > 0 && _allowEdit[_allowEdit.Length - 1];
 			} else {
 				return _allowEdit[idx];
 			}
