@@ -1285,7 +1285,7 @@ namespace C1.Win.TreeView
                         SetDataSource(BindingInfo.DataSource);
                         // The data source is rebound first. Expressions are re-evaluated only when
                         // an editor's data member or data source actually changed.
-                        if (UpdateExpressionDataMember())
+                        if (UpdateExpressionSource() | UpdateExpressionDataMember())
                         {
                             UpdateExpressions();
                         }
