@@ -155,7 +155,7 @@ namespace C1.Win.TreeView
                 {
                     rc.Height = Rows.Last.Bounds.Bottom - rc.Y;
                 }
-                if (Columns.Count > 0)
+                if (Columns.Count > 0 && Rows.Count > 0)
                 {
                     // The width is also taken from the last row, because every row gets the full
                     // panel width in UpdateRowColumnPositions.
