@@ -1066,7 +1066,7 @@ namespace C1.Xaml
 				}
 			}
 
-			if (expand)
+			if (expand && !args.Cancel)
 			{
 				this.Expand();
 			}

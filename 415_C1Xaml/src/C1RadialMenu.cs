@@ -1284,7 +1284,7 @@ namespace C1.Xaml
         }
       }
 
-      if (expand)
+      if (expand && !args.Cancel)
       {
         Expand();
       }

@@ -200,7 +200,7 @@ namespace C1.WPF
 				}
 			}
 
-			if (expand)
+			if (expand && !args.Cancel)
 				this.Expand();
 		}
 

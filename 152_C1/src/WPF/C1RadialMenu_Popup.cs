@@ -119,7 +119,7 @@ namespace C1.WPF
             }
 
             // Expand if requested.
-            if (expand)
+            if (expand && !e.Cancel)
             {
                 Expand();
             }

@@ -729,7 +729,7 @@ namespace C1.WPF.Menu
             }
 
             // Expand runs even when an Opening handler cancelled the show.
-            if (expand)
+            if (expand && !e.Cancel)
             {
                 this.Expand();
             }
