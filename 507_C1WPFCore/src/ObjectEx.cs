@@ -54,10 +54,10 @@ namespace C1.WPF.Core
 			{
 				// Descriptor names are compared unescaped, so "[a^.b]" looks up the property named
 				// "a.b".
-				path = UnescapeName(path);
+				var name = UnescapeName(path);
 				foreach (PropertyDescriptor pd in provider.GetProperties())
 				{
-					if (pd.Name == path)
+					if (pd.Name == name)
 					{
 						try
 						{
@@ -74,7 +74,7 @@ namespace C1.WPF.Core
 								return default(T);
 							}
 
-							return (T)value;
+							return value == null ? default(T) : (T)value;
 						}
 						catch (RowNotInTableException)
 						{

@@ -35,14 +35,14 @@ namespace C1.WPF
 				return target is T ? (T)target : default(T);
 
 			// Custom descriptors such as DataRowView are matched by exact name after unescaping,
-			// e.g. "[a^.b]" becomes "a.b". The unescaped path is also used by the fallback below.
+			// e.g. "[a^.b]" becomes "a.b".
 			var customTypeDescProvider = target as ICustomTypeDescriptor;
 			if (customTypeDescProvider != null)
 			{
-				path = UnescapeName(path);
+				var name = UnescapeName(path);
 				foreach (PropertyDescriptor pd in customTypeDescProvider.GetProperties())
 				{
-					if (pd.Name == path)
+					if (pd.Name == name)
 					{
 						try
 						{
@@ -55,7 +55,7 @@ namespace C1.WPF
 							// table reads as default(T).
 							if (val == DBNull.Value)
 								return default(T);
-							return (T)val;
+							return val == null ? default(T) : (T)val;
 						}
 						catch (RowNotInTableException)
 						{

@@ -52,10 +52,10 @@ namespace C1.WPF
 			{
 				// Descriptor names are compared unescaped, so "[a^.b]" looks up the property named
 				// "a.b".
-				path = UnescapeName(path);
+				var name = UnescapeName(path);
 				foreach (PropertyDescriptor pd in provider.GetProperties())
 				{
-					if (pd.Name == path)
+					if (pd.Name == name)
 					{
 						try
 						{
@@ -72,7 +72,7 @@ namespace C1.WPF
 								return default(T);
 							}
 
-							return (T)value;
+							return value == null ? default(T) : (T)value;
 						}
 						catch (RowNotInTableException)
 						{
