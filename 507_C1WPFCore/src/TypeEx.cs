@@ -245,8 +245,8 @@ namespace C1.WPF.Core
 			}
 
 			// Try run-time item type.
-			Type t = enumerable.Cast<object>().Select(x => x.GetType()).FirstOrDefault();
-			// A null first element makes x.GetType() throw.
+			Type t = enumerable.Cast<object>().Select(x => x != null ? x.GetType() : null).FirstOrDefault();
+			// A null first element gives no run-time type, so the static type is used.
 			return t ?? itemType;
 		}
 
