@@ -162,8 +162,8 @@ namespace C1.Win.C1TrueDBGrid
 					return _parent._parent.GetCell(r, c);
 				case AccessibleNavigation.Left:
 				case AccessibleNavigation.Previous:
-					c = View.PrevColumn(c);
 					c--;
+					c = View.PrevColumn(c);
 					return _parent._parent.GetCell(r, c);
 				case AccessibleNavigation.Right:
 				case AccessibleNavigation.Next:

@@ -109,8 +109,8 @@ namespace C1.Win.C1TrueDBGrid
 				case AccessibleNavigation.Previous:
 					if (c == -1)
 						return null;
-                    c = View.PrevColumn(c);
 					c--;
+                    c = View.PrevColumn(c);
 					return _parent._parent.GetCell(r, c);
 				case AccessibleNavigation.Right:
 				case AccessibleNavigation.Next:

@@ -126,10 +126,8 @@ namespace C1.Win.C1TrueDBGrid
 				case AccessibleNavigation.Previous:
 					if (c == -1)
 						return null;
-					c = View.PrevColumn(c);
-					// PrevColumn's result is decremented before the lookup. A result of -1
-					// therefore maps to -2, and GetCell returns null for it.
 					c--;
+					c = View.PrevColumn(c);
 					return _parent._parent.GetCell(r, c);
 
 				case AccessibleNavigation.Right:

@@ -106,7 +106,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 					}
 				case Keys.Left:
 					{
-						int c = PrevColumn(m_currentColumn);
+						int c = PrevColumn(m_currentColumn - 1);
 						if (c >= 0)
 							SetCurrentColumn(c);
 						e.Handled = true;

@@ -214,10 +214,10 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			return -1;
 		}
 
-		/// <summary>The last visible column before col, or -1.</summary>
+		/// <summary>The last visible column at or before col, or -1.</summary>
 		internal int PrevColumn(int col)
 		{
-			for (int i = Math.Min(col, MaxCols) - 1; i >= 0; i--)
+			for (int i = Math.Min(col, MaxCols - 1); i >= 0; i--)
 				if (m_columns[i].Visible)
 					return i;
 			return -1;

@@ -78,8 +78,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		}
 
 		#region hit tests
-		/// <summary>The cell under a point: its column and row (false outside the data area).</summary>
-		internal bool ClickedCell(Point p, out int col, out int row)
+		/// <summary>The cell under a point: its row and column (false outside the data area).</summary>
+		internal bool ClickedCell(Point p, out int row, out int col)
 		{
 			row = -1;
 			return ColumnAt(p, out col) & RowAt(p, out row);

@@ -759,8 +759,8 @@ namespace C1.Win.C1TrueDBGrid
 			else if (_row >= 0 && _row < View.m_rows.Count)
 			{
 				int ci = -1, ri = -1;
-				if (View.ClickedCell(pt, out ci, out ri))
-					return GetChild(ri + (View.m_recordSelectorVisible ? 1 : 0));
+				if (View.ClickedCell(pt, out ri, out ci))
+					return GetChild(ci + (View.m_recordSelectorVisible ? 1 : 0));
 				if (View.GetRecordSelectorRect(_row).Contains(pt))
 					return GetChild(0);
 			}
@@ -1164,8 +1164,8 @@ namespace C1.Win.C1TrueDBGrid
 				case AccessibleNavigation.Previous:
 					if (col == -1)
 						return null;
-					col = View.PrevColumn(col);
 					col--;
+					col = View.PrevColumn(col);
 					return _parent._parent.GetCell(row, col);
 
 				case AccessibleNavigation.Right:
