@@ -77,8 +77,8 @@ namespace C1.FlexMap
 
 
         /// <summary>
-        /// Throws on a bad header or a MultiPatch file. It returns null for a file whose header
-        /// type is Null, and the caller then builds its projection over null.
+        /// Throws on a bad header or a MultiPatch file. It returns an empty sequence for a file
+        /// whose header type is Null.
         /// </summary>
         private static IEnumerable<GeoGeometry> DecodeSpatial(byte[] data)
         {
@@ -88,7 +88,7 @@ namespace C1.FlexMap
                 throw new Exception("Shapefile has invalid content.");
 
             if (header.ShapeType == EsriShapeType.Null)
-                return null;
+                return Enumerable.Empty<GeoGeometry>();
 
             if (header.ShapeType == EsriShapeType.MultiPatch)
                 throw new Exception("MultiPatch decoding is not supported.");
