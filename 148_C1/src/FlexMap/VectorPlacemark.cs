@@ -166,7 +166,7 @@ namespace C1.FlexMap
 			_points = cpoints.Select(p => new VectorPoint(p)).ToArray();
 
 			// update marker bounds of each point
-			if (Label != null)
+			if (_marker != null)
 			{
 				var msize = _marker.Size;
 				// The label size is measured once and shared by every point of this placemark.

@@ -82,9 +82,9 @@ namespace C1.FlexMap
             // A new array every Prepare, so rectangles stored on the previous points are dropped.
             _points = clipPoints.Select(p => new VectorPoint(p)).ToArray();
 
-            // Without a label, MarkerBounds, ShapeBounds and LabelBounds stay at their default
+            // Without a marker, MarkerBounds, ShapeBounds and LabelBounds stay at their default
             // Rect.
-            if (Label != null)
+            if (Marker != null)
             {
                 Size markerSize = Marker.Size;
                 Size labelSize = device.GetPlacemarkLabelSize(this);

@@ -156,10 +156,9 @@ namespace C1.FlexMap
 			{
 				return new VectorPoint(p);
 			}));
-			// Marker, shape and label bounds are only computed when a label exists. Without one,
-			// these VectorPoint rectangles keep their default values. _marker must be non-null
-			// here.
-			if (Label != null)
+			// Marker, shape and label bounds are computed when a marker exists. Without one,
+			// these VectorPoint rectangles keep their default values.
+			if (_marker != null)
 			{
 				Size mSize = _marker.Size;
 				Size lSize = device.GetPlacemarkLabelSize(this);
