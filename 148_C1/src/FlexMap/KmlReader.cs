@@ -436,8 +436,7 @@ namespace C1.FlexMap
                 }
             }
 
-            var innerBoundaryIs = element.Element(ns + "innerBoundaryIs");
-            if (innerBoundaryIs != null)
+            foreach (var innerBoundaryIs in element.Elements(ns + "innerBoundaryIs"))
             {
                 var linearRings = innerBoundaryIs.Elements(ns + "LinearRing");
                 foreach (var item in linearRings)

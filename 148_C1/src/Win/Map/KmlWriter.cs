@@ -108,10 +108,16 @@ namespace C1.Win.Map
         {
             XElement xp = new XElement(ns + "Placemark");
            
-            // Each ring becomes its own Polygon with an outer boundary, so inner rings are written
-            // as separate polygons rather than as holes.
+            // The first ring becomes the outer boundary of the Polygon, and each further ring is
+            // written as an inner boundary (a hole).
+            XElement polygon = null;
             foreach (var r in vp.Rings)
-                xp.Add(CreatePolygon(r.Points, ns));
+            {
+                if (polygon == null)
+                    xp.Add(polygon = CreatePolygon(r.Points, ns));
+                else
+                    polygon.Add(new XElement(ns + "innerBoundaryIs", new XElement(ns + "LinearRing", CreateCoordinates(r.Points, ns))));
+            }
 
             SaveStyles(vi, xp, ns);
            

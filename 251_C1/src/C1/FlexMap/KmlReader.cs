@@ -446,9 +446,7 @@ namespace C1.FlexMap
         }
       }
 
-      XElement inBoundaryIs = polygon.Element( ns + "innerBoundaryIs" );
-
-      if( inBoundaryIs != null )
+      foreach( XElement inBoundaryIs in polygon.Elements( ns + "innerBoundaryIs" ) )
       {
         foreach( XElement innerRing in inBoundaryIs.Elements( ns + "LinearRing" ) )
         {

@@ -108,10 +108,16 @@ namespace C1.Win.Map
         static XElement SavePolygon(VectorItem src, GeoPolygon geom, XNamespace ns)
         {
             var element = new XElement(ns + "Placemark");
-            // Every ring is written as its own Polygon with an outer boundary, so inner rings
-            // become separate polygons rather than holes.
+            // The first ring is the Polygon's outer boundary and each further ring an inner
+            // boundary (a hole).
+            XElement polygon = null;
             foreach (var r in geom.Rings)
-                element.Add(KmlOuterRing(r.Points, ns));
+            {
+                if (polygon == null)
+                    element.Add(polygon = KmlOuterRing(r.Points, ns));
+                else
+                    polygon.Add(new XElement(ns + "innerBoundaryIs", new XElement(ns + "LinearRing", KmlCoordinates(r.Points, ns))));
+            }
             SaveStyle(src, element, ns);
             return element;
         }
