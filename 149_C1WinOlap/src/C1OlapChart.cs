@@ -344,7 +344,7 @@ namespace C1.Win.Olap
 		}
         public void ReadXml(string path)
         {
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 // The reader is not disposed; the file closes when the surrounding stream is
                 // disposed.

@@ -1144,7 +1144,7 @@ namespace C1.Win.Olap
 		/// </remarks>
 		public void ReadXml(string path)
 		{
-			using (FileStream fs = new FileStream(path, FileMode.Open))
+			using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
 			{
 				XmlReader xr = XmlReader.Create(fs);
 				ReadXml(xr);

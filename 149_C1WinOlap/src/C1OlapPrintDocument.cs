@@ -473,7 +473,7 @@ namespace C1.Win.Olap
         public void ReadXml(string path)
         {
             // The file must exist. FileMode.Open throws otherwise.
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 XmlReader xr = XmlReader.Create(fs);
                 ReadXml(xr);

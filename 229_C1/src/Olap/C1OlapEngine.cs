@@ -1324,7 +1324,7 @@ namespace C1.Olap
         /// <param name="path">Name of the file containing the view to be loaded.</param>
         public void ReadXml(string path)
         {
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 var xr = XmlReader.Create(fs);
                 ReadXml(xr);

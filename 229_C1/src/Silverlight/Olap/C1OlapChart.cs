@@ -367,7 +367,7 @@ namespace C1.Silverlight.Olap
         // read the properties below from an XML file
         public void ReadXml(string path)
         {
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 // The reader is not disposed; the stream is closed by the using block.
                 XmlReader xr = XmlReader.Create(fs);

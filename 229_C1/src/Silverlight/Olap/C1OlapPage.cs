@@ -480,7 +480,7 @@ namespace C1.Silverlight.Olap
         {
             // The reader is not disposed here; only the file stream is closed when the using block
             // ends.
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 XmlReader xr = XmlReader.Create(fs);
                 ReadXml(xr);

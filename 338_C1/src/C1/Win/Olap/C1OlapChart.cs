@@ -333,7 +333,7 @@ namespace C1.Win.Olap
 
 		public void ReadXml(string path)
 		{
-			using (FileStream fs = new FileStream(path, FileMode.Open))
+			using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
 			{
 				XmlReader xr = XmlReader.Create(fs);
                 this.ReadXml(xr);

@@ -1006,7 +1006,7 @@ namespace C1.Win.Olap
         /// <param name="path">File name.</param>
 		public void ReadXml(string path)
 		{
-			using (System.IO.FileStream fs = new System.IO.FileStream(path, System.IO.FileMode.Open))
+			using (System.IO.FileStream fs = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
 			{
 				// The reader is not disposed here; the file stream is closed when the using block
 				// ends.

@@ -407,7 +407,7 @@ namespace C1.Win.Olap
 		/// <param name="path">The path.</param>
 		public void ReadXml(string path)
 		{
-			using (FileStream fileStream = new FileStream(path, FileMode.Open))
+			using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
 			{
 				XmlReader xr = XmlReader.Create(fileStream);
 				ReadXml(xr);
