@@ -425,7 +425,7 @@ namespace C1.Win.Olap
                 // Delete removes the selected field from whichever collection the list box is
                 // bound to.
                 C1OlapFieldListBox list = sender as C1OlapFieldListBox;
-                C1OlapField fld = list.SelectedItem as C1OlapField;
+                C1OlapField fld = list != null ? list.SelectedItem as C1OlapField : null;
                 if (fld != null)
                 {
                     (list.DataSource as C1OlapFieldList).Remove(fld);
