@@ -159,10 +159,14 @@ namespace C1.Win.Command
 		protected override void OnSetComplete(int index, object oldValue, object newValue)
 		{
 			// Replacing through the indexer calls OnSet, not OnInsert, so the new link is bound
-			// to this page here; the old one is not deselected.
+			// to this page here, and the old one is deselected.
 			((C1TopicLink)(newValue)).SetInCollection(_topicPage.TopicBar, _topicPage);
 			if (_topicPage.TopicBar != null)
 			{
+				if (_topicPage.TopicBar.Selected == oldValue)
+				{
+					_topicPage.TopicBar.Selected = null;
+				}
 				_topicPage.TopicBar.RefreshBounds();
 			}
 			base.OnSetComplete(index, oldValue, newValue);
