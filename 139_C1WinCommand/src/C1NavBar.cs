@@ -3116,11 +3116,11 @@ namespace C1.Win.Command {
 			{
 				_gripCapture = false;
 				int n = HitTestButton(e.X, e.Y);
-				// On release, the pressed state is cleared for whichever header element is under
-				// the pointer, and hot tracking is kept for it.
-				RedrawCloseButton(n != -3, n == -3);
-				RedrawCollapseButton(n != -4, n == -4);
-				RedrawCollapsedHeader(n != -7, n == -7);
+				// On release, the pressed state is cleared for all header elements, and hot
+				// tracking is kept for the one under the pointer.
+				RedrawCloseButton(false, n == -3);
+				RedrawCollapseButton(false, n == -4);
+				RedrawCollapsedHeader(false, n == -7);
 				ButtonMouseUp(n);
 			}
 		}
