@@ -147,5 +147,26 @@ namespace NetFx.Tests
             Assert.Equal("Hello", FileNameFormatter.MatchCase("hello", "World"));
             Assert.Equal("HELLO", FileNameFormatter.MatchCase("hello", "WORLD"));
         }
+
+        // A right-click on the first letter of a word gives the word under it.
+        [Fact]
+        public void TheWordAtItsFirstLetterIsFound()
+        {
+            int first, length;
+            Assert.Equal("dog", FileNameFormatter.GetWordAt("cat dog", 4, new[] { ' ' }, out first, out length));
+            Assert.Equal(4, first);
+        }
+
+        // The dialog settings come back from the text their converter wrote.
+        [Fact]
+        public void DialogSettingsSurviveTheirOwnText()
+        {
+            var converter = TypeDescriptor.GetConverter(typeof(DialogProperty));
+            var settings = new DialogProperty { Title = "Check", Location = new System.Drawing.Point(10, 20) };
+            var back = (DialogProperty)converter.ConvertFromString(converter.ConvertToString(settings));
+            Assert.Equal(new System.Drawing.Point(10, 20), back.Location);
+            Assert.Equal(settings.Font.Size, back.Font.Size);
+            Assert.Equal("Check", back.Title);
+        }
     }
 }

@@ -44,6 +44,13 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "the@4" }, duplicates);
         }
 
+        // With HTML tags ignored, the words of an HTML comment are skipped.
+        [Fact]
+        public void TheWordsOfAnHtmlCommentAreSkipped()
+        {
+            Assert.Equal("cat", CharRange.GetNextWord("<!-- teh --> cat", 0, IgnoreOptions.HtmlTags, null).Text);
+        }
+
         [Fact]
         public void TheZippedDictionaryGivesItsWordsWithTheirEndingsAndTakesNewOnesBack()
         {

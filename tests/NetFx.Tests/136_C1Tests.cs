@@ -170,6 +170,15 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ALeapDayBoldedEachYearIsLeftOutOfAYearWithoutOne()
+        {
+            object model = Model();
+            Set(model, "AnnuallyBoldedDates", new[] { new DateTime(2000, 2, 29), new DateTime(2000, 2, 14) });
+            object viewModel = ViewModel(model, new DateTime(2027, 2, 1));
+            Assert.Equal(new[] { new DateTime(2027, 2, 14) }, (DateTime[])Get(viewModel, "AnnuallyBoldedDates"));
+        }
+
+        [Fact]
         public void NextMonthMovesTheSelectionToTheSameDayByTheSelectionRule()
         {
             object model = Model();

@@ -133,6 +133,76 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ReadersTakeEmptyAndUnusualInputWithoutThrowing()
+        {
+            // a shapefile whose header type is Null holds no shapes
+            var shp = new MemoryStream();
+            var w = new BinaryWriter(shp);
+            w.Write(System.Net.IPAddress.HostToNetworkOrder(9994));
+            for (int i = 0; i < 6; i++) w.Write(0);
+            w.Write(1000);
+            w.Write(0);
+            for (int i = 0; i < 8; i++) w.Write(0.0);
+            w.Flush();
+            shp.Position = 0;
+            Assert.Empty(ShapeReader.Read(shp, null));
+
+            // an RSS 1.0 feed is neither RSS 2.0 nor Atom
+            var rdf = @"<rdf:RDF xmlns:rdf=""http://www.w3.org/1999/02/22-rdf-syntax-ns#"" xmlns=""http://purl.org/rss/1.0/""><item><title>A</title></item></rdf:RDF>";
+            Assert.Empty(GeoRssReader.Read(new MemoryStream(Encoding.UTF8.GetBytes(rdf))));
+
+            // a multipolygon holding an empty polygon is bounded by the others
+            var square = (GeoPolygon)Read(Json)[0].Geometry;
+            var multi = new GeoMultiPolygon(new[] { new GeoPolygon(new GeoLinearRing[0]), square });
+            Assert.Equal(square.Bounds, multi.Bounds);
+
+            // the KML name field is listed once
+            var record = KmlReader.Read(new MemoryStream(Encoding.UTF8.GetBytes(Kml))).First();
+            Assert.Single(((GeoGeometryRecordData)record.Data).Fields, f => f.Name == KmlReader.ItemName);
+        }
+
+        [Fact]
+        public void KmlWriterKeepsThePolygonsHoles()
+        {
+            var outer = new[] { new GeoPoint(0, 0), new GeoPoint(10, 0), new GeoPoint(10, 10), new GeoPoint(0, 10), new GeoPoint(0, 0) };
+            var hole = new[] { new GeoPoint(2, 2), new GeoPoint(4, 2), new GeoPoint(4, 4), new GeoPoint(2, 2) };
+            var hole2 = new[] { new GeoPoint(6, 6), new GeoPoint(8, 6), new GeoPoint(8, 8), new GeoPoint(6, 6) };
+            var item = new C1.Win.Map.VectorPolygon { Geometry = new GeoPolygon(new[] { new GeoLinearRing(outer), new GeoLinearRing(hole), new GeoLinearRing(hole2) }) };
+            var kml = new MemoryStream();
+            KmlWriter.Write(kml, new C1.Win.Map.VectorItem[] { item }, null, null);
+            kml.Position = 0;
+            var polygon = Assert.IsType<GeoPolygon>(KmlReader.Read(kml).Single().Geometry);
+            Assert.Equal(new[] { 0.0, 2.0, 6.0 }, polygon.Rings.Select(r => r.Points.First().X));
+        }
+
+        [Fact]
+        public void PlacemarkWithoutLabelGetsItsMarkerBounds()
+        {
+            var map = NewMap(400, 300);
+            map.Zoom = 4;
+            map.Center = new GeoPoint(5, 5).Location;
+            var layer = new C1.FlexMap.VectorLayer(map);
+            map.Layers.Add(layer);
+            var marker = new MapMarker { MarkerShape = MarkerShape.Circle };
+            var size = marker.Size;
+            size.Width = 12;
+            size.Height = 12;
+            marker.Size = size;
+            var placemark = new C1.FlexMap.VectorPlacemark { Geometry = new GeoPoint(5.5, 3), Marker = marker };
+            layer.Items.Add(placemark);
+            using (var bmp = new Bitmap(400, 300))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                map.Render(new SimpleMapDevice(null, g));
+            }
+            var bounds = placemark.Points[0].MarkerBounds;
+            var town = map.GeographicToScreen(new GeoPoint(5.5, 3).Location);
+            Assert.Equal(12, bounds.Width, 6);
+            Assert.Equal(town.X - 6, bounds.X, 6);
+            Assert.Equal(town.Y - 6, bounds.Y, 6);
+        }
+
+        [Fact]
         public void ZoomDeltaRaisesZoomChanged()
         {
             var map = NewMap(400, 300);

@@ -258,6 +258,26 @@ namespace NetFx.Tests
             }
         }
 
+        // Issue 141: a tree with columns but no rows (headers hidden, no nodes) lays out; an empty
+        // AllowEdit with ExpandLastExpression on makes no level editable.
+        [Fact]
+        public void AnEmptyTreeLaysOutAndAnEmptyAllowEditMakesNoLevelEditable()
+        {
+            var panel = new NodeTreePanel(Model());
+            panel.ShowColumnHeaders = false;
+            panel.Rebuild();
+            Assert.Equal(0, panel.Rows.Count);
+            using (var bmp = new Bitmap(100, 50))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                panel.Layout(g);
+            }
+
+            var info = new ExpressionInfo(new[] { "a" });
+            info.AllowEdit = new bool[0];
+            Assert.False(info.IsEditableExpression(2));
+        }
+
         // The members the data filter's tree editor uses (FilterTreeView, its property list and node presenter).
         [Fact]
         public void TheFilterTreesSettingsHideTheHeaderFrameTheTreeAndPickLikeAList()

@@ -936,6 +936,39 @@ namespace NetFx.Tests
             var e = Assert.Throws<TargetInvocationException>(() => fromString.Invoke(null, new object[] { "F294" }));
             Assert.IsType<ArgumentOutOfRangeException>(e.InnerException);
         }
+
+        [Fact]
+        public void UnselectingAColumnKeepsItInTheSplit()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.SelectedCols.Add(grid.Columns[1]);
+                grid.SelectedCols.RemoveAt(0);
+                Assert.Equal(0, grid.SelectedCols.Count);
+                Assert.Equal(3, grid.Splits[0].DisplayColumns.Count);
+                Assert.Equal("Apple", grid.Splits[0].DisplayColumns[1].DataColumn.CellText(1));
+            }
+        }
+
+        private static int changes;
+        private static void Changed(object sender, EventArgs e) { changes++; }
+
+        [Fact]
+        public void EditingAnInsertedValueItemTellsItsColumn()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                var item = new ValueItem("1", "Low");
+                grid.Columns[0].ValueItems.Values.Insert(0, item);
+                EventInfo ev = typeof(C1DataColumn).GetEvent("DataColumnChanged", Any);
+                ev.AddMethod.Invoke(grid.Columns[0], new object[] { Delegate.CreateDelegate(ev.EventHandlerType, typeof(C1TrueDBGridJobTests).GetMethod("Changed", BindingFlags.Static | BindingFlags.NonPublic)) });
+                changes = 0;
+                item.DisplayValue = "High";
+                Assert.Equal(1, changes);
+            }
+        }
     }
 
     // The grid's printing and print preview over the report engine: PrintInfo's ReflectedPreview loads the engine

@@ -196,6 +196,28 @@ namespace NetFx.Tests.Olap
             Assert.Equal(3.0, Cell(other, "South", "Total"));
         }
 
+        // Issue 141: a saved view that another reader holds open (read sharing only) still loads.
+        [Fact]
+        public void ViewFileLoadsWhileAnotherReaderHoldsItOpen()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                Pivot("Region", "Product", "Amount").WriteXml(path);
+                var other = new C1OlapEngine();
+                other.DataSource = Sales().DefaultView;
+                using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    other.ReadXml(path);
+                }
+                Assert.Equal(new[] { "Region" }, other.RowFields.Select(f => f.Name));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void ValueListsKeepOneFieldAndAFieldStandsInOneList()
         {
@@ -395,6 +417,46 @@ namespace NetFx.Tests.Olap
             Assert.True(filter.AndConditions);
             Assert.Equal(2, engine.FilteredItemCount);
             Assert.Equal(13.0, engine.OlapTable.Rows[engine.OlapTable.Rows.Count - 1][0]);
+        }
+
+        // Issue 141: a custom condition confirmed with OK replaces the checked values list.
+        [Fact]
+        public void CustomConditionReplacesTheCheckedValues()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("Region", typeof(string));
+            dt.Columns.Add("Amount", typeof(double));
+            foreach (var v in new[] { 10.0, 4.0, 6.0, 7.0, 3.0 })
+                dt.Rows.Add("North", v);
+            var engine = new C1OlapEngine();
+            engine.DataSource = dt.DefaultView;
+            engine.RowFields.Add("Region");
+            engine.ValueFields.Add("Amount");
+            engine.Fields["Amount"].Filter.ShowValues = new object[] { 10.0, 4.0, 6.0 };
+
+            using (var dlg = new C1OlapFieldDialog(engine.Fields["Amount"]))
+            using (var timer = new Timer { Interval = 50 })
+            {
+                dlg.Show();
+                var editor = Get(dlg, "_filterEditor");
+                timer.Tick += delegate
+                {
+                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "CustomFilterDialog");
+                    if (form == null) return;
+                    timer.Stop();
+                    var boxes = form.Controls.OfType<TextBox>().ToArray();
+                    boxes[0].Text = "5";
+                    boxes[1].Text = "8";
+                    ((Button)form.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                var between = (ToolStripItem)Get(editor, "_mnuBetween");
+                editor.GetType().GetMethod("_mnuFilter_DropDownItemClicked", Private)
+                    .Invoke(editor, new object[] { null, new ToolStripItemClickedEventArgs(between) });
+                ((Button)Get(dlg, "_btnOK")).PerformClick();
+            }
+            Assert.Null(engine.Fields["Amount"].Filter.ShowValues);
+            Assert.Equal(2, engine.FilteredItemCount);
         }
     }
 

@@ -693,6 +693,128 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void PlotAreasKeepClearOfALeftLegend()
+        {
+            var chart = NewSalesChart(ChartType.Column);
+            chart.Legend.Position = Position.Left;
+            chart.PlotAreas.Add(new PlotArea { Name = "p" });
+            using (Image(chart, 400, 300))
+            {
+                var legend = chart.Legend.Rect;
+                Assert.True(legend.Width > 0);
+                Assert.True(((IChart)chart).GetPlotRect().Left >= legend.Left + legend.Width);
+            }
+        }
+
+        [Fact]
+        public void ARelativeWaterfallAddsEachValueToTheRunningTotal()
+        {
+            var chart = BehindLicence<FlexChart>();
+            chart.DataSource = s_data;
+            chart.BindingX = "Country";
+            var wf = new Waterfall { Binding = "Sales", RelativeData = true };
+            chart.Series.Add(wf);
+            using (Image(chart, 400, 300))
+                Assert.Equal(new[] { 40.0, 60, 90 }, wf.GetValues(0));
+        }
+
+        public class Quote
+        {
+            public string Day { get; set; }
+            public double High { get; set; }
+            public double Low { get; set; }
+            public double Open { get; set; }
+            public double Close { get; set; }
+        }
+
+        [Fact]
+        public void ACandlesCustomSymbolStandsAtTheMiddleOfItsRange()
+        {
+            var chart = BehindLicence<FlexChart>();
+            chart.ChartType = ChartType.Candlestick;
+            chart.DataSource = new List<Quote>
+            {
+                new Quote { Day = "Mon", High = 30, Low = 10, Open = 12, Close = 28 },
+                new Quote { Day = "Tue", High = 50, Low = 20, Open = 45, Close = 25 },
+            };
+            chart.BindingX = "Day";
+            var series = new Series { Binding = "High,Low,Open,Close" };
+            chart.Series.Add(series);
+            var ys = new Dictionary<int, float>();
+            series.SymbolRendering += (s, e) => ys[e.Index] = e.Point.Y;
+            using (Image(chart, 400, 300))
+            {
+                Assert.Equal(2, ys.Count);
+                Assert.Equal(chart.AxisY.Convert(20), ys[0], 3);
+                Assert.Equal(chart.AxisY.Convert(35), ys[1], 3);
+            }
+        }
+
+        [Fact]
+        public void APieLabelEventNamesItsOwnDataPointAfterAnEmptySlice()
+        {
+            var pie = NewPie<FlexPie>();
+            pie.BindingContext = new System.Windows.Forms.BindingContext();
+            pie.DataSource = new List<Sale>
+            {
+                new Sale { Country = "US", Sales = 40 },
+                new Sale { Country = "Germany", Sales = 0 },
+                new Sale { Country = "Japan", Sales = 30 },
+            };
+            pie.Binding = "Sales";
+            pie.BindingName = "Country";
+            pie.DataLabel.Content = "{name}";
+            pie.DataLabel.Position = PieLabelPosition.Inside;
+            var labels = new Dictionary<string, int>();
+            pie.LabelRendering += (s, e) => labels[e.Text] = e.Index;
+            pie.SaveImage(new MemoryStream(), C1.Win.Chart.ImageFormat.Png, 400, 300);
+            // the empty slice draws nothing; Japan's label still names Japan's point
+            Assert.Equal(2, labels["Japan"]);
+            Assert.Equal(0, labels["US"]);
+        }
+
+        [Fact]
+        public void ASunburstDrilledDownToAGroupHoldsOnlyThatGroupsRows()
+        {
+            var sb = NewPie<Sunburst>();
+            sb.BindingContext = new System.Windows.Forms.BindingContext();
+            sb.DataSource = new List<Sub>
+            {
+                new Sub { Group = "A", Name = "a1", Size = 6 }, new Sub { Group = "B", Name = "b1", Size = 3 },
+                new Sub { Group = "A", Name = "a2", Size = 2 },
+            };
+            sb.Binding = "Size";
+            sb.BindingName = "Group,Name";
+            sb.SaveImage(new MemoryStream(), C1.Win.Chart.ImageFormat.Png, 400, 300);
+            // as a click on group A does
+            sb.CurrentTreeItems = sb.RootTreeItems[0].Items;
+            Assert.Equal(new[] { 6.0, 2 }, ((IPieChart)sb).GetValues());
+        }
+
+        [Fact]
+        public void AnSvgSavedUnderACommaDecimalCultureKeepsItsSizeAndPoints()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var chart = NewSalesChart(ChartType.Line);
+                var ms = new MemoryStream();
+                chart.SaveImage(ms, C1.Win.Chart.ImageFormat.Svg, 301, 203);
+                var svg = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(ms.ToArray())).Root;
+                Assert.Equal("301", (string)svg.Attribute("width"));
+                var points = svg.Descendants(svg.Name.Namespace + "polyline").SelectMany(p => ((string)p.Attribute("points")).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).ToList();
+                Assert.NotEmpty(points);
+                // each point is one x,y pair
+                Assert.All(points, p => Assert.Equal(2, p.Split(',').Length));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void GraphicsEngine_EmptyStrokePattern_DrawsNoListPolyline()
         {
             using (var bmp = new Bitmap(40, 40))
@@ -708,6 +830,75 @@ namespace NetFx.Tests
                 engine.DrawLines(new List<double> { 0, 39 }, new List<double> { 20, 20 });
                 Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(20, 20).ToArgb());
             }
+        }
+
+        // issue 141 group F
+        public class LiveSale : INotifyPropertyChanged
+        {
+            double _sales;
+            public string Country { get; set; }
+            public double Sales { get { return _sales; } set { _sales = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Sales")); } }
+            public event PropertyChangedEventHandler PropertyChanged;
+        }
+
+        [Fact]
+        public void SavingASvgLeavesTheCallersStreamOpen()
+        {
+            var chart = NewSalesChart(ChartType.Line);
+            var ms = new MemoryStream();
+            chart.SaveImage(ms, C1.Win.Chart.ImageFormat.Svg, 300, 200);
+            Assert.True(ms.CanWrite);
+            ms.Position = 0;
+            Assert.Contains("<svg", new StreamReader(ms).ReadToEnd());
+        }
+
+        [Fact]
+        public void AnItemAddedToABoundCollectionIsFollowedWhenItChanges()
+        {
+            var chart = NewSalesChart(ChartType.Column);
+            var items = new System.Collections.ObjectModel.ObservableCollection<LiveSale> { new LiveSale { Country = "US", Sales = 40 } };
+            chart.DataSource = items;
+            var added = new LiveSale { Country = "Japan", Sales = 30 };
+            items.Add(added);
+            Assert.Equal(new[] { 40.0, 30 }, chart.Series[0].GetValues(0));
+            added.Sales = 5;
+            Assert.Equal(new[] { 40.0, 5 }, chart.Series[0].GetValues(0));
+        }
+
+        [Fact]
+        public void APieBoundThroughItsCurrencyManagerShowsARowAddedToTheList()
+        {
+            var pie = NewPie<FlexPie>();
+            pie.BindingContext = new System.Windows.Forms.BindingContext();
+            var list = new BindingList<Sale>(s_data.ToList());
+            pie.DataSource = list;
+            pie.Binding = "Sales";
+            pie.BindingName = "Country";
+            Assert.Equal(new[] { 40.0, 20, 30 }, ((IPieChart)pie).GetValues());
+            list.Add(new Sale { Country = "France", Sales = 10 });
+            Assert.Equal(new[] { 40.0, 20, 30, 10 }, ((IPieChart)pie).GetValues());
+        }
+
+        public class Code
+        {
+            public string Text { get; set; }
+        }
+
+        [Fact]
+        public void TheReaderOfALargeSourceParsesNumericText()
+        {
+            var items = Enumerable.Range(0, 2000).Select(i => new Code { Text = i.ToString() }).ToList();
+            var values = new global::BindingValueReader(items.Count, "Text").ReadValues(items, items.Count);
+            Assert.NotNull(values);
+            Assert.Equal(1999.0, values[1999]);
+        }
+
+        [Fact]
+        public void ALineLeavingThePlotStaysOnePieceInItsOwnDirection()
+        {
+            var lines = ClippingEngine.CreateClippedPolyLines(new double[] { 10, 50, 150 }, new double[] { 50, 50, 50 }, new _Rect(0, 0, 100, 100));
+            var line = Assert.Single(lines);
+            Assert.Equal(new float[] { 10, 50, 100 }, line.Select(p => p.X));
         }
     }
 }
