@@ -848,10 +848,7 @@ namespace C1.Win.LandeRo
 				// A refused unknown word leaves the dialog open for another edit.
 				if(!eventFired)
 					return;
-				if(eventFired)
-				{
-					ltSpell.DialogChangedWord = word;
-				}
+				ltSpell.DialogChangedWord = word;
 				// DialogChangedWord is set before the event so handlers can read it. If the action
 				// is refused, it is cleared again.
 				if(OnDialogAction(DialogActionEnum.ChangeAll) == false)
@@ -859,10 +856,7 @@ namespace C1.Win.LandeRo
 					ltSpell.DialogChangedWord = string.Empty;
 					return;
 				}
-				if(eventFired)
-				{
-					ltSpell.ChangeAllWords = word;
-                }
+				ltSpell.ChangeAllWords = word;
 			}
 			else
 			{
@@ -1073,19 +1067,13 @@ namespace C1.Win.LandeRo
 			// A refused unknown word leaves the dialog open for another edit.
 			if(!eventFired)
 				return;
-			if(eventFired)
-			{
-				ltSpell.DialogChangedWord = word;
-			}
+			ltSpell.DialogChangedWord = word;
 			if(OnDialogAction(DialogActionEnum.Change) == false)
 			{
 				ltSpell.DialogChangedWord = string.Empty;
 				return;
 			}
-			if(eventFired)
-			{
-				ltSpell.CheckWord = word;
-			}
+			ltSpell.CheckWord = word;
 			bCloseSelf = false;
 
 			Close();
