@@ -401,6 +401,8 @@ namespace C1.Win.LandeRoChecker
 				
 				if (entry.FileName.EndsWith(".words", StringComparison.InvariantCultureIgnoreCase))
 				{
+					// Every .words entry gets a key, so Save also rewrites entries that had no
+					// lines.
 					if (!folder2words.ContainsKey(entry.FileName))
 						folder2words.Add(entry.FileName, new List<string>(1));
 					using (StreamReader reader = new StreamReader(entry.OpenReader(), UTF8Encoding.UTF8))
@@ -415,10 +417,6 @@ namespace C1.Win.LandeRoChecker
 							//stem
 							Add(words[0]);
 
-							// Every .words entry gets a key, so Save also rewrites entries that
-							// had no lines.
-							if (!folder2words.ContainsKey(entry.FileName))
-								folder2words.Add(entry.FileName, new List<string>(1));
 							folder2words[entry.FileName].Add(words[0]);
 
 							//suffixes
