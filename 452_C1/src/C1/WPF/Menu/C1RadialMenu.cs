@@ -728,7 +728,7 @@ namespace C1.WPF.Menu
                 }
             }
 
-            // Expand runs even when an Opening handler cancelled the show.
+            // Expand runs only when no Opening handler cancelled the show.
             if (expand && !e.Cancel)
             {
                 this.Expand();
