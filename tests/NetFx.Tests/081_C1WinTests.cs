@@ -1166,7 +1166,7 @@ namespace NetFx.Tests
         }
     }
 
-    // The source view and the editor's small helpers on input they once got wrong (issue 133's mends of 081_C1Win's
+    // The source view and the editor's small helpers on input they once got wrong (081_C1Win's
     // Internal files).
     public class NormeRelSourceViewTests
     {

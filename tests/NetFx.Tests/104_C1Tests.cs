@@ -708,7 +708,7 @@ namespace NetFx.Tests
             }
         }
 
-        // issue 137: print engine outlines, render objects, rich text and the shared measurement graphics
+        // print engine outlines, render objects, rich text and the shared measurement graphics
         [Fact]
         public void ChildOfAnOutlineNodeOutsideAnyDocumentHasNoDocument()
         {

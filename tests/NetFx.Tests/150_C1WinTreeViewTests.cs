@@ -258,7 +258,7 @@ namespace NetFx.Tests
             }
         }
 
-        // Issue 141: a tree with columns but no rows (headers hidden, no nodes) lays out; an empty
+        // a tree with columns but no rows (headers hidden, no nodes) lays out; an empty
         // AllowEdit with ExpandLastExpression on makes no level editable.
         [Fact]
         public void AnEmptyTreeLaysOutAndAnEmptyAllowEditMakesNoLevelEditable()

@@ -924,7 +924,7 @@ namespace NetFx.Tests
         }
     }
 
-    // C1.FenleVel.C1PrintDocument built in code (issue 19's print-document jobs over 155's engine). The document's
+    // C1.FenleVel.C1PrintDocument built in code (the print-document jobs over 155's engine). The document's
     // licence check refuses: the document is made behind it (its field initializers run, then InitDocument, which
     // the constructor calls after the check). Off Windows a printer gives no information context: the screen is the measurement device.
     public class PrintDocumentGenerationTests

@@ -78,7 +78,7 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "(1,0)", "(1,1)", "(1,2)" }, range.Cells.Take(3).Select(c => c.ToString()).ToArray());
         }
 
-        // Issue 84, point 1: the FlexGrid shows a plain list through the list's WPF view, which is no list
+        // the FlexGrid shows a plain list through the list's WPF view, which is no list
         // (FlexGrid.cs: C1CollectionViewDataCollection over CollectionViewSource.GetDefaultView). Its rows read that data
         // collection by index (GridBoundRow) and are made again on its changes: a row added to the list and a header
         // sort in the view must show there. The view is a stand-in (WPF's ListCollectionView needs PresentationFramework).

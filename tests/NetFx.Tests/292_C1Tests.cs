@@ -1034,7 +1034,7 @@ namespace NetFx.Tests
             Assert.IsType<InvalidOperationException>(e.InnerException);
         }
 
-        // The preview (issue 14): ReflectedPreview shows the engine's document in 106's C1PrintPreviewControl, docked in
+        // The preview: ReflectedPreview shows the engine's document in 106's C1PrintPreviewControl, docked in
         // the grid's preview form (PreviewFormClassName) at PreviewInfo's zoom. Behind the engine's check and the
         // control's (its constructor run on an uninitialized control, then Init, as 106's tests make the dialog), the
         // grid's document rendered as ReflectedPreview renders it (saved, loaded, generated) goes to its showing step.

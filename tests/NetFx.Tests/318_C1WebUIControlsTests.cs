@@ -887,8 +887,8 @@ namespace NetFx.Tests
         }
     }
 
-    // issue 107, group F: the calendar, accordion, combo box and grid view mends
-    public class WebUIControlsMendsFTests
+    // the calendar, accordion, combo box and grid view mends
+    public class CalendarAccordionComboBoxGridViewTests
     {
         class TextTemplate : ITemplate
         {
@@ -974,8 +974,8 @@ namespace NetFx.Tests
         }
     }
 
-    // issue 107, group G: the menu's, multi page's, progress bar's, slider's, toolbar's and numeric input's mends
-    public class WebUIControlsMendTestsG
+    // the menu's, multi page's, progress bar's, slider's, toolbar's and numeric input's mends
+    public class MenuMultiPageProgressBarSliderToolBarInputTests
     {
         // the default binding, replaced through the indexer by one for the top level only, no longer binds the submenu
         [Fact]
@@ -1066,7 +1066,7 @@ namespace NetFx.Tests
         }
     }
 
-    #region issue 107, group H: the web schedule's storage and the editor's ribbon
+    #region the web schedule's storage and the editor's ribbon
     public class WebScheduleStorageAndEditorTests
     {
         // a schedule's minimum date, once set, can be cleared again

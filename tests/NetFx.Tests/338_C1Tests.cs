@@ -196,7 +196,7 @@ namespace NetFx.Tests.Olap
             Assert.Equal(3.0, Cell(other, "South", "Total"));
         }
 
-        // Issue 141: a saved view that another reader holds open (read sharing only) still loads.
+        // a saved view that another reader holds open (read sharing only) still loads.
         [Fact]
         public void ViewFileLoadsWhileAnotherReaderHoldsItOpen()
         {
@@ -419,7 +419,7 @@ namespace NetFx.Tests.Olap
             Assert.Equal(13.0, engine.OlapTable.Rows[engine.OlapTable.Rows.Count - 1][0]);
         }
 
-        // Issue 141: a custom condition confirmed with OK replaces the checked values list.
+        // a custom condition confirmed with OK replaces the checked values list.
         [Fact]
         public void CustomConditionReplacesTheCheckedValues()
         {

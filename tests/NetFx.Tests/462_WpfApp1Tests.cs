@@ -31,7 +31,7 @@ namespace NetFx.Tests
             Assert.Equal("binding_time2", changed);
         }
 
-        // Issue 84, point 2: the WPF programs keep App.xaml and their windows under src/, and App.xaml's StartupUri
+        // the WPF programs keep App.xaml and their windows under src/, and App.xaml's StartupUri
         // ("MainWindow.xaml") resolves from the application's root. Each program's exe is read (WPF does not run here):
         // every XAML address its code holds (the StartupUri, each InitializeComponent's "/NAME;component/...") names a
         // BAML in the exe's NAME.g.resources.

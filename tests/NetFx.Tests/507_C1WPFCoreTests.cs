@@ -42,7 +42,7 @@ namespace NetFx.Tests
             Assert.Throws<NotSupportedException>(() => converter.ConvertFrom(null, null, 5));
         }
 
-        // Issue 91, point 8: C1Button.AccentStyle falls back to the style keyed {ComponentResourceKey C1Button,
+        // C1Button.AccentStyle falls back to the style keyed {ComponentResourceKey C1Button,
         // AccentStyle} in pack://application:,,,/C1.WPF.Core;component/themes/C1Button.xaml, that is the compiled page
         // themes/c1button.baml in C1.WPF.Core.g.resources (WPF does not run here: the built resources are read, their
         // length-prefixed strings as Latin-1 characters).
@@ -56,9 +56,9 @@ namespace NetFx.Tests
         }
     }
 
-    // Issue 72, item 1: every class of the built C1.WPF assemblies that keys its default style by its own type has a
+    // every class of the built C1.WPF assemblies that keys its default style by its own type has a
     // style in its assembly's Themes/generic.xaml whose template names each part its code (or its bases' code) looks
-    // up. Issue 84, point 4: so does the style a class takes from its nearest keyed base when it looks up parts of its
+    // up. So does the style a class takes from its nearest keyed base when it looks up parts of its
     // own (the toolbar's tab control, its help and collapse buttons), and names looked up from a list count (the
     // toolbar button's images). WPF does not run here: the classes and their parts are read from the built assemblies'
     // metadata and IL, the styles from the XAML that each assembly compiles.

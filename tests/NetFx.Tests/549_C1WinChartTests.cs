@@ -832,7 +832,6 @@ namespace NetFx.Tests
             }
         }
 
-        // issue 141 group F
         public class LiveSale : INotifyPropertyChanged
         {
             double _sales;

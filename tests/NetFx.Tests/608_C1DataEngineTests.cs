@@ -92,7 +92,7 @@ namespace NetFx.Tests
         [Fact]
         public void ATextParameterFiltersANumberFieldByValue()
         {
-            // a double compared with a string threw and counted as equal, so no row passed (issue 129)
+            // a double compared with a string threw and counted as equal, so no row passed
             var fp = Pivot(Sales());
             fp.ValueFields["Amount"].Filter.Condition1.Operator = C1.FlexPivot.ConditionOperator.GreaterThan;
             fp.ValueFields["Amount"].Filter.Condition1.Parameter = "6";
@@ -145,7 +145,7 @@ namespace NetFx.Tests
             view.ApplySort(total, System.ComponentModel.ListSortDirection.Ascending);
             Assert.Equal(new[] { "South", "North", "East", "" },
                 view.Cast<DataRowView>().Select(r => r["Region"] as string ?? "").ToArray());
-            // a view made over a pivot that already holds rows lists them (issue 129)
+            // a view made over a pivot that already holds rows lists them
             Assert.Equal(4, ((System.Collections.ICollection)new C1FlexPivotDataView(fp)).Count);
         }
 
@@ -274,13 +274,13 @@ namespace NetFx.Tests
         [Fact]
         public void AnSbytePlusADecimalKeepsTheFractionAndLargeValues()
         {
-            // any decimal input gives a decimal result; the decimal was cut to sbyte first (issue 123)
+            // any decimal input gives a decimal result; the decimal was cut to sbyte first
             var meta = Folder();
             var a = Column<sbyte>(meta, "a", c => c.WriteArray(0, new sbyte[] { 1, 2 }, 2));
             var b = Column<decimal>(meta, "b", c => c.WriteArray(0, new[] { 2.5m, 1000m }, 2));
             var sum = new AdditionBinary(a, b, "T.sum").Exec();
             Assert.Equal(new[] { 3.5m, 1002m }, Read<decimal>(sum, (c, v) => c.ReadArray(0, v, 2), 2));
-            // a short with a decimal likewise: the decimal was cut to short (issue 129)
+            // a short with a decimal likewise: the decimal was cut to short
             var s = Column<short>(meta, "s", c => c.WriteArray(0, new short[] { 1, 2 }, 2));
             Assert.Equal(new[] { 3.5m, 1002m }, Read<decimal>(new AdditionBinary(s, b, "T.sum2").Exec(), (c, v) => c.ReadArray(0, v, 2), 2));
         }
@@ -288,7 +288,7 @@ namespace NetFx.Tests
         [Fact]
         public void ASubtractionWithADecimalKeepsTheFractionAndLargeValues()
         {
-            // the decimal was cut to the other column's type before subtracting (issue 125)
+            // the decimal was cut to the other column's type before subtracting
             var meta = Folder();
             var d = Column<decimal>(meta, "d", c => c.WriteArray(0, new[] { 2.5m, -300m }, 2));
             Func<ColumnImpl, ColumnImpl, decimal[]> minus = (a, b) =>
@@ -307,7 +307,7 @@ namespace NetFx.Tests
         [Fact]
         public void TwoLargeCharsMultiplyIntoALongWithoutOverflow()
         {
-            // char x char gives a long result; the product was formed in int (issue 123)
+            // char x char gives a long result; the product was formed in int
             var meta = Folder();
             var a = Column<char>(meta, "a", c => c.WriteArray(0, new[] { (char)50000, 'A' }, 2));
             var b = Column<char>(meta, "b", c => c.WriteArray(0, new[] { (char)50000, 'B' }, 2));
@@ -318,7 +318,7 @@ namespace NetFx.Tests
         [Fact]
         public void AnIntegerTimesAFractionalDecimalKeepsTheFraction()
         {
-            // any decimal input gives a decimal result; the decimal was cut to the other column's type first (issue 125)
+            // any decimal input gives a decimal result; the decimal was cut to the other column's type first
             var meta = Folder();
             var d = Column<decimal>(meta, "d", c => c.WriteArray(0, new[] { 2.5m, -2.9m }, 2));
             var columns = new[] {
@@ -338,7 +338,7 @@ namespace NetFx.Tests
         [Fact]
         public void ASmallIntegerTimesAnIntPastTheIntRangeIsKeptInALong()
         {
-            // int, short, sbyte, byte or char x int gives a long result; the product was formed in int (issue 125)
+            // int, short, sbyte, byte or char x int gives a long result; the product was formed in int
             var meta = Folder();
             var i = Column<int>(meta, "i", c => c.WriteArray(0, new[] { 30000000, -30000000 }, 2));
             var columns = new[] {
@@ -356,13 +356,13 @@ namespace NetFx.Tests
         [Fact]
         public void AShortPlusAnIntPastTheIntRangeIsKeptInALong()
         {
-            // short + int gives a long result; the sum wrapped in int (issue 123)
+            // short + int gives a long result; the sum wrapped in int
             var meta = Folder();
             var a = Column<short>(meta, "a", c => c.WriteArray(0, new short[] { 1, -2 }, 2));
             var b = Column<int>(meta, "b", c => c.WriteArray(0, new[] { int.MaxValue, int.MinValue }, 2));
             var sum = new AdditionBinary(a, b, "T.sum").Exec();
             Assert.Equal(new[] { 2147483648L, -2147483650L }, Read<long>(sum, (c, v) => c.ReadArray(0, v, 2), 2));
-            // int + int likewise (issue 129)
+            // int + int likewise
             var i = Column<int>(meta, "i", c => c.WriteArray(0, new[] { 1, -2 }, 2));
             Assert.Equal(new[] { 2147483648L, -2147483650L }, Read<long>(new AdditionBinary(i, b, "T.sum2").Exec(), (c, v) => c.ReadArray(0, v, 2), 2));
         }
@@ -370,7 +370,7 @@ namespace NetFx.Tests
         [Fact]
         public void MonthAndYearOfDatesAroundABoundary()
         {
-            // the two candidates of an interval were swapped at month and year boundaries (issue 123)
+            // the two candidates of an interval were swapped at month and year boundaries
             var meta = Folder();
             var dates = new[] { new DateTime(2021, 1, 30), new DateTime(2021, 2, 2), new DateTime(2020, 12, 31), new DateTime(2021, 1, 1) };
             var d = Column<DateTime>(meta, "d", c => c.WriteArray(0, dates, 4));
@@ -389,7 +389,7 @@ namespace NetFx.Tests
             var q = new DivBinary(a, b, "T.q").Exec();
             Assert.Equal(typeof(decimal), q.Type);
             Assert.Equal(new[] { 14m, 7m / 2.9m }, Read<decimal>(q, (c, v) => c.ReadArray(0, v, 2), 2));
-            // a short divided by a decimal likewise: the divisor was cut to short (issue 129)
+            // a short divided by a decimal likewise: the divisor was cut to short
             var s = Column<short>(meta, "s", c => c.WriteArray(0, new short[] { 7, 7 }, 2));
             Assert.Equal(new[] { 14m, 7m / 2.9m }, Read<decimal>(new DivBinary(s, b, "T.q2").Exec(), (c, v) => c.ReadArray(0, v, 2), 2));
         }
@@ -397,7 +397,7 @@ namespace NetFx.Tests
         [Fact]
         public void TheRemainderByADecimalKeepsTheDivisorsFraction()
         {
-            // the decimal divisor was cut to a whole number first: 0.5 became 0 and threw, 2.9 became 2 (issue 125)
+            // the decimal divisor was cut to a whole number first: 0.5 became 0 and threw, 2.9 became 2
             var meta = Folder();
             var b = Column<decimal>(meta, "b", c => c.WriteArray(0, new[] { 0.5m, 2.9m }, 2));
             var l = Column<long>(meta, "l", c => c.WriteArray(0, new long[] { 7, 7 }, 2));
@@ -439,7 +439,7 @@ namespace NetFx.Tests
         [Fact]
         public void ASubstringOfAShortValueKeepsWhatTheValueHolds()
         {
-            // a value shorter than start + length threw and stopped the whole operation (issue 125)
+            // a value shorter than start + length threw and stopped the whole operation
             var meta = Folder();
             var a = Column<string>(meta, "a", c => c.WriteArray(0, new[] { "abcdef", "ab", "x" }, 3));
             var r = new Substring(a, "T.s", 1, 3).Exec();
@@ -460,7 +460,7 @@ namespace NetFx.Tests
         public void ARangedQueryWithAnOperationGivesTheSameResultWhenRunAgain()
         {
             // the first run replaced the operation's input names with their projections, and the
-            // second run projected those again (issue 125)
+            // second run projected those again
             var meta = Folder();
             var t = new TableImpl(meta, "T");
             t.AddColumn(Column<long>(meta, "k", c => c.WriteArray(0, new long[] { 3, 1, 2 }, 3)));
@@ -477,7 +477,7 @@ namespace NetFx.Tests
         public void AStringJoinPairsARunOfEqualValuesAcrossTheReadWindow()
         {
             // at the last row of a 100000-row read window the outer row moved on, so the inner
-            // rows of the same value in the next window were never paired (issue 129)
+            // rows of the same value in the next window were never paired
             var meta = Folder();
             var inner = Enumerable.Repeat("0", 99999).Concat(new[] { "a", "a" }).ToArray();
             var o = Column<string>(meta, "o", c => c.WriteArray(0, new[] { "a" }, 1));
@@ -488,7 +488,7 @@ namespace NetFx.Tests
         [Fact]
         public void ASearchOnADecimalColumnFindsTheValue()
         {
-            // the decimal display type had no branch and threw "Unsupported type" (issue 129)
+            // the decimal display type had no branch and threw "Unsupported type"
             var meta = Folder();
             var d = Column<decimal>(meta, "d", c => c.WriteArray(0, new[] { 1m, 2.5m, 4m }, 3));
             d.BeginRead();
@@ -500,7 +500,7 @@ namespace NetFx.Tests
         public void AQueryKeepsItsColumnsWhenRemovingAndRunningAgain()
         {
             // RemoveColumns before any selection ignored the names, and a second run took the
-            // first run's output as its input (issue 129)
+            // first run's output as its input
             var meta = Folder();
             var t = new TableImpl(meta, "T");
             t.AddColumn(Column<long>(meta, "k", c => c.WriteArray(0, new long[] { 3, 1, 2 }, 3)));
@@ -536,7 +536,7 @@ namespace NetFx.Tests
         [Fact]
         public void AnAverageWithoutGroupsCountsOnlyTheRowsOfItsRange()
         {
-            // the whole column's row count was the divisor (issue 125)
+            // the whole column's row count was the divisor
             var meta = Folder();
             var a = Column<long>(meta, "a", c => c.WriteArray(0, new long[] { 1, 2, 3, 4 }, 4));
             var avg = new Avg(a, (ColumnImpl)null, "T.avg").Exec(new C1.DataEngine.Range(2, 3), null);
@@ -556,7 +556,7 @@ namespace NetFx.Tests
         [Fact]
         public void AWeekToDateFilterStartsAtMidnightAndRunsAgain()
         {
-            // the week began at the reference's time of day, and a second run cast the ticks back to a date (issue 125)
+            // the week began at the reference's time of day, and a second run cast the ticks back to a date
             var meta = Folder();
             var rows = new[] { new DateTime(2024, 3, 10, 8, 0, 0), new DateTime(2024, 3, 9, 23, 0, 0), new DateTime(2024, 3, 12) };
             var d = Column<DateTime>(meta, "d", c => c.WriteArray(0, rows, 3));

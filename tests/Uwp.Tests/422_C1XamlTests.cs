@@ -288,7 +288,7 @@ public class FlexViewerPaneMathTests
     }
 }
 
-// What the viewer loads at run time by address or key, as the build ships it (issue 91 points 3-5): its tool panels'
+// What the viewer loads at run time by address or key, as the build ships it: its tool panels'
 // views at ms-appx:///C1.UWP.FlexViewer/FlexViewer/Views/ (copied here with the project), the styles the parameter
 // sections and page settings read from their view's Resources, and the storyboards the pane reads from its template's
 // tool tip root (Themes/Generic.xaml). Loading them needs the Windows runtime; the files are read as XML.
