@@ -32,7 +32,7 @@ internal class DataColumnRef : EomColumnRef
     }
 
     // Methods
-    internal override bool ResolveOperandType(CompilerSettings A_0)
+    internal override bool ResolveOperandType(CompilerSettings exprHost)
     {
         // Without a view column the operand type is left unset and false is returned.
         if (this.ViewColumn != null)

@@ -44,7 +44,7 @@ internal class ViewModelColumnRef : EomColumnRef
     }
 
     // Methods
-    internal override bool ResolveOperandType(CompilerSettings A_0)
+    internal override bool ResolveOperandType(CompilerSettings exprHost)
     {
         // Throws when ModelColumn is null; with no data column the type stays unresolved.
         if (this.ModelColumn.DataColumn != null)
