@@ -16,14 +16,14 @@ internal static class DpiScaling
         scaleFactor = (logPixelsX + logPixelsY) / (2f * 96);
     }
 
-    public static int Scale(int A_0)
+    public static int Scale(int value)
     {
         // Rounds half away from zero; at 1.5, 3 gives 4.5+0.4995, truncated to 4, and -3 gives -4.
-        return (int) (scaleFactor * A_0 + (A_0 > 0 ? 0.4995f : -0.4995f));
+        return (int) (scaleFactor * value + (value > 0 ? 0.4995f : -0.4995f));
     }
 
-    public static Size ScaleSize(Size A_0)
+    public static Size ScaleSize(Size size)
     {
-        return new Size(Scale(A_0.Width), Scale(A_0.Height));
+        return new Size(Scale(size.Width), Scale(size.Height));
     }
 }
