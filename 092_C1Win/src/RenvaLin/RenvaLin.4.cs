@@ -900,7 +900,7 @@ namespace C1.Win.RenvaLin
 			form.Dispose();
 		}
 
-		internal bool ShowTaskDialog(FilterMode A_0)
+		internal bool ShowTaskDialog(FilterMode mode)
 		{
 			TaskForm form = new TaskForm();
 			bool res = false;
@@ -919,7 +919,7 @@ namespace C1.Win.RenvaLin
 				// Only the built-in form is loaded with the task. It opens read-only when the
 				// selected task cannot be edited, and it is not shown when loading returns false.
 				if (shownForm is TaskForm) {
-					showTaskDialog = (shownForm as TaskForm).LoadTask(this, A_0, !this.CanEditTask(this.SelectedTask));
+					showTaskDialog = (shownForm as TaskForm).LoadTask(this, mode, !this.CanEditTask(this.SelectedTask));
 				}
 
 				if (showTaskDialog) {
@@ -937,7 +937,7 @@ namespace C1.Win.RenvaLin
             return res;
 		}
 
-		internal bool ShowLinkDialog(Predecessor A_0)
+		internal bool ShowLinkDialog(Predecessor link)
 		{
 			LinkForm form = new LinkForm();
 			bool res = false;
@@ -953,7 +953,7 @@ namespace C1.Win.RenvaLin
 
                 if (shownForm is LinkForm) {
                     // The link is read-only when either of its two tasks cannot be edited.
-                    showLinkDialog = (shownForm as LinkForm).a(this, A_0, !this.CanEditTask(A_0.OwnerTask) || !this.CanEditTask(A_0.PredecessorTask));
+                    showLinkDialog = (shownForm as LinkForm).a(this, link, !this.CanEditTask(link.OwnerTask) || !this.CanEditTask(link.PredecessorTask));
 				}
 
                 if (showLinkDialog) {
@@ -1122,22 +1122,22 @@ namespace C1.Win.RenvaLin
 		#region Task Row
 
 		// Gets data row, containing task
-		private int FindRowIndex(BaseTask A_0)
+		private int FindRowIndex(BaseTask task)
 		{
-			return this.FindRowIndexFrom(A_0, 1);
+			return this.FindRowIndexFrom(task, 1);
 		}
 
 		/// <summary>
-		/// The search starts at A_1 and compares IDs, not references. It returns 0 when no row
+		/// The search starts at startRow and compares IDs, not references. It returns 0 when no row
 		/// matches, so 0 means not found.
 		/// </summary>
-		private int FindRowIndexFrom(BaseTask A_0, int A_1)
+		private int FindRowIndexFrom(BaseTask task, int startRow)
 		{
 			RowCollection rows = this.gridView.Rows;
 			int idx = 0;
-			for (int i = A_1; i < rows.Count; i++) {
+			for (int i = startRow; i < rows.Count; i++) {
 				BaseTask ts = rows[i].DataSource as BaseTask;
-				if (null != ts && ts.ID == A_0.ID) {
+				if (null != ts && ts.ID == task.ID) {
 					idx = i;
 					break;
 				}
@@ -1149,16 +1149,16 @@ namespace C1.Win.RenvaLin
 		/// This search compares by reference and also matches rows that wrap the task. It starts at
 		/// row 1 and returns 0 when no row matches.
 		/// </summary>
-		private int FindRowIndexForTask(Task A_0)
+		private int FindRowIndexForTask(Task task)
 		{
 			RowCollection rows = this.gridView.Rows;
 			int idx = 0;
 			for (int i = 1; i < rows.Count; i++) {
 				BaseTask ts = rows[i].DataSource as BaseTask;
-				if (A_0 == ts) {
+				if (task == ts) {
 					idx = i;
 					break;
-				} else if (ts is TaskRowSource && ((TaskRowSource)ts).aq() == A_0) {
+				} else if (ts is TaskRowSource && ((TaskRowSource)ts).aq() == task) {
 					idx = i;
 					break;
 				}
