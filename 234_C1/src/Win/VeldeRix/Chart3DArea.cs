@@ -33,14 +33,14 @@ namespace C1.Win.VeldeRix
 		/// <summary>
 		/// The renderers must hold the new view before it is attached and its matrices are rebuilt.
 		/// </summary>
-		internal void AttachView(Chart3DView A_0)
+		internal void AttachView(Chart3DView view)
 		{
-			ChartView = A_0;
+			ChartView = view;
 			BarRenderer.View = ChartView;
 			SurfaceRenderer.view = ChartView;
 			ChartView.AttachArea(this);
 			ChartView.RebuildMatrices();
-			Chart.Interaction.View = A_0;
+			Chart.Interaction.View = view;
 		}
 
 		#endregion interaction
@@ -63,12 +63,12 @@ namespace C1.Win.VeldeRix
 
 		internal Hashtable DepthCueTable;
 
-		internal Chart3DArea(baseChartStyle A_0, VeldeRix A_1)
-			: base(A_0, A_1)
+		internal Chart3DArea(baseChartStyle style, VeldeRix owner)
+			: base(style, owner)
 		{
-			Chart = A_1;
+			Chart = owner;
 
-			ChartView = new Chart3DView(A_0, this);
+			ChartView = new Chart3DView(style, this);
 			ChartView.RebuildMatrices();
 
 			AxisCollection = new Chart3DAxisCollection(this);
@@ -171,7 +171,7 @@ namespace C1.Win.VeldeRix
 				ChartView.Interaction.DrawZoomRectangle(g);
 		}
 		
-		private void DrawData(Graphics A_0)
+		private void DrawData(Graphics graphics)
 		{
 			if (ChartGroups == null || ChartGroups.ChartGroupsCollection.Count == 0)
 				return;
@@ -183,39 +183,39 @@ namespace C1.Win.VeldeRix
 			Chart3DTypeEnum chart3DType = chart3DGroup.ChartType;
 			if (chart3DType == Chart3DTypeEnum.Bar || chart3DType == Chart3DTypeEnum.Scatter)
 			{
-				DrawPointChart(A_0, chart3DGroup, chart3DGroup.ChartData.Set);
+				DrawPointChart(graphics, chart3DGroup, chart3DGroup.ChartData.Set);
 				return;
 			}
 			if (chart3DType == Chart3DTypeEnum.Surface)
 			{
 				// XYZList data has no grid, so it cannot be drawn as a surface.
 				if (chart3DGroup.ChartData.Layout != DataLayoutEnum.PointData)
-					DrawSurfaceChart(A_0, chart3DGroup, chart3DGroup.ChartData.Set);
+					DrawSurfaceChart(graphics, chart3DGroup, chart3DGroup.ChartData.Set);
 			}
 			else
 				return;
 		}
 		#region AAGraph rendering methods
 
-		internal bool IsInRange(DepthPoint A_0)
+		internal bool IsInRange(DepthPoint point)
 		{
-			return XAxis.IsInRange(A_0.PosX) && YAxis.IsInRange(A_0.PosY) && ZAxis.IsInRange(A_0.PosZ);
+			return XAxis.IsInRange(point.PosX) && YAxis.IsInRange(point.PosY) && ZAxis.IsInRange(point.PosZ);
 		}
 
-		internal bool IsInRange(double A_0, double A_1, double A_2)
+		internal bool IsInRange(double x, double y, double z)
 		{
-			return XAxis.IsInRange(A_0) && YAxis.IsInRange(A_1) && ZAxis.IsInRange(A_2);
+			return XAxis.IsInRange(x) && YAxis.IsInRange(y) && ZAxis.IsInRange(z);
 		} 
 
 		/// <summary>
 		/// Projects the grid data and renders the surface with its floor and ceiling planes.
 		/// </summary>
-		/// <param name="A_0">Reference to Graphics object.</param>
-		private void DrawSurfaceChart(Graphics A_0, Chart3DGroup A_1, Chart3DDataSet A_2)
+		/// <param name="graphics">Reference to Graphics object.</param>
+		private void DrawSurfaceChart(Graphics graphics, Chart3DGroup group, Chart3DDataSet dataSet)
 		{
-			if (A_2.DataLayout == DataLayoutEnum.PointData)
+			if (dataSet.DataLayout == DataLayoutEnum.PointData)
 				return;
-			Chart3DDataSetGrid chart3DSGrid = (Chart3DDataSetGrid)A_2;
+			Chart3DDataSetGrid chart3DSGrid = (Chart3DDataSetGrid)dataSet;
 			if (View.MatrixChanged)
 			{
 				veldeRixVector vector;
@@ -248,12 +248,12 @@ namespace C1.Win.VeldeRix
 				int yCount;
 				yCount = chart3DSGrid.CountY - 1;
 
-				int columnMeshFilter = A_1.Surface.ColumnMeshFilter;
+				int columnMeshFilter = group.Surface.ColumnMeshFilter;
 				// A filter of 0 means automatic. The result is kept at least 1, so the modulo
 				// tests below never divide by zero.
 				if (columnMeshFilter == 0)
 					columnMeshFilter = Math.Max(1, ChartDrawing.c(Chart3DSurface.DefaultScale * xCount / _width));
-				int rowMeshFilter = A_1.Surface.RowMeshFilter;
+				int rowMeshFilter = group.Surface.RowMeshFilter;
 				if (rowMeshFilter == 0)
 					rowMeshFilter = Math.Max(1, ChartDrawing.c(Chart3DSurface.DefaultScale * yCount / _height));
 				if (SurfaceContourBuilder.triangleMode)
@@ -294,7 +294,7 @@ namespace C1.Win.VeldeRix
 									if (index2 + rowMeshFilter > yCount)
 										rowStep = yCount - index2;
 									if (SurfaceContourBuilder.triangleMode)
-										SurfaceRenderer.AddGridContourCell(A_1, chart3DSGrid, index1, index2, columnStep, rowStep, xCount, yCount, cellCount * 2);
+										SurfaceRenderer.AddGridContourCell(group, chart3DSGrid, index1, index2, columnStep, rowStep, xCount, yCount, cellCount * 2);
 									else
 										SurfaceRenderer.AddCellWithEdgeMidpoints(chart3DSGrid, index1, index2, columnStep, rowStep, xCount, yCount, cellCount * 4);
 									// Only cells that are not holes advance the counter, so the
@@ -313,97 +313,97 @@ namespace C1.Win.VeldeRix
 
 			// Smoothing is switched off for the mesh and restored at the end, so the caller's
 			// Graphics setting is left as it was.
-			SmoothingMode smoothingMode = A_0.SmoothingMode;
+			SmoothingMode smoothingMode = graphics.SmoothingMode;
 			if (smoothingMode != SmoothingMode.Default)
-				A_0.SmoothingMode = SmoothingMode.Default;
-			A_1.Contour.RefreshLevelValues();
+				graphics.SmoothingMode = SmoothingMode.Default;
+			group.Contour.RefreshLevelValues();
 			// The planes and the surface are drawn back to front. PlaneOrder chooses whether the
 			// floor or the ceiling comes first. SurfaceOrder chooses whether the surface is
 			// painted before or after the second plane.
 			if (ChartView.PlaneOrder)
 			{
 				if (ChartView.Floor.IsContoured || ChartView.Floor.IsZoned)
-					SurfaceRenderer.DrawMeshItems(A_0, A_1, AxisZ.Min, ChartView.Floor.IsContoured, ChartView.Floor.IsZoned, A_1.Elevation.IsShaded);
+					SurfaceRenderer.DrawMeshItems(graphics, group, AxisZ.Min, ChartView.Floor.IsContoured, ChartView.Floor.IsZoned, group.Elevation.IsShaded);
 				if (ChartView.SurfaceOrder)
-					SurfaceRenderer.DrawSurface(A_0, A_1);
+					SurfaceRenderer.DrawSurface(graphics, group);
 				if (ChartView.Ceiling.IsContoured || ChartView.Ceiling.IsZoned)
-					SurfaceRenderer.DrawMeshItems(A_0, A_1, AxisZ.Max, ChartView.Ceiling.IsContoured, ChartView.Ceiling.IsZoned, A_1.Elevation.IsShaded);
+					SurfaceRenderer.DrawMeshItems(graphics, group, AxisZ.Max, ChartView.Ceiling.IsContoured, ChartView.Ceiling.IsZoned, group.Elevation.IsShaded);
 				if (!ChartView.SurfaceOrder)
-					SurfaceRenderer.DrawSurface(A_0, A_1);
+					SurfaceRenderer.DrawSurface(graphics, group);
 			}
 			else
 			{
 				if (ChartView.Ceiling.IsContoured || ChartView.Ceiling.IsZoned)
-					SurfaceRenderer.DrawMeshItems(A_0, A_1, AxisZ.Max, ChartView.Ceiling.IsContoured, ChartView.Ceiling.IsZoned, A_1.Elevation.IsShaded);
+					SurfaceRenderer.DrawMeshItems(graphics, group, AxisZ.Max, ChartView.Ceiling.IsContoured, ChartView.Ceiling.IsZoned, group.Elevation.IsShaded);
 				if (ChartView.SurfaceOrder)
-					SurfaceRenderer.DrawSurface(A_0, A_1);
+					SurfaceRenderer.DrawSurface(graphics, group);
 				if (ChartView.Floor.IsContoured || ChartView.Floor.IsZoned)
-					SurfaceRenderer.DrawMeshItems(A_0, A_1, AxisZ.Min, ChartView.Floor.IsContoured, ChartView.Floor.IsZoned, A_1.Elevation.IsShaded);
+					SurfaceRenderer.DrawMeshItems(graphics, group, AxisZ.Min, ChartView.Floor.IsContoured, ChartView.Floor.IsZoned, group.Elevation.IsShaded);
 				if (!ChartView.SurfaceOrder)
-					SurfaceRenderer.DrawSurface(A_0, A_1);
+					SurfaceRenderer.DrawSurface(graphics, group);
 			}
 			if (smoothingMode != SmoothingMode.Default)
-				A_0.SmoothingMode = smoothingMode;
+				graphics.SmoothingMode = smoothingMode;
 		}
 
 		/// <summary>
 		/// Projects, sorts by depth and renders the points of a bar or scatter chart.
 		/// </summary>
-		private void DrawPointChart(Graphics A_0, Chart3DGroup A_1, Chart3DDataSet A_2)
+		private void DrawPointChart(Graphics graphics, Chart3DGroup group, Chart3DDataSet dataSet)
 		{
 			// Bars need grid data, because DrawBar casts the set to Chart3DDataSetGrid.
-			if (A_2.DataLayout == DataLayoutEnum.PointData && A_1.ChartType == Chart3DTypeEnum.Bar)
+			if (dataSet.DataLayout == DataLayoutEnum.PointData && group.ChartType == Chart3DTypeEnum.Bar)
 				return;
-			if (A_2.PointData == null)
+			if (dataSet.PointData == null)
 				return;
 
 			// The table is created only for web rendering with depth cue on. Once it exists it is
 			// cleared on every pass, so sizes from an earlier draw never remain.
 			if (DepthCueTable != null)
 				DepthCueTable.Clear();
-			else if (A_1.Elevation.DepthCue && Chart.m_isWeb)
-				DepthCueTable = new Hashtable(A_2.PointData.Length);
+			else if (group.Elevation.DepthCue && Chart.m_isWeb)
+				DepthCueTable = new Hashtable(dataSet.PointData.Length);
 
 			// Keeps unshaded elements matched to the current view background on every pass.
-			A_1.Elevation.GrayBrush.Color = ChartView.BackColor;
-			Color symbolColor = A_2.SymbolStyle.Color;
+			group.Elevation.GrayBrush.Color = ChartView.BackColor;
+			Color symbolColor = dataSet.SymbolStyle.Color;
 			// Elevation transparency replaces the alpha only for colours that are not fully
 			// transparent. A colour with alpha 0 stays invisible.
 			if (symbolColor.A != 0)
-				symbolColor = Color.FromArgb((int)A_1.Elevation.Transparency, symbolColor);
-			PointMarker marker = new PointMarker((MarkerShape)A_2.SymbolStyle.Shape, symbolColor, A_2.SymbolStyle.Size);
-			if (!A_2.SymbolStyle.OutlineColor.IsEmpty)
+				symbolColor = Color.FromArgb((int)group.Elevation.Transparency, symbolColor);
+			PointMarker marker = new PointMarker((MarkerShape)dataSet.SymbolStyle.Shape, symbolColor, dataSet.SymbolStyle.Size);
+			if (!dataSet.SymbolStyle.OutlineColor.IsEmpty)
 			{
-				Color outlineColor = A_2.SymbolStyle.OutlineColor;
+				Color outlineColor = dataSet.SymbolStyle.OutlineColor;
 				if (outlineColor.A != 0)
-					outlineColor = Color.FromArgb((int)A_1.Elevation.Transparency, outlineColor);
+					outlineColor = Color.FromArgb((int)group.Elevation.Transparency, outlineColor);
 				marker.OutlineColor = outlineColor;
-				marker.OutlineWidth = A_2.SymbolStyle.OutlineWidth;
+				marker.OutlineWidth = dataSet.SymbolStyle.OutlineWidth;
 			}
 
 			Pen meshPen = new Pen(ChartView.ForeColor, 0.001f);
 			veldeRixVector vector = default(veldeRixVector);
-			DepthPoint[] points = A_2.PointData;
+			DepthPoint[] points = dataSet.PointData;
 			// Projection and sorting are redone only when the view matrices changed or the data
 			// set does not ask for a sync. Otherwise the cached depths and screen positions from
 			// the last pass are reused.
-			if (View.MatrixChanged || !A_2.syncNeeded)
+			if (View.MatrixChanged || !dataSet.syncNeeded)
 			{
 				for (int index = 0; index < points.Length; index++)
 				{
 					// Reset first so a point that is skipped below is marked as not drawable
 					// instead of keeping a depth from an earlier projection.
 					points[index].Depth = float.MinValue;
-					if (A_2.IsHole(points[index].PosZ))
+					if (dataSet.IsHole(points[index].PosZ))
 						continue;
-					if (A_2 is Chart3DDataSetPoint && (A_2.IsHole(points[index].PosX) || A_2.IsHole(points[index].PosY)))
+					if (dataSet is Chart3DDataSetPoint && (dataSet.IsHole(points[index].PosX) || dataSet.IsHole(points[index].PosY)))
 						continue;
 					if (!IsInRange(points[index]))
 						continue;
 
 					vector.Setup(points[index]);
 					vector.Multiply(ChartView.ProjectionMatrix);
-					if (A_1.ChartType == Chart3DTypeEnum.Bar)
+					if (group.ChartType == Chart3DTypeEnum.Bar)
 						vector.z = -1.0;
 					points[index].Depth = vector.Distance2(ChartView.CameraOffset);
 					vector.Setup(points[index].PosX, points[index].PosY, points[index].PosZ);
@@ -418,11 +418,11 @@ namespace C1.Win.VeldeRix
 				View.MatrixChanged = false;
 			}
 
-			if (A_1.ChartType == Chart3DTypeEnum.Bar)
+			if (group.ChartType == Chart3DTypeEnum.Bar)
 				BarRenderer.Reset(points.Length * 3);
 
-			bool useContourData = A_1.ChartData.ContourData != null && A_1.Contour.IsZoned;
-			A_1.Contour.RefreshLevelValues();
+			bool useContourData = group.ChartData.ContourData != null && group.Contour.IsZoned;
+			group.Contour.RefreshLevelValues();
 			for (int index = 0; index < points.Length; index++)
 			{
 				// Every point from here on was skipped during projection (hole, out of axis range,
@@ -430,15 +430,15 @@ namespace C1.Win.VeldeRix
 				if (points[index].Depth == float.MinValue)
 					break;
 
-				switch (A_1.ChartType)
+				switch (group.ChartType)
 				{
 				case Chart3DTypeEnum.Scatter:
 				{
 					bool visible = true;
 					DepthPoint nextPoint = null;
-					if (A_2.DataLayout == DataLayoutEnum.PointData)
+					if (dataSet.DataLayout == DataLayoutEnum.PointData)
 					{
-						Chart3DDataSetPoint pointSet = (Chart3DDataSetPoint)A_2;
+						Chart3DDataSetPoint pointSet = (Chart3DDataSetPoint)dataSet;
 						int series = points[index].sortIndex;
 						int pointIndex = points[index].Index;
 						visible = pointSet.SeriesCollection[series].Visible;
@@ -452,109 +452,109 @@ namespace C1.Win.VeldeRix
 					if (!visible)
 						continue;
 
-					Chart3DLineStyle lineStyle = A_2.GetLStyleByHash(A_2.PointData[index].sortIndex);
+					Chart3DLineStyle lineStyle = dataSet.GetLStyleByHash(dataSet.PointData[index].sortIndex);
 					if (nextPoint != null)
-						DrawLine3D(A_0, lineStyle, points[index].ScreenScale, points[index].ScreenOffset, nextPoint.ScreenScale, nextPoint.ScreenOffset);
-					DrawSymbol(A_0, A_1, points[index], marker, A_2.GetSStyleByHash(points[index].sortIndex), lineStyle, A_2.SymbolStyle.Size, points[index].PosZ, useContourData);
+						DrawLine3D(graphics, lineStyle, points[index].ScreenScale, points[index].ScreenOffset, nextPoint.ScreenScale, nextPoint.ScreenOffset);
+					DrawSymbol(graphics, group, points[index], marker, dataSet.GetSStyleByHash(points[index].sortIndex), lineStyle, dataSet.SymbolStyle.Size, points[index].PosZ, useContourData);
 					break;
 				}
 				case Chart3DTypeEnum.Bar:
-					DrawBar(A_0, A_1, points[index], meshPen, (Chart3DDataSetGrid)A_2, useContourData);
+					DrawBar(graphics, group, points[index], meshPen, (Chart3DDataSetGrid)dataSet, useContourData);
 					break;
 				}
 			}
 		}
 
-		internal static void DrawLine3D(Graphics A_0, Chart3DLineStyle A_1, float A_2, float A_3, float A_4, float A_5)
+		internal static void DrawLine3D(Graphics graphics, Chart3DLineStyle lineStyle, float x1, float y1, float x2, float y2)
 		{
-			Pen pen = A_1.CreatePen();
-			PointF[] points = new PointF[] { new PointF(A_2, A_3), new PointF(A_4, A_5) };
+			Pen pen = lineStyle.CreatePen();
+			PointF[] points = new PointF[] { new PointF(x1, y1), new PointF(x2, y2) };
 			// The end points are mapped to page space and the transform is reset before drawing.
 			// This keeps the pen width in device units instead of scaling it by the world matrix.
-			A_0.TransformPoints(CoordinateSpace.Page, CoordinateSpace.World, points);
-			GraphicsState state = A_0.Save();
-			A_0.ResetTransform();
-			A_0.DrawLine(pen, points[0], points[1]);
-			A_0.Restore(state);
+			graphics.TransformPoints(CoordinateSpace.Page, CoordinateSpace.World, points);
+			GraphicsState state = graphics.Save();
+			graphics.ResetTransform();
+			graphics.DrawLine(pen, points[0], points[1]);
+			graphics.Restore(state);
 			pen.Dispose();
 		}
 
-		internal static void DrawLine3D(Graphics A_0, Chart3DLineStyle A_1, double A_2, double A_3, double A_4, double A_5)
+		internal static void DrawLine3D(Graphics graphics, Chart3DLineStyle lineStyle, double x1, double y1, double x2, double y2)
 		{
-			DrawLine3D(A_0, A_1, (float)A_2, (float)A_3, (float)A_4, (float)A_5);
+			DrawLine3D(graphics, lineStyle, (float)x1, (float)y1, (float)x2, (float)y2);
 		}
 
 		/// <summary>
 		/// Renders the symbol of a scatter point and its drop line.
 		/// </summary>
-		private void DrawSymbol(Graphics A_0, Chart3DGroup A_1, DepthPoint A_2, PointMarker A_3, Chart3DSymbolStyle A_4, Chart3DLineStyle A_5, int A_6, double A_7, bool A_8)
+		private void DrawSymbol(Graphics graphics, Chart3DGroup group, DepthPoint point, PointMarker defaultSymbol, Chart3DSymbolStyle symbolStyle, Chart3DLineStyle lineStyle, int symbolSize, double zValue, bool useContourData)
 		{
 			double cameraDistance = ChartView.CameraPoint.Length();
-			if (A_1.Elevation.DropLines && A_5 != null)
+			if (group.Elevation.DropLines && lineStyle != null)
 			{
-				veldeRixVector floorPoint = new veldeRixVector(A_2.PosX, A_2.PosY, A_2.PosZ);
+				veldeRixVector floorPoint = new veldeRixVector(point.PosX, point.PosY, point.PosZ);
 				floorPoint.Multiply(ChartView.ProjectionMatrix);
 				floorPoint.z = -1.0;
 				floorPoint.Multiply(ChartView.ViewMatrix);
-				DrawLine3D(A_0, A_5, A_2.ScreenScale, A_2.ScreenOffset, (float)floorPoint.x, (float)floorPoint.y);
+				DrawLine3D(graphics, lineStyle, point.ScreenScale, point.ScreenOffset, (float)floorPoint.x, (float)floorPoint.y);
 			}
 
-			PointF[] points = new PointF[] { new PointF(A_2.ScreenScale, A_2.ScreenOffset) };
+			PointF[] points = new PointF[] { new PointF(point.ScreenScale, point.ScreenOffset) };
 			// Same as DrawLine3D: the marker is drawn untransformed, so its size is in pixels.
-			A_0.TransformPoints(CoordinateSpace.Page, CoordinateSpace.World, points);
-			GraphicsState state = A_0.Save();
-			A_0.ResetTransform();
-			if (A_4 == null)
+			graphics.TransformPoints(CoordinateSpace.Page, CoordinateSpace.World, points);
+			GraphicsState state = graphics.Save();
+			graphics.ResetTransform();
+			if (symbolStyle == null)
 			{
-				if (A_1.Contour.IsZoned)
-					A_3.FillColor = A_1.Contour.GetColorForValue(A_7, A_3.FillColor);
-				if (A_1.Elevation.DepthCue)
+				if (group.Contour.IsZoned)
+					defaultSymbol.FillColor = group.Contour.GetColorForValue(zValue, defaultSymbol.FillColor);
+				if (group.Elevation.DepthCue)
 				{
 					// The size is scaled by how close the point is compared with the camera's
 					// distance from the origin. At equal distance scale is 1, so the size becomes
-					// A_6 * 1.5.
-					double scale = cameraDistance / ChartView.CameraPoint.Distance(A_2);
-					A_3.MarkerSize = (int)(A_6 * (scale + 0.5));
+					// symbolSize * 1.5.
+					double scale = cameraDistance / ChartView.CameraPoint.Distance(point);
+					defaultSymbol.MarkerSize = (int)(symbolSize * (scale + 0.5));
 				}
-				A_3.DrawMarker(A_0, points[0]);
+				defaultSymbol.DrawMarker(graphics, points[0]);
 			}
 			else
 			{
-				Color fillColor = A_4.Color;
+				Color fillColor = symbolStyle.Color;
 				// Here only fully opaque colours take the elevation transparency. The outline
 				// follows the test on the fill colour.
 				if (fillColor.A == 255)
-					fillColor = Color.FromArgb((int)A_1.Elevation.Transparency, fillColor);
-				PointMarker marker = new PointMarker((MarkerShape)A_4.Shape, fillColor, A_4.Size);
-				if (!A_4.OutlineColor.IsEmpty)
+					fillColor = Color.FromArgb((int)group.Elevation.Transparency, fillColor);
+				PointMarker marker = new PointMarker((MarkerShape)symbolStyle.Shape, fillColor, symbolStyle.Size);
+				if (!symbolStyle.OutlineColor.IsEmpty)
 				{
-					Color outlineColor = A_4.OutlineColor;
+					Color outlineColor = symbolStyle.OutlineColor;
 					if (fillColor.A == 255)
-						outlineColor = Color.FromArgb((int)A_1.Elevation.Transparency, outlineColor);
+						outlineColor = Color.FromArgb((int)group.Elevation.Transparency, outlineColor);
 					marker.OutlineColor = outlineColor;
-					marker.OutlineWidth = A_4.OutlineWidth;
+					marker.OutlineWidth = symbolStyle.OutlineWidth;
 				}
-				if (A_1.Contour.IsZoned)
+				if (group.Contour.IsZoned)
 				{
-					if (A_8 && A_1.ChartData.Set is Chart3DDataSetGrid)
+					if (useContourData && group.ChartData.Set is Chart3DDataSetGrid)
 					{
-						Chart3DDataSetGrid grid = (Chart3DDataSetGrid)A_1.ChartData.Set;
+						Chart3DDataSetGrid grid = (Chart3DDataSetGrid)group.ChartData.Set;
 						// The column index is sortIndex % CountY; ContourData is indexed in the
 						// same grid order as the bars.
-						double contourValue = A_1.ChartData.ContourData[ChartDrawing.c(A_2.sortIndex, grid.CountY), A_2.sortIndex % grid.CountY];
-						marker.FillColor = A_1.Contour.GetColorForValue(contourValue, marker.FillColor);
+						double contourValue = group.ChartData.ContourData[ChartDrawing.c(point.sortIndex, grid.CountY), point.sortIndex % grid.CountY];
+						marker.FillColor = group.Contour.GetColorForValue(contourValue, marker.FillColor);
 					}
 					else
-						marker.FillColor = A_1.Contour.GetColorForValue(A_2.PosZ, marker.FillColor);
+						marker.FillColor = group.Contour.GetColorForValue(point.PosZ, marker.FillColor);
 				}
-				if (A_1.Elevation.DepthCue)
+				if (group.Elevation.DepthCue)
 				{
-					veldeRixVector rotated = new veldeRixVector(A_2.PosX, A_2.PosY, A_2.PosZ);
+					veldeRixVector rotated = new veldeRixVector(point.PosX, point.PosY, point.PosZ);
 					rotated.Multiply(ChartView.ProjectionMatrix);
 					rotated.Multiply(ChartView.RotationMatrix);
 					// Perspective scaling. For example, Perspective 10 and rotated.z 2 give Size *
 					// 10 / 8 = 1.25 * Size. The result is never below 1 pixel.
-					double size = A_4.Size * ChartView.Perspective / (ChartView.Perspective - rotated.z);
+					double size = symbolStyle.Size * ChartView.Perspective / (ChartView.Perspective - rotated.z);
 					if (size < 1.0)
 						size = 1.0;
 					marker.MarkerSize = (int)size;
@@ -562,33 +562,33 @@ namespace C1.Win.VeldeRix
 					// of each point-chart pass, so each key must occur once per pass.
 					if (DepthCueTable != null)
 					{
-						if (A_1.ChartData.Set.DataLayout == DataLayoutEnum.PointData)
-							DepthCueTable.Add(A_1.ChartData.SetPoint.GetSeriesPointOffset(A_2.sortIndex, A_2.Index), marker.MarkerSize);
+						if (group.ChartData.Set.DataLayout == DataLayoutEnum.PointData)
+							DepthCueTable.Add(group.ChartData.SetPoint.GetSeriesPointOffset(point.sortIndex, point.Index), marker.MarkerSize);
 						else
-							DepthCueTable.Add(A_2.sortIndex, marker.MarkerSize);
+							DepthCueTable.Add(point.sortIndex, marker.MarkerSize);
 					}
 				}
-				marker.DrawMarker(A_0, points[0]);
+				marker.DrawMarker(graphics, points[0]);
 				marker.ReleaseResources();
 			}
-			A_0.Restore(state);
+			graphics.Restore(state);
 		}
 
 		/// <summary>
 		/// Renders a single bar of a bar chart.
 		/// </summary>
-		private void DrawBar(Graphics A_0, Chart3DGroup A_1, DepthPoint A_2, Pen A_3, Chart3DDataSetGrid A_4, bool A_5)
+		private void DrawBar(Graphics graphics, Chart3DGroup group, DepthPoint point, Pen meshPen, Chart3DDataSetGrid grid, bool useContourData)
 		{
-			Chart3DBar bar = A_1.Bar;
-			Chart3DElevation elevation = A_1.Elevation;
-			veldeRixVector position = new veldeRixVector(A_2.PosX, A_2.PosY, A_2.PosZ);
+			Chart3DBar bar = group.Bar;
+			Chart3DElevation elevation = group.Elevation;
+			veldeRixVector position = new veldeRixVector(point.PosX, point.PosY, point.PosZ);
 			position.Multiply(ChartView.ProjectionMatrix);
 
 			float colOffset = bar.ColumnWidth * 0.5f;
 			float rowOffset = bar.RowWidth * 0.5f;
 			float colSize = colOffset;
 			float rowSize = rowOffset;
-			RectangleF rect = A_4.GetRectById(A_2.sortIndex);
+			RectangleF rect = grid.GetRectById(point.sortIndex);
 			// Cell bounds are divided by the axis extents to bring them into the same normalized
 			// space as the projected position.
 			rect.X /= (float)ChartView.AxisExtentX;
@@ -616,10 +616,10 @@ namespace C1.Win.VeldeRix
 			else
 				rowSize = rowSize * rect.Height * 0.02f;
 
-			Color barColor = bar.GetBarColor(ChartDrawing.c(A_2.sortIndex, A_4.CountY), A_2.sortIndex % A_4.CountY);
+			Color barColor = bar.GetBarColor(ChartDrawing.c(point.sortIndex, grid.CountY), point.sortIndex % grid.CountY);
 			if (barColor.IsEmpty)
 			{
-				if (A_2.PosZ > A_1.Bar.Origin)
+				if (point.PosZ > group.Bar.Origin)
 					barColor = elevation.SurfaceTopColor;
 				else
 					barColor = elevation.SurfaceBottomColor;
@@ -635,55 +635,55 @@ namespace C1.Win.VeldeRix
 			// Zone colour is taken from whichever end of the bar is nearer the camera. If the base
 			// is farther away than the top, the top value is used; otherwise the origin value is
 			// used.
-			if (A_1.Contour.IsZoned)
+			if (group.Contour.IsZoned)
 			{
-				veldeRixVector top = new veldeRixVector(A_2.PosX, A_2.PosY, A_2.PosZ);
+				veldeRixVector top = new veldeRixVector(point.PosX, point.PosY, point.PosZ);
 				double topDistance = top.Distance(ChartView.CameraPoint);
-				top.z = A_1.Bar.Origin;
+				top.z = group.Bar.Origin;
 				if (top.Distance(ChartView.CameraPoint) > topDistance)
-					barColor = A_1.Contour.GetColorForValue(A_2.PosZ, baseColor);
+					barColor = group.Contour.GetColorForValue(point.PosZ, baseColor);
 				else
-					barColor = A_1.Contour.GetColorForValue(A_1.Bar.Origin, baseColor);
+					barColor = group.Contour.GetColorForValue(group.Bar.Origin, baseColor);
 			}
-			if (A_5)
+			if (useContourData)
 			{
-				double[,] contourData = A_1.ChartData.ContourData;
-				int row = ChartDrawing.c(A_2.sortIndex, A_4.CountY);
-				int col = A_2.sortIndex % A_4.CountY;
+				double[,] contourData = group.ChartData.ContourData;
+				int row = ChartDrawing.c(point.sortIndex, grid.CountY);
+				int col = point.sortIndex % grid.CountY;
 				// Contour data overrides the zone colour only for bars that fall inside the array
 				// bounds. Other bars keep the colour worked out above.
 				if (row < contourData.GetLength(0) && col < contourData.GetLength(1))
 				{
 					double contourValue = contourData[row, col];
-					barColor = A_1.Contour.GetColorForValue(contourValue, View.BackColor);
+					barColor = group.Contour.GetColorForValue(contourValue, View.BackColor);
 				}
 			}
 
-			if (A_2.PosZ > A_1.Bar.Origin)
-				A_3.Color = elevation.MeshTopColor;
+			if (point.PosZ > group.Bar.Origin)
+				meshPen.Color = elevation.MeshTopColor;
 			else
-				A_3.Color = elevation.MeshBottomColor;
+				meshPen.Color = elevation.MeshBottomColor;
 
 			if (elevation.IsMeshed)
 			{
-				BarRenderer.Render(A_0, A_1, position, A_3, barColor, baseColor, colOffset, rowOffset, colSize, rowSize, A_5, A_1.Elevation.IsShaded, A_2.sortIndex);
+				BarRenderer.Render(graphics, group, position, meshPen, barColor, baseColor, colOffset, rowOffset, colSize, rowSize, useContourData, group.Elevation.IsShaded, point.sortIndex);
 				return;
 			}
-			BarRenderer.Render(A_0, A_1, position, (Pen)null, barColor, baseColor, colOffset, rowOffset, colSize, rowSize, A_5, A_1.Elevation.IsShaded, A_2.sortIndex);
+			BarRenderer.Render(graphics, group, position, (Pen)null, barColor, baseColor, colOffset, rowOffset, colSize, rowSize, useContourData, group.Elevation.IsShaded, point.sortIndex);
 		}
 
-		private void DrawArrow(Graphics A_0, Pen A_1, veldeRixVector A_2, veldeRixVector A_3, string A_4, string A_5)
+		private void DrawArrow(Graphics graphics, Pen pen, veldeRixVector from, veldeRixVector to, string fromLabel, string toLabel)
 		{
-			float x1 = (float)A_2.x;
-			float y1 = (float)A_2.y;
-			float x2 = (float)A_3.x;
-			float y2 = (float)A_3.y;
-			A_0.DrawLine(A_1, x1, y1, x2, y2);
-			A_0.DrawString(A_4, LabelFont, SystemBrushes.ControlText, x1, y1);
-			A_0.DrawString(A_5, LabelFont, SystemBrushes.ControlText, x2, y2);
+			float x1 = (float)from.x;
+			float y1 = (float)from.y;
+			float x2 = (float)to.x;
+			float y2 = (float)to.y;
+			graphics.DrawLine(pen, x1, y1, x2, y2);
+			graphics.DrawString(fromLabel, LabelFont, SystemBrushes.ControlText, x1, y1);
+			graphics.DrawString(toLabel, LabelFont, SystemBrushes.ControlText, x2, y2);
 		}
 
-		private void DrawRotationAxes(Graphics A_0)
+		private void DrawRotationAxes(Graphics graphics)
 		{
 			// The axis being rotated about is drawn with width 0.02. The others use width 0, which
 			// GDI+ draws one pixel wide.
@@ -702,7 +702,7 @@ namespace C1.Win.VeldeRix
 				ArrowPen.Width = 0.02f;
 			else
 				ArrowPen.Width = 0;
-			DrawArrow(A_0, ArrowPen, start, end, "-X", "+X");
+			DrawArrow(graphics, ArrowPen, start, end, "-X", "+X");
 
 			start.Setup(0.0f, -1f, 0.0f);
 			end.Setup(0.0f, 1.0f, 0.0f);
@@ -713,7 +713,7 @@ namespace C1.Win.VeldeRix
 				ArrowPen.Width = 0.02f;
 			else
 				ArrowPen.Width = 0;
-			DrawArrow(A_0, ArrowPen, start, end, "-Y", "+Y");
+			DrawArrow(graphics, ArrowPen, start, end, "-Y", "+Y");
 
 			start.Setup(0.0f, 0.0f, -1f);
 			end.Setup(0.0f, 0.0f, 1.0f);
@@ -724,7 +724,7 @@ namespace C1.Win.VeldeRix
 				ArrowPen.Width = 0.02f;
 			else
 				ArrowPen.Width = 0;
-			DrawArrow(A_0, ArrowPen, start, end, "-Z", "+Z");
+			DrawArrow(graphics, ArrowPen, start, end, "-Z", "+Z");
 		} 
 		#endregion AAGraph rendering methods
 		#endregion Base Methods
