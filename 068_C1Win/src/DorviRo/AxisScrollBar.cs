@@ -23,7 +23,7 @@ namespace C1.Win.DorviRo
 		// Win32 stuff
 
 		[global::System.Runtime.InteropServices.DllImport("gdi32.dll", EntryPoint="GetDeviceCaps")]
-		private static extern global::System.Int32 GetDeviceCaps(global::System.IntPtr A_0, global::System.Int32 A_1);
+		private static extern global::System.Int32 GetDeviceCaps(global::System.IntPtr hdc, global::System.Int32 index);
 
 		private const int MinThumbSize = 10;
 		private const int LOGPIXELSX = 88;

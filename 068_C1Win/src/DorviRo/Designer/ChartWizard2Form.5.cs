@@ -120,7 +120,7 @@ namespace C1.Win.DorviRo.Designer
 			}
 		}
 
-		private void SyncPlotArea(bool A_0)
+		private void SyncPlotArea(bool toControls)
 		{
 			// Re-entry guard: writing controls here raises their change events, which call back
 			// into this method; the flag makes those nested calls return at once.
@@ -140,9 +140,9 @@ namespace C1.Win.DorviRo.Designer
 				// a view of 20/45/0 is still 3D.
 				show3dControls = thisView3D.Is3D;
 			}
-			// A_0 true copies chart values into the controls; false copies control values back
+			// toControls true copies chart values into the controls; false copies control values back
 			// into the chart and redraws.
-			if (A_0)
+			if (toControls)
 			{
 			    this.boxedCheckBox.Checked = this.chart.ChartArea.PlotArea.Boxed;
 				this.chartAreaListEditor.SetColor1(this.chart.ChartArea.PlotArea.BackColor);
@@ -209,12 +209,12 @@ namespace C1.Win.DorviRo.Designer
 			this.suppressEvents = false;
 		}
 
-		private void OnPlotAreaChanged(object A_0, System.EventArgs A_1)
+		private void OnPlotAreaChanged(object sender, System.EventArgs e)
 		{
 			this.SyncPlotArea(false);
 		}
 
-		private void OnReset3DClick(object A_0, System.EventArgs A_1)
+		private void OnReset3DClick(object sender, System.EventArgs e)
 		{
 			View3D thisView3D = chart.ChartArea.PlotArea.View3D;
 
@@ -228,69 +228,69 @@ namespace C1.Win.DorviRo.Designer
 			this.SyncPlotArea(true);
 		}
 
-		private void OnView3DChanged(object A_0, System.EventArgs A_1)
+		private void OnView3DChanged(object sender, System.EventArgs e)
 		{
 			this.SyncPlotArea(false);
 		}
 
-		private void DrawCategoryItem(object A_0, DrawItemEventArgs A_1)
+		private void DrawCategoryItem(object sender, DrawItemEventArgs e)
 		{
 			// Items without a matching image are not drawn, including the Index -1 passed when the
 			// list is empty.
-			if (this.categoryList.GetImageList() == null || A_1.Index < 0 || A_1.Index >= this.categoryList.GetImageList().Images.Count)
+			if (this.categoryList.GetImageList() == null || e.Index < 0 || e.Index >= this.categoryList.GetImageList().Images.Count)
 				return;
 			// The image comes from categoryImages while the bounds check uses the list's current
 			// image list; both must hold at least as many images as there are items.
-			Image image = this.categoryImages.Images[A_1.Index];
-            SolidBrush thisBrush = new SolidBrush(A_1.ForeColor);
-            A_1.DrawBackground();
+			Image image = this.categoryImages.Images[e.Index];
+            SolidBrush thisBrush = new SolidBrush(e.ForeColor);
+            e.DrawBackground();
 
 			StringFormat thisSf = new StringFormat();
 			thisSf.LineAlignment = StringAlignment.Center;
-            A_1.Graphics.DrawString(this.categoryList.Items[A_1.Index].ToString(), A_1.Font, thisBrush, (float) (A_1.Bounds.X + image.Width + 8), (float) (A_1.Bounds.Y + A_1.Bounds.Height / 2), thisSf);
+            e.Graphics.DrawString(this.categoryList.Items[e.Index].ToString(), e.Font, thisBrush, (float) (e.Bounds.X + image.Width + 8), (float) (e.Bounds.Y + e.Bounds.Height / 2), thisSf);
 
-			Rectangle bounds = new Rectangle(A_1.Bounds.X + 4, A_1.Bounds.Y + 4, image.Width, image.Height);
+			Rectangle bounds = new Rectangle(e.Bounds.X + 4, e.Bounds.Y + 4, image.Width, image.Height);
 			thisBrush.Color = this.categoryList.BackColor;
-			A_1.Graphics.FillRectangle(thisBrush, bounds);
+			e.Graphics.FillRectangle(thisBrush, bounds);
 			// Selected items are drawn in color with white made transparent; other items are drawn
 			// greyed.
-			if ((A_1.State & DrawItemState.Selected) > DrawItemState.None)
+			if ((e.State & DrawItemState.Selected) > DrawItemState.None)
 			{
 				ImageAttributes thisAttrib = new ImageAttributes();
 				thisAttrib.SetColorKey(Color.White, Color.White);
-				A_1.Graphics.DrawImage(image, bounds, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, thisAttrib);
+				e.Graphics.DrawImage(image, bounds, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, thisAttrib);
 				thisAttrib.Dispose();
 			}
 			else
 			{
-				ControlPaint.DrawImageDisabled(A_1.Graphics, image, A_1.Bounds.X + 4, A_1.Bounds.Y + 4, A_1.BackColor);
+				ControlPaint.DrawImageDisabled(e.Graphics, image, e.Bounds.X + 4, e.Bounds.Y + 4, e.BackColor);
 			}
 			thisBrush.Dispose();
 		}
 
-		private void DrawChartTypeItem(object A_0, DrawItemEventArgs A_1)
+		private void DrawChartTypeItem(object sender, DrawItemEventArgs e)
 		{
-			if (this.chartTypeList.GetImageList() == null || A_1.Index < 0 || A_1.Index >= this.chartTypeList.GetImageList().Images.Count)
+			if (this.chartTypeList.GetImageList() == null || e.Index < 0 || e.Index >= this.chartTypeList.GetImageList().Images.Count)
 				return;
-			Image image = (Image) this.chartTypeList.GetImageList().Images[A_1.Index];
-		    Rectangle bounds = new Rectangle(A_1.Bounds.X + 4, A_1.Bounds.Y + 4, image.Width, image.Height);
+			Image image = (Image) this.chartTypeList.GetImageList().Images[e.Index];
+		    Rectangle bounds = new Rectangle(e.Bounds.X + 4, e.Bounds.Y + 4, image.Width, image.Height);
 			SolidBrush thisBrush = new SolidBrush(this.categoryList.BackColor);
-			A_1.Graphics.FillRectangle(thisBrush, bounds);
-			if ((A_1.State & DrawItemState.Selected) > DrawItemState.None)
+			e.Graphics.FillRectangle(thisBrush, bounds);
+			if ((e.State & DrawItemState.Selected) > DrawItemState.None)
 			{
 				ImageAttributes thisAttrib = new ImageAttributes();
 				thisAttrib.SetColorKey(Color.White, Color.White);
-				A_1.Graphics.DrawImage(image, bounds, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, thisAttrib);
+				e.Graphics.DrawImage(image, bounds, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, thisAttrib);
 				thisAttrib.Dispose();
 			}
 			else
 			{
-		        ControlPaint.DrawImageDisabled(A_1.Graphics, image, A_1.Bounds.X + 4, A_1.Bounds.Y + 4, A_1.BackColor);
+		        ControlPaint.DrawImageDisabled(e.Graphics, image, e.Bounds.X + 4, e.Bounds.Y + 4, e.BackColor);
 			}
 			thisBrush.Dispose();
 		}
 
-		private void OnChartTypeSelected(object A_0, System.EventArgs A_1)
+		private void OnChartTypeSelected(object sender, System.EventArgs e)
 		{
 			bool changed = false;
 			// Each category index maps to one image list, and the order must match the category
@@ -435,7 +435,7 @@ namespace C1.Win.DorviRo.Designer
 			}
 		}
 
-		private void OnTemplateSelected(object A_0, System.EventArgs A_1)
+		private void OnTemplateSelected(object sender, System.EventArgs e)
 		{
 			ChartPreset thisChartTypeItem = null;
 			// The preset arrays are indexed by the category index and then the template index;
@@ -578,37 +578,37 @@ namespace C1.Win.DorviRo.Designer
 			}
 		}
 
-		private void OnChartTypeKeyPress(object A_0, KeyPressEventArgs A_1)
+		private void OnChartTypeKeyPress(object sender, KeyPressEventArgs e)
 		{
 			// '0' is swallowed so it does not jump to an item through the list's own key search.
-			if (A_1.KeyChar == '0')
-				A_1.Handled = true;
+			if (e.KeyChar == '0')
+				e.Handled = true;
 
-			if (A_1.KeyChar >= '1' && A_1.KeyChar <= '9')
+			if (e.KeyChar >= '1' && e.KeyChar <= '9')
 			{
 			    // Keys '1'..'9' select items 0..8; '3' selects index 2 when at least three
 			    // templates exist.
-			    int index = A_1.KeyChar - '1';
+			    int index = e.KeyChar - '1';
 				if (index < this.chartTypeList.Items.Count)
 				{
 					this.chartTypeList.SelectedIndex = index;
-					A_1.Handled = true;
+					e.Handled = true;
 				}
 			}
 		}
 
-		private void UpdateGroupControls(int A_0)
+		private void UpdateGroupControls(int groupIndex)
 		{
-			bool hasSeriesData = (this.chart.ChartGroups[A_0].ChartData.SeriesList.Count > 0);
+			bool hasSeriesData = (this.chart.ChartGroups[groupIndex].ChartData.SeriesList.Count > 0);
 			bool isEmpty = false;
 			// A group counts as empty only when it is visible and has no series; hidden groups
 			// never get the error.
-			if (!hasSeriesData && this.chart.ChartGroups[A_0].Visible)
+			if (!hasSeriesData && this.chart.ChartGroups[groupIndex].Visible)
 			{
 				 isEmpty = true;
 			}
 
-			switch(A_0)
+			switch(groupIndex)
 			{
 				case 0:
 				{
@@ -701,7 +701,7 @@ namespace C1.Win.DorviRo.Designer
 			}
 		}
 
-		private void OnPrimaryTypeChanged(object A_0, System.EventArgs A_1)
+		private void OnPrimaryTypeChanged(object sender, System.EventArgs e)
 		{
 			if (this.isPreviewEnabled)
 				return;
@@ -712,7 +712,7 @@ namespace C1.Win.DorviRo.Designer
 			this.RenderChartPreview();
 		}
 
-		private void OnSecondaryTypeChanged(object A_0, EventArgs A_1)
+		private void OnSecondaryTypeChanged(object sender, EventArgs e)
 		{
 			if (this.isPreviewEnabled)
 				return;
@@ -744,7 +744,7 @@ namespace C1.Win.DorviRo.Designer
 			this.RenderChartPreview();
 		}
 
-		private void OnStackedOrDepthChanged(object A_0, System.EventArgs A_1)
+		private void OnStackedOrDepthChanged(object sender, System.EventArgs e)
 		{
 			if (this.isPreviewEnabled)
 				return;
@@ -756,32 +756,32 @@ namespace C1.Win.DorviRo.Designer
 			this.RenderChartPreview();
 		}
 
-		private void SetErrorMessage(Control A_0, bool A_1)
+		private void SetErrorMessage(Control control, bool showError)
 		{
 			string error = "";
-			if (A_1)
+			if (showError)
 			{
-				if (A_0 == this.chartTypeCombo)
+				if (control == this.chartTypeCombo)
 				{
 					// Group 0 and group 1 share one localized format, so the text is looked up
 					// once and only the number changes.
 					error = String.Format(C1.Util.Localization.LocalizationManager.GetString("Group{0} does not have any data series.\nUse Data page to add new series."), 0);
 				}
-				else if (A_0 == this.chartStyleCombo)
+				else if (control == this.chartStyleCombo)
 				{
 					error = String.Format(C1.Util.Localization.LocalizationManager.GetString("Group{0} does not have any data series.\nUse Data page to add new series."), 1);
 				}
-				else if (A_0 == this.seriesInfoLabel)
+				else if (control == this.seriesInfoLabel)
 				{
 					error = C1.Util.Localization.LocalizationManager.GetString("This series does not have any data.\nUse data table page to add data.");
 				}
-				else if (A_0 == this.axisTypeCombo)
+				else if (control == this.axisTypeCombo)
 				{
 					error = C1.Util.Localization.LocalizationManager.GetString("Set data source to enable data binding.");
 				}
 			}
 			// An empty string clears any error already shown on the control.
-			this.errorProvider.SetError(A_0, error);
+			this.errorProvider.SetError(control, error);
 		}
 
 		/// <summary>
@@ -823,23 +823,23 @@ namespace C1.Win.DorviRo.Designer
 		/// <summary>
 		/// Find node with associated tag. Recursive method.
 		/// </summary>
-		/// <param name="A_0">Page flag</param>
-		/// <param name="A_1">Initial node</param>
-		private TreeNode FindNodeByFlags(PropertyPageFlags A_0, TreeNode A_1)
+		/// <param name="flags">Page flag</param>
+		/// <param name="startNode">Initial node</param>
+		private TreeNode FindNodeByFlags(PropertyPageFlags flags, TreeNode startNode)
 		{
 			// The unboxing cast throws when a node's Tag is null or not a PropertyPageFlags, so
 			// every node in the tree must carry a flag. The match is exact, so a combined mask
 			// only finds a node tagged with that same combination.
-			if ((PropertyPageFlags) A_1.Tag == A_0)
+			if ((PropertyPageFlags) startNode.Tag == flags)
 			{
-				return A_1;
+				return startNode;
 			}
 			else
 			{
 				TreeNode node;
-				foreach (TreeNode childNode in A_1.Nodes)
+				foreach (TreeNode childNode in startNode.Nodes)
 				{
-					node = this.FindNodeByFlags(A_0, childNode);
+					node = this.FindNodeByFlags(flags, childNode);
 					if (node != null)
 					{
 						return node;
