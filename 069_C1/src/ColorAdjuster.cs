@@ -69,75 +69,75 @@ internal class ColorAdjuster
          }
      }
 
-     public static Color SetBrightness(Color A_0, double A_1)
+     public static Color SetBrightness(Color color, double brightness)
      {
-         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(A_0);
-         hsl.Brightness = A_1;
+         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(color);
+         hsl.Brightness = brightness;
          return ColorAdjuster.ToColor(hsl);
      }
 
-     public static Color ScaleBrightness(Color A_0, double A_1)
+     public static Color ScaleBrightness(Color color, double factor)
      {
-         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(A_0);
+         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(color);
          // Product is clamped by the setter, e.g. brightness 0.8 scaled by 1.5 becomes 1.0, which
          // gives white.
-         hsl.Brightness = hsl.Brightness * A_1;
+         hsl.Brightness = hsl.Brightness * factor;
          return ColorAdjuster.ToColor(hsl);
      }
 
-     public static Color SetSaturation(Color A_0, double A_1)
+     public static Color SetSaturation(Color color, double saturation)
      {
-         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(A_0);
-         hsl.Saturation = A_1;
+         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(color);
+         hsl.Saturation = saturation;
          return ColorAdjuster.ToColor(hsl);
      }
 
-     public static Color ScaleSaturation(Color A_0, double A_1)
+     public static Color ScaleSaturation(Color color, double factor)
      {
-         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(A_0);
-         hsl.Saturation = hsl.Saturation * A_1;
+         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(color);
+         hsl.Saturation = hsl.Saturation * factor;
          return ColorAdjuster.ToColor(hsl);
      }
 
-     public static Color SetHue(Color A_0, double A_1)
+     public static Color SetHue(Color color, double hue)
      {
-         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(A_0);
-         hsl.Hue = A_1;
+         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(color);
+         hsl.Hue = hue;
          return ColorAdjuster.ToColor(hsl);
      }
 
-     public static Color ScaleHue(Color A_0, double A_1)
+     public static Color ScaleHue(Color color, double factor)
      {
-         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(A_0);
-         hsl.Hue = hsl.Hue * A_1;
+         ColorAdjuster.HslColor hsl = ColorAdjuster.ToHsl(color);
+         hsl.Hue = hsl.Hue * factor;
          return ColorAdjuster.ToColor(hsl);
      }
 
-     public static Color ToColor(ColorAdjuster.HslColor A_0)
+     public static Color ToColor(ColorAdjuster.HslColor hsl)
      {
          double red = 0.0;
          double green = 0.0;
          double blue = 0.0;
-         if (A_0.Brightness == 0.0)
+         if (hsl.Brightness == 0.0)
          {
              blue = (green = (red = 0.0));
          }
-         else if (A_0.Saturation == 0.0)
+         else if (hsl.Saturation == 0.0)
          {
-             blue = (green = (red = A_0.Brightness));
+             blue = (green = (red = hsl.Brightness));
          }
          else
          {
              // Standard HSL-to-RGB: high is the top channel value, low = 2L - high the bottom,
              // e.g. L 0.25, S 0.5 gives high 0.375, low 0.125.
-             double high = (A_0.Brightness <= 0.5) ? (A_0.Brightness * (1.0 + A_0.Saturation)) : (A_0.Brightness + A_0.Saturation - A_0.Brightness * A_0.Saturation);
-             double low = 2.0 * A_0.Brightness - high;
+             double high = (hsl.Brightness <= 0.5) ? (hsl.Brightness * (1.0 + hsl.Saturation)) : (hsl.Brightness + hsl.Saturation - hsl.Brightness * hsl.Saturation);
+             double low = 2.0 * hsl.Brightness - high;
              // Red, green and blue use hue shifted by +1/3, 0 and -1/3 of a turn.
              double[] hues = new double[3]
              {
-                 A_0.Hue + 0.33333333333333331,
-                 A_0.Hue,
-                 A_0.Hue - 0.33333333333333331
+                 hsl.Hue + 0.33333333333333331,
+                 hsl.Hue,
+                 hsl.Hue - 0.33333333333333331
              };
              double[] channels = new double[3];
              for (int i = 0; i < 3; i++)
@@ -177,13 +177,13 @@ internal class ColorAdjuster
          return Color.FromArgb((int)(255.0 * red), (int)(255.0 * green), (int)(255.0 * blue));
      }
 
-     public static ColorAdjuster.HslColor ToHsl(Color A_0)
+     public static ColorAdjuster.HslColor ToHsl(Color color)
      {
          ColorAdjuster.HslColor hsl = new ColorAdjuster.HslColor();
          // GetHue returns 0..360 degrees; dividing maps it to the 0..1 Hue range.
-         hsl.Hue = (double)A_0.GetHue() / 360.0;
-         hsl.Brightness = A_0.GetBrightness();
-         hsl.Saturation = A_0.GetSaturation();
+         hsl.Hue = (double)color.GetHue() / 360.0;
+         hsl.Brightness = color.GetBrightness();
+         hsl.Saturation = color.GetSaturation();
          return hsl;
      }
 }

@@ -8,15 +8,15 @@ internal class NamedFormatter
     private Hashtable values = new Hashtable();
 
     // Methods
-    internal object this[string A_0]
+    internal object this[string key]
     {
         get
         {
-            return this.values[A_0];
+            return this.values[key];
         }
         set
         {
-            this.values[A_0] = value;
+            this.values[key] = value;
         }
     }
 
@@ -29,9 +29,9 @@ internal class NamedFormatter
     /// Each key found in the text becomes a numeric placeholder, e.g. with key "{x}" mapped to 5,
     /// "{x} pts" becomes "{0} pts" and then "5 pts".
     /// </summary>
-    internal string Format(string A_0)
+    internal string Format(string text)
     {
-        string result = A_0;
+        string result = text;
         int count = 0;
         foreach (string key in this.values.Keys)
         {
