@@ -54,10 +54,10 @@ namespace C1.Win.NormeRel.ToolStrips
         /// обновляет дроп-даун список меню внутри Toolstrip-а
 		/// для визуализации списка кнопок.
         /// </summary>
-        internal static void RefreshSplitButton(ToolStripSplitButton if_ColorPickerToolStrip, CommandSplitButton A_1)
+        internal static void RefreshSplitButton(ToolStripSplitButton if_ColorPickerToolStrip, CommandSplitButton command)
 		{
             // Найти функции для заполнения списка кнопок
-            BorderSplitButtons.SplitButtonInfo h = (BorderSplitButtons.SplitButtonInfo)cache[A_1];
+            BorderSplitButtons.SplitButtonInfo h = (BorderSplitButtons.SplitButtonInfo)cache[command];
 
 			// Items are cleared before the lookup, so a command with no populate handler ends up
 			// with an empty dropdown.
@@ -81,11 +81,11 @@ namespace C1.Win.NormeRel.ToolStrips
 		/// Marks each dropdown item checked when its bit is set in the editor's border state, and
 		/// makes the first matching item the face of the button (image, tag and tooltip).
 		/// </summary>
-		internal static void SyncCheckedItems(NormeRel if_Editor, NormeRelToolStripSplitButton if_ColorPicker, CommandSplitButton A_2)
+		internal static void SyncCheckedItems(NormeRel if_Editor, NormeRelToolStripSplitButton if_ColorPicker, CommandSplitButton command)
 		{
-			if (if_Editor != null && A_2 != CommandSplitButton.None)
+			if (if_Editor != null && command != CommandSplitButton.None)
 			{
-				BorderSplitButtons.SplitButtonInfo h = (BorderSplitButtons.SplitButtonInfo)cache[A_2]; 
+				BorderSplitButtons.SplitButtonInfo h = (BorderSplitButtons.SplitButtonInfo)cache[command]; 
 				if (h != null && h.GetStateHandler() != null)
 				{
 					int if_FlagsButtonsState = h.GetStateHandler()(if_Editor);
@@ -144,13 +144,13 @@ namespace C1.Win.NormeRel.ToolStrips
 		/// state stand in for an item; the border is turned on when the item was unchecked and off
 		/// when it was checked.
 		/// </summary>
-		internal static void ToggleBorderItem(NormeRel if_Editor, NormeRelToolStripSplitButton if_ColorPicker, ToolStripMenuItem if_SelectedItem, CommandSplitButton A_3)
+		internal static void ToggleBorderItem(NormeRel if_Editor, NormeRelToolStripSplitButton if_ColorPicker, ToolStripMenuItem if_SelectedItem, CommandSplitButton command)
 		{
 			if (if_Editor == null || dontUpdate)
 			{
 				return;
 			}
-			BorderSplitButtons.SplitButtonInfo h = (BorderSplitButtons.SplitButtonInfo)cache[A_3];
+			BorderSplitButtons.SplitButtonInfo h = (BorderSplitButtons.SplitButtonInfo)cache[command];
 
 			if (h != null && h.GetApplyHandler() != null)
 			{
@@ -160,17 +160,17 @@ namespace C1.Win.NormeRel.ToolStrips
 					h.GetApplyHandler()(if_Editor, (int)if_ColorPicker.Tag, !if_ColorPicker.Checked);
 				
                 // Обновить визуальный элемент кнопки.
-                SyncCheckedItems(if_Editor, if_ColorPicker, A_3); 
+                SyncCheckedItems(if_Editor, if_ColorPicker, command); 
 			}
 		}
 
-		internal static bool IsBorderEnabled(NormeRel A_0, CommandSplitButton A_1)
+		internal static bool IsBorderEnabled(NormeRel editor, CommandSplitButton command)
 		{
-            if (A_0 == null)
+            if (editor == null)
 			{
                 return false;
 			}
-			BorderSplitButtons.SplitButtonInfo h = (BorderSplitButtons.SplitButtonInfo)cache[A_1];
+			BorderSplitButtons.SplitButtonInfo h = (BorderSplitButtons.SplitButtonInfo)cache[command];
 
 			if (h == null)
 			{
@@ -178,27 +178,27 @@ namespace C1.Win.NormeRel.ToolStrips
 			}
 
             // A missing enabled handler means always enabled.
-            return h.GetEnabledHandler() == null || h.GetEnabledHandler()(A_0);
+            return h.GetEnabledHandler() == null || h.GetEnabledHandler()(editor);
 		}
         #endregion
 
         #region Private Methods
-        private static Bitmap GetImage(string A_0)
+        private static Bitmap GetImage(string imageName)
 		{
 			// Returns null when the resource name is unknown, as for the empty name registered for
 			// None.
-			return (Bitmap)Resources.Resources.ResourceManager.GetObject(A_0);
+			return (Bitmap)Resources.Resources.ResourceManager.GetObject(imageName);
 		}
 
-		private static void Register(CommandSplitButton A_0, string text, string A_2, string A_3, PopulateItemsHandler A_4, GetBorderStateHandler A_5, ApplyBorderHandler A_6, BorderEnabledHandler A_7)
+		private static void Register(CommandSplitButton command, string text, string tooltip, string imageName, PopulateItemsHandler populateHandler, GetBorderStateHandler stateHandler, ApplyBorderHandler applyHandler, BorderEnabledHandler enabledHandler)
 		{
-			cache.Add(A_0, new SplitButtonInfo(text, A_2, A_3, A_4, A_5, A_6, A_7));
+			cache.Add(command, new SplitButtonInfo(text, tooltip, imageName, populateHandler, stateHandler, applyHandler, enabledHandler));
 		}
 
         // If we are editing in the Editor>Designer, then we can edit the style
-		private static bool IsDesignMode(NormeRel A_0)
+		private static bool IsDesignMode(NormeRel editor)
 		{
-            return A_0.Mode == EditorMode.Design; 
+            return editor.Mode == EditorMode.Design; 
 		}
 
         // Fill in the dropdown list of the borders (what they look like and what they are called)
@@ -218,14 +218,14 @@ namespace C1.Win.NormeRel.ToolStrips
         /// Вычисляет состояние выделенного переключателя 
         /// (какие линии границ заданы в стиле выделенной области)
         /// </summary>
-        private static int GetBorderState(NormeRel A_0)
+        private static int GetBorderState(NormeRel editor)
 		{
 			// Every side counts as set when any of its shorthand, style, width or color properties
 			// has a value; for example, top and left set give 2 | 16 = 18.
 			Borders_Start:
 			BorderSides if_border = BorderSides.None;
 
-			Selection currSelection = A_0.Selection;
+			Selection currSelection = editor.Selection;
 
 			if (currSelection.GetStyleValue(EditorConstants.CssPropertyNames.Border) != "" ||
 				currSelection.GetStyleValue(EditorConstants.CssPropertyNames.BorderStyle) != "" ||
@@ -271,14 +271,14 @@ namespace C1.Win.NormeRel.ToolStrips
         /// All and None clear every side, while a single side clears only its own properties; when
         /// turning on, a solid 1pt black border is then written.
         /// </summary>
-        private static void ApplyBorder(NormeRel A_0, int if_BorderStyle, bool if_Action)
+        private static void ApplyBorder(NormeRel editor, int if_BorderStyle, bool if_Action)
 		{
-			Selection if_Selection = A_0.Selection;
+			Selection if_Selection = editor.Selection;
 			BorderSides if_Border = (BorderSides)if_BorderStyle;
 
 			try
 			{
-				A_0.BeginTransaction(StringResources.sTransactionApplyFormatting);
+				editor.BeginTransaction(StringResources.sTransactionApplyFormatting);
 
 				// Removing before applying keeps an old shorthand value from overriding the new
 				// longhand properties.
@@ -353,11 +353,11 @@ namespace C1.Win.NormeRel.ToolStrips
 					}
 				}
 
-				A_0.CommitTransaction();
+				editor.CommitTransaction();
 			}
 			catch
 			{
-				A_0.RollbackTransaction();
+				editor.RollbackTransaction();
 			}
 		}
 
@@ -387,16 +387,16 @@ namespace C1.Win.NormeRel.ToolStrips
 		#endregion
 
         // Applies a border style.
-        private delegate void ApplyBorderHandler(NormeRel A_0, int A_1, bool A_2);
+        private delegate void ApplyBorderHandler(NormeRel editor, int borderStyle, bool action);
 
 		// вычисляет, какое состояние кнопок: "определяет нажат-ненажат для дроп-даун элементов"
-		private delegate int GetBorderStateHandler(NormeRel A_0);
+		private delegate int GetBorderStateHandler(NormeRel editor);
 
 		// Для корректного отображения состояния самой кнопки
-		private delegate bool BorderEnabledHandler(NormeRel A_0);
+		private delegate bool BorderEnabledHandler(NormeRel editor);
 
 		// обновляет дроп-даун список внутри toolstrip-а для визуализации списка кнопок
-		private delegate void PopulateItemsHandler(ToolStripSplitButton A_0);
+		private delegate void PopulateItemsHandler(ToolStripSplitButton button);
 
         /// <summary>
         /// Bits are assigned by dropdown position rather than by side, and None is its own bit

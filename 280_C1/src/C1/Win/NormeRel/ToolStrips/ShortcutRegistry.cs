@@ -15,11 +15,11 @@ namespace C1.Win.NormeRel.ToolStrips
         /// Returns the first shortcut registered for the command, so Copy shows its first entry and
         /// the later Insert entry is never shown; an empty string means none.
         /// </summary>
-        public static string GetShortcutText(CommandButton A_0)
+        public static string GetShortcutText(CommandButton command)
         {
             foreach (KeyShortcut h in cache)
             {
-                if (h.GetCommand() == A_0)
+                if (h.GetCommand() == command)
                 {
                     return h.ToString();
                 }
@@ -30,20 +30,20 @@ namespace C1.Win.NormeRel.ToolStrips
         /// <summary>
         /// Bit 1 of the flags means Ctrl, bit 2 Alt and bit 4 Shift.
         /// </summary>
-        private static void Register(CommandFlags A_0, Keys A_1, CommandButton A_2)
+        private static void Register(CommandFlags flags, Keys key, CommandButton command)
         {
-            cache.Add(new KeyShortcut((1 & (int)A_0) == 1, (2 & (int)A_0) == 2, (4 & (int)A_0) == 4, A_1, A_2));
+            cache.Add(new KeyShortcut((1 & (int)flags) == 1, (2 & (int)flags) == 2, (4 & (int)flags) == 4, key, command));
         }
 
         /// <summary>
         /// A command may hold several shortcuts; a match needs the command, key and every modifier
         /// to be equal.
         /// </summary>
-        internal static bool HasShortcut(bool A_0, bool A_1, bool A_2, Keys A_3, CommandButton A_4)
+        internal static bool HasShortcut(bool hasCtrl, bool hasAlt, bool hasShift, Keys key, CommandButton command)
         {
             foreach (KeyShortcut h in cache)
             {
-                if (h.GetCommand() == A_4 && h.HasCtrl() == A_0 && h.HasAlt() == A_1 && h.HasShift() == A_2 && A_3 == h.GetKey())
+                if (h.GetCommand() == command && h.HasCtrl() == hasCtrl && h.HasAlt() == hasAlt && h.HasShift() == hasShift && key == h.GetKey())
                 {
                     return true;
                 }
