@@ -1,1240 +1,1207 @@
+using System;
+using System.Data.Common;
 using System.Reflection;
+using System.Xml.Serialization;
 
 namespace C1.DataEngine
 {
 	/// <summary>
-	/// Element-wise division. Each Op overload writes col1[i] / col2[i] into res[i] for i below
-	/// count, and the C# types of the three arrays decide how the quotient is computed and
-	/// converted. _columns[0] describes col1, _columns[1] describes col2, and _resultColumn
-	/// describes res.
+	/// Each Op overload covers one combination of first, second and result column types. It divides
+	/// col1[i] by col2[i] for the first count rows and writes res[i]. The operand types decide
+	/// whether the division is integer, Single, Double or truncated Decimal. The result type
+	/// decides only the final conversion.
 	/// </summary>
 #if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
 #endif
-	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
 	internal partial class DivBinary : BinaryOperation
 	{
-		#region Methods
 		/// <summary>
-		/// Divides int by double and stores the quotient as decimal.
+		/// Char converts to its UTF-16 code as Int32, so this is integer division truncating toward
+		/// zero. A '\0' divisor throws DivideByZeroException, and rows already written keep their
+		/// values. In an unchecked context the Byte cast keeps only the low 8 bits, so 1000 over 2
+		/// is 500 and is stored as 244.
 		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, double[] col2, decimal[] res, int count)
+		internal override void Op(Int32[] col1, Char[] col2, Byte[] res, Int32 count)
 		{
-			// When _allowNull is false no row is compared with a marker, so a value equal to a
-			// column's null marker is divided like any other.
+			// With _allowNull off, no row is tested, and null markers are divided like any other
+			// value. A zero marker in col2 then throws for integer divisors.
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				// The 0 placeholder is never compared, because each test is guarded by its
-				// AllowNull flag. All three markers are read once here, not per row.
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				double rightNullValue = isRightAllowNulls ? _columns[1].NullValue.doubleValue : 0;
-				decimal resultNullValue = _resultColumn.NullValue.decimalValue;
-				// The loop stops as soon as _cancelled is set, and rows from that index on keep
-				// whatever res held before. col1, col2 and res need at least count elements. A
-				// count of zero or less writes nothing.
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				// A column that does not allow nulls gets a placeholder here. The placeholder is
+				// never compared, because allowNull1 is checked first.
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Char nullValue2 = allowNull2 ? _columns[1].NullValue.charValue : '\0';
+				// The result marker is read once per call and written unchanged, whichever input
+				// was null.
+				Byte nullValueRes = _resultColumn.NullValue.byteValue;
+				// count must not exceed the length of col1, col2 or res, or
+				// IndexOutOfRangeException is thrown at the first row past the shortest array. A
+				// count of zero or less writes nothing. _cancelled is checked before each row, and
+				// rows from the cancelled one onward keep whatever res already held.
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					// The null test runs before the division, so a row whose divisor equals the
-					// right column's null marker never reaches the division and cannot throw, even
-					// when that marker is zero.
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						// A null on either side makes the row null, and the result column's own
-						// marker is stored rather than an input's.
-						res[i] = resultNullValue;
-						continue;
-					}
-					// The int is widened exactly to double for the division. The cast to decimal
-					// throws OverflowException when the quotient is infinite or NaN (for example
-					// from a 0.0 divisor) or beyond decimal range, and rows before it stay
-					// written.
-					res[i] = (decimal)( col1[i] / col2[i] );
+					// Null rows are tested before dividing, so a col2 null marker of zero never
+					// reaches the division. When a column does not allow nulls, its flag
+					// short-circuits the test and its placeholder marker is never compared.
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Byte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (decimal)( col1[i] / col2[i] );
-				}
+					res[i] = (Byte)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
 		/// <summary>
-		/// Divides int by float into long. col1[i] becomes float first, which is exact only up to
-		/// 16777216 in magnitude, so 16777217 / 1f gives 16777216.
+		/// A Char result holds the low 16 bits of the Int32 quotient. A char code of 1 under col1
+		/// 70000 stores 4464.
 		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, float[] col2, long[] res, int count)
+		internal override void Op(Int32[] col1, Char[] col2, Char[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				float rightNullValue = isRightAllowNulls ? _columns[1].NullValue.floatValue : 0;
-				long resultNullValue = _resultColumn.NullValue.longValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Char nullValue2 = allowNull2 ? _columns[1].NullValue.charValue : '\0';
+				Char nullValueRes = _resultColumn.NullValue.charValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// Division runs in float, so a zero divisor yields Infinity or NaN instead of
-					// throwing. The cast then truncates toward zero, so -7 / 2f = -3.5f becomes
-					// -3.
-					res[i] = (long)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Char)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (long)( col1[i] / col2[i] );
-				}
+					res[i] = (Char)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
 		/// <summary>
-		/// Divides int by float into int, truncating the float quotient toward zero, so 10 / 4f =
-		/// 2.5f stores 2.
+		/// Both operands are integers here, so the division truncates before the widening cast. A
+		/// col1 of 7 over a col2 char code of 2 gives 3, which is stored as 3.0 and never as 3.5.
 		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, float[] col2, int[] res, int count)
+		internal override void Op(Int32[] col1, Char[] col2, Double[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				float rightNullValue = isRightAllowNulls ? _columns[1].NullValue.floatValue : 0;
-				int resultNullValue = _resultColumn.NullValue.intValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Char nullValue2 = allowNull2 ? _columns[1].NullValue.charValue : '\0';
+				Double nullValueRes = _resultColumn.NullValue.doubleValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (int)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Double)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (int)( col1[i] / col2[i] );
-				}
+					res[i] = (Double)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
-		/// <summary>
-		/// Divides int by float into short, truncating toward zero after a float division.
-		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, float[] col2, short[] res, int count)
+		internal override void Op(Int32[] col1, Char[] col2, Single[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				float rightNullValue = isRightAllowNulls ? _columns[1].NullValue.floatValue : 0;
-				short resultNullValue = _resultColumn.NullValue.shortValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Char nullValue2 = allowNull2 ? _columns[1].NullValue.charValue : '\0';
+				Single nullValueRes = _resultColumn.NullValue.floatValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (short)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Single)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (short)( col1[i] / col2[i] );
-				}
+					res[i] = (Single)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
 		/// <summary>
-		/// Divides int by float into sbyte, truncating toward zero after a float division.
+		/// The integer quotient is already truncated before it is converted to Decimal. The
+		/// conversion is exact, so 7 over a char code of 2 is stored as 3.
 		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, float[] col2, sbyte[] res, int count)
+		internal override void Op(Int32[] col1, Char[] col2, Decimal[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				float rightNullValue = isRightAllowNulls ? _columns[1].NullValue.floatValue : 0;
-				sbyte resultNullValue = _resultColumn.NullValue.sbyteValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Char nullValue2 = allowNull2 ? _columns[1].NullValue.charValue : '\0';
+				Decimal nullValueRes = _resultColumn.NullValue.decimalValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (sbyte)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Decimal)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (sbyte)( col1[i] / col2[i] );
-				}
+					res[i] = (Decimal)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
 		/// <summary>
-		/// Divides int by float into byte, truncating toward zero after a float division.
+		/// Int32 over Double promotes col1 to Double, and a zero divisor yields Infinity or NaN
+		/// without an exception. In an unchecked context, casting NaN, Infinity or an out-of-range
+		/// quotient to an integer type gives an unspecified value, not an error. The same holds for
+		/// the integer and Char results of the Double and Single divisor overloads.
 		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, float[] col2, byte[] res, int count)
+		internal override void Op(Int32[] col1, Double[] col2, Int64[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				float rightNullValue = isRightAllowNulls ? _columns[1].NullValue.floatValue : 0;
-				byte resultNullValue = _resultColumn.NullValue.byteValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				// The Double null marker is compared with ==. If the marker is NaN it never
+				// matches, because NaN equals nothing, so such rows are divided instead of being
+				// treated as null.
+				Double nullValue2 = allowNull2 ? _columns[1].NullValue.doubleValue : 0d;
+				Int64 nullValueRes = _resultColumn.NullValue.longValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (byte)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int64)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (byte)( col1[i] / col2[i] );
-				}
+					res[i] = (Int64)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
 		/// <summary>
-		/// Divides int by float into char. The truncated quotient is the UTF-16 code, so 131 / 2f =
-		/// 65.5f stores 'A'.
+		/// The cast truncates the fraction toward zero, so 7 over 2.0 is 3.5 and is stored as 3,
+		/// and -7 over 2.0 is stored as -3.
 		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, float[] col2, char[] res, int count)
+		internal override void Op(Int32[] col1, Double[] col2, Int32[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				float rightNullValue = isRightAllowNulls ? _columns[1].NullValue.floatValue : 0;
-				char resultNullValue = _resultColumn.NullValue.charValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Double nullValue2 = allowNull2 ? _columns[1].NullValue.doubleValue : 0d;
+				Int32 nullValueRes = _resultColumn.NullValue.intValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (char)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int32)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (char)( col1[i] / col2[i] );
-				}
+					res[i] = (Int32)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
-		/// <summary>
-		/// Divides int by float into double.
-		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, float[] col2, double[] res, int count)
+		internal override void Op(Int32[] col1, Double[] col2, Int16[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				float rightNullValue = isRightAllowNulls ? _columns[1].NullValue.floatValue : 0;
-				double resultNullValue = _resultColumn.NullValue.doubleValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Double nullValue2 = allowNull2 ? _columns[1].NullValue.doubleValue : 0d;
+				Int16 nullValueRes = _resultColumn.NullValue.shortValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// There is no cast because the float quotient widens to double, so it keeps
-					// only float precision: 1 / 3f stores 0.3333333432674408.
-					res[i] = ( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int16)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = ( col1[i] / col2[i] );
-				}
+					res[i] = (Int16)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
-		/// <summary>
-		/// Divides int by float into float, so the cast changes nothing.
-		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, float[] col2, float[] res, int count)
+		internal override void Op(Int32[] col1, Double[] col2, SByte[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				float rightNullValue = isRightAllowNulls ? _columns[1].NullValue.floatValue : 0;
-				float resultNullValue = _resultColumn.NullValue.floatValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Double nullValue2 = allowNull2 ? _columns[1].NullValue.doubleValue : 0d;
+				SByte nullValueRes = _resultColumn.NullValue.sbyteValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (float)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (SByte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (float)( col1[i] / col2[i] );
-				}
+					res[i] = (SByte)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
 		/// <summary>
-		/// Divides int by float into decimal.
+		/// A Double quotient outside 0 to 255 gives an unspecified byte in an unchecked context. A
+		/// fraction truncates, so 255.9 is stored as 255.
 		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, float[] col2, decimal[] res, int count)
+		internal override void Op(Int32[] col1, Double[] col2, Byte[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				float rightNullValue = isRightAllowNulls ? _columns[1].NullValue.floatValue : 0;
-				decimal resultNullValue = _resultColumn.NullValue.decimalValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Double nullValue2 = allowNull2 ? _columns[1].NullValue.doubleValue : 0d;
+				Byte nullValueRes = _resultColumn.NullValue.byteValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// Converting float to decimal throws OverflowException for Infinity or NaN, so
-					// a 0f divisor that is not the null marker ends the call.
-					res[i] = (decimal)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Byte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (decimal)( col1[i] / col2[i] );
-				}
+					res[i] = (Byte)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
-		/// <summary>
-		/// Divides int by a decimal in decimal, truncating the quotient to long.
-		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, decimal[] col2, long[] res, int count)
+		internal override void Op(Int32[] col1, Double[] col2, Char[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				decimal rightNullValue = isRightAllowNulls ? _columns[1].NullValue.decimalValue : decimal.Zero;
-				long resultNullValue = _resultColumn.NullValue.longValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Double nullValue2 = allowNull2 ? _columns[1].NullValue.doubleValue : 0d;
+				Char nullValueRes = _resultColumn.NullValue.charValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// The division runs in decimal and the quotient is truncated toward zero, so
-					// 7 / 2.9m gives 2. Only a divisor of 0m throws DivideByZeroException.
-					res[i] = (long)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Char)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (long)( col1[i] / col2[i] );
-				}
+					res[i] = (Char)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
-		/// <summary>
-		/// Divides int by a decimal in decimal into int.
-		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, decimal[] col2, int[] res, int count)
+		internal override void Op(Int32[] col1, Double[] col2, Double[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				decimal rightNullValue = isRightAllowNulls ? _columns[1].NullValue.decimalValue : decimal.Zero;
-				int resultNullValue = _resultColumn.NullValue.intValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Double nullValue2 = allowNull2 ? _columns[1].NullValue.doubleValue : 0d;
+				Double nullValueRes = _resultColumn.NullValue.doubleValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (int)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Double)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (int)( col1[i] / col2[i] );
-				}
+					res[i] = (Double)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
 		/// <summary>
-		/// Divides int by a decimal in decimal, narrowing the quotient to short.
+		/// The Double quotient is rounded to the nearest Single, so 1 over 3.0 is stored as
+		/// 0.33333334f.
 		/// </summary>
 #if REPEATED_MEMBER
-		internal override void Op(int[] col1, decimal[] col2, short[] res, int count)
+		internal override void Op(Int32[] col1, Double[] col2, Single[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				decimal rightNullValue = isRightAllowNulls ? _columns[1].NullValue.decimalValue : decimal.Zero;
-				short resultNullValue = _resultColumn.NullValue.shortValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Double nullValue2 = allowNull2 ? _columns[1].NullValue.doubleValue : 0d;
+				Single nullValueRes = _resultColumn.NullValue.floatValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// A quotient outside short range throws OverflowException.
-					res[i] = (short)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Single)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (short)( col1[i] / col2[i] );
-				}
+					res[i] = (Single)(col1[i] / col2[i]);
 			}
 		}
 #endif
-
 		/// <summary>
-		/// Divides int by a decimal in decimal, narrowing the quotient to sbyte.
+		/// Int32 over Double is a floating division, so a zero divisor gives Infinity, or NaN for 0
+		/// over 0, instead of throwing. Converting Infinity or NaN to Decimal throws
+		/// OverflowException, and so does any quotient beyond the Decimal range. Rows written
+		/// before that exception keep their values.
 		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(int[] col1, decimal[] col2, sbyte[] res, int count)
+		internal override void Op(Int32[] col1, Double[] col2, Decimal[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				decimal rightNullValue = isRightAllowNulls ? _columns[1].NullValue.decimalValue : decimal.Zero;
-				sbyte resultNullValue = _resultColumn.NullValue.sbyteValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Double nullValue2 = allowNull2 ? _columns[1].NullValue.doubleValue : 0d;
+				Decimal nullValueRes = _resultColumn.NullValue.decimalValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (sbyte)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Decimal)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (sbyte)( col1[i] / col2[i] );
-				}
+					res[i] = (Decimal)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
 		/// <summary>
-		/// Divides int by a decimal in decimal, narrowing the quotient to byte.
+		/// Int32 over Single promotes col1 to Single, which holds integers exactly only up to
+		/// 16777216. A col1 of 16777217 becomes 16777216 before the division.
 		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(int[] col1, decimal[] col2, byte[] res, int count)
+		internal override void Op(Int32[] col1, Single[] col2, Int64[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				decimal rightNullValue = isRightAllowNulls ? _columns[1].NullValue.decimalValue : decimal.Zero;
-				byte resultNullValue = _resultColumn.NullValue.byteValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Single nullValue2 = allowNull2 ? _columns[1].NullValue.floatValue : 0f;
+				Int64 nullValueRes = _resultColumn.NullValue.longValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// A quotient outside byte range, such as 300, throws OverflowException.
-					res[i] = (byte)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int64)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (byte)( col1[i] / col2[i] );
-				}
+					res[i] = (Int64)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides int by a decimal in decimal, storing the quotient as a char code.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(int[] col1, decimal[] col2, char[] res, int count)
+		internal override void Op(Int32[] col1, Single[] col2, Int32[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				decimal rightNullValue = isRightAllowNulls ? _columns[1].NullValue.decimalValue : decimal.Zero;
-				char resultNullValue = _resultColumn.NullValue.charValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Single nullValue2 = allowNull2 ? _columns[1].NullValue.floatValue : 0f;
+				Int32 nullValueRes = _resultColumn.NullValue.intValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (char)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int32)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (char)( col1[i] / col2[i] );
-				}
+					res[i] = (Int32)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides int by a decimal in decimal into double.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(int[] col1, decimal[] col2, double[] res, int count)
+		internal override void Op(Int32[] col1, Single[] col2, Int16[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				decimal rightNullValue = isRightAllowNulls ? _columns[1].NullValue.decimalValue : decimal.Zero;
-				double resultNullValue = _resultColumn.NullValue.doubleValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Single nullValue2 = allowNull2 ? _columns[1].NullValue.floatValue : 0f;
+				Int16 nullValueRes = _resultColumn.NullValue.shortValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// The quotient is a decimal before the conversion, so 7 / 2m stores 3.5.
-					res[i] = (double)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int16)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (double)( col1[i] / col2[i] );
-				}
+					res[i] = (Int16)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides int by a decimal in decimal into float.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(int[] col1, decimal[] col2, float[] res, int count)
+		internal override void Op(Int32[] col1, Single[] col2, SByte[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				decimal rightNullValue = isRightAllowNulls ? _columns[1].NullValue.decimalValue : decimal.Zero;
-				float resultNullValue = _resultColumn.NullValue.floatValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Single nullValue2 = allowNull2 ? _columns[1].NullValue.floatValue : 0f;
+				SByte nullValueRes = _resultColumn.NullValue.sbyteValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (float)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (SByte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (float)( col1[i] / col2[i] );
-				}
+					res[i] = (SByte)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides int by a decimal in decimal.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(int[] col1, decimal[] col2, decimal[] res, int count)
+		internal override void Op(Int32[] col1, Single[] col2, Byte[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				int leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.intValue : 0;
-				decimal rightNullValue = isRightAllowNulls ? _columns[1].NullValue.decimalValue : decimal.Zero;
-				decimal resultNullValue = _resultColumn.NullValue.decimalValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Single nullValue2 = allowNull2 ? _columns[1].NullValue.floatValue : 0f;
+				Byte nullValueRes = _resultColumn.NullValue.byteValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// The division runs in decimal, so 10 / 4m stores 2.5.
-					res[i] = (decimal)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Byte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (decimal)( col1[i] / col2[i] );
-				}
+					res[i] = (Byte)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by long into long.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, long[] col2, long[] res, int count)
+		internal override void Op(Int32[] col1, Single[] col2, Char[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				long rightNullValue = isRightAllowNulls ? _columns[1].NullValue.longValue : 0;
-				long resultNullValue = _resultColumn.NullValue.longValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Single nullValue2 = allowNull2 ? _columns[1].NullValue.floatValue : 0f;
+				Char nullValueRes = _resultColumn.NullValue.charValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// col1[i] is promoted to long. Long division truncates toward zero, and a zero
-					// divisor throws DivideByZeroException.
-					res[i] = ( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Char)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = ( col1[i] / col2[i] );
-				}
+					res[i] = (Char)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
 		/// <summary>
-		/// Divides short by long, narrowing the long quotient to int.
+		/// The quotient is computed in Single and widened afterwards. 1 over 3f is stored as
+		/// 0.3333333432674408, not as the Double nearest one third.
 		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, long[] col2, int[] res, int count)
+		internal override void Op(Int32[] col1, Single[] col2, Double[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				long rightNullValue = isRightAllowNulls ? _columns[1].NullValue.longValue : 0;
-				int resultNullValue = _resultColumn.NullValue.intValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Single nullValue2 = allowNull2 ? _columns[1].NullValue.floatValue : 0f;
+				Double nullValueRes = _resultColumn.NullValue.doubleValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (int)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Double)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (int)( col1[i] / col2[i] );
-				}
+					res[i] = (Double)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by long, narrowing the long quotient to short.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, long[] col2, short[] res, int count)
+		internal override void Op(Int32[] col1, Single[] col2, Single[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				long rightNullValue = isRightAllowNulls ? _columns[1].NullValue.longValue : 0;
-				short resultNullValue = _resultColumn.NullValue.shortValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Single nullValue2 = allowNull2 ? _columns[1].NullValue.floatValue : 0f;
+				Single nullValueRes = _resultColumn.NullValue.floatValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (short)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Single)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (short)( col1[i] / col2[i] );
-				}
+					res[i] = (Single)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by long, narrowing the long quotient to sbyte.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, long[] col2, sbyte[] res, int count)
+		internal override void Op(Int32[] col1, Single[] col2, Decimal[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				long rightNullValue = isRightAllowNulls ? _columns[1].NullValue.longValue : 0;
-				sbyte resultNullValue = _resultColumn.NullValue.sbyteValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Single nullValue2 = allowNull2 ? _columns[1].NullValue.floatValue : 0f;
+				Decimal nullValueRes = _resultColumn.NullValue.decimalValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (sbyte)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Decimal)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (sbyte)( col1[i] / col2[i] );
-				}
+					res[i] = (Decimal)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
 		/// <summary>
-		/// Divides short by long, narrowing the long quotient to byte.
+		/// The division is done in Decimal and the quotient is converted to the result type, so
+		/// 7 / 2.9 gives about 2.41 before the conversion, and only a divisor of 0 throws
+		/// DivideByZeroException. The same rules hold for every Decimal-divisor overload below.
 		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, long[] col2, byte[] res, int count)
+		internal override void Op(Int32[] col1, Decimal[] col2, Int64[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				long rightNullValue = isRightAllowNulls ? _columns[1].NullValue.longValue : 0;
-				byte resultNullValue = _resultColumn.NullValue.byteValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				// Decimal equality compares by value, so a marker of 1.0 also matches a col2 of
+				// 1.00.
+				Decimal nullValue2 = allowNull2 ? _columns[1].NullValue.decimalValue : decimal.Zero;
+				Int64 nullValueRes = _resultColumn.NullValue.longValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (byte)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int64)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (byte)( col1[i] / col2[i] );
-				}
+					res[i] = (Int64)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by long, storing the long quotient as a char code.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, long[] col2, char[] res, int count)
+		internal override void Op(Int32[] col1, Decimal[] col2, Int32[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				long rightNullValue = isRightAllowNulls ? _columns[1].NullValue.longValue : 0;
-				char resultNullValue = _resultColumn.NullValue.charValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Decimal nullValue2 = allowNull2 ? _columns[1].NullValue.decimalValue : decimal.Zero;
+				Int32 nullValueRes = _resultColumn.NullValue.intValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (char)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int32)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (char)( col1[i] / col2[i] );
-				}
+					res[i] = (Int32)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by long into double.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, long[] col2, double[] res, int count)
+		internal override void Op(Int32[] col1, Decimal[] col2, Int16[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				long rightNullValue = isRightAllowNulls ? _columns[1].NullValue.longValue : 0;
-				double resultNullValue = _resultColumn.NullValue.doubleValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Decimal nullValue2 = allowNull2 ? _columns[1].NullValue.decimalValue : decimal.Zero;
+				Int16 nullValueRes = _resultColumn.NullValue.shortValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// Integer division happens before conversion, so 7 / 2L stores 3.0.
-					res[i] = ( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int16)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = ( col1[i] / col2[i] );
-				}
+					res[i] = (Int16)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by long into float. The long quotient is already integral, so -7 / 2L
-		/// stores -3f.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, long[] col2, float[] res, int count)
+		internal override void Op(Int32[] col1, Decimal[] col2, SByte[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				long rightNullValue = isRightAllowNulls ? _columns[1].NullValue.longValue : 0;
-				float resultNullValue = _resultColumn.NullValue.floatValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Decimal nullValue2 = allowNull2 ? _columns[1].NullValue.decimalValue : decimal.Zero;
+				SByte nullValueRes = _resultColumn.NullValue.sbyteValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = ( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (SByte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = ( col1[i] / col2[i] );
-				}
+					res[i] = (SByte)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by long into decimal. The long quotient converts exactly.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, long[] col2, decimal[] res, int count)
+		internal override void Op(Int32[] col1, Decimal[] col2, Byte[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				long rightNullValue = isRightAllowNulls ? _columns[1].NullValue.longValue : 0;
-				decimal resultNullValue = _resultColumn.NullValue.decimalValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Decimal nullValue2 = allowNull2 ? _columns[1].NullValue.decimalValue : decimal.Zero;
+				Byte nullValueRes = _resultColumn.NullValue.byteValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (decimal)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Byte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (decimal)( col1[i] / col2[i] );
-				}
+					res[i] = (Byte)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by int into long.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, int[] col2, long[] res, int count)
+		internal override void Op(Int32[] col1, Decimal[] col2, Char[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				int rightNullValue = isRightAllowNulls ? _columns[1].NullValue.intValue : 0;
-				long resultNullValue = _resultColumn.NullValue.longValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Decimal nullValue2 = allowNull2 ? _columns[1].NullValue.decimalValue : decimal.Zero;
+				Char nullValueRes = _resultColumn.NullValue.charValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					// Both operands are promoted to int, so the int quotient widens to long
-					// without loss, and -7 / 2 gives -3. A zero divisor throws
-					// DivideByZeroException.
-					res[i] = ( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Char)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = ( col1[i] / col2[i] );
-				}
+					res[i] = (Char)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
 		/// <summary>
-		/// Divides short by int into int.
+		/// The Decimal quotient is converted to Double, so 7 over a divisor of 2.5 gives 2.8.
 		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, int[] col2, int[] res, int count)
+		internal override void Op(Int32[] col1, Decimal[] col2, Double[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				int rightNullValue = isRightAllowNulls ? _columns[1].NullValue.intValue : 0;
-				int resultNullValue = _resultColumn.NullValue.intValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Decimal nullValue2 = allowNull2 ? _columns[1].NullValue.decimalValue : decimal.Zero;
+				Double nullValueRes = _resultColumn.NullValue.doubleValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (int)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Double)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (int)( col1[i] / col2[i] );
-				}
+					res[i] = (Double)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by int, narrowing the int quotient to short.
-		/// </summary>
-#if REPEATED_MEMBER
-		internal override void Op(short[] col1, int[] col2, short[] res, int count)
+		internal override void Op(Int32[] col1, Decimal[] col2, Single[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				int rightNullValue = isRightAllowNulls ? _columns[1].NullValue.intValue : 0;
-				short resultNullValue = _resultColumn.NullValue.shortValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Decimal nullValue2 = allowNull2 ? _columns[1].NullValue.decimalValue : decimal.Zero;
+				Single nullValueRes = _resultColumn.NullValue.floatValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (short)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Single)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (short)( col1[i] / col2[i] );
-				}
+					res[i] = (Single)(col1[i] / col2[i]);
 			}
 		}
-#endif
-
-		/// <summary>
-		/// Divides short by int, narrowing the int quotient to sbyte.
-		/// </summary>
-		internal override void Op(short[] col1, int[] col2, sbyte[] res, int count)
+		internal override void Op(Int32[] col1, Decimal[] col2, Decimal[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				int rightNullValue = isRightAllowNulls ? _columns[1].NullValue.intValue : 0;
-				sbyte resultNullValue = _resultColumn.NullValue.sbyteValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int32 nullValue1 = allowNull1 ? _columns[0].NullValue.intValue : 0;
+				Decimal nullValue2 = allowNull2 ? _columns[1].NullValue.decimalValue : decimal.Zero;
+				Decimal nullValueRes = _resultColumn.NullValue.decimalValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (sbyte)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Decimal)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (sbyte)( col1[i] / col2[i] );
-				}
+					res[i] = (Decimal)(col1[i] / col2[i]);
 			}
 		}
-
 		/// <summary>
-		/// Divides short by int, narrowing the int quotient to byte.
+		/// Int16 over Int64 promotes col1 to Int64 and uses long division. A zero divisor throws
+		/// DivideByZeroException. The quotient's magnitude never exceeds that of col1, so the Int64
+		/// result is exact.
 		/// </summary>
-		internal override void Op(short[] col1, int[] col2, byte[] res, int count)
+		internal override void Op(Int16[] col1, Int64[] col2, Int64[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				int rightNullValue = isRightAllowNulls ? _columns[1].NullValue.intValue : 0;
-				byte resultNullValue = _resultColumn.NullValue.byteValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int64 nullValue2 = allowNull2 ? _columns[1].NullValue.longValue : 0L;
+				Int64 nullValueRes = _resultColumn.NullValue.longValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (byte)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int64)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (byte)( col1[i] / col2[i] );
-				}
+					res[i] = (Int64)(col1[i] / col2[i]);
 			}
 		}
-
 		/// <summary>
-		/// Divides short by int, storing the int quotient as a char code.
+		/// In an unchecked context the Int32 cast keeps the low 32 bits of the long quotient.
+		/// Because the quotient's magnitude never exceeds Int16.MaxValue + 1, this cast never
+		/// truncates here.
 		/// </summary>
-		internal override void Op(short[] col1, int[] col2, char[] res, int count)
+		internal override void Op(Int16[] col1, Int64[] col2, Int32[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				int rightNullValue = isRightAllowNulls ? _columns[1].NullValue.intValue : 0;
-				char resultNullValue = _resultColumn.NullValue.charValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int64 nullValue2 = allowNull2 ? _columns[1].NullValue.longValue : 0L;
+				Int32 nullValueRes = _resultColumn.NullValue.intValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = (char)( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int32)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = (char)( col1[i] / col2[i] );
-				}
+					res[i] = (Int32)(col1[i] / col2[i]);
 			}
 		}
-
-		/// <summary>
-		/// Divides short by int into double. The quotient is integral before widening, so 5 / 2
-		/// stores 2.0.
-		/// </summary>
-		internal override void Op(short[] col1, int[] col2, double[] res, int count)
+		internal override void Op(Int16[] col1, Int64[] col2, Int16[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				int rightNullValue = isRightAllowNulls ? _columns[1].NullValue.intValue : 0;
-				double resultNullValue = _resultColumn.NullValue.doubleValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int64 nullValue2 = allowNull2 ? _columns[1].NullValue.longValue : 0L;
+				Int16 nullValueRes = _resultColumn.NullValue.shortValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = ( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int16)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = ( col1[i] / col2[i] );
-				}
+					res[i] = (Int16)(col1[i] / col2[i]);
 			}
 		}
-
 		/// <summary>
-		/// Divides short by int into float. The quotient is integral before conversion, so 5 / 2
-		/// stores 2f.
+		/// In an unchecked context the SByte cast keeps the low 8 bits, so a quotient of -300 is
+		/// stored as -44 and 200 as -56.
 		/// </summary>
-		internal override void Op(short[] col1, int[] col2, float[] res, int count)
+		internal override void Op(Int16[] col1, Int64[] col2, SByte[] res, Int32 count)
 		{
 			if (_allowNull)
 			{
-				bool isLeftAllowNulls = _columns[0].AllowNull;
-				bool isRightAllowNulls = _columns[1].AllowNull;
-				short leftNullValue = isLeftAllowNulls ? _columns[0].NullValue.shortValue : (short)0;
-				int rightNullValue = isRightAllowNulls ? _columns[1].NullValue.intValue : 0;
-				float resultNullValue = _resultColumn.NullValue.floatValue;
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int64 nullValue2 = allowNull2 ? _columns[1].NullValue.longValue : 0L;
+				SByte nullValueRes = _resultColumn.NullValue.sbyteValue;
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					if ((isLeftAllowNulls && leftNullValue == col1[i]) || (isRightAllowNulls && rightNullValue == col2[i]))
-					{
-						res[i] = resultNullValue;
-						continue;
-					}
-					res[i] = ( col1[i] / col2[i] );
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (SByte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-				{
-					res[i] = ( col1[i] / col2[i] );
-				}
+					res[i] = (SByte)(col1[i] / col2[i]);
 			}
 		}
-
-		#endregion
+		internal override void Op(Int16[] col1, Int64[] col2, Byte[] res, Int32 count)
+		{
+			if (_allowNull)
+			{
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int64 nullValue2 = allowNull2 ? _columns[1].NullValue.longValue : 0L;
+				Byte nullValueRes = _resultColumn.NullValue.byteValue;
+				for (int i = 0; i < count && !_cancelled; i++)
+				{
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Byte)(col1[i] / col2[i]);
+				}
+			}
+			else
+			{
+				for (int i = 0; i < count && !_cancelled; i++)
+					res[i] = (Byte)(col1[i] / col2[i]);
+			}
+		}
+		internal override void Op(Int16[] col1, Int64[] col2, Char[] res, Int32 count)
+		{
+			if (_allowNull)
+			{
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int64 nullValue2 = allowNull2 ? _columns[1].NullValue.longValue : 0L;
+				Char nullValueRes = _resultColumn.NullValue.charValue;
+				for (int i = 0; i < count && !_cancelled; i++)
+				{
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Char)(col1[i] / col2[i]);
+				}
+			}
+			else
+			{
+				for (int i = 0; i < count && !_cancelled; i++)
+					res[i] = (Char)(col1[i] / col2[i]);
+			}
+		}
+		internal override void Op(Int16[] col1, Int64[] col2, Double[] res, Int32 count)
+		{
+			if (_allowNull)
+			{
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int64 nullValue2 = allowNull2 ? _columns[1].NullValue.longValue : 0L;
+				Double nullValueRes = _resultColumn.NullValue.doubleValue;
+				for (int i = 0; i < count && !_cancelled; i++)
+				{
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Double)(col1[i] / col2[i]);
+				}
+			}
+			else
+			{
+				for (int i = 0; i < count && !_cancelled; i++)
+					res[i] = (Double)(col1[i] / col2[i]);
+			}
+		}
+		/// <summary>
+		/// The long quotient fits in Single exactly, because its magnitude never exceeds 32768.
+		/// </summary>
+		internal override void Op(Int16[] col1, Int64[] col2, Single[] res, Int32 count)
+		{
+			if (_allowNull)
+			{
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int64 nullValue2 = allowNull2 ? _columns[1].NullValue.longValue : 0L;
+				Single nullValueRes = _resultColumn.NullValue.floatValue;
+				for (int i = 0; i < count && !_cancelled; i++)
+				{
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Single)(col1[i] / col2[i]);
+				}
+			}
+			else
+			{
+				for (int i = 0; i < count && !_cancelled; i++)
+					res[i] = (Single)(col1[i] / col2[i]);
+			}
+		}
+		internal override void Op(Int16[] col1, Int64[] col2, Decimal[] res, Int32 count)
+		{
+			if (_allowNull)
+			{
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int64 nullValue2 = allowNull2 ? _columns[1].NullValue.longValue : 0L;
+				Decimal nullValueRes = _resultColumn.NullValue.decimalValue;
+				for (int i = 0; i < count && !_cancelled; i++)
+				{
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Decimal)(col1[i] / col2[i]);
+				}
+			}
+			else
+			{
+				for (int i = 0; i < count && !_cancelled; i++)
+					res[i] = (Decimal)(col1[i] / col2[i]);
+			}
+		}
+		/// <summary>
+		/// Int16 over Int32 divides in Int32, and widening the quotient to Int64 is exact.
+		/// </summary>
+		internal override void Op(Int16[] col1, Int32[] col2, Int64[] res, Int32 count)
+		{
+			if (_allowNull)
+			{
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int32 nullValue2 = allowNull2 ? _columns[1].NullValue.intValue : 0;
+				Int64 nullValueRes = _resultColumn.NullValue.longValue;
+				for (int i = 0; i < count && !_cancelled; i++)
+				{
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int64)(col1[i] / col2[i]);
+				}
+			}
+			else
+			{
+				for (int i = 0; i < count && !_cancelled; i++)
+					res[i] = (Int64)(col1[i] / col2[i]);
+			}
+		}
+		/// <summary>
+		/// Int32 results of Int16 over Int32 are exact, because Int16 promotes without loss and the
+		/// quotient's magnitude never exceeds 32768.
+		/// </summary>
+		internal override void Op(Int16[] col1, Int32[] col2, Int32[] res, Int32 count)
+		{
+			if (_allowNull)
+			{
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int32 nullValue2 = allowNull2 ? _columns[1].NullValue.intValue : 0;
+				Int32 nullValueRes = _resultColumn.NullValue.intValue;
+				for (int i = 0; i < count && !_cancelled; i++)
+				{
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int32)(col1[i] / col2[i]);
+				}
+			}
+			else
+			{
+				for (int i = 0; i < count && !_cancelled; i++)
+					res[i] = (Int32)(col1[i] / col2[i]);
+			}
+		}
+		/// <summary>
+		/// Int16 over Int32 is int division. Int16.MinValue over -1 is 32768, and in an unchecked
+		/// context the cast back to Int16 wraps it to -32768.
+		/// </summary>
+		internal override void Op(Int16[] col1, Int32[] col2, Int16[] res, Int32 count)
+		{
+			if (_allowNull)
+			{
+				bool allowNull1 = _columns[0].AllowNull;
+				bool allowNull2 = _columns[1].AllowNull;
+				Int16 nullValue1 = allowNull1 ? _columns[0].NullValue.shortValue : (Int16)0;
+				Int32 nullValue2 = allowNull2 ? _columns[1].NullValue.intValue : 0;
+				Int16 nullValueRes = _resultColumn.NullValue.shortValue;
+				for (int i = 0; i < count && !_cancelled; i++)
+				{
+					if ((allowNull1 && (nullValue1 == col1[i]))
+					|| (allowNull2 && (nullValue2 == col2[i])))
+						res[i] = nullValueRes;
+					else
+						res[i] = (Int16)(col1[i] / col2[i]);
+				}
+			}
+			else
+			{
+				for (int i = 0; i < count && !_cancelled; i++)
+					res[i] = (Int16)(col1[i] / col2[i]);
+			}
+		}
 	}
-    
 }
