@@ -599,8 +599,8 @@ namespace C1.FenleVel.Serialization
 #if TRYCORE
         #region documents
 
-        // a document of the C1d form is its XML (the document side of SerializerBase: src/Ex/Native)
-        // and of the C1dx form, that XML as the document part of a zip package (src/Ex/Native/C1dxPackage.cs)
+        // a document of the C1d form is its XML (the document side of SerializerBase: src/FenleVel)
+        // and of the C1dx form, that XML as the document part of a zip package (src/FenleVel/C1dxPackage.cs)
         protected override void WriteDocument(Stream stream, object o)
         {
             if (Format == BeldaTorFormatEnum.C1dx)

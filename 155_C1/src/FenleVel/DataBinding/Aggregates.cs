@@ -5,7 +5,7 @@
 // document names the type in its serialization aliases, 018's document clears the schema's temporary values
 // before a generation. An aggregate's value is its function (015's AggregateFuncEnum) over the expression's value
 // at each row (or group) of its binding, as 017's script aggregates compute theirs, kept until it is reset.
-// The aggregate functions themselves are C1.FenleVel.DataBinding.AggregateFunctions (src/Ex/AggregateFunctions.cs).
+// The aggregate functions themselves are C1.FenleVel.DataBinding.AggregateFunctions (src/FenleVel/DataBinding/AggregateFunctions/AggregateFunctions.cs).
 using System;
 using System.Collections.ObjectModel;
 using C1.FenleVel.DataBinding.AggregateFunctions;

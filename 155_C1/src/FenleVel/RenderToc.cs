@@ -2,7 +2,7 @@
 // C1PrintDocument.cs names in its native aliases (46, 47, 90), and whose rules 155's Strings carry
 // (RenderToc.Errors.InvalidChild, RenderTocItem.Errors.InvalidParent). Written from those callers after the classic
 // engine's model (104's RenderToc: an area holding only TOC items; an item a paragraph with a level), over this
-// engine's RenderArea, RenderParagraph and their fragments; RenderObject.OnChildAdd (src/Ex) refuses a TOC item
+// engine's RenderArea, RenderParagraph and their fragments; RenderObject.OnChildAdd (src/FenleVel) refuses a TOC item
 // under any other parent.
 using System;
 using C1.FenleVel.Localization;

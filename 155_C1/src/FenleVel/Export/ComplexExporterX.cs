@@ -1,4 +1,4 @@
-// ComplexExporter's other half (src/Ex/ComplexExporter.cs is the first), written from 519's XlsExporter and
+// ComplexExporter's other half (src/FenleVel/Export/ComplexExporter.cs is the first), written from 519's XlsExporter and
 // RtfExporter, 015's HtmlExporter and 155's XlsxExportProvider: the Open XML switch (XLSX for the Excel exporter,
 // DOCX for the RTF one); lengths in the output's units (GetUnitValue of a Unit or of a length in a unit) and in
 // twips (the Excel book's unit); an object's bounds on the page being written; the page tags of a text put in

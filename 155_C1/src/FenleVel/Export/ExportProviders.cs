@@ -2,7 +2,7 @@
 // (155's PdfExporter, 015's HtmlExporter, 519's RtfExporter: ExportProviders.PdfExportProvider,
 // HtmlExportProvider, RtfExportProvider, DocxExportProvider) and from the report's providers that stand in for
 // them (TalleRenExportProvider's m_replacesProvider); ComplexExportProvider is the base of 155's XlsExportProvider.
-// The other half of ExportProviders, Exporter and ExportProvider is src/Ex/Export.cs.
+// The other half of ExportProviders, Exporter and ExportProvider is src/FenleVel/Export.cs.
 using System;
 using C1.FenleVel.Localization;
 

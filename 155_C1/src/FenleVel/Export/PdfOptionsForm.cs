@@ -2,7 +2,7 @@
 // base; C1.FenleVel.Localization.PdfOptionsForm is the form's strings): the PDF export's options dialog, written from
 // 155's PdfExporter, which fills it and reads it back (CopyPropertiesToOptionsForm / CopyPropertiesFromOptionsForm):
 // PDF/A, compression, font embedding, form fields, the security (encryption, passwords, permissions) and the viewer
-// preferences, edited in 155's PdfViewerPreferencesForm. Over the options forms' base (src/ExX/ExportOptionsForms.cs).
+// preferences, edited in 155's PdfViewerPreferencesForm. Over the options forms' base (src/FenleVel/Export/ExportOptionsForms.cs).
 using System;
 using System.Windows.Forms;
 using C1.TorveRex;

@@ -1,4 +1,4 @@
-// Written from 155's PdfExporter (InternalExport): the exporter's viewer preferences (C1.FenleVel.Export's, src/Ex/Rest)
+// Written from 155's PdfExporter (InternalExport): the exporter's viewer preferences (C1.FenleVel.Export's, src/FenleVel/Export)
 // copied into the PDF document's (014's C1.TorveRex.PdfViewerPreferences, which the catalog writes).
 namespace C1.FenleVel.Export
 {

@@ -1,7 +1,7 @@
 // In no part under C1.FenleVel (104's C1.FenleVelClient.TagListInputParams is the client's, over its own input
 // parameters' base): a tag whose value the tags input form asks for by a choice from a list, a list box or a combo
 // box (TagListInputParamsTypeEnum), of named values (TagListInputParamsItem), over the engine's TagInputParams
-// (src/Ex/Native/TagInputParams.cs). 019's document registers both under their aliases 127 and 132.
+// (src/FenleVel/TagInputParams.cs). 019's document registers both under their aliases 127 and 132.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

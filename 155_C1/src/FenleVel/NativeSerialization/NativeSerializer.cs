@@ -8,7 +8,7 @@ namespace C1.FenleVel.NativeSerialization
 {
     /// <summary>The stream a native writer or reader works on; made without one, the document serializer of the
     /// binary (C1db) form (018's C1PrintDocument.CreateSerializerStatic), over the binary writer and reader
-    /// (src/Ex/Native/BinaryNativeSerialization.cs).</summary>
+    /// (src/BinaryNativeSerialization.cs).</summary>
     internal class NativeSerializer : SerializerBase
     {
         private readonly Stream _stream;

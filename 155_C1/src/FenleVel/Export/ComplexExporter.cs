@@ -1,6 +1,6 @@
 // In no part: the bases of the exporters that write a generated document page by page (PagesExporter: 155's
 // PdfExporter) or page by page and object by object (ComplexExporter: 015's HtmlExporter, 519's RtfExporter and
-// XlsExporter), over the colleague's Exporter (src/Ex/Export.cs), written from the members these exporters call
+// XlsExporter), over the colleague's Exporter (src/FenleVel/Export.cs), written from the members these exporters call
 // and override.
 using System;
 using System.Drawing.Imaging;

@@ -1,7 +1,7 @@
 // In no part under C1.FenleVel (the classic engine's C1.FenleVelClient ones are other classes): two kinds of link
 // target 019's document names in its serialization aliases: a target the program handles itself (the viewer
 // leaves the jump to the program's hyperlink handler: no address, no page), and an anchor in another document
-// file. Written from those callers over src/Ex/Hyperlinks.cs' C1LinkTarget and C1LinkTargetAnchor, as the classic
+// file. Written from those callers over src/FenleVel/Hyperlinks.cs' C1LinkTarget and C1LinkTargetAnchor, as the classic
 // engine has them.
 using System.Text;
 using C1.FenleVel.Scripting;

@@ -2,7 +2,7 @@
 // caller (155's FendaRioPrintDocument, the RDL report's document: OnPageConfigure gives a page its own header and
 // footer areas, CustomMethod fills them once the body is laid out, OnDocumentEnded). The document runs its
 // PageConfigureScript, DocumentStartingScript and DocumentEndedScript there (OnDocumentStarting, from 106's
-// SampleC1PrintDocument, which overrides it). The generation (src/Ex/Layout) calls ConfigurePage as it adds
+// SampleC1PrintDocument, which overrides it). The generation (src/FenleVel) calls ConfigurePage as it adds
 // a page, CustomMethod and OnDocumentEnded when the body is laid out.
 namespace C1.FenleVel
 {

@@ -2,7 +2,7 @@
 // (CopyPropertiesToOptionsForm / CopyPropertiesFromOptionsForm of 155's TalleRen text, RTF and TIFF exporters and
 // C1dExporterBase, 519's XlsExporter and RtfExporter, 015's HtmlExporter) and from the providers that name them
 // (DefaultOptionsFormClass), and, for the base's buttons and the preview check box, from 155's
-// ReportHtmlOptionsForm, which places them. ExportOptionsFormBase's other half is src/Ex/Export.cs. 155's
+// ReportHtmlOptionsForm, which places them. ExportOptionsFormBase's other half is src/FenleVel/Export.cs. 155's
 // PdfOptionsForm is not here: it edits the PDF writer's PdfViewerPreferences, which no part declares.
 using System;
 using System.Drawing;

@@ -1,4 +1,4 @@
-// OutputRange's page count (src/Ex/Export.cs is the class's other half), written from 015's HtmlExporter, which
+// OutputRange's page count (src/FenleVel/Export.cs is the class's other half), written from 015's HtmlExporter, which
 // writes at most that many pages (Math.Min of the document's and the range's).
 using System;
 
