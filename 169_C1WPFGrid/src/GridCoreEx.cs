@@ -1,7 +1,7 @@
 // Written from the grid control's callers (212_C1WPFGrid): the extension forms of C1.WPF.Core's helpers that this
 // version of the grid calls (C1.WPF.Core, 507, holds them as plain static methods), and LINQ's SkipLast and
 // Rect.Translate, which net48 lacks. With the WPF forms of the UWP core's helpers that the joined UWP grid core
-// (040_C1UWPGrid: rows, columns, header and group cells) calls (its src/Ex/GridHelpers.cs and C1.UWP.Core's
+// (040_C1UWPGrid: rows, columns, header and group cells) calls (its src/GridHelpers.cs and C1.UWP.Core's
 // LabelEx, ViewEx, ShapeEx, ColorEx): brushes and colours of text and controls, a control's border, the polygon
 // of a sort or group glyph, the default and transparent brushes.
 using System;
