@@ -1,4 +1,4 @@
-// The report preview's design package (106's src/Design and src/Ex/PaneDesign*.cs with 418's designers, built into
+// The report preview's design package (106's src/Design, its PaneDesign*.cs among them, with 418's designers, built into
 // C1.Win.TalleRen.4.Design by 418_C1) as a designer host joins it: the preview control, the dialog and a stand-alone
 // pane dropped on a form's DesignSurface get their designers by the names their [Designer] attributes give
 // ("..., C1.Win.TalleRen.4.Design", the assembly the host loads by that name), the pane's smart tag makes its tool bars through

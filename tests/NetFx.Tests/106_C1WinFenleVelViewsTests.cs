@@ -1,4 +1,4 @@
-// The preview's views (plan106 P4: src/Ex/PaneViews*.cs) over a pane showing two pages (pictures, or a document
+// The preview's views (plan106 P4: src/PaneViews*.cs) over a pane showing two pages (pictures, or a document
 // with an outline). The pane's
 // licence check refuses: the pane is made behind it (its field initializers and Panel's constructor run, then Init,
 // which the constructor calls after the check), as the engine's document is in 155_C1Tests.cs.
