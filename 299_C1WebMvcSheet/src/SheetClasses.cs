@@ -3,7 +3,7 @@
 // ExclusiveValueSearch) with its data map as ConditionFilterSetting has one; the builders that ColumnFilterSettingBuilder
 // and UnboundSheetBuilder name; the old resource definition model that FlexSheetWebResourcesManager.cs still declares
 // its definitions with (a WebResource attribute per file, IWebResourcesDefinition listing them). Compiled by both builds:
-// the view's helper is MVC 5's HtmlHelper there, mapped onto ASP.NET Core's by src/Written/HostNames.cs here.
+// the view's helper is MVC 5's HtmlHelper there, mapped onto ASP.NET Core's by src/HostNames.cs here.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
