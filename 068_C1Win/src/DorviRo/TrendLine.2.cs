@@ -1,3 +1,0 @@
-namespace C1.Win.DorviRo
-{
-}
