@@ -620,20 +620,20 @@ namespace C1.Win.BarCode
     {
       mainBounds = barcodeBounds;
       supplementBounds = barcodeBounds;
-      double num1 = barcodeBounds.Width - 1.0;
+      double availableWidth = barcodeBounds.Width - 1.0;
       // Bounds narrower than 1 pixel give empty rectangles for both parts.
-      if (num1 < 0.0)
+      if (availableWidth < 0.0)
       {
         mainBounds = new C1.Win.Interop.Rect(0.0, 0.0, 0.0, 0.0);
         supplementBounds = new C1.Win.Interop.Rect(0.0, 0.0, 0.0, 0.0);
       }
       else
       {
-        double num2 = (float) barcodeData.Length / (float) (barcodeData.Length + supplementBarcodeData.Length);
-        double width = num1 * num2;
-        double num3 = num1 - width;
+        double mainShare = (float) barcodeData.Length / (float) (barcodeData.Length + supplementBarcodeData.Length);
+        double width = availableWidth * mainShare;
+        double supplementWidth = availableWidth - width;
         mainBounds.Width = width;
-        supplementBounds.Width = num3;
+        supplementBounds.Width = supplementWidth;
         supplementBounds.X = mainBounds.Right + 1.0;
       }
     }
@@ -656,11 +656,11 @@ namespace C1.Win.BarCode
       this._engine.CheckSumEnabled = this._checkSumEnabled;
       this._engine.CaptionGrouping = this._captionGrouping;
       this._engine.BarHeight = this._barHeight;
-      bool flag = this.IsCompositeBarcode();
+      bool isComposite = this.IsCompositeBarcode();
       // IsAutoModuleSize is true only for non-composites. In composites the module size is fixed
       // later from CalculateCompositeBarcodeSize.
-      this._engine.GS1CompositeType = flag ? C1.BarCode.GS1CompositeType.CCA : C1.BarCode.GS1CompositeType.None;
-      this._engine.IsAutoModuleSize = !flag;
+      this._engine.GS1CompositeType = isComposite ? C1.BarCode.GS1CompositeType.CCA : C1.BarCode.GS1CompositeType.None;
+      this._engine.IsAutoModuleSize = !isComposite;
       this._engine.BarWidth = this.ModuleSize;
       this._engine.NWRatio = this.GetNWRatio(this._codeType);
       return this._engine;
@@ -762,8 +762,8 @@ namespace C1.Win.BarCode
         else
           size = new C1.Win.Interop.Size();
         C1.Win.Interop.Size sBar = size;
-        int num = 1;
-        adjustSize = new C1.Win.Interop.Size(sBar.Width + adjustSize.Width + (double) num, sBar.Height + adjustSize.Height);
+        int gap = 1;
+        adjustSize = new C1.Win.Interop.Size(sBar.Width + adjustSize.Width + (double) gap, sBar.Height + adjustSize.Height);
       }
       else
       {
