@@ -238,7 +238,7 @@ internal class NoteAnnotation : AnnotationBase
 	private void WriteAppearanceStream(TorveRexDocumentBase doc, bool flag)
 	{
 		byte[] array = GetAppearanceBytes(doc as TorveRexDocument, flag);
-		int num = doc.aj("Form view (acrofield)");
+		int objectNumber = doc.aj("Form view (acrofield)");
 		doc.al();
 		doc.an("Subtype", "/Form");
 		doc.aq("Length", array.Length);
@@ -276,7 +276,7 @@ internal class NoteAnnotation : AnnotationBase
 		doc.an("BBox", $"[{doc.bw(e.Left)} {doc.bw(e.Top)} {doc.bw(e.Right)} {doc.bw(e.Bottom)}]");
 		doc.aq("FormType", 1L);
 		doc.@as();
-		doc.ba(num, array);
+		doc.ba(objectNumber, array);
 		doc.ak();
 	}
 
@@ -462,23 +462,23 @@ internal class NoteAnnotation : AnnotationBase
 		}
 		glyph = TorveRexDocument.au(glyph);
 		position.Y -= lineOffset;
-		string text = $"{doc.bw(position.X)} {doc.bw(position.Y)} Td\r\n";
-		string text2 = " Tj\r\n";
-		doc.Write(text);
+		string moveText = $"{doc.bw(position.X)} {doc.bw(position.Y)} Td\r\n";
+		string showText = " Tj\r\n";
+		doc.Write(moveText);
 		byte[] array = doc.bf(glyph, false);
 		// Always two bytes in hex. A single-byte encoding is padded with 00.
 		doc.Write($"<{array[0].ToString("X2")}{((array.Length > 1) ? array[1].ToString("X2") : "00")}>");
-		doc.Write(text2);
+		doc.Write(showText);
 	}
 
 	internal static RectangleF GetLineBounds(PointF start, PointF end)
 	{
 		// Adds a 5.5-point margin on every side. The points (10,20) and (50,5) give X 4.5, Y -0.5,
 		// width 51 and height 26.
-		float num = Math.Min(start.X, end.X) - 5.5f;
-		float num2 = Math.Min(start.Y, end.Y) - 5.5f;
-		float num3 = Math.Max(start.X, end.X) + 5.5f;
-		float num4 = Math.Max(start.Y, end.Y) + 5.5f;
-		return new RectangleF(num, num2, num3 - num, num4 - num2);
+		float left = Math.Min(start.X, end.X) - 5.5f;
+		float top = Math.Min(start.Y, end.Y) - 5.5f;
+		float right = Math.Max(start.X, end.X) + 5.5f;
+		float bottom = Math.Max(start.Y, end.Y) + 5.5f;
+		return new RectangleF(left, top, right - left, bottom - top);
 	}
 }
