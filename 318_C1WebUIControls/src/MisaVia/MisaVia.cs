@@ -2268,13 +2268,13 @@ namespace C1.Web.UI.Controls.MisaVia
 			Type type = Type.GetTypeFromCLSID(this.designTimeEnvironmentCLSID, false);
 			if (type != null)
 			{
-				object obj2 = provider.GetService(type);
-				if (obj2 != null)
+				object environment = provider.GetService(type);
+				if (environment != null)
 				{
-					object obj3 = type.InvokeMember("ActiveDocument", flags, null, obj2, new object[0]);
-					if (obj3 != null)
+					object activeDocument = type.InvokeMember("ActiveDocument", flags, null, environment, new object[0]);
+					if (activeDocument != null)
 					{
-						return obj3.GetType().InvokeMember("Path", flags, null, obj3, new object[0]) as string;
+						return activeDocument.GetType().InvokeMember("Path", flags, null, activeDocument, new object[0]) as string;
 					}
 				}
 			}
