@@ -39,10 +39,10 @@ namespace C1.Xaml.Excel
 						if (row != null)
 						{
 							// Null rows, null cells and rows without a cell list are skipped.
-							int num = row._cells != null ? row._cells.Count : 0;
-							if (num != 0)
+							int cellCount = row._cells != null ? row._cells.Count : 0;
+							if (cellCount != 0)
 							{
-								for (int k = 0; k < num; k++)
+								for (int k = 0; k < cellCount; k++)
 								{
 									XLCell item2 = row._cells[k];
 									if (item2 != null && item2._formula != null)
@@ -132,8 +132,7 @@ namespace C1.Xaml.Excel
 							base[i].SharedRow += delta;
 						}
 					}
-					BiffFormula obj2 = base[i];
-					obj2.Options |= FormulaFlags.RecalcAlways;
+					base[i].Options |= FormulaFlags.RecalcAlways;
 					base[i].Data = null;
 				}
 				i++;
@@ -180,8 +179,7 @@ namespace C1.Xaml.Excel
 							base[i].SharedColumn += delta;
 						}
 					}
-					BiffFormula obj2 = base[i];
-					obj2.Options |= FormulaFlags.RecalcAlways;
+					base[i].Options |= FormulaFlags.RecalcAlways;
 					base[i].Data = null;
 				}
 				i++;
@@ -226,14 +224,14 @@ namespace C1.Xaml.Excel
 					dictionary.Add(delta, i);
 				}
 			}
-			int num = int.MaxValue;
+			int smallestDelta = int.MaxValue;
 			foreach (int key in dictionary.Keys)
 			{
-				num = Math.Min(num, key);
+				smallestDelta = Math.Min(smallestDelta, key);
 			}
-			if (num != int.MaxValue)
+			if (smallestDelta != int.MaxValue)
 			{
-				return dictionary[num];
+				return dictionary[smallestDelta];
 			}
 			return -1;
 		}
@@ -275,14 +273,14 @@ namespace C1.Xaml.Excel
 					dictionary.Add(delta, i);
 				}
 			}
-			int num = int.MaxValue;
+			int smallestDelta = int.MaxValue;
 			foreach (int key in dictionary.Keys)
 			{
-				num = Math.Min(num, key);
+				smallestDelta = Math.Min(smallestDelta, key);
 			}
-			if (num != int.MaxValue)
+			if (smallestDelta != int.MaxValue)
 			{
-				return dictionary[num];
+				return dictionary[smallestDelta];
 			}
 			return -1;
 		}
