@@ -11,13 +11,13 @@ namespace GrapeCity.Documents.PostScript
 
     public override void Execute(PsContext ctx)
     {
-      var num = ctx.Stack.Peek();
+      var operand = ctx.Stack.Peek();
       // A real is rounded up and stays real, so 1.2 gives 2.0 and -1.2 gives -1.0.
-      if (num.Obj is PsReal pReal)
+      if (operand.Obj is PsReal pReal)
       {
         ctx.Stack.Set(new PsToken((float)Math.Ceiling(pReal.Value)));
       }
-      else if (num.ObjType != PsObjectType.Integer)
+      else if (operand.ObjType != PsObjectType.Integer)
       {
         Err.PostScriptError(PsError.TypeCheck);
       }

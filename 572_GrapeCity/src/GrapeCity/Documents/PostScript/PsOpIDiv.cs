@@ -14,12 +14,12 @@ namespace GrapeCity.Documents.PostScript
 
         public override void Execute(PsContext ctx)
         {
-            var num2 = ctx.Stack.Pop();
-            var num1 = ctx.Stack.Peek();
+            var divisor = ctx.Stack.Pop();
+            var dividend = ctx.Stack.Peek();
 
-            if (num1.Obj is PsInt n1)
+            if (dividend.Obj is PsInt n1)
             {
-                if (num2.Obj is PsInt n2)
+                if (divisor.Obj is PsInt n2)
                 {
                     // A zero divisor raises undefinedresult before the C# division runs.
                     if (n2.Value == 0)
