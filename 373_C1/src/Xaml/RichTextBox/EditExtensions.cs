@@ -1198,11 +1198,11 @@ namespace C1.Xaml.RichTextBox
 							pos = run.ContentEnd;
 							continue;
 						}
-						var text1 = run.Text.Substring(0, run.Text.Length);
+						var runText = run.Text.Substring(0, run.Text.Length);
 
 						// The search skips the last character of a non-final run, unless the run
 						// is a single character.
-						var aIndex = text1.Length - ((run == range.End.Element || text1.Length < 2) ? 1 : 2);
+						var aIndex = runText.Length - ((run == range.End.Element || runText.Length < 2) ? 1 : 2);
 						bool isSplitAtBreak = false;
 						// Scans splitter positions from right to left so each Split leaves the
 						// text before it in this run, and earlier indices stay valid. The loop
@@ -1210,7 +1210,7 @@ namespace C1.Xaml.RichTextBox
 						// run that is not the range end and has at least two characters, the
 						// search starts one character before the last, so a trailing splitter is
 						// not split off either.
-						while ((aIndex = text1.LastIndexOf(splitter, aIndex)) > 0)
+						while ((aIndex = runText.LastIndexOf(splitter, aIndex)) > 0)
 						{
 							run.Split(aIndex);
 							isSplitAtBreak = true;
@@ -1219,7 +1219,7 @@ namespace C1.Xaml.RichTextBox
 
 						// On the very first cell, a leading splitter at index 0 is cut off as a
 						// separate piece so that it does not become part of the first cell's text.
-						if (i == 0 && aIndex == 0 && text1.Length > 1)
+						if (i == 0 && aIndex == 0 && runText.Length > 1)
 						{
 							run.Split(aIndex + 1);
 						}
@@ -1251,7 +1251,7 @@ namespace C1.Xaml.RichTextBox
 						}
 						// Remembers whether this piece ended with a splitter, so the next run or
 						// element starts a new cell instead of joining this one.
-						isSplit = text1.EndsWith(splitter.ToString());
+						isSplit = runText.EndsWith(splitter.ToString());
 						//Skip the text run.
 						pos = run.ContentEnd;
 						continue;
