@@ -46,11 +46,11 @@ internal static class Base32Codec
     /// </summary>
     public static string Encode(byte[] data)
     {
-        int num = data.Length * 8;
-        int num2 = num % 5;
-        int num3 = num / 5 + ((num2 > 0) ? 1 : 0);
-        byte[] array = new byte[num3];
-        for (int i = 0; i < num; i++)
+        int bitCount = data.Length * 8;
+        int leftoverBits = bitCount % 5;
+        int charCount = bitCount / 5 + ((leftoverBits > 0) ? 1 : 0);
+        byte[] array = new byte[charCount];
+        for (int i = 0; i < bitCount; i++)
         {
             bool bit = Base32Codec.IsBitSet(data[i / 8], i % 8);
             array[i / 5] = Base32Codec.SetBit(array[i / 5], i % 5, bit);
@@ -72,9 +72,9 @@ internal static class Base32Codec
     /// </summary>
     public static byte[] Decode(string text)
     {
-        int num = text.Length * 5 / 8;
-        byte[] array = new byte[num];
-        for (int i = 0, num2 = num * 8; i < num2; i++)
+        int byteCount = text.Length * 5 / 8;
+        byte[] array = new byte[byteCount];
+        for (int i = 0, bitCount = byteCount * 8; i < bitCount; i++)
         {
             char key = text[i / 5];
             if (Base32Codec.SubstitutionMap.ContainsKey(key))

@@ -18,25 +18,25 @@ internal abstract class BorderRenderer
 	}
 
 	/// <summary>
-	/// Builds the outline inset by the thickest side. num is the corner arc diameter; 0 gives a
-	/// square rectangle. Example: a 100x40 rect with max thickness 2 and num 8 gives a 96x36 path
+	/// Builds the outline inset by the thickest side. diameter is the corner arc diameter; 0 gives a
+	/// square rectangle. Example: a 100x40 rect with max thickness 2 and diameter 8 gives a 96x36 path
 	/// with 8px corner arcs.
 	/// </summary>
-	private GraphicsPath GetBorderPath(Rectangle rectangle, BoxStyle borderPainter, int num)
+	private GraphicsPath GetBorderPath(Rectangle rectangle, BoxStyle borderPainter, int diameter)
 	{
 		GraphicsPath graphicsPath = new GraphicsPath();
-		int num2 = GetMaxThickness(borderPainter);
-		Rectangle rectangle2 = Rectangle.Inflate(rectangle, -num2, -num2);
-		if (num == 0)
+		int maxThickness = GetMaxThickness(borderPainter);
+		Rectangle rectangle2 = Rectangle.Inflate(rectangle, -maxThickness, -maxThickness);
+		if (diameter == 0)
 		{
 			graphicsPath.AddRectangle(rectangle2);
 		}
 		else
 		{
-			graphicsPath.AddArc(rectangle2.X, rectangle2.Y, num, num, 180f, 90f);
-			graphicsPath.AddArc(rectangle2.X + rectangle2.Width - num, rectangle2.Y, num, num, 270f, 90f);
-			graphicsPath.AddArc(rectangle2.X + rectangle2.Width - num, rectangle2.Y + rectangle2.Height - num, num, num, 0f, 90f);
-			graphicsPath.AddArc(rectangle2.X, rectangle2.Y + rectangle2.Height - num, num, num, 90f, 90f);
+			graphicsPath.AddArc(rectangle2.X, rectangle2.Y, diameter, diameter, 180f, 90f);
+			graphicsPath.AddArc(rectangle2.X + rectangle2.Width - diameter, rectangle2.Y, diameter, diameter, 270f, 90f);
+			graphicsPath.AddArc(rectangle2.X + rectangle2.Width - diameter, rectangle2.Y + rectangle2.Height - diameter, diameter, diameter, 0f, 90f);
+			graphicsPath.AddArc(rectangle2.X, rectangle2.Y + rectangle2.Height - diameter, diameter, diameter, 90f, 90f);
 			graphicsPath.CloseAllFigures();
 		}
 		return graphicsPath;
@@ -143,33 +143,33 @@ internal abstract class BorderRenderer
 			}
 			// Half the arc diameter, so the left and right clip strips stop short of the corners
 			// and the top and bottom strips cover the arcs.
-			int num = borderInflateSize / 2;
+			int halfDiameter = borderInflateSize / 2;
 			// The whole path is stroked once per side, but clipped to that side's strip, so each
 			// edge shows only its own colour and width.
 			if (thisBorderPainter.Thickness.Right > 0 && color3 != Color.Transparent)
 			{
-				Rectangle rect = new Rectangle(RectForDraw.Right - borderInflateSize - thisBorderPainter.Thickness.Right, RectForDraw.Top + num, borderInflateSize + thisBorderPainter.Thickness.Right, RectForDraw.Height - num * 2);
+				Rectangle rect = new Rectangle(RectForDraw.Right - borderInflateSize - thisBorderPainter.Thickness.Right, RectForDraw.Top + halfDiameter, borderInflateSize + thisBorderPainter.Thickness.Right, RectForDraw.Height - halfDiameter * 2);
 				Gr.SetClip(rect, CombineMode.Replace);
 				Pen borderPen3 = CreateBorderPen(color3, thisBorderPainter.Thickness.Right);
 				Gr.DrawPath(borderPen3, borderPath);
 			}
 			if (thisBorderPainter.Thickness.Left > 0 && color5 != Color.Transparent)
 			{
-				RectangleF rect2 = new RectangleF((float)RectForDraw.Left, (float)((float)RectForDraw.Top + (float)num), (float)((float)borderInflateSize + (float)thisBorderPainter.Thickness.Left), RectForDraw.Height - num * 2);
+				RectangleF rect2 = new RectangleF((float)RectForDraw.Left, (float)((float)RectForDraw.Top + (float)halfDiameter), (float)((float)borderInflateSize + (float)thisBorderPainter.Thickness.Left), RectForDraw.Height - halfDiameter * 2);
 				Gr.SetClip(rect2, CombineMode.Replace);
 				Pen borderPen4 = CreateBorderPen(color5, thisBorderPainter.Thickness.Left);
 				Gr.DrawPath(borderPen4, borderPath);
 			}
 			if (thisBorderPainter.Thickness.Top > 0 && color2 != Color.Transparent)
 			{
-				RectangleF rect3 = new RectangleF((float)RectForDraw.Left, RectForDraw.Top, RectForDraw.Width, (float)thisBorderPainter.Thickness.Top + (float)num);
+				RectangleF rect3 = new RectangleF((float)RectForDraw.Left, RectForDraw.Top, RectForDraw.Width, (float)thisBorderPainter.Thickness.Top + (float)halfDiameter);
 				Gr.SetClip(rect3, CombineMode.Replace);
 				Pen borderPen5 = CreateBorderPen(color2, thisBorderPainter.Thickness.Top);
 				Gr.DrawPath(borderPen5, borderPath);
 			}
 			if (thisBorderPainter.Thickness.Bottom > 0 && color4 != Color.Transparent)
 			{
-				RectangleF rect4 = new RectangleF(RectForDraw.Left, (float)((float)RectForDraw.Bottom - (float)thisBorderPainter.Thickness.Bottom) - (float)num, RectForDraw.Width, (float)thisBorderPainter.Thickness.Bottom + (float)num);
+				RectangleF rect4 = new RectangleF(RectForDraw.Left, (float)((float)RectForDraw.Bottom - (float)thisBorderPainter.Thickness.Bottom) - (float)halfDiameter, RectForDraw.Width, (float)thisBorderPainter.Thickness.Bottom + (float)halfDiameter);
 				Gr.SetClip(rect4, CombineMode.Replace);
 				Pen borderPen6 = CreateBorderPen(color4, thisBorderPainter.Thickness.Bottom);
 				Gr.DrawPath(borderPen6, borderPath);

@@ -558,9 +558,9 @@ internal class TypedCollection<T> : System.Collections.CollectionBase
             return -1;
         }
         // Example: Count 5, startIndex -2 and count 4 search indexes 0 to 1.
-        int num = (startIndex < 0) ? 0 : startIndex;
-        int num2 = ((startIndex + count - 1) >= Count) ? (Count - 1) : (startIndex + count - 1);
-        for (int i = num; i <= num2; i++)
+        int start = (startIndex < 0) ? 0 : startIndex;
+        int end = ((startIndex + count - 1) >= Count) ? (Count - 1) : (startIndex + count - 1);
+        for (int i = start; i <= end; i++)
         {
             if ((this[i] is T1) && match(((T1)this[i])))
             {
@@ -648,9 +648,9 @@ internal class TypedCollection<T> : System.Collections.CollectionBase
         }
         // Example: Count 5, startIndex 7 and count 4 cover indexes 7 down to 4. The search starts
         // at 4 and stops at 4.
-        int num = (startIndex >= Count) ? (Count - 1) : startIndex;
-        int num2 = ((startIndex - count + 1) < 0) ? 0 : (startIndex - count + 1);
-        for (int i = num; i >= num2; i--)
+        int start = (startIndex >= Count) ? (Count - 1) : startIndex;
+        int end = ((startIndex - count + 1) < 0) ? 0 : (startIndex - count + 1);
+        for (int i = start; i >= end; i--)
         {
             if ((this[i] is T1) && match(((T1)this[i])))
             {
