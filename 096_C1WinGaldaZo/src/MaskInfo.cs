@@ -1853,14 +1853,14 @@ namespace C1.Win.GaldaZo
 			}
 
 			// Allow culturespecific case-translation
-			String text2 = null;
+			String upperText = null;
 			bool ignore = !this.CaseSensitive;
 			if (ignore)
 			{
 				// Case-insensitive literal matching compares the upper-cased text against
 				// upperLiteralChar, which was built with the same culture TextInfo when the mask
 				// was parsed.
-				text2 = caseTable.ToUpper(text);
+				upperText = caseTable.ToUpper(text);
 			}
 
 			// Depth-first backtracking: each text char i2 gets a list of mask positions it may
@@ -1891,7 +1891,7 @@ namespace C1.Win.GaldaZo
 							}
 							else
 							{
-								isCand = (c == this.literalChar[j]) || (ignore && (text2[i2] == this.upperLiteralChar[j])) ? 1 : -1;
+								isCand = (c == this.literalChar[j]) || (ignore && (upperText[i2] == this.upperLiteralChar[j])) ? 1 : -1;
 							}
 							candidate[i2][j] = isCand;
 						}
