@@ -23,21 +23,21 @@ namespace C1.Win.GaldaZo
 		{
 			string text = base.Text;
 			Style renderStyle = this.RenderStyle;
-			bool flag = false;
+			bool shortened = false;
 			if (this._owner.AutoEllipsis && !this._owner.IsHostedInMenu)
 			{
 				StringBuilder sb = new StringBuilder(text);
-				int num = text.Length;
-				bool flag2 = false;
+				int length = text.Length;
+				bool fits = false;
 				// Stops at length 1, so very narrow space still shows at least the ellipsis
 				// character rather than an empty string.
-				while (num > 1 && !flag2)
+				while (length > 1 && !fits)
 				{
 					Rectangle rectangle = Rectangle.Empty;
 					rectangle.Size = base.Measure(renderStyle, g, text);
 					rectangle = renderStyle.Inflate(rectangle);
 					Element element = this;
-					flag2 = true;
+					fits = true;
 					// Grows the required rectangle outward through each ancestor, adding siblings
 					// that share its row or column and that ancestor's padding, so the text must
 					// fit the space left after its neighbours.
@@ -47,31 +47,31 @@ namespace C1.Win.GaldaZo
 						{
 							// Only the first shortening records the tooltip, so it always holds
 							// the full, unshortened text.
-							if (!flag)
+							if (!shortened)
 							{
 								this._owner.EllipsisToolTip = InputUtil.StringToToolTip(text);
-								flag = true;
+								shortened = true;
 							}
-							num--;
-							bool flag3 = true;
+							length--;
+							bool evenAmpersands = true;
 							// Counts the run of '&' just before the new last character. An odd
 							// count means the last kept '&' would escape the ellipsis, so one more
 							// character is dropped. For example "a&b" shortened to 2 would leave
 							// "&…", and is cut to "…" instead.
-							int num2 = num - 2;
-							while (num2 >= 0 && sb[num2] == '&')
+							int ampersandIndex = length - 2;
+							while (ampersandIndex >= 0 && sb[ampersandIndex] == '&')
 							{
-								num2--;
-								flag3 = !flag3;
+								ampersandIndex--;
+								evenAmpersands = !evenAmpersands;
 							}
-							if (!flag3)
+							if (!evenAmpersands)
 							{
-								num--;
+								length--;
 							}
-							sb.Length = num;
-							sb[num - 1] = '…';
+							sb.Length = length;
+							sb[length - 1] = '…';
 							text = sb.ToString();
-							flag2 = false;
+							fits = false;
 							break;
 						}
 						InputTextElement.GetParentRect(element, ref rectangle);
@@ -82,7 +82,7 @@ namespace C1.Win.GaldaZo
 			}
 			// Clears a stale tooltip left from an earlier render in which the text had to be
 			// shortened.
-			if (!flag)
+			if (!shortened)
 			{
 				this._owner.EllipsisToolTip = string.Empty;
 			}
