@@ -27,13 +27,13 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
             // tok must not be null, or this throws before the message is built.
             if (tok.Length > 0)
             {
-                string text2 = C1Localizer.GetString(" (near '{0}' at line {1}, column {2})");
-                message += string.Format(text2, tok, line, col);
+                string nearFormat = C1Localizer.GetString(" (near '{0}' at line {1}, column {2})");
+                message += string.Format(nearFormat, tok, line, col);
             }
             else
             {
-                string text1 = C1Localizer.GetString(" (at line {0}, column {1})");
-                message += string.Format(text1, line, col);
+                string positionFormat = C1Localizer.GetString(" (at line {0}, column {1})");
+                message += string.Format(positionFormat, line, col);
             }
             _message = message;
         }
