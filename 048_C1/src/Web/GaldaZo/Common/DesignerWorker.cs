@@ -78,7 +78,7 @@ namespace C1.Web.GaldaZo.Common
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static string GetActiveDocumentPath(IServiceProvider provider)
 		{
-			BindingFlags flag = BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty;
+			BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty;
 			Type type = Type.GetTypeFromCLSID(DesignTimeEnvironmentCLSID, false);
 			if (type != null)
 			{
@@ -86,13 +86,13 @@ namespace C1.Web.GaldaZo.Common
 
 				if (service != null)
 				{
-					object obj1 = type.InvokeMember("ActiveDocument", flag, null, service, new object[] { });
+					object activeDocument = type.InvokeMember("ActiveDocument", flags, null, service, new object[] { });
 
-					if (obj1 != null)
+					if (activeDocument != null)
 					{
-						object obj2 = obj1.GetType().InvokeMember("Path", flag, null, obj1, new object[] { });
+						object path = activeDocument.GetType().InvokeMember("Path", flags, null, activeDocument, new object[] { });
 
-						return obj2 as string;
+						return path as string;
 					}
 				}
 			}
