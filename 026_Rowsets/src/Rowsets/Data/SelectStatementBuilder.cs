@@ -182,19 +182,19 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 
 	private string GetTableReference(AliasedViewNode view)
 	{
-		string text = view.TableName;
-		if (text.Length == 0)
+		string tableName = view.TableName;
+		if (tableName.Length == 0)
 		{
 			throw new DbAccessException(ResourceStrings.DbTableEmptyMessage + view.Table.Name);
 		}
-		QuoteIdentifier(ref text);
-		string text2 = text;
+		QuoteIdentifier(ref tableName);
+		string reference = tableName;
 		if (context.Connection.SqlInfo.AddAsToTableAlias)
 		{
-			text2 += " AS ";
+			reference += " AS ";
 		}
-		text2 = text2 + " " + view.Alias;
-		return text2;
+		reference = reference + " " + view.Alias;
+		return reference;
 	}
 
 	private void BuildOrderByClause()
