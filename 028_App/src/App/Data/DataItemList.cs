@@ -665,15 +665,15 @@ namespace C1.Data
             }
             // The cache is rebuilt when it is missing, when the fields differ in length or by
             // reference, or when the rowset timestamp has moved.
-            bool flag = ((this.sortedItems == null) || (this.sortedFields == null)) || ((this.sortedFields.Length != fields.Length) || (this.rowset.GetTimestamp() != this.sortedTimestamp));
-            for (int i = 0; !flag && (i < fields.Length); i++)
+            bool stale = ((this.sortedItems == null) || (this.sortedFields == null)) || ((this.sortedFields.Length != fields.Length) || (this.rowset.GetTimestamp() != this.sortedTimestamp));
+            for (int i = 0; !stale && (i < fields.Length); i++)
             {
                 if (!object.ReferenceEquals(this.sortedFields[i], fields[i]))
                 {
-                    flag = true;
+                    stale = true;
                 }
             }
-            if (flag)
+            if (stale)
             {
                 this.sortedItems = new ArrayList(this.items);
                 this.sortedItems.Sort(comparer);
@@ -684,12 +684,12 @@ namespace C1.Data
             }
             this.sortedTimestamp = this.rowset.GetTimestamp();
             int index = this.sortedItems.BinarySearch(values, comparer);
-            int num3 = (index >= 0) ? index : ~index;
-            if (num3 >= this.sortedItems.Count)
+            int position = (index >= 0) ? index : ~index;
+            if (position >= this.sortedItems.Count)
             {
                 return ~this.items.Count;
             }
-            DataItem item = (DataItem)this.sortedItems[num3];
+            DataItem item = (DataItem)this.sortedItems[position];
             // Sorted order differs from row order, so the hit is mapped back to its row through
             // RowNo.
             int rowNo = item.RowNo;
