@@ -133,26 +133,26 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
       // Null rows and rows of other tables are skipped.
       if (row != null && row.Table == this.GetTable())
       {
-        object obj1 = this.rowNodes[(object) row];
-        if (obj1 == null)
+        object entry = this.rowNodes[(object) row];
+        if (entry == null)
         {
           this.rowNodes.Add((object) row, (object) node);
         }
         else
         {
-          ViewRowSet node1 = obj1 as ViewRowSet;
-          if (node1 != null)
+          ViewRowSet existingNode = entry as ViewRowSet;
+          if (existingNode != null)
           {
             // A second node turns the single entry into a NodeMap. If the same node is added
             // again, the map ends up with one entry, because Register overwrites.
             NodeMap dictionary = new NodeMap();
-            dictionary.Register(node1);
+            dictionary.Register(existingNode);
             dictionary.Register(node);
             this.rowNodes[(object) row] = (object) dictionary;
           }
           else
           {
-            NodeMap dictionary = (NodeMap) obj1;
+            NodeMap dictionary = (NodeMap) entry;
             dictionary.Register(node);
           }
         }
@@ -222,8 +222,8 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
     Collection<DataRow> collection = new Collection<DataRow>();
     // Checks each table position of the node, one per table in the controller, and keeps only the
     // rows that belong to this table.
-    int num = this.DataConnection.GetTableCount();
-    for (int index = 0; index < num; ++index)
+    int tableCount = this.DataConnection.GetTableCount();
+    for (int index = 0; index < tableCount; ++index)
     {
       DataRow dataRow = node.GetRowAt(index);
       if (dataRow != null && dataRow.Table == this.GetTable())
