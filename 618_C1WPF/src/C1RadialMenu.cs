@@ -2192,9 +2192,9 @@ namespace C1.WPF
 
 		static T GetTemplateChildResource<T>(FrameworkElement root, string resourceName, bool required, ref string errors) where T : class
 		{
-			object obj2 = root.Resources[resourceName];
-			ApplyTemplateHelper.VerifyTemplateChild(typeof(T), "resource", resourceName, obj2, required, ref errors);
-			return (obj2 as T);
+			object resource = root.Resources[resourceName];
+			ApplyTemplateHelper.VerifyTemplateChild(typeof(T), "resource", resourceName, resource, required, ref errors);
+			return (resource as T);
 		}
 
 		static Storyboard GetTemplateChildResource(FrameworkElement root, string resourceName, bool required, ref string errors)
