@@ -63,13 +63,13 @@ namespace C1.Web.Mvc
 				//handle two number type compare first
 				if (IsNumberType(value1) && IsNumberType(value2))
 				{
-					double num1, num2;
+					double number1, number2;
 
 					// Going through double lets mixed numeric types compare by value, for example
 					// int 5 and decimal 5.0 give 0.
-					if (double.TryParse(value1.ToString(), out num1) && double.TryParse(value2.ToString(), out num2))
+					if (double.TryParse(value1.ToString(), out number1) && double.TryParse(value2.ToString(), out number2))
 					{
-						return num1.CompareTo(num2);
+						return number1.CompareTo(number2);
 					}
 				}
 
@@ -89,21 +89,21 @@ namespace C1.Web.Mvc
 				var str1 = value1 as string;
 				var format1 = value2 as IFormattable;
 
-				int flag = 1;
+				int sign = 1;
 				if (str1 == null)
 				{
 					str1 = value2 as string;
 					format1 = value1 as IFormattable;
-					// The flag flips the sign so the result keeps the order of the original
+					// A sign of -1 flips the result so that it keeps the order of the original
 					// arguments when the string was value2.
-					flag = -1;
+					sign = -1;
 				}
 
 				if (str1 != null && format1 != null)
 				{
 					// The non-string side is formatted with the column format and current culture,
 					// so a filter value of "1,234.50" can match 1234.5 under "n2".
-					return String.Compare(str1, format1.ToString(format, CultureInfo.CurrentCulture), StringComparison.OrdinalIgnoreCase) * flag;
+					return String.Compare(str1, format1.ToString(format, CultureInfo.CurrentCulture), StringComparison.OrdinalIgnoreCase) * sign;
 				}
 			}
 			else if (type1 == typeof(String))//the string compare is ignore case
