@@ -83,9 +83,9 @@ namespace App.Drag
 		{
 			if (!this.hidden)
 			{
-				int num1 = this.GetLeft();
-				int num2 = this.GetTop();
-				args.Graphics.DrawImage(this.Image, new Rectangle( num1, num2, this.Image.Width, this.Image.Height ), 0, 0, this.Image.Width, this.Image.Height, GraphicsUnit.Pixel, this.imgattr );
+				int left = this.GetLeft();
+				int top = this.GetTop();
+				args.Graphics.DrawImage(this.Image, new Rectangle( left, top, this.Image.Width, this.Image.Height ), 0, 0, this.Image.Width, this.Image.Height, GraphicsUnit.Pixel, this.imgattr );
 			}
 		}
 
