@@ -55,19 +55,19 @@ namespace C1.UWP.Chart
                 throw new OverflowException("Arg_OleAutDateInvalid");
             }
             // Milliseconds since the OLE base, at 10000 ticks per millisecond.
-            long num = (value - 599264352000000000L) / 10000L;
+            long milliseconds = (value - 599264352000000000L) / 10000L;
             // For negative OLE dates the sign applies to the day only, and the fraction is the
             // time forward within that day. So 1.25 days before the base becomes -2.75, which is
             // day -2 at 0.75.
-            if (num < 0L)
+            if (milliseconds < 0L)
             {
-                long num2 = num % 86400000L;
-                if (num2 != 0L)
+                long msIntoDay = milliseconds % 86400000L;
+                if (msIntoDay != 0L)
                 {
-                    num -= (86400000L + num2) * 2L;
+                    milliseconds -= (86400000L + msIntoDay) * 2L;
                 }
             }
-            return (double)num / 86400000.0;
+            return (double)milliseconds / 86400000.0;
         }
 
         internal static long DoubleDateToTicks(double value)
@@ -79,21 +79,21 @@ namespace C1.UWP.Chart
                 throw new ArgumentException("Arg_OleAutDateInvalid");
             }
             // Rounds half away from zero to whole milliseconds.
-            long num = (long)(value * 86400000.0 + ((value >= 0.0) ? 0.5 : -0.5));
+            long milliseconds = (long)(value * 86400000.0 + ((value >= 0.0) ? 0.5 : -0.5));
             // Reverses the negative mapping. For example, -2.75 gives -237600000 ms, and
             // subtracting twice -64800000 yields -108000000, which is 1.25 days before the base.
-            if (num < 0L)
+            if (milliseconds < 0L)
             {
-                num -= num % 86400000L * 2L;
+                milliseconds -= milliseconds % 86400000L * 2L;
             }
             // Moves from the OLE base to milliseconds since DateTime's zero. A result outside
             // DateTime's range throws.
-            num += 59926435200000L;
-            if (num < 0L || num >= 315537897600000L)
+            milliseconds += 59926435200000L;
+            if (milliseconds < 0L || milliseconds >= 315537897600000L)
             {
                 throw new ArgumentException("Arg_OleAutDateScale");
             }
-            return num * 10000L;
+            return milliseconds * 10000L;
         }
 
         #endregion
