@@ -926,12 +926,12 @@ namespace C1.Win.LandeRoChecker
 				p1.MoveUnit(_MOVEUNIT_ACTION.MOVEUNIT_NEXTWORDEND);
 			}
 			MarkupService.MoveRangeToPointers(p2, p1, range);
-			string text2 = range.text;
+			string surroundingText = range.text;
 
 			// the word is skipped when it is part of a url or an e-mail address
-			if (!string.IsNullOrEmpty(text2))
+			if (!string.IsNullOrEmpty(surroundingText))
 			{
-				MatchCollection matches = urlRe.Matches(text2);
+				MatchCollection matches = urlRe.Matches(surroundingText);
 				foreach (Match m in matches)
 				{
 					if (m.Value.Contains(text))
