@@ -284,9 +284,9 @@ namespace C1.Win.GaldaZoPanel.Design
 			Rectangle bounds = this.panel.GetBounds(component.XInputElement);
 			Point point = this.behaviorService.ControlToAdornerWindow(this.panel);
 			bounds.Offset(point.X, point.Y);
-			int num = 3 + this.panel.Zoom(2);
-			// Inflate grows every side by num, so the width and height each increase by 2 * num.
-			bounds.Inflate(num, num);
+			int margin = 3 + this.panel.Zoom(2);
+			// Inflate grows every side by margin, so the width and height each increase by 2 * margin.
+			bounds.Inflate(margin, margin);
 			this.behaviorService.Invalidate(bounds);
 		}
 
@@ -352,30 +352,30 @@ namespace C1.Win.GaldaZoPanel.Design
 			{
 				return false;
 			}
-			Type type = assembly.GetType("EnvDTE.ProjectItem", false, false);
-			Type type2 = assembly.GetType("EnvDTE.Project", false, false);
-			Type type3 = assembly.GetType("EnvDTE._DTE", false, false);
-			Type type4 = assembly.GetType("EnvDTE.Debugger", false, false);
-			Type type5 = assembly.GetType("EnvDTE.dbgDebugMode", false, false);
-			if (type == null || type2 == null || type3 == null || type4 == null || type5 == null)
+			Type projectItemType = assembly.GetType("EnvDTE.ProjectItem", false, false);
+			Type projectType = assembly.GetType("EnvDTE.Project", false, false);
+			Type dteType = assembly.GetType("EnvDTE._DTE", false, false);
+			Type debuggerType = assembly.GetType("EnvDTE.Debugger", false, false);
+			Type debugModeType = assembly.GetType("EnvDTE.dbgDebugMode", false, false);
+			if (projectItemType == null || projectType == null || dteType == null || debuggerType == null || debugModeType == null)
 			{
 				return false;
 			}
 			// The host is asked for the EnvDTE.ProjectItem service; from it the chain runs
 			// project, then DTE, then debugger, then current mode.
-			object service = host.GetService(type);
+			object service = host.GetService(projectItemType);
 			if (service == null)
 			{
 				return false;
 			}
-			object obj = type.GetMethod("get_ContainingProject").Invoke(service, null);
-			object obj2 = type2.GetMethod("get_DTE").Invoke(obj, null);
-			object obj3 = type3.GetMethod("get_Debugger").Invoke(obj2, null);
-			object value = type4.GetMethod("get_CurrentMode").Invoke(obj3, null);
+			object project = projectItemType.GetMethod("get_ContainingProject").Invoke(service, null);
+			object dte = projectType.GetMethod("get_DTE").Invoke(project, null);
+			object debugger = dteType.GetMethod("get_Debugger").Invoke(dte, null);
+			object value = debuggerType.GetMethod("get_CurrentMode").Invoke(debugger, null);
 			// Any mode whose name is not "dbgDesignMode" counts as debugging, so break mode and
 			// run mode both return true. Enum.GetName returns null for a value the enum does not
 			// define, and that also returns true.
-			return !(Enum.GetName(type5, value) == "dbgDesignMode");
+			return !(Enum.GetName(debugModeType, value) == "dbgDesignMode");
 		}
 
 		internal class ComponentZone
