@@ -73,12 +73,12 @@ namespace C1.Data
             {
                 return null;
             }
-            object obj2 = method.Invoke(owner, null);
-            if (obj2 == null)
+            object dataSource = method.Invoke(owner, null);
+            if (dataSource == null)
             {
                 return null;
             }
-            ReflectedDataSource source = new ReflectedDataSource(obj2);
+            ReflectedDataSource source = new ReflectedDataSource(dataSource);
             if (((source.boundControlScrolledMethod == null) || (source.getSegmentSizeMethod == null)) || ((source.setBoundControlMethod == null) || (source.setVisibleRowCountMethod == null)))
             {
                 return null;
