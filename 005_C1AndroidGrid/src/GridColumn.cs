@@ -845,12 +845,12 @@ namespace C1.Android.Grid
                         // leaves the item unchanged.
                         if (exp.CanAssign())
                         {
-                            var param2 = Expression.Parameter(typeof(object), "value");
-                            var valueLevel = Expression.Convert(param2, exp.Type);
+                            var valueParam = Expression.Parameter(typeof(object), "value");
+                            var valueLevel = Expression.Convert(valueParam, exp.Type);
 
                             var lambda2 = Expression.Lambda<Action<object, object>>(
                                 Expression.Assign(exp, valueLevel),
-                                param, param2);
+                                param, valueParam);
 
                             _valueSetter = lambda2.Compile();
                         }
