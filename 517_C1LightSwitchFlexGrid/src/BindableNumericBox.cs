@@ -21,7 +21,7 @@ namespace C1.LightSwitch.FlexGrid
         public  BindableNumericBox()
 	    {
             // Bind the numeric box value to the actual PropertyEntry
-            Loaded += (param0, param1) =>
+            Loaded += (sender, e) =>
             {
                 IPropertyEntry entry = DataContext as IPropertyEntry;
                 if (entry != null && Tag != null)

@@ -22,7 +22,7 @@ namespace C1.LightSwitch.FlexGrid
         public  BindableTextBox()
 	    {
 			// Bind the TextBox value to the actual PropertyEntry
-            Loaded += (param0, param1) =>
+            Loaded += (sender, e) =>
             {
                 IPropertyEntry entry = DataContext as IPropertyEntry;
                 if (entry != null && Tag != null)

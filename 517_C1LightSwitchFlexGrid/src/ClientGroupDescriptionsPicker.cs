@@ -33,7 +33,7 @@ namespace C1.LightSwitch.FlexGrid
 
             // Tag is read on Loaded rather than in the constructor because the binding that sets
             // it has not run yet at construction time.
-            this.Loaded += (param0, param1) =>
+            this.Loaded += (sender, e) =>
                 {
                     var entry = (IPropertyEntry)Tag;
 
@@ -159,7 +159,7 @@ namespace C1.LightSwitch.FlexGrid
 
         public ClientGroupDescriptionsCheckBox()
         {
-            this.Checked += (param0, param1) =>
+            this.Checked += (sender, e) =>
                 {
                     var picker = (ClientGroupDescriptionsListBox)this.Tag;
                     var name = ((INamedItem)this.DataContext).Name;
@@ -204,7 +204,7 @@ namespace C1.LightSwitch.FlexGrid
                     picker.Refresh();
                 };
 
-            this.Unchecked += (param0, param1) =>
+            this.Unchecked += (sender, e) =>
                 {
                     var picker = (ClientGroupDescriptionsListBox)this.Tag;
                     var name = ((INamedItem)this.DataContext).Name;
