@@ -365,7 +365,7 @@ namespace C1.Xaml.Schedule
         /// </summary>
         internal virtual void CollectAppointments(AppointmentsCoverPane pane, AppointmentFilterEnum filter, ref List<Appointment> contextApps)
         {
-            for (int num2 = this._appointmentsInternal.Count, i = 0; i < num2; i++)
+            for (int count = this._appointmentsInternal.Count, i = 0; i < count; i++)
             {
                 var app = this._appointmentsInternal[i].Appointment;
 
