@@ -311,7 +311,7 @@ namespace C1.WPF.Ribbon
                 // separators, and a vertical strip gets horizontal ones.
                 tool.SetBinding(C1ToolSeparator.OrientationProperty, BindingEx.From<C1ToolStrip>(new Binding
                 {
-                    Converter = DelegateConverter.Create((value, type, param1, culture) =>
+                    Converter = DelegateConverter.Create((value, type, parameter, culture) =>
                         (Orientation)value == Orientation.Vertical ? Orientation.Horizontal : Orientation.Vertical)
                 }, this, x => x.Orientation, null));
                 tool.SetBinding(BackgroundProperty, this, nameof(Background), BindingMode.Default, null, true);
