@@ -28,7 +28,7 @@ namespace C1.WPF.MediaPlayer
             // LayoutUpdated fires after every layout pass, so the template root's DataContext is
             // re-pushed each time; this also catches a root created after a template change, since
             // no other point sets it.
-            LayoutUpdated += (param0, param1) =>
+            LayoutUpdated += (sender, e) =>
                 {
                     if (VisualTreeHelper.GetChildrenCount(content) > 0)
                     {
