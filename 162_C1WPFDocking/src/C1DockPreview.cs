@@ -102,7 +102,7 @@ namespace C1.WPF.Docking
 
 			// The state is set again on load without transitions, so the first look appears at
 			// once instead of animating in.
-			Loaded += (param0, param1) => ChangeVisualStatePreview(false);
+			Loaded += (sender, e) => ChangeVisualStatePreview(false);
 		}
 
 		#endregion
