@@ -128,7 +128,7 @@ internal class BigNumber
     // adds 2 bignums
     public static BigNumber operator +(BigNumber num1, BigNumber num2)
     {
-        BigNumber bigint;
+        BigNumber sum;
         // check different signs and call appropriate function
         if((!num1.isNegative) && num2.isNegative)
         {
@@ -136,10 +136,10 @@ internal class BigNumber
             if(Compare(num1, num2, false) >= 0)
                 return Subtr(num1, num2);
             // if num2 has larger absolute value, switch it around
-            bigint = Subtr(num2, num1);
+            sum = Subtr(num2, num1);
             // The magnitude of num2 is larger, so the sum takes its sign, which is negative.
-            bigint.isNegative = true;
-            return bigint;
+            sum.isNegative = true;
+            return sum;
         }
         else if(num1.isNegative && (!num2.isNegative))
         {
@@ -148,14 +148,14 @@ internal class BigNumber
                 return Subtr(num2, num1);
             // The magnitude of num1 is larger, so the result is negative; for example -7 + 3 gives
             // -(7 - 3).
-            bigint = Subtr(num1, num2);
-            bigint.isNegative = true;
-            return bigint;
+            sum = Subtr(num1, num2);
+            sum.isNegative = true;
+            return sum;
         }
         // negative + negative or positive + positive depending on sign of num1
-        bigint = AddMagnitudes(num1, num2);
-        bigint.isNegative = num1.isNegative;
-        return bigint;
+        sum = AddMagnitudes(num1, num2);
+        sum.isNegative = num1.isNegative;
+        return sum;
     }
     // increment an integer
     public static BigNumber operator ++(BigNumber num1)
@@ -244,17 +244,17 @@ internal class BigNumber
         for(i2 = 0; i2 < num2.limbs.Count; i2++)
             for(i1 = 0; i1 < num1.limbs.Count; i1++)
             {
-                int temp = num2.limbs[i2] * num1.limbs[i1];
+                int product = num2.limbs[i2] * num1.limbs[i1];
                 // A product below Base adds to one limb; a larger one sends its high part to the
                 // next limb. Limb sums can exceed Base here and are settled by the carry pass
                 // below.
-                if(temp < Base)
-                    ret.limbs[i2 + i1] = ret.limbs[i2 + i1] + temp;
+                if(product < Base)
+                    ret.limbs[i2 + i1] = ret.limbs[i2 + i1] + product;
                 else
                 {
                     ret.limbs[i2 + i1 + 1] = ret.limbs[i2 + i1 + 1]
-                        + (int)(temp / Base);
-                    ret.limbs[i2 + i1] = ret.limbs[i2 + i1] + temp % Base;
+                        + product / Base;
+                    ret.limbs[i2 + i1] = ret.limbs[i2 + i1] + product % Base;
                 }
             }
 
@@ -266,8 +266,8 @@ internal class BigNumber
                 // we don't have to check i2 + 1 inside
                 // because there will always be room in list
                 ret.limbs[i2 + 1] = ret.limbs[i2 + 1]
-                    + (int)(ret.limbs[i2] / Base);
-                ret.limbs[i2] = (int)(ret.limbs[i2] % Base);
+                    + ret.limbs[i2] / Base;
+                ret.limbs[i2] = ret.limbs[i2] % Base;
             }
         }
 
@@ -434,10 +434,10 @@ internal class BigNumber
         long ret = 0L;
         for(int i = val.limbs.Count - 1; i >= 0; i--)
         {
-            long ret2;
-            ret2 = ret;
+            long before;
+            before = ret;
             ret *= BigNumber.Base;
-            if (ret2 != ret / BigNumber.Base)
+            if (before != ret / BigNumber.Base)
             {
                 throw new NumericException(NumericError.Overflow);
             }
@@ -488,10 +488,10 @@ internal class BigNumber
         // Digits are grouped four at a time from the right; "123456" gives [3456, 12]. A '-' is
         // taken only as the first character, and leading zeros are skipped.
         limbs.Clear();
-        int values = val.Length;
-        int byte_pos = 1000;
+        int length = val.Length;
+        int maxPlace = 1000;
 
-        if(values > 0)
+        if(length > 0)
         {
             int ofs = 0;        // offset
 
@@ -502,11 +502,11 @@ internal class BigNumber
             }
 
             // strip off 0's
-            while((ofs < values) && (val[ofs] == '0'))
+            while((ofs < length) && (val[ofs] == '0'))
                 ofs++;
 
             int i = (val.Length - 1);
-            int num = 0;            // number to add to limbs
+            int limb = 0;            // number to add to limbs
             int mul = 1;
             for(; i >= ofs; i--)
             {
@@ -517,14 +517,14 @@ internal class BigNumber
                 if((c >= '0') && (c <= '9'))
                 {
                     // check for needing to use next array position
-                    if(mul > byte_pos)
+                    if(mul > maxPlace)
                     {
-                        limbs.Add(num);
+                        limbs.Add(limb);
                         mul = 1;
-                        num = 0;
+                        limb = 0;
                     }
                     // add onto the new array position
-                    num += (c - '0') * mul;
+                    limb += (c - '0') * mul;
                     mul *= 10;
 
                 }
@@ -533,11 +533,11 @@ internal class BigNumber
                     // not an integer so we return
                     limbs.Clear();
                     mul = 1;
-                    num = 0;
+                    limb = 0;
                 }
             }
             // The last partial group is always added, so "0" and "-0" end as one limb [0].
-            limbs.Add(num);
+            limbs.Add(limb);
         }
         else
             limbs.Clear();
@@ -607,10 +607,10 @@ internal class BigNumber
         int carry = 0;      // remainder
         int num1size = num1.limbs.Count;
         int num2size = num2.limbs.Count;
-        BigNumber bigint;          // result
+        BigNumber sum;          // result
 
         // set result
-        bigint = new BigNumber();
+        sum = new BigNumber();
 
         for(counter = 0; (counter < num1size) || (counter < num2size) || (carry != 0); counter++)
         {
@@ -628,18 +628,18 @@ internal class BigNumber
                 carry = result / Base;
                 result = result % Base;
             }
-            bigint.limbs.Add(result);
+            sum.limbs.Add(result);
         }
 
-        return bigint;              // done
+        return sum;              // done
     }
 
     // subtracts 2 unsigned integers and returns an unsigned integer
     // num1 must be larger than num2, we ignore signs
     private static BigNumber Subtr(BigNumber num1, BigNumber num2)
     {
-        BigNumber bigint;
-        bigint = (BigNumber)num1.Clone();
+        BigNumber difference;
+        difference = (BigNumber)num1.Clone();
         int i1 = num1.limbs.Count;
         int i2 = num2.limbs.Count, i;
 
@@ -647,34 +647,34 @@ internal class BigNumber
         // the loop reaches it.
         for(i = 0; (i < i1) || (i < i2); i++)
         {
-            if(bigint.limbs[i] < 0)
+            if(difference.limbs[i] < 0)
             {
-                bigint.limbs[i] = 9999;
-                bigint.limbs[i + 1] = bigint.limbs[i + 1] - 1;
+                difference.limbs[i] = 9999;
+                difference.limbs[i + 1] = difference.limbs[i + 1] - 1;
             }
             if(i < i2)
             {
-                if(bigint.limbs[i] < num2.limbs[i])
+                if(difference.limbs[i] < num2.limbs[i])
                 {
-                    bigint.limbs[i + 1] = bigint.limbs[i + 1] - 1;
-                    bigint.limbs[i] = bigint.limbs[i] + Base;
+                    difference.limbs[i + 1] = difference.limbs[i + 1] - 1;
+                    difference.limbs[i] = difference.limbs[i] + Base;
                 }
                 // subtract
-                bigint.limbs[i] = bigint.limbs[i] - num2.limbs[i];
+                difference.limbs[i] = difference.limbs[i] - num2.limbs[i];
             }
         }
 
         // remove high order 0's, count size
-        for(i = i1 - 1; (i > 0) && (bigint.limbs[i] == 0); i--)
+        for(i = i1 - 1; (i > 0) && (difference.limbs[i] == 0); i--)
         {
             i1--;
         }
-        if(bigint.limbs.Count != i1)
+        if(difference.limbs.Count != i1)
         {
             // remove unused spaces
-            bigint.limbs.RemoveRange(i1, bigint.limbs.Count - i1);
+            difference.limbs.RemoveRange(i1, difference.limbs.Count - i1);
         }
-        return bigint;
+        return difference;
     }
 
     /// <summary>
@@ -683,9 +683,9 @@ internal class BigNumber
     /// </summary>
     private static BigNumber Divide(BigNumber num1, BigNumber num2, bool do_divide)
     {
-        BigNumber bigint_rem = new BigNumber(0L);
-        BigNumber bigint_num1 = (BigNumber)num1.Clone();
-        BigNumber val;
+        BigNumber quotient = new BigNumber(0L);
+        BigNumber remainder = (BigNumber)num1.Clone();
+        BigNumber estimate;
         int num2size = num2.limbs.Count, i;
         int count = 0;
         i = num2size - 1;
@@ -702,55 +702,55 @@ internal class BigNumber
         int min = i + 1;
 
         // loop until num2 becomes bigger than num1
-        while(BigNumber.Compare(num2, bigint_num1, false) <= 0)
+        while(BigNumber.Compare(num2, remainder, false) <= 0)
         {
 
-            int num1size = bigint_num1.limbs.Count;
+            int num1size = remainder.limbs.Count;
 
             count = 0;
             i = num1size - 1;
             long dividend = 0;
             while((i >= 0) && (dividend < num2val))
             {
-                dividend = dividend * BigNumber.Base + bigint_num1.limbs[i--];
+                dividend = dividend * BigNumber.Base + remainder.limbs[i--];
                 count++;
             }
             int partial = i + 1;
 
             dividend /= num2val;
 
-            // set val equal to the partial dividend
+            // set estimate equal to the partial dividend
             if(partial > min)
             {
                 // The estimate is shifted up by four decimal zeros for each limb position above
                 // min.
-                val = new BigNumber(dividend + "" +
+                estimate = new BigNumber(dividend + "" +
                                      new string('0', (partial - min) * 4));
             }
             else
-                val = new BigNumber(dividend);
+                estimate = new BigNumber(dividend);
 
-            BigNumber temp;
+            BigNumber product;
             // While the estimate times the divisor is larger than the remainder, the estimate is
             // lowered by one.
-            while(BigNumber.Compare(bigint_num1, temp = val * num2, false) < 0)
+            while(BigNumber.Compare(remainder, product = estimate * num2, false) < 0)
             {
                 // decrement counter
-                val = val - 1;
+                estimate = estimate - 1;
             }
 
             // subtract result of division from number
-            bigint_num1 = BigNumber.Subtr(bigint_num1, temp);
+            remainder = BigNumber.Subtr(remainder, product);
 
             // add result of division
-            bigint_rem = BigNumber.AddMagnitudes(bigint_rem, val);
+            quotient = BigNumber.AddMagnitudes(quotient, estimate);
         }
-        BigNumber bigint = do_divide ? bigint_rem : bigint_num1;
+        BigNumber result = do_divide ? quotient : remainder;
         // The quotient takes the XOR of the input signs and the remainder takes the dividend's
         // sign; a zero result is never negative.
-        bigint.isNegative = (do_divide ? (num1.isNegative != num2.isNegative) : num1.isNegative)
-            && BigNumber.Compare(bigint, new BigNumber(0L), false) != 0;
-        return bigint; // done
+        result.isNegative = (do_divide ? (num1.isNegative != num2.isNegative) : num1.isNegative)
+            && BigNumber.Compare(result, new BigNumber(0L), false) != 0;
+        return result; // done
     }
 } // class BigNumber
 #endregion BigNumber
