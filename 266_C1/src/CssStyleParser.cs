@@ -512,9 +512,9 @@ internal class CssStyleParser : object
 
 	public static Style CreateStyleFrom(Style style, Element element, Hashtable attributes)
 	{
-		Style style2 = ((style != null) ? style.Clone() : CssStyleParser.CreateDefaultStyle());
-		CssStyleParser.ApplyStyleProperties(style2, element, attributes);
-		return style2;
+		Style newStyle = ((style != null) ? style.Clone() : CssStyleParser.CreateDefaultStyle());
+		CssStyleParser.ApplyStyleProperties(newStyle, element, attributes);
+		return newStyle;
 	}
 
 	public static void ApplyStyleProperties(Style style, Element element, Hashtable attributes)
@@ -523,7 +523,7 @@ internal class CssStyleParser : object
 		{
 			return;
 		}
-		bool flag = false;
+		bool fontChanged = false;
 		Font font = style.Font;
 		if (font == null)
 		{
@@ -535,8 +535,8 @@ internal class CssStyleParser : object
 		// changed.
 		foreach (CssStyleParser.StyleKey key in attributes.Keys)
 		{
-			object obj = attributes[key];
-			if (obj != null)
+			object value = attributes[key];
+			if (value != null)
 			{
 				switch (key)
 				{
@@ -546,19 +546,19 @@ internal class CssStyleParser : object
 				case CssStyleParser.StyleKey.LetterSpacing:
 					continue;
 				case CssStyleParser.StyleKey.FontFamily:
-					flag = true;
+					fontChanged = true;
 					// Every font key builds a new Font from the previous one, so the order of keys
 					// in the table decides nothing about the result except which font object is
 					// kept.
-					font = new Font(obj as string, font.Size, font.Style);
+					font = new Font(value as string, font.Size, font.Style);
 					continue;
 				case CssStyleParser.StyleKey.FontSize:
 				{
-					flag = true;
+					fontChanged = true;
 					// Relative sizes are resolved against the global default font size, not the
 					// inherited size.
 					// An unparseable size (-1) or zero is skipped and the running font is kept.
-					float pointSize = CssStyleParser.ParseFontSizePoints(obj.ToString(), size);
+					float pointSize = CssStyleParser.ParseFontSizePoints(value.ToString(), size);
 					if (pointSize > 0f)
 					{
 						font = new Font(font.Name, pointSize, font.Style);
@@ -566,90 +566,90 @@ internal class CssStyleParser : object
 					continue;
 				}
 				case CssStyleParser.StyleKey.Bold:
-					flag = true;
-					font = CssStyleParser.SetFontStyle(font, FontStyle.Bold, (bool)obj);
+					fontChanged = true;
+					font = CssStyleParser.SetFontStyle(font, FontStyle.Bold, (bool)value);
 					continue;
 				case CssStyleParser.StyleKey.Italic:
-					flag = true;
-					font = CssStyleParser.SetFontStyle(font, FontStyle.Italic, (bool)obj);
+					fontChanged = true;
+					font = CssStyleParser.SetFontStyle(font, FontStyle.Italic, (bool)value);
 					continue;
 				case CssStyleParser.StyleKey.Underline:
-					flag = true;
-					font = CssStyleParser.SetFontStyle(font, FontStyle.Underline, (bool)obj);
+					fontChanged = true;
+					font = CssStyleParser.SetFontStyle(font, FontStyle.Underline, (bool)value);
 					continue;
 				case CssStyleParser.StyleKey.Strikethrough:
-					flag = true;
-					font = CssStyleParser.SetFontStyle(font, FontStyle.Strikeout, (bool)obj);
+					fontChanged = true;
+					font = CssStyleParser.SetFontStyle(font, FontStyle.Strikeout, (bool)value);
 					continue;
 				case CssStyleParser.StyleKey.BackColor:
-					style.BackBrush = (Brush)obj;
+					style.BackBrush = (Brush)value;
 					continue;
 				case CssStyleParser.StyleKey.ForeColor:
-					style.ForeBrush = (Brush)obj;
+					style.ForeBrush = (Brush)value;
 					continue;
 				case CssStyleParser.StyleKey.HorizontalAlignment:
-					style.HorizontalAlignment = (Alignment)obj;
+					style.HorizontalAlignment = (Alignment)value;
 					// The image alignment keeps its vertical part and takes the new horizontal
 					// part, for example RightBottom with Near gives LeftBottom.
-					style.ImageAlignment = CssStyleParser.AdjustImageAlignmentHorizontal(style.ImageAlignment, (Alignment)obj);
+					style.ImageAlignment = CssStyleParser.AdjustImageAlignmentHorizontal(style.ImageAlignment, (Alignment)value);
 					continue;
 				case CssStyleParser.StyleKey.VerticalAlignment:
-					style.VerticalAlignment = (Alignment)obj;
+					style.VerticalAlignment = (Alignment)value;
 					// Keeps the horizontal part of the image alignment and replaces the vertical
 					// part.
-					style.ImageAlignment = CssStyleParser.AdjustImageAlignmentVertical(style.ImageAlignment, (Alignment)obj);
+					style.ImageAlignment = CssStyleParser.AdjustImageAlignmentVertical(style.ImageAlignment, (Alignment)value);
 					continue;
 				case CssStyleParser.StyleKey.Indent:
-					style.Indent = (int)obj;
+					style.Indent = (int)value;
 					continue;
 				case CssStyleParser.StyleKey.Width:
-					style.Width = (int)obj;
+					style.Width = (int)value;
 					continue;
 				case CssStyleParser.StyleKey.Height:
-					style.Height = (int)obj;
+					style.Height = (int)value;
 					continue;
 				case CssStyleParser.StyleKey.BorderColor:
-					style.BorderBrush = (Brush)obj;
+					style.BorderBrush = (Brush)value;
 					continue;
 				case CssStyleParser.StyleKey.BorderWidth:
-					style.Border = (Thickness)obj;
+					style.Border = (Thickness)value;
 					continue;
 				case CssStyleParser.StyleKey.Margins:
-					style.Margins = (Thickness)obj;
+					style.Margins = (Thickness)value;
 					continue;
 				case CssStyleParser.StyleKey.Padding:
-					style.Padding = (Thickness)obj;
+					style.Padding = (Thickness)value;
 					continue;
 				case CssStyleParser.StyleKey.Cursor:
-					style.Cursor = (Cursor)obj;
+					style.Cursor = (Cursor)value;
 					continue;
 				case CssStyleParser.StyleKey.LineSpacing:
-					style.ChildSpacing = new Size(0, (int)obj);
+					style.ChildSpacing = new Size(0, (int)value);
 					continue;
 				case CssStyleParser.StyleKey.PageBreakBefore:
 					// Page break flags are only ever added here; a false value never clears a flag
 					// inherited from the cloned style.
-					if (!(bool)obj)
+					if (!(bool)value)
 					{
 						continue;
 					}
 					style.Flags |= StyleFlags.PageBreakBefore;
 					continue;
 				case CssStyleParser.StyleKey.PageBreakAfter:
-					if (!(bool)obj)
+					if (!(bool)value)
 					{
 						continue;
 					}
 					style.Flags |= StyleFlags.PageBreakAfter;
 					continue;
 				case CssStyleParser.StyleKey.RightToLeft:
-					style.RightToLeft = (bool)obj;
+					style.RightToLeft = (bool)value;
 					// Marks the direction as set explicitly, for both true and false.
 					style.EnforceRtl = true;
 					continue;
 				case CssStyleParser.StyleKey.ParagraphWordBreak:
 				{
-					CssStyleParser.WordBreakMode wordBreak = (CssStyleParser.WordBreakMode)obj;
+					CssStyleParser.WordBreakMode wordBreak = (CssStyleParser.WordBreakMode)value;
 					// The word-break mode only takes effect on paragraph elements; on others it is
 					// dropped.
 					if (element is ParagraphElement)
@@ -659,17 +659,17 @@ internal class CssStyleParser : object
 					continue;
 				}
 				case CssStyleParser.StyleKey.WordWrap:
-					style.WordWrap = (bool)obj;
+					style.WordWrap = (bool)value;
 					continue;
 				case CssStyleParser.StyleKey.DisplayBlock:
 					break;
 				default:
 					continue;
 				}
-				style.DisplayBlock = (bool)obj;
+				style.DisplayBlock = (bool)value;
 			}
 		}
-		if (flag)
+		if (fontChanged)
 		{
 			style.Font = font;
 		}
@@ -804,51 +804,50 @@ internal class CssStyleParser : object
 			}
 			source = CssStyleParser.rxImport.Replace(source, string.Empty);
 		}
-		int num = 0;
+		int start = 0;
 		// Each rule is split at "{" and "}"; nested braces are not supported, and an unclosed rule
 		// ends the parse.
-		while (num < source.Length)
+		while (start < source.Length)
 		{
-			int num2 = source.IndexOf('{', num);
-			if (num2 < 0)
+			int brace = source.IndexOf('{', start);
+			if (brace < 0)
 			{
 				break;
 			}
-			string[] array = source.Substring(num, num2 - num).Split(new char[]
+			string[] selectors = source.Substring(start, brace - start).Split(new char[]
 			{
 				','
 			});
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < selectors.Length; i++)
 			{
 				// Selectors are trimmed and lower-cased and used as keys as they stand, so "div p"
 				// and "p" are separate entries.
-				array[i] = array[i].Trim().ToLower();
+				selectors[i] = selectors[i].Trim().ToLower();
 			}
-			num = num2 + 1;
-			num2 = source.IndexOf('}', num);
-			if (num2 < 0)
+			start = brace + 1;
+			brace = source.IndexOf('}', start);
+			if (brace < 0)
 			{
 				break;
 			}
-			Hashtable actList = CssStyleParser.ParseDeclarations(source.Substring(num, num2 - num), width);
-			string[] array2 = array;
-			foreach (string key in array2)
+			Hashtable actList = CssStyleParser.ParseDeclarations(source.Substring(start, brace - start), width);
+			foreach (string key in selectors)
 			{
 				// An existing entry has the new declarations merged in, with later values winning.
 				// A new entry gets its own copy, so one declaration table is never shared between
 				// selectors in a comma list.
-				Hashtable hashtable = this.htmlElementsMap[key] as Hashtable;
-				if (hashtable == null)
+				Hashtable existing = this.htmlElementsMap[key] as Hashtable;
+				if (existing == null)
 				{
 					this.htmlElementsMap[key] = actList.Clone() as Hashtable;
 					continue;
 				}
 				foreach (object key2 in actList.Keys)
 				{
-					hashtable[key2] = actList[key2];
+					existing[key2] = actList[key2];
 				}
 			}
-			num = num2 + 1;
+			start = brace + 1;
 		}
 	}
 
@@ -877,38 +876,38 @@ internal class CssStyleParser : object
 
 	public static Hashtable ParseDeclarations(string styleText, float width = -1f)
 	{
-		Hashtable hashtable = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
+		Hashtable declarations = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
 		// Entity-escaped quotes from attribute text are turned back into real quotes before values
 		// are unquoted.
 		styleText = styleText.Replace("&quot;", "\"").Replace("&apos;", "'");
-		int num;
-		for (int i = 0; i < styleText.Length; i = num + 1)
+		int end;
+		for (int i = 0; i < styleText.Length; i = end + 1)
 		{
-			int num2 = styleText.IndexOf(':', i);
-			if (num2 < 0)
+			int colon = styleText.IndexOf(':', i);
+			if (colon < 0)
 			{
 				break;
 			}
 			// The value runs to the next ";" or to the end of the text, so the last declaration
 			// needs no terminator. A colon inside a value, as in a link, ends the property name at
 			// the first colon only.
-			int num3 = styleText.IndexOf(';', num2);
-			if (num3 < 0)
+			int semicolon = styleText.IndexOf(';', colon);
+			if (semicolon < 0)
 			{
-				num3 = styleText.Length;
+				semicolon = styleText.Length;
 			}
-			string text = styleText.Substring(i, num2 - i).Trim().ToLower();
-			string text2 = styleText.Substring(num2 + 1, num3 - num2 - 1).Trim();
+			string name = styleText.Substring(i, colon - i).Trim().ToLower();
+			string value = styleText.Substring(colon + 1, semicolon - colon - 1).Trim();
 			// Strips one matching pair of outer quotes, so "'Arial'" becomes "Arial". Mismatched
 			// quotes are kept.
-			if (text2.Length > 1 && (text2[0] == '"' || text2[0] == '\'') && text2[0] == text2[text2.Length - 1])
+			if (value.Length > 1 && (value[0] == '"' || value[0] == '\'') && value[0] == value[value.Length - 1])
 			{
-				text2 = text2.Substring(1, text2.Length - 2).Trim();
+				value = value.Substring(1, value.Length - 2).Trim();
 			}
-			CssStyleParser.ApplyDeclaration(hashtable, text, text2, width);
-			num = num3;
+			CssStyleParser.ApplyDeclaration(declarations, name, value, width);
+			end = semicolon;
 		}
-		return hashtable;
+		return declarations;
 	}
 
 	private static void ApplyDeclaration(Hashtable actList, string attrName, string attrVal, float containerWidth = -1f)
@@ -923,10 +922,10 @@ internal class CssStyleParser : object
 			break;
 		case "font-size":
 		{
-			string text = CssStyleParser.ParseFontSizeValue(attrVal);
-			if (!string.IsNullOrEmpty(text))
+			string size = CssStyleParser.ParseFontSizeValue(attrVal);
+			if (!string.IsNullOrEmpty(size))
 			{
-				actList[CssStyleParser.StyleKey.FontSize] = text;
+				actList[CssStyleParser.StyleKey.FontSize] = size;
 				break;
 			}
 			break;
@@ -980,20 +979,20 @@ internal class CssStyleParser : object
 		}
 		case "text-align":
 		{
-			object obj = CssStyleParser.GetHorizontalAlignment(attrVal);
-			if (obj != null)
+			object alignment = CssStyleParser.GetHorizontalAlignment(attrVal);
+			if (alignment != null)
 			{
-				actList[CssStyleParser.StyleKey.HorizontalAlignment] = (Alignment)obj;
+				actList[CssStyleParser.StyleKey.HorizontalAlignment] = (Alignment)alignment;
 				break;
 			}
 			break;
 		}
 		case "vertical-align":
 		{
-			object obj = CssStyleParser.GetVerticalAlignment(attrVal);
-			if (obj != null)
+			object alignment = CssStyleParser.GetVerticalAlignment(attrVal);
+			if (alignment != null)
 			{
-				actList[CssStyleParser.StyleKey.VerticalAlignment] = (Alignment)obj;
+				actList[CssStyleParser.StyleKey.VerticalAlignment] = (Alignment)alignment;
 			}
 			break;
 		}
@@ -1012,12 +1011,12 @@ internal class CssStyleParser : object
 		{
 			// Margins start from Thickness.Empty, but padding and borders start from a zero
 			// thickness, so sides a declaration does not name may differ between the two.
-			object obj = actList[CssStyleParser.StyleKey.Margins];
-			if (obj == null)
+			object current = actList[CssStyleParser.StyleKey.Margins];
+			if (current == null)
 			{
-				obj = Thickness.Empty;
+				current = Thickness.Empty;
 			}
-			actList[CssStyleParser.StyleKey.Margins] = CssStyleParser.ParseThickness(attrName, attrVal, obj);
+			actList[CssStyleParser.StyleKey.Margins] = CssStyleParser.ParseThickness(attrName, attrVal, current);
 			break;
 		}
 		case "padding-top":
@@ -1026,12 +1025,12 @@ internal class CssStyleParser : object
 		case "padding-right":
 		case "padding":
 		{
-			object obj = actList[CssStyleParser.StyleKey.Padding];
-			if (obj == null)
+			object current = actList[CssStyleParser.StyleKey.Padding];
+			if (current == null)
 			{
-				obj = new Thickness(0);
+				current = new Thickness(0);
 			}
-			actList[CssStyleParser.StyleKey.Padding] = CssStyleParser.ParseThickness(attrName, attrVal, obj);
+			actList[CssStyleParser.StyleKey.Padding] = CssStyleParser.ParseThickness(attrName, attrVal, current);
 			break;
 		}
 		case "border-left":
@@ -1040,12 +1039,12 @@ internal class CssStyleParser : object
 		case "border-right":
 		case "border-bottom":
 		{
-			object obj = actList[CssStyleParser.StyleKey.BorderWidth];
-			if (obj == null)
+			object current = actList[CssStyleParser.StyleKey.BorderWidth];
+			if (current == null)
 			{
-				obj = new Thickness(0);
+				current = new Thickness(0);
 			}
-			actList[CssStyleParser.StyleKey.BorderWidth] = CssStyleParser.ParseThickness(attrName, attrVal, obj);
+			actList[CssStyleParser.StyleKey.BorderWidth] = CssStyleParser.ParseThickness(attrName, attrVal, current);
 			Brush brush = CssStyleParser.ParseBorderBrush(attrVal);
 			if (brush != null)
 			{
@@ -1062,8 +1061,8 @@ internal class CssStyleParser : object
 		{
 			// Unlike the "border" shorthand, a null current width is passed on as is, and
 			// ParseThickness then starts from the default thickness.
-			object obj = actList[CssStyleParser.StyleKey.BorderWidth];
-			actList[CssStyleParser.StyleKey.BorderWidth] = CssStyleParser.ParseThickness(attrName, attrVal, obj);
+			object current = actList[CssStyleParser.StyleKey.BorderWidth];
+			actList[CssStyleParser.StyleKey.BorderWidth] = CssStyleParser.ParseThickness(attrName, attrVal, current);
 			break;
 		}
 		case "border-top-color":
@@ -1086,16 +1085,16 @@ internal class CssStyleParser : object
 		case "width":
 			if (attrVal != "auto")
 			{
-				int num;
+				int percent;
 				// Percent widths become pixels only when the container width is known: 50% of 300
 				// gives 150. Otherwise they go through ParseLength, where a percentage with no
 				// base yields -1.
 				if (containerWidth > 0f && attrVal.EndsWith("%") && int.TryParse(attrVal.Split(new char[]
 				{
 					'%'
-				})[0], out num))
+				})[0], out percent))
 				{
-					actList[CssStyleParser.StyleKey.Width] = (int)Math.Round((double)(containerWidth * (float)num / 100f));
+					actList[CssStyleParser.StyleKey.Width] = (int)Math.Round((double)(containerWidth * (float)percent / 100f));
 				}
 				else
 				{
@@ -1193,60 +1192,60 @@ internal class CssStyleParser : object
 
 	private static void ParseFontShorthand(Hashtable actList, string attrVal)
 	{
-		bool flag = false;
-		bool flag2 = false;
-		string[] array = attrVal.Split(new char[]
+		bool styleSet = false;
+		bool weightSet = false;
+		string[] words = attrVal.Split(new char[]
 		{
 			' ',
 			'\t',
 			'\n',
 			'\r'
 		});
-		foreach (string text in array)
+		foreach (string word in words)
 		{
 			// "small-caps" is skipped because no style key represents it.
-			if (text.Length >= 1 && string.Compare(text, "small-caps", true) != 0)
+			if (word.Length >= 1 && string.Compare(word, "small-caps", true) != 0)
 			{
-				object obj = CssStyleParser.fontStyleMap[text];
+				object value = CssStyleParser.fontStyleMap[word];
 				// The first style keyword and the first weight keyword each win. Later repeats
 				// fall through to the next checks, so "normal normal bold" sets italic off, then
 				// bold off, and leaves "bold" unused.
-				if (obj != null && !flag)
+				if (value != null && !styleSet)
 				{
-					actList[CssStyleParser.StyleKey.Italic] = (bool)obj;
-					flag = true;
+					actList[CssStyleParser.StyleKey.Italic] = (bool)value;
+					styleSet = true;
 					continue;
 				}
-				obj = CssStyleParser.fontWeightMap[text];
-				if (obj != null && !flag2)
+				value = CssStyleParser.fontWeightMap[word];
+				if (value != null && !weightSet)
 				{
-					actList[CssStyleParser.StyleKey.Bold] = (bool)obj;
-					flag2 = true;
+					actList[CssStyleParser.StyleKey.Bold] = (bool)value;
+					weightSet = true;
 					continue;
 				}
-				if (char.IsDigit(text[0]))
+				if (char.IsDigit(word[0]))
 				{
-					double num = 0.0;
+					double weight = 0.0;
 					// A bare integer in the shorthand is read as a weight, with 700 and up
 					// counting as bold. So it never counts as a size; a size needs a unit to be
 					// recognised.
-					if (double.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out num))
+					if (double.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out weight))
 					{
-						actList[CssStyleParser.StyleKey.Bold] = num >= 700.0;
-						flag2 = true;
+						actList[CssStyleParser.StyleKey.Bold] = weight >= 700.0;
+						weightSet = true;
 						continue;
 					}
-					string text2 = CssStyleParser.ParseFontSizeValue(text);
-					if (!string.IsNullOrEmpty(text2))
+					string size = CssStyleParser.ParseFontSizeValue(word);
+					if (!string.IsNullOrEmpty(size))
 					{
-						actList[CssStyleParser.StyleKey.FontSize] = text2;
+						actList[CssStyleParser.StyleKey.FontSize] = size;
 					}
 					// Everything after the first numeric token that is not a plain integer, such
 					// as "12pt", is taken as the family list. IndexOf finds the first occurrence
 					// of that text, which could be earlier if the same characters appear before
 					// it.
-					int num2 = attrVal.IndexOf(text);
-					attrVal = attrVal.Substring(num2 + text.Length);
+					int position = attrVal.IndexOf(word);
+					attrVal = attrVal.Substring(position + word.Length);
 					actList[CssStyleParser.StyleKey.FontFamily] = CssStyleParser.ParseFontFamily(attrVal.Trim());
 					break;
 				}
@@ -1258,25 +1257,25 @@ internal class CssStyleParser : object
 	{
 		if (attrVal.IndexOf(' ') > -1)
 		{
-			string[] array = attrVal.Split(new char[]
+			string[] words = attrVal.Split(new char[]
 			{
 				' '
 			});
 			// Reads a border shorthand left to right. The first token that is neither a style, a
 			// named weight nor a number is taken as the color. Style "none" gives a transparent
 			// brush at once; other styles are skipped.
-			foreach (string text in array)
+			foreach (string word in words)
 			{
-				if (CssStyleParser.borderStyles.Contains(text))
+				if (CssStyleParser.borderStyles.Contains(word))
 				{
-					if (text == "none")
+					if (word == "none")
 					{
 						return Brushes.Transparent;
 					}
 				}
-				else if (!CssStyleParser.borderWeights.Contains(text) && (text.Length <= 0 || !char.IsDigit(text, 0)))
+				else if (!CssStyleParser.borderWeights.Contains(word) && (word.Length <= 0 || !char.IsDigit(word, 0)))
 				{
-					return CssStyleParser.ParseBrush(text);
+					return CssStyleParser.ParseBrush(word);
 				}
 			}
 			return null;
@@ -1289,19 +1288,19 @@ internal class CssStyleParser : object
 		// Callers pass the thickness built so far, so successive declarations such as "margin"
 		// then "margin-top" merge into it. A null value starts from the default thickness.
 		Thickness thickness = ((borders == null) ? new Thickness() : ((Thickness)borders));
-		string[] array = attrVal.Split(new char[]
+		string[] parts = attrVal.Split(new char[]
 		{
 			' '
 		});
-		int num = 0;
-		foreach (string text in array)
+		int numericCount = 0;
+		foreach (string part in parts)
 		{
-			if (text.Length > 0 && char.IsDigit(text, 0))
+			if (part.Length > 0 && char.IsDigit(part, 0))
 			{
-				num++;
+				numericCount++;
 			}
 		}
-		int num2 = 0;
+		int length = 0;
 		// "none" leaves the value at 0, so the named side, or all sides for the plain property,
 		// becomes zero.
 		if (!attrVal.Equals("none"))
@@ -1309,20 +1308,20 @@ internal class CssStyleParser : object
 			// In a border shorthand that mixes words and numbers, only the first numeric token or
 			// named weight is kept as the width. Style and color words are skipped here. If
 			// nothing gives a width, the incoming thickness is returned unchanged.
-			if (name.IndexOf("border") > -1 && num != array.Length)
+			if (name.IndexOf("border") > -1 && numericCount != parts.Length)
 			{
 				if (attrVal.IndexOf(' ') > -1)
 				{
-					foreach (string text2 in array)
+					foreach (string part in parts)
 					{
-						if (text2.Length > 0 && char.IsDigit(text2, 0))
+						if (part.Length > 0 && char.IsDigit(part, 0))
 						{
-							attrVal = text2;
+							attrVal = part;
 							break;
 						}
-						if (CssStyleParser.borderWeights.Contains(text2))
+						if (CssStyleParser.borderWeights.Contains(part))
 						{
-							attrVal = (string)CssStyleParser.borderWeights[text2];
+							attrVal = (string)CssStyleParser.borderWeights[part];
 							break;
 						}
 					}
@@ -1343,56 +1342,56 @@ internal class CssStyleParser : object
 			// horizontal, three mean top, horizontal, bottom. A token that fails to parse falls back
 			// to the side named in each second argument. A single token never reaches this branch,
 			// because it contains no space.
-			if (attrVal.IndexOf(' ') > -1 && num == array.Length)
+			if (attrVal.IndexOf(' ') > -1 && numericCount == parts.Length)
 			{
-				int num3 = array.Length;
-				if (num3 == 1)
+				int partCount = parts.Length;
+				if (partCount == 1)
 				{
-					thickness = new Thickness(CssStyleParser.ParseLengthOr(array[0], 0));
+					thickness = new Thickness(CssStyleParser.ParseLengthOr(parts[0], 0));
 				}
-				else if (num3 == 2)
+				else if (partCount == 2)
 				{
-					thickness.Top = (thickness.Bottom = CssStyleParser.ParseLengthOr(array[0], 0));
-					thickness.Right = (thickness.Left = CssStyleParser.ParseLengthOr(array[1], thickness.Top));
+					thickness.Top = (thickness.Bottom = CssStyleParser.ParseLengthOr(parts[0], 0));
+					thickness.Right = (thickness.Left = CssStyleParser.ParseLengthOr(parts[1], thickness.Top));
 				}
-				else if (num3 == 3)
+				else if (partCount == 3)
 				{
-					thickness.Top = CssStyleParser.ParseLengthOr(array[0], 0);
-					thickness.Right = (thickness.Left = CssStyleParser.ParseLengthOr(array[1], thickness.Top));
-					thickness.Bottom = CssStyleParser.ParseLengthOr(array[2], thickness.Top);
+					thickness.Top = CssStyleParser.ParseLengthOr(parts[0], 0);
+					thickness.Right = (thickness.Left = CssStyleParser.ParseLengthOr(parts[1], thickness.Top));
+					thickness.Bottom = CssStyleParser.ParseLengthOr(parts[2], thickness.Top);
 				}
-				else if (num3 == 4)
+				else if (partCount == 4)
 				{
-					thickness.Top = CssStyleParser.ParseLengthOr(array[0], 0);
-					thickness.Right = CssStyleParser.ParseLengthOr(array[1], thickness.Top);
-					thickness.Bottom = CssStyleParser.ParseLengthOr(array[2], thickness.Top);
-					thickness.Left = CssStyleParser.ParseLengthOr(array[3], thickness.Right);
+					thickness.Top = CssStyleParser.ParseLengthOr(parts[0], 0);
+					thickness.Right = CssStyleParser.ParseLengthOr(parts[1], thickness.Top);
+					thickness.Bottom = CssStyleParser.ParseLengthOr(parts[2], thickness.Top);
+					thickness.Left = CssStyleParser.ParseLengthOr(parts[3], thickness.Right);
 				}
 				return thickness;
 			}
-			num2 = CssStyleParser.ParseLength(attrVal);
+			length = CssStyleParser.ParseLength(attrVal);
 		}
 		// The side is chosen by a substring of the property name, so "margin-left" sets only Left
 		// and a bare name sets all four sides.
 		if (name.IndexOf("left") > -1)
 		{
-			thickness.Left = num2;
+			thickness.Left = length;
 		}
 		else if (name.IndexOf("top") > -1)
 		{
-			thickness.Top = num2;
+			thickness.Top = length;
 		}
 		else if (name.IndexOf("right") > -1)
 		{
-			thickness.Right = num2;
+			thickness.Right = length;
 		}
 		else if (name.IndexOf("bottom") > -1)
 		{
-			thickness.Bottom = num2;
+			thickness.Bottom = length;
 		}
 		else
 		{
-			thickness = new Thickness(num2);
+			thickness = new Thickness(length);
 		}
 		return thickness;
 	}
@@ -1413,13 +1412,13 @@ internal class CssStyleParser : object
 	/// </summary>
 	internal static string ParseFontFamily(string name)
 	{
-		int num = name.IndexOf(',');
-		if (num > -1)
+		int position = name.IndexOf(',');
+		if (position > -1)
 		{
-			name = name.Substring(0, num);
+			name = name.Substring(0, position);
 		}
-		num = name.IndexOf('\"');
-		if (num > -1)
+		position = name.IndexOf('\"');
+		if (position > -1)
 		{
 			name = name.Replace("'", string.Empty);
 		}
@@ -1428,51 +1427,51 @@ internal class CssStyleParser : object
 
 	private static float GetHtmlFontSize(string fontSize)
 	{
-		object obj = CssStyleParser.fontSizeAbsoluteMap[fontSize];
-		if (obj != null)
+		object absolute = CssStyleParser.fontSizeAbsoluteMap[fontSize];
+		if (absolute != null)
 		{
-			return (float)obj;
+			return (float)absolute;
 		}
 		// Reads an optional leading sign and the digits that follow; parsing stops at the first
 		// other character. "+2" becomes 3 + 2 = 5, "-1" becomes 3 - 1 = 2, "5" stays 5. The step
 		// is then clamped to 1..7 before the table lookup.
-		char c = ' ';
-		int num = 0;
+		char sign = ' ';
+		int step = 0;
 		for (int i = 0; i < fontSize.Length; i++)
 		{
-			char c2 = fontSize[i];
-			if (char.IsDigit(c2))
+			char ch = fontSize[i];
+			if (char.IsDigit(ch))
 			{
-				num = 10 * num + (int)(c2 - '0');
+				step = 10 * step + (ch - '0');
 			}
 			else
 			{
 				// A sign is only accepted as the very first character; a sign anywhere else ends
 				// the number.
-				if (i != 0 || (c2 != '+' && c2 != '-'))
+				if (i != 0 || (ch != '+' && ch != '-'))
 				{
 					break;
 				}
-				c = c2;
+				sign = ch;
 			}
 		}
-		if (c == '+')
+		if (sign == '+')
 		{
-			num += 3;
+			step += 3;
 		}
-		else if (c == '-')
+		else if (sign == '-')
 		{
-			num = 3 - num;
+			step = 3 - step;
 		}
-		if (num < 1)
+		if (step < 1)
 		{
-			num = 1;
+			step = 1;
 		}
-		if (num > 7)
+		if (step > 7)
 		{
-			num = 7;
+			step = 7;
 		}
-		return (float)CssStyleParser.fontSizeMap[num];
+		return (float)CssStyleParser.fontSizeMap[step];
 	}
 
 	internal static float ResolveFontSize(string size, Style styleNew, Element element)
@@ -1481,7 +1480,7 @@ internal class CssStyleParser : object
 		{
 			return -1f;
 		}
-		float num = CssStyleParser.GetHtmlFontSize(size);
+		float points = CssStyleParser.GetHtmlFontSize(size);
 		Font font = null;
 		if (styleNew != null)
 		{
@@ -1494,24 +1493,24 @@ internal class CssStyleParser : object
 		// Scales the HTML size-step value by the current font relative to 12pt, then adds 3. For
 		// example, step 3 (12) with a 9pt font gives 12 * 9 / 12 + 3 = 12; the result is then
 		// clamped to the range 4 to 48 points.
-		num = num * font.Size / 12f + 3f;
-		num = Math.Max(4f, Math.Min(48f, num));
-		return num;
+		points = points * font.Size / 12f + 3f;
+		points = Math.Max(4f, Math.Min(48f, points));
+		return points;
 	}
 
 	private static string ParseFontSizeValue(string val)
 	{
-		object obj = CssStyleParser.fontSizeAbsoluteMap[val];
-		if (obj != null)
+		object absolute = CssStyleParser.fontSizeAbsoluteMap[val];
+		if (absolute != null)
 		{
-			return ((float)obj).ToString();
+			return ((float)absolute).ToString();
 		}
 		// Drops a line height written after the size, as in "12px/1.5". "inherit" gives an empty
 		// string, which callers read as "no size".
-		int num = val.IndexOf('/');
-		if (num > -1)
+		int slash = val.IndexOf('/');
+		if (slash > -1)
 		{
-			val = val.Substring(0, num);
+			val = val.Substring(0, slash);
 		}
 		if (val.Equals("inherit"))
 		{
@@ -1563,25 +1562,25 @@ internal class CssStyleParser : object
 
 	internal static Thickness ApplyBodyMargins(Hashtable binds, Thickness margin)
 	{
-		string text = (string)binds["leftmargin"];
-		if (text != null)
+		string value = (string)binds["leftmargin"];
+		if (value != null)
 		{
-			margin.Left = CssStyleParser.ParseLength(text);
+			margin.Left = CssStyleParser.ParseLength(value);
 		}
-		text = (string)binds["topmargin"];
-		if (text != null)
+		value = (string)binds["topmargin"];
+		if (value != null)
 		{
-			margin.Top = CssStyleParser.ParseLength(text);
+			margin.Top = CssStyleParser.ParseLength(value);
 		}
-		text = (string)binds["rightmargin"];
-		if (text != null)
+		value = (string)binds["rightmargin"];
+		if (value != null)
 		{
-			margin.Right = CssStyleParser.ParseLength(text);
+			margin.Right = CssStyleParser.ParseLength(value);
 		}
-		text = (string)binds["bottommargin"];
-		if (text != null)
+		value = (string)binds["bottommargin"];
+		if (value != null)
 		{
-			margin.Bottom = CssStyleParser.ParseLength(text);
+			margin.Bottom = CssStyleParser.ParseLength(value);
 		}
 		return margin;
 	}
@@ -1599,18 +1598,18 @@ internal class CssStyleParser : object
 		// was asked for.
 		if (s == 0f)
 		{
-			int num = (int)((byte)(l * 255f));
-			return Color.FromArgb(255, num, num, num);
+			int grey = (int)((byte)(l * 255f));
+			return Color.FromArgb(255, grey, grey, grey);
 		}
 		a = (float)Math.Max(0.0, Math.Min(1.0, (double)a));
 		// Scales the hue into 0..1 of a full turn: 240 gives 0.667. Negative hues are clamped to
 		// 0; HueToComponent wraps values above one turn.
 		h = Math.Max(0f, h / 360f);
-		// Standard HSL-to-RGB: num2 is the upper and num3 the lower component bound. For example,
-		// l = 0.25 and s = 0.5 give num2 = 0.375 and num3 = 0.125.
-		float num2 = ((double)l < 0.5) ? (l * (1f + s)) : (l + s - l * s);
-		float num3 = l * 2f - num2;
-		return Color.FromArgb((int)(255f * a), (int)(255f * CssStyleParser.HueToComponent(num3, num2, h + 0.33333334f)), (int)(255f * CssStyleParser.HueToComponent(num3, num2, h)), (int)(255f * CssStyleParser.HueToComponent(num3, num2, h - 0.33333334f)));
+		// Standard HSL-to-RGB: upper and lower bound the components. For example,
+		// l = 0.25 and s = 0.5 give upper = 0.375 and lower = 0.125.
+		float upper = ((double)l < 0.5) ? (l * (1f + s)) : (l + s - l * s);
+		float lower = l * 2f - upper;
+		return Color.FromArgb((int)(255f * a), (int)(255f * CssStyleParser.HueToComponent(lower, upper, h + 0.33333334f)), (int)(255f * CssStyleParser.HueToComponent(lower, upper, h)), (int)(255f * CssStyleParser.HueToComponent(lower, upper, h - 0.33333334f)));
 	}
 
 	private static float HueToComponent(float t1, float t2, float t3)
@@ -1640,38 +1639,38 @@ internal class CssStyleParser : object
 
 	internal static Brush ParseHslBrush(string value)
 	{
-		string[] array = value.Split(new char[]
+		string[] parts = value.Split(new char[]
 		{
 			'(',
 			',',
 			')'
 		});
-		int num;
-		int num2;
-		int num3;
+		int hue;
+		int saturation;
+		int lightness;
 		// Split on "(", "," and ")": "hsl(120, 50%, 25%)" gives parts "hsl", "120", " 50%", " 25%"
 		// and "". The hue has to be an integer, and saturation and lightness are integer
 		// percentages.
-		if (array.Length >= 4 && int.TryParse(array[1].Trim(), out num) && int.TryParse(array[2].Trim(new char[]
+		if (parts.Length >= 4 && int.TryParse(parts[1].Trim(), out hue) && int.TryParse(parts[2].Trim(new char[]
 		{
 			' ',
 			'%'
-		}), out num2) && int.TryParse(array[3].Trim(new char[]
+		}), out saturation) && int.TryParse(parts[3].Trim(new char[]
 		{
 			' ',
 			'%'
-		}), out num3))
+		}), out lightness))
 		{
-			float num4;
+			float alpha;
 			// This part holds the alpha when there is one. In the three-argument form it is the
 			// empty text after ")", so the parse fails and the alpha becomes fully opaque. If the
 			// color has no closing parenthesis there is no such part, and the alpha is opaque too.
-			if (array.Length < 5 || !float.TryParse(array[4].Trim(), out num4))
+			if (parts.Length < 5 || !float.TryParse(parts[4].Trim(), out alpha))
 			{
-				num4 = 1f;
+				alpha = 1f;
 			}
 			// Divides by 100 to turn percentages into fractions: 50% gives 0.5.
-			return new SolidBrush(CssStyleParser.HslToColor((float)num, (float)num2 / 100f, (float)num3 / 100f, num4));
+			return new SolidBrush(CssStyleParser.HslToColor((float)hue, (float)saturation / 100f, (float)lightness / 100f, alpha));
 		}
 		return null;
 	}
@@ -1765,10 +1764,10 @@ internal class CssStyleParser : object
 		{
 			// Only the first space-separated token is parsed, so "10px 20px" gives 10 pixels. Any
 			// parse failure returns the default.
-			int num = sVal.IndexOf(' ');
-			if (num > 0)
+			int space = sVal.IndexOf(' ');
+			if (space > 0)
 			{
-				sVal = sVal.Substring(0, num);
+				sVal = sVal.Substring(0, space);
 			}
 			try
 			{
@@ -1787,10 +1786,10 @@ internal class CssStyleParser : object
 		{
 			try
 			{
-				int num = lpsVal.IndexOf(' ');
-				if (num > 0)
+				int space = lpsVal.IndexOf(' ');
+				if (space > 0)
 				{
-					lpsVal = lpsVal.Substring(0, num);
+					lpsVal = lpsVal.Substring(0, space);
 				}
 				return CssStyleParser.ToPoints(CssLength.ParseWithCulture(lpsVal, CultureInfo.InvariantCulture), fontSize);
 			}
@@ -1855,8 +1854,8 @@ internal class CssStyleParser : object
 		// at 96 per 72, rounded half up. For example, 12pt gives 12 * 96 / 72 + 0.5 = 16.5, so 16
 		// pixels; 1in gives 72pt, then 96 pixels. For the percentage unit, the default value in
 		// pixels is used as the base, converted to points first.
-		float num = CssStyleParser.ToPoints(pAttribVal, (float)defVal * 72f / 96f);
-		return (int)(num * 96f / 72f + 0.5f);
+		float points = CssStyleParser.ToPoints(pAttribVal, (float)defVal * 72f / 96f);
+		return (int)(points * 96f / 72f + 0.5f);
 	}
 
 	private static Font SetFontStyle(Font nf, FontStyle fs, bool setBit)
