@@ -1077,7 +1077,7 @@ namespace C1.Win.CalviNix
 				{
 					targetTab.ImageList = tab.ImageList;
 				}
-				int num2 = targetTab.TabPages.Count;
+				int insertIndex = targetTab.TabPages.Count;
 				C1DockingTabPage selectedTab = tab.SelectedTab;
 				tab.BeginUpdate();
 				for (int i = tab.TabPages.Count - 1; i >= 0; i--)
@@ -1092,7 +1092,7 @@ namespace C1.Win.CalviNix
 						dockingTabPage.Image = image;
 					}
 					tab.TabPages.RemoveAt(i);
-					targetTab.TabPages.Insert(num2, dockingTabPage);
+					targetTab.TabPages.Insert(insertIndex, dockingTabPage);
 				}
 				tab.EndUpdate();
 				tab.Parent.ResumeLayout();
@@ -1249,22 +1249,20 @@ namespace C1.Win.CalviNix
 							dock.SendToBack();
 						}
 					}
-					bool condition;
+					bool narrowerThanParent;
 					if (targetTab != null && targetTab.TabCount > 1)
 					{
-						bool condition2 = targetTab.Size.Width < calviNixDockDest.Parent.ClientSize.Width;
-						condition = condition2;
+						narrowerThanParent = targetTab.Size.Width < calviNixDockDest.Parent.ClientSize.Width;
 					}
 					else
 					{
-						condition = false;
+						narrowerThanParent = false;
 					}
-					bool flag = condition;
 					// When a multi-page target tab is narrower than the parent, the new width
 					// gives up CentralTabMinimumSize. For example, at 30 percent a width of 300
 					// becomes 210, and in absolute terms 300 minus 80 gives 220, never going below
 					// 0.
-					if (flag)
+					if (narrowerThanParent)
 					{
 						var minimumSize = calviNixDockDest.CentralTabMinimumSize;
 						switch (minimumSize.WidthType)
@@ -1447,17 +1445,17 @@ namespace C1.Win.CalviNix
 			if (targetDock != null && targetDock != tab.Parent && targetDock.Controls.Count == 1 && targetDock.Controls[0] is C1DockingTab)
 			{
 				var dockingTab = (C1DockingTab)targetDock.Controls[0];
-				bool flag = true;
+				bool allPagesHidden = true;
 
 				foreach (var item in dockingTab.TabPages)
 				{
 					if (((C1DockingTabPage)item).TabVisible)
 					{
-						flag = false;
+						allPagesHidden = false;
 						break;
 					}
 				}
-				if (flag)
+				if (allPagesHidden)
 				{
 					targetDock = null;
 					targetTab = dockingTab;
@@ -1534,7 +1532,7 @@ namespace C1.Win.CalviNix
 				{
 					targetTab.ImageList = tab.ImageList;
 				}
-				int num2 = targetTab.TabPages.Count;
+				int insertIndex = targetTab.TabPages.Count;
 				C1DockingTabPage selectedTab = tab.SelectedTab;
 				tab.BeginUpdate();
 				// The page locations are captured before the pages change parent and restored
@@ -1559,7 +1557,7 @@ namespace C1.Win.CalviNix
 						dockingTabPage.Controls.Remove(targetTab.MasterDock);
 						this.commandDock.Controls.Add(targetTab);
 					}
-					targetTab.TabPages.Insert(num2, dockingTabPage);
+					targetTab.TabPages.Insert(insertIndex, dockingTabPage);
 				}
 				tab.RestoreLocations(locationsBeforeChangeParent);
 				tab.EndUpdate();
@@ -1996,7 +1994,7 @@ namespace C1.Win.CalviNix
 			{
 				targetTab.ImageList = tab.ImageList;
 			}
-			int num2 = targetTab.TabPages.Count;
+			int insertIndex = targetTab.TabPages.Count;
 			C1DockingTabPage selectedTab = tab.SelectedTab;
 			tab.BeginUpdate();
 			var locationsBeforeChangeParentDest = tab.CaptureLocations();
@@ -2010,7 +2008,7 @@ namespace C1.Win.CalviNix
 					dockingTabPage.Image = image;
 				}
 				tab.TabPages.RemoveAt(i);
-				targetTab.TabPages.Insert(num2, dockingTabPage);
+				targetTab.TabPages.Insert(insertIndex, dockingTabPage);
 			}
 
 			tab.RestoreLocations(locationsBeforeChangeParentDest);
@@ -2027,7 +2025,7 @@ namespace C1.Win.CalviNix
 						var dockingTab3 = control2 as C1DockingTab;
 						if (dockingTab3 != null && dockingTab3 != tab)
 						{
-							num2 = targetTab.TabPages.Count;
+							insertIndex = targetTab.TabPages.Count;
 							var dictionary = dockingTab3.CaptureLocations();
 							for (int j = dockingTab3.TabPages.Count - 1; j >= 0; j--)
 							{
@@ -2039,7 +2037,7 @@ namespace C1.Win.CalviNix
 									dockingTabPage2.Image = image2;
 								}
 								dockingTab3.TabPages.RemoveAt(j);
-								targetTab.TabPages.Insert(num2, dockingTabPage2);
+								targetTab.TabPages.Insert(insertIndex, dockingTabPage2);
 							}
 							dockingTab3.RestoreLocations(dictionary);
 						}
@@ -2095,28 +2093,28 @@ namespace C1.Win.CalviNix
 				Point location = dockingTab.Parent.PointToScreen(dockingTab.Location);
 				Point point2 = dockingTab.PointToClient(point);
 				C1DockingTabPage selectedTab = dockingTab.SelectedTab;
-				bool flag = true;
+				bool allPagesHidden = true;
 				foreach (var item in dockingTab.TabPages)
 				{
 					if (((C1DockingTabPage)item).TabVisible)
 					{
-						flag = false;
+						allPagesHidden = false;
 						break;
 					}
 				}
-				bool condition;
+				bool joinAsPages;
 				// Pointing at a page caption or the tabs area, or at any part of a floating tab,
 				// or at a tab whose pages are all hidden, means "join as pages". Elsewhere the
 				// drop splits the tab in half.
 				if ((selectedTab != null && selectedTab.CaptionRectangle.Contains(selectedTab.PointToClient(point))) || dockingTab.TabsAreaBounds.Contains(point2))
 				{
-					condition = true;
+					joinAsPages = true;
 				}
 				else
 				{
-					condition = dockingTab.Floating;
+					joinAsPages = dockingTab.Floating;
 				}
-				if (condition || flag)
+				if (joinAsPages || allPagesHidden)
 				{
 					targetDock = null;
 					targetTab = dockingTab;
@@ -2170,19 +2168,19 @@ namespace C1.Win.CalviNix
 					{
 						int val = Math.Min(tab.Width, tab.Height);
 						{
-							int num = calviNixDock.Width;
+							int previewWidth = calviNixDock.Width;
 							{
-								int num2 = calviNixDock.Height;
+								int previewHeight = calviNixDock.Height;
 								// A collapsed dock, or one thinner than the tab's smaller side, is
 								// previewed at that smaller side. For example, a 300x120 tab over
 								// an empty top dock shows an outline 120 high.
-								if (num2 == 0 || (targetDock.Horizontal && targetDock.Height < val))
+								if (previewHeight == 0 || (targetDock.Horizontal && targetDock.Height < val))
 								{
-									num2 = val;
+									previewHeight = val;
 								}
-								if (num == 0 || (!targetDock.Horizontal && targetDock.Width < val))
+								if (previewWidth == 0 || (!targetDock.Horizontal && targetDock.Width < val))
 								{
-									num = val;
+									previewWidth = val;
 								}
 								{
 									var dest = targetDock.Parent.PointToScreen(targetDock.Location);
@@ -2190,22 +2188,22 @@ namespace C1.Win.CalviNix
 									// shifted back by its own size.
 									if (targetDock.Dock == DockStyle.Bottom)
 									{
-										dest.Y -= num2;
+										dest.Y -= previewHeight;
 									}
 									else if (targetDock.Dock == DockStyle.Right)
 									{
-										dest.X -= num;
+										dest.X -= previewWidth;
 									}
 									if (dockingTab2 != null)
 									{
 										targetDock = null;
 										targetTab = dockingTab2;
 									}
-									if (!DockingManagerRegistry.GetManagersForControl(calviNixDock).RaiseQueryAllowDrop(calviNixDock, targetTab, new Rectangle(dest.X, dest.Y, num, num2), calviNixDock.Dock, tab, tab.SelectedTab))
+									if (!DockingManagerRegistry.GetManagersForControl(calviNixDock).RaiseQueryAllowDrop(calviNixDock, targetTab, new Rectangle(dest.X, dest.Y, previewWidth, previewHeight), calviNixDock.Dock, tab, tab.SelectedTab))
 									{
 										return false;
 									}
-									ShowOutlineAt(dest.X, dest.Y, num, num2, false);
+									ShowOutlineAt(dest.X, dest.Y, previewWidth, previewHeight, false);
 									return true;
 								}
 							}
@@ -2218,8 +2216,8 @@ namespace C1.Win.CalviNix
 
 		bool ShowHalfOutline(C1DockingTab dockingTab, Point point)
 		{
-			int num = dockingTab.Width;
-			int num2 = dockingTab.Height;
+			int width = dockingTab.Width;
+			int height = dockingTab.Height;
 			Point point2 = dockingTab.Parent.PointToScreen(dockingTab.Location);
 			Point point3 = dockingTab.PointToClient(point);
 			DockStyle dockStyle;
@@ -2228,30 +2226,30 @@ namespace C1.Win.CalviNix
 			if (dockingTab.IsDocking && (dockingTab.Parent.Dock == DockStyle.Top || dockingTab.Parent.Dock == DockStyle.Bottom))
 			{
 				dockStyle = DockStyle.Left;
-				num /= 2;
-				if (point3.X > num)
+				width /= 2;
+				if (point3.X > width)
 				{
-					point2.X += num;
+					point2.X += width;
 					dockStyle = DockStyle.Right;
 				}
 			}
 			else
 			{
 				dockStyle = DockStyle.Top;
-				num2 /= 2;
-				if (point3.Y > num2)
+				height /= 2;
+				if (point3.Y > height)
 				{
 					dockStyle = DockStyle.Bottom;
-					point2.Y += num2;
+					point2.Y += height;
 				}
 			}
 			targetDock = (dockingTab.Parent as CalviNixDock);
 			targetTab = dockingTab;
-			if (!DockingManagerRegistry.GetManagersForControl(dockingTab).RaiseQueryAllowDrop(targetDock, targetTab, new Rectangle(point2.X, point2.Y, num, num2), dockStyle, tab, tab.SelectedTab))
+			if (!DockingManagerRegistry.GetManagersForControl(dockingTab).RaiseQueryAllowDrop(targetDock, targetTab, new Rectangle(point2.X, point2.Y, width, height), dockStyle, tab, tab.SelectedTab))
 			{
 				return false;
 			}
-			ShowOutlineAt(point2.X, point2.Y, num, num2, false);
+			ShowOutlineAt(point2.X, point2.Y, width, height, false);
 			return true;
 		}
 
@@ -2273,7 +2271,7 @@ namespace C1.Win.CalviNix
 			{
 				return;
 			}
-			bool flag;
+			bool shouldShow;
 			var floatHide = FloatHide.Default;
 			if (commandDock != null)
 			{
@@ -2281,7 +2279,7 @@ namespace C1.Win.CalviNix
 			}
 			if (floatHide == FloatHide.Never || floatHide == FloatHide.Always)
 			{
-				flag = true;
+				shouldShow = true;
 			}
 			else
 			{
@@ -2289,45 +2287,45 @@ namespace C1.Win.CalviNix
 				// window has focus and the owner is not minimized. Focus in another floating
 				// window of the owner, an active floating window of the same root tab, or focus in
 				// a non-MDI host form also keeps it visible.
-				flag = (this.OwnerControl.ContainsFocus || this.ContainsFocus) && (form == null || !(form.WindowState == FormWindowState.Minimized));
-				if (!flag && form != null && form.OwnedForms.Length > 0)
+				shouldShow = (this.OwnerControl.ContainsFocus || this.ContainsFocus) && (form == null || !(form.WindowState == FormWindowState.Minimized));
+				if (!shouldShow && form != null && form.OwnedForms.Length > 0)
 				{
 					for (int i = 0; i < form.OwnedForms.Length; i++)
 					{
 						if (form.OwnedForms[i].ContainsFocus)
 						{
-							flag = (form.OwnedForms[i] is FloatingDockForm);
+							shouldShow = (form.OwnedForms[i] is FloatingDockForm);
 							break;
 						}
 					}
 				}
-				if (!flag)
+				if (!shouldShow)
 				{
 					var pw = Form.ActiveForm as FloatingDockForm;
 					if (pw != null && pw.ContainsFocus && pw.tab.RootTab == this.tab.RootTab)
 					{
-						flag = true;
+						shouldShow = true;
 					}
 				}
-				if (!flag && form != null && form.Parent != null && !(form.Parent is MdiClient))
+				if (!shouldShow && form != null && form.Parent != null && !(form.Parent is MdiClient))
 				{
 					Form form2 = form.Parent.FindForm();
 					if (form2 != null)
 					{
-						flag = form2.ContainsFocus;
+						shouldShow = form2.ContainsFocus;
 					}
 				}
 			}
 			// A window with no visible tab pages is always hidden, whatever the FloatHide setting.
-			flag = (flag && this.HasVisibleTab);
+			shouldShow = (shouldShow && this.HasVisibleTab);
 			if (Visible)
 			{
-				if (!flag)
+				if (!shouldShow)
 				{
 					Hide();
 				}
 			}
-			else if (flag)
+			else if (shouldShow)
 			{
 				var borderstyle = FormBorderStyle;
 				// The border is removed around the show-without-activate call and then put back.
@@ -2493,23 +2491,23 @@ namespace C1.Win.CalviNix
 
 		static Rectangle GetSegmentRectangle(Point point, Point point2)
 		{
-			int num = outlineWidth / 2;
+			int halfWidth = outlineWidth / 2;
 			Rectangle result = Rectangle.Empty;
 			// Each segment becomes a band as thick as the line. For example, with a width of 4 the
 			// segment (10,10)-(50,10) gives the band X=8, Y=8, W=44, H=4.
 			if (point.Y == point2.Y)
 			{
-				result.X = Math.Min(point.X, point2.X) - num;
-				result.Y = point.Y - num;
-				result.Width = Math.Abs(point2.X - point.X) + num * 2;
-				result.Height = num * 2;
+				result.X = Math.Min(point.X, point2.X) - halfWidth;
+				result.Y = point.Y - halfWidth;
+				result.Width = Math.Abs(point2.X - point.X) + halfWidth * 2;
+				result.Height = halfWidth * 2;
 			}
 			else
 			{
-				result.X = point.X - num;
-				result.Y = Math.Min(point.Y, point2.Y) - num;
-				result.Width = num * 2;
-				result.Height = Math.Abs(point2.Y - point.Y) + num * 2;
+				result.X = point.X - halfWidth;
+				result.Y = Math.Min(point.Y, point2.Y) - halfWidth;
+				result.Width = halfWidth * 2;
+				result.Height = Math.Abs(point2.Y - point.Y) + halfWidth * 2;
 			}
 			return result;
 		}
@@ -2517,67 +2515,67 @@ namespace C1.Win.CalviNix
 
 		Point[] GetOutlinePoints(int x, int y, int width, int height, bool tabPageMode)
 		{
-			Point[] array;
+			Point[] points;
 			if (tabPageMode)
 			{
 				// The point arrays are shared instance buffers and are overwritten on each call.
-				array = this.tabOutlinePoints;
+				points = this.tabOutlinePoints;
 				// The tab notch is 20 deep and 50 long, starting 10 from the corner. It sits on
 				// the side given by the target tab's alignment.
-				int num = 20;
-				int num2 = 50;
-				int num3 = 10;
+				int notchDepth = 20;
+				int notchLength = 50;
+				int notchOffset = 10;
 				switch (targetTab.Alignment)
 				{
 					case TabAlignment.Top:
-						array[0] = new Point(x, y + num);
-						array[1] = new Point(x + num3, y + num);
-						array[2] = new Point(x + num3, y);
-						array[3] = new Point(x + num3 + num2, y);
-						array[4] = new Point(x + num3 + num2, y + num);
-						array[5] = new Point(x + width, y + num);
-						array[6] = new Point(x + width, y + height);
-						array[7] = new Point(x, y + height);
+						points[0] = new Point(x, y + notchDepth);
+						points[1] = new Point(x + notchOffset, y + notchDepth);
+						points[2] = new Point(x + notchOffset, y);
+						points[3] = new Point(x + notchOffset + notchLength, y);
+						points[4] = new Point(x + notchOffset + notchLength, y + notchDepth);
+						points[5] = new Point(x + width, y + notchDepth);
+						points[6] = new Point(x + width, y + height);
+						points[7] = new Point(x, y + height);
 						break;
 					case TabAlignment.Left:
-						array[0] = new Point(x + num, y);
-						array[1] = new Point(x + width, y);
-						array[2] = new Point(x + width, y + height);
-						array[3] = new Point(x + num, y + height);
-						array[4] = new Point(x + num, y + num3 + num2);
-						array[5] = new Point(x, y + num3 + num2);
-						array[6] = new Point(x, y + num3);
-						array[7] = new Point(x + num, y + num3);
+						points[0] = new Point(x + notchDepth, y);
+						points[1] = new Point(x + width, y);
+						points[2] = new Point(x + width, y + height);
+						points[3] = new Point(x + notchDepth, y + height);
+						points[4] = new Point(x + notchDepth, y + notchOffset + notchLength);
+						points[5] = new Point(x, y + notchOffset + notchLength);
+						points[6] = new Point(x, y + notchOffset);
+						points[7] = new Point(x + notchDepth, y + notchOffset);
 						break;
 					case TabAlignment.Bottom:
-						array[0] = new Point(x, y);
-						array[1] = new Point(x + width, y);
-						array[2] = new Point(x + width, y + height - num);
-						array[3] = new Point(x + num3 + num2, y + height - num);
-						array[4] = new Point(x + num3 + num2, y + height);
-						array[5] = new Point(x + num3, y + height);
-						array[6] = new Point(x + num3, y + height - num);
-						array[7] = new Point(x, y + height - num);
+						points[0] = new Point(x, y);
+						points[1] = new Point(x + width, y);
+						points[2] = new Point(x + width, y + height - notchDepth);
+						points[3] = new Point(x + notchOffset + notchLength, y + height - notchDepth);
+						points[4] = new Point(x + notchOffset + notchLength, y + height);
+						points[5] = new Point(x + notchOffset, y + height);
+						points[6] = new Point(x + notchOffset, y + height - notchDepth);
+						points[7] = new Point(x, y + height - notchDepth);
 						break;
 					case TabAlignment.Right:
-						array[0] = new Point(x, y);
-						array[1] = new Point(x + width - num, y);
-						array[2] = new Point(x + width - num, y + num3);
-						array[3] = new Point(x + width, y + num3);
-						array[4] = new Point(x + width, y + num3 + num2);
-						array[5] = new Point(x + width - num, y + num3 + num2);
-						array[6] = new Point(x + width - num, y + height);
-						array[7] = new Point(x, y + height);
+						points[0] = new Point(x, y);
+						points[1] = new Point(x + width - notchDepth, y);
+						points[2] = new Point(x + width - notchDepth, y + notchOffset);
+						points[3] = new Point(x + width, y + notchOffset);
+						points[4] = new Point(x + width, y + notchOffset + notchLength);
+						points[5] = new Point(x + width - notchDepth, y + notchOffset + notchLength);
+						points[6] = new Point(x + width - notchDepth, y + height);
+						points[7] = new Point(x, y + height);
 						break;
 				}
-				return array;
+				return points;
 			}
-			array = this.rectOutlinePoints;
-			array[0] = new Point(x, y);
-			array[1] = new Point(x + width, y);
-			array[2] = new Point(x + width, y + height);
-			array[3] = new Point(x, y + height);
-			return array;
+			points = this.rectOutlinePoints;
+			points[0] = new Point(x, y);
+			points[1] = new Point(x + width, y);
+			points[2] = new Point(x + width, y + height);
+			points[3] = new Point(x, y + height);
+			return points;
 		}
 		#endregion
 	}
