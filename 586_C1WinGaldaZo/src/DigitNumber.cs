@@ -88,12 +88,12 @@ namespace C1.Win.GaldaZo
 			// Format gives one leading digit slot after the point plus 28 more, so s is
 			// ".ddddd...e+XX": 29 digits at index 1..29, 'e' at 30, signed two-digit exponent at
 			// 31..33.
-			string s=((decimal)value).ToString(".00000000000000000000000000000e+00", System.Globalization.CultureInfo.InvariantCulture);
-			int num = (int)'0';
+			string s=value.ToString(".00000000000000000000000000000e+00", System.Globalization.CultureInfo.InvariantCulture);
+			int zeroCode = (int)'0';
 			DigitCount = 29;
 			for ( int i=0; i < DigitCount; i++ )
 			{
-				Digits[i] = (byte)(s[i+1]-num);
+				Digits[i] = (byte)(s[i+1]-zeroCode);
 			}
 			// Digits hold a mantissa 0.d1d2...; DecimalPoint is the exponent, so 12.5 becomes
 			// digits 125 with DecimalPoint 2.
@@ -120,12 +120,12 @@ namespace C1.Win.GaldaZo
 			}
 			// 17 digits after the point, 'e' at index 18, then a sign and three exponent digits at
 			// 19..22, enough for the double range.
-			string s=((double)value).ToString(".00000000000000000e+000", System.Globalization.CultureInfo.InvariantCulture);
-			int num = (int)'0';
+			string s=value.ToString(".00000000000000000e+000", System.Globalization.CultureInfo.InvariantCulture);
+			int zeroCode = (int)'0';
 			DigitCount = 17;
 			for ( int i=0; i < DigitCount; i++ )
 			{
-				Digits[i] = (byte)(s[i+1]-num);
+				Digits[i] = (byte)(s[i+1]-zeroCode);
 			}
 			DecimalPoint = int.Parse(s.Substring(19,4), System.Globalization.CultureInfo.InvariantCulture);
 			TrimTrailingZeros();
@@ -165,7 +165,7 @@ namespace C1.Win.GaldaZo
 			ExponentDigits	= (expDigits!=null ? expDigits : string.Empty);
 			IsExponentNegative = isExpNegative;
 			Scale = scaleShift;
-			int num = (int)'0';
+			int zeroCode = (int)'0';
 			IsNegative = isNegative;
 
 			if ( isHex )
@@ -180,7 +180,7 @@ namespace C1.Win.GaldaZo
 					c = IntegerDigits[i];
 					if ( c >= '0' && c <= '9' )
 					{
-						Digits[i] = (byte)(c-num);
+						Digits[i] = (byte)(c-zeroCode);
 					}
 					else if ( c >= 'A' && c <= 'F' )
 					{
@@ -204,12 +204,12 @@ namespace C1.Win.GaldaZo
 				int i=0;
 				for ( int j=0; j<IntegerDigits.Length; j++ )
 				{
-					Digits[i]=(byte)(IntegerDigits[j]-num);
+					Digits[i]=(byte)(IntegerDigits[j]-zeroCode);
 					i++;
 				}
 				for ( int j=0; j<FractionDigits.Length; j++ )
 				{
-					Digits[i]=(byte)(FractionDigits[j]-num);
+					Digits[i]=(byte)(FractionDigits[j]-zeroCode);
 					i++;
 				}
 				if ( ExponentDigits.Length == 0 )
@@ -265,19 +265,19 @@ namespace C1.Win.GaldaZo
 			{
 				DigitCount--;
 			}
-			int num = 0;
-			while ( num < DigitCount && Digits[num] == 0 )
+			int leadingZeros = 0;
+			while ( leadingZeros < DigitCount && Digits[leadingZeros] == 0 )
 			{
-				num++;
+				leadingZeros++;
 			}
-			if ( num > 0 )
+			if ( leadingZeros > 0 )
 			{
-				for ( int i=num; i<DigitCount; i++ )
+				for ( int i=leadingZeros; i<DigitCount; i++ )
 				{
-					Digits[i-num] = Digits[i];
+					Digits[i-leadingZeros] = Digits[i];
 				}
-				DecimalPoint -= num;
-				DigitCount -= num;
+				DecimalPoint -= leadingZeros;
+				DigitCount -= leadingZeros;
 			}
 			// IsZero is only ever set here, never cleared, so a value that becomes zero stays
 			// marked zero.
@@ -339,22 +339,22 @@ namespace C1.Win.GaldaZo
 			ExponentDigits = "";
 			IsExponentNegative = false;
 			Scale = info.Scale;
-			int num = (int)'0';
+			int zeroCode = (int)'0';
 
 			if ( fmt == 0 )
 			{
 				int i = 0;
 				// Number of digits before the point after applying Scale; it may be negative when
 				// the value is below one.
-				int num1 = DecimalPoint+Scale;
+				int integerPlaces = DecimalPoint+Scale;
 				if ( IsHex )
 				{
 					char c = (info.FormatCode == 'X' ? 'A' : 'a');
-					while ( i < DigitCount && i < num1 )
+					while ( i < DigitCount && i < integerPlaces )
 					{
 						if ( Digits[i] < 10 )
 						{
-							sb.Append((char)(num + Digits[i]));
+							sb.Append((char)(zeroCode + Digits[i]));
 						}
 						else
 						{
@@ -367,61 +367,61 @@ namespace C1.Win.GaldaZo
 				{
 
 					// Rounds only when more fraction digits exist than Offset allows; rounding can
-					// change DigitCount and DecimalPoint, so num1 is read again.
-					if ( num1-DigitCount < -prec )
+					// change DigitCount and DecimalPoint, so integerPlaces is read again.
+					if ( integerPlaces-DigitCount < -prec )
 					{
 						Round(-prec);
-						num1 = DecimalPoint+Scale;
+						integerPlaces = DecimalPoint+Scale;
 					}
-					while ( i < DigitCount && i < num1 )
+					while ( i < DigitCount && i < integerPlaces )
 					{
-						sb.Append((char)(num+Digits[i]));
+						sb.Append((char)(zeroCode+Digits[i]));
 						i += 1;
 					}
 				}
-				int num2 = sb.Length;
+				int fixedLength = sb.Length;
 				// Pads zeros for integer places past the last stored digit, e.g. digits 12 with
-				// num1 4 gives "1200". When no digit was written, the integer part stays empty and
+				// integerPlaces 4 gives "1200". When no digit was written, the integer part stays empty and
 				// is only padded to PaddingCount.
-				if ( i != 0 && num1 > num2 )
+				if ( i != 0 && integerPlaces > fixedLength )
 				{
-					sb.Append('0', num1-num2);
-					num2 = num1;
+					sb.Append('0', integerPlaces-fixedLength);
+					fixedLength = integerPlaces;
 				}
-				if ( num2 < enpi )
+				if ( fixedLength < enpi )
 				{
-					sb.Insert(0, new string('0', enpi-num2));
+					sb.Insert(0, new string('0', enpi-fixedLength));
 				}
 				IntegerDigits = sb.ToString();
 
 				sb.Length = 0;
-				// A value below one needs -num1 zeros after the point before its first stored
+				// A value below one needs -integerPlaces zeros after the point before its first stored
 				// digit.
-				if ( num1 < 0 )
+				if ( integerPlaces < 0 )
 				{
-					sb.Append('0', -num1);
+					sb.Append('0', -integerPlaces);
 				}
 				while ( i < DigitCount )
 				{
-					sb.Append((char)(num+Digits[i]));
+					sb.Append((char)(zeroCode+Digits[i]));
 					i += 1;
 				}
-				num2 = sb.Length;
+				fixedLength = sb.Length;
 				// Trailing fraction zeros are removed, but never below SkipCount digits; a shorter
 				// fraction is then padded back up to SkipCount.
-				if ( num2 > dnpi && sb[num2-1] == '0' )
+				if ( fixedLength > dnpi && sb[fixedLength-1] == '0' )
 				{
 					do
 					{
-						num2 -= 1;
+						fixedLength -= 1;
 					}
-					while ( num2 > dnpi && sb[num2-1] == '0' );
-					sb.Length = num2;
+					while ( fixedLength > dnpi && sb[fixedLength-1] == '0' );
+					sb.Length = fixedLength;
 				}
 
-				if ( num2 < dnpi )
+				if ( fixedLength < dnpi )
 				{
-					sb.Append('0', dnpi-num2);
+					sb.Append('0', dnpi-fixedLength);
 				}
 				FractionDigits = sb.ToString();
 				return;
@@ -445,35 +445,35 @@ namespace C1.Win.GaldaZo
 			int i1 = 0;
 			while ( i1 < DigitCount && i1 < enpi )
 			{
-				sb.Append((char)(num+Digits[i1]));
+				sb.Append((char)(zeroCode+Digits[i1]));
 				i1 += 1;
 			}
-			int num7 = sb.Length;
-			if ( num7 < enpi )
+			int mantissaLength = sb.Length;
+			if ( mantissaLength < enpi )
 			{
-				sb.Append('0', enpi-num7);
+				sb.Append('0', enpi-mantissaLength);
 			}
 			IntegerDigits = sb.ToString();
 
 			sb.Length = 0;
 			while ( i1 < DigitCount )
 			{
-				sb.Append((char)(num+Digits[i1]));
+				sb.Append((char)(zeroCode+Digits[i1]));
 				i1 += 1;
 			}
-			num7 = sb.Length;
-			if ( num7 > dnpi && sb[num7-1] == '0' )
+			mantissaLength = sb.Length;
+			if ( mantissaLength > dnpi && sb[mantissaLength-1] == '0' )
 			{
 				do
 				{
-					num7 -= 1;
+					mantissaLength -= 1;
 				}
-				while ( num7 > dnpi && sb[num7-1] == '0' );
-				sb.Length = num7;
+				while ( mantissaLength > dnpi && sb[mantissaLength-1] == '0' );
+				sb.Length = mantissaLength;
 			}
-			if ( num7 < dnpi )
+			if ( mantissaLength < dnpi )
 			{
-				sb.Append('0', dnpi-num7);
+				sb.Append('0', dnpi-mantissaLength);
 			}
 			FractionDigits = sb.ToString();
 			// The exponent moves the point so that exactly PaddingCount digits sit before it; a
@@ -502,7 +502,7 @@ namespace C1.Win.GaldaZo
 		internal object ConvertTo(Type t)
 		{
 			StringBuilder sb=new StringBuilder();
-			int num=(int)'0';
+			int zeroCode=(int)'0';
 			if ( t == typeof(decimal) )
 			{
 				if ( IsZero )
@@ -524,7 +524,7 @@ namespace C1.Win.GaldaZo
 					}
 					for ( int j=0; j<DigitCount; j++ )
 					{
-						sb.Append((char)(Digits[j]+num));
+						sb.Append((char)(Digits[j]+zeroCode));
 					}
 				}
 				else
@@ -535,7 +535,7 @@ namespace C1.Win.GaldaZo
 						{
 							sb.Append('.');
 						}
-						sb.Append((char)(Digits[j]+num));
+						sb.Append((char)(Digits[j]+zeroCode));
 						i -= 1;
 					}
 					while ( i > 0 )
@@ -561,7 +561,7 @@ namespace C1.Win.GaldaZo
 				sb.Append('.');
 				for ( int j=0; j<DigitCount; j++ )
 				{
-					sb.Append((char)(Digits[j]+num));
+					sb.Append((char)(Digits[j]+zeroCode));
 				}
 				sb.Append('e');
 				sb.Append(DecimalPoint.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -699,20 +699,20 @@ namespace C1.Win.GaldaZo
 				if ( IsHex && !IsZero )
 				{
 					ulong value = 0;
-					int num1 = DecimalPoint;
+					int placesLeft = DecimalPoint;
 					for ( int i=0; i<DigitCount; i++ )
 					{
-						if ( num1 <= 0 )
+						if ( placesLeft <= 0 )
 						{
 							break;
 						}
 						value = (value<<4) + Digits[i];
-						num1--;
+						placesLeft--;
 					}
-					while ( num1 > 0 )
+					while ( placesLeft > 0 )
 					{
 						value = value << 4;
-						num1--;
+						placesLeft--;
 					}
 					if ( t == typeof(sbyte) )
 					{
