@@ -899,10 +899,10 @@ namespace C1.Win.Themes.Shared
 
 		private void SetVerticalTrackPosition(int position)
 		{
-			int num = CoerceVerticalPosition(position);
-			if (_verticalTrackPosition != num)
+			int coerced = CoerceVerticalPosition(position);
+			if (_verticalTrackPosition != coerced)
 			{
-				_verticalTrackPosition = num;
+				_verticalTrackPosition = coerced;
 				UpdateVerticalThumbPosition();
 				InvalidateFrame();
 			}
@@ -959,48 +959,48 @@ namespace C1.Win.Themes.Shared
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void SetScrollSize(Size s)
 		{
-			bool flag = false;
-			int horizontalMax;
+			bool changed = false;
+			int pageSize;
 			if (_horizontalMax != s.Width)
 			{
 				_horizontalMax = s.Width;
-				flag = true;
+				changed = true;
 			}
 			// The page size is the client extent plus one, so the upper clamp max - page + 1 comes
 			// out as max - client extent.
-			horizontalMax = _control.ClientSize.Width + 1;
-			if (_horizontalLargeChange != horizontalMax)
+			pageSize = _control.ClientSize.Width + 1;
+			if (_horizontalLargeChange != pageSize)
 			{
-				_horizontalLargeChange = horizontalMax;
-				flag = true;
+				_horizontalLargeChange = pageSize;
+				changed = true;
 			}
 			if (_verticalMax != s.Height)
 			{
 				_verticalMax = s.Height;
-				flag = true;
+				changed = true;
 			}
-			horizontalMax = _control.ClientSize.Height + 1;
-			if (_verticalLargeChange != horizontalMax)
+			pageSize = _control.ClientSize.Height + 1;
+			if (_verticalLargeChange != pageSize)
 			{
-				_verticalLargeChange = horizontalMax;
-				flag = true;
+				_verticalLargeChange = pageSize;
+				changed = true;
 			}
 			// After the range or page size changes, the stored position may fall outside the new
 			// clamp. It is pulled back in, and ThumbPosition tells the control to scroll its
 			// content to match.
-			int num = CoerceVerticalPosition(_verticalPosition);
-			if (_verticalPosition != num)
+			int coercedVertical = CoerceVerticalPosition(_verticalPosition);
+			if (_verticalPosition != coercedVertical)
 			{
-				SetVerticalTrackPosition(num);
+				SetVerticalTrackPosition(coercedVertical);
 				NativeMethods.SendMessage(_control.Handle, NativeMethods.WmVScroll, (int)NativeMethods.ScrollPartCode.ThumbPosition, 0);
 			}
-			int num2 = CoerceHorizontalPosition(_horizontalPosition);
-			if (_horizontalPosition != num2)
+			int coercedHorizontal = CoerceHorizontalPosition(_horizontalPosition);
+			if (_horizontalPosition != coercedHorizontal)
 			{
-				SetHorizontalTrackPosition(num2);
+				SetHorizontalTrackPosition(coercedHorizontal);
 				NativeMethods.SendMessage(_control.Handle, NativeMethods.WmHScroll, (int)NativeMethods.ScrollPartCode.ThumbPosition, 0);
 			}
-			if (flag)
+			if (changed)
 			{
 				RefreshFrame();
 			}
@@ -1040,10 +1040,10 @@ namespace C1.Win.Themes.Shared
 
 		private void SetHorizontalTrackPosition(int position)
 		{
-			int num = CoerceHorizontalPosition(position);
-			if (_horizontalTrackPosition != num)
+			int coerced = CoerceHorizontalPosition(position);
+			if (_horizontalTrackPosition != coerced)
 			{
-				_horizontalTrackPosition = num;
+				_horizontalTrackPosition = coerced;
 				UpdateHorizontalThumbPosition();
 				InvalidateFrame();
 			}
@@ -1135,8 +1135,8 @@ namespace C1.Win.Themes.Shared
 					_controlBorders.Top += borderSize.Height;
 					_controlBorders.Bottom += borderSize.Height;
 				}
-				int num = NativeMethods.GetWindowLong(_control.Handle, NativeMethods.WindowLongIndex.ExStyle);
-				if ((num & NativeMethods.WsExStyleMask) != 0)
+				int exStyle = NativeMethods.GetWindowLong(_control.Handle, NativeMethods.WindowLongIndex.ExStyle);
+				if ((exStyle & NativeMethods.WsExStyleMask) != 0)
 				{
 					Size borderSize2 = SystemInformation.BorderSize;
 					_controlBorders.Left += borderSize2.Width;
@@ -1144,7 +1144,7 @@ namespace C1.Win.Themes.Shared
 					_controlBorders.Top += borderSize2.Height;
 					_controlBorders.Bottom += borderSize2.Height;
 				}
-				if ((num & NativeMethods.WsBorderStyle) != 0)
+				if ((exStyle & NativeMethods.WsBorderStyle) != 0)
 				{
 					Size border3DSize = SystemInformation.Border3DSize;
 					_controlBorders.Left += border3DSize.Width;
@@ -1300,25 +1300,25 @@ namespace C1.Win.Themes.Shared
 				}
 				else if (_captureHorzThumb)
 				{
-					int num = GetHorizontalThumbLength();
-					double d = _horizontalBarRect.Width - 2 * _horizontalButtonWidth - num;
-					double d3 = _horizontalMax - _horizontalMin - _horizontalLargeChange;
-					double d2 = 0.0;
+					int thumbLength = GetHorizontalThumbLength();
+					double freeTrack = _horizontalBarRect.Width - 2 * _horizontalButtonWidth - thumbLength;
+					double span = _horizontalMax - _horizontalMin - _horizontalLargeChange;
+					double newPosition = 0.0;
 					if (_invertOnRtl)
 					{
 						// In right-to-left mode with inversion the offset is measured from the
 						// right end of the bar, so dragging left increases the position. The
 						// vertical bar width is added because the bar's X coordinates are shifted
 						// by that width in right-to-left mode.
-						d2 = d3 / d * ((_control != null && _control.RightToLeft == RightToLeft.Yes) ? (_horizontalBarRect.Width - point.X - _horizontalButtonWidth - num + _mouseThumbOffset + _verticalScrollBarWidth) : (point.X - _horizontalButtonWidth - _mouseThumbOffset));
+						newPosition = span / freeTrack * ((_control != null && _control.RightToLeft == RightToLeft.Yes) ? (_horizontalBarRect.Width - point.X - _horizontalButtonWidth - thumbLength + _mouseThumbOffset + _verticalScrollBarWidth) : (point.X - _horizontalButtonWidth - _mouseThumbOffset));
 					}
 					else
 					{
-						d2 = d3 / d * (point.X - _horizontalButtonWidth - _mouseThumbOffset);
+						newPosition = span / freeTrack * (point.X - _horizontalButtonWidth - _mouseThumbOffset);
 					}
-					if (HasValue(d2))
+					if (HasValue(newPosition))
 					{
-						SetHorizontalTrackPosition(Convert.ToInt32(d2));
+						SetHorizontalTrackPosition(Convert.ToInt32(newPosition));
 					}
 					if (_horizontalMin == _horizontalTrackPosition)
 					{
@@ -1579,36 +1579,36 @@ namespace C1.Win.Themes.Shared
 			// Free track pixels are divided by the scrollable span (max - min - page). Example: a
 			// 300 px bar with 17 px buttons, a 60 px thumb and no padding, span 800, position 400
 			// gives offset 103. A span of zero gives infinity or NaN, which returns 0.
-			double num = _verticalBarRect.Height - 2 * _verticalButtonHeight - GetVerticalThumbLength() - _PaddingForVerticalTrack.Vertical;
-			double d = _verticalMax - _verticalMin - _verticalLargeChange;
-			double num2 = num / d * (double)_verticalTrackPosition;
-			if (!HasValue(num2))
+			double freeTrack = _verticalBarRect.Height - 2 * _verticalButtonHeight - GetVerticalThumbLength() - _PaddingForVerticalTrack.Vertical;
+			double span = _verticalMax - _verticalMin - _verticalLargeChange;
+			double offset = freeTrack / span * (double)_verticalTrackPosition;
+			if (!HasValue(offset))
 			{
 				return 0;
 			}
-			return Convert.ToInt32(num2);
+			return Convert.ToInt32(offset);
 		}
 
 		private int GetHorizontalThumbOffset()
 		{
-			double num = _horizontalBarRect.Width - 2 * _horizontalButtonWidth - GetHorizontalThumbLength() - _PaddingForHorizontalTrack.Horizontal;
-			double num2 = _horizontalMax - _horizontalMin - _horizontalLargeChange;
-			double num4 = 0.0;
+			double freeTrack = _horizontalBarRect.Width - 2 * _horizontalButtonWidth - GetHorizontalThumbLength() - _PaddingForHorizontalTrack.Horizontal;
+			double span = _horizontalMax - _horizontalMin - _horizontalLargeChange;
+			double offset = 0.0;
 			if (_invertOnRtl)
 			{
 				// With inversion in right-to-left mode, position 0 maps to the right end of the
 				// track.
-				num4 = num / num2 * (double)((_control == null || _control.RightToLeft != RightToLeft.Yes) ? _horizontalTrackPosition : (_horizontalMax - _horizontalMin - _horizontalLargeChange - _horizontalTrackPosition));
+				offset = freeTrack / span * (double)((_control == null || _control.RightToLeft != RightToLeft.Yes) ? _horizontalTrackPosition : (_horizontalMax - _horizontalMin - _horizontalLargeChange - _horizontalTrackPosition));
 			}
 			else
 			{
-				num4 = num / num2 * (double)_horizontalTrackPosition;
+				offset = freeTrack / span * (double)_horizontalTrackPosition;
 			}
-			if (!HasValue(num4))
+			if (!HasValue(offset))
 			{
 				return 0;
 			}
-			return Convert.ToInt32(num4);
+			return Convert.ToInt32(offset);
 		}
 
 		private int GetVerticalTrackLength()
@@ -1618,17 +1618,17 @@ namespace C1.Win.Themes.Shared
 
 		private int GetVerticalThumbLength()
 		{
-			double num = _verticalBarRect.Height - 2 * _verticalButtonHeight - _PaddingForVerticalTrack.Vertical;
-			double num2 = _verticalMax - _verticalMin;
+			double track = _verticalBarRect.Height - 2 * _verticalButtonHeight - _PaddingForVerticalTrack.Vertical;
+			double range = _verticalMax - _verticalMin;
 			// The thumb length follows page / (max - min) of the track, but is never less than the
 			// minimum thumb size and never more than the whole track. Example: track 266, range
 			// 1000, page 200 gives 53.2, which becomes 53.
-			double num3 = num / num2 * (double)_verticalLargeChange;
-			if (!HasValue(num3))
+			double length = track / range * (double)_verticalLargeChange;
+			if (!HasValue(length))
 			{
 				return _verticalThumbHeight;
 			}
-			return Convert.ToInt32(Math.Min(Math.Max(num3, _verticalThumbHeight), num));
+			return Convert.ToInt32(Math.Min(Math.Max(length, _verticalThumbHeight), track));
 		}
 
 		private int GetHorizontalTrackLength()
@@ -1638,14 +1638,14 @@ namespace C1.Win.Themes.Shared
 
 		private int GetHorizontalThumbLength()
 		{
-			double num = _horizontalBarRect.Width - 2 * _horizontalButtonWidth - _PaddingForHorizontalTrack.Horizontal;
-			double num2 = _horizontalMax - _horizontalMin;
-			double num3 = num / num2 * (double)_horizontalLargeChange;
-			if (!HasValue(num3))
+			double track = _horizontalBarRect.Width - 2 * _horizontalButtonWidth - _PaddingForHorizontalTrack.Horizontal;
+			double range = _horizontalMax - _horizontalMin;
+			double length = track / range * (double)_horizontalLargeChange;
+			if (!HasValue(length))
 			{
 				return _horizontalThumbWidth;
 			}
-			return Convert.ToInt32(Math.Min(Math.Max(num3, _horizontalThumbWidth), num));
+			return Convert.ToInt32(Math.Min(Math.Max(length, _horizontalThumbWidth), track));
 		}
 
 		private void UpdateVerticalScrollBarWidth()
@@ -1982,28 +1982,28 @@ namespace C1.Win.Themes.Shared
 				orderby x.DrawingOrder
 				select x)
 			{
-				int num = _PaddingForVerticalTrack.Left;
-				int num2 = _verticalVerticalBarWidth - _PaddingForVerticalTrack.Left - _PaddingForVerticalTrack.Right;
+				int markerX = _PaddingForVerticalTrack.Left;
+				int innerWidth = _verticalVerticalBarWidth - _PaddingForVerticalTrack.Left - _PaddingForVerticalTrack.Right;
 				// Width is a percentage of the inner bar width. Height -1 means a square marker.
 				// Example: a 15 px inner width at 100 gives 15 px.
-				int num3 = (int)(num2 / 100.0 * item.Width);
+				int markerWidth = (int)(innerWidth / 100.0 * item.Width);
 				switch (item.Alignment)
 				{
 				case HorizontalAlignment.Right:
-					num += num2 - num3;
+					markerX += innerWidth - markerWidth;
 					break;
 				case HorizontalAlignment.Center:
-					num += num2 / 2 - num3 / 2;
+					markerX += innerWidth / 2 - markerWidth / 2;
 					break;
 				}
-				int num4 = ((item.Height == -1) ? num3 : item.Height);
+				int markerHeight = ((item.Height == -1) ? markerWidth : item.Height);
 				// Position is a percentage (0..100) along the track between the two buttons. Half
 				// the marker height is added to the Y value.
-				int num5 = (int)((_btnBottomRect.Top - _btnTopRect.Bottom - num4 / 2) * item.Position / 100.0);
-				num5 += _btnTopRect.Bottom + num4 / 2;
-				Point point = new Point(num, num5);
+				int markerY = (int)((_btnBottomRect.Top - _btnTopRect.Bottom - markerHeight / 2) * item.Position / 100.0);
+				markerY += _btnTopRect.Bottom + markerHeight / 2;
+				Point point = new Point(markerX, markerY);
 				point.Offset(_verticalBarRect.Location);
-				item.ClientBounds = new Rectangle(point, new Size(num3, num4));
+				item.ClientBounds = new Rectangle(point, new Size(markerWidth, markerHeight));
 				BackgroundValue background = item.Background;
 				if (background == null)
 				{
@@ -2232,13 +2232,13 @@ namespace C1.Win.Themes.Shared
 					// When there is a padding brush, the whole rectangle is filled with it first.
 					// The main brush then fills the path, or the rectangle with the padding
 					// removed, so the padding strip shows the padding background.
-					bool flag = false;
+					bool paddingFilled = false;
 					if (brush2 != null)
 					{
 						g.FillRectangle(brush2, rect);
-						flag = true;
+						paddingFilled = true;
 					}
-					if (!flag)
+					if (!paddingFilled)
 					{
 						if (rounded && path != null)
 						{
@@ -2359,19 +2359,19 @@ namespace C1.Win.Themes.Shared
 			{
 				image = defaultImage;
 			}
-			int num = rect.X;
-			int num2 = rect.Y;
+			int x = rect.X;
+			int y = rect.Y;
 			// The glyph is centred in the button, but only along an axis where the button is
 			// larger. Otherwise it is drawn from the button's top-left corner.
 			if (rect.Width > image.Width)
 			{
-				num += (rect.Width - image.Width) / 2;
+				x += (rect.Width - image.Width) / 2;
 			}
 			if (rect.Height > image.Height)
 			{
-				num2 += (rect.Height - image.Height) / 2;
+				y += (rect.Height - image.Height) / 2;
 			}
-			g.DrawImage(image, num, num2);
+			g.DrawImage(image, x, y);
 		}
 
 		private BackgroundValue RotateGradient(BackgroundValue background)
@@ -2398,82 +2398,82 @@ namespace C1.Win.Themes.Shared
 
 		private static int[] GetInvertedAlphaPixels(Image image, int width, int height)
 		{
-			int num = width * height;
-			int[] array = new int[num];
+			int pixelCount = width * height;
+			int[] pixels = new int[pixelCount];
 			Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
 			using (Graphics graphics = Graphics.FromImage(bitmap))
 			{
 				graphics.DrawImage(image, 0, 0, width, height);
 			}
 			BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-			Marshal.Copy(bitmapData.Scan0, array, 0, num);
+			Marshal.Copy(bitmapData.Scan0, pixels, 0, pixelCount);
 			bitmap.UnlockBits(bitmapData);
 			bitmap.Dispose();
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < pixelCount; i++)
 			{
 				// For each ARGB pixel this inverts every channel and shifts left by 8, so the
 				// inverted red byte becomes the new alpha. Dark glyph pixels therefore end up
 				// opaque and light ones transparent.
-				array[i] = ~array[i] << 8;
+				pixels[i] = ~pixels[i] << 8;
 			}
-			return array;
+			return pixels;
 		}
 
 		private static Image CreateImageFromPixels(int[] pixels, Color color, Size size)
 		{
-			int num = color.ToArgb() & 0xFFFFFF;
-			int num2 = size.Width * size.Height;
-			for (int i = 0; i < num2; i++)
+			int rgb = color.ToArgb() & 0xFFFFFF;
+			int pixelCount = size.Width * size.Height;
+			for (int i = 0; i < pixelCount; i++)
 			{
 				// Keeps only the alpha byte from the mask and puts the colour's RGB into the rest
 				// of the pixel.
-				pixels[i] = (pixels[i] & -16777216) | num;
+				pixels[i] = (pixels[i] & -16777216) | rgb;
 			}
 			Bitmap bitmap = new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb);
 			BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, size.Width, size.Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
-			Marshal.Copy(pixels, 0, bitmapData.Scan0, num2);
+			Marshal.Copy(pixels, 0, bitmapData.Scan0, pixelCount);
 			bitmap.UnlockBits(bitmapData);
 			return bitmap;
 		}
 
 		private void UpdateHoverState(Point point)
 		{
-			bool flag = false;
-			bool flag2 = HitTest(_btnTopRect, point);
-			bool flag3 = HitTest(_btnBottomRect, point);
-			bool flag4 = HitTest(_btnLeftRect, point);
-			bool flag5 = HitTest(_btnRightRect, point);
-			bool flag6 = HitTest(_vThumbBorderRect, point);
-			bool flag7 = HitTest(_hThumbBorderRect, point);
-			if (_hoverVerticalUp != flag2)
+			bool changed = false;
+			bool overUp = HitTest(_btnTopRect, point);
+			bool overDown = HitTest(_btnBottomRect, point);
+			bool overLeft = HitTest(_btnLeftRect, point);
+			bool overRight = HitTest(_btnRightRect, point);
+			bool overVerticalThumb = HitTest(_vThumbBorderRect, point);
+			bool overHorizontalThumb = HitTest(_hThumbBorderRect, point);
+			if (_hoverVerticalUp != overUp)
 			{
-				_hoverVerticalUp = flag2;
-				flag = true;
+				_hoverVerticalUp = overUp;
+				changed = true;
 			}
-			if (_hoverVerticalDown != flag3)
+			if (_hoverVerticalDown != overDown)
 			{
-				_hoverVerticalDown = flag3;
-				flag = true;
+				_hoverVerticalDown = overDown;
+				changed = true;
 			}
-			if (_hoverHorizontalLeft != flag4)
+			if (_hoverHorizontalLeft != overLeft)
 			{
-				_hoverHorizontalLeft = flag4;
-				flag = true;
+				_hoverHorizontalLeft = overLeft;
+				changed = true;
 			}
-			if (_hoverHorizontalRight != flag5)
+			if (_hoverHorizontalRight != overRight)
 			{
-				_hoverHorizontalRight = flag5;
-				flag = true;
+				_hoverHorizontalRight = overRight;
+				changed = true;
 			}
-			if (_hoverVerticalThumb != flag6)
+			if (_hoverVerticalThumb != overVerticalThumb)
 			{
-				_hoverVerticalThumb = flag6;
-				flag = true;
+				_hoverVerticalThumb = overVerticalThumb;
+				changed = true;
 			}
-			if (_hoverHorizontalThumb != flag7)
+			if (_hoverHorizontalThumb != overHorizontalThumb)
 			{
-				_hoverHorizontalThumb = flag7;
-				flag = true;
+				_hoverHorizontalThumb = overHorizontalThumb;
+				changed = true;
 			}
 			// The track hover areas lie between the buttons and the thumb, and are worked out
 			// again on every move. A change in them does not trigger a repaint on its own.
@@ -2481,7 +2481,7 @@ namespace C1.Win.Themes.Shared
 			_hoverVerticalBottomTrack = HitTest(new Rectangle(_verticalBarRect.Left, _vThumbBorderRect.Bottom, _verticalBarRect.Width, _btnBottomRect.Top - _vThumbBorderRect.Bottom), point);
 			_hoverHorizontalLeftTrack = HitTest(new Rectangle(_btnLeftRect.Right, _horizontalBarRect.Top, _hThumbBorderRect.Left - _btnLeftRect.Right, _horizontalBarRect.Height), point);
 			_hoverHorizontalRightTrack = HitTest(new Rectangle(_hThumbBorderRect.Right, _horizontalBarRect.Top, _btnRightRect.Left - _hThumbBorderRect.Right, _horizontalBarRect.Height), point);
-			if (flag)
+			if (changed)
 			{
 				InvalidateFrame();
 			}
@@ -2498,88 +2498,88 @@ namespace C1.Win.Themes.Shared
 			// frame keeps the scrolling state.
 			if (!_control.Capture)
 			{
-				bool flag = false;
+				bool changed = false;
 				if (_hoverVerticalUp)
 				{
 					_hoverVerticalUp = false;
-					flag = true;
+					changed = true;
 				}
 				if (_hoverVerticalDown)
 				{
 					_hoverVerticalDown = false;
-					flag = true;
+					changed = true;
 				}
 				if (_hoverHorizontalLeft)
 				{
 					_hoverHorizontalLeft = false;
-					flag = true;
+					changed = true;
 				}
 				if (_hoverHorizontalRight)
 				{
 					_hoverHorizontalRight = false;
-					flag = true;
+					changed = true;
 				}
 				if (_hoverVerticalThumb)
 				{
 					_hoverVerticalThumb = false;
-					flag = true;
+					changed = true;
 				}
 				if (_hoverHorizontalThumb)
 				{
 					_hoverHorizontalThumb = false;
-					flag = true;
+					changed = true;
 				}
 				if (_captureVertThumb)
 				{
 					_captureVertThumb = false;
-					flag = true;
+					changed = true;
 				}
 				if (_captureHorzThumb)
 				{
 					_captureHorzThumb = false;
-					flag = true;
+					changed = true;
 				}
 				if (_scrollingVerticalUp)
 				{
 					_scrollingVerticalUp = false;
-					flag = true;
+					changed = true;
 				}
 				if (_scrollingVerticalDown)
 				{
 					_scrollingVerticalDown = false;
-					flag = true;
+					changed = true;
 				}
 				if (_scrollingVerticalTopTrack)
 				{
 					_scrollingVerticalTopTrack = false;
-					flag = true;
+					changed = true;
 				}
 				if (_scrollingVerticalBotTrack)
 				{
 					_scrollingVerticalBotTrack = false;
-					flag = true;
+					changed = true;
 				}
 				if (_scrollingHorzLeft)
 				{
 					_scrollingHorzLeft = false;
-					flag = true;
+					changed = true;
 				}
 				if (_scrollingHorzRight)
 				{
 					_scrollingHorzRight = false;
-					flag = true;
+					changed = true;
 				}
 				if (_scrollingHorzLeftTrack)
 				{
 					_scrollingHorzLeftTrack = false;
-					flag = true;
+					changed = true;
 				}
 				if (_scrollingHorzRightTrack)
 				{
 					_scrollingHorzRightTrack = false;
-					flag = true;
+					changed = true;
 				}
-				if (flag)
+				if (changed)
 				{
 					InvalidateFrame();
 				}
@@ -2600,58 +2600,58 @@ namespace C1.Win.Themes.Shared
 				NativeMethods.SendMessage(_control.Handle, NativeMethods.WmHScroll, (int)NativeMethods.ScrollPartCode.ThumbPosition, 0);
 				NativeMethods.SendMessage(_control.Handle, NativeMethods.WmHScroll, (int)NativeMethods.ScrollPartCode.EndScroll, 0);
 			}
-			bool flag = false;
+			bool changed = false;
 			if (_captureVertThumb)
 			{
 				_captureVertThumb = false;
-				flag = true;
+				changed = true;
 			}
 			if (_captureHorzThumb)
 			{
 				_captureHorzThumb = false;
-				flag = true;
+				changed = true;
 			}
 			if (_scrollingVerticalUp)
 			{
 				_scrollingVerticalUp = false;
-				flag = true;
+				changed = true;
 			}
 			if (_scrollingVerticalDown)
 			{
 				_scrollingVerticalDown = false;
-				flag = true;
+				changed = true;
 			}
 			if (_scrollingVerticalTopTrack)
 			{
 				_scrollingVerticalTopTrack = false;
-				flag = true;
+				changed = true;
 			}
 			if (_scrollingVerticalBotTrack)
 			{
 				_scrollingVerticalBotTrack = false;
-				flag = true;
+				changed = true;
 			}
 			if (_scrollingHorzLeft)
 			{
 				_scrollingHorzLeft = false;
-				flag = true;
+				changed = true;
 			}
 			if (_scrollingHorzRight)
 			{
 				_scrollingHorzRight = false;
-				flag = true;
+				changed = true;
 			}
 			if (_scrollingHorzLeftTrack)
 			{
 				_scrollingHorzLeftTrack = false;
-				flag = true;
+				changed = true;
 			}
 			if (_scrollingHorzRightTrack)
 			{
 				_scrollingHorzRightTrack = false;
-				flag = true;
+				changed = true;
 			}
-			if (flag || _hoverVerticalUp || _hoverVerticalDown || _hoverHorizontalLeft || _hoverHorizontalRight || _hoverVerticalThumb || _hoverHorizontalThumb)
+			if (changed || _hoverVerticalUp || _hoverVerticalDown || _hoverHorizontalLeft || _hoverHorizontalRight || _hoverVerticalThumb || _hoverHorizontalThumb)
 			{
 				InvalidateFrame();
 			}
