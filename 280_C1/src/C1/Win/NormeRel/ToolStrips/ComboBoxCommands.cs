@@ -213,28 +213,28 @@ namespace C1.Win.NormeRel.ToolStrips
             ComboBoxCommands.updating = true;
             try
             {
-                string text = "";
+                string appliedItem = "";
                 // The first item whose tag is applied to the selection wins; if none match, index
                 // 0 ("none") is shown.
                 foreach (string str in comboBox.Items)
                 {
-                    string text2 = ComboBoxCommands.ExtractTagName(str);
-                    if (text2 != "" && editor.Selection.IsTagApplied(text2))
+                    string tag = ComboBoxCommands.ExtractTagName(str);
+                    if (tag != "" && editor.Selection.IsTagApplied(tag))
                     {
-                        text = str;
+                        appliedItem = str;
                         break;
                     }
                 }
-                int num = 0;
-                if (text != "")
+                int index = 0;
+                if (appliedItem != "")
                 {
-                    num = comboBox.Items.IndexOf(text);
+                    index = comboBox.Items.IndexOf(appliedItem);
                 }
-                if (num == -1)
+                if (index == -1)
                 {
-                    num = 0;
+                    index = 0;
                 }
-                comboBox.SelectedIndex = num;
+                comboBox.SelectedIndex = index;
             }
             finally
             {
@@ -265,31 +265,31 @@ namespace C1.Win.NormeRel.ToolStrips
             {
                 // Case-insensitive, trimmed match against the list; a blank result means the
                 // selection may be mixed.
-                string text = (editor.Selection.GetStyleValue(CssPropertyNames.FontFamily) ?? "").ToLowerInvariant().Trim();
-                // Flag is true when a font family is present but was not resolved to one value,
+                string family = (editor.Selection.GetStyleValue(CssPropertyNames.FontFamily) ?? "").ToLowerInvariant().Trim();
+                // unresolved is true when a font family is present but was not resolved to one value,
                 // which shows as empty text instead of the default entry.
-                bool flag = string.IsNullOrEmpty(text) ? editor.Selection.IsStyleAppliedToAnyRangePart(CssPropertyNames.FontFamily) : true;
-                string text2 = "";
-                if (!string.IsNullOrEmpty(text))
+                bool unresolved = string.IsNullOrEmpty(family) ? editor.Selection.IsStyleAppliedToAnyRangePart(CssPropertyNames.FontFamily) : true;
+                string shown = "";
+                if (!string.IsNullOrEmpty(family))
                 {
                     foreach (string str in comboBox.Items)
                     {
-                        if (string.Compare(str, text, true) == 0)
+                        if (string.Compare(str, family, true) == 0)
                         {
-                            text2 = str;
+                            shown = str;
                             break;
                         }
                     }
                 }
-                if (text2 != "")
+                if (shown != "")
                 {
-                    comboBox.Text = text2;
+                    comboBox.Text = shown;
                 }
                 else
                 {
                     // An unknown family with a value, or a mixed selection, shows blank; a
                     // selection with no family at all shows the default entry.
-                    if (flag)
+                    if (unresolved)
                     {
                         comboBox.Text = "";
                     }
@@ -330,56 +330,56 @@ namespace C1.Win.NormeRel.ToolStrips
             {
                 // Spaces are removed so a value such as "10 pt" matches the "10pt" form of the
                 // keyword constants.
-                string text = (editor.Selection.GetStyleValue(CssPropertyNames.FontSize) ?? "").ToLowerInvariant().Trim().Replace(" ", "");
-                bool flag = string.IsNullOrEmpty(text) ? editor.Selection.IsStyleAppliedToAnyRangePart(CssPropertyNames.FontSize) : true;
-                string text2 = "";
-                if (!string.IsNullOrEmpty(text))
+                string size = (editor.Selection.GetStyleValue(CssPropertyNames.FontSize) ?? "").ToLowerInvariant().Trim().Replace(" ", "");
+                bool unresolved = string.IsNullOrEmpty(size) ? editor.Selection.IsStyleAppliedToAnyRangePart(CssPropertyNames.FontSize) : true;
+                string shown = "";
+                if (!string.IsNullOrEmpty(size))
                 {
-                    if (text == CssKeywordValues.EightPt)
+                    if (size == CssKeywordValues.EightPt)
                     {
-                        text2 = Strings.ToolStrips.Style.FontSize8pt;
+                        shown = Strings.ToolStrips.Style.FontSize8pt;
                     }
                     else
                     {
-                        if (text == CssKeywordValues.TenPt)
+                        if (size == CssKeywordValues.TenPt)
                         {
-                            text2 = Strings.ToolStrips.Style.FontSize10pt;
+                            shown = Strings.ToolStrips.Style.FontSize10pt;
                         }
                         else
                         {
-                            if (text == CssKeywordValues.TwelvePt)
+                            if (size == CssKeywordValues.TwelvePt)
                             {
-                                text2 = Strings.ToolStrips.Style.FontSize12pt;
+                                shown = Strings.ToolStrips.Style.FontSize12pt;
                             }
                             else
                             {
-                                if (text == CssKeywordValues.FourteenPt)
+                                if (size == CssKeywordValues.FourteenPt)
                                 {
-                                    text2 = Strings.ToolStrips.Style.FontSize14pt;
+                                    shown = Strings.ToolStrips.Style.FontSize14pt;
                                 }
                                 else
                                 {
-                                    if (text == CssKeywordValues.EighteenPt)
+                                    if (size == CssKeywordValues.EighteenPt)
                                     {
-                                        text2 = Strings.ToolStrips.Style.FontSize18pt;
+                                        shown = Strings.ToolStrips.Style.FontSize18pt;
                                     }
                                     else
                                     {
-                                        if (text == CssKeywordValues.TwentyFourPt)
+                                        if (size == CssKeywordValues.TwentyFourPt)
                                         {
-                                            text2 = Strings.ToolStrips.Style.FontSize24pt;
+                                            shown = Strings.ToolStrips.Style.FontSize24pt;
                                         }
                                         else
                                         {
-                                            if (text == CssKeywordValues.ThirtySixPt)
+                                            if (size == CssKeywordValues.ThirtySixPt)
                                             {
-                                                text2 = Strings.ToolStrips.Style.FontSize36pt;
+                                                shown = Strings.ToolStrips.Style.FontSize36pt;
                                             }
                                             else
                                             {
                                                 // A size not in the list is shown as typed, so
                                                 // custom sizes remain visible.
-                                                text2 = text;
+                                                shown = size;
                                             }
                                         }
                                     }
@@ -388,13 +388,13 @@ namespace C1.Win.NormeRel.ToolStrips
                         }
                     }
                 }
-                if (text2 != "")
+                if (shown != "")
                 {
-                    comboBox.Text = text2;
+                    comboBox.Text = shown;
                 }
                 else
                 {
-                    if (flag)
+                    if (unresolved)
                     {
                         comboBox.Text = "";
                     }
@@ -434,16 +434,16 @@ namespace C1.Win.NormeRel.ToolStrips
         /// <summary>
         /// Returns the text between the first '&lt;' and the first '&gt;', for example "Heading 1
         /// &lt;h1&gt;" gives "h1"; with no '&gt;' or with '&gt;' before '&lt;' it returns empty.
-        /// With '&gt;' but no '&lt;', num is -1 and the result starts at index 0.
+        /// With '&gt;' but no '&lt;', open is -1 and the result starts at index 0.
         /// </summary>
         private static string ExtractTagName(string item)
         {
             string result = "";
-            int num = item.IndexOf('<');
-            int num2 = item.IndexOf('>');
-            if (num2 > -1 && num2 > num)
+            int open = item.IndexOf('<');
+            int close = item.IndexOf('>');
+            if (close > -1 && close > open)
             {
-                result = item.Substring(num + 1, num2 - num - 1);
+                result = item.Substring(open + 1, close - open - 1);
             }
             return result;
         }
@@ -457,35 +457,35 @@ namespace C1.Win.NormeRel.ToolStrips
             editor.BeginTransaction(Strings.Transactions.ApplyFormatting);
             try
             {
-                string text = ComboBoxCommands.ExtractTagName(value);
+                string tag = ComboBoxCommands.ExtractTagName(value);
                 foreach (string str in items)
                 {
                     if (str != value)
                     {
-                        string text2 = ComboBoxCommands.ExtractTagName(str);
-                        if (text2 != "" && editor.Selection.IsTagApplied(text2))
+                        string otherTag = ComboBoxCommands.ExtractTagName(str);
+                        if (otherTag != "" && editor.Selection.IsTagApplied(otherTag))
                         {
                             // The paragraph tag is never removed; other block elements are turned
                             // back into paragraphs instead of being stripped, while inline tags
                             // are removed.
-                            if (text2 != "p")
+                            if (otherTag != "p")
                             {
-                                if (editor.IsParagraphElement(text2))
+                                if (editor.IsParagraphElement(otherTag))
                                 {
                                     editor.Selection.ApplyTag("p");
                                 }
                                 else
                                 {
-                                    editor.Selection.RemoveTag(text2);
+                                    editor.Selection.RemoveTag(otherTag);
                                 }
                             }
                         }
                     }
                 }
                 // Choosing "none" gives an empty tag, so only the removals above take effect.
-                if (text != "" && !editor.Selection.IsTagApplied(text))
+                if (tag != "" && !editor.Selection.IsTagApplied(tag))
                 {
-                    editor.Selection.ApplyTag(text);
+                    editor.Selection.ApplyTag(tag);
                 }
                 editor.CommitTransaction();
             }
