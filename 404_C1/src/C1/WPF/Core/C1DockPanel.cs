@@ -42,17 +42,17 @@ namespace C1.WPF.Core
     /// <returns>The desired size of the <see cref="C1DockPanel" />.</returns>
     protected override Size MeasureOverride(Size availableSize)
     {
-      // width and height track the extent needed across each docking axis; num and num2 are the
+      // width and height track the extent needed across each docking axis; usedWidth and usedHeight are the
       // width and height already taken by Left/Right and Top/Bottom children.
       double width = 0.0;
       double height = 0.0;
-      double num = 0.0;
-      double num2 = 0.0;
+      double usedWidth = 0.0;
+      double usedHeight = 0.0;
       int i = 0;
       for (int count = base.Children.Count; i < count; i++)
       {
-        UIElement uIElement = base.Children[i];
-        if (uIElement == null)
+        UIElement child = base.Children[i];
+        if (child == null)
         {
           continue;
         }
@@ -60,30 +60,30 @@ namespace C1.WPF.Core
         // Each child is measured against the space earlier children left over, clamped at zero so
         // a crowded panel never passes a negative size. Example: with 300x200 available and a
         // 120-wide Left child first, the next child gets 180x200.
-        Size availableSize2 = new Size(Math.Max(0.0, availableSize.Width - num), Math.Max(0.0, availableSize.Height - num2));
-        uIElement.Measure(availableSize2);
-        Size desiredSize = uIElement.DesiredSize;
-        switch (GetDock(uIElement))
+        Size childAvailable = new Size(Math.Max(0.0, availableSize.Width - usedWidth), Math.Max(0.0, availableSize.Height - usedHeight));
+        child.Measure(childAvailable);
+        Size desiredSize = child.DesiredSize;
+        switch (GetDock(child))
         {
           case Dock.Left:
           case Dock.Right:
             // A side-docked child sits below any Top/Bottom children already counted, so the
             // height needed is that consumed height plus its own.
-            height = Math.Max(height, num2 + desiredSize.Height);
-            num += desiredSize.Width;
+            height = Math.Max(height, usedHeight + desiredSize.Height);
+            usedWidth += desiredSize.Width;
             break;
           case Dock.Top:
           case Dock.Bottom:
-            width = Math.Max(width, num + desiredSize.Width);
-            num2 += desiredSize.Height;
+            width = Math.Max(width, usedWidth + desiredSize.Width);
+            usedHeight += desiredSize.Height;
             break;
         }
       }
 
       // The result must also cover the total consumed along each axis, not only the largest single
       // extent.
-      width = Math.Max(width, num);
-      height = Math.Max(height, num2);
+      width = Math.Max(width, usedWidth);
+      height = Math.Max(height, usedHeight);
       return new Size(width, height);
     }
 
@@ -93,57 +93,57 @@ namespace C1.WPF.Core
     protected override Size ArrangeOverride(Size finalSize)
     {
       int count = base.Children.Count;
-      // num is how many children are docked to an edge. With LastChildFill the last index is left
+      // dockedCount is how many children are docked to an edge. With LastChildFill the last index is left
       // out, so it keeps the whole remaining rectangle built below.
-      int num = count - (LastChildFill ? 1 : 0);
-      double num2 = 0.0;
-      double num3 = 0.0;
-      double num4 = 0.0;
-      double num5 = 0.0;
+      int dockedCount = count - (LastChildFill ? 1 : 0);
+      double usedLeft = 0.0;
+      double usedTop = 0.0;
+      double usedRight = 0.0;
+      double usedBottom = 0.0;
       for (int i = 0; i < count; i++)
       {
-        UIElement uIElement = base.Children[i];
-        if (uIElement == null)
+        UIElement child = base.Children[i];
+        if (child == null)
         {
           continue;
         }
 
-        Size desiredSize = uIElement.DesiredSize;
-        // The remaining rectangle after the edges already used: num2 left, num3 top, num4 right,
-        // num5 bottom. Example: a 400x300 panel after a 100-wide Left child and a 50-high Top
+        Size desiredSize = child.DesiredSize;
+        // The remaining rectangle after the edges already used: usedLeft, usedTop, usedRight and
+        // usedBottom. Example: a 400x300 panel after a 100-wide Left child and a 50-high Top
         // child gives (100, 50, 300, 250).
-        Rect finalRect = new Rect(num2, num3, Math.Max(0.0, finalSize.Width - (num2 + num4)), Math.Max(0.0, finalSize.Height - (num3 + num5)));
-        if (i < num)
+        Rect finalRect = new Rect(usedLeft, usedTop, Math.Max(0.0, finalSize.Width - (usedLeft + usedRight)), Math.Max(0.0, finalSize.Height - (usedTop + usedBottom)));
+        if (i < dockedCount)
         {
-          switch (GetDock(uIElement))
+          switch (GetDock(child))
           {
             case Dock.Left:
-              num2 += desiredSize.Width;
+              usedLeft += desiredSize.Width;
               finalRect.Width = desiredSize.Width;
               break;
             case Dock.Top:
-              num3 += desiredSize.Height;
+              usedTop += desiredSize.Height;
               finalRect.Height = desiredSize.Height;
               break;
             case Dock.Bottom:
-              num5 += desiredSize.Height;
-              // num5 already includes this child, so Y = height - num5 places it just above the
+              usedBottom += desiredSize.Height;
+              // usedBottom already includes this child, so Y = height - usedBottom places it just above the
               // earlier Bottom children. It is clamped at 0 when the bottom stack is taller than
               // the panel.
-              finalRect.Y = Math.Max(0.0, finalSize.Height - num5);
+              finalRect.Y = Math.Max(0.0, finalSize.Height - usedBottom);
               finalRect.Height = desiredSize.Height;
               break;
             case Dock.Right:
-              num4 += desiredSize.Width;
-              // Mirrors the Bottom case: num4 includes this child, so it sits just left of the
+              usedRight += desiredSize.Width;
+              // Mirrors the Bottom case: usedRight includes this child, so it sits just left of the
               // earlier Right children.
-              finalRect.X = Math.Max(0.0, finalSize.Width - num4);
+              finalRect.X = Math.Max(0.0, finalSize.Width - usedRight);
               finalRect.Width = desiredSize.Width;
               break;
           }
         }
 
-        uIElement.Arrange(finalRect);
+        child.Arrange(finalRect);
       }
 
       return finalSize;
