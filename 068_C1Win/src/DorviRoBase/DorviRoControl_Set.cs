@@ -83,12 +83,12 @@ namespace C1.Win.DorviRoBase
 				// applies the checked values.
 				if (!this.escapePressed)
 				{
-					int num = 0;
+					int bits = 0;
 					foreach (object current2 in this.lb.CheckedItems)
 					{
-						num |= (int)current2;
+						bits |= (int)current2;
 					}
-					object newValue = Enum.ToObject(context.PropertyDescriptor.PropertyType, num);
+					object newValue = Enum.ToObject(context.PropertyDescriptor.PropertyType, bits);
 					// The property is written here through its descriptor. The caller gets back
 					// the old value.
 					context.PropertyDescriptor.SetValue(context.Instance, newValue);
@@ -128,31 +128,31 @@ namespace C1.Win.DorviRoBase
 			{
 				this.itemCheckFlag = true;
 				// recompute it
-				int num = 0;
+				int bits = 0;
 				for (int i = 0; i < this.lb.Items.Count; i++)
 				{
 					// The clicked item's checked state has not changed yet when this event fires,
 					// so its own bits come from e.NewValue instead.
 					if (i != e.Index && this.lb.GetItemChecked(i))
 					{
-						num |= (int)this.lb.Items[i];
+						bits |= (int)this.lb.Items[i];
 					}
 				}
 				if (e.NewValue == CheckState.Checked)
 				{
-					num |= (int)this.lb.Items[e.Index];
+					bits |= (int)this.lb.Items[e.Index];
 				}
 				else
 				{
 					// Unchecking a combined value clears all its bits. Unchecking AB also clears A
 					// and B.
-					num &= ~(int)this.lb.Items[e.Index];
+					bits &= ~(int)this.lb.Items[e.Index];
 				}
 				// Checks are re-synced from the bit sum. Checking A and B then also shows AB as
 				// checked.
 				for (int j = 0; j < this.lb.Items.Count; j++)
 				{
-					bool itemChecked = (num & (int)this.lb.Items[j]) == (int)this.lb.Items[j];
+					bool itemChecked = (bits & (int)this.lb.Items[j]) == (int)this.lb.Items[j];
 					this.lb.SetItemChecked(j, itemChecked);
 				}
 				this.itemCheckFlag = false;
@@ -167,9 +167,9 @@ namespace C1.Win.DorviRoBase
 
 		public Font ParseFont(string value)
 		{
-			string text = value.Trim();
+			string trimmed = value.Trim();
 			Font result;
-			if (text.Length == 0)
+			if (trimmed.Length == 0)
 			{
 				result = null;
 			}
@@ -178,50 +178,50 @@ namespace C1.Win.DorviRoBase
 				CultureInfo invariantCulture = CultureInfo.InvariantCulture;
 				// The invariant list separator is a comma, so the input looks like "Arial, 10pt,
 				// style=Bold".
-				char c = invariantCulture.TextInfo.ListSeparator[0];
-				string[] array = text.Split(new char[]
+				char separator = invariantCulture.TextInfo.ListSeparator[0];
+				string[] parts = trimmed.Split(new char[]
 				{
-					c
+					separator
 				});
 				// Used when the text gives only a name: 8 point, regular style.
 				float emSize = 8f;
 				FontStyle fontStyle = FontStyle.Regular;
 				GraphicsUnit unit = GraphicsUnit.Point;
-				if (array.Length < 1)
+				if (parts.Length < 1)
 				{
 
 					throw new ArgumentException("TextParseFailedFormat");
 				}
-				string text2 = array[0];
-				if (array.Length > 1)
+				string name = parts[0];
+				if (parts.Length > 1)
 				{
-					string[] array2 = FontParser.SplitSizeAndUnit(array[1]);
-					if (array2[0] != null)
+					string[] sizeAndUnit = FontParser.SplitSizeAndUnit(parts[1]);
+					if (sizeAndUnit[0] != null)
 					{
-						emSize = (float)TypeDescriptor.GetConverter(typeof(float)).ConvertFromString(null, invariantCulture, array2[0]);
+						emSize = (float)TypeDescriptor.GetConverter(typeof(float)).ConvertFromString(null, invariantCulture, sizeAndUnit[0]);
 					}
-					if (array2[1] != null)
+					if (sizeAndUnit[1] != null)
 					{
-						unit = FontParser.ParseUnit(array2[1]);
+						unit = FontParser.ParseUnit(sizeAndUnit[1]);
 					}
 				}
-				if (array.Length > 2)
+				if (parts.Length > 2)
 				{
 					// The parts are joined again because a style list such as "Bold, Italic" was
 					// split on its own commas.
-					string text3 = string.Join(",", array, 2, array.Length - 2);
-					text3 = text3.Trim();
-					if (!text3.StartsWith("style") || text3.IndexOf('=') == -1)
+					string style = string.Join(",", parts, 2, parts.Length - 2);
+					style = style.Trim();
+					if (!style.StartsWith("style") || style.IndexOf('=') == -1)
 					{
 						throw new ArgumentException("TextParseFailedFormat");
 					}
-					text3 = text3.Substring(text3.IndexOf('=') + 1);
-					text3 = text3.Trim();
+					style = style.Substring(style.IndexOf('=') + 1);
+					style = style.Trim();
 					// Enum.Parse accepts a comma-separated list, ignores case here, and ORs the
 					// names together.
-					fontStyle = (FontStyle)Enum.Parse(typeof(FontStyle), text3, true);
-					FontStyle fontStyle2 = FontStyle.Regular | FontStyle.Bold | FontStyle.Italic | FontStyle.Underline | FontStyle.Strikeout;
-					if ((fontStyle | fontStyle2) != fontStyle2)
+					fontStyle = (FontStyle)Enum.Parse(typeof(FontStyle), style, true);
+					FontStyle allStyles = FontStyle.Regular | FontStyle.Bold | FontStyle.Italic | FontStyle.Underline | FontStyle.Strikeout;
+					if ((fontStyle | allStyles) != allStyles)
 					{
 						new InvalidEnumArgumentException("style", (int)fontStyle, typeof(FontStyle));
 					}
@@ -230,8 +230,8 @@ namespace C1.Win.DorviRoBase
 				{
 					this.fontNameCache = new FontParser.FontNameCache();
 				}
-				text2 = this.fontNameCache.ResolveName(text2);
-				result = new Font(text2, emSize, fontStyle, unit);
+				name = this.fontNameCache.ResolveName(name);
+				result = new Font(name, emSize, fontStyle, unit);
 			}
 			return result;
 		}
@@ -244,25 +244,25 @@ namespace C1.Win.DorviRoBase
 		{
 			value = value.Trim();
 			int length = value.Length;
-			int num = 0;
-			while (num < length && !char.IsLetter(value[num]))
+			int unitStart = 0;
+			while (unitStart < length && !char.IsLetter(value[unitStart]))
 			{
-				num++;
+				unitStart++;
 			}
-			string text = null;
-			string text2 = null;
-			if (length > 0 && num > 0)
+			string size = null;
+			string unit = null;
+			if (length > 0 && unitStart > 0)
 			{
-				text = value.Substring(0, num);
+				size = value.Substring(0, unitStart);
 			}
-			if (num < length)
+			if (unitStart < length)
 			{
-				text2 = value.Substring(num);
+				unit = value.Substring(unitStart);
 			}
 			return new string[]
 			{
-				text,
-				text2
+				size,
+				unit
 			};
 		}
 
@@ -307,7 +307,7 @@ namespace C1.Win.DorviRoBase
 			{
 
 				// Short names that ParseUnit looks up. Any name not in this list throws.
-				FontParser.GraphicsUnitEntry[] array = new FontParser.GraphicsUnitEntry[]
+				FontParser.GraphicsUnitEntry.Entries = new FontParser.GraphicsUnitEntry[]
 				{
 					new FontParser.GraphicsUnitEntry("world", GraphicsUnit.World),
 					new FontParser.GraphicsUnitEntry("display", GraphicsUnit.Display),
@@ -317,7 +317,6 @@ namespace C1.Win.DorviRoBase
 					new FontParser.GraphicsUnitEntry("doc", GraphicsUnit.Document),
 					new FontParser.GraphicsUnitEntry("mm", GraphicsUnit.Millimeter)
 				};
-				FontParser.GraphicsUnitEntry.Entries = array;
 			}
 
 			internal GraphicsUnitEntry(string name, GraphicsUnit unit)
@@ -359,10 +358,10 @@ namespace C1.Win.DorviRoBase
 						// once.
 						hashtable[name.ToLower(CultureInfo.InvariantCulture)] = name;
 					}
-					object[] array = new object[hashtable.Values.Count];
-					hashtable.Values.CopyTo(array, 0);
-					Array.Sort(array, Comparer.Default);
-					this.familyNames = new TypeConverter.StandardValuesCollection(array);
+					object[] names = new object[hashtable.Values.Count];
+					hashtable.Values.CopyTo(names, 0);
+					Array.Sort(names, Comparer.Default);
+					this.familyNames = new TypeConverter.StandardValuesCollection(names);
 				}
 				return this.familyNames;
 			}
@@ -370,30 +369,30 @@ namespace C1.Win.DorviRoBase
 			//获得Name
 			private string FindName(string name)
 			{
-				string text = null;
+				string best = null;
 				name = name.ToLower(CultureInfo.InvariantCulture);
 				IEnumerator enumerator = this.FontFamilyNames().GetEnumerator();
 				while (enumerator.MoveNext())
 				{
-					string text2 = enumerator.Current.ToString().ToLower(CultureInfo.InvariantCulture);
-					if (text2.Equals(name))
+					string candidate = enumerator.Current.ToString().ToLower(CultureInfo.InvariantCulture);
+					if (candidate.Equals(name))
 					{
 						return enumerator.Current.ToString();
 					}
 					// A prefix match is kept only if it is the shortest so far. "ari" picks
 					// "Arial" over "Arial Black".
-					if (text2.StartsWith(name) && (text == null || text2.Length <= text.Length))
+					if (candidate.StartsWith(name) && (best == null || candidate.Length <= best.Length))
 					{
-						text = enumerator.Current.ToString();
+						best = enumerator.Current.ToString();
 					}
 				}
-				if (text == null)
+				if (best == null)
 				{
 					// With no match at all, the lowercased input is returned and handed to the
 					// Font constructor.
-					text = name;
+					best = name;
 				}
-				return text;
+				return best;
 			}
 
 			private void OnInstalledFontsChanged(object sender, EventArgs e)
