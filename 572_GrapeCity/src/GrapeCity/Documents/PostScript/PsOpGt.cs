@@ -23,14 +23,14 @@ namespace GrapeCity.Documents.PostScript
             {
                 if (num2.ObjType == PsObjectType.Integer)
                 {
-                    // Despite the name, n2 holds num1's value here. The test reads num2 < num1.
-                    var n2 = num1.AsInt();
-                    result = num2.AsInt() < n2 ? PsToken.True : PsToken.False;
+                    // The test reads num2 < num1.
+                    var n1 = num1.AsInt();
+                    result = num2.AsInt() < n1 ? PsToken.True : PsToken.False;
                 }
                 else if (num2.Obj is PsReal n2Real)
                 {
-                    var n2 = num1.AsInt();
-                    result = n2Real.Value < n2 ? PsToken.True : PsToken.False;
+                    var n1 = num1.AsInt();
+                    result = n2Real.Value < n1 ? PsToken.True : PsToken.False;
                 }
                 else
                 { 
@@ -40,14 +40,14 @@ namespace GrapeCity.Documents.PostScript
             }
             else if (num1.ObjType == PsObjectType.Real)
             {
-                var n2 = num1.AsReal();
+                var n1 = num1.AsReal();
                 if (num2.ObjType == PsObjectType.Integer)
                 {
-                    result = num2.AsInt() < n2 ? PsToken.True : PsToken.False;
+                    result = num2.AsInt() < n1 ? PsToken.True : PsToken.False;
                 }
                 else if (num2.Obj is PsReal n2Real)
                 {
-                    result = n2Real.Value < n2 ? PsToken.True : PsToken.False;
+                    result = n2Real.Value < n1 ? PsToken.True : PsToken.False;
                 }
                 else
                 { 

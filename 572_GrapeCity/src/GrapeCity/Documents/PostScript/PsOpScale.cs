@@ -28,18 +28,18 @@ namespace GrapeCity.Documents.PostScript
                 if (pa.Length < 6)
                     Err.PostScriptError(PsError.RangeCheck);
 
-                // num34 is sy (popped) and num43 is sx (peeked); the sx slot is then overwritten
+                // sy is popped and sx peeked; the sx slot is then overwritten
                 // with the array.
-                var num34 = stack.Pop().AsNum();
-                var num43 = stack.Peek().AsNum();
+                var sy = stack.Pop().AsNum();
+                var sx = stack.Peek().AsNum();
 
                 var toks = pa.Tokens;
                 var idx = pa.Index;
 
-                toks[idx] = new PsToken(num43);
+                toks[idx] = new PsToken(sx);
                 toks[idx + 1] = PsToken.ZeroReal;
                 toks[idx + 2] = PsToken.ZeroReal;
-                toks[idx + 3] = new PsToken(num34);
+                toks[idx + 3] = new PsToken(sy);
                 toks[idx + 4] = PsToken.ZeroReal;
                 toks[idx + 5] = PsToken.ZeroReal;
 
@@ -47,11 +47,11 @@ namespace GrapeCity.Documents.PostScript
             }
             else
             {
-                var num2 = objArray.AsNum();
-                var num1 = stack.Pop().AsNum();
+                var sy = objArray.AsNum();
+                var sx = stack.Pop().AsNum();
                 // The scale is pre-multiplied onto the CTM. objArray here holds sy, which was
                 // popped first.
-                ctx.CTM = Matrix3x2.Multiply(Matrix3x2.CreateScale(num1, num2), ctx.CTM);
+                ctx.CTM = Matrix3x2.Multiply(Matrix3x2.CreateScale(sx, sy), ctx.CTM);
             }
         }
 

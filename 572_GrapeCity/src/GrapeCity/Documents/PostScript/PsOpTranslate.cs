@@ -27,9 +27,9 @@ namespace GrapeCity.Documents.PostScript
                 if (pa.Length < 6)
                     Err.PostScriptError(PsError.RangeCheck);
 
-                // num1 is ty (popped) and num2 is tx (peeked).
-                var num1 = stack.Pop().AsNum();
-                var num2 = stack.Peek().AsNum();
+                // ty is popped and tx peeked.
+                var ty = stack.Pop().AsNum();
+                var tx = stack.Peek().AsNum();
 
                 var toks = pa.Tokens;
                 var idx = pa.Index;
@@ -38,18 +38,18 @@ namespace GrapeCity.Documents.PostScript
                 toks[idx + 1] = PsToken.ZeroReal;
                 toks[idx + 2] = PsToken.ZeroReal;
                 toks[idx + 3] = PsToken.OneReal;
-                toks[idx + 4] = new PsToken(num2);
-                toks[idx + 5] = new PsToken(num1);
+                toks[idx + 4] = new PsToken(tx);
+                toks[idx + 5] = new PsToken(ty);
 
                 stack.Set(objArray);
             }
             else
             {
-                var num2 = objArray.AsNum();
-                var num1 = stack.Pop().AsNum();
-                // Here objArray is ty, so num2 is ty and num1 is tx. The translation is
+                var ty = objArray.AsNum();
+                var tx = stack.Pop().AsNum();
+                // Here objArray is ty. The translation is
                 // pre-multiplied in user space.
-                ctx.CTM = Matrix3x2.Multiply(Matrix3x2.CreateTranslation(num1, num2), ctx.CTM);
+                ctx.CTM = Matrix3x2.Multiply(Matrix3x2.CreateTranslation(tx, ty), ctx.CTM);
             }
         }
 
