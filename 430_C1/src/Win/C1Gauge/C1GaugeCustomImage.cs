@@ -566,9 +566,9 @@ namespace C1.Win.C1Gauge
 			BitmapData bmpData = p.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, p.PixelFormat);
 			int stride = bmpData.Stride;
 			IntPtr ptr = bmpData.Scan0;
-			int num2 = stride * height;
-			byte[] source = new byte[num2];
-			Marshal.Copy(ptr, source, 0, num2);
+			int byteCount = stride * height;
+			byte[] source = new byte[byteCount];
+			Marshal.Copy(ptr, source, 0, byteCount);
 			for (int i = 0; i < height; i++)
 			{
 				for (int j = 0; j < width; j++)
@@ -580,7 +580,7 @@ namespace C1.Win.C1Gauge
 					source[index] = (byte)(((c * source[index])) + 0.5f);
 				}
 			}
-			Marshal.Copy(source, 0, ptr, num2);
+			Marshal.Copy(source, 0, ptr, byteCount);
 			p.UnlockBits(bmpData);
 		}
 		private static void AdjustHsl(Bitmap p, float aa, float ee, float gg, float cc)
@@ -591,10 +591,10 @@ namespace C1.Win.C1Gauge
 			IntPtr ptr = bmpData.Scan0;
 			// Copies width*height ints with no stride padding, which matches the 32bpp format,
 			// where stride is always width*4.
-			int num3 = width * height;
-			int[] pixels = new int[num3];
-			Marshal.Copy(ptr, pixels, 0, num3);
-			for (int i = 0; i < num3; i++)
+			int pixelCount = width * height;
+			int[] pixels = new int[pixelCount];
+			Marshal.Copy(ptr, pixels, 0, pixelCount);
+			for (int i = 0; i < pixelCount; i++)
 			{
 				int color = pixels[i];
 				int red = (color >> 0x10) & 0xff;
@@ -699,7 +699,7 @@ namespace C1.Win.C1Gauge
 				else blue = (int)(m1 * 255.0f + 0.5f);
 				pixels[i] = color | red | green | blue;
 			}
-			Marshal.Copy(pixels, 0, ptr, num3);
+			Marshal.Copy(pixels, 0, ptr, pixelCount);
 			p.UnlockBits(bmpData);
 		}
 

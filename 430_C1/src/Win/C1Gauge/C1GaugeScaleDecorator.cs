@@ -1158,7 +1158,7 @@ namespace C1.Win.C1Gauge
 
             double correction = 0;
             double n1corr = 0;
-            double num1 = 0;
+            double constantTerm = 0;
             if (radiusPerValue == 0)
             {
                 // When the radius is constant, arc length is linear in value. The value is the arc
@@ -1168,11 +1168,11 @@ namespace C1.Win.C1Gauge
             else
             {
                 // With a varying radius, arc length is quadratic in value: a x² + b x + c. Here a
-                // is correction, n1corr is -b, and num1 is c, all written in terms of newMinValue.
+                // is correction, n1corr is -b, and constantTerm is c, all written in terms of newMinValue.
                 correction = anglePerValue * radiusPerValue * halfDegree;
-                num1 = newMinValue * radiusPerValue - startRadius;
-                n1corr = num1 * anglePerValue * 0.017453292519943295;
-                num1 = (num1 - startRadius) * newMinValue * anglePerValue * halfDegree;
+                constantTerm = newMinValue * radiusPerValue - startRadius;
+                n1corr = constantTerm * anglePerValue * 0.017453292519943295;
+                constantTerm = (constantTerm - startRadius) * newMinValue * anglePerValue * halfDegree;
             }
 
             if (!double.IsNaN(irregularFrom))
@@ -1186,24 +1186,24 @@ namespace C1.Win.C1Gauge
 
             while (n3 <= n2)
             {
-                double num3;
+                double value;
                 if (radiusPerValue == 0)
                 {
-                    num3 = n3 * correction + newMinValue;
+                    value = n3 * correction + newMinValue;
                 }
                 else
                 {
                     // This is the positive root of a x² + b x + (c - s) = 0 for arc length s,
                     // which turns each arc position back into a value.
-                    num3 = (n1corr + System.Math.Sqrt(n1corr * n1corr - (num1 - n3) * correction * 4.0)) * 0.5 / correction;
+                    value = (n1corr + System.Math.Sqrt(n1corr * n1corr - (constantTerm - n3) * correction * 4.0)) * 0.5 / correction;
                 }
 
                 if (isLog)
                 {
-                    num3 = Math.Exp(num3);
+                    value = Math.Exp(value);
                 }
 
-                coordinates.Add(num3);
+                coordinates.Add(value);
 
                 n3 = n3 + interval;
             }
@@ -1250,7 +1250,7 @@ namespace C1.Win.C1Gauge
 
             double correction = 0;
             double n1corr = 0;
-            double num1 = 0;
+            double constantTerm = 0;
             if (radiusPerValue == 0)
             {
                 correction = 1 / (startRadius * 0.017453292519943295 * anglePerValue);
@@ -1258,9 +1258,9 @@ namespace C1.Win.C1Gauge
             else
             {
                 correction = anglePerValue * radiusPerValue * halfDegree;
-                num1 = newMinValue * radiusPerValue - startRadius;
-                n1corr = num1 * anglePerValue * 0.017453292519943295;
-                num1 = (num1 - startRadius) * newMinValue * anglePerValue * halfDegree;
+                constantTerm = newMinValue * radiusPerValue - startRadius;
+                n1corr = constantTerm * anglePerValue * 0.017453292519943295;
+                constantTerm = (constantTerm - startRadius) * newMinValue * anglePerValue * halfDegree;
             }
 
             // Values are added in descending order and then reversed. The To endpoint is added
@@ -1274,20 +1274,20 @@ namespace C1.Win.C1Gauge
 
             while (n3 >= n1)
             {
-                double num3;
+                double value;
                 if (radiusPerValue == 0)
                 {
-                    num3 = n3 * correction + newMinValue;
+                    value = n3 * correction + newMinValue;
                 }
                 else
                 {
-                    num3 = (n1corr + Math.Sqrt(n1corr * n1corr - (num1 - n3) * correction * 4)) * 0.5 / correction;
+                    value = (n1corr + Math.Sqrt(n1corr * n1corr - (constantTerm - n3) * correction * 4)) * 0.5 / correction;
                 }
                 if (isLog)
                 {
-                    num3 = System.Math.Exp(num3);
+                    value = System.Math.Exp(value);
                 }
-                coordinates.Add(num3);
+                coordinates.Add(value);
 
                 n3 = n3 - intervalValue;
             }
