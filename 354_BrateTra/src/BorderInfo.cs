@@ -128,32 +128,32 @@ internal class BorderInfo : IDisposable
 			return;
 		}
 		// Each side is clamped to the cell, e.g. a margin of 5 in a 3-pixel-wide cell paints 3.
-		int num = Math.Min(width, this.Margins.Left);
-		int num2 = Math.Min(height, this.Margins.Top);
-		int num3 = Math.Min(width, this.Margins.Right);
-		int num4 = Math.Min(height, this.Margins.Bottom);
+		int left = Math.Min(width, this.Margins.Left);
+		int top = Math.Min(height, this.Margins.Top);
+		int right = Math.Min(width, this.Margins.Right);
+		int bottom = Math.Min(height, this.Margins.Bottom);
 		// swapColors trades top with left and bottom with right. This runs before the other swaps,
 		// so they act on the traded widths.
 		if (swapColors)
 		{
-			int num5 = num2;
-			num2 = num;
-			num = num5;
-			num5 = num4;
-			num4 = num3;
-			num3 = num5;
+			int swap = top;
+			top = left;
+			left = swap;
+			swap = bottom;
+			bottom = right;
+			right = swap;
 		}
 		// Top takes the bottom width, which may already have been traded by swapColors.
 		if (swapSides)
 		{
-			num2 = num4;
+			top = bottom;
 		}
 		// Mirrors left and right after any color swap.
 		if (right2left)
 		{
-			int num5 = num;
-			num = num3;
-			num3 = num5;
+			int swap = left;
+			left = right;
+			right = swap;
 		}
 
 		// The alternate brushes are used only when the flag is on and the brush exists; otherwise
@@ -180,21 +180,21 @@ internal class BorderInfo : IDisposable
 
 		// Vertical strips span the full height and horizontal strips the full width. The corners
 		// therefore overlap, and the later top and bottom fills paint over them.
-		if (num > 0)
+		if (left > 0)
 		{
-			dc.FillRectangle(verticalBrush, bounds.X, bounds.Y, num, height);
+			dc.FillRectangle(verticalBrush, bounds.X, bounds.Y, left, height);
 		}
-		if (num2 > 0)
+		if (top > 0)
 		{
-			dc.FillRectangle(horizontalBrush, bounds.X, bounds.Y, width, num2);
+			dc.FillRectangle(horizontalBrush, bounds.X, bounds.Y, width, top);
 		}
-		if (num3 > 0)
+		if (right > 0)
 		{
-			dc.FillRectangle(verticalBrush, bounds.X + width - num3, bounds.Y, num3, height);
+			dc.FillRectangle(verticalBrush, bounds.X + width - right, bounds.Y, right, height);
 		}
-		if (num4 > 0)
+		if (bottom > 0)
 		{
-			dc.FillRectangle(horizontalBrush, bounds.X, bounds.Y + height - num4, width, num4);
+			dc.FillRectangle(horizontalBrush, bounds.X, bounds.Y + height - bottom, width, bottom);
 		}
 		// Only the brushes from the grayscale helper are disposed; the stored brushes stay usable.
 		if (mode == DrawColorMode.Grayscale)
