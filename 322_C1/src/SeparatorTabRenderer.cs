@@ -16,7 +16,7 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
     {
         System.Drawing.Color tabBorderSelColor = ((C1.Win.CalviNix.VsdOffice2007)GetStyleDescriptorAndCheck(tab)).TabColor.TabBorderSelColor;
         System.Drawing.Rectangle rectangle = page.TabRectangle;
-        bool flag = tab.IsRightToLeftLayout;
+        bool rightToLeft = tab.IsRightToLeftLayout;
         using System.Drawing.SolidBrush solidBrush = new(tabBorderSelColor);
         using System.Drawing.Pen pen = new(solidBrush, 2f);
         // This is a copy of the tab rectangle, so the original is left untouched.
@@ -27,7 +27,7 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
         switch (tab.Alignment)
         {
             case System.Windows.Forms.TabAlignment.Right:
-                if (!flag)
+                if (!rightToLeft)
                 {
                     // The line sits on Y + Height, the exclusive bottom edge. With a 2-pixel pen
                     // it straddles the boundary with the next tab.
@@ -37,7 +37,7 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
                 gp.DrawLine(pen, new System.Drawing.Point(rectangle2.X + rectangle2.Width / 4, rectangle2.Y), new System.Drawing.Point(rectangle2.X + rectangle2.Width - rectangle2.Width / 4, rectangle2.Y));
                 break;
             case System.Windows.Forms.TabAlignment.Bottom:
-                if (!flag)
+                if (!rightToLeft)
                 {
                     gp.DrawLine(pen, new System.Drawing.Point(rectangle2.X + rectangle2.Width, rectangle2.Y + rectangle2.Height / 4), new System.Drawing.Point(rectangle2.X + rectangle2.Width, rectangle2.Y + rectangle2.Height - rectangle2.Height / 4));
                     break;
@@ -45,7 +45,7 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
                 gp.DrawLine(pen, new System.Drawing.Point(rectangle2.X, rectangle2.Y + rectangle2.Height / 4), new System.Drawing.Point(rectangle2.X, rectangle2.Y + rectangle2.Height - rectangle2.Height / 4));
                 break;
             case System.Windows.Forms.TabAlignment.Left:
-                if (!flag)
+                if (!rightToLeft)
                 {
                     gp.DrawLine(pen, new System.Drawing.Point(rectangle2.X + rectangle2.Width / 4, rectangle2.Y + rectangle2.Height), new System.Drawing.Point(rectangle2.X + rectangle2.Width - rectangle2.Width / 4, rectangle2.Y + rectangle2.Height));
                     break;
@@ -54,7 +54,7 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
                 break;
             // Top falls through to here. This branch matches Bottom exactly.
             default:
-                if (!flag)
+                if (!rightToLeft)
                 {
                     gp.DrawLine(pen, new System.Drawing.Point(rectangle2.X + rectangle2.Width, rectangle2.Y + rectangle2.Height / 4), new System.Drawing.Point(rectangle2.X + rectangle2.Width, rectangle2.Y + rectangle2.Height - rectangle2.Height / 4));
                     break;
@@ -92,20 +92,20 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
         C1.Win.CalviNix.C1DockingTab Owner = tab;
         System.Drawing.Rectangle rect = bounds;
         // Corner radius is 4, so each arc sits in an 8 x 8 box.
-        int num = 4;
-        // While this stays false, every ternary below picks num. All four corners are then rounded
+        int radius = 4;
+        // While this stays false, every ternary below picks radius. All four corners are then rounded
         // with radius 4, whatever the alignment.
         bool bShowRound = false;
         // Shrinking by one keeps the right and bottom strokes inside bounds. Rectangle.Right and
         // Bottom are one past the last pixel.
         rect.Width--;
         rect.Height--;
-        int num2 = num * 2;
+        int diameter = radius * 2;
         System.Drawing.Drawing2D.GraphicsPath gpFill = new();
-        int rLeftTop = ((bShowRound == true) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Top) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Left)) ? 0 : num;
-        int rRightTop = ((bShowRound == true) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Top) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Right)) ? 0 : num;
-        int rRightBottom = ((bShowRound == true) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Bottom) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Right)) ? 0 : num;
-        int rLeftBottom = ((bShowRound == true) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Bottom) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Left)) ? 0 : num;
+        int rLeftTop = ((bShowRound == true) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Top) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Left)) ? 0 : radius;
+        int rRightTop = ((bShowRound == true) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Top) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Right)) ? 0 : radius;
+        int rRightBottom = ((bShowRound == true) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Bottom) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Right)) ? 0 : radius;
+        int rLeftBottom = ((bShowRound == true) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Bottom) && (Owner.Alignment != System.Windows.Forms.TabAlignment.Left)) ? 0 : radius;
 
         // Each segment is a deferred action, so one set of definitions can be replayed in a
         // different order for each alignment. GraphicsPath joins each segment to the previous one,
@@ -118,15 +118,15 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
                 {
                     case System.Windows.Forms.TabAlignment.Left:
                     case System.Windows.Forms.TabAlignment.Top:
-                        gpFill.AddArc(rect.Left, rect.Top, num2, num2, 180f, 90f);
+                        gpFill.AddArc(rect.Left, rect.Top, diameter, diameter, 180f, 90f);
                         break;
                     case System.Windows.Forms.TabAlignment.Right:
                         // For Right, Bottom and Left, some arcs sit outside rect and sweep
                         // backwards, flaring the corner outward instead of rounding it in.
-                        gpFill.AddArc(rect.Left, rect.Top - num2, num2, num2, 90f, 90f);
+                        gpFill.AddArc(rect.Left, rect.Top - diameter, diameter, diameter, 90f, 90f);
                         break;
                     case System.Windows.Forms.TabAlignment.Bottom:
-                        gpFill.AddArc(rect.Left - num2, rect.Top, num2, num2, 0f, -90f);
+                        gpFill.AddArc(rect.Left - diameter, rect.Top, diameter, diameter, 0f, -90f);
                         break;
                 }
             }
@@ -153,13 +153,13 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
                 {
                     case System.Windows.Forms.TabAlignment.Top:
                     case System.Windows.Forms.TabAlignment.Right:
-                        gpFill.AddArc(rect.Right - num2, rect.Top, num2, num2, 270f, 90f);
+                        gpFill.AddArc(rect.Right - diameter, rect.Top, diameter, diameter, 270f, 90f);
                         break;
                     case System.Windows.Forms.TabAlignment.Left:
-                        gpFill.AddArc(rect.Right - num2, rect.Top - num2, num2, num2, 0f, 90f);
+                        gpFill.AddArc(rect.Right - diameter, rect.Top - diameter, diameter, diameter, 0f, 90f);
                         break;
                     case System.Windows.Forms.TabAlignment.Bottom:
-                        gpFill.AddArc(rect.Right, rect.Top, num2, num2, 180f, 90f);
+                        gpFill.AddArc(rect.Right, rect.Top, diameter, diameter, 180f, 90f);
                         break;
                 }
             }
@@ -188,14 +188,14 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
                 switch (Owner.Alignment)
                 {
                     case System.Windows.Forms.TabAlignment.Top:
-                        gpFill.AddArc(rect.Right, rect.Bottom - num2, num2, num2, 90f, 90f);
+                        gpFill.AddArc(rect.Right, rect.Bottom - diameter, diameter, diameter, 90f, 90f);
                         break;
                     case System.Windows.Forms.TabAlignment.Bottom:
                     case System.Windows.Forms.TabAlignment.Right:
-                        gpFill.AddArc(rect.Right - num2, rect.Bottom - num2, num2, num2, 0f, 90f);
+                        gpFill.AddArc(rect.Right - diameter, rect.Bottom - diameter, diameter, diameter, 0f, 90f);
                         break;
                     case System.Windows.Forms.TabAlignment.Left:
-                        gpFill.AddArc(rect.Right - num2, rect.Bottom, num2, num2, 0f, -90f);
+                        gpFill.AddArc(rect.Right - diameter, rect.Bottom, diameter, diameter, 0f, -90f);
                         break;
                 }
             }
@@ -222,13 +222,13 @@ internal class SeparatorTabRenderer : Office2007TabRenderer
                 {
                     case System.Windows.Forms.TabAlignment.Bottom:
                     case System.Windows.Forms.TabAlignment.Left:
-                        gpFill.AddArc(rect.Left, rect.Bottom - num2, num2, num2, 90f, 90f);
+                        gpFill.AddArc(rect.Left, rect.Bottom - diameter, diameter, diameter, 90f, 90f);
                         break;
                     case System.Windows.Forms.TabAlignment.Top:
-                        gpFill.AddArc(rect.Left - num2, rect.Bottom - num2, num2, num2, 0f, 90f);
+                        gpFill.AddArc(rect.Left - diameter, rect.Bottom - diameter, diameter, diameter, 0f, 90f);
                         break;
                     case System.Windows.Forms.TabAlignment.Right:
-                        gpFill.AddArc(rect.Left, rect.Bottom, num2, num2, 180f, 90f);
+                        gpFill.AddArc(rect.Left, rect.Bottom, diameter, diameter, 180f, 90f);
                         break;
                 }
             }

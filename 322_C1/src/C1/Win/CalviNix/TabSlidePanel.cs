@@ -90,37 +90,37 @@ namespace C1.Win.CalviNix
 				// The splitter strip is taken from the side facing the content, and a 2-pixel
 				// border from each edge. For example, with a 200x300 Left panel and splitter width
 				// 4: X=2, Y=2, Width=200-2-4-2=192, Height=300-2-2=296.
-				int num = dockingTab.SplitterWidth;
-				int num1 = 2;						// Border width
-				r.Width -= num1;
-				r.Height -= num1;
+				int splitterWidth = dockingTab.SplitterWidth;
+				int borderWidth = 2;						// Border width
+				r.Width -= borderWidth;
+				r.Height -= borderWidth;
 				// Fill is treated like Top, here and in the animation and hit-test code.
 				switch (this.CommandDock.Dock)
 				{
 					case DockStyle.Left:
-						r.Y += num1;
-						r.Width -= num + num1;
-						r.X += num1;
-						r.Height -= num1;
+						r.Y += borderWidth;
+						r.Width -= splitterWidth + borderWidth;
+						r.X += borderWidth;
+						r.Height -= borderWidth;
 						break;
 					case DockStyle.Right:
-						r.Y += num1;
-						r.X += num + num1;
-						r.Width -= num + num1;
-						r.Height -= num1;
+						r.Y += borderWidth;
+						r.X += splitterWidth + borderWidth;
+						r.Width -= splitterWidth + borderWidth;
+						r.Height -= borderWidth;
 						break;
 					case DockStyle.Fill:
 					case DockStyle.Top:
-						r.X += num1;
-						r.Y += num1;
-						r.Width -= num1;
-						r.Height -= num + num1;
+						r.X += borderWidth;
+						r.Y += borderWidth;
+						r.Width -= borderWidth;
+						r.Height -= splitterWidth + borderWidth;
 						break;
 					case DockStyle.Bottom:
-						r.Y += num + num1;
-						r.X += num1;
-						r.Width -= num1;
-						r.Height -= num + num1;
+						r.Y += splitterWidth + borderWidth;
+						r.X += borderWidth;
+						r.Width -= borderWidth;
+						r.Height -= splitterWidth + borderWidth;
 						break;
 				}
 				return r;
