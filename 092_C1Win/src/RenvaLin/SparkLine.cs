@@ -168,61 +168,61 @@ namespace C1.Win.RenvaLin
 		internal override void Draw(Graphics graphics, Point origin)
 		{
 			Bitmap bitmap = null; 
-			int num = origin.X + this.GetOffsetX();
-			int num2 = origin.Y + this.GetOffsetY();
-			int num3 = 0;
-			int num4 = 0;
+			int x = origin.X + this.GetOffsetX();
+			int y = origin.Y + this.GetOffsetY();
+			int width = 0;
+			int height = 0;
 
 			switch (this.arrowPosition)
 			{
 				case ArrowPosition.Down:
 					bitmap = GanttResources.LinkArrowDownImage;
-					num3 = GanttResources.LinkArrowWidth;
-					num4 = GanttResources.LinkArrowHeight;
+					width = GanttResources.LinkArrowWidth;
+					height = GanttResources.LinkArrowHeight;
 					// For an image 9 wide and 5 high pointing down at (100, 50), it is drawn at
 					// (96, 45).
-					num -= num3 >> 1;
-					num2 -= num4;
+					x -= width >> 1;
+					y -= height;
 					break;
 
 				case ArrowPosition.Up:
 					bitmap = GanttResources.LinkArrowUpImage;
-					num3 = GanttResources.LinkArrowWidth;
-					num4 = GanttResources.LinkArrowHeight;
-					num -= num3 >> 1;
+					width = GanttResources.LinkArrowWidth;
+					height = GanttResources.LinkArrowHeight;
+					x -= width >> 1;
 					break;
 
 				case ArrowPosition.Right:
 					bitmap = GanttResources.LinkArrowRightImage;
 					// Sideways arrows use the same width and height swapped, since their images
 					// are rotated.
-					num3 = GanttResources.LinkArrowHeight;
-					num4 = GanttResources.LinkArrowWidth;
-					num2 -= num4 >> 1;
-					num -= num3;
+					width = GanttResources.LinkArrowHeight;
+					height = GanttResources.LinkArrowWidth;
+					y -= height >> 1;
+					x -= width;
 					break;
 
 				case ArrowPosition.Left:
 					bitmap = GanttResources.LinkArrowLeftImage;
-					num3 = GanttResources.LinkArrowHeight;
-					num4 = GanttResources.LinkArrowWidth;
-					num2 -= num4 >> 1;
+					width = GanttResources.LinkArrowHeight;
+					height = GanttResources.LinkArrowWidth;
+					y -= height >> 1;
 					break;
 			}
 
 			// An ArrowPosition outside the four cases leaves the bitmap null and the size zero,
 			// and this constructor throws.
-			Bitmap bitmap2 = new Bitmap(num3, num4, System.Drawing.Imaging.PixelFormat.Format32bppArgb); 
-			Graphics imageGraphics = Graphics.FromImage(bitmap2); 
+			Bitmap tinted = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppArgb); 
+			Graphics imageGraphics = Graphics.FromImage(tinted); 
 		
 			// The background is filled with the link colour first; magenta key pixels are then
 			// replaced by ReplaceMagentaKey using the source image.
 			imageGraphics.Clear(this.GetColor());
 			imageGraphics.DrawImage(bitmap, 0, 0);
 			imageGraphics.Dispose();
-			GanttHelpers.ReplaceMagentaKey(bitmap2, bitmap);
-			graphics.DrawImage(bitmap2, num, num2);
-			bitmap2.Dispose();
+			GanttHelpers.ReplaceMagentaKey(tinted, bitmap);
+			graphics.DrawImage(tinted, x, y);
+			tinted.Dispose();
 		}
 	}
 
