@@ -1323,8 +1323,7 @@ namespace C1.ElbeLio
                             case "ind":
                                 while (reader.MoveToNextAttribute())
                                 {
-                                    string param = GetName(reader);
-                                    switch (param)
+                                    switch (GetName(reader))
                                     {
                                         case "leftChars":
                                             paragraph.LeftChars = ToInteger(reader.Value);
@@ -1827,8 +1826,7 @@ namespace C1.ElbeLio
                                 isFirst = true;
                                 while (reader.MoveToNextAttribute())
                                 {
-                                    string param = GetName(reader);
-                                    switch (param)
+                                    switch (GetName(reader))
                                     {
                                         case "type":
                                             switch (reader.Value)
@@ -2083,8 +2081,7 @@ namespace C1.ElbeLio
             RtfHyperlink link = new RtfHyperlink(owner);
             while (reader.MoveToNextAttribute())
             {
-                string param = GetName(reader, new string[] { "w", "r" });
-                switch (param)
+                switch (GetName(reader, new string[] { "w", "r" }))
                 {
                     case "anchor":
                         link.Target = reader.Value;
@@ -2195,8 +2192,7 @@ namespace C1.ElbeLio
                                     case "tblpPr":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param1 = GetName(reader);
-                                            switch (param1)
+                                            switch (GetName(reader))
                                             {
                                                 case "leftFromText":
                                                 case "rightFromText":
@@ -2211,8 +2207,7 @@ namespace C1.ElbeLio
                                     case "tblW":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param1 = GetName(reader);
-                                            switch (param1)
+                                            switch (GetName(reader))
                                             {
                                                 case "w":
                                                     table.Width = (float)ToCoordinate(reader.Value);
@@ -2239,8 +2234,7 @@ namespace C1.ElbeLio
                                     case "tblInd":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param1 = GetName(reader);
-                                            switch (param1)
+                                            switch (GetName(reader))
                                             {
                                                 case "w":
                                                     table.Indent = ToCoordinate(reader.Value);
@@ -2255,8 +2249,7 @@ namespace C1.ElbeLio
                                     case "left":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param1 = GetName(reader);
-                                            switch (param1)
+                                            switch (GetName(reader))
                                             {
                                                 case "w":
                                                     if (inTableInternalProperty)
@@ -2270,8 +2263,7 @@ namespace C1.ElbeLio
                                     case "right":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param1 = GetName(reader);
-                                            switch (param1)
+                                            switch (GetName(reader))
                                             {
                                                 case "w":
                                                     if (inTableInternalProperty)
@@ -2305,8 +2297,7 @@ namespace C1.ElbeLio
                                     case "gridCol":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param1 = GetName(reader);
-                                            switch (param1)
+                                            switch (GetName(reader))
                                             {
                                                 case "w":
                                                     table.Widths.Add(ToCoordinate(reader.Value));
@@ -2421,8 +2412,7 @@ namespace C1.ElbeLio
                                     case "top":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param1 = GetName(reader);
-                                            switch (param1)
+                                            switch (GetName(reader))
                                             {
                                                 case "w":
                                                     if (inTableInternalProperty)
@@ -2436,8 +2426,7 @@ namespace C1.ElbeLio
                                     case "bottom":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param1 = GetName(reader);
-                                            switch (param1)
+                                            switch (GetName(reader))
                                             {
                                                 case "w":
                                                     if (inTableInternalProperty)
@@ -2561,8 +2550,7 @@ namespace C1.ElbeLio
                                     case "tcW":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param1 = GetName(reader);
-                                            switch (param1)
+                                            switch (GetName(reader))
                                             {
                                                 case "w":
                                                     // The width is taken only inside tcPr.
@@ -2833,8 +2821,7 @@ namespace C1.ElbeLio
                                 w = h = 0;
                                 while (reader.MoveToNextAttribute())
                                 {
-                                    string param = GetName(reader);
-                                    switch (param)
+                                    switch (GetName(reader))
                                     {
                                         case "w":
                                             w = ToCoordinate(reader.Value);
@@ -2850,8 +2837,7 @@ namespace C1.ElbeLio
                             case "pgMar":
                                 while (reader.MoveToNextAttribute())
                                 {
-                                    string param = GetName(reader);
-                                    switch (param)
+                                    switch (GetName(reader))
                                     {
                                         case "top":
                                             section.TopMargin = ToCoordinate(reader.Value);
@@ -2903,8 +2889,7 @@ namespace C1.ElbeLio
                             case "cols":
                                 while (reader.MoveToNextAttribute())
                                 {
-                                    string param = GetName(reader);
-                                    switch (param)
+                                    switch (GetName(reader))
                                     {
                                         case "num":
                                             // The declared column count must be read before the
@@ -2922,8 +2907,7 @@ namespace C1.ElbeLio
                                 RtfColumn column = new RtfColumn();
                                 while (reader.MoveToNextAttribute())
                                 {
-                                    string param = GetName(reader);
-                                    switch (param)
+                                    switch (GetName(reader))
                                     {
                                         case "w":
                                             column.WidthInternal = ToCoordinate(reader.Value);
@@ -2941,8 +2925,7 @@ namespace C1.ElbeLio
                             case "footerReference":
                                 while (reader.MoveToNextAttribute())
                                 {
-                                    string param = GetName(reader, new string[] { "r" });
-                                    switch (param)
+                                    switch (GetName(reader, new string[] { "r" }))
                                     {
                                         case "id":
                                             LoadHeaderFooter(section, reader.Value, decs == "headerReference" ? "hdr" : "ftr");
@@ -3053,8 +3036,7 @@ namespace C1.ElbeLio
                                         RtfBreak rBreak = null;
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param = GetName(reader);
-                                            switch (param)
+                                            switch (GetName(reader))
                                             {
                                                 case "type":
                                                     switch (reader.Value)
@@ -3140,8 +3122,7 @@ namespace C1.ElbeLio
                                 RtfBreak rBreak = null;
                                 while (reader.MoveToNextAttribute())
                                 {
-                                    string param = GetName(reader);
-                                    switch (param)
+                                    switch (GetName(reader))
                                     {
                                         case "type":
                                             switch (reader.Value)
@@ -3754,8 +3735,7 @@ namespace C1.ElbeLio
                                     case "textbox":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param = GetName(reader);
-                                            switch (param)
+                                            switch (GetName(reader))
                                             {
                                                 case "style":
                                                     string[] textboxes = reader.Value.Split(new char[] { ';' });
@@ -3848,8 +3828,7 @@ namespace C1.ElbeLio
                                     case "fill":
                                         while (reader.MoveToNextAttribute())
                                         {
-                                            string param = GetName(reader);
-                                            switch (param)
+                                            switch (GetName(reader))
                                             {
                                                 case "opacity":
                                                     if (shapeDef != null)
@@ -4926,8 +4905,7 @@ namespace C1.ElbeLio
                 switch (reader.NodeType)
                 {
                     case XmlNodeType.Element:
-                        string param = GetName(reader);
-                        switch (param)
+                        switch (GetName(reader))
                         {
                             case "top":
                                 while (reader.MoveToNextAttribute())
@@ -5162,8 +5140,7 @@ namespace C1.ElbeLio
                 switch (reader.NodeType)
                 {
                     case XmlNodeType.Element:
-                        string param = GetName(reader);
-                        switch (param)
+                        switch (GetName(reader))
                         {
                             case "top":
                                 while (reader.MoveToNextAttribute())
