@@ -283,8 +283,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
         {
 			get
             {
-				object obj2 = this.ViewState["NavigateUrl"];
-				if(obj2 == null)
+				object stored = this.ViewState["NavigateUrl"];
+				if(stored == null)
                 {
 					return String.Empty;
 				}
@@ -310,8 +310,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
 			get
 			{
-				object obj2 = this.ViewState["Target"];
-				if(obj2 == null)
+				object stored = this.ViewState["Target"];
+				if(stored == null)
 				{
 					return String.Empty;
 				}
@@ -493,8 +493,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
         	get
 			{
-				object obj2 = this.ViewState["ImageUrl"];
-				if(obj2 == null)
+				object stored = this.ViewState["ImageUrl"];
+				if(stored == null)
 				{
 					return String.Empty;
 				}
@@ -519,8 +519,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
 			get
 			{
-				object obj2 = this.ViewState["DisabledImageUrl"];
-				if(obj2 == null)
+				object stored = this.ViewState["DisabledImageUrl"];
+				if(stored == null)
 				{
 					return String.Empty;
 				}
@@ -545,8 +545,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
 			get
 			{
-				object obj2 = this.ViewState["SelectedImageUrl"];
-				if(obj2 == null)
+				object stored = this.ViewState["SelectedImageUrl"];
+				if(stored == null)
 				{
 					return String.Empty;
 				}
@@ -571,8 +571,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
 			get
 			{
-				object obj2 = this.ViewState["MouseOverImageUrl"];
-				if(obj2 == null)
+				object stored = this.ViewState["MouseOverImageUrl"];
+				if(stored == null)
 				{
 					return String.Empty;
 				}
@@ -597,8 +597,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
 			get
 			{
-				object obj2 = this.ViewState["SelectedHoverImageUrl"];
-				if(obj2 == null)
+				object stored = this.ViewState["SelectedHoverImageUrl"];
+				if(stored == null)
 				{
 					return String.Empty;
 				}
@@ -623,8 +623,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
 			get
 			{
-				object obj2 = this.ViewState["SelectedDisabledImageUrl"];
-				if(obj2 == null)
+				object stored = this.ViewState["SelectedDisabledImageUrl"];
+				if(stored == null)
 				{
 					return String.Empty;
 				}
@@ -647,8 +647,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
 			get
 			{
-				object obj2 = this.ViewState["TextImageRelation"];
-				if(obj2 == null)
+				object stored = this.ViewState["TextImageRelation"];
+				if(stored == null)
 				{
 					return TextImageRelation.ImageBeforeText;
 				}
