@@ -4286,15 +4286,15 @@ namespace C1.Win.C1Tile
 			double weight = 0d;
 			SlideTransition tr = SlideTransition.None;
 			int s2 = _slideIndex;
-			Bitmap[] array = _slideBmps;
+			Bitmap[] slideBitmaps = _slideBmps;
 
 			if (this.InSlideShow)
 			{
-				if (array == null)
+				if (slideBitmaps == null)
 				{
 					// The slide cache is sized to the slide count when the show starts.
 					// ToPendingSlideShow releases it, so a new count gets a new array.
-					_slideBmps = array = new Bitmap[numSlides];
+					_slideBmps = slideBitmaps = new Bitmap[numSlides];
 				}
 
 				// NextTick is the tick at which the current slide should give way to the next one.
@@ -4312,7 +4312,7 @@ namespace C1.Win.C1Tile
 					// create new bitmap for s2 slide
 					Slide slide2 = template.Slides[s2];
 
-					if (array[s2] == null)
+					if (slideBitmaps[s2] == null)
 					{
 						Bitmap bmp = new Bitmap(_w, _h, PixelFormat.Format32bppPArgb);
 
@@ -4321,7 +4321,7 @@ namespace C1.Win.C1Tile
 							template.RenderSlide(g2, this, slide2);
 						}
 
-						array[s2] = bmp;
+						slideBitmaps[s2] = bmp;
 					}
 
 					// calculate weight of the second bitmap
@@ -4360,11 +4360,11 @@ namespace C1.Win.C1Tile
 						// get rid of the prior slide if there are more than two
 						if (numSlides > 2)
 						{
-							Bitmap bmp = array[_slideIndex];
+							Bitmap bmp = slideBitmaps[_slideIndex];
 
 							if (bmp != null)
 							{
-								array[_slideIndex] = null;
+								slideBitmaps[_slideIndex] = null;
 								bmp.Dispose();
 							}
 						}
@@ -4379,7 +4379,7 @@ namespace C1.Win.C1Tile
 
 				// Covers the first frame of a show and a cache cleared by Invalidate. The current
 				// slide must exist before RenderBitmap1 or RenderBitmap2 uses it.
-				if (array[_slideIndex] == null)
+				if (slideBitmaps[_slideIndex] == null)
 				{
 					Bitmap slBmp = new Bitmap(_w, _h, PixelFormat.Format32bppPArgb);
 
@@ -4388,7 +4388,7 @@ namespace C1.Win.C1Tile
 						template.RenderSlide(g2, this, template.Slides[_slideIndex]);
 					}
 
-					array[_slideIndex] = slBmp;
+					slideBitmaps[_slideIndex] = slBmp;
 				}
 			}
 			#endregion
@@ -4423,11 +4423,11 @@ namespace C1.Win.C1Tile
 				}
 				else if (!this.InTransition)
 				{ // no transition; simple case
-					template.RenderBitmap1(g2, this, array[_slideIndex]);
+					template.RenderBitmap1(g2, this, slideBitmaps[_slideIndex]);
 				}
 				else
 				{ // in transition; most complex case
-					template.RenderBitmap2(g2, this, array[_slideIndex], array[s2], tr,
+					template.RenderBitmap2(g2, this, slideBitmaps[_slideIndex], slideBitmaps[s2], tr,
 						weight);
 				}
 
@@ -4566,17 +4566,17 @@ namespace C1.Win.C1Tile
 
 		internal void ClearSlideBmps(bool releaseArray)
 		{
-			Bitmap[] array = _slideBmps;
+			Bitmap[] slideBitmaps = _slideBmps;
 
-			if (array != null)
+			if (slideBitmaps != null)
 			{
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < slideBitmaps.Length; i++)
 				{
-					Bitmap bmp = array[i];
+					Bitmap bmp = slideBitmaps[i];
 
 					if (bmp != null)
 					{
-						array[i] = null;
+						slideBitmaps[i] = null;
 						bmp.Dispose();
 					}
 				}
