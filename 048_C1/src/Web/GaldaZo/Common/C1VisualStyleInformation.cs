@@ -112,10 +112,10 @@ namespace C1.Web.GaldaZo.Design
 		{
 			// Inverse of ToRgb. Anything above the third byte is ignored, and the result is always
 			// opaque.
-			int num1 = rgb & 0xFF;
-			int num2 = (rgb >> 8) & 0xFF;
-			int num3 = (rgb >> 16) & 0xFF;
-			return Color.FromArgb(num1, num2, num3);
+			int red = rgb & 0xFF;
+			int green = (rgb >> 8) & 0xFF;
+			int blue = (rgb >> 16) & 0xFF;
+			return Color.FromArgb(red, green, blue);
 		}
 		#endregion
 		#region Internal members
@@ -234,27 +234,27 @@ namespace C1.Web.GaldaZo.Design
 					CachedRenderer.SetParameters(VisualStyleElement.Spin.Up.Normal);
 				}
 				Color textControlButtonsHoverColor0 = CachedRenderer.GetColor(ColorProperty.FillColorHint);
-				int num1 = textControlButtonsHoverColor0.R;
+				int red = textControlButtonsHoverColor0.R;
 				// Each channel is lightened by 20 only if the result stays within 255. Otherwise
 				// it keeps its old value rather than being clamped. For example, 100 becomes 120,
 				// but 240 stays 240.
 				if ((textControlButtonsHoverColor0.R + 20) <= 0xFF)
 				{
-					num1 = textControlButtonsHoverColor0.R + 20;
+					red = textControlButtonsHoverColor0.R + 20;
 				}
-				int num2 = textControlButtonsHoverColor0.G;
+				int green = textControlButtonsHoverColor0.G;
 				if ((textControlButtonsHoverColor0.G + 20) <= 0xFF)
 				{
-					num2 = textControlButtonsHoverColor0.G + 20;
+					green = textControlButtonsHoverColor0.G + 20;
 				}
-				int num3 = textControlButtonsHoverColor0.B;
+				int blue = textControlButtonsHoverColor0.B;
 				if ((textControlButtonsHoverColor0.B + 20) <= 0xFF)
 				{
-					num3 = textControlButtonsHoverColor0.B + 20;
+					blue = textControlButtonsHoverColor0.B + 20;
 				}
 				// The three-argument FromArgb yields a fully opaque color, so any alpha from the
 				// theme is dropped.
-				textControlButtonsHoverColor0 = Color.FromArgb(num1, num2, num3);
+				textControlButtonsHoverColor0 = Color.FromArgb(red, green, blue);
 				return(textControlButtonsHoverColor0);
 			}
 		}
@@ -276,24 +276,24 @@ namespace C1.Web.GaldaZo.Design
 					CachedRenderer.SetParameters(VisualStyleElement.Spin.Up.Normal);
 				}
 				Color textControlButtonsPressedColor0 = CachedRenderer.GetColor(ColorProperty.FillColorHint);
-				int num1 = textControlButtonsPressedColor0.R;
+				int red = textControlButtonsPressedColor0.R;
 				// Each channel is darkened by 20 only if the result stays at or above 0. Otherwise
 				// it is left unchanged. For example, 100 becomes 80, but 15 stays 15.
 				if ((textControlButtonsPressedColor0.R - 20) >= 0)
 				{
-					num1 = textControlButtonsPressedColor0.R - 20;
+					red = textControlButtonsPressedColor0.R - 20;
 				}
-				int num2 = textControlButtonsPressedColor0.G;
+				int green = textControlButtonsPressedColor0.G;
 				if ((textControlButtonsPressedColor0.G - 20) >= 0)
 				{
-					num2 = textControlButtonsPressedColor0.G - 20;
+					green = textControlButtonsPressedColor0.G - 20;
 				}
-				int num3 = textControlButtonsPressedColor0.B;
+				int blue = textControlButtonsPressedColor0.B;
 				if ((textControlButtonsPressedColor0.B - 20) >= 0)
 				{
-					num3 = textControlButtonsPressedColor0.B - 20;
+					blue = textControlButtonsPressedColor0.B - 20;
 				}
-				textControlButtonsPressedColor0 = Color.FromArgb(num1, num2, num3);
+				textControlButtonsPressedColor0 = Color.FromArgb(red, green, blue);
 				return(textControlButtonsPressedColor0);
 			}
 		}
