@@ -1419,10 +1419,10 @@ internal class ConnectionSchemaLoader
 		SqlCommand usageCommand = connection.CreateCommand();
 		usageCommand.CommandText = "SELECT CONSTRAINT_NAME,TABLE_NAME,COLUMN_NAME,ORDINAL_POSITION FROM " + prefix
 			+ "INFORMATION_SCHEMA.KEY_COLUMN_USAGE WHERE CONSTRAINT_NAME = @ForeignKey OR CONSTRAINT_NAME = @PrimaryKey";
-		SqlParameter param1 = new SqlParameter("@ForeignKey", SqlDbType.VarChar, 256);
-		SqlParameter param2 = new SqlParameter("@PrimaryKey", SqlDbType.VarChar, 256);
-		usageCommand.Parameters.Add(param1);
-		usageCommand.Parameters.Add(param2);
+		SqlParameter foreignKeyParam = new SqlParameter("@ForeignKey", SqlDbType.VarChar, 256);
+		SqlParameter primaryKeyParam = new SqlParameter("@PrimaryKey", SqlDbType.VarChar, 256);
+		usageCommand.Parameters.Add(foreignKeyParam);
+		usageCommand.Parameters.Add(primaryKeyParam);
 		prepared = false;
 		ArrayList constraintNames = new ArrayList();
 		ArrayList tablesNames = new ArrayList();
@@ -1435,8 +1435,8 @@ internal class ConnectionSchemaLoader
 				usageCommand.Prepare();
 				prepared = true;
 			}
-			param1.Value = foreignKeyConstraints[i];
-			param2.Value = primaryKeyConstraints[i];
+			foreignKeyParam.Value = foreignKeyConstraints[i];
+			primaryKeyParam.Value = primaryKeyConstraints[i];
 
 			SqlDataReader reader1 = usageCommand.ExecuteReader();
 			while (reader1.Read())
@@ -1794,12 +1794,12 @@ internal class ConnectionSchemaLoader
 				IDbCommand consCommand2 = conn.CreateCommand();
 				consCommand2.CommandText = "SELECT CONSTRAINT_NAME,TABLE_NAME,COLUMN_NAME,POSITION"
 					+ " FROM USER_CONS_COLUMNS WHERE CONSTRAINT_NAME = :p1 OR CONSTRAINT_NAME = :p2";
-				IDataParameter param1 = consCommand.CreateParameter();
-				IDataParameter param2 = consCommand.CreateParameter();
-				param1.ParameterName = "p1";
-				param2.ParameterName = "p2";
-				consCommand2.Parameters.Add(param1);
-				consCommand2.Parameters.Add(param2);
+				IDataParameter foreignKeyParam = consCommand.CreateParameter();
+				IDataParameter primaryKeyParam = consCommand.CreateParameter();
+				foreignKeyParam.ParameterName = "p1";
+				primaryKeyParam.ParameterName = "p2";
+				consCommand2.Parameters.Add(foreignKeyParam);
+				consCommand2.Parameters.Add(primaryKeyParam);
 				prepared = false;
 				ArrayList constraintNames = new ArrayList();
 				ArrayList tablesNames = new ArrayList();
@@ -1812,8 +1812,8 @@ internal class ConnectionSchemaLoader
 						consCommand2.Prepare();
 						prepared = true;
 					}
-					param1.Value = foreignKeyConstraints[i];
-					param2.Value = primaryKeyConstraints[i];
+					foreignKeyParam.Value = foreignKeyConstraints[i];
+					primaryKeyParam.Value = primaryKeyConstraints[i];
 
 					IDataReader reader1 = consCommand2.ExecuteReader();
 					while (reader1.Read())

@@ -23,7 +23,7 @@ internal class EnumPropertyDescriptor : FlagsValidator
     {
         this.propertyDescriptor = propertyDescriptor;
         this.target = target;
-        object obj2 = null;
+        object defaultValue = null;
         Type propertyType = propertyDescriptor.PropertyType;
         ArrayList attributes = new ArrayList();
         foreach (Attribute attribute in propertyDescriptor.Attributes)
@@ -43,13 +43,13 @@ internal class EnumPropertyDescriptor : FlagsValidator
                 // default stored as a plain integer is ignored.
                 if ((attribute2.Value != null) && (attribute2.Value.GetType() == propertyType))
                 {
-                    obj2 = attribute2.Value;
+                    defaultValue = attribute2.Value;
                 }
             }
         }
         attributes.Add(new RefreshPropertiesAttribute(RefreshProperties.Repaint));
-        Attribute[] array = new Attribute[attributes.Count];
-        attributes.CopyTo(array, 0);
+        Attribute[] valueAttributes = new Attribute[attributes.Count];
+        attributes.CopyTo(valueAttributes, 0);
         // GetNames and GetValues return entries in the same value order, so names[i] labels
         // values[i].
         string[] names = Enum.GetNames(propertyType);
@@ -57,7 +57,7 @@ internal class EnumPropertyDescriptor : FlagsValidator
         PropertyDescriptor[] propertyDescriptors = new PropertyDescriptor[values.Length];
         for (int i = 0; i < values.Length; i++)
         {
-            propertyDescriptors[i] = new EnumValueDescriptor(target, propertyDescriptor, names[i], values.GetValue(i), obj2, array, this);
+            propertyDescriptors[i] = new EnumValueDescriptor(target, propertyDescriptor, names[i], values.GetValue(i), defaultValue, valueAttributes, this);
         }
         this.Descriptors = new PropertyDescriptorCollection(propertyDescriptors);
     }
@@ -70,18 +70,18 @@ internal class EnumPropertyDescriptor : FlagsValidator
     {
         int count = this.Descriptors.Count;
         ArrayList list = new ArrayList(count);
-        bool[] array = new bool[count];
-        int[] numArray2 = new int[count];
+        bool[] highlighted = new bool[count];
+        int[] ranks = new int[count];
         int length = this.ValueMap.GetLength(0);
         for (int i = 0; i < this.Descriptors.Count; i++)
         {
-            bool flag = true;
+            bool keep = true;
             count = list.Count;
             // Unmapped members rank at 1000 plus their position, so they follow mapped rows while
             // the map has fewer than 1000 rows. Slots are indexed by the kept count, so a dropped
             // member's slot is reused by the next member.
-            numArray2[count] = 0x3e8 + i;
-            array[count] = false;
+            ranks[count] = 0x3e8 + i;
+            highlighted[count] = false;
             var objBinding = (EnumValueDescriptor)this.Descriptors[i];
             for (int j = 0; j < length; j++)
             {
@@ -92,13 +92,13 @@ internal class EnumPropertyDescriptor : FlagsValidator
                 InheritModes option = (InheritModes)this.ValueMap[j, 1];
                 if ((option == InheritModes.Hidden) || (option == InheritModes.ReadOnly))
                 {
-                    flag = false;
+                    keep = false;
                     break;
                 }
-                numArray2[count] = j;
+                ranks[count] = j;
                 if ((bool)this.ValueMap[j, 2])
                 {
-                    array[count] = true;
+                    highlighted[count] = true;
                     objBinding.DisplayName = string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0})", new object[] { objBinding.Value });
                 }
                 objBinding.Description = (string)this.ValueMap[j, 3];
@@ -120,18 +120,18 @@ internal class EnumPropertyDescriptor : FlagsValidator
                 }
                 break;
             }
-            if (flag)
+            if (keep)
             {
                 list.Add(objBinding);
             }
         }
         count = list.Count;
-        PropertyDescriptor[] array2 = new PropertyDescriptor[count];
-        list.CopyTo(array2);
-        string[] strArray2 = new string[count];
+        PropertyDescriptor[] kept = new PropertyDescriptor[count];
+        list.CopyTo(kept);
+        string[] names = new string[count];
         for (int m = 0; m < count; m++)
         {
-            strArray2[m] = array2[m].Name;
+            names[m] = kept[m].Name;
         }
         // Passes with a gap from count/2 down to 1 swap pairs so that highlighted entries move
         // ahead and, among equals, lower ranks move earlier.
@@ -139,20 +139,20 @@ internal class EnumPropertyDescriptor : FlagsValidator
         {
             int index = 0;
             bool swapped = false;
-            for (int num7 = n; num7 < count; index++, num7++)
+            for (int other = n; other < count; index++, other++)
             {
-                if ((!array[index] && array[num7]) || ((array[index] == array[num7]) && (numArray2[index] > numArray2[num7])))
+                if ((!highlighted[index] && highlighted[other]) || ((highlighted[index] == highlighted[other]) && (ranks[index] > ranks[other])))
                 {
                     swapped = true;
-                    bool flag2 = array[index];
-                    int num8 = numArray2[index];
-                    string str = strArray2[index];
-                    array[index] = array[num7];
-                    numArray2[index] = numArray2[num7];
-                    strArray2[index] = strArray2[num7];
-                    array[num7] = flag2;
-                    numArray2[num7] = num8;
-                    strArray2[num7] = str;
+                    bool highlight = highlighted[index];
+                    int rank = ranks[index];
+                    string str = names[index];
+                    highlighted[index] = highlighted[other];
+                    ranks[index] = ranks[other];
+                    names[index] = names[other];
+                    highlighted[other] = highlight;
+                    ranks[other] = rank;
+                    names[other] = str;
                 }
             }
             if ((n == 1) && swapped)
@@ -161,21 +161,21 @@ internal class EnumPropertyDescriptor : FlagsValidator
             }
         }
         // Sort takes the names in the order just computed.
-        this.Descriptors = new PropertyDescriptorCollection(array2).Sort(strArray2);
+        this.Descriptors = new PropertyDescriptorCollection(kept).Sort(names);
     }
 
     bool FlagsValidator.Validating(object oldValue, object value)
     {
-        bool flag = true;
+        bool valid = true;
         // Rejects a value that is the same reference as the old one. Also rejects a value equal to
         // IgnoredValue while IgnoreNextValue is set.
         if (!((value != oldValue) && (!this.IgnoreNextValue || !value.Equals(this.IgnoredValue))))
         {
-            flag = false;
+            valid = false;
         }
         // The ignore flag covers one call only, whatever the result.
         this.IgnoreNextValue = false;
-        return flag;
+        return valid;
     }
 
     private ValueKind GetMemberState(int index)
