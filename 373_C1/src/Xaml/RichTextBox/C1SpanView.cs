@@ -124,8 +124,7 @@ namespace C1.Xaml.RichTextBox
 
         private int PaintBorder(C1PaintingContext context, C1Line line, int start)
         {
-            int num = this.PaintBorder(context, line, start, (C1TextElementStyle)null);
-            return num;
+            return this.PaintBorder(context, line, start, (C1TextElementStyle)null);
         }
 
         /// <summary>
@@ -144,34 +143,34 @@ namespace C1.Xaml.RichTextBox
             Brush borderBrush = styleOverride != null ? fragment.BorderBrush : this.Element.BorderBrush;
             if (!background.IsVisible() && !borderBrush.IsVisible())
                 return start;
-            int num = start + 1;
+            int next = start + 1;
             // Skips this span's leading margin fragments, because the border begins after the
             // margin. If the line ends or a non-content fragment follows, nothing is painted.
             while (this.IsMargin(fragment, styleOverride))
             {
-                if (num >= line.Fragments.Count<C1LineFragment>())
-                    return num - 1;
-                fragment = line.Fragments.ElementAt<C1LineFragment>(num);
+                if (next >= line.Fragments.Count<C1LineFragment>())
+                    return next - 1;
+                fragment = line.Fragments.ElementAt<C1LineFragment>(next);
                 if (!this.IsContent(fragment, styleOverride))
-                    return num - 1;
-                ++num;
+                    return next - 1;
+                ++next;
             }
-            C1LineFragment fragment2 = fragment;
-            double num2 = fragment.Width;
-            C1LineFragment fragment3;
+            C1LineFragment lastFragment = fragment;
+            double width = fragment.Width;
+            C1LineFragment candidate;
             // Extends the run through consecutive content fragments, stopping at a margin or at
             // foreign content, and sums their widths.
-            for (; num < line.Fragments.Count<C1LineFragment>(); ++num)
+            for (; next < line.Fragments.Count<C1LineFragment>(); ++next)
             {
-                fragment3 = line.Fragments.ElementAt<C1LineFragment>(num);
-                if (this.IsMargin(fragment3, styleOverride) || !this.IsContent(fragment3, styleOverride))
+                candidate = line.Fragments.ElementAt<C1LineFragment>(next);
+                if (this.IsMargin(candidate, styleOverride) || !this.IsContent(candidate, styleOverride))
                     break;
-                fragment2 = fragment3;
-                num2 += fragment3.Width;
+                lastFragment = candidate;
+                width += candidate.Width;
             }
             Thickness thickness = styleOverride != null ? fragment.BorderThickness : this.Element.BorderThickness;
             if (!background.IsVisible() && thickness == new Thickness())
-                return num - 1;
+                return next - 1;
             CornerRadius cornerRadius = styleOverride != null ? fragment.CornerRadius : this.Element.CornerRadius;
             Thickness thickness2 = styleOverride != null ? fragment.Padding : this.Element.Padding;
             // When the run does not start at the span's left edge, as on a wrapped continuation
@@ -179,16 +178,16 @@ namespace C1.Xaml.RichTextBox
             // side.
             if (!this.IsLeftBorder(fragment, styleOverride))
             {
-                double num3;
-                cornerRadius.TopLeft = num3 = thickness.Left = 0.0;
-                cornerRadius.BottomLeft = num3;
+                double zero;
+                cornerRadius.TopLeft = zero = thickness.Left = 0.0;
+                cornerRadius.BottomLeft = zero;
             }
             // Likewise the right side is left open unless the run ends at the span's right border.
-            if (!this.IsRightBorder(fragment2, styleOverride))
+            if (!this.IsRightBorder(lastFragment, styleOverride))
             {
-                double num3;
-                cornerRadius.TopRight = num3 = thickness.Right = 0.0;
-                cornerRadius.BottomRight = num3;
+                double zero;
+                cornerRadius.TopRight = zero = thickness.Right = 0.0;
+                cornerRadius.BottomRight = zero;
             }
             Border border = new Border();
             border.Background = background;
@@ -198,20 +197,20 @@ namespace C1.Xaml.RichTextBox
             // Adds the fractional part of the start position before flooring so the right edge
             // lands on the same pixel as the unrounded content. For example, a RelativeLeft of
             // 10.4 and a width of 50.3 give Floor(50.7), which is 50, drawn from x = 10.
-            border.Width = Math.Floor(Math.Max(num2 + (fragment.RelativeLeft - Math.Floor(fragment.RelativeLeft)), 0.0));
+            border.Width = Math.Floor(Math.Max(width + (fragment.RelativeLeft - Math.Floor(fragment.RelativeLeft)), 0.0));
             border.Height = Math.Ceiling(Math.Max(this.LineFragmentHeight + thickness.Top + thickness2.Top + thickness.Bottom + thickness2.Bottom, 0.0));
-            uint num4 = styleOverride != null ? fragment.FontFamilyCode : this.Element.FontFamilyCode;
-            double num5 = this.LineFragmentHeight * TextHelper.GetFontFamilyInfo(num4).Baseline;
+            uint fontFamilyCode = styleOverride != null ? fragment.FontFamilyCode : this.Element.FontFamilyCode;
+            double baseline = this.LineFragmentHeight * TextHelper.GetFontFamilyInfo(fontFamilyCode).Baseline;
             C1VerticalAlignment verticalAlignment = styleOverride != null ? fragment.VerticalAlignment : this.Element.VerticalAlignment;
-            double num6 = C1LineFragment.AlignTop(line, verticalAlignment, num5, this.LineFragmentHeight);
+            double top = C1LineFragment.AlignTop(line, verticalAlignment, baseline, this.LineFragmentHeight);
             // Moves the box up by the top border and top padding so the text sits inside them.
-            double num7 = num6 - (thickness.Top + thickness2.Top);
-            double num8 = Math.Floor(num7);
+            double borderTop = top - (thickness.Top + thickness2.Top);
+            double y = Math.Floor(borderTop);
             // In right-to-left lines x is measured from the right end of the line, excluding
             // punctuation width.
             double x = line.IsRTL ? Math.Floor(line.TotalWidth - line.PunctuationWidth - fragment.RelativeLeft - border.Width) : Math.Floor(fragment.RelativeLeft);
-            context.PaintInline(line, x, num8, C1PaintLayer.Background, border);
-            return num - 1;
+            context.PaintInline(line, x, y, C1PaintLayer.Background, border);
+            return next - 1;
         }
 
         private int PaintOverrideBorder(C1PaintingContext context, C1Line line, int start)
@@ -279,9 +278,9 @@ namespace C1.Xaml.RichTextBox
         {
             if (fragment1 == null || fragment2 == null)
                 return true;
-            bool flag1 = fragment1.StyleOverride != null && fragment1.StyleOverride.ContainsKey(C1TextElement.BorderThicknessProperty);
-            bool flag2 = fragment2.StyleOverride != null && fragment2.StyleOverride.ContainsKey(C1TextElement.BorderThicknessProperty);
-            return fragment1.StyleOverride != fragment2.StyleOverride && (flag1 | flag2);
+            bool thickness1 = fragment1.StyleOverride != null && fragment1.StyleOverride.ContainsKey(C1TextElement.BorderThicknessProperty);
+            bool thickness2 = fragment2.StyleOverride != null && fragment2.StyleOverride.ContainsKey(C1TextElement.BorderThicknessProperty);
+            return fragment1.StyleOverride != fragment2.StyleOverride && (thickness1 | thickness2);
         }
 
         /// <summary>

@@ -173,27 +173,27 @@ namespace C1.Xaml.RichTextBox
             {
                 var thickness = border.BorderThickness;
                 var top = context.Presenter.Top;
-                var num1 = top + context.Presenter.AvailableSize.Height - 1.0;
-                var num2 = borderPosition.Y - top;
+                var bottom = top + context.Presenter.AvailableSize.Height - 1.0;
+                var offset = borderPosition.Y - top;
                 var height = border.Height;
-                var flag = false;
+                var resized = false;
                 // Clips the border to the presenter's visible page. When it starts above the top
                 // it is moved to the top and shortened, but never below the combined top and
                 // bottom border thickness.
-                if (num2 < 0.0)
+                if (offset < 0.0)
                 {
-                    num2 = Math.Abs(num2);
-                    height = Math.Max(thickness.Top + thickness.Bottom, height - num2);
+                    offset = Math.Abs(offset);
+                    height = Math.Max(thickness.Top + thickness.Bottom, height - offset);
                     borderPosition = new Point(borderPosition.X, top);
-                    flag = true;
+                    resized = true;
                 }
-                var num3 = borderPosition.Y + height - num1;
-                if (num3 > 0.0)
+                var belowBottom = borderPosition.Y + height - bottom;
+                if (belowBottom > 0.0)
                 {
-                    height = Math.Max(thickness.Top + thickness.Bottom, num1 - borderPosition.Y);
-                    flag = true;
+                    height = Math.Max(thickness.Top + thickness.Bottom, bottom - borderPosition.Y);
+                    resized = true;
                 }
-                if (flag)
+                if (resized)
                 {
                     // A new Border is created instead of resizing the cached one, so the cached
                     // full-size border stays valid for other pages.
