@@ -236,18 +236,18 @@ namespace C1.Win.Map.Rendering
 
     private void DoChangeZoom()
     {
-      float num;
+      float step;
       if (this.TrackType == ZoomToolTracker.TrackTypeEnum.Increase)
-        num = (this.MaxZoom - this.MinZoom) / 20f;
+        step = (this.MaxZoom - this.MinZoom) / 20f;
       else if (this.TrackType == ZoomToolTracker.TrackTypeEnum.Decrease)
-        num = -(this.MaxZoom - this.MinZoom) / 20f;
+        step = -(this.MaxZoom - this.MinZoom) / 20f;
       else
         return;
-      bool flag1 = this._zoomTool.Orientation == Orientation.Horizontal;
+      bool horizontal = this._zoomTool.Orientation == Orientation.Horizontal;
       // In a horizontal tool with right-to-left layout the buttons act in reverse direction.
-      if (flag1 & this._map.RightToLeft == RightToLeft.Yes)
-        num = -num;
-      float zoom = this.Zoom + num;
+      if (horizontal & this._map.RightToLeft == RightToLeft.Yes)
+        step = -step;
+      float zoom = this.Zoom + step;
       if ((double) zoom < (double) this.MinZoom)
         zoom = this.MinZoom;
       if ((double) zoom > (double) this.MaxZoom)
@@ -265,36 +265,36 @@ namespace C1.Win.Map.Rendering
 
     private float GetTargetZoom(Point pt)
     {
-      int flag1 = this._zoomTool.Orientation == Orientation.Vertical ? 1 : 0;
+      int vertical = this._zoomTool.Orientation == Orientation.Vertical ? 1 : 0;
       // The usable bar span is inset 6 pixels at each end.
-      float num1 = this.TrackBarBounds.Top + 6f;
-      float num2 = this.TrackBarBounds.Bottom - 6f;
-      float num3;
-      if (flag1 != 0)
+      float start = this.TrackBarBounds.Top + 6f;
+      float end = this.TrackBarBounds.Bottom - 6f;
+      float position;
+      if (vertical != 0)
       {
-        num3 = (float) pt.Y;
+        position = (float) pt.Y;
       }
       else
       {
-        num1 = this.TrackBarBounds.Left + 6f;
-        num2 = this.TrackBarBounds.Right - 6f;
+        start = this.TrackBarBounds.Left + 6f;
+        end = this.TrackBarBounds.Right - 6f;
         // In right-to-left layout X is mirrored within the span, so the right end gives the lowest
         // zoom.
-        num3 = this._map.RightToLeft == RightToLeft.Yes ? num2 - (float) pt.X + num1 : (float) pt.X;
+        position = this._map.RightToLeft == RightToLeft.Yes ? end - (float) pt.X + start : (float) pt.X;
       }
       // A span under one pixel cannot map a position, so the current zoom is kept.
-      if ((double) Math.Abs(num2 - num1) < 1.0)
+      if ((double) Math.Abs(end - start) < 1.0)
         return this.Zoom;
-      float num5 = (num3 - num1) / (num2 - num1);
+      float fraction = (position - start) / (end - start);
       // A vertical bar grows upward, so its fraction is inverted.
-      if (flag1 != 0)
-        num5 = 1f - num5;
-      if ((double) num5 < 0.0)
-        num5 = 0.0f;
-      if ((double) num5 > 1.0)
-        num5 = 1f;
+      if (vertical != 0)
+        fraction = 1f - fraction;
+      if ((double) fraction < 0.0)
+        fraction = 0.0f;
+      if ((double) fraction > 1.0)
+        fraction = 1f;
       // E.g. fraction 0.25 on range 2..18 gives 2 + 16 * 0.25 = 6.
-      return (float) ((double) (this.MaxZoom - this.MinZoom) * (double) num5 + (double) this.MinZoom);
+      return (float) ((double) (this.MaxZoom - this.MinZoom) * (double) fraction + (double) this.MinZoom);
     }
   }
 }
