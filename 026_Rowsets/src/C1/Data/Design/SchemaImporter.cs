@@ -176,12 +176,12 @@ namespace C1.Data.Design {
 			/// <returns></returns>
 			internal static ArrayList GetCheckedIndices(CheckedListBox checkedListBox)
 			{
-				ArrayList array1 = new ArrayList();
+				ArrayList checkedIndices = new ArrayList();
 				for (int i = 0; i < checkedListBox.CheckedIndices.Count; i++) 
 				{
-					array1.Add(checkedListBox.CheckedIndices[i]);
+					checkedIndices.Add(checkedListBox.CheckedIndices[i]);
 				}
-				return array1;
+				return checkedIndices;
 			}
 
 			internal static void FillCheckedListBox(CheckedListBox cklb, SchemaObjects.ConnectionTypeEnum connectionType)
@@ -2934,12 +2934,12 @@ namespace C1.Data.Design {
 
 					cmd4 = dbConnection.CreateCommand();
 					cmd4.CommandText = "SELECT CONSTRAINT_NAME,TABLE_NAME,COLUMN_NAME,POSITION FROM USER_CONS_COLUMNS WHERE CONSTRAINT_NAME = :p1 OR CONSTRAINT_NAME = :p2";
-					IDataParameter param3 = connection.CreateParameter();
-					IDataParameter param4 = connection.CreateParameter();
-					param3.ParameterName = "p1";
-					param4.ParameterName = "p2";
-					cmd4.Parameters.Add(param3);
-					cmd4.Parameters.Add(param4);
+					IDataParameter foreignKeyParam = connection.CreateParameter();
+					IDataParameter primaryKeyParam = connection.CreateParameter();
+					foreignKeyParam.ParameterName = "p1";
+					primaryKeyParam.ParameterName = "p2";
+					cmd4.Parameters.Add(foreignKeyParam);
+					cmd4.Parameters.Add(primaryKeyParam);
 
 					bool cmd4Prepared = false;
 					ArrayList temp0 = new ArrayList();
@@ -2952,8 +2952,8 @@ namespace C1.Data.Design {
 							cmd4Prepared = true;
 						}
 
-						param3.Value = relationsTemp1[i];
-						param4.Value = relationsTemp2[i];
+						foreignKeyParam.Value = relationsTemp1[i];
+						primaryKeyParam.Value = relationsTemp2[i];
 						reader = cmd4.ExecuteReader();
 						while(reader.Read()) {
 							temp0.Add(reader.GetString(0));
