@@ -42,13 +42,13 @@ internal abstract class LinearBarcode : DigitChecks
 		size = GetTotalWidth(text);
 		if (base.BarScale != 0f)
 		{
-			float num;
-			float num2;
-			float num3;
-			this.GetRotation(out num, out num2, out num3);
+			float angle;
+			float sin;
+			float cos;
+			this.GetRotation(out angle, out sin, out cos);
 			// Bounding box of the rotated rectangle. Example: at 90°, sin=1 and cos=0, so a
 			// 300×125 symbol measures 125×300.
-			size = new SizeF(size.Width * num3 + size.Height * num2, size.Width * num2 + size.Height * num3);
+			size = new SizeF(size.Width * cos + size.Height * sin, size.Width * sin + size.Height * cos);
 		}
 		return true;
 	}
@@ -72,29 +72,29 @@ internal abstract class LinearBarcode : DigitChecks
 			if (base.BarScale != 0f)
 			{
 				matrix2 = new System.Drawing.Drawing2D.Matrix();
-				float num;
-				float num2;
-				float num3;
-				this.GetRotation(out num, out num2, out num3);
+				float angle;
+				float sin;
+				float cos;
+				this.GetRotation(out angle, out sin, out cos);
 				// Each quadrant shifts the origin so the rotated symbol's bounding box starts at
 				// (x, y). This matches the size TryMeasure reports.
-				if ((double)num <= 90.0)
+				if ((double)angle <= 90.0)
 				{
-					matrix2.Translate(x + totalWidth.Height * num2, y);
+					matrix2.Translate(x + totalWidth.Height * sin, y);
 				}
-				else if ((double)num <= 180.0)
+				else if ((double)angle <= 180.0)
 				{
-					matrix2.Translate(x + totalWidth.Width * num3 + totalWidth.Height * num2, y + totalWidth.Height * num3);
+					matrix2.Translate(x + totalWidth.Width * cos + totalWidth.Height * sin, y + totalWidth.Height * cos);
 				}
-				else if ((double)num <= 270.0)
+				else if ((double)angle <= 270.0)
 				{
-					matrix2.Translate(x + totalWidth.Width * num3, y + totalWidth.Width * num2 + totalWidth.Height * num3);
+					matrix2.Translate(x + totalWidth.Width * cos, y + totalWidth.Width * sin + totalWidth.Height * cos);
 				}
 				else
 				{
-					matrix2.Translate(x, y + totalWidth.Width * num2);
+					matrix2.Translate(x, y + totalWidth.Width * sin);
 				}
-				matrix2.Rotate(num);
+				matrix2.Rotate(angle);
 				graphics.Transform = matrix2;
 				// After the transform, drawing starts at the rotated origin.
 				x = 0f;
@@ -166,13 +166,13 @@ internal abstract class LinearBarcode : DigitChecks
 	/// </summary>
 	protected virtual void DrawChar(Graphics graphics, Brush brush, char symbol, ref float pos, float yPos)
 	{
-		float num = this.GetCharWidth(symbol);
+		float width = this.GetCharWidth(symbol);
 		float height = this.GetCharHeight(symbol);
 		if (symbol == 'n' || symbol == 'w')
 		{
-			graphics.FillRectangle(brush, pos, yPos, num, height);
+			graphics.FillRectangle(brush, pos, yPos, width, height);
 		}
-		pos += num;
+		pos += width;
 	}
 
 	/// <summary>
@@ -236,10 +236,10 @@ internal abstract class LinearBarcode : DigitChecks
 	private void GetRotation(out float angle, out float sin, out float cos)
 	{
 		angle = LinearBarcode.NormalizeAngle(base.BarScale);
-		float num = (float)(3.1415926535897931 * angle / 180.0);
+		float radians = (float)(3.1415926535897931 * angle / 180.0);
 		// Absolute values, so the size formulas stay positive in every quadrant.
-		sin = (float)Math.Abs(Math.Sin((double)num));
-		cos = (float)Math.Abs(Math.Cos((double)num));
+		sin = (float)Math.Abs(Math.Sin((double)radians));
+		cos = (float)Math.Abs(Math.Cos((double)radians));
 	}
 
 	/// <summary>
@@ -247,12 +247,12 @@ internal abstract class LinearBarcode : DigitChecks
 	/// </summary>
 	private static float NormalizeAngle(float angle)
 	{
-		float num = angle % 360f;
-		if (num < 0f)
+		float reduced = angle % 360f;
+		if (reduced < 0f)
 		{
-			num = angle + 360f;
+			reduced = angle + 360f;
 		}
-		return 360f - num;
+		return 360f - reduced;
 	}
 
 	/// <summary>
