@@ -108,29 +108,29 @@ namespace C1.Win.C1Ribbon.Design
 			// Cleared before applying, so a set that throws is not retried on the next Enter,
 			// Validated or deactivate.
 			this.isDirty = false;
-			int num = (int)this.minimumUpDown.Value;
-			int num2 = (int)this.maximumUpDown.Value;
-			int num3 = (int)this.valueUpDown.Value;
+			int minimum = (int)this.minimumUpDown.Value;
+			int maximum = (int)this.maximumUpDown.Value;
+			int current = (int)this.valueUpDown.Value;
 			// Keeps Minimum <= Value <= Maximum, with Minimum winning a conflict: Minimum 10,
 			// Maximum 5, Value 20 gives Maximum 10, Value 10.
-			if (num2 < num)
+			if (maximum < minimum)
 			{
-				num2 = num;
+				maximum = minimum;
 			}
-			if (num3 < num)
+			if (current < minimum)
 			{
-				num3 = num;
+				current = minimum;
 			}
-			if (num3 > num2)
+			if (current > maximum)
 			{
-				num3 = num2;
+				current = maximum;
 			}
 			try
 			{
 				// Value is set after both bounds because it was clamped against these new bounds.
-				ComponentPropertyAccessor.GetProperty(this.trackBar, "Minimum").SetValue(this.trackBar, num);
-				ComponentPropertyAccessor.GetProperty(this.trackBar, "Maximum").SetValue(this.trackBar, num2);
-				ComponentPropertyAccessor.GetProperty(this.trackBar, "Value").SetValue(this.trackBar, num3);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "Minimum").SetValue(this.trackBar, minimum);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "Maximum").SetValue(this.trackBar, maximum);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "Value").SetValue(this.trackBar, current);
 				ComponentPropertyAccessor.GetProperty(this.trackBar, "StepFrequency").SetValue(this.trackBar, (int)this.stepUpDown.Value);
 				ComponentPropertyAccessor.GetProperty(this.trackBar, "TickFrequency").SetValue(this.trackBar, (int)this.tickUpDown.Value);
 				ComponentPropertyAccessor.GetProperty(this.trackBar, "Width").SetValue(this.trackBar, (int)this.widthUpDown.Value);
