@@ -498,19 +498,19 @@ namespace C1.Xaml.Excel
             // from year 100 to year 9999.
             if ((d >= 2958466.0) || (d <= -657435.0))
                 throw new ArgumentException("The date is not a valid OLE Automation Date value.");
-            long num = (long)((d * 86400000.0) + ((d >= 0.0) ? 0.5 : -0.5));
-            if (num < 0L)
+            long oaMillis = (long)((d * 86400000.0) + ((d >= 0.0) ? 0.5 : -0.5));
+            if (oaMillis < 0L)
             {
                 // Negative serials keep the whole day as negative but the fraction as positive
                 // time, e.g. -1.25 means one day back plus 6 hours.
-                num -= (num % 0x5265c00L) * 2L;
+                oaMillis -= (oaMillis % 0x5265c00L) * 2L;
             }
             // 59926435200000 ms is the offset from 0001-01-01 to 1899-12-30, the zero of an OA
             // date.
-            long num2 = num + 59926435200000L;
-            if ((num2 < 0L) || (num2 >= 0x11efae44cb400L))
+            long millis = oaMillis + 59926435200000L;
+            if ((millis < 0L) || (millis >= 0x11efae44cb400L))
                 throw new ArgumentException("The date is not a valid OLE Automation Date value.");
-            return new DateTime(num2 * 0x2710L, DateTimeKind.Unspecified);
+            return new DateTime(millis * 0x2710L, DateTimeKind.Unspecified);
         }
 
         /// <summary>
@@ -535,16 +535,16 @@ namespace C1.Xaml.Excel
             {
                 throw new OverflowException("The value of this instance cannot be represented as an OLE Automation Date.");
             }
-            long num2 = (ticks - 599264352000000000L) / 0x2710L;
-            if (num2 < 0L)
+            long oaMillis = (ticks - 599264352000000000L) / 0x2710L;
+            if (oaMillis < 0L)
             {
-                long num3 = num2 % 0x5265c00L;
-                if (num3 != 0L)
+                long timeOfDay = oaMillis % 0x5265c00L;
+                if (timeOfDay != 0L)
                 {
-                    num2 -= (0x5265c00L + num3) * 2L;
+                    oaMillis -= (0x5265c00L + timeOfDay) * 2L;
                 }
             }
-            return ((double)num2 / 86400000.0);
+            return ((double)oaMillis / 86400000.0);
         }
 
         #endregion
