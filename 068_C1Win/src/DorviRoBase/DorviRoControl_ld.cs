@@ -189,42 +189,42 @@ namespace C1.Win.DorviRoBase
 			// The centre uses integer division before the cast: Left 0 and Right 5 give 2, not
 			// 2.5.
 			PointF p = new PointF((float)((this.bounds.Left + this.bounds.Right) / 2), (float)((this.bounds.Top + this.bounds.Bottom) / 2));
-			PointF[] array = new PointF[4];
-			float num = (p.Y - (float)this.location.Y) / (p.X - (float)this.location.X);
-			array[0].X = (float)this.bounds.Left;
-			array[0].Y = num * (array[0].X - p.X) + p.Y;
-			array[1].X = (float)this.bounds.Right;
-			array[1].Y = num * (array[1].X - p.X) + p.Y;
+			PointF[] crossings = new PointF[4];
+			float slope = (p.Y - (float)this.location.Y) / (p.X - (float)this.location.X);
+			crossings[0].X = (float)this.bounds.Left;
+			crossings[0].Y = slope * (crossings[0].X - p.X) + p.Y;
+			crossings[1].X = (float)this.bounds.Right;
+			crossings[1].Y = slope * (crossings[1].X - p.X) + p.Y;
 			// The reciprocal gives X per unit of Y, used to cross the top and bottom edges.
-			num = 1f / num;
-			array[2].Y = (float)this.bounds.Top;
-			array[2].X = num * (array[2].Y - p.Y) + p.X;
-			array[3].Y = (float)this.bounds.Bottom;
-			array[3].X = num * (array[3].Y - p.Y) + p.X;
+			slope = 1f / slope;
+			crossings[2].Y = (float)this.bounds.Top;
+			crossings[2].X = slope * (crossings[2].Y - p.Y) + p.X;
+			crossings[3].Y = (float)this.bounds.Bottom;
+			crossings[3].X = slope * (crossings[3].Y - p.Y) + p.X;
 
 			// Of the crossings on the box, the one nearest the anchor point wins.
-			float num2 = 3.40282347E+38f;
-			int num3 = 0;
+			float nearestDistance = 3.40282347E+38f;
+			int nearest = 0;
 			RectangleF rectangleF = (RectangleF)this.bounds;
 			// Grown by 2 so crossings that land exactly on an edge still count despite float
 			// rounding.
 			rectangleF.Inflate(2f, 2f);
 			for (int i = 0; i < 4; i++)
 			{
-				if (rectangleF.Contains(array[i]))
+				if (rectangleF.Contains(crossings[i]))
 				{
-					float num4 = (float)this.location.X - array[i].X;
-					float num5 = (float)this.location.Y - array[i].Y;
-					float num6 = num4 * num4 + num5 * num5;
-					if (num6 < num2)
+					float dx = (float)this.location.X - crossings[i].X;
+					float dy = (float)this.location.Y - crossings[i].Y;
+					float distance = dx * dx + dy * dy;
+					if (distance < nearestDistance)
 					{
-						num2 = num6;
-						num3 = i;
+						nearestDistance = distance;
+						nearest = i;
 					}
 				}
 			}
 			// If no crossing falls inside the box, entry 0 (the left edge) is used.
-			return Point.Round(array[num3]);
+			return Point.Round(crossings[nearest]);
 		}
 	}
 
