@@ -1280,14 +1280,14 @@ namespace C1.Xaml.PdfViewer
                     aesProvider.CreateSymmetricKey(global::Windows.Security.Cryptography.CryptographicBuffer.CreateFromByteArray(md5.Hash));
                 var buf = global::Windows.Security.Cryptography.CryptographicBuffer.CreateFromByteArray(data);
                 var iv = global::Windows.Security.Cryptography.CryptographicBuffer.CreateFromByteArray(data.Take((int)aesProvider.BlockLength).ToArray());
-                byte[] array;
+                byte[] decrypted;
                 global::Windows.Security.Cryptography.CryptographicBuffer.CopyToByteArray(
                     global::Windows.Security.Cryptography.Core.CryptographicEngine.Decrypt(
-                    symetricKey, buf, iv), out array);
+                    symetricKey, buf, iv), out decrypted);
 
-                int pad = array[array.Length - 1];
-                byte[] newData = new byte[array.Length - (int)aesProvider.BlockLength - pad];
-                Array.Copy(array, (int)aesProvider.BlockLength, newData, 0, newData.Length);
+                int pad = decrypted[decrypted.Length - 1];
+                byte[] newData = new byte[decrypted.Length - (int)aesProvider.BlockLength - pad];
+                Array.Copy(decrypted, (int)aesProvider.BlockLength, newData, 0, newData.Length);
                 data = newData;
             }
             catch (Exception)
@@ -1511,8 +1511,8 @@ namespace C1.Xaml.PdfViewer
             string token = GetToken(br);
             if (token != "xref")
             {
-                int num;
-                if (Int32.TryParse(token, out num) && LoadXRefObject(xrefAddr, num))
+                int xrefStreamID;
+                if (Int32.TryParse(token, out xrefStreamID) && LoadXRefObject(xrefAddr, xrefStreamID))
                     return;
                 if (ScanObjects(br))
                     return;
@@ -1758,17 +1758,17 @@ namespace C1.Xaml.PdfViewer
             int objStmGen = objStm.Generation;
             using (BinaryReader br = new BinaryReader(new MemoryStream(objStm.GetStreamData())))
             {
-                int num = 0;
+                int offsetCount = 0;
                 List<int[]> refs = new List<int[]>();
-                while (num < n)
+                while (offsetCount < n)
                 {
                     int objNum;
                     if (!Int32.TryParse(GetToken(br), out objNum))
                         Throw("Error reading ObjStm.");
-                    if (num < refs.Count)
+                    if (offsetCount < refs.Count)
                     {
-                        refs[num][1] = objNum;
-                        num++;
+                        refs[offsetCount][1] = objNum;
+                        offsetCount++;
                     }
                     else
                     {
@@ -1847,20 +1847,20 @@ namespace C1.Xaml.PdfViewer
                     {
                         for (int i2 = 0; i2 < n; i2 = i2 + 1)
                         {
-                            int num = Int32.Parse(GetToken(br1));
+                            int objNum = Int32.Parse(GetToken(br1));
                             int r3 = Int32.Parse(GetToken(br1));
 
-                            PdfObject obj1;
-                            if (!(Objects.TryGetValue(num, out obj1)))
+                            PdfObject contained;
+                            if (!(Objects.TryGetValue(objNum, out contained)))
                             {
-                                obj1 = new PdfObject(this, num, 0);
-                                Objects[num] = obj1;
+                                contained = new PdfObject(this, objNum, 0);
+                                Objects[objNum] = contained;
                             }
-                            if (obj1.Offset < 0)
+                            if (contained.Offset < 0)
                             {
-                                obj1.Offset = first + r3;
+                                contained.Offset = first + r3;
                             }
-                            obj1.Load(br1, false);
+                            contained.Load(br1, false);
                         }
                     }
                     finally
