@@ -90,20 +90,20 @@ namespace C1.Web.Wijmo.Controls.Design.Utils
 			// missing. Callers cannot tell these cases apart.
 			if (type != null)
 			{
-				object obj1 = provider.GetService(type);
+				object dte = provider.GetService(type);
 
 				// As long as we have acquired what we were looking for;
 				// walk the tree of objects to get all the way down to 
 				// the Active Document (the Active open page in Visual Studio).
-				if (obj1 != null)
+				if (dte != null)
 				{
-					object obj2 = type.InvokeMember("ActiveDocument", bindFlags, null, obj1, new object[0]);
-					if (obj2 != null)
+					object activeDocument = type.InvokeMember("ActiveDocument", bindFlags, null, dte, new object[0]);
+					if (activeDocument != null)
 					{
-						object obj3 = obj2.GetType().InvokeMember("Path", bindFlags,
-							null, obj2, new object[0]);
+						object path = activeDocument.GetType().InvokeMember("Path", bindFlags,
+							null, activeDocument, new object[0]);
 
-						return obj3 as string;
+						return path as string;
 					}
 				}
 			}
