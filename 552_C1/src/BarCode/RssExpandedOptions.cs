@@ -15,19 +15,19 @@ namespace C1.BarCode
       // characters, so each digit keeps the weight of its original position from the left.
       int len = val.Length;
       val = val.TrimStart(new char[1]{ '0' });
-      bool flag = (len - val.Length) % 2 == 0;
-      int num1 = 0;
+      bool weightThree = (len - val.Length) % 2 == 0;
+      int sum = 0;
       foreach (Char ch in val)
       {
-        num1 += (flag ? 3 : 1) * ((int) ch - 48);
-        flag = !flag;
+        sum += (weightThree ? 3 : 1) * ((int) ch - 48);
+        weightThree = !weightThree;
       }
       // The check digit makes the weighted sum a multiple of 10. For example, a sum of 47 gives 3,
       // and a sum of 50 gives 0.
-      int num2 = num1 % 10;
-      if (num2 != 0)
-        num2 = 10 - num2;
-      return (Char) (48 + num2);
+      int checkDigit = sum % 10;
+      if (checkDigit != 0)
+        checkDigit = 10 - checkDigit;
+      return (Char) (48 + checkDigit);
     }
   }
 }
