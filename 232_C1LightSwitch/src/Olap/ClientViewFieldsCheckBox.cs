@@ -8,9 +8,9 @@ namespace C1.LightSwitch.Olap
         public ClientViewFieldsCheckBox()
         {
 #if SILVERLIGHT
-            this.Loaded += (param0, param1) =>
+            this.Loaded += (sender, e) =>
 #else
-            this.Loaded += delegate(object param0, RoutedEventArgs param1)
+            this.Loaded += delegate(object sender, RoutedEventArgs e)
 #endif
             {
                 if (this.Content != null)
@@ -25,9 +25,9 @@ namespace C1.LightSwitch.Olap
             };
 
 #if SILVERLIGHT
-            this.Checked += (param0, param1) =>
+            this.Checked += (sender, e) =>
 #else
-            this.Checked += delegate(object param0, RoutedEventArgs param1)
+            this.Checked += delegate(object sender, RoutedEventArgs e)
 #endif
             {
                 if (this.Content != null)
@@ -39,9 +39,9 @@ namespace C1.LightSwitch.Olap
             };
 
 #if SILVERLIGHT
-            this.Unchecked += (param0, param1) =>
+            this.Unchecked += (sender, e) =>
 #else
-            this.Unchecked += delegate(object param0, RoutedEventArgs param1)
+            this.Unchecked += delegate(object sender, RoutedEventArgs e)
 #endif
             {
                 if (this.Content != null)
