@@ -116,13 +116,13 @@ namespace C1.Util.Design
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
 			using (Brush b = new SolidBrush(e.BackColor))
-			using (Brush text = new SolidBrush(e.ForeColor))
+			using (Brush textBrush = new SolidBrush(e.ForeColor))
 			{
 				Color color = Value;
 
 				// Named colours show their name; others show RGB, such as "255, 128, 0". Alpha is
 				// never shown.
-				String text1 = color.IsNamedColor ? color.Name : string.Format("{0}, {1}, {2}", color.R, color.G, color.B);
+				String label = color.IsNamedColor ? color.Name : string.Format("{0}, {1}, {2}", color.R, color.G, color.B);
 
 				// The swatch is capped at 18 px, and its height is one less than the row because
 				// DrawRectangle draws one pixel past the given width and height. With a 100 px row
@@ -140,7 +140,7 @@ namespace C1.Util.Design
 					e.Graphics.DrawRectangle(swatchPen, rect2);
 				}
 
-				e.Graphics.DrawString(text1, Font, text, rect1, s_sf);
+				e.Graphics.DrawString(label, Font, textBrush, rect1, s_sf);
 			}
 		}
 	}
@@ -205,12 +205,12 @@ namespace C1.Util.Design
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
 			using (Brush b = new SolidBrush(e.BackColor))
-			using (Brush text = new SolidBrush(e.ForeColor))
+			using (Brush textBrush = new SolidBrush(e.ForeColor))
 			{
 				Image value = Value;
 				// The label is the image's runtime type name, such as "Bitmap", or blank when
 				// there is no image.
-				String text1 = (value == null) ? string.Empty : value.GetType().Name;
+				String label = (value == null) ? string.Empty : value.GetType().Name;
 				Rectangle rect2 = new Rectangle(e.Bounds.X, e.Bounds.Y, Math.Min(e.Bounds.Width, c_swatchWidth), e.Bounds.Height - 1);
 				RectangleF rect1 = new RectangleF(rect2.Right + 1, e.Bounds.Y, e.Bounds.Width - rect2.Width, e.Bounds.Height);
 
@@ -229,7 +229,7 @@ namespace C1.Util.Design
 					e.Graphics.DrawRectangle(swatchPen, rect2);
 				}
 
-				e.Graphics.DrawString(text1, Font, text, rect1, s_sf);
+				e.Graphics.DrawString(label, Font, textBrush, rect1, s_sf);
 			}
 		}
 	}
@@ -263,17 +263,17 @@ namespace C1.Util.Design
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
 			using (Brush b = new SolidBrush(e.BackColor))
-			using (Brush text = new SolidBrush(e.ForeColor))
+			using (Brush textBrush = new SolidBrush(e.ForeColor))
 			using (Pen pen = new Pen(e.ForeColor))
 			{
 				Font value = Value;
 				// This produces text like "Arial, 9pt, Bold". It is drawn in the picked font, or
 				// in the control's font when none is set.
-				String text1 = (value == null) ? string.Empty : string.Format("{0}, {1}pt, {2}", value.FontFamily.Name, value.SizeInPoints, value.Style.ToString());
+				String label = (value == null) ? string.Empty : string.Format("{0}, {1}pt, {2}", value.FontFamily.Name, value.SizeInPoints, value.Style.ToString());
 
 				e.Graphics.FillRectangle(b, e.Bounds);
 
-				e.Graphics.DrawString(text1, (value == null) ? Font : value, text, e.Bounds);
+				e.Graphics.DrawString(label, (value == null) ? Font : value, textBrush, e.Bounds);
 			}
 		}
 	}
