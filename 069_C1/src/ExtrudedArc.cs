@@ -111,17 +111,17 @@ internal class ExtrudedArc : ShapeBase
 		int height = C1.Win.DorviRoBase.ChartDrawing.c(this.arcBounds.Height * 0.5f);
 		int start = C1.Win.DorviRoBase.ChartDrawing.c(this.startAngle);
 		int end = C1.Win.DorviRoBase.ChartDrawing.c(this.startAngle + this.sweepAngle);
-		Point[] array = C1.Win.DorviRoBase.ChartPainter.getEllipsePoints(new Point(x, y), start, end, width, height);
+		Point[] arcPoints = C1.Win.DorviRoBase.ChartPainter.getEllipsePoints(new Point(x, y), start, end, width, height);
 		// Holds the arc points except the first (n-1 points) and a copy moved down by depth, in
 		// reverse order, forming a closed loop of 2n-2 points.
-		PointF[] array2 = (PointF[])Array.CreateInstance(typeof(PointF), 2 * array.Length - 2);
-		for (int i = 1; i < array.Length; i++)
+		PointF[] loop = (PointF[])Array.CreateInstance(typeof(PointF), 2 * arcPoints.Length - 2);
+		for (int i = 1; i < arcPoints.Length; i++)
 		{
-			array2[i - 1].X = (float) array[i].X;
-			array2[i - 1].Y = (float) array[i].Y;
-			array2[array2.Length - i].X = (float) array[i].X;
-			array2[array2.Length - i].Y = array[i].Y + this.depth;
+			loop[i - 1].X = (float) arcPoints[i].X;
+			loop[i - 1].Y = (float) arcPoints[i].Y;
+			loop[loop.Length - i].X = (float) arcPoints[i].X;
+			loop[loop.Length - i].Y = arcPoints[i].Y + this.depth;
 		}
-		return array2;
+		return loop;
 	}
 }
