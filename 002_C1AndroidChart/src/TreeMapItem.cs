@@ -79,15 +79,15 @@ namespace C1.Android.Chart
                 var r = Rect;
                 var rb = _rect;
                 // The border is 2 at depth 1 and 0.5 at deeper levels.
-                var param2 = Depth == 1 ? 2 : 0.5;
+                var border = Depth == 1 ? 2 : 0.5;
                 if (IsTitle)
                 {
                     // For a title node, the children's area sits beside the title strip in a
                     // horizontal layout and below it otherwise. Nodes that are not titles return
                     // an empty rectangle.
                     return Type == TreeMapType.Horizontal
-                        ? new _Rect(r.Left + r.Width + 1, r.Top, rb.Width - r.Width - param2 * 2, r.Height + 1)
-                        : new _Rect(r.Left, r.Top + r.Height + 1, r.Width + 1, rb.Height - r.Height - param2 * 2);
+                        ? new _Rect(r.Left + r.Width + 1, r.Top, rb.Width - r.Width - border * 2, r.Height + 1)
+                        : new _Rect(r.Left, r.Top + r.Height + 1, r.Width + 1, rb.Height - r.Height - border * 2);
                 }
                 return new _Rect(0, 0, 0, 0);
             }
