@@ -134,10 +134,10 @@ namespace C1.C1Rtf.Objects
 			if (value is int[,])
 			{
 				StringBuilder builder2 = new StringBuilder();
-				int num3 = ((int[,]) value).GetLength(0);
+				int count = ((int[,]) value).GetLength(0);
 				// Point arrays are written as 8;count;(x,y) pairs, for example 8;2;(0,0);(10,5).
-				builder2.Append("8;").Append(num3);
-				for (int j = 0; j < num3; j++)
+				builder2.Append("8;").Append(count);
+				for (int j = 0; j < count; j++)
 				{
 					builder2.Append(';').Append('(');
 					builder2.Append(((int[,]) value)[j, 0].ToString());
