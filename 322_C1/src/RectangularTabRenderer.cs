@@ -59,8 +59,8 @@ internal class RectangularTabRenderer : C1.Win.CalviNix.Docking.Drawing.DockingT
         // background image exists, so the image shows through. The outline is always drawn.
         if (page.ShouldSerializeTabBackColorSelected())
         {
-            System.Drawing.Brush obj = styleDescriptorAndCheck.CreateForeBrush(page.TabBackColorSelected);
-            g.FillRectangle(obj, rectangle);
+            System.Drawing.Brush brush = styleDescriptorAndCheck.CreateForeBrush(page.TabBackColorSelected);
+            g.FillRectangle(brush, rectangle);
         }
         else if (tab.BackgroundImage == null)
         {
@@ -79,13 +79,13 @@ internal class RectangularTabRenderer : C1.Win.CalviNix.Docking.Drawing.DockingT
         // image.
         if (page.ShouldSerializeTabBackColor())
         {
-            System.Drawing.Brush obj = styleDescriptorAndCheck.CreateForeBrush(page.TabBackColor);
-            g.FillRectangle(obj, rectangle);
+            System.Drawing.Brush brush = styleDescriptorAndCheck.CreateForeBrush(page.TabBackColor);
+            g.FillRectangle(brush, rectangle);
         }
         else
         {
-            System.Drawing.Brush obj2 = styleDescriptorAndCheck.CreateForeBrush(System.Windows.Forms.ControlPaint.Light(tab.BackColor));
-            g.FillRectangle(obj2, rectangle);
+            System.Drawing.Brush brush = styleDescriptorAndCheck.CreateForeBrush(System.Windows.Forms.ControlPaint.Light(tab.BackColor));
+            g.FillRectangle(brush, rectangle);
         }
 
         g.DrawRectangle(PenDark, rectangle);

@@ -60,8 +60,8 @@ internal class RoundedTabRenderer : C1.Win.CalviNix.Docking.Drawing.DockingTabRe
         // background image. The outline is always stroked.
         if (page.ShouldSerializeTabBackColorSelected())
         {
-            System.Drawing.Brush obj = styleDescriptorAndCheck.CreateForeBrush(page.TabBackColorSelected);
-            g.FillPath(obj, graphicsPath);
+            System.Drawing.Brush brush = styleDescriptorAndCheck.CreateForeBrush(page.TabBackColorSelected);
+            g.FillPath(brush, graphicsPath);
         }
         else if (tab.BackgroundImage == null)
         {
@@ -78,18 +78,18 @@ internal class RoundedTabRenderer : C1.Win.CalviNix.Docking.Drawing.DockingTabRe
         System.Drawing.Rectangle rectangle = page.TabRectangle;
         // Adding 2 matches the depth the selected tab gets after growing, so both round alike.
         // With height 20: 20 + 2 = 22, and round(22 / 3) = 7.
-        int num = ((tab.Alignment == System.Windows.Forms.TabAlignment.Top) || (tab.Alignment == System.Windows.Forms.TabAlignment.Bottom)) ? rectangle.Height : rectangle.Width;
-        num += 2;
-        System.Drawing.Drawing2D.GraphicsPath graphicsPath = CreateRoundedTabPath(tab, rectangle, num);
+        int nNbradius = ((tab.Alignment == System.Windows.Forms.TabAlignment.Top) || (tab.Alignment == System.Windows.Forms.TabAlignment.Bottom)) ? rectangle.Height : rectangle.Width;
+        nNbradius += 2;
+        System.Drawing.Drawing2D.GraphicsPath graphicsPath = CreateRoundedTabPath(tab, rectangle, nNbradius);
         if (page.ShouldSerializeTabBackColor())
         {
-            System.Drawing.Brush obj = styleDescriptorAndCheck.CreateForeBrush(page.TabBackColor);
-            g.FillPath(obj, graphicsPath);
+            System.Drawing.Brush brush = styleDescriptorAndCheck.CreateForeBrush(page.TabBackColor);
+            g.FillPath(brush, graphicsPath);
         }
         else
         {
-            System.Drawing.Brush obj2 = styleDescriptorAndCheck.CreateForeBrush(System.Windows.Forms.ControlPaint.Light(tab.BackColor));
-            g.FillPath(obj2, graphicsPath);
+            System.Drawing.Brush brush = styleDescriptorAndCheck.CreateForeBrush(System.Windows.Forms.ControlPaint.Light(tab.BackColor));
+            g.FillPath(brush, graphicsPath);
         }
 
         // The path is open, so DrawPath leaves the content-facing side unstroked.
@@ -156,44 +156,44 @@ internal class RoundedTabRenderer : C1.Win.CalviNix.Docking.Drawing.DockingTabRe
         System.Drawing.Point point4 = new(rectangle.Right - 1, rectangle.Bottom - 1);
         // The arc box is a third of the depth, rounded, and never less than 6. A depth of 12 gives
         // 4, which is raised to 6.
-        int num = (int)System.Math.Round((double)nNbradius / 3.0);
-        if (num < 6)
+        int diameter = (int)System.Math.Round((double)nNbradius / 3.0);
+        if (diameter < 6)
         {
-            num = 6;
+            diameter = 6;
         }
 
         System.Drawing.Drawing2D.GraphicsPath graphicsPath = new();
         switch (tab.Alignment)
         {
             case System.Windows.Forms.TabAlignment.Top:
-                graphicsPath.AddLine(point2.X, point2.Y, point.X, point.Y + num / 2);
-                graphicsPath.AddArc(new System.Drawing.Rectangle(point.X, point.Y, num, num), 180f, 90f);
+                graphicsPath.AddLine(point2.X, point2.Y, point.X, point.Y + diameter / 2);
+                graphicsPath.AddArc(new System.Drawing.Rectangle(point.X, point.Y, diameter, diameter), 180f, 90f);
                 // Straight segments stop num / 2 from each corner, where the arc begins. Integer
                 // division can leave a one-pixel gap, which GraphicsPath bridges.
-                graphicsPath.AddLine(point.X + num / 2, point.Y, point3.X - num / 2, point3.Y);
-                graphicsPath.AddArc(new System.Drawing.Rectangle(point3.X - num, point3.Y, num, num), 270f, 90f);
-                graphicsPath.AddLine(point3.X, point3.Y + num / 2, point4.X, point4.Y);
+                graphicsPath.AddLine(point.X + diameter / 2, point.Y, point3.X - diameter / 2, point3.Y);
+                graphicsPath.AddArc(new System.Drawing.Rectangle(point3.X - diameter, point3.Y, diameter, diameter), 270f, 90f);
+                graphicsPath.AddLine(point3.X, point3.Y + diameter / 2, point4.X, point4.Y);
                 break;
             case System.Windows.Forms.TabAlignment.Left:
-                graphicsPath.AddLine(point4.X, point4.Y, point2.X + num / 2, point2.Y);
-                graphicsPath.AddArc(new System.Drawing.Rectangle(point2.X, point2.Y - num, num, num), 90f, 90f);
-                graphicsPath.AddLine(point2.X, point2.Y - num / 2, point.X, point.Y + num / 2);
-                graphicsPath.AddArc(new System.Drawing.Rectangle(point.X, point.Y, num, num), 180f, 90f);
-                graphicsPath.AddLine(point.X + num / 2, point.Y, point3.X, point3.Y);
+                graphicsPath.AddLine(point4.X, point4.Y, point2.X + diameter / 2, point2.Y);
+                graphicsPath.AddArc(new System.Drawing.Rectangle(point2.X, point2.Y - diameter, diameter, diameter), 90f, 90f);
+                graphicsPath.AddLine(point2.X, point2.Y - diameter / 2, point.X, point.Y + diameter / 2);
+                graphicsPath.AddArc(new System.Drawing.Rectangle(point.X, point.Y, diameter, diameter), 180f, 90f);
+                graphicsPath.AddLine(point.X + diameter / 2, point.Y, point3.X, point3.Y);
                 break;
             case System.Windows.Forms.TabAlignment.Bottom:
-                graphicsPath.AddLine(point3.X, point3.Y, point4.X, point4.Y - num / 2);
-                graphicsPath.AddArc(new System.Drawing.Rectangle(point4.X - num, point4.Y - num, num, num), 0f, 90f);
-                graphicsPath.AddLine(point4.X - num / 2, point4.Y, point2.X + num / 2, point2.Y);
-                graphicsPath.AddArc(new System.Drawing.Rectangle(point2.X, point2.Y - num, num, num), 90f, 90f);
-                graphicsPath.AddLine(point2.X, point2.Y - num / 2, point.X, point.Y);
+                graphicsPath.AddLine(point3.X, point3.Y, point4.X, point4.Y - diameter / 2);
+                graphicsPath.AddArc(new System.Drawing.Rectangle(point4.X - diameter, point4.Y - diameter, diameter, diameter), 0f, 90f);
+                graphicsPath.AddLine(point4.X - diameter / 2, point4.Y, point2.X + diameter / 2, point2.Y);
+                graphicsPath.AddArc(new System.Drawing.Rectangle(point2.X, point2.Y - diameter, diameter, diameter), 90f, 90f);
+                graphicsPath.AddLine(point2.X, point2.Y - diameter / 2, point.X, point.Y);
                 break;
             case System.Windows.Forms.TabAlignment.Right:
-                graphicsPath.AddLine(point.X, point.Y, point3.X - num / 2, point3.Y);
-                graphicsPath.AddArc(new System.Drawing.Rectangle(point3.X - num, point3.Y, num, num), 270f, 90f);
-                graphicsPath.AddLine(point3.X, point3.Y + num / 2, point4.X, point4.Y - num / 2);
-                graphicsPath.AddArc(new System.Drawing.Rectangle(point4.X - num, point4.Y - num, num, num), 0f, 90f);
-                graphicsPath.AddLine(point4.X - num / 2, point4.Y, point2.X, point2.Y);
+                graphicsPath.AddLine(point.X, point.Y, point3.X - diameter / 2, point3.Y);
+                graphicsPath.AddArc(new System.Drawing.Rectangle(point3.X - diameter, point3.Y, diameter, diameter), 270f, 90f);
+                graphicsPath.AddLine(point3.X, point3.Y + diameter / 2, point4.X, point4.Y - diameter / 2);
+                graphicsPath.AddArc(new System.Drawing.Rectangle(point4.X - diameter, point4.Y - diameter, diameter, diameter), 0f, 90f);
+                graphicsPath.AddLine(point4.X - diameter / 2, point4.Y, point2.X, point2.Y);
                 break;
         }
 
