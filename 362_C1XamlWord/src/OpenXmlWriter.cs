@@ -288,7 +288,7 @@ namespace C1.ElbeLio
             List<string> list = _relations[domain];
             for (int i = 0; i < list.Count; i++)
             {
-                int num2 = (i < 3) && domain.Equals("document") ? (3 - i) : (i + 1);
+                int idNumber = (i < 3) && domain.Equals("document") ? (3 - i) : (i + 1);
                 // Within the "document" domain the first three entries get their ids in reverse
                 // (index 0 becomes rId3, 1 becomes rId2, 2 becomes rId1), and every later entry
                 // gets index + 1, so index 3 becomes rId4. In every other domain the id is always
@@ -298,7 +298,7 @@ namespace C1.ElbeLio
                 string relation = list[i].ToString();
                 string relationType = GetRelationType(relation);
                 writer.WriteStartElement("Relationship");
-                writer.WriteAttributeString("Id", "rId" + num2.ToString());
+                writer.WriteAttributeString("Id", "rId" + idNumber.ToString());
                 writer.WriteAttributeString("Type", _nsOfficeRelationships + "/" + relationType);
                 writer.WriteAttributeString("Target", relation);
                 if (relationType.Equals("hyperlink"))
