@@ -11,12 +11,12 @@ namespace C1.Win.DorviRoBase
 		//比较图标标签的X坐标位置
 		int IComparable.CompareTo(object obj)
 		{
-			LeaderLine temp = obj as LeaderLine;
-			if (location.X < temp.location.X)
+			LeaderLine other = obj as LeaderLine;
+			if (location.X < other.location.X)
 			{
 				return -1;
 			}
-			else if (location.X > temp.location.X)
+			else if (location.X > other.location.X)
 			{
 				return 1;
 			}
