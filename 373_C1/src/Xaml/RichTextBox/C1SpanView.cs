@@ -278,9 +278,9 @@ namespace C1.Xaml.RichTextBox
         {
             if (fragment1 == null || fragment2 == null)
                 return true;
-            bool thickness1 = fragment1.StyleOverride != null && fragment1.StyleOverride.ContainsKey(C1TextElement.BorderThicknessProperty);
-            bool thickness2 = fragment2.StyleOverride != null && fragment2.StyleOverride.ContainsKey(C1TextElement.BorderThicknessProperty);
-            return fragment1.StyleOverride != fragment2.StyleOverride && (thickness1 | thickness2);
+            bool hasThickness1 = fragment1.StyleOverride != null && fragment1.StyleOverride.ContainsKey(C1TextElement.BorderThicknessProperty);
+            bool hasThickness2 = fragment2.StyleOverride != null && fragment2.StyleOverride.ContainsKey(C1TextElement.BorderThicknessProperty);
+            return fragment1.StyleOverride != fragment2.StyleOverride && (hasThickness1 | hasThickness2);
         }
 
         /// <summary>
