@@ -84,12 +84,12 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
   /// </summary>
   internal ICollection<ViewRowSet> GetNodesForRow(DataRow row)
   {
-    object obj = this.rowNodes[(object) row];
-    if (obj == null)
+    object entry = this.rowNodes[(object) row];
+    if (entry == null)
       return (ICollection<ViewRowSet>) new Collection<ViewRowSet>();
-    ViewRowSet node = obj as ViewRowSet;
+    ViewRowSet node = entry as ViewRowSet;
     if (node == null)
-      return ((NodeMap) obj).Keys;
+      return ((NodeMap) entry).Keys;
     return (ICollection<ViewRowSet>) new ViewRowSet[1]
     {
       node
@@ -140,13 +140,13 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
         }
         else
         {
-          ViewRowSet existingNode = entry as ViewRowSet;
-          if (existingNode != null)
+          ViewRowSet node1 = entry as ViewRowSet;
+          if (node1 != null)
           {
             // A second node turns the single entry into a NodeMap. If the same node is added
             // again, the map ends up with one entry, because Register overwrites.
             NodeMap dictionary = new NodeMap();
-            dictionary.Register(existingNode);
+            dictionary.Register(node1);
             dictionary.Register(node);
             this.rowNodes[(object) row] = (object) dictionary;
           }
@@ -171,10 +171,10 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
     {
       if (row != null && row.Table == this.GetTable())
       {
-        object obj = this.rowNodes[(object) row];
-        if (obj != null)
+        object entry = this.rowNodes[(object) row];
+        if (entry != null)
         {
-          NodeMap dictionary = obj as NodeMap;
+          NodeMap dictionary = entry as NodeMap;
           if (dictionary != null)
           {
             // The entry is dropped only when the map becomes empty; a map left with one node stays
@@ -182,7 +182,7 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
             if (dictionary.Remove(node) && dictionary.Count == 0)
               this.rowNodes.Remove((object) row);
           }
-          else if (obj == (object) node)
+          else if (entry == (object) node)
             this.rowNodes.Remove((object) row);
         }
       }
