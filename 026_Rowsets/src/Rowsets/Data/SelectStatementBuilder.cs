@@ -105,17 +105,17 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 		foreach (JoinField column in columns)
 		{
 			column.SortOrder = -1;
-			string text = column.DbName;
-			if (text.Length == 0)
+			string columnName = column.DbName;
+			if (columnName.Length == 0)
 			{
 				continue;
 			}
-			QuoteIdentifier(ref text);
+			QuoteIdentifier(ref columnName);
 			if (index != 0)
 			{
 				selectList += ", ";
 			}
-			column.Alias = ((AliasedViewNode)column.Owner).Alias + "." + text;
+			column.Alias = ((AliasedViewNode)column.Owner).Alias + "." + columnName;
 			selectList += column.Alias;
 			column.SortOrder = index;
 			index++;
@@ -165,12 +165,12 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 			fromSql += GetTableReference(joinedView);
 			if (j != 0)
 			{
-				string text = GetJoinCondition(joinedView, false);
-				if (text.Length == 0)
+				string condition = GetJoinCondition(joinedView, false);
+				if (condition.Length == 0)
 				{
 					throw new DbAccessException(ResourceStrings.NoJoinConditionMessage + joinedView.SimpleRelation.Name);
 				}
-				fromSql = fromSql + " ON (" + text + ")";
+				fromSql = fromSql + " ON (" + condition + ")";
 			}
 		}
 	}
@@ -201,10 +201,10 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 	{
 		orderBySql = "";
 		KeyIndex sortColumns = new KeyIndex(context.Rowset);
-		string text = FilterConditions.ResolveFillSort(filters, context.TableView);
-		if (text.Length != 0)
+		string sort = FilterConditions.ResolveFillSort(filters, context.TableView);
+		if (sort.Length != 0)
 		{
-			sortColumns.SetSort(text);
+			sortColumns.SetSort(sort);
 		}
 		// When no sort is given, the rowset's key columns are used in ascending order, so paged
 		// results follow a stable order.
@@ -253,7 +253,7 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 	{
 		whereSql = "";
 		int paramIndex = 0;
-		string text = "";
+		string conditions = "";
 		AliasedViewNode rootView = GetView(0);
 		// Parameters for the parent join are numbered first, so the key-paging parameters continue
 		// from the last parent index.
@@ -262,16 +262,16 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 			for (int i = 0; i < rootView.JoinConditions.Count; i++)
 			{
 				JoinField column = FindColumn(rootView.JoinConditions[i].ChildField, rootView.TableView);
-				if (text.Length != 0)
+				if (conditions.Length != 0)
 				{
-					text += " AND ";
+					conditions += " AND ";
 				}
-				text = text + column.Alias + " = " + context.Connection.GetSqlParamName(paramIndex, "Param" + paramIndex.ToString(CultureInfo.InvariantCulture));
+				conditions = conditions + column.Alias + " = " + context.Connection.GetSqlParamName(paramIndex, "Param" + paramIndex.ToString(CultureInfo.InvariantCulture));
 				paramIndex++;
 			}
-			if (text.Length != 0)
+			if (conditions.Length != 0)
 			{
-				whereSql = whereSql + "(" + text + ")";
+				whereSql = whereSql + "(" + conditions + ")";
 			}
 		}
 		// Paging condition: every key before the last must be equal, and the last key is compared
@@ -509,12 +509,12 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 
 	private string GetJoinCondition(AliasedViewNode view, bool oracleOuterJoin)
 	{
-		string text = "";
+		string condition = "";
 		for (int i = 0; i < view.JoinConditions.Count; i++)
 		{
 			if (i != 0)
 			{
-				text += " AND ";
+				condition += " AND ";
 			}
 			JoinField parentColumn = FindColumn(view.JoinConditions[i].ParentField, view.Parent.TableView);
 			JoinField childColumn = FindColumn(view.JoinConditions[i].ChildField, view.TableView);
@@ -522,15 +522,15 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 			{
 				throw new DbAccessException(ResourceStrings.InvalidJoinFieldsRelationMessage + view.SimpleRelation.Name);
 			}
-			text = text + parentColumn.Alias + " = " + childColumn.Alias;
+			condition = condition + parentColumn.Alias + " = " + childColumn.Alias;
 			// Oracle's "(+)" marker goes on the child column, which keeps parent rows that have no
 			// match.
 			if (oracleOuterJoin && view.ViewRelation.OuterJoinInManyToOne && view.ViewRelation.Cardinality == RelationCardinalityEnum.ManyToOne && context.Connection.SqlInfo.Syntax == SqlSyntaxEnum.Oracle)
 			{
-				text += " (+)";
+				condition += " (+)";
 			}
 		}
-		return text;
+		return condition;
 	}
 
 	private void ResolveAliases()
@@ -538,13 +538,13 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 		for (int i = 0; i < views.Count; i++)
 		{
 			AliasedViewNode view = GetView(i);
-			string text = view.Alias;
-			if (text.Length == 0)
+			string alias = view.Alias;
+			if (alias.Length == 0)
 			{
 				throw new DbAccessException(ResourceStrings.TableViewNameEmptyMessage + view.Name);
 			}
-			QuoteIdentifier(ref text);
-			view.SetAlias(text);
+			QuoteIdentifier(ref alias);
+			view.SetAlias(alias);
 		}
 		// Duplicate aliases are compared case-insensitively and renamed with a numeric suffix. For
 		// example, a second "Orders" becomes "Orders_1", and a third gets "_1" and then "_2" until
