@@ -49,17 +49,17 @@ internal static class Base32Codec
         int bitCount = data.Length * 8;
         int leftoverBits = bitCount % 5;
         int charCount = bitCount / 5 + ((leftoverBits > 0) ? 1 : 0);
-        byte[] array = new byte[charCount];
+        byte[] digits = new byte[charCount];
         for (int i = 0; i < bitCount; i++)
         {
             bool bit = Base32Codec.IsBitSet(data[i / 8], i % 8);
-            array[i / 5] = Base32Codec.SetBit(array[i / 5], i % 5, bit);
+            digits[i / 5] = Base32Codec.SetBit(digits[i / 5], i % 5, bit);
         }
 
         StringBuilder stringBuilder = new StringBuilder();
-        for (int j = 0; j < array.Length; j++)
+        for (int j = 0; j < digits.Length; j++)
         {
-            stringBuilder.Append(Alphabet[array[j]]);
+            stringBuilder.Append(Alphabet[digits[j]]);
         }
 
         return stringBuilder.ToString();
@@ -73,7 +73,7 @@ internal static class Base32Codec
     public static byte[] Decode(string text)
     {
         int byteCount = text.Length * 5 / 8;
-        byte[] array = new byte[byteCount];
+        byte[] bytes = new byte[byteCount];
         for (int i = 0, bitCount = byteCount * 8; i < bitCount; i++)
         {
             char key = text[i / 5];
@@ -84,10 +84,10 @@ internal static class Base32Codec
 
             bool bit = Base32Codec.IsBitSet(Base32Codec.ValueMap[key], i % 5);
             // SetBit only sets bits, so this relies on the new array starting at all zeros.
-            array[i / 8] = Base32Codec.SetBit(array[i / 8], i % 8, bit);
+            bytes[i / 8] = Base32Codec.SetBit(bytes[i / 8], i % 8, bit);
         }
 
-        return array;
+        return bytes;
     }
 
     public static string EncodeText(string text)
