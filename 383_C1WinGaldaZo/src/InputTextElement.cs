@@ -58,10 +58,10 @@ namespace C1.Win.GaldaZo
 							// count means the last kept '&' would escape the ellipsis, so one more
 							// character is dropped. For example "a&b" shortened to 2 would leave
 							// "&…", and is cut to "…" instead.
-							int ampersandIndex = length - 2;
-							while (ampersandIndex >= 0 && sb[ampersandIndex] == '&')
+							int ampersandPos = length - 2;
+							while (ampersandPos >= 0 && sb[ampersandPos] == '&')
 							{
-								ampersandIndex--;
+								ampersandPos--;
 								evenAmpersands = !evenAmpersands;
 							}
 							if (!evenAmpersands)
@@ -101,18 +101,18 @@ namespace C1.Win.GaldaZo
 			{
 				Rectangle bounds = e.Bounds;
 				Size childSpacing = parent.RenderStyle.ChildSpacing;
-				foreach (Element obj in parent.Children)
+				foreach (Element sibling in parent.Children)
 				{
-					if (obj != e && obj.Visible)
+					if (sibling != e && sibling.Visible)
 					{
-						Rectangle bounds2 = obj.Bounds;
-						if (bounds2.Width > 0 && bounds2.Bottom > bounds.Top && bounds2.Top < bounds.Bottom)
+						Rectangle siblingBounds = sibling.Bounds;
+						if (siblingBounds.Width > 0 && siblingBounds.Bottom > bounds.Top && siblingBounds.Top < bounds.Bottom)
 						{
-							rc.Width += bounds2.Width + childSpacing.Width;
+							rc.Width += siblingBounds.Width + childSpacing.Width;
 						}
-						if (bounds2.Height > 0 && bounds2.Right > bounds.Left && bounds2.Left < bounds.Right)
+						if (siblingBounds.Height > 0 && siblingBounds.Right > bounds.Left && siblingBounds.Left < bounds.Right)
 						{
-							rc.Height += bounds2.Height + childSpacing.Height;
+							rc.Height += siblingBounds.Height + childSpacing.Height;
 						}
 					}
 				}
