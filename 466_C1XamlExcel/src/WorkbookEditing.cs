@@ -80,10 +80,10 @@ namespace C1.Xaml.Excel
 				{
 					sharedToken.SheetCorrect(sheet, delta);
 				}
-				BiffFormula obj = base[i];
+				BiffFormula formula = base[i];
 				// Force re-evaluation and drop the cached Data so that it is rebuilt from the
 				// adjusted tokens.
-				obj.Options |= FormulaFlags.RecalcAlways;
+				formula.Options |= FormulaFlags.RecalcAlways;
 				base[i].Data = null;
 				i++;
 			}
@@ -132,7 +132,8 @@ namespace C1.Xaml.Excel
 							base[i].SharedRow += delta;
 						}
 					}
-					base[i].Options |= FormulaFlags.RecalcAlways;
+					BiffFormula formula = base[i];
+					formula.Options |= FormulaFlags.RecalcAlways;
 					base[i].Data = null;
 				}
 				i++;
@@ -179,7 +180,8 @@ namespace C1.Xaml.Excel
 							base[i].SharedColumn += delta;
 						}
 					}
-					base[i].Options |= FormulaFlags.RecalcAlways;
+					BiffFormula formula = base[i];
+					formula.Options |= FormulaFlags.RecalcAlways;
 					base[i].Data = null;
 				}
 				i++;
@@ -224,14 +226,14 @@ namespace C1.Xaml.Excel
 					dictionary.Add(delta, i);
 				}
 			}
-			int smallestDelta = int.MaxValue;
+			int minDelta = int.MaxValue;
 			foreach (int key in dictionary.Keys)
 			{
-				smallestDelta = Math.Min(smallestDelta, key);
+				minDelta = Math.Min(minDelta, key);
 			}
-			if (smallestDelta != int.MaxValue)
+			if (minDelta != int.MaxValue)
 			{
-				return dictionary[smallestDelta];
+				return dictionary[minDelta];
 			}
 			return -1;
 		}
@@ -273,14 +275,14 @@ namespace C1.Xaml.Excel
 					dictionary.Add(delta, i);
 				}
 			}
-			int smallestDelta = int.MaxValue;
+			int minDelta = int.MaxValue;
 			foreach (int key in dictionary.Keys)
 			{
-				smallestDelta = Math.Min(smallestDelta, key);
+				minDelta = Math.Min(minDelta, key);
 			}
-			if (smallestDelta != int.MaxValue)
+			if (minDelta != int.MaxValue)
 			{
-				return dictionary[smallestDelta];
+				return dictionary[minDelta];
 			}
 			return -1;
 		}
