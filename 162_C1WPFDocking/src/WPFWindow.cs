@@ -130,7 +130,7 @@ namespace C1.WPF.Docking
         {
             // The hidden button closes the whole window, which raises Closing for IWindow
             // subscribers.
-            _elementHiddenButton.Click += (sender, e) =>
+            _elementHiddenButton.Click += (s, e) =>
                 {
                     Close();
                 };

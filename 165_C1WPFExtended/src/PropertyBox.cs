@@ -795,7 +795,7 @@ namespace C1.WPF.Extended
             DefaultStyleKey = typeof(PropertyBox);
             // The states are set again without transitions on Loaded, so the first appearance does
             // not animate.
-            Loaded += (sender, e) =>
+            Loaded += (s, e) =>
                 {
                     ChangeVisualStateResetButton(false);
                     ChangeVisualStateCommon(false);
