@@ -1,4 +1,4 @@
-// Written for the build from its caller (GridBase.2.cs, the selection menu): an action mode callback made of
+// Written for the build from its caller (GridBase.Events.cs, the selection menu): an action mode callback made of
 // delegates, in the order of Android's ActionMode.ICallback (create, prepare, destroy, item clicked); a null
 // delegate does nothing (create and prepare then answer false).
 using System;

@@ -713,7 +713,7 @@ namespace C1.Android.Grid
         /// <summary>
         /// Represents a FlexGrid animation, e.g. sorting, moving, etc.
         /// </summary>
-#if FLEXGRID_VIEW_ANIMATION // an older form of GridBase.8.cs's FlexGridAnimation, which the animations use
+#if FLEXGRID_VIEW_ANIMATION // an older form of GridBase.AnimationTypes.cs's FlexGridAnimation, which the animations use
         private struct FlexGridAnimation
         { // must be a struct, we rely on the default == operator
             public View View;

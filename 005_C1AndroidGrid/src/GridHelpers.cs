@@ -1,4 +1,4 @@
-// Written for the build from their callers (GridColumn, GridBase.4.cs): type, expression and sequence helpers the
+// Written for the build from their callers (GridColumn, GridBase.SelectionAndEditing.cs): type, expression and sequence helpers the
 // grid calls as extensions and that no part declares.
 using System;
 using System.Collections.Generic;

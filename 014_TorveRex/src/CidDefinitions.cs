@@ -7,7 +7,7 @@ using C1.C1Zip;
 
 internal partial class CidDefinitions
 {
-#if REPEATED_MEMBER // declared again, and filled, by CidDefinitions.2.cs' static constructor
+#if REPEATED_MEMBER // declared again, and filled, by CidDefinitions.StandardFonts.cs' static constructor
 	/// <summary>
 	/// One dictionary shared by every instance; keys compare by exact, case-sensitive ordinal
 	/// match.

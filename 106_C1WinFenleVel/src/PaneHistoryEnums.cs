@@ -1,7 +1,7 @@
 // Written from their callers: the preview pane's history actions, mouse modes and visited-document storages, which
 // stand in no part under C1.Win.FenleVel (107's C1.Win.C1PrintPreview has enums of these names for its own, older
 // pane over 016's engine: 6 history flags where this pane needs 21). Callers: the pane's layout sections and history
-// (FenleVelPane*.cs, 109's FenleVelPane.cs, 378's LayoutSection in FenleVelPane.9.cs), its document handlers
+// (FenleVelPane*.cs, 109's FenleVelPane.cs, 378's LayoutSection in FenleVelPane.ThemeAndSsrs.cs), its document handlers
 // (DocumentHandlerBase.cs: the storage kind), the tool bars (378's FenleVelToolsIntegrator.cs: the mouse modes).
 using System;
 

@@ -2,7 +2,7 @@
 // Callers: 106's FenleVelPane partials (.cs, .2-.6), DocumentHandlers.cs (KeyMapStack, the PrintDocument handler),
 // RenderInputLink.cs, C1PrintPreviewControl.generated.cs (tool bar tags, text box disposal); 109's FenleVelPane.cs
 // (ToolTip, ShowToolTips); 378's FenleVelToolsIntegrator.cs, FenleVelFileActions.cs, Util.cs, the pane's scrolling
-// code (C1.Win.TalleRen.4.5.2.cs) and its rulers (FenleVelPane.9.cs, .7.cs: RulerUnits). The pane's own members
+// code (C1.Win.TalleRen.FenleVelPaneScrollingAndSelection.cs) and its rulers (FenleVelPane.ThemeAndSsrs.cs, FenleVelPane.PrintingAndProperties.cs: RulerUnits). The pane's own members
 // written for it stand in PaneSupportPane.cs, which joins with the pane.
 using System;
 using System.Collections;

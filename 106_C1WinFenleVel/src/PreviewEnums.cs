@@ -1,7 +1,7 @@
 // Written from their callers: the preview pane's enumerations, which stand in no part. Callers: 106's FenleVelPane
 // partials (.cs, .2-.6), C1PrintPreviewControl.generated.cs, DocumentHandler*.cs, Design/*.cs; 109's FenleVelPane.cs
 // (the pane's public properties); 378's FenleVelToolsIntegrator.cs, Util.cs (RubberPainter) and the pane's scrolling,
-// margin resizer and ruler code (C1.Win.TalleRen.4.5.2.cs, FenleVelPane.9.cs/.10.cs). Each enum holds the members its
+// margin resizer and ruler code (C1.Win.TalleRen.FenleVelPaneScrollingAndSelection.cs, FenleVelPane.ThemeAndSsrs.cs, FenleVelPane.HistoryEventArgs.cs). Each enum holds the members its
 // callers name; flags are single bits with the combinations the callers test.
 using System;
 

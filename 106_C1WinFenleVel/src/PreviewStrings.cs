@@ -3,8 +3,8 @@
 // C1.FenleVel.Localization.Strings is the engine's table and holds none of these groups. Callers: 106's FenleVelPane
 // partials, C1PrintPreviewControl.generated.cs (its CheckToolTip/CheckText read the tooltips by reflection as public
 // static properties), ShowMessage.cs, DocumentHandlers.cs, DocumentHandlerBindingList.cs, ExporterOptions.cs; 109's
-// FenleVelPane.cs; 378's FenleVelToolsIntegrator.cs and the pane's scrolling and history code (C1.Win.TalleRen.4.5.2.cs,
-// FenleVelPane.9.cs). It stands in the pane's namespace, where every caller finds it before the engine's table that
+// FenleVelPane.cs; 378's FenleVelToolsIntegrator.cs and the pane's scrolling and history code (C1.Win.TalleRen.FenleVelPaneScrollingAndSelection.cs,
+// FenleVelPane.ThemeAndSsrs.cs). It stands in the pane's namespace, where every caller finds it before the engine's table that
 // most of them also import (several callers import no Localization namespace at all). Each getter looks itself up
 // through 266's StringsManager under its nested name (for instance "PreviewAction.ToolTipPrint"): a ResourceManager
 // set on this class wins, unless StringsManager.SkipUserResources is on; else the English text given here.

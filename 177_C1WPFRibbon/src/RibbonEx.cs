@@ -1,5 +1,5 @@
 // Written from their callers (C1Tool's BorderAlignment property, C1ToolStrip's arrange): the tool border's alignment,
-// and a bool as a visibility (as C1.WPF.4 has it, 618_C1WPF/src/Extensions.2.cs). No C1.WPF.Core part holds them
+// and a bool as a visibility (as C1.WPF.4 has it, 618_C1WPF/src/Extensions.VisualTreeAndBindingHelpers.cs). No C1.WPF.Core part holds them
 // (C1.WPF.Core's BorderAlignment is the inner/center/outer placement of a border's stroke).
 using System.Windows;
 

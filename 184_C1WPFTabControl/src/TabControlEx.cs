@@ -1,5 +1,5 @@
 // Written from their callers (184's C1TabControl and C1TabItem), after C1.WPF.4's helpers (618_C1WPF/src/UIElementEx.cs,
-// DockExtensions.cs, Extensions.2.cs), which stand in no C1.WPF.Core part: mouse capture that takes no capture from
+// DockExtensions.cs, Extensions.VisualTreeAndBindingHelpers.cs), which stand in no C1.WPF.Core part: mouse capture that takes no capture from
 // another element, the elements under a point, a dock side's orientation, a bool as visibility, an element's size.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Written from their callers (241's C1TreeViewItem), after C1.WPF.4's helpers (618_C1WPF/src/UIElementEx.cs,
-// Extensions.2.cs), which stand in no C1.WPF.Core part: mouse capture that takes no capture from another element,
+// Extensions.VisualTreeAndBindingHelpers.cs), which stand in no C1.WPF.Core part: mouse capture that takes no capture from another element,
 // an element's parents (across popups or not), its transform to another element, and detaching it from its parent.
 using System;
 using System.Collections.Generic;

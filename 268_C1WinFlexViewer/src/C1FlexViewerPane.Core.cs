@@ -1,5 +1,5 @@
 // Written (plan268 P5, first half): the core half of the Windows Forms C1FlexViewerPane, in no part. The pane's own
-// files (C1FlexViewerPane.cs, .2.cs, .3.cs) hold its theme colours, thumbnails and style; C1FlexViewerPane.View.cs
+// files (C1FlexViewerPane.cs, C1FlexViewerPane.Appearance.cs, C1FlexViewerPane.HelperTypes.cs) hold its theme colours, thumbnails and style; C1FlexViewerPane.View.cs
 // (the other written half) its zoom, layout, navigation, links, selection, find, outlines and printing. This half
 // holds the fields and their defaults, the change notification, ISupportInitialize and the theme hook, the
 // constructor (the pane is a DxControl hosting a grid of the parameter panel, the outline tree, the page and
@@ -57,7 +57,7 @@ namespace C1.Win.FlexViewer
         internal static readonly Color def_OutlineForeColorHotSelected = Color.Black;
         internal static readonly Color def_OutlineForeColorSelected = Color.Black;
         internal static readonly Font def_OutlineFont = new Font(FontFamily.GenericSansSerif, 9f);
-        // the outline buttons: the colours the pane's Style starts with (C1FlexViewerPane.3.cs, Style.Initialize)
+        // the outline buttons: the colours the pane's Style starts with (C1FlexViewerPane.HelperTypes.cs, Style.Initialize)
         internal static readonly Color def_OutlineButtonForeColorNormal = Color.FromArgb(0xFF, 64, 64, 64);
         internal static readonly Color def_OutlineButtonBackColorNormal = Color.White;
         internal static readonly Color def_OutlineButtonBorderColorNormal = Color.White;
@@ -123,7 +123,7 @@ namespace C1.Win.FlexViewer
         private System.Windows.Forms.Timer _timer;
         private int _initCount;
 
-        // theme colours and fonts (their properties are in C1FlexViewerPane.cs and .2.cs)
+        // theme colours and fonts (their properties are in C1FlexViewerPane.cs and C1FlexViewerPane.Appearance.cs)
         private Color _pageAreaBackColor = def_PageAreaBackColor;
         private Color _pageFillColor = def_PageFillColor;
         private Color _loadingPageForeColor = def_LoadingPageForeColor;

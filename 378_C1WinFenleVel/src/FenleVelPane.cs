@@ -34,7 +34,7 @@ using C1.Win.Util;
 
 namespace C1.Win.FenleVel
 {
-#if FENLEVEL_DIRECT2D // the later pane's attributes and interfaces (106's FenleVelPane.3.cs declares the pane's)
+#if FENLEVEL_DIRECT2D // the later pane's attributes and interfaces (106's FenleVelPane.FieldsZoomAndMouse.cs declares the pane's)
     [C1Description("FenleVelPane", "Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.")]
     [ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png")]
     [LicenseProvider(typeof(C1.Util.Licensing.ProviderInfo))]

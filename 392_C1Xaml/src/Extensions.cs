@@ -1,4 +1,4 @@
-// Joined from the WPF copy (618_C1WPF Extensions.2.cs, C1.WPF.Extensions): the members this assembly calls, on UWP's
+// Joined from the WPF copy (618_C1WPF Extensions.VisualTreeAndBindingHelpers.cs, C1.WPF.Extensions): the members this assembly calls, on UWP's
 // bindings, and ToSBCS, which the date picker calls.
 using System;
 using System.Collections.Generic;

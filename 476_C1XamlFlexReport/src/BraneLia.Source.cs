@@ -31,7 +31,7 @@ namespace C1.Xaml.FlexReport
     {
         private C1PageSettings _pageSettings;
 
-#if !WINFORMS // Windows Forms: 371's BraneLia.cs and BraneLia.2.cs hold these; only the props table is shared
+#if !WINFORMS // Windows Forms: 371's BraneLia.cs and BraneLia.PaginatedRendering.cs hold these; only the props table is shared
         #region document source
 
         /// <summary>Gets what the report supports (paginated and non-paginated output, text search).</summary>

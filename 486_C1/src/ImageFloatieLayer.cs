@@ -1,5 +1,5 @@
 // Written from its callers: what the src/ hub's item, group, tab and application menu floaties
-// (RibbonItemCollectionContextualDesigner.cs, RibbonGroupDesigner2.cs, C1.Win.Ribbon.4.8.cs, ApplicationMenuFloatie.cs)
+// (RibbonItemCollectionContextualDesigner.cs, RibbonGroupDesigner2.cs, C1.Win.Ribbon.StatusBarPaneAndTabDesigners.cs, ApplicationMenuFloatie.cs)
 // open and name, and no part holds: the image floatie form ComponentImageForm (it hands the component's IconSet to the
 // built icon set editor, 527's IconSetEditorForm), the progress bar's settings form ProgressBarFloatie, and the
 // group element names they read (the group's items area; the written ribbon never collapses a group).

@@ -53,7 +53,7 @@ namespace C1.WPF.Core
 
         /// <summary>
         /// Prefers the visual parent and falls back to the logical parent of a FrameworkElement (618_C1WPF's
-        /// Extensions.2.cs).
+        /// Extensions.VisualTreeAndBindingHelpers.cs).
         /// </summary>
         internal static DependencyObject GetVisualOrLogicalParent(this DependencyObject obj)
         {

@@ -1,4 +1,4 @@
-// One condition of the engine's Filter (Filter.2.cs): an operator and the value it compares with.
+// One condition of the engine's Filter (Filter.ConditionsAndExec.cs): an operator and the value it compares with.
 // No copy of this engine-side class stands in the parts (the pivot layer's FilterCondition needs a
 // pivot filter to exist); written from its callers in Filter, with the members they use.
 namespace C1.DataEngine

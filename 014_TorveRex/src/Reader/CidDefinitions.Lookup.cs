@@ -1,5 +1,5 @@
 // Written for this build from its caller, Type1Font (a standard font's widths by glyph name): the lookup of the
-// standard 14 fonts' metrics. Its table is CidDefinitions.2.cs' itemsByName, filled by its static constructor with
+// standard 14 fonts' metrics. Its table is CidDefinitions.StandardFonts.cs' itemsByName, filled by its static constructor with
 // CidDefinitions.a()…p(), which stood in no part: they are generated from Adobe's Core 14 AFM files in
 // CidDefinitions.Metrics.cs, on the constructor below.
 using System.Collections.Generic;

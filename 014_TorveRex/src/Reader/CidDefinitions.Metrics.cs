@@ -1,4 +1,4 @@
-// GENERATED FILE: the standard 14 fonts' glyph widths that CidDefinitions.2.cs' static constructor adds, made by a
+// GENERATED FILE: the standard 14 fonts' glyph widths that CidDefinitions.StandardFonts.cs' static constructor adds, made by a
 // small script (kept out of the repo) from Adobe's Core 14 AFM files (AFM 4.1), as Debian's package libpdfbox2-java
 // 2.0.27-2 ships them (pdfbox-2.0.27.jar, org/apache/pdfbox/resources/afm/*.afm). Modified from those files: only
 // each font's name and each glyph's name (N) and width (WX, in 1/1000 em) are kept, in the files' order; bounding

@@ -1,4 +1,4 @@
-// IDocumentLocation's PageIndex and PageNo (018's C1PrintDocument.3.cs implements them; 019's C1AnchorInfo, 519's
+// IDocumentLocation's PageIndex and PageNo (018's C1PrintDocument.Interfaces.cs implements them; 019's C1AnchorInfo, 519's
 // XPS exporter and DocumentHandler read them): for the other places in a document they are those of the place's
 // page (IDocumentLocation.Page), -1 where it is on no page. Written from those callers.
 namespace C1.FenleVel

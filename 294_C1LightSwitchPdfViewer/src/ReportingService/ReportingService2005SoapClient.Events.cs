@@ -1,6 +1,6 @@
 // The client's constructor over a binding and address (the viewer's), its completion events and the
 // backing delegates of its custom event accessors that no file of this part declares: the accessors in
-// ReportingService2005SoapClient.2.cs and .4.cs add to and remove from these fields, the
+// ReportingService2005SoapClient.ItemAndReportEvents.cs and ReportingService2005SoapClient.ScheduleAndSubscriptionEvents.cs add to and remove from these fields, the
 // completion callbacks raise them.
 namespace C1.LightSwitch.PdfViewer.ReportingService {
     public partial class ReportingService2005SoapClient {

@@ -1,4 +1,4 @@
-// Written from their callers (BraneLia.2.cs: the report's StartSection, PrintSection, StartPage, EndPage, ReportError and
+// Written from their callers (BraneLia.PublicApi.cs: the report's StartSection, PrintSection, StartPage, EndPage, ReportError and
 // GetScriptObject events, raised by the report engine linked from 476): the events' delegate types.
 namespace C1.Win.FlexReport
 {

@@ -152,7 +152,7 @@ namespace C1.Xaml.FlexViewer
         /// This property has no change callback, so BusyChanged is not raised by SetValue on this
         /// property itself.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty BusyProperty = DependencyProperty.Register("Busy", typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(false));
 #else
         public static readonly DependencyProperty BusyProperty;
@@ -171,7 +171,7 @@ namespace C1.Xaml.FlexViewer
         /// StatusTextChanged runs on every change of this property, including a change to null,
         /// which is also the default.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty StatusTextProperty = DependencyProperty.Register(
             "StatusText", typeof(string), typeof(C1FlexViewerPane), new PropertyMetadata(null, StatusTextChanged));
 #else
@@ -366,7 +366,7 @@ namespace C1.Xaml.FlexViewer
         /// LimitSearchToCurrentPageChanged runs on each change, and the starting value of
         /// _limitSearchToCurrentPage is false, matching the default.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty LimitSearchToCurrentPageProperty = DependencyProperty.Register(
             "LimitSearchToCurrentPage", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(false, LimitSearchToCurrentPageChanged));
@@ -384,7 +384,7 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// HasSelection is read-only for callers and changes only through SetValue inside the pane.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty HasSelectionProperty = DependencyProperty.Register(
             "HasSelection", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(false));
@@ -464,7 +464,7 @@ namespace C1.Xaml.FlexViewer
         /// PageAreaPadding, RotateView, NonPaginatedContentAlignment, Continuous and FacingPages
         /// all share LayoutPropertyChanged, so that handler must work for any of these properties.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageAreaPaddingProperty = DependencyProperty.Register(
             "PageAreaPadding", typeof(Thickness), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_PageAreaPadding, LayoutPropertyChanged));
@@ -479,7 +479,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty RotateViewProperty = DependencyProperty.Register(
             "RotateView", typeof(FlexViewerRotateView), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_RotateView, LayoutPropertyChanged));
@@ -499,7 +499,7 @@ namespace C1.Xaml.FlexViewer
         /// It specifies whether the content is centered horizontally when the Paginated
         /// property is set to false.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty NonPaginatedContentAlignmentProperty = DependencyProperty.Register(
             "NonPaginatedContentAlignment", typeof(FlexViewerContentAlignment), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_NonPaginatedContentAlignment, LayoutPropertyChanged));
@@ -514,7 +514,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ContinuousProperty = DependencyProperty.Register(
             "Continuous", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_Continuous, LayoutPropertyChanged));
@@ -533,7 +533,7 @@ namespace C1.Xaml.FlexViewer
         /// Registering with null metadata gives no change callback, so this flag is purely
         /// informational and changing it has no side effects.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsPageRowsApplicableProperty =
             DependencyProperty.Register("IsPageRowsApplicable", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -550,7 +550,7 @@ namespace C1.Xaml.FlexViewer
         /// WideLayout has its own change callback instead of the shared LayoutPropertyChanged
         /// handler.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty WideLayoutProperty = DependencyProperty.Register(
             "WideLayout", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_WideLayout, WideLayoutChanged));
@@ -565,7 +565,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty FacingPagesProperty = DependencyProperty.Register(
             "FacingPages", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_FacingPages, LayoutPropertyChanged));
@@ -584,7 +584,7 @@ namespace C1.Xaml.FlexViewer
         /// The literal 1 repeats def_PageRows, and _rows also starts at 1. All three have to change
         /// together.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageRowsProperty = DependencyProperty.Register(
             "PageRows", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(1, PageRowsChanged));
@@ -596,7 +596,7 @@ namespace C1.Xaml.FlexViewer
         /// This is one of a set of mutually related layout flags. Nothing here keeps them
         /// consistent, so whichever code sets one has to keep the others in step.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsOnePageRowLayoutProperty =
             DependencyProperty.Register("IsOnePageRowLayout", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -609,7 +609,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsTwoPageRowsLayoutProperty =
             DependencyProperty.Register("IsTwoPageRowsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -622,7 +622,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsThreePageRowsLayoutProperty =
             DependencyProperty.Register("IsThreePageRowsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -639,7 +639,7 @@ namespace C1.Xaml.FlexViewer
         /// The literal 1 repeats def_PageColumns, and _cols also starts at 1. All three have to
         /// change together.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageColumnsProperty = DependencyProperty.Register(
             "PageColumns", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(1, PageColumnsChanged));
@@ -647,7 +647,7 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty PageColumnsProperty;
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsOnePageColumnLayoutProperty =
             DependencyProperty.Register("IsOnePageColumnLayout", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -660,7 +660,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsTwoPageColumnsLayoutProperty =
             DependencyProperty.Register("IsTwoPageColumnsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -673,7 +673,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsFourPageColumnsLayoutProperty =
             DependencyProperty.Register("IsFourPageColumnsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -686,7 +686,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsEightPageColumnsLayoutProperty =
             DependencyProperty.Register("IsEightPageColumnsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -703,7 +703,7 @@ namespace C1.Xaml.FlexViewer
         /// LinkOverpan, PageOverpan, PageSpacing and LoadingPageSize have no change callback.
         /// Changing them does not by itself trigger a new layout.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty LinkOverpanProperty = DependencyProperty.Register(
             "LinkOverpan", typeof(Thickness), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_LinkOverpan));
@@ -718,7 +718,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageOverpanProperty = DependencyProperty.Register(
             "PageOverpan", typeof(Thickness), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_PageOverpan));
@@ -733,7 +733,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageSpacingProperty = DependencyProperty.Register(
             "PageSpacing", typeof(Size), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_PageSpacing));
@@ -748,7 +748,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty LoadingPageSizeProperty = DependencyProperty.Register(
             "LoadingPageSize", typeof(Size), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_LoadingPageSize));
@@ -788,7 +788,7 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// PageSetCount has no callback and is exposed only through an internal getter.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageSetCountProperty =
             DependencyProperty.Register("PageSetCount", typeof(int), typeof(C1FlexViewerPane), null);
 #else
@@ -805,7 +805,7 @@ namespace C1.Xaml.FlexViewer
         /// PageSetNumberChanged runs on every assignment that changes the value. Code that sets it
         /// while handling a page index change must avoid feeding back into itself.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageSetNumberProperty = DependencyProperty.Register(
             "PageSetNumber", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(0, PageSetNumberChanged));
@@ -823,7 +823,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageCountProperty =
             DependencyProperty.Register("PageCount", typeof(int), typeof(C1FlexViewerPane), null);
 #else
@@ -840,7 +840,7 @@ namespace C1.Xaml.FlexViewer
         /// PageNumberChanged runs whenever the value changes. The default of 0 is the value before
         /// any document is shown.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageNumberProperty = DependencyProperty.Register(
             "PageNumber", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(0, PageNumberChanged));
@@ -862,7 +862,7 @@ namespace C1.Xaml.FlexViewer
         /// The property default is true, as is the starting value of _pageHistoryTracking. Both
         /// need to change together.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageHistoryTrackingProperty = DependencyProperty.Register(
             "PageHistoryTracking", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(true));
@@ -881,7 +881,7 @@ namespace C1.Xaml.FlexViewer
         /// Backward and forward availability are read-only flags that mirror the two history lists,
         /// so they have to be updated whenever either list changes.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty HasBackwardHistoryProperty =
             DependencyProperty.Register("HasBackwardHistory", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -894,7 +894,7 @@ namespace C1.Xaml.FlexViewer
         }
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty HasForwardHistoryProperty =
             DependencyProperty.Register("HasForwardHistory", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -919,7 +919,7 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// PrintingEnabled can only be read from outside and has no change callback.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PrintingEnabledProperty = DependencyProperty.Register(
             "PrintingEnabled", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -955,7 +955,7 @@ namespace C1.Xaml.FlexViewer
         /// default uses this same brush object. Changing the brush itself, rather than replacing
         /// it, would change it in all of those panes.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageBorderBrushProperty = DependencyProperty.Register(
             "PageBorderBrush", typeof(Brush), typeof(C1FlexViewerPane),
             new PropertyMetadata(new SolidColorBrush(def_PageBorderColor), PageBorderBrushChanged));
@@ -972,7 +972,7 @@ namespace C1.Xaml.FlexViewer
         /// This default brush is shared by all panes that don't set the property, in the same way
         /// as the page border brush.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageAreaBackgroundProperty = DependencyProperty.Register(
             "PageAreaBackground", typeof(Brush), typeof(C1FlexViewerPane),
             new PropertyMetadata(new SolidColorBrush(def_PageAreaBackColor), PageAreaBackgroundChanged));
@@ -989,7 +989,7 @@ namespace C1.Xaml.FlexViewer
         /// This default brush is shared by all panes that don't set the property, in the same way
         /// as the page border brush.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty PageBackgroundProperty = DependencyProperty.Register(
             "PageBackground", typeof(Brush), typeof(C1FlexViewerPane),
             new PropertyMetadata(new SolidColorBrush(def_PageFillColor), PageFillChanged));
@@ -1007,7 +1007,7 @@ namespace C1.Xaml.FlexViewer
         /// default brush or a change callback. They stay unset until a style or caller supplies
         /// them.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty StatusBackgroundProperty = DependencyProperty.Register(
             "StatusBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
@@ -1020,7 +1020,7 @@ namespace C1.Xaml.FlexViewer
             set { SetValue(StatusBackgroundProperty, value); }
         }
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty StatusBorderBrushProperty = DependencyProperty.Register(
             "StatusBorderBrush", typeof(Brush), typeof(C1FlexViewerPane),
             null);
@@ -1033,7 +1033,7 @@ namespace C1.Xaml.FlexViewer
             set { SetValue(StatusBorderBrushProperty, value); }
         }
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty StatusForegroundProperty = DependencyProperty.Register(
             "StatusForeground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
@@ -1046,7 +1046,7 @@ namespace C1.Xaml.FlexViewer
             set { SetValue(StatusForegroundProperty, value); }
         }
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ThumbnailPageNumBackgroundProperty = DependencyProperty.Register(
             "ThumbnailPageNumBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
@@ -1059,7 +1059,7 @@ namespace C1.Xaml.FlexViewer
             set { SetValue(ThumbnailPageNumBackgroundProperty, value); }
         }
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ThumbnailPageNumForegroundProperty = DependencyProperty.Register(
             "ThumbnailPageNumForeground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
@@ -1072,7 +1072,7 @@ namespace C1.Xaml.FlexViewer
             set { SetValue(ThumbnailPageNumForegroundProperty, value); }
         }
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ThumbnailSelectedBackgroundProperty = DependencyProperty.Register(
             "ThumbnailSelectedBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
@@ -1085,7 +1085,7 @@ namespace C1.Xaml.FlexViewer
             set { SetValue(ThumbnailSelectedBackgroundProperty, value); }
         }
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ThumbnailSelectedOverBackgroundProperty = DependencyProperty.Register(
             "ThumbnailSelectedOverBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
@@ -1098,7 +1098,7 @@ namespace C1.Xaml.FlexViewer
             set { SetValue(ThumbnailSelectedOverBackgroundProperty, value); }
         }
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ThumbnailOverBackgroundProperty = DependencyProperty.Register(
             "ThumbnailOverBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
@@ -1115,7 +1115,7 @@ namespace C1.Xaml.FlexViewer
         /// The default must be a float literal, so that the boxed default matches the float type
         /// the property is registered with.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ThumbnailScaleProperty = DependencyProperty.Register(
             "ThumbnailScale", typeof(float), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_ThumbnailScale, ThumbnailScalePropertyChanged));
@@ -1147,7 +1147,7 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// ReportToolTipPropertyChanged runs on each change, including the change back to null.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ReportToolTipProperty = DependencyProperty.Register(
             "ReportToolTip", typeof(string), typeof(C1FlexViewerPane),
             new PropertyMetadata(null, ReportToolTipPropertyChanged));
@@ -1185,7 +1185,7 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// Identifies the ZoomFactorProperty dependency property.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ZoomFactorProperty = DependencyProperty.Register(
             "ZoomFactor", typeof(float), typeof(C1FlexViewerPane), 
             new PropertyMetadata(def_ZoomFactor, ZoomFactorChanged));
@@ -1197,7 +1197,7 @@ namespace C1.Xaml.FlexViewer
         /// ZoomModePropertyChanged runs on each change. The internal flags such as
         /// _inUpdateZoomMode exist so the pane can tell its own changes apart from outside ones.
         /// </summary>
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty ZoomModeProperty = DependencyProperty.Register(
             "ZoomMode", typeof(FlexViewerZoomMode), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_ZoomMode, ZoomModePropertyChanged));
@@ -1205,7 +1205,7 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty ZoomModeProperty;
 #endif
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsActualSizeZoomModeProperty =
             DependencyProperty.Register("IsActualSizeZoomMode", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -1216,7 +1216,7 @@ namespace C1.Xaml.FlexViewer
             get { return (bool)GetValue(IsActualSizeZoomModeProperty); }
         }
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsPageWidthZoomModeProperty =
             DependencyProperty.Register("IsPageWidthZoomMode", typeof(bool), typeof(C1FlexViewerPane), null);
 #else
@@ -1227,7 +1227,7 @@ namespace C1.Xaml.FlexViewer
             get { return (bool)GetValue(IsPageWidthZoomModeProperty); }
         }
 
-#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.DependencyProperties.cs's static constructor
         public static readonly DependencyProperty IsWholePageZoomModeProperty =
             DependencyProperty.Register("IsWholePageZoomMode", typeof(bool), typeof(C1FlexViewerPane), null);
 #else

@@ -1,5 +1,5 @@
 // Written from its caller (452's C1MenuScrollViewer, which shows its scroll buttons as its visibilities say), as
-// C1.WPF.4 has it (618_C1WPF/src/Extensions.2.cs).
+// C1.WPF.4 has it (618_C1WPF/src/Extensions.VisualTreeAndBindingHelpers.cs).
 using System.Windows;
 
 namespace C1.WPF.Menu

@@ -1,5 +1,5 @@
 // Written from their callers (464's C1Popup, PopupUtil and C1NumericBox, 171's RelativePopup and C1TagEditor),
-// after the WPF helpers of C1.WPF.4 (618_C1WPF/src/UIElementEx.cs, Extensions.2.cs, FrameworkElementEx.cs), which
+// after the WPF helpers of C1.WPF.4 (618_C1WPF/src/UIElementEx.cs, Extensions.VisualTreeAndBindingHelpers.cs, FrameworkElementEx.cs), which
 // stand in no C1.WPF.Core part: an element's parents and root across popups, its size, its transform to another
 // element, the clip its parents put on it, its logical focus, detaching it from its parent, moving a popup to its
 // new place, and the validation states of a control.

@@ -1,4 +1,4 @@
-// The iOS form of the grid base, which no iOS part holds: the Android grid's GridBase (005_C1AndroidGrid/src/GridBase.7.cs)
+// The iOS form of the grid base, which no iOS part holds: the Android grid's GridBase (005_C1AndroidGrid/src/GridBase.DefaultSettings.cs)
 // carried over to UIKit (views, colours, fonts, the scroll view holding the root panel of the four cell panels), with
 // what only the Android grid has left out (cell recycling and animations, frozen panels, drag-to-move and
 // auto-scrolling, action-mode menus, scroll bar settings). Members only the iOS files call are in GridBase.iOS.cs.

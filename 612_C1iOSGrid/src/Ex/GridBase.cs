@@ -615,7 +615,7 @@ namespace C1.iOS.Grid
         /// <summary>
         /// Represents a FlexGrid animation, e.g. sorting, moving, etc.
         /// </summary>
-#if FLEXGRID_VIEW_ANIMATION // an older form of GridBase.8.cs's FlexGridAnimation, which the animations use
+#if FLEXGRID_VIEW_ANIMATION // an older form of GridBase.Animation.cs's FlexGridAnimation, which the animations use
         private struct FlexGridAnimation
         { // must be a struct, we rely on the default == operator
             public View View;

@@ -1,5 +1,5 @@
 // The column picker's members of the grid, joined from the newer version's copy of BrateTraBase
-// (296_C1WinBrateTra src/BrateTraBase.cs, BrateTraBase.2.cs, BrateTraBaseCommon.cs), which this version lacks.
+// (296_C1WinBrateTra src/BrateTraBase.cs, BrateTraBase.Events.cs, BrateTraBaseCommon.cs), which this version lacks.
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

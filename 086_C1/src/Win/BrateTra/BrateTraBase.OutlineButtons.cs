@@ -1,4 +1,4 @@
-// Joined from the newer version (296's BrateTraBaseCommon and C1.Win.BrateTra.4.5.2.2.cs): the OwnerDrawOutlineButton
+// Joined from the newer version (296's BrateTraBaseCommon and C1.Win.BrateTra.CellGlyphs.cs): the OwnerDrawOutlineButton
 // event, raised for each button of the outline bar (the level buttons "1", "2", ... and "*" that DrawTreeCell draws
 // in the tree column's top fixed cell) when DrawMode is OwnerDraw; its data is 087's OwnerDrawOutlineButtonEventArgs.
 using System;

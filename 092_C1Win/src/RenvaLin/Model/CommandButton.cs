@@ -1,4 +1,4 @@
-// The toolbar commands that RenvaLin.ClickButton invokes, written from that caller (RenvaLin.4.cs); no part
+// The toolbar commands that RenvaLin.ClickButton invokes, written from that caller (RenvaLin.PublicMethods.cs); no part
 // declares the enumeration. The values are in the order of its switch.
 namespace C1.Win.RenvaLin
 {

@@ -1,5 +1,5 @@
 // The Gantt view's dialogs that its partials and its working time form open and no part declares, written from
-// their callers (RenvaLin.4.cs: ShowLinkDialog, ShowColumnsDialog, ShowGroupDialog; WorkTimeForm.cs: the new
+// their callers (RenvaLin.PublicMethods.cs: ShowLinkDialog, ShowColumnsDialog, ShowGroupDialog; WorkTimeForm.cs: the new
 // calendar and manage calendars dialogs). Each is a plain form built in code; the changes go through the view's
 // undoable commands where the view has one.
 using System;

@@ -1,5 +1,5 @@
 // The Gantt view's filter definition and the filters its menus apply that no part declares, written from their
-// callers (RenvaLin.2.cs, RenvaLin.4.cs, RenvaLin.5.cs, RenvaLin.cs, FilterApplier, Operations.cs'
+// callers (RenvaLin.ObjectModel.cs, RenvaLin.PublicMethods.cs, RenvaLin.PrivateMethods.cs, RenvaLin.cs, FilterApplier, Operations.cs'
 // ChangeFilterCommand, ChangeAdvancedFiltersCommand, ChangeFilterConditionsCommand, the filter menu handlers).
 // GridFilterController is the view's FilterApplier under the name and short members the view uses.
 using System;

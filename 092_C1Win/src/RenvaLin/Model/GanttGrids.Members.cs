@@ -1,5 +1,5 @@
 // The members of the Gantt view's grid and chart that the view, its print layout and the zoom dialog call and
-// GanttGrid.cs / GanttChartGrid.cs do not declare, written from those callers (RenvaLin.5.cs, TaskModel.cs,
+// GanttGrid.cs / GanttChartGrid.cs do not declare, written from those callers (RenvaLin.PrivateMethods.cs, TaskModel.cs,
 // GanttChartGrid.cs, PrintLayout.cs, ZoomForm.cs, RenvaLin.Handlers.cs) over the grids' own geometry.
 using System;
 using System.Drawing;

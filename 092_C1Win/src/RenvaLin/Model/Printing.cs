@@ -1,5 +1,5 @@
 // The Gantt view's printing information and the cell a print pass draws, written from their callers
-// (RenvaLin.2.cs, C1.Win.RenvaLin.2.cs, RenvaLin.4.cs, PrintLayout.cs, GanttGridBase.PrintCell,
+// (RenvaLin.ObjectModel.cs, C1.Win.RenvaLin.FieldsAndConstructor.cs, RenvaLin.PublicMethods.cs, PrintLayout.cs, GanttGridBase.PrintCell,
 // GanttChartGrid's owner-draw code, PredecessorLinkRouter.DrawPrintedRowLinks); no part declares them. The page
 // printer (RenvaLin/Printing/GanttPrinter.cs) needs the print document library's PrintSurface, AlignValues and
 // ImagePlacement, which stand in no part, so this PrintInfo finds that library absent: printing is reported

@@ -1,5 +1,5 @@
 // The members of the Gantt project that the view, its chart and its forms call and Project.cs does not declare,
-// written from those callers (RenvaLin.cs, RenvaLin.2.cs, RenvaLin.4.cs, C1.Win.RenvaLin.2.cs,
+// written from those callers (RenvaLin.cs, RenvaLin.ObjectModel.cs, RenvaLin.PublicMethods.cs, C1.Win.RenvaLin.FieldsAndConstructor.cs,
 // GanttChartGrid.cs, TaskMarquee.cs, WorkTimeForm.cs, ProjectForm.cs) over Project's own schedule anchors and
 // the span of the tasks that CalculateDateRange keeps. The short names are the ones the callers use.
 using System;

@@ -250,7 +250,7 @@ namespace C1.Win.RenvaLin
 
 	public partial class RenvaLin
 	{
-		// ChangeCommandStates (RenvaLin.5.cs) enables a copy command that this version's toolbar and menus do not
+		// ChangeCommandStates (RenvaLin.PrivateMethods.cs) enables a copy command that this version's toolbar and menus do not
 		// show; its state is kept on an item that is not added to them.
 		private readonly ToolStripMenuItem copyTaskCommand = new ToolStripMenuItem();
 

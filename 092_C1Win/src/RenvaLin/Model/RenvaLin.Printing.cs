@@ -1,5 +1,5 @@
-// The Gantt view's print settings under the names RenvaLin.2.cs (abs) and RenvaLin.4.cs (printHelper) use,
-// written from those callers: both are the PrintInfo that C1.Win.RenvaLin.2.cs creates as printInfo.
+// The Gantt view's print settings under the names RenvaLin.ObjectModel.cs (abs) and RenvaLin.PublicMethods.cs (printHelper) use,
+// written from those callers: both are the PrintInfo that C1.Win.RenvaLin.FieldsAndConstructor.cs creates as printInfo.
 using C1.Win.RenvaLin.Printing;
 
 namespace C1.Win.RenvaLin

@@ -1,4 +1,4 @@
-// The view is the site of the storage component it creates (C1.Win.RenvaLin.2.cs sets dataStorage.Site to
+// The view is the site of the storage component it creates (C1.Win.RenvaLin.FieldsAndConstructor.cs sets dataStorage.Site to
 // this): its ISite members, written from that caller (no part declares them), hand on to the view's own site.
 using System;
 using System.ComponentModel;

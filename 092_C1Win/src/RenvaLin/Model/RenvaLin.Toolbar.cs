@@ -1,6 +1,6 @@
 // The toolbar and menu items of the Gantt view under the names its other partials use, written from those
 // callers (no part declares them): RenvaLin.Designer.cs creates the items as tsb*/tsm*/cm*, while ClickButton
-// (RenvaLin.4.cs) reads them as mi*TBB and the command state code (RenvaLin.5.cs) as *Command, three versions
+// (RenvaLin.PublicMethods.cs) reads them as mi*TBB and the command state code (RenvaLin.PrivateMethods.cs) as *Command, three versions
 // of one toolbar. Each other name reads the item the designer file creates; tsbScrollToTask, which the designer
 // file creates and wires but does not declare, is declared here. Not compiled yet: see the project file.
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// The Gantt view's data storage, written from its callers (C1.Win.RenvaLin.2.cs creates it with the view as
+// The Gantt view's data storage, written from its callers (C1.Win.RenvaLin.FieldsAndConstructor.cs creates it with the view as
 // its site; RenvaLin.DataStorage returns it; ResourceStorage is built on it); no part declares it. It is the
 // scheduler's StorageComponent (501) holding the view's storages: the resource storage is the one 092 has.
 using C1.MisaVia;

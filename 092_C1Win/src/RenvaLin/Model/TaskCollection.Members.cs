@@ -1,6 +1,6 @@
 // The members of the task collection and of the view's task model that the view, its grid and the bar styles
-// form call and TaskCollection.cs / TaskModel.cs do not declare, written from those callers (RenvaLin.2.cs,
-// RenvaLin.4.cs, RenvaLin.5.cs, RenvaLin.6.cs, GanttGrid.cs, FormatBarForm.cs) over the collections' own
+// form call and TaskCollection.cs / TaskModel.cs do not declare, written from those callers (RenvaLin.ObjectModel.cs,
+// RenvaLin.PublicMethods.cs, RenvaLin.PrivateMethods.cs, RenvaLin.TaskCommands.cs, GanttGrid.cs, FormatBarForm.cs) over the collections' own
 // operations; the short names are the ones the callers use.
 using System.Collections.Generic;
 
@@ -81,7 +81,7 @@ namespace C1.Win.RenvaLin
 {
 	public partial class TaskCollection
 	{
-		// The view's grouping rebuild (RenvaLin.6.cs) batch-loads the collection; BeginUpdate and EndUpdate are the
+		// The view's grouping rebuild (RenvaLin.TaskCommands.cs) batch-loads the collection; BeginUpdate and EndUpdate are the
 		// base collection's protected members.
 		internal void BeginBatchUpdate()
 		{

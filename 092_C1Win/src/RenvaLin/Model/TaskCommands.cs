@@ -1,4 +1,4 @@
-// The Gantt view's task-editing commands that RenvaLin.6.cs, TaskMarquee.cs and GanttChartGrid.cs create and no
+// The Gantt view's task-editing commands that RenvaLin.TaskCommands.cs, TaskMarquee.cs and GanttChartGrid.cs create and no
 // part declares, written from those callers on the view's own operations (InsertTask, RemoveTask(s),
 // IndentTasks, OutdentTasks) and Operations.cs' command bases: each does one change and undoes it.
 using System;

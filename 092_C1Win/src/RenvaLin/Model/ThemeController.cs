@@ -1,4 +1,4 @@
-// Reads the values a theme gives the Gantt view, written from its caller (RenvaLin.7.cs, ThemeChanged and
+// Reads the values a theme gives the Gantt view, written from its caller (RenvaLin.ThemesAndConverters.cs, ThemeChanged and
 // ApplyThemeProperties); no part declares it. The theme is the C1Theme (437_C1WinC1Themes) the theme
 // controller hands to IC1ThemeControl.ThemeChanged; a missing path, or one without a value, gives the default.
 using System;

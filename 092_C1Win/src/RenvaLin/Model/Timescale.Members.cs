@@ -1,5 +1,5 @@
 // The members of the timescale that the view, its print layout and the zoom dialog call and Timescale.cs does
-// not declare, written from those callers (RenvaLin.cs, RenvaLin.4.cs, RenvaLin.5.cs, C1.Win.RenvaLin.2.cs,
+// not declare, written from those callers (RenvaLin.cs, RenvaLin.PublicMethods.cs, RenvaLin.PrivateMethods.cs, C1.Win.RenvaLin.FieldsAndConstructor.cs,
 // PrintLayout.cs, ZoomForm.cs) over the timescale's own tiers: the short names are the ones the callers use.
 using System;
 using System.Xml;

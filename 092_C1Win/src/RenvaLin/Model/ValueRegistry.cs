@@ -1,5 +1,5 @@
-// The Gantt view's ambient property (its VisualStyle), written from its callers in RenvaLin.cs, RenvaLin.7.cs
-// and C1.Win.RenvaLin.2.cs; no part declares it. It behaves as the scheduler's AmbientProperty<T> (501): a value
+// The Gantt view's ambient property (its VisualStyle), written from its callers in RenvaLin.cs, RenvaLin.ThemesAndConverters.cs
+// and C1.Win.RenvaLin.FieldsAndConstructor.cs; no part declares it. It behaves as the scheduler's AmbientProperty<T> (501): a value
 // the user did not set is taken from the closest parent control that has the property, a value set is passed
 // on to the child controls that keep the ambient one (their OnAmbientChanged<Name> is called). The short
 // names are the ones the callers use: c() reads, a(value) sets, b() tells whether the value was set, a()

@@ -1,6 +1,6 @@
 // Written from its callers (no part declares it under C1.Win.TalleRen): the report field. TalleRen.cs loads,
 // links, compiles, copies and saves it; ReportSerializer sets the properties of TalleRen.FieldProperties by
-// name; Section.2.cs lays it out (render top and height, grow/shrink, baseline, keep-together) and prints it
+// name; Section.LayoutAndPrinting.cs lays it out (render top and height, grow/shrink, baseline, keep-together) and prints it
 // (Out, NeedsPageBreak, PrepareNextRecord); FieldComparer orders it; ReportScript hands it to scripts, whose
 // default property is Value. A field draws through the style engine (StyleContext/Style, ReportTextHelper's
 // alignment and direction) onto the layout's page, and passes its box and text to the report's export

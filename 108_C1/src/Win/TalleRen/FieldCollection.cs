@@ -1,4 +1,4 @@
-// Written from their callers (TalleRen.cs, Section.2.cs, DataSource.cs, PrintDoc.cs): the report's field and
+// Written from their callers (TalleRen.cs, Section.LayoutAndPrinting.cs, DataSource.cs, PrintDoc.cs): the report's field and
 // group collections. As SectionCollection does, they own no storage: each reads the report's own list
 // (a section's fields are the report's fields of that section's type), so changes there show here at once.
 using System;

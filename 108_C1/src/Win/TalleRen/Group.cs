@@ -1,6 +1,6 @@
 // Written from its callers (no part declares it under C1.Win.TalleRen): the report group. TalleRen.cs loads
 // it (TalleRen.GroupProperties), links and compiles it and starts the top group's Generate for each run of
-// records; DataSource.cs sorts the data on GroupBy/Sort; Section.2.cs counts the blocks a group prints and
+// records; DataSource.cs sorts the data on GroupBy/Sort; Section.LayoutAndPrinting.cs counts the blocks a group prints and
 // reads its key expression for the outline. A group's header and footer are the report's sections 5 + 2 *
 // index and 6 + 2 * index.
 using System;

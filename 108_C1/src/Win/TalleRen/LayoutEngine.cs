@@ -1,5 +1,5 @@
 // Written from their callers: what 109's Layout.cs (the report's layout and paginating engine, compiled
-// into this assembly) lacks for this generation of the report. The sections (Section.2.cs), fields and
+// into this assembly) lacks for this generation of the report. The sections (Section.LayoutAndPrinting.cs), fields and
 // TalleRen.cs read the engine's state and call it under their own names (cy, cyMax, GetZ, SetNewPage,
 // DrawField, InitEngine, Pages, ...): each is named here over 109's state and methods (the cursor
 // m_ExportExtraTopMargin, EmitSection/AdvancePosition, BreakPage, the overlays, the page cache

@@ -1,4 +1,4 @@
-// Written from their callers (TalleRen.cs, TalleRen.2.cs, ReportSerializer and the export filters): the
+// Written from their callers (TalleRen.cs, TalleRen.Delegates.cs, ReportSerializer and the export filters): the
 // arguments of the report's events, the parameters-dialog event's arguments and the report's publishing
 // metadata. No part declares them under C1.Win.TalleRen.
 using System;

@@ -1,6 +1,6 @@
 // Written from the caller (BraneLia.Load imports a report node that carries no FlexReport format version as a
 // C1Report (legacy) definition): the report's name, layout, report-level sections and fields, each object reading
-// its own elements (Layout.Import, Section.Import, the field importers of BraneLia.2.cs). A custom field names its
+// its own elements (Layout.Import, Section.Import, the field importers of BraneLia.PublicApi.cs). A custom field names its
 // kind in its CustomField element: a chart, a QR code or a gradient; any other field is a plain field. Groups and
 // their sections are not imported.
 using C1.Win.BeldaTor.Serialization;

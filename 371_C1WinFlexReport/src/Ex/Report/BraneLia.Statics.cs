@@ -1,4 +1,4 @@
-// Written from the callers (BraneLia.2.cs's static MeasurementDevice and MeasurementPrinterName properties and
+// Written from the callers (BraneLia.PublicApi.cs's static MeasurementDevice and MeasurementPrinterName properties and
 // CreateMeasurementGraphics keep their values here; ImportField compares a legacy definition's build with the build
 // that changed the line spacing): the report's static fields and the legacy build number.
 using System;

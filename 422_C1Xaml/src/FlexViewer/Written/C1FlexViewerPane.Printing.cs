@@ -1,4 +1,4 @@
-// Written from its caller, the pane's print command (C1FlexViewerPane.3.cs, InitCommands): the document to print,
+// Written from its caller, the pane's print command (C1FlexViewerPane.TemplateCommandsAndDocumentSource.cs, InitCommands): the document to print,
 // its export as a PDF stream (the source's own PDF export provider), the print helper that hands the PDF to the
 // system's print UI (Windows.Graphics.Printing, each page rendered by Windows.Data.Pdf), and the info message shown
 // when no printer takes the job (a MessageDialog). No part holds these.

@@ -1,5 +1,5 @@
 // The environment facts the viewer asks about (the suite's EnvInfo, in no part): written from its callers in
-// C1FlexViewer.cs, C1FlexViewerPane.3.cs, SearchToolBar.cs and Views/ExportView.xaml.cs, over the Windows runtime's
+// C1FlexViewer.cs, C1FlexViewerPane.TemplateCommandsAndDocumentSource.cs, SearchToolBar.cs and Views/ExportView.xaml.cs, over the Windows runtime's
 // own answers.
 using Windows.ApplicationModel;
 using Windows.Graphics.Printing;

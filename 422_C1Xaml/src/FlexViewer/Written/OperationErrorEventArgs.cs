@@ -1,5 +1,5 @@
 // The data of the viewer pane's OperationError event, in no part for UWP: written from the callers in
-// C1FlexViewerPane.4.cs/.6.cs, C1PageHolder.cs and PrintDocumentSource.cs, after the Windows Forms viewer's
+// C1FlexViewerPane.GenerationSearchAndSelection.cs, C1FlexViewerPane.PagesLayoutAndHistory.cs, C1PageHolder.cs and PrintDocumentSource.cs, after the Windows Forms viewer's
 // OperationErrorEventArgs (268_C1WinFlexViewer/src/FlexViewerPaneEventArgs.cs). Compiled with the pane.
 using System;
 

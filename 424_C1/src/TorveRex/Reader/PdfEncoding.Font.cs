@@ -1,5 +1,5 @@
 // The construction of PdfEncoding from a font dictionary, which stood in no part of this library: written from the
-// fields PdfEncoding.2.cs decodes with (names, the base encoding's text encoding, /Differences in mapList, the
+// fields PdfEncoding.CMapReadingAndDecoding.cs decodes with (names, the base encoding's text encoding, /Differences in mapList, the
 // ToUnicode CMaps read by Readbfchar) and those PdfFont reads (nameFontEncoding, Differences).
 using System.Collections.Generic;
 using System.IO;

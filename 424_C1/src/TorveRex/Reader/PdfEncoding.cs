@@ -10,7 +10,7 @@ namespace C1.TorveRex.Reader
         /// Indexed by character code; a byte code selects its glyph name here, and nameToCode holds
         /// the reverse lookup.
         /// </summary>
-#if REPEATED_MEMBER // names, encoding, IsIdentity and fontEncoding stand in PdfEncoding.2.cs too
+#if REPEATED_MEMBER // names, encoding, IsIdentity and fontEncoding stand in PdfEncoding.CMapReadingAndDecoding.cs too
         internal string[] names;
 #endif
         private Dictionary<string, byte> nameToCode;

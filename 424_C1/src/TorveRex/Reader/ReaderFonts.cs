@@ -1,6 +1,6 @@
 // The reader's font records and encodings: they stood in no part of this library and are written from their callers
 // in this folder (C1.TorveRex.Render.cs: PdfFillRule; TextState: FontObject, FontWidths, EmbeddedFont, FontWeight, FontStretch, ParsingErrorEventArgs,
-// PdfCharReader; GraphicsState: ColorSpace; PdfEncoding.2.cs: Encoding with its Windows1252Encoding, PdfEncodingMap;
+// PdfCharReader; GraphicsState: ColorSpace; PdfEncoding.CMapReadingAndDecoding.cs: Encoding with its Windows1252Encoding, PdfEncodingMap;
 // PredefinedEncoding: the five code-to-glyph-name tables), with the members those callers use. The tables follow the
 // PDF reference's appendix D and the TrueType post table's standard Macintosh order (PostTable.MacGlyphNames).
 using System;

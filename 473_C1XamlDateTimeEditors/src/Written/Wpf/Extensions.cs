@@ -1,4 +1,4 @@
-// C1.WPF.4's full-width to single-byte conversion (618_C1WPF/src/Extensions.2.cs, internal there), which the date picker
+// C1.WPF.4's full-width to single-byte conversion (618_C1WPF/src/Extensions.VisualTreeAndBindingHelpers.cs, internal there), which the date picker
 // calls on typed text before parsing it; joined here as 392 joins it for the UWP build.
 namespace C1.WPF.DateTimeEditors
 {

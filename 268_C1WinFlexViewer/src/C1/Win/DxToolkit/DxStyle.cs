@@ -1,5 +1,5 @@
-// Written from its caller (the pane's Style in C1FlexViewerPane.3.cs; no Windows Forms part holds it), on the model of
-// 422's UWP DxStyle (DxStyle.2.cs): a style's tables of bitmaps and effects (made on first use with the host, kept,
+// Written from its caller (the pane's Style in C1FlexViewerPane.HelperTypes.cs; no Windows Forms part holds it), on the model of
+// 422's UWP DxStyle (DxStyle.StyleAndValueKinds.cs): a style's tables of bitmaps and effects (made on first use with the host, kept,
 // discarded with their reset actions) and of colours (a change runs the colour's update action); each change is
 // reported, the changes made between BeginUpdate and EndUpdate once: the host control repaints.
 using System;

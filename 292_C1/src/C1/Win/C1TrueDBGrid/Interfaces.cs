@@ -1,7 +1,7 @@
 // Written from the grid's callers: small interfaces, delegates and enums that the grid's files name and no part
 // declares. Members are those the callers use (131's FilterData.cs and ConditionValueEditor.cs, GridGlyphs' keys,
 // BaseIOFile's open results, C1DataColumn's filtering, C1TrueDBDropdown's consumer, View's IGridHost in 292's
-// View.7.cs).
+// View.LayoutAndProperties.cs).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -78,7 +78,7 @@ namespace C1.Win.C1TrueDBGrid
 namespace C1.Win.C1TrueDBGrid.BaseGrid
 {
 	/// <summary>
-	/// What the cell editors ask of the view that hosts them (View's explicit implementation in 292's View.7.cs).
+	/// What the cell editors ask of the view that hosts them (View's explicit implementation in 292's View.LayoutAndProperties.cs).
 	/// </summary>
 	internal interface IGridHost
 	{

@@ -1,5 +1,5 @@
 // Written from its callers (131's Util/NumberFormat.cs: the format type editor's list and DoFormat's switch): the
-// grid's table of named number formats. It is the same table the list control holds (103_C1's C1List.2.cs), whose
+// grid's table of named number formats. It is the same table the list control holds (103_C1's C1List.EventArgs.cs), whose
 // names and order the grid's NumberFormat indexes in the same way.
 namespace C1.Win.C1TrueDBGrid
 {

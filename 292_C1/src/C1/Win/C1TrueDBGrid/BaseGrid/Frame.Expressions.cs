@@ -1,4 +1,4 @@
-// Frame's expressions, which stand in no part: written from their callers (451's C1TrueDBGrid.3.cs and the data
+// Frame's expressions, which stand in no part: written from their callers (451's C1TrueDBGrid.ThemingAndExpressions.cs and the data
 // columns). The grid's calculated columns and footer expressions are kept by the expression editor's
 // ExpressionEditorCollection (C1.Win.ExpressionEditor, part 498), which the grid does not reference: it finds the
 // class among the loaded assemblies (or by its assembly name) and calls it by reflection, one collection for the

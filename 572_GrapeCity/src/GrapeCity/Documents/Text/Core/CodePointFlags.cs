@@ -3,7 +3,7 @@ using System;
 namespace GrapeCity.Documents.Text
 {
     // Written from its callers (Const's masks and the text layout): the per-code-point layout flags. The values follow
-    // the same enum of the older font engine C1.Util (271_C1's FontSubSet.8.cs), with HiddenWhitespace, which only this
+    // the same enum of the older font engine C1.Util (271_C1's FontSubSet.BinaryIOAndRules.cs), with HiddenWhitespace, which only this
     // engine names, in a free bit;
     // only the flags the callers name.
     [Flags]
