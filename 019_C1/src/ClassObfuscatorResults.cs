@@ -246,7 +246,7 @@ internal interface IPageLayout
     /// <summary>
     /// split reports whether newArea was produced. Read newArea only when split is true.
     /// </summary>
-#if !TRYCORE // its type is an obfuscated name of no part; nothing implements or calls this interface
+#if !PRINT_CORE // its type is an obfuscated name of no part; nothing implements or calls this interface
     void SplitArea(kn item, C1.FenleVel.PageAreaBase area, out C1.FenleVel.PageAreaBase newArea, out bool split);
 #endif
 		
@@ -341,7 +341,7 @@ internal interface IFragmentSplitter
     int SplitWidth { get; set; }
     void SplitHorizontally(C1.FenleVel.RenderFragment fragment, C1.FenleVel.SplitParams splitParams);
     void SplitVertically(C1.FenleVel.RenderFragment fragment, C1.FenleVel.SplitParams splitParams);
-#if !TRYCORE // its type is an obfuscated name of no part; nothing implements or calls this interface
+#if !PRINT_CORE // its type is an obfuscated name of no part; nothing implements or calls this interface
     lt GetSplitResult();
 #endif
 }

@@ -7,7 +7,7 @@ using C1.FenleVel;
 using C1.FenleVel.NativeSerialization;
 using C1.FenleVel.Util;
 using C1.Util;
-#if TRYCORE
+#if PRINT_CORE
 using OwnedCollectionBase = C1.FenleVel.OwnedCollection;
 using CodeRange = C1.FenleVel.C1FontSubSet.CodeRange;
 #endif

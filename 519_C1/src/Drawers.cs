@@ -5,7 +5,7 @@ using C1.Util.Win;
 using Microsoft.Win32;
 using System.Diagnostics.CodeAnalysis;
 
-#if !TRYCORE // a copy of 019's XpRendererBase (taken), over 519's names of the renderers and states
+#if !PRINT_CORE // a copy of 019's XpRendererBase (taken), over 519's names of the renderers and states
 //------------------------------------------------------------------------------
 internal class ThemedGdiRenderer : RendererBase, System.IDisposable
 //------------------------------------------------------------------------------

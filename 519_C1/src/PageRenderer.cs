@@ -6,7 +6,7 @@ using C1.FenleVel.Export.Xps;
 using C1.FenleVel.Util;
 using System.Drawing;
 using System.Globalization;
-#if TRYCORE
+#if PRINT_CORE
 using Visibility = C1.FenleVel.VisibilityEnum;
 #endif
 

@@ -10,7 +10,7 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.Linq;
 using System.IO;
-#if TRYCORE
+#if PRINT_CORE
 // C1.Util.FontKey (a font's name, bold and italic as a dictionary key) is 260's, a UWP assembly; the same key here
 using FontKey = System.Tuple<string, bool, bool>;
 #endif

@@ -663,7 +663,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 	{
 		// With no document, or with font substitution set, the text becomes one item. Otherwise it
 		// is split into per-font fragments so each run draws with a font that has its glyphs.
-#if TRYCORE
+#if PRINT_CORE
 		// 015's FontHandling (the document's) has no FontSubstitution mode: a document's text is always cut by font
 		if (doc == null)
 #else

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using C1.FenleVel;
 
-#if !TRYCORE // another recovery, over 519's styled controls (left out), of 019's ComboBoxControl (taken)
+#if !PRINT_CORE // another recovery, over 519's styled controls (left out), of 019's ComboBoxControl (taken)
 /// <summary>
 /// Owner-drawn combobox with a drop-down list.
 /// </summary>

@@ -64,7 +64,7 @@ namespace C1.FenleVel
 			using (C1.Win.C1BarCode.C1BarCode bc = new C1.Win.C1BarCode.C1BarCode())
 			{
 				bc.ShowText = this.RenderObject.ShowText;
-#if !TRYCORE
+#if !PRINT_CORE
 				bc.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
 #endif
 				// The cast relies on the two enums listing the same barcode types in the same

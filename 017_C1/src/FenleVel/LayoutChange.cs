@@ -142,7 +142,7 @@ namespace C1.FenleVel
 		}
 	}
 
-#if !TRYCORE // the older copies: 155's src/FenleVel/Framework/Collections.cs builds NamedCollection and NamedCollectionItem with these members joined
+#if !PRINT_CORE // the older copies: 155's src/FenleVel/Framework/Collections.cs builds NamedCollection and NamedCollectionItem with these members joined
 	/// <summary>
 	/// Defines the base class for any collection with indexed and named items.
 	/// </summary>

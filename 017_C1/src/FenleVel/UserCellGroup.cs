@@ -218,7 +218,7 @@ namespace C1.FenleVel
 				return _style != null;
 			}
 		}
-#if TRYCORE
+#if PRINT_CORE
 		bool IStyleOwner.HasStyle
 		{
 			get { return HasStyle; }
@@ -318,7 +318,7 @@ namespace C1.FenleVel
 			get { return Table.Document; }
 		}
 
-#if !TRYCORE // the engine's IScriptContext (155's) has no such member and nothing reads it
+#if !PRINT_CORE // the engine's IScriptContext (155's) has no such member and nothing reads it
 		bool IScriptContext.SubstituteDependedValues
 		{
 			get { return false; }

@@ -99,7 +99,7 @@ namespace C1.FenleVel {
     using Strings = C1.FenleVel.Localization.Strings;
     using System.Reflection;
     using System.Xml.Serialization;
-#if TRYCORE
+#if PRINT_CORE
     using C1.FenleVel.NativeSerialization;
 #endif
 
@@ -286,7 +286,7 @@ namespace C1.FenleVel {
 
         #region IC1NativeSerializable
 
-#if TRYCORE
+#if PRINT_CORE
         void IC1NativeSerializable.Serialize(NativeWriter w) { NativeFormAdapter.Write(w, NS_Serialize); }
         void IC1NativeSerializable.Deserialize(NativeReader r) { NativeFormAdapter.Read(r, NS_Deserialize); }
 #else
@@ -539,7 +539,7 @@ namespace C1.FenleVel {
 
         #region IC1NativeSerializable
 
-#if TRYCORE
+#if PRINT_CORE
         void IC1NativeSerializable.Serialize(NativeWriter w) { NativeFormAdapter.Write(w, NS_Serialize); }
         void IC1NativeSerializable.Deserialize(NativeReader r) { NativeFormAdapter.Read(r, NS_Deserialize); }
 #else

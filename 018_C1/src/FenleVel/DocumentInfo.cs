@@ -630,7 +630,7 @@ namespace C1.FenleVel
 		/// This forwards to the virtual method so that overrides in derived classes are used
 		/// through the interface as well.
 		/// </summary>
-#if TRYCORE
+#if PRINT_CORE
 		void IC1NativeSerializable.Serialize(NativeWriter writer)
 		{
 			NativeFormAdapter.Write(writer, this.NS_Serialize);
@@ -646,7 +646,7 @@ namespace C1.FenleVel
 		/// This forwards to the virtual method so that overrides in derived classes are used
 		/// through the interface as well.
 		/// </summary>
-#if TRYCORE
+#if PRINT_CORE
 		void IC1NativeSerializable.Deserialize(NativeReader reader)
 		{
 			NativeFormAdapter.Read(reader, this.NS_Deserialize);

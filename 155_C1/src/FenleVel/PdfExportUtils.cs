@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
-#if TRYCORE
+#if PRINT_CORE
 using C1.TorveRex;
 #else
 using C1.WPF.Pdf;
@@ -163,7 +163,7 @@ namespace C1.FenleVel
 
 	internal static class PdfExportUtils
 	{
-#if !TRYCORE // no EMF record playback in 014's TorveRexDocument (DrawMetafile draws the page as a picture): 108's PdfMetafileConverter is not built
+#if !PRINT_CORE // no EMF record playback in 014's TorveRexDocument (DrawMetafile draws the page as a picture): 108's PdfMetafileConverter is not built
 		internal static void PdfExportProcessGdiComment(TorveRexDocument doc, PdfMetafileConverter meta,
 			EmfPlusRecordType recordType, int flags, BinaryReader br, 
 			bool formFields, float metafileHorizontalResolution, float metafileVerticalResolution, 

@@ -1,7 +1,7 @@
 // In no part: C1PrintDocument.FixedDocumentSequence, which 155's TalleRen and FendaRioReport hand on (and 155's
 // WPF viewer shows): the document's pages as WPF fixed pages, made by 519's XPS export (XpsC1Doc) into a temporary
 // package that stays open while the sequence is read. Written from those callers
-// (over PresentationFramework, which TryCore.props references for it).
+// (over PresentationFramework, which PrintCore.props references for it).
 using System;
 using System.IO;
 using System.Windows.Documents;

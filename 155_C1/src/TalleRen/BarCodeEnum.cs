@@ -6,7 +6,7 @@ namespace C1.TalleRen
 		/// None is zero, so a field shows no barcode unless this is set.
 		/// </summary>
 		None,
-#if TRYCORE
+#if PRINT_CORE
 		// the newer engine's symbologies (C1.BarCode's CodeType by name: 484's BarCodeExUtils and 519's
 		// BarCodeTypeMap map them one to one); 018's TalleRen.FixBarCodeType converts the older values
 		Ansi39,

@@ -6,7 +6,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Security.Cryptography;
 
-#if TRYCORE
+#if PRINT_CORE
 using C1.TorveRex;
 using PdfSecurity = C1.TorveRex.SecurityProfile;
 using PdfDocumentInfo = C1.TorveRex.DocumentInfo;
@@ -224,7 +224,7 @@ namespace C1.TalleRen
 				prefs.HideToolBar = options.HideToolBar;
 				// The local enums are cast to the PDF library's enums, so both must keep the same
 				// member order and values.
-#if TRYCORE
+#if PRINT_CORE
 				prefs.PageLayout = (C1.TorveRex.PageLayoutEnum)options.PageLayout;
 				prefs.PageMode = (C1.TorveRex.PageModeEnum)options.PageMode;
 #else

@@ -2,7 +2,7 @@
 // text ranges), FindTextCompleted's found positions, C1FreeLayoutDocumentRange's text blocks and measurement context;
 // 078's BeldaTorRange): positions in a page's text, a found text's place, a span of a paragraph's characters, the
 // corners of a laid-out text block, and the context that text is measured through. 443's InterfacesForTest.cs
-// declares another IC1TextMeasurementContext in C1.Win.BeldaTor (it is built only with -p:TryCore=1); its callers
+// declares another IC1TextMeasurementContext in C1.Win.BeldaTor (left out of the build); its callers
 // (C1FreeLayoutDocumentRange, C1DXTextLayout*, TorveRexGraphics) name the one of C1.Win.BeldaTor.Util.
 using System;
 using System.Collections.Generic;

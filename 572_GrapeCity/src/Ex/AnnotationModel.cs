@@ -1,4 +1,4 @@
-// TryCore: the annotation kinds' reading and geometry helpers that no part holds, written from their callers
+// The annotation kinds' reading and geometry helpers that no part holds, written from their callers
 // (Annotations/*.cs): a colour entry (or null when missing), a colour at an opacity, a dash pattern in line widths, quad points, a
 // quadrilateral's centre, size and angle, a rectangle grown to hold points, a smooth curve through points, and a
 // PDF date compared with another.

@@ -1,4 +1,4 @@
-// TryCore: the drawing calls the annotation kinds make when they have no appearance stream (lines, rectangles,
+// The drawing calls the annotation kinds make when they have no appearance stream (lines, rectangles,
 // ellipses and paths in System.Drawing colours and rectangles, dash patterns in line widths), handed to the built
 // document surface C1Graphics (446) in its own types. Written from their callers (Annotations/Border.cs,
 // CircleAnnotation.cs, SquareAnnotation.cs, InkAnnotation.cs, LinkAnnotation.cs, PolygonAnnotation.cs,

@@ -1,4 +1,4 @@
-// TryCore: the helpers of GrapeCity.Documents.Common.Util that the text map and the content map call (rotating a
+// The helpers of GrapeCity.Documents.Common.Util that the text map and the content map call (rotating a
 // point into a layer's axes, the overlap of two spans, finding a text's instances and the text around a hit),
 // written from those callers (Recognition/Core/Layer.cs, Recognition/Core/ContentMap.cs, Recognition/TextMap/Map.cs).
 using System;

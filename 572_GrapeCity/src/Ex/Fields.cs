@@ -1,6 +1,6 @@
-// TryCore: the form field as the page, the form (AcroForms/AcroForm.cs, FieldCollection.cs) and the structure tree
+// The form field as the page, the form (AcroForms/AcroForm.cs, FieldCollection.cs) and the structure tree
 // read it, and the widget annotation as an annotation. Stands in for Pdf/Core/FormObjects.cs (the object parser's
-// narrower pair) in the TryCore build. The field kinds' own files (CheckBoxField, ChoiceField..., the appearance
+// narrower pair) in the print core's build. The field kinds' own files (CheckBoxField, ChoiceField..., the appearance
 // writers) derive from a Field with value parsing and writing that is in no part; they stay out. Written from the
 // callers: Page.cs (Field.Parse, Widgets), AcroForm.cs (Field.Parse, CalculationIndex, mi_CalculationIndex),
 // FieldCollection.cs (Name, Children, OnRemove), FieldWidgetCollection.cs (WidgetAnnotation.Field).

@@ -1,4 +1,4 @@
-// TryCore: the accessors and members the page (Page.cs), the structure tree and the annotations call and no part
+// The accessors and members the page (Page.cs), the structure tree and the annotations call and no part
 // holds, written from those callers.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// TryCore: an annotation's default appearance string (DA: the font resource and size set by Tf, the text colour by
+// An annotation's default appearance string (DA: the font resource and size set by Tf, the text colour by
 // g, rg or k), as the redaction mark reads its overlay text's appearance (Annotations/RedactAnnotation.cs: the
 // constructor and SetText). Written from that caller; in no part.
 using System.Collections.Generic;

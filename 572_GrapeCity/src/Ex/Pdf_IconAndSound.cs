@@ -1,4 +1,4 @@
-// TryCore: what the file attachment and sound annotations (Annotations/FileAttachmentAnnotation.cs,
+// What the file attachment and sound annotations (Annotations/FileAttachmentAnnotation.cs,
 // SoundAnnotation.cs) use and no part holds, written from those callers:
 // - PdfIcon.Draw: an icon annotation without an appearance stream is drawn as the icon's box, filled with the
 //   annotation's colour at its opacity and outlined in the stroke colour. The pictures inside the standard icons

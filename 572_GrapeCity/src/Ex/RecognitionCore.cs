@@ -1,4 +1,4 @@
-// TryCore: what the content map, the text map's layers and the image decoder call beside their own files, written
+// What the content map, the text map's layers and the image decoder call beside their own files, written
 // from those callers: the recognition helpers' point rotation and span overlap (Recognition.Util, which hides
 // Common.Util in the recognition files), a rectangle against a quadrilateral (FC), the document's recognition
 // options and structure tree, and the mask bitmaps of a decoded image (PdfUtil).

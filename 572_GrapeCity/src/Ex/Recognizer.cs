@@ -1,4 +1,4 @@
-// TryCore: the text recognizer that turns a page's content map (its text tokens, layer by rotation) into the text
+// The text recognizer that turns a page's content map (its text tokens, layer by rotation) into the text
 // map (lines of run fragments of characters, paragraphs of lines, runs of fragments with equal attributes, and the
 // page's text), with the pieces its first-commit files (AcrobatLikeRecognizer/LayerRef.cs, RecognizerCallback.cs)
 // name: the token and line references, the clone context and the stages. Written from those callers and from

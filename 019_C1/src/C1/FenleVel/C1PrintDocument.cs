@@ -22,7 +22,7 @@ namespace C1.FenleVel
     /// <summary>
 	/// Represents a document that can be previewed, printed or exported to an external format. 
 	/// </summary>
-#if !TRYCORE // 018's C1PrintDocument.cs, the other half of the class in the engine's build, carries these
+#if !PRINT_CORE // 018's C1PrintDocument.cs, the other half of the class in the engine's build, carries these
 	[ToolboxBitmap(typeof(C1PrintDocument), "C1PrintDocument.png")]
     [LicenseProvider()]
     [C1OpenXmlSerialization("/document/document.xml")]
@@ -226,7 +226,7 @@ namespace C1.FenleVel
             new SerializerBase.Alias(typeof(DocumentFontCollection), "DocumentFontCollection", 106),
             new SerializerBase.Alias(typeof(EmbeddedFont), "EmbeddedFont", 124),
             new SerializerBase.Alias(typeof(EmbeddedFontCollection), "EmbeddedFontCollection", 125),
-#if TRYCORE
+#if PRINT_CORE
             new SerializerBase.Alias(typeof(C1FontSubSet.CodeRange), "Range", 126),
 #else
             new SerializerBase.Alias(typeof(C1.Util.CodeRange), "Range", 126),
@@ -438,16 +438,16 @@ namespace C1.FenleVel
 
         private UsageInfo _usageInfo;
         private Utils.FC _fc;
-#if !TRYCORE // declared only, of types no part holds (area L)
+#if !PRINT_CORE // declared only, of types no part holds (area L)
         private DocumentBuilder _documentBuilder;
 #endif
-#if !TRYCORE // declared only, of types no part holds (area L)
+#if !PRINT_CORE // declared only, of types no part holds (area L)
         private PageBuilder _pageBuilder;
 #endif
-#if !TRYCORE // declared only, of types no part holds (area L)
+#if !PRINT_CORE // declared only, of types no part holds (area L)
         private LayoutProcessor _layoutProcessor;
 #endif
-#if !TRYCORE // declared only, of types no part holds (area L)
+#if !PRINT_CORE // declared only, of types no part holds (area L)
         private LayoutState _layoutState;
 #endif
         private bool _inInit;
@@ -482,12 +482,12 @@ namespace C1.FenleVel
         private int _updateLevel;
         private int _pagesBeforeUpdate;
         private C1Page _lastPage;
-#if !TRYCORE // declared only, of types no part holds (area L)
+#if !PRINT_CORE // declared only, of types no part holds (area L)
         private GenerateInfo _generateInfo;
 #endif
         private int _currentPageIndex;
         private int _pageColumnIndex;
-#if !TRYCORE // declared only, of types no part holds (area L)
+#if !PRINT_CORE // declared only, of types no part holds (area L)
         private LayoutInfo _layoutInfo;
 #endif
         private double _currentY;
@@ -497,7 +497,7 @@ namespace C1.FenleVel
         private C1DataSchema _dataSchema;
         private double _progressStart;
         private double _progressRange;
-#if !TRYCORE // declared only, of types no part holds (area L)
+#if !PRINT_CORE // declared only, of types no part holds (area L)
         private TextMeasurer _textMeasurer;
 #endif
 
@@ -526,10 +526,10 @@ namespace C1.FenleVel
         internal bool _isEvaluation;
         internal bool _isGenerating;
         internal bool _isResolving;
-#if !TRYCORE // declared only, of types no part holds (area L)
+#if !PRINT_CORE // declared only, of types no part holds (area L)
         private ScriptContextHolder _scriptContext;
 #endif
-#if !TRYCORE // declared only, of types no part holds (area L)
+#if !PRINT_CORE // declared only, of types no part holds (area L)
         private FontResolver _fontResolver;
 #endif
 

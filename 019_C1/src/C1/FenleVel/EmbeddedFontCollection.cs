@@ -25,7 +25,7 @@ namespace C1.FenleVel
 			}
 		}
 
-#if !TRYCORE // no caller; C1.Util.FontSubSet (the PDF writer's font reader) is built by no net48 project
+#if !PRINT_CORE // no caller; C1.Util.FontSubSet (the PDF writer's font reader) is built by no net48 project
 		internal EmbeddedFont FindBySubSet(FontSubSet fontSubSet)
 		{
 			foreach (EmbeddedFont fnt in this)
@@ -198,7 +198,7 @@ namespace C1.FenleVel
 
 		public int Add(Font font)
 		{
-#if TRYCORE // the engine's C1FontSubSet: the face's bold and italic, as the new EmbeddedFont records them
+#if PRINT_CORE // the engine's C1FontSubSet: the face's bold and italic, as the new EmbeddedFont records them
 			C1FontSubSet fontSubSet = new C1FontSubSet(font);
 #else
 			FontSubSet fontSubSet = FontSubSet.GetFontSubSet(font.Name, font.Bold, font.Italic);
@@ -206,7 +206,7 @@ namespace C1.FenleVel
 			// The duplicate check uses the core bold and italic flags from the font subset, not
 			// font.Bold and font.Italic. A style that maps to the same core font as an existing
 			// entry therefore counts as a duplicate.
-#if TRYCORE
+#if PRINT_CORE
 			ThrowIfFontContainsInCollection(font.Name, font.GdiCharSet, fontSubSet.IsBold, fontSubSet.IsItalic);
 #else
 			ThrowIfFontContainsInCollection(font.Name, font.GdiCharSet, fontSubSet.CoreFontBold, fontSubSet.CoreFontItalic);

@@ -1,6 +1,6 @@
 using System;
 using C1.FenleVel.Localization;
-#if TRYCORE
+#if PRINT_CORE
 using OwnedCollectionBase = C1.FenleVel.OwnedCollection;
 #endif
 

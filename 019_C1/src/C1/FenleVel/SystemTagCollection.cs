@@ -40,7 +40,7 @@ namespace C1.FenleVel
         {
             // Adds through the base _Insert, which records the name, and directly to InnerList.
             // This bypasses OnInsert, which would throw.
-#if !TRYCORE // 155's NamedCollection keeps no table of names: it finds an item by name in the list itself
+#if !PRINT_CORE // 155's NamedCollection keeps no table of names: it finds an item by name in the list itself
             _Insert(sysField, sysField.Name);
 #endif
             InnerList.Add(sysField);

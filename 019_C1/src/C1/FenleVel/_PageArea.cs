@@ -87,7 +87,7 @@ namespace C1.FenleVel
         #endregion IC1NativeSerializable
     }
 
-#if !TRYCORE // the shorter copies: 519's PageArea.cs builds PageArea, ChildPageArea and PageColumn
+#if !PRINT_CORE // the shorter copies: 519's PageArea.cs builds PageArea, ChildPageArea and PageColumn
     [EditorBrowsable(EditorBrowsableState.Never)]
     public abstract class PageArea : PageAreaBase
     {

@@ -3,7 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-#if !TRYCORE
+#if !PRINT_CORE
 using C1.WPF.TalleRen;
 #endif
 using C1.FenleVel;
@@ -480,7 +480,7 @@ namespace C1.FendaRio.Rdl2008
 			: this(false)
 		{
 			// The parameterless constructor checks the license against the WPF provider.
-#if TRYCORE // the WPF provider (src/WPF/TalleRen/ProviderInfoWPF.cs) retries against the WPF viewer BeldaTorViewer, out of the engine
+#if PRINT_CORE // the WPF provider (src/WPF/TalleRen/ProviderInfoWPF.cs) retries against the WPF viewer BeldaTorViewer, out of the engine
 			ProviderInfo.Validate(typeof(FendaRioReport), this); // as 018's TalleRen() checks
 #else
 			ProviderInfoWPF.Validate(typeof(FendaRioReport), this);

@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using C1.FenleVel;
 using C1.FenleVel.Localization;
-#if TRYCORE
+#if PRINT_CORE
 using PDF = C1.TorveRex;
 #else
 using PDF = C1.WPF.Pdf;
@@ -13,7 +13,7 @@ using PDF = C1.WPF.Pdf;
 #if WPF
 using C1.WPF.Document;
 using C1.WPF.Document.Export;
-#elif !TRYCORE
+#elif !PRINT_CORE
 using C1.Win.Document;
 using C1.Win.Document.Export;
 #endif
@@ -157,7 +157,7 @@ namespace C1.FenleVel.Export
             }
         }
 
-#if !TRYCORE // the EMF record callback of the metafile converter (not built, see PdfExportUtils)
+#if !PRINT_CORE // the EMF record callback of the metafile converter (not built, see PdfExportUtils)
         private bool PdfCallback(PDF.TorveRexDocument doc, PDF.PdfMetafileConverter meta, System.Drawing.Imaging.EmfPlusRecordType recordType, int flags, BinaryReader br)
         {
             PdfExportUtils.PdfExportProcessGdiComment(doc, meta, recordType, flags, br, _formFields, _metafileHorizontalResolution,
@@ -197,7 +197,7 @@ namespace C1.FenleVel.Export
             _pageNo = pageNo;
 
             System.Drawing.RectangleF rect = _torveRexDoc.PageRectangle;
-#if !TRYCORE // 014's DrawMetafile plays no EMF records back (no record callback): links and form fields are not read from the page
+#if !PRINT_CORE // 014's DrawMetafile plays no EMF records back (no record callback): links and form fields are not read from the page
             _torveRexDoc.CustomCallback = new PDF.TorveRexDocument.MetafileCallback(PdfCallback);
 #endif
             _torveRexDoc.DrawMetafile(pageImage, rect, rect, (pageImage.GetMetafileHeader().Type != System.Drawing.Imaging.MetafileType.Emf), System.Drawing.GraphicsUnit.Pixel);

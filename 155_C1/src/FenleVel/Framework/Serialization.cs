@@ -463,7 +463,7 @@ namespace C1.FenleVel.Serialization
                     ns = ToText(e.GetValue(o));
             writer.WriteStartElement(GetElementName(o.GetType()), ns);
             _writeIds = new Dictionary<object, long>(new IdentityComparer());
-#if TRYCORE
+#if PRINT_CORE
             IC1FormatVersionProvider provider = o as IC1FormatVersionProvider;
             if (provider != null && provider.GetFormatVersion() != null)
                 writer.WriteAttributeString(c_FormatVersionAttribute, provider.GetFormatVersion().ToString());
@@ -596,7 +596,7 @@ namespace C1.FenleVel.Serialization
 
         #endregion
 
-#if TRYCORE
+#if PRINT_CORE
         #region documents
 
         // a document of the C1d form is its XML (the document side of SerializerBase: src/FenleVel)

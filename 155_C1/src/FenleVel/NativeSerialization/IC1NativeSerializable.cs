@@ -6,7 +6,7 @@ namespace C1.FenleVel.NativeSerialization
 		/// <summary>
 		/// Deserialize must read the items back in the same order Serialize wrote them.
 		/// </summary>
-#if TRYCORE
+#if PRINT_CORE
 		// the engine's classes (019, 519) implement the binary form over 019's writer and reader
 		void Serialize(NativeWriter writer);
 		void Deserialize(NativeReader reader);

@@ -462,7 +462,7 @@ internal class OverlaySection : PageOverlayBase
 
 namespace C1.FenleVel
 {
-#if !TRYCORE // the shorter copy: 017's EmbeddedFont.cs builds EmbeddedFont
+#if !PRINT_CORE // the shorter copy: 017's EmbeddedFont.cs builds EmbeddedFont
 	[C1ClassSerialization(true)]
 	public class EmbeddedFont : IC1NativeSerializable, IC1SerializableObject
 	{

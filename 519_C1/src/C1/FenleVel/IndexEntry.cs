@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using C1.FenleVel.Serialization;
-#if TRYCORE
+#if PRINT_CORE
 // the see-also entries are other entries of the index, written as references: 019's list of inline references
 using IndexEntryListSerializer = InlineListSerializer;
 #endif

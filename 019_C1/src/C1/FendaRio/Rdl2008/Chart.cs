@@ -7,7 +7,7 @@ using System.ComponentModel;
 
 namespace C1.FendaRio.Rdl2008
 {
-#if !TRYCORE // ChartLegendTitle, ChartLegend, ChartLegends: 155's ChartLegendTitle.cs and ChartLegend.cs build them
+#if !PRINT_CORE // ChartLegendTitle, ChartLegend, ChartLegends: 155's ChartLegendTitle.cs and ChartLegend.cs build them
     [C1ClassSerialization(true)]
     public class ChartLegendTitle : IScriptHostOwner, IStyleOwner
     {

@@ -450,7 +450,7 @@ namespace C1.FendaRio.Rdl2008
         #endregion
     }
 
-#if !TRYCORE // ChartDataPointValues, ChartDataLabel, ChartMarker, ChartItemInLegend, ChartCustomProperties: 155's ChartDataPointValues.cs and ChartDataLabel.cs build them
+#if !PRINT_CORE // ChartDataPointValues, ChartDataLabel, ChartMarker, ChartItemInLegend, ChartCustomProperties: 155's ChartDataPointValues.cs and ChartDataLabel.cs build them
     /// <summary>
     /// <b>ChartDataPointValues</b> represents the values of a chart data point.
     /// </summary>

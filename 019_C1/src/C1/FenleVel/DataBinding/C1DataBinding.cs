@@ -18,7 +18,7 @@ using System.Drawing.Design;
 
 namespace C1.FenleVel.DataBinding
 {
-#if TRYCORE
+#if PRINT_CORE
 	using BindingOwner = IDataBindingOwner;
 #endif
 	/// <summary>

@@ -6,7 +6,7 @@
 // played into it, and the step down the one sheet when pages are not a sheet each), the page's bookmark (the name of
 // the page's first cell, which "#c1pageN" links find when the book is saved) and the record handler the exporter
 // hooks (its GDI comments carry the hyperlinks). 519's ExcelCell/CellComparer are 016's Field/FieldComparer under other
-// names and stay out (TryCore.props). 016 is referenced under the alias C016 (its C1.C1PrintDocument namespace
+// names and stay out (PrintCore.props). 016 is referenced under the alias C016 (its C1.C1PrintDocument namespace
 // would hide the engine's C1PrintDocument class) and shows its internals to C1.TalleRen.4.
 extern alias C016;
 

@@ -229,7 +229,7 @@ namespace C1.TalleRen.Util.ScriptEngine
 
 	//-----------------------------------------------------------------------------
 	// Enumerations
-#if !TRYCORE // the token enums the engine calls are TkTypes.cs's (an older TKID/TKTYPE)
+#if !PRINT_CORE // the token enums the engine calls are TkTypes.cs's (an older TKID/TKTYPE)
 	internal enum TKTYPE
 	{
 		NONE,

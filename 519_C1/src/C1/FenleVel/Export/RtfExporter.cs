@@ -163,7 +163,7 @@ namespace C1.FenleVel.Export
 			TorveRexDocument.GetImageSizeInPoints(pageImage);
 
 			bounds = new RectangleF(bounds.Location, _rtf.PageSize);
-#if !TRYCORE
+#if !PRINT_CORE
 			_rtf.CustomCallback = new ElbeLioDocument.MetafileCallback(CustomMetafileCallback);
 			_rtf.ParseEmfPlus = ParseEmfPlus;
 			_rtf.DrawMetafile(pageImage, bounds);
@@ -301,7 +301,7 @@ namespace C1.FenleVel.Export
 			}
 		}
 
-#if !TRYCORE
+#if !PRINT_CORE
 		bool CustomMetafileCallback(ElbeLioDocument doc, RtfMetafileConverter converter, EmfPlusRecordType recordType, int flags, System.IO.BinaryReader binaryData)
 		{
 			// Check Hyperlink.
@@ -2089,7 +2089,7 @@ namespace C1.FenleVel.Export
 
 				SizeF px = new SizeF(bounds.Width * destDpiX / mfHorRes, bounds.Height * destDpiY / mfVertRes);
 
-#if !TRYCORE
+#if !PRINT_CORE
 				if (UseDrawingCanvas)
 				{
 					_rtf.MetafileToCanvas(metafile, bounds, bounds.Size, px, false);

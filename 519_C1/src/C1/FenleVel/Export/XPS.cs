@@ -7,7 +7,7 @@ using C1.FenleVel;
 
 namespace C1.FenleVel.Export
 {
-#if TRYCORE
+#if PRINT_CORE
     // the engine's long operation (C1.FenleVel's, which the document and exporters raise), not C1.Win's
     using Win = C1.FenleVel;
 #endif
@@ -210,7 +210,7 @@ namespace C1.FenleVel.Export
 
 namespace C1.FenleVel.Export.Xps
 {
-#if TRYCORE
+#if PRINT_CORE
     // the engine's long operation (C1.FenleVel's, which the document and exporters raise), not C1.Win's
     using Win = C1.FenleVel;
 #endif
