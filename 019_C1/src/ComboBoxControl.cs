@@ -212,7 +212,7 @@ internal class ComboBoxControl : TextBoxHost
     {
         if (!base.IsReadOnly)
         {
-            int width = (this.dropDownWidth == -2147483648) ? this.Size.Width : Utils.Round((double)this.dropDownWidth * base.Scale);
+            int width = (this.dropDownWidth == int.MinValue) ? this.Size.Width : Utils.Round((double)this.dropDownWidth * base.Scale);
             int visibleCount = Math.Max(1, Math.Min(this.MaxVisibleItems, this.Items.Count));
             int listHeight = visibleCount * this.ItemList.GetItemHeight() + 2;
             Rectangle screen;
@@ -373,7 +373,7 @@ internal class ComboBoxControl : TextBoxHost
     {
         get
         {
-            if (this.dropDownWidth != -2147483648)
+            if (this.dropDownWidth != int.MinValue)
             {
                 return this.dropDownWidth;
             }
