@@ -2359,14 +2359,14 @@ namespace C1.Win.NormeRel.Internal
 							// caret 12 characters into the body yields -12 and _startPosition
 							// becomes 12. The next line moves the start forward again by the same
 							// amount.
-							this._startPosition = -tr.moveStart("character", -2147483647);
+							this._startPosition = -tr.moveStart("character", -int.MaxValue);
 							tr.moveStart("character", this._startPosition);
 
 							IhtmlTxtRange tr2 = tr1.duplicate();
 							// tr2 measures how far the original end is from the document end.
 							// moveEnd back by -movedEnd reports 0 only when movedEnd was 0, which
 							// means the selection already ended at the last character.
-							int movedEnd = tr2.moveEnd("character", 2147483647);
+							int movedEnd = tr2.moveEnd("character", int.MaxValue);
 							int movedStart = tr2.moveEnd("character", -movedEnd);
 							int compared = tr.compareEndPoints("StartToStart", tr1);
 							// The round trip can land one character off. It is nudged forward when
