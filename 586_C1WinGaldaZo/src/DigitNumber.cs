@@ -743,7 +743,7 @@ namespace C1.Win.GaldaZo
 					else if ( t == typeof(int) )
 					{
 						int x = (int)(uint)(value);
-						if ( x != -2147483648 ) 
+						if ( x != int.MinValue ) 
 						{
 							value = (uint)(-x);
 						}
