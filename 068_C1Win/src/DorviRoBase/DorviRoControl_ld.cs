@@ -203,7 +203,7 @@ namespace C1.Win.DorviRoBase
 			crossings[3].X = slope * (crossings[3].Y - p.Y) + p.X;
 
 			// Of the crossings on the box, the one nearest the anchor point wins.
-			float nearestDistance = 3.40282347E+38f;
+			float nearestDistance = float.MaxValue;
 			int nearest = 0;
 			RectangleF rectangleF = (RectangleF)this.bounds;
 			// Grown by 2 so crossings that land exactly on an edge still count despite float
