@@ -1,4 +1,4 @@
-// Joined into C1.WPF.Extended from C1.WPF.PropertyGrid's copy (619_C1WPFPropertyGrid/src/Written/AttachedPropertyInfo.cs, written
+// Joined into C1.WPF.Extended from C1.WPF.PropertyGrid's copy (619_C1WPFPropertyGrid/src/AttachedPropertyInfo.cs, written
 // there from the callers both grids share): PropertyAttribute and the grid's listing of attached properties use it.
 using System;
 using System.ComponentModel;
