@@ -6,7 +6,7 @@ using C1.Xaml.Document.Export;
 using Windows.Foundation;
 using Xunit;
 
-// What the UWP FlexViewer (422) calls of the document model (572_GrapeCity, C1.UWP.Document, src/Ex/DocumentModel.cs):
+// What the UWP FlexViewer (422) calls of the document model (572_GrapeCity, C1.UWP.Document, src/C1/Xaml/Document/DocumentModel.cs):
 // following a page link runs its action through the document source, and a found text is scrolled to by its bounds.
 public class FlexViewerDocumentModelTests
 {

@@ -8,7 +8,7 @@ using Windows.Foundation;
 
 namespace C1.Xaml.Document
 {
-    // 446's C1LinkTargetBase (with DocumentAction joined in 572_GrapeCity/src/Ex/DocumentModel.cs) and C1LinkTarget are
+    // 446's C1LinkTargetBase (with DocumentAction joined in 572_GrapeCity/src/C1/Xaml/Document/DocumentModel.cs) and C1LinkTarget are
     // built; this newer version of them, and the page target's saving through its props table, stay out.
 #if NEWER_LINK_TARGETS
     public abstract class C1LinkTargetBase : IC1Serializable
