@@ -3,7 +3,7 @@
 // found text, reads the pages-loaded block, the tools ask whether page settings apply, the string parameter's box takes
 // its maximum length, the page holder fills a page) with the newer document model (572's file9.cs, C1Layout.cs,
 // C1FoundPosition.cs, DrawAttrs.cs) as the spec, on 446's classes, which are built. The Windows Forms twin of these
-// members is 443_C1/src/Ex/BeldaTorSource.Ranges.cs and TextPositions.cs.
+// members is 443_C1/src/C1/Win/BeldaTor/BeldaTorSource.Ranges.cs and Graphics/TextPositions.cs.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
