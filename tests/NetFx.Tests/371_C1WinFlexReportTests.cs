@@ -572,7 +572,7 @@ namespace NetFx.Tests.FlexReport
         }
     }
 
-    // The chart field's renderer (ChartRenderer, written in 371's src/Ex/Chart): its data are evaluated over the report's
+    // The chart field's renderer (ChartRenderer, written in 371's src/Chart): its data are evaluated over the report's
     // records, and its model is set on a chart of the 2D engine C1.Win.DorviRo. The engine's constructor checks its
     // licence, which refuses here, so the chart is made behind that check as the engine's tests make it.
     public class ChartFieldTests
@@ -794,7 +794,7 @@ namespace NetFx.Tests.FlexReport
 namespace NetFx.Tests.FlexReport
 {
     // The FlexChart field (371's FlexChartFieldBase and src/FlexChart, 456's styles and titles, the model and field written
-    // in 371's src/Ex/FlexChart): a definition as the field saves it, bound to a DataTable and generated; its chart goes on
+    // in 371's src/FlexChart): a definition as the field saves it, bound to a DataTable and generated; its chart goes on
     // the page as 443's RenderFlexChart, drawn by 549's FlexChart, whose constructor checks its licence and refuses here.
     public class FlexChartFieldTests
     {
