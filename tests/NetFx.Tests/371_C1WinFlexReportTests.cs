@@ -211,7 +211,7 @@ namespace NetFx.Tests.FlexReport
         }
     }
 
-    // The document core the report stands on (443's src/Ex, written for the report): a source's generation and
+    // The document core the report stands on (443's src/C1/Win/BeldaTor, written for the report): a source's generation and
     // export, the text layout that splits a field's text across pages, the definition file's paths.
     public class FlexReportCoreTests
     {

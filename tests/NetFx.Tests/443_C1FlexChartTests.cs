@@ -9,7 +9,7 @@ using W = C1.Win.Chart;
 
 namespace NetFx.Tests
 {
-    // The document's chart on a page (443's src/Ex/FlexChart): a RenderFlexChart's fragment draws its chart through 549's
+    // The document's chart on a page (443's src/C1/Win/BeldaTor/FlexChart): a RenderFlexChart's fragment draws its chart through 549's
     // FlexChart, which checks its licence in its constructor and refuses here.
     public class C1FlexChartDocumentTests
     {
