@@ -8,7 +8,7 @@ namespace C1.FenleVelClient
 	/// <summary>
 	/// A length given as an expression over numbers and other lengths ("parent.width/2",
 	/// "100%parent", "max(10mm, prev.height)"). The operator classes stand in 109_C1's
-	/// C1WinFormsRef1C10.cs (hz "+", ia "-", ib "*", ic "/", id "%", ie unary "-", ig unary "+");
+	/// LengthExp.Operators.cs (OpAdd "+", OpSubtract "-", OpMultiply "*", OpDivide "/", OpPercent "%", OpUnaryMinus unary "-", OpUnaryPlus unary "+");
 	/// this part, written from the callers (the length parser, Unit, the shapes, the binary writer),
 	/// holds the elements, kept in postfix order, the shared operator instances, the functions and
 	/// the parser.
@@ -16,23 +16,23 @@ namespace C1.FenleVelClient
 	internal partial class LengthExp : LengthBase
 	{
 		#region operator bases
-		/// <summary>An operator: its symbol (b), its priority (c) and how many operands it takes (d).</summary>
-		public abstract class hy
+		/// <summary>An operator: its symbol, its priority and how many operands it takes (its arity).</summary>
+		public abstract class Operator
 		{
-			public abstract string b();
-			public abstract int c();
-			public virtual int d()
+			public abstract string Symbol();
+			public abstract int Priority();
+			public virtual int Arity()
 			{
 				return 2;
 			}
 			public override string ToString()
 			{
-				return b();
+				return Symbol();
 			}
 		}
 
 		/// <summary>Holds the marker interface of the arithmetic operators.</summary>
-		public class ht
+		public class Operations
 		{
 			public interface IOperation
 			{
@@ -40,19 +40,19 @@ namespace C1.FenleVelClient
 		}
 
 		/// <summary>The brackets a sub-expression stood in, kept so that the text form round-trips.</summary>
-		private sealed class OpBracket : hy
+		private sealed class OpBracket : Operator
 		{
-			public override string b() { return "()"; }
-			public override int c() { return 0; }
-			public override int d() { return 1; }
+			public override string Symbol() { return "()"; }
+			public override int Priority() { return 0; }
+			public override int Arity() { return 1; }
 		}
 
 		/// <summary>An argument left empty in a function call.</summary>
-		private sealed class OpEmptyArg : hy
+		private sealed class OpEmptyArg : Operator
 		{
-			public override string b() { return ""; }
-			public override int c() { return 0; }
-			public override int d() { return 0; }
+			public override string Symbol() { return ""; }
+			public override int Priority() { return 0; }
+			public override int Arity() { return 0; }
 		}
 
 		/// <summary>A function a call names (min, max).</summary>
@@ -64,7 +64,7 @@ namespace C1.FenleVelClient
 		}
 
 		/// <summary>A call of a function with its number of operands.</summary>
-		public sealed class OpFunction : hy
+		public sealed class OpFunction : Operator
 		{
 			private readonly Function _function;
 			private readonly int _operandCount;
@@ -75,9 +75,9 @@ namespace C1.FenleVelClient
 			}
 			public Function FunctionAlg { get { return _function; } }
 			public int OperandCount { get { return _operandCount; } }
-			public override string b() { return _function.Name; }
-			public override int c() { return 9; }
-			public override int d() { return _operandCount; }
+			public override string Symbol() { return _function.Name; }
+			public override int Priority() { return 9; }
+			public override int Arity() { return _operandCount; }
 			public override bool Equals(object obj)
 			{
 				OpFunction f = obj as OpFunction;
@@ -90,15 +90,15 @@ namespace C1.FenleVelClient
 		}
 		#endregion
 
-		public static readonly hy Add = new hz();
-		public static readonly hy Sub = new ia();
-		public static readonly hy Mul = new ib();
-		public static readonly hy Div = new ic();
-		public static readonly hy Percent = new id();
-		public static readonly hy UnMinus = new ie();
-		public static readonly hy UnPlus = new ig();
-		public static readonly hy Bracket = new OpBracket();
-		public static readonly hy EmptyArg = new OpEmptyArg();
+		public static readonly Operator Add = new OpAdd();
+		public static readonly Operator Sub = new OpSubtract();
+		public static readonly Operator Mul = new OpMultiply();
+		public static readonly Operator Div = new OpDivide();
+		public static readonly Operator Percent = new OpPercent();
+		public static readonly Operator UnMinus = new OpUnaryMinus();
+		public static readonly Operator UnPlus = new OpUnaryPlus();
+		public static readonly Operator Bracket = new OpBracket();
+		public static readonly Operator EmptyArg = new OpEmptyArg();
 		public static readonly Function Min = new Function("min");
 		public static readonly Function Max = new Function("max");
 
@@ -121,7 +121,7 @@ namespace C1.FenleVelClient
 		{
 		}
 
-		/// <summary>The elements in postfix order: numbers (double), lengths (LengthBase, Unit) and operators (hy).</summary>
+		/// <summary>The elements in postfix order: numbers (double), lengths (LengthBase, Unit) and operators (Operator).</summary>
 		public LengthExp(object[] elements)
 		{
 			_elements = elements;
@@ -179,7 +179,7 @@ namespace C1.FenleVelClient
 			Stack<string> stack = new Stack<string>();
 			foreach (object e in _elements)
 			{
-				hy op = e as hy;
+				Operator op = e as Operator;
 				if (op == null)
 					stack.Push(e is double ? ((double)e).ToString(Utils.FloatFormatInfo) : e.ToString());
 				else if (op == Bracket)
@@ -188,17 +188,17 @@ namespace C1.FenleVelClient
 					stack.Push(string.Empty);
 				else if (op is OpFunction)
 				{
-					string[] args = new string[op.d()];
+					string[] args = new string[op.Arity()];
 					for (int i = args.Length - 1; i >= 0; i--)
 						args[i] = stack.Pop();
-					stack.Push(op.b() + "(" + string.Join(",", args) + ")");
+					stack.Push(op.Symbol() + "(" + string.Join(",", args) + ")");
 				}
-				else if (op.d() == 1)
-					stack.Push(op.b() + stack.Pop());
+				else if (op.Arity() == 1)
+					stack.Push(op.Symbol() + stack.Pop());
 				else
 				{
 					string right = stack.Pop();
-					stack.Push(stack.Pop() + op.b() + right);
+					stack.Push(stack.Pop() + op.Symbol() + right);
 				}
 			}
 			return stack.Count == 1 ? stack.Pop() : string.Empty;
@@ -215,7 +215,7 @@ namespace C1.FenleVelClient
 				exp = null;
 				error = null;
 				List<object> output = new List<object>();
-				Stack<object> ops = new Stack<object>();      // hy, "(" or a Function
+				Stack<object> ops = new Stack<object>();      // Operator, "(" or a Function
 				Stack<int> argCounts = new Stack<int>();
 				bool expectOperand = true;
 				int i = 0;
@@ -269,7 +269,7 @@ namespace C1.FenleVelClient
 					}
 					if (SpecialChars.IndexOf(ch) >= 0)
 					{
-						hy op;
+						Operator op;
 						if (expectOperand)
 						{
 							if (ch == '-') op = UnMinus;
@@ -283,7 +283,7 @@ namespace C1.FenleVelClient
 						else
 							op = ch == '+' ? Add : ch == '-' ? Sub : ch == '*' ? Mul : ch == '/' ? Div : Percent;
 						// unary operators bind to what follows; binary ones are left-associative
-						while (op.d() == 2 && ops.Count > 0 && ops.Peek() is hy && ((hy)ops.Peek()).c() >= op.c())
+						while (op.Arity() == 2 && ops.Count > 0 && ops.Peek() is Operator && ((Operator)ops.Peek()).Priority() >= op.Priority())
 							output.Add(ops.Pop());
 						ops.Push(op);
 						i++;
@@ -327,7 +327,7 @@ namespace C1.FenleVelClient
 				while (ops.Count > 0)
 				{
 					object op = ops.Pop();
-					if (!(op is hy))
+					if (!(op is Operator))
 					{
 						error = "unbalanced '('";
 						return false;

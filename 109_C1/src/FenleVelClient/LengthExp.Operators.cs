@@ -16,26 +16,26 @@ namespace C1.FenleVelClient
     internal partial class LengthExp : LengthBase
     {
         /// <summary>
-        /// Every operator class here pairs a symbol from b() with a number from c(). This one
-        /// returns "+" with 4, the same number as ia's "-". The number is all that separates it
+        /// Every operator class here pairs a symbol from Symbol() with a number from Priority(). This one
+        /// returns "+" with 4, the same number as OpSubtract's "-". The number is all that separates it
         /// from the "*", "/" and "%" classes.
         /// </summary>
-        public class hz : LengthExp.hy, LengthExp.ht.IOperation
+        public class OpAdd : LengthExp.Operator, LengthExp.Operations.IOperation
         {
-            internal hz()
+            internal OpAdd()
             {
             }
 
             /// <summary>
-            /// Returns 4, shared with "-" (ia). "*" and "/" return 5, "%" returns 7, and ie and ig
+            /// Returns 4, shared with "-" (OpSubtract). "*" and "/" return 5, "%" returns 7, and OpUnaryMinus and OpUnaryPlus
             /// return 8. Changing it reorders this operator against those.
             /// </summary>
-            public override int c()
+            public override int Priority()
             {
                 return 4;
             }
 
-            public override string b()
+            public override string Symbol()
             {
                 return "+";
 
@@ -43,25 +43,25 @@ namespace C1.FenleVelClient
         }
 
         /// <summary>
-        /// Returns "-" with 4, the same pair of values as hz's "+" apart from the symbol. ie also
+        /// Returns "-" with 4, the same pair of values as OpAdd's "+" apart from the symbol. OpUnaryMinus also
         /// returns "-", so the symbol alone does not identify this class.
         /// </summary>
-        public class ia : LengthExp.hy, LengthExp.ht.IOperation
+        public class OpSubtract : LengthExp.Operator, LengthExp.Operations.IOperation
         {
-            internal ia()
+            internal OpSubtract()
             {
             }
 
             /// <summary>
-            /// Must stay equal to hz.c() so that "+" and "-" keep the same rank against each other.
+            /// Must stay equal to OpAdd.Priority() so that "+" and "-" keep the same rank against each other.
             /// </summary>
-            public override int c()
+            public override int Priority()
             {
                 return 4;
 
             }
 
-            public override string b()
+            public override string Symbol()
             {
                 return "-";
             }
@@ -69,45 +69,45 @@ namespace C1.FenleVelClient
         }
 
         /// <summary>
-        /// Returns "*" with 5, the same number as "/" (ic) and one above "+" and "-".
+        /// Returns "*" with 5, the same number as "/" (OpDivide) and one above "+" and "-".
         /// </summary>
-        public class ib : LengthExp.hy, LengthExp.ht.IOperation
+        public class OpMultiply : LengthExp.Operator, LengthExp.Operations.IOperation
         {
-            internal ib()
+            internal OpMultiply()
             {
             }
 
-            public override string b()
+            public override string Symbol()
             {
                 return "*";
             }
 
             /// <summary>
-            /// Must stay equal to ic.c() so that "*" and "/" keep the same rank against each other.
+            /// Must stay equal to OpDivide.Priority() so that "*" and "/" keep the same rank against each other.
             /// </summary>
-            public override int c()
+            public override int Priority()
             {
                 return 5;
             }
 
         }
         /// <summary>
-        /// Returns "/" with 5, matching "*" (ib).
+        /// Returns "/" with 5, matching "*" (OpMultiply).
         /// </summary>
-        public class ic : LengthExp.hy, LengthExp.ht.IOperation
+        public class OpDivide : LengthExp.Operator, LengthExp.Operations.IOperation
         {
 
-            internal ic()
+            internal OpDivide()
             {
             }
 
-            public override string b()
+            public override string Symbol()
             {
 
                 return "/";
             }
 
-            public override int c()
+            public override int Priority()
             {
                 return 5;
             }
@@ -116,22 +116,22 @@ namespace C1.FenleVelClient
         /// Returns "%" with 7. That is above "*" and "/" (5), not equal to them, so "%" is ranked
         /// apart from the other multiplicative symbols.
         /// </summary>
-        public class id : LengthExp.hy, LengthExp.ht.IOperation
+        public class OpPercent : LengthExp.Operator, LengthExp.Operations.IOperation
         {
-            internal id()
+            internal OpPercent()
             {
             }
 
-            public override string b()
+            public override string Symbol()
             {
                 return "%";
             }
 
             /// <summary>
-            /// 7 sits between the 5 of "*" and "/" and the 8 of ie and ig. Moving it past either
+            /// 7 sits between the 5 of "*" and "/" and the 8 of OpUnaryMinus and OpUnaryPlus. Moving it past either
             /// changes how "%" ranks against them.
             /// </summary>
-            public override int c()
+            public override int Priority()
             {
                 return 7;
             }
@@ -139,63 +139,63 @@ namespace C1.FenleVelClient
         }
 
         /// <summary>
-        /// Shares the "-" symbol with ia but overrides d() to return 1 and returns 8 from c(). Only
-        /// d() and c() separate the two classes.
+        /// Shares the "-" symbol with OpSubtract but overrides Arity() to return 1 and returns 8 from Priority(). Only
+        /// Arity() and Priority() separate the two classes.
         /// </summary>
-        public class ie : LengthExp.hy, LengthExp.ht.IOperation
+        public class OpUnaryMinus : LengthExp.Operator, LengthExp.Operations.IOperation
         {
-            internal ie()
+            internal OpUnaryMinus()
             {
             }
 
             /// <summary>
-            /// Only ie and ig override d() in this group. The other operator classes take the base
-            /// value from LengthExp.hy.
+            /// Only OpUnaryMinus and OpUnaryPlus override Arity() in this group. The other operator classes take the base
+            /// value from LengthExp.Operator.
             /// </summary>
-            public override int d()
+            public override int Arity()
             {
                 return 1;
             }
 
-            public override string b()
+            public override string Symbol()
             {
                 return "-";
             }
 
             /// <summary>
-            /// 8 is the highest c() value in this group, shared only with ig.
+            /// 8 is the highest Priority() value in this group, shared only with OpUnaryPlus.
             /// </summary>
-            public override int c()
+            public override int Priority()
             {
                 return 8;
             }
         }
 
         /// <summary>
-        /// Shares the "+" symbol with hz but overrides d() to return 1 and returns 8 from c(),
-        /// mirroring ie against ia.
+        /// Shares the "+" symbol with OpAdd but overrides Arity() to return 1 and returns 8 from Priority(),
+        /// mirroring OpUnaryMinus against OpSubtract.
         /// </summary>
-        public class ig : LengthExp.hy, LengthExp.ht.IOperation
+        public class OpUnaryPlus : LengthExp.Operator, LengthExp.Operations.IOperation
         {
-            internal ig()
+            internal OpUnaryPlus()
             {
             }
 
             /// <summary>
-            /// Kept equal to ie.d() so that the two classes with 8 stay alike apart from their
+            /// Kept equal to OpUnaryMinus.Arity() so that the two classes with 8 stay alike apart from their
             /// symbol.
             /// </summary>
-            public override int d()
+            public override int Arity()
             {
                 return 1;
             }
 
-            public override string b()
+            public override string Symbol()
             {
                 return "+";
             }
 
-            public override int c()
+            public override int Priority()
             {
                 return 8;
             }
