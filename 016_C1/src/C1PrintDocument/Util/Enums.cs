@@ -379,12 +379,12 @@ namespace C1.C1PrintDocument.Util
 		// regexp for qualified lengths including optional 'em','ex','px' suffixes
 		static System.Text.RegularExpressions.Regex qlRegex = new System.Text.RegularExpressions.Regex(@"^((?'num'\d*\.?\d*)(?'unit'em|ex|px|in|cm|mm|pt|pc|tw|doc|%)?)$", System.Text.RegularExpressions.RegexOptions.Compiled|System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
-		struct ai
+		struct UnitConversion
 		{
 			public Units    luFrom;
 			public Units    luTo;
 			public double   factor;
-			public ai (Units luFrom, Units luTo, double factor)
+			public UnitConversion (Units luFrom, Units luTo, double factor)
 			{
 				this.luFrom     = luFrom;
 				this.luTo       = luTo;
@@ -400,15 +400,15 @@ namespace C1.C1PrintDocument.Util
 		const int cMinDim = 7;
 
 		// conversion table storage 8x7 matrix
-		static readonly ai[,] convTable = new ai[cMaxDim, cMinDim]{
-			{new ai(Units.Px, Units.In, 0.010416666666666666), new ai(Units.Px, Units.Cm, 0.026458332935969036), new ai(Units.Px, Units.Mm, 0.26458332935969037), new ai(Units.Px, Units.Pt, 0.75), new ai(Units.Px, Units.Pc, 0.0625), new ai(Units.Px, Units.Tw, 15), new ai(Units.Px, Units.Doc, 3.125)},
-			{new ai(Units.In, Units.Px, 96), new ai(Units.In, Units.Cm, 2.5399999618530273), new ai(Units.In, Units.Mm, 25.399999618530273), new ai(Units.In, Units.Pt, 72), new ai(Units.In, Units.Pc, 6), new ai(Units.In, Units.Tw, 1440), new ai(Units.In, Units.Doc, 300)}, 
-			{new ai(Units.Cm, Units.Px, 37.79527615817928), new ai(Units.Cm, Units.In, 0.39370079331436747), new ai(Units.Cm, Units.Mm, 10), new ai(Units.Cm, Units.Pt, 28.346457118634458), new ai(Units.Cm, Units.Pc, 2.362204759886205), new ai(Units.Cm, Units.Tw, 566.9291423726892), new ai(Units.Cm, Units.Doc, 118.11023799431024)},
-			{new ai(Units.Mm, Units.Px, 3.7795276158179276), new ai(Units.Mm, Units.In, 0.03937007933143675), new ai(Units.Mm, Units.Cm, 0.1), new ai(Units.Mm, Units.Pt, 2.834645711863446), new ai(Units.Mm, Units.Pc, 0.23622047598862048), new ai(Units.Mm, Units.Tw, 56.692914237268916), new ai(Units.Mm, Units.Doc, 11.811023799431025)},
-			{new ai(Units.Pt, Units.Px, 1.3333333333333333), new ai(Units.Pt, Units.In, 0.013888888888888888), new ai(Units.Pt, Units.Cm, 0.03527777724795871), new ai(Units.Pt, Units.Mm, 0.35277777247958714), new ai(Units.Pt, Units.Pc, 0.08333333333333333), new ai(Units.Pt, Units.Tw, 20), new ai(Units.Pt, Units.Doc, 4.166666666666667)}, 
-			{new ai(Units.Pc, Units.Px, 16), new ai(Units.Pc, Units.In, 0.16666666666666666), new ai(Units.Pc, Units.Cm, 0.4233333269755046), new ai(Units.Pc, Units.Mm, 4.233333269755046), new ai(Units.Pc, Units.Pt, 12), new ai(Units.Pc, Units.Tw, 240), new ai(Units.Pc, Units.Doc, 50)},
-			{new ai(Units.Tw, Units.Px, 0.06666666666666667), new ai(Units.Tw, Units.In, 0.0006944444444444445), new ai(Units.Tw, Units.Cm, 0.0017638888623979357), new ai(Units.Tw, Units.Mm, 0.017638888623979356), new ai(Units.Tw, Units.Pc, 0.004166666666666667), new ai(Units.Tw, Units.Pt, 0.05), new ai(Units.Tw, Units.Doc, 0.20833333333333334)},
-			{new ai(Units.Doc, Units.Px, 0.32), new ai(Units.Doc, Units.In, 0.0033333333333333335), new ai(Units.Doc, Units.Cm, 0.00846666653951009), new ai(Units.Doc, Units.Mm, 0.08466666539510091), new ai(Units.Doc, Units.Pt, 0.24), new ai(Units.Doc, Units.Pc, 0.02), new ai(Units.Doc, Units.Tw, 4.8)}
+		static readonly UnitConversion[,] convTable = new UnitConversion[cMaxDim, cMinDim]{
+			{new UnitConversion(Units.Px, Units.In, 0.010416666666666666), new UnitConversion(Units.Px, Units.Cm, 0.026458332935969036), new UnitConversion(Units.Px, Units.Mm, 0.26458332935969037), new UnitConversion(Units.Px, Units.Pt, 0.75), new UnitConversion(Units.Px, Units.Pc, 0.0625), new UnitConversion(Units.Px, Units.Tw, 15), new UnitConversion(Units.Px, Units.Doc, 3.125)},
+			{new UnitConversion(Units.In, Units.Px, 96), new UnitConversion(Units.In, Units.Cm, 2.5399999618530273), new UnitConversion(Units.In, Units.Mm, 25.399999618530273), new UnitConversion(Units.In, Units.Pt, 72), new UnitConversion(Units.In, Units.Pc, 6), new UnitConversion(Units.In, Units.Tw, 1440), new UnitConversion(Units.In, Units.Doc, 300)}, 
+			{new UnitConversion(Units.Cm, Units.Px, 37.79527615817928), new UnitConversion(Units.Cm, Units.In, 0.39370079331436747), new UnitConversion(Units.Cm, Units.Mm, 10), new UnitConversion(Units.Cm, Units.Pt, 28.346457118634458), new UnitConversion(Units.Cm, Units.Pc, 2.362204759886205), new UnitConversion(Units.Cm, Units.Tw, 566.9291423726892), new UnitConversion(Units.Cm, Units.Doc, 118.11023799431024)},
+			{new UnitConversion(Units.Mm, Units.Px, 3.7795276158179276), new UnitConversion(Units.Mm, Units.In, 0.03937007933143675), new UnitConversion(Units.Mm, Units.Cm, 0.1), new UnitConversion(Units.Mm, Units.Pt, 2.834645711863446), new UnitConversion(Units.Mm, Units.Pc, 0.23622047598862048), new UnitConversion(Units.Mm, Units.Tw, 56.692914237268916), new UnitConversion(Units.Mm, Units.Doc, 11.811023799431025)},
+			{new UnitConversion(Units.Pt, Units.Px, 1.3333333333333333), new UnitConversion(Units.Pt, Units.In, 0.013888888888888888), new UnitConversion(Units.Pt, Units.Cm, 0.03527777724795871), new UnitConversion(Units.Pt, Units.Mm, 0.35277777247958714), new UnitConversion(Units.Pt, Units.Pc, 0.08333333333333333), new UnitConversion(Units.Pt, Units.Tw, 20), new UnitConversion(Units.Pt, Units.Doc, 4.166666666666667)}, 
+			{new UnitConversion(Units.Pc, Units.Px, 16), new UnitConversion(Units.Pc, Units.In, 0.16666666666666666), new UnitConversion(Units.Pc, Units.Cm, 0.4233333269755046), new UnitConversion(Units.Pc, Units.Mm, 4.233333269755046), new UnitConversion(Units.Pc, Units.Pt, 12), new UnitConversion(Units.Pc, Units.Tw, 240), new UnitConversion(Units.Pc, Units.Doc, 50)},
+			{new UnitConversion(Units.Tw, Units.Px, 0.06666666666666667), new UnitConversion(Units.Tw, Units.In, 0.0006944444444444445), new UnitConversion(Units.Tw, Units.Cm, 0.0017638888623979357), new UnitConversion(Units.Tw, Units.Mm, 0.017638888623979356), new UnitConversion(Units.Tw, Units.Pc, 0.004166666666666667), new UnitConversion(Units.Tw, Units.Pt, 0.05), new UnitConversion(Units.Tw, Units.Doc, 0.20833333333333334)},
+			{new UnitConversion(Units.Doc, Units.Px, 0.32), new UnitConversion(Units.Doc, Units.In, 0.0033333333333333335), new UnitConversion(Units.Doc, Units.Cm, 0.00846666653951009), new UnitConversion(Units.Doc, Units.Mm, 0.08466666539510091), new UnitConversion(Units.Doc, Units.Pt, 0.24), new UnitConversion(Units.Doc, Units.Pc, 0.02), new UnitConversion(Units.Doc, Units.Tw, 4.8)}
 			};
 		#endregion
 		#region class members & locals
