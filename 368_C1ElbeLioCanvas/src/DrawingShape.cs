@@ -2,7 +2,7 @@
 // both the UWP and the Windows Forms word library, do not hold: the base of the line shapes (LinedShape) and the GDI
 // measure of a text on one line that 021's text box sizes itself by. The shape base (DrawingShape, FilledShape,
 // IShapeContainer), ShapeType, AnchorType, ImageScaling, PictureViewType, RtfTextFlow and RtfParagraphContent, first
-// written here, are built from 362's files (362's Ex/DrawingShape.cs, Canvas/*.cs, RtfTextFlow.cs, Ex/RtfParagraphContent.cs).
+// written here, are built from 362's files (362's Canvas/DrawingShape.cs, Canvas/*.cs, RtfTextFlow.cs, Objects/RtfParagraphContent.cs).
 using System.Drawing;
 
 namespace C1.ElbeLio.Canvas

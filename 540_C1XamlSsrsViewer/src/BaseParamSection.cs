@@ -114,7 +114,7 @@ namespace C1.Xaml.SsrsViewer
 			return header;
 		}
 
-#if SSRS_VIEWER_A // the first version's refresh of the dependent sections through its document source (GetDependents, RefreshParameterAsync); the built one is in Written/BaseParamSection.ValueChanged.cs
+#if SSRS_VIEWER_A // the first version's refresh of the dependent sections through its document source (GetDependents, RefreshParameterAsync); the built one is in BaseParamSection.ValueChanged.cs
 		internal async Task OnValueChanged()
 		{
 			// Refreshes parameters that depend on this one after its value changes.

@@ -301,7 +301,7 @@ namespace C1.Xaml.SsrsViewer
             return target;
         }
 
-#if SSRS_VIEWER_A // the first version's Loaded handler (images reloaded); the built viewer opens its initial report on Loaded (Written/C1SsrsViewer.Core.cs)
+#if SSRS_VIEWER_A // the first version's Loaded handler (images reloaded); the built viewer opens its initial report on Loaded (C1SsrsViewer.Core.cs)
         private async void C1SsrsViewer_Loaded(object sender, RoutedEventArgs e)
         {
 			if(PlatformIndependent.IsInDesignMode(this))

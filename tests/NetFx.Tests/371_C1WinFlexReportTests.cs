@@ -13,7 +13,7 @@ using Xunit;
 
 namespace NetFx.Tests.FlexReport
 {
-    // The legacy chart field's model (371's src/Chart over src/Ex/Chart): saved and loaded with its report, a style's
+    // The legacy chart field's model (371's src/Chart): saved and loaded with its report, a style's
     // unset value read from its parent, a group's data copied and compared with its defaults.
     public class ChartModelTests
     {

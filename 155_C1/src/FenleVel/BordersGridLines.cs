@@ -2,7 +2,7 @@
 // implementers (015's Style.BordersTemp and GridLinesTemp, which read and write the style's properties, and 019's
 // Borders and GridLines values) and their callers (Style.Borders, Style.GridLines, the table's layout and the
 // exporters). The members are those both implementers give (the Has/Reset members: 019's values and, over the
-// style's properties, Ex/Text/StyleBorders.cs).
+// style's properties, StyleBorders.cs).
 namespace C1.FenleVel
 {
     /// <summary>The four border lines of an object and the radii of its rounded corners.</summary>

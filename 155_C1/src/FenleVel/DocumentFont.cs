@@ -1,4 +1,4 @@
-// In no part: DocumentFont, the item of C1PrintDocument.DocumentFonts (Ex/Native/DocumentFontCollection.cs) that
+// In no part: DocumentFont, the item of C1PrintDocument.DocumentFonts (DocumentFontCollection.cs) that
 // 019's C1PrintDocument.cs names in its native aliases (105): a font, given by its face and style, that the
 // document's rendering uses beside those its text names. Written from those callers.
 using System.Drawing;

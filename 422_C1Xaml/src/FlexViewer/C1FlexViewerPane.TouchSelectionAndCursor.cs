@@ -524,7 +524,7 @@ namespace C1.Xaml.FlexViewer
         }
 
 #if FLEXVIEWER_PANE_C // a third version of the pane (its fields _fV, _providers, _provider, _pageRows, _oldRows, a page
-        // rendering queue), in no file of the part; the second version's SetContinuous is in Written/C1FlexViewerPane.Core.cs
+        // rendering queue), in no file of the part; the second version's SetContinuous is in C1FlexViewerPane.Core.cs
         async private Task SetContinuous(bool value)
         {
             _continuous = value;

@@ -1,7 +1,7 @@
 // Written from the callers in 371_C1WinFlexReport (C1.Win.FlexReport.4): the report's assembly derives from the
 // library's internal bases (BeldaTorAction.PropsTable<T>, GetPropsTable) as the library's own actions do, and its
 // script action (ExecuteScriptAction, "FRESA") registers its type so that a link target carrying it is encoded as
-// "CA:" text and parsed back. Needs BeldaTorAction declared partial (src/Ex/BeldaTorAction.cs).
+// "CA:" text and parsed back. Needs BeldaTorAction declared partial (BeldaTorAction.cs).
 using System;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.FlexReport.4")]

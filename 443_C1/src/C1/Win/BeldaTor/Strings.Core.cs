@@ -1,5 +1,5 @@
-// Written from the callers (443's LineDef, Attributes' Borders and the serialization readers, Ex/Unit.cs, 078's
-// DictionaryItem, Ex/C1PageSettings.cs): the messages of the library's core that Strings.cs lacks, looked up through
+// Written from the callers (443's LineDef, Attributes' Borders and the serialization readers, Unit.cs, 078's
+// DictionaryItem, C1PageSettings.cs): the messages of the library's core that Strings.cs lacks, looked up through
 // the localization's StringsManager as Strings.cs does.
 using System.Reflection;
 using C1.Win.Localization;
