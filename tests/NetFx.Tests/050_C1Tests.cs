@@ -74,6 +74,39 @@ namespace NetFx.Tests
             Assert.Null(cache["chart1_Hash"]);
         }
 
+        // with file transfer the chart writes its image in the site's image folder and points the <img> at the handler
+        // with ?FileID=folder/name.png; it sets Delete=T only for a file named by its unique id (a Guid's 32 hex digits)
+        [Fact]
+        public void ImageHandlerDeletesOnlyTheChartsUniqueImageFilesWhenAsked()
+        {
+            string folder = "MiviToTemp" + Guid.NewGuid().ToString("N");
+            string dir = Path.Combine(Path.GetTempPath(), folder);
+            Directory.CreateDirectory(dir);
+            // the application's virtual path, which the server gives the application's domain (the handler maps the
+            // file's path against it)
+            object appPath = AppDomain.CurrentDomain.GetData(".appVPath");
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            try
+            {
+                string unique = Guid.NewGuid().ToString("N") + ".png";
+                File.WriteAllText(Path.Combine(dir, unique), "PNG-chart");
+                File.WriteAllText(Path.Combine(dir, "logo.png"), "PNG-logo");
+
+                string type;
+                Assert.Equal("PNG-logo", Serve("FileID=" + folder + "/logo.png&Delete=T", out type));
+                Assert.Equal("image/png", type);
+                Assert.True(File.Exists(Path.Combine(dir, "logo.png")));
+
+                Assert.Equal("PNG-chart", Serve("FileID=" + folder + "/" + unique + "&Delete=T", out type));
+                Assert.False(File.Exists(Path.Combine(dir, unique)));
+            }
+            finally
+            {
+                AppDomain.CurrentDomain.SetData(".appVPath", appPath);
+                Directory.Delete(dir, true);
+            }
+        }
+
         [Fact]
         public void ImageHandlerWritesNothingForARequestWithoutAnImageKey()
         {

@@ -94,7 +94,7 @@ namespace C1.Web.MiviToBase
 						}
 						fs.Close();
 						
-						if ( deleteStatus )
+						if ( deleteStatus && isTempImageFile( fi ) )
 						{
 							fi.Delete();
 						}
@@ -140,6 +140,13 @@ namespace C1.Web.MiviToBase
 		{
 			String ext = fi.Extension.ToLowerInvariant();
 			return ext == ".gif" || ext == ".jpg" || ext == ".png";
+		}
+
+		// the chart asks for a file to be deleted after use only when it wrote it under its unique id, a Guid's 32 hex digits
+		private static bool isTempImageFile( FileInfo fi )
+		{
+			Guid id;
+			return Guid.TryParseExact( Path.GetFileNameWithoutExtension( fi.Name ), "N", out id );
 		}
 
 		private String getContentType( String key )
