@@ -926,6 +926,42 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void XmlImageAndMapEntriesLoadOnlyWhatTheGridWrites()
+        {
+            // the binary entries are read back by the serializer's own reader (ReadXml stops first at the licence check)
+            var read = typeof(BrateTraBase).Assembly.GetType("C1.Win.BrateTra.FlexGridSerializer")
+                .GetMethod("ReadBinary", BindingFlags.Static | BindingFlags.NonPublic);
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.BackgroundImage = new Bitmap(8, 8);
+                grid.Cols[2].DataMap = new SortedList { { 10, "ten" }, { 4, "four" }, { 7, "seven" } };
+                grid.Cols[1].ImageMap = new Hashtable { { "Tea", new Bitmap(4, 4) }, { DBNull.Value, new Bitmap(2, 2) } };
+                var sw = new StringWriter();
+                grid.WriteXml(new System.Xml.XmlTextWriter(sw));
+                var doc = new System.Xml.XmlDocument();
+                doc.LoadXml(sw.ToString());
+
+                var images = doc.SelectNodes("BrateTra/Images/Image").Cast<System.Xml.XmlNode>().Select(n => read.Invoke(null, new object[] { n })).ToList();
+                Assert.Equal(3, images.Count);
+                Assert.All(images, i => Assert.IsType<Bitmap>(i));
+                var maps = doc.SelectNodes("BrateTra/Maps/Map").Cast<System.Xml.XmlNode>().Select(n => (IDictionary)read.Invoke(null, new object[] { n })).ToList();
+                Assert.Equal("four", maps.OfType<SortedList>().Single()[4]);
+                Assert.IsType<Bitmap>(maps.OfType<Hashtable>().Single()["Tea"]);
+                Assert.IsType<Bitmap>(maps.OfType<Hashtable>().Single()[DBNull.Value]);
+
+                // an entry holding a type the grid never writes is refused
+                var ms = new MemoryStream();
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(ms, new Version(1, 2));
+                var node = doc.CreateElement("Image");
+                node.InnerText = Convert.ToBase64String(ms.ToArray());
+                var e = Assert.Throws<TargetInvocationException>(() => read.Invoke(null, new object[] { node }));
+                Assert.IsType<SerializationException>(e.InnerException);
+            }
+        }
+
+        [Fact]
         public void ExportsToExcelThroughTheWorkbook()
         {
             var path = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".xlsx");

@@ -855,6 +855,7 @@ namespace C1.Win.BrateTra
 			byte[] bytes = Convert.FromBase64String( node.InnerText );
 			MemoryStream str = new MemoryStream( bytes );
 			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Binder = new GridBinaryBinder();	// only the images and maps WriteBinary writes
 			return formatter.Deserialize( str );
 		}
 
