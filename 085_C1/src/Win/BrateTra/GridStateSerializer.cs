@@ -873,6 +873,7 @@ namespace C1.Win.BrateTra
 			byte[] bytes	= Convert.FromBase64String(node.InnerText);
 			MemoryStream ms	= new MemoryStream(bytes);
 			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter b = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			b.Binder		= new GridBinaryBinder();	// only the images and maps SaveObject writes
 			object data		= b.Deserialize(ms); 
 			return data;
 		}
