@@ -755,6 +755,7 @@ namespace C1.Win.BrateTra
 			byte[] data = Convert.FromBase64String(node.InnerText);
 			MemoryStream ms = new MemoryStream(data);
 			BinaryFormatter bf = new BinaryFormatter();
+			bf.Binder = new GridBinaryBinder();	// only the images and maps SaveBinaryObject writes
 			return bf.Deserialize(ms);
 		}
 
