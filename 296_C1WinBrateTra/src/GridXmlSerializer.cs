@@ -1265,8 +1265,9 @@ namespace C1.Win.BrateTra
             // get byte array from node
             MemoryStream ms = new MemoryStream(Convert.FromBase64String(node.InnerText));
 
-            // deserialize using a binary formatter
+            // deserialize using a binary formatter that binds only the maps SaveBinaryObject writes
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new GridBinaryBinder();
             return bf.Deserialize(ms);
         }
         /// <summary>
