@@ -411,6 +411,24 @@ namespace NetFx.Tests
             Assert.True(apple >= 0 && banana > apple);
         }
 
+        // The native (C1db) serializer makes an object from a type name it reads only for a type of the document model:
+        // a type the writer names in full (a page number tag: no alias, an internal constructor) is made, a type that
+        // no document names is refused.
+        [Fact]
+        public void NativeSerializerMakesOnlyTheDocumentModelsTypesByName()
+        {
+            Type format = Engine.GetType("C1.FenleVelClient.BeldaTorFormatEnum");
+            object serializer = Engine.GetType("C1.FenleVelClient.C1PrintDocument").GetMethod("CreateSerializerStatic", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { Enum.Parse(format, "C1db"), new object[0] });
+            Func<Type, object> create = type => serializer.GetType().GetMethod("CreateObject", new[] { typeof(string), typeof(int) }).Invoke(serializer,
+                new object[] { serializer.GetType().GetMethod("GetTypeName", new[] { typeof(Type) }).Invoke(serializer, new object[] { type }), 0 });
+
+            Type pageNo = Engine.GetType("C1.FenleVelClient.TagPageNo");
+            Assert.IsType(pageNo, create(pageNo));
+            var e = Assert.Throws<TargetInvocationException>(() => create(typeof(System.Text.StringBuilder)));
+            Assert.Equal("Can not find type [System.Text.StringBuilder].", e.InnerException.Message);
+        }
+
         [Fact]
         public void DeletingATableRowRemovesItsCellsShrinksSpansAndMovesLaterRowsUp()
         {

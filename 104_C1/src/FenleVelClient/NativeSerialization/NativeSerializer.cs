@@ -368,8 +368,9 @@ namespace C1.FenleVelClient.NativeSerialization
 					if (_objectSerializerByTypeName.TryGetValue(objectSerializerTypeName, out serializer))
 						return serializer;
 
+					// only a serializer of this document model: the writer writes no other
 					Type its = GetTypeByName(objectSerializerTypeName);
-					if (its == null)
+					if (its == null || its.Assembly != typeof(C1PrintDocument).Assembly)
 						throw new Exception(string.Format("Can not find type [{0}].", objectSerializerTypeName));
 
 					serializer = LoadSerializer(its);
@@ -479,7 +480,7 @@ namespace C1.FenleVelClient.NativeSerialization
 		}
 		
 		/// <summary>
-		/// Create a new instance of some <see cref="Type"/>. The <see cref="Type"/> should has a constructor without a parameter or registered by
+		/// Create a new instance of some <see cref="Type"/>. The <see cref="Type"/> should be one of this document model's with a constructor without a parameter or registered by
 		/// calling static function <see cref="NativeSerializer.RegisterCreateDelegate(Type, CreateObjectDelegate)"/>.
 		/// </summary>
 		/// <param name="typeName">Registered type name.</param>
@@ -497,7 +498,9 @@ namespace C1.FenleVelClient.NativeSerialization
 						{
 							Type type = GetTypeByName(typeName);
 
-							if (type == null)
+							// only a type of this document model (GetClassName writes its full name); the writer
+							// names any other type it writes by a registered alias or create delegate
+							if (type == null || type.Assembly != typeof(C1PrintDocument).Assembly)
 								throw new Exception(string.Format("Can not find type [{0}].", typeName));
 
 							objInfo = new ObjectInfo();
