@@ -341,8 +341,9 @@ namespace C1.FenleVelClient.NativeSerialization
                         return objectSerializer;
                     else
                     {
+                        // only a serializer of this document model: the writer writes no other
                         System.Type objectSerializerType = GetTypeByName(objectSerializerTypeName);
-                        if (objectSerializerType == null)
+                        if (objectSerializerType == null || objectSerializerType.Assembly != typeof(C1PrintDocument).Assembly)
                             throw new Exception(string.Format("Can not find type [{0}].", objectSerializerTypeName));
 
                         objectSerializer = GetObjectSerializerInstance(objectSerializerType);
@@ -438,7 +439,9 @@ namespace C1.FenleVelClient.NativeSerialization
                         if (!_objectByTypeName.TryGetValue(typeName, out objInfo))
                         {
                             System.Type type = GetTypeByName(typeName);
-                            if (type == null)
+                            // only a type of this document model (GetTypeNameInt writes its full name); the writer
+                            // names any other type it writes by a registered alias or create delegate
+                            if (type == null || type.Assembly != typeof(C1PrintDocument).Assembly)
                                 throw new Exception(string.Format("Can not find type [{0}].", typeName));
 
                             objInfo = new ObjectInfo();
