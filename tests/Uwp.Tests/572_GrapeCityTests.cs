@@ -349,6 +349,18 @@ public class DocumentModelTests
         Assert.Equal(2, xml.DocumentElement["GradientStops"].ChildNodes.Count);
     }
 
+    // The XML serializer reads back the type names its writer writes (a full name, or this library's assembly name
+    // with it), and resolves no type by the name of another assembly, which it would load.
+    [Fact]
+    public void ResolvesTheTypeNamesItWritesAndNoOtherAssemblysType()
+    {
+        var ser = new C1.Xaml.Document.Serialization.C1Serializer { Aliases = new C1.Xaml.Document.Serialization.TypeAliases() };
+        var brush = typeof(C1.Xaml.Document.C1LinearBrush);
+        Assert.Equal(brush, ser.ResolveType(ser.EncodeTypeName(brush, C1.Xaml.Document.Serialization.C1TypeNameEncodingMode.FullName)));
+        Assert.Equal(brush, ser.ResolveType(ser.EncodeTypeName(brush, C1.Xaml.Document.Serialization.C1TypeNameEncodingMode.AssemblyName)));
+        Assert.Null(ser.ResolveType(ser.EncodeTypeName(typeof(System.Xml.XmlDocument), C1.Xaml.Document.Serialization.C1TypeNameEncodingMode.AssemblyName)));
+    }
+
     // An image added to a document is identified from its bytes (format, size in pixels); bytes no decoder knows are
     // refused.
     [Fact]

@@ -146,6 +146,10 @@ namespace C1.Xaml.Document.Serialization
       var assName = typeName.Substring(0, pos);
       typeName = typeName.Substring(pos + 1);
 
+      // by its assembly's name only a type of this library: no writer here asks for assembly names, a saved
+      // document names a type by its alias or its full name (found in this library or the core library)
+      if (assName != typeof(C1Serializer).GetTypeInfo().Assembly.GetName().Name)
+        return null;
       var ass2 = LoadAssembly(assName);
       if (ass2 == null)
         return null;
