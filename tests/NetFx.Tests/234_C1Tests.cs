@@ -531,4 +531,49 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // the chart base's XML serializers (Serializer, which the 2D chart saves its layout and data with, and the 3D
+    // chart's ObjectXmlSerializer): the items of an untyped list come back as the types its encoder names, and a type
+    // name outside the encoder, which neither writer ever writes for an untyped item, is not made
+    public class ChartXmlSerializerTests
+    {
+        public class Points : System.Collections.ArrayList, C1.Win.DorviRoBase.IMemberTypeEncoder, C1.Win.DorviRoBase.ICustomSerializer
+        {
+            public string TypeToString(object o) { return o is Point ? "Pt" : null; }
+            public Type StringToType(string name) { return name == "Pt" ? typeof(Point) : null; }
+            public string GetTypeName(object o) { return TypeToString(o); }
+            public Type GetTypeByName(string name) { return StringToType(name); }
+        }
+
+        public class Holder
+        {
+            public Points Items = new Points();
+        }
+
+        [Fact]
+        public void UntypedListItemsAreMadeOnlyAsTheEncoderNamesThem()
+        {
+            var objectXml = typeof(VeldeRix).Assembly.GetType("C1.Win.DorviRoBase.ObjectXmlSerializer");
+            var sers = new object[] { new C1.Win.DorviRoBase.Serializer(), Activator.CreateInstance(objectXml) };
+            foreach (object ser in sers)
+            {
+                var t = ser.GetType();
+                var save = t.GetMethod("Serialize", new[] { typeof(System.IO.Stream), typeof(object), typeof(System.Xml.Serialization.XmlSerializerNamespaces) });
+                var load = t.GetMethod("Deserialize", new[] { typeof(System.IO.Stream), typeof(Type) });
+
+                var holder = new Holder();
+                holder.Items.Add(new Point(1, 2));
+                var saved = new System.IO.MemoryStream();
+                save.Invoke(ser, new object[] { saved, holder, null });
+                var copy = (Holder)load.Invoke(ser, new object[] { new System.IO.MemoryStream(saved.ToArray()), typeof(Holder) });
+                Assert.Equal(new object[] { new Point(1, 2) }, copy.Items.ToArray());
+
+                string xml = "<Holder><Items><Pt>3, 4</Pt><Item type=\"System.Text.StringBuilder\" Capacity=\"64\" /></Items></Holder>";
+                var read = (Holder)load.Invoke(ser, new object[] { new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)), typeof(Holder) });
+                Assert.Equal(2, read.Items.Count);
+                Assert.Equal(new Point(3, 4), read.Items[0]);
+                Assert.Equal(typeof(object), read.Items[1].GetType());
+            }
+        }
+    }
 }

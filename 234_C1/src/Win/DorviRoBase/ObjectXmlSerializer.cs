@@ -793,7 +793,9 @@ namespace C1.Win.DorviRoBase
                 {
                     if (typeNameSupport != null)
                         newType = typeNameSupport.GetTypeByName(xmlReader.Value);
-                    if (newType == null)
+                    // a name outside the type name support is kept only within the declared type; an object
+                    // member or an untyped list bounds nothing, and the charts name the types of such items only through it
+                    if (newType == null && objType != typeof(object))
                     {
                         Type namedType = Type.GetType(xmlReader.Value);
                         if (namedType != null && objType.IsAssignableFrom(namedType))

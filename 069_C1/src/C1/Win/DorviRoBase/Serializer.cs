@@ -979,7 +979,9 @@ namespace C1.Win.DorviRoBase
 					if (encoder != null) {
 						objType = encoder.StringToType(reader.Value);
 					}
-					if (objType == null) {
+					// a name outside the encoder is kept only within the declared type; an object member or an
+					// untyped list bounds nothing, and the charts name the types of such items only through the encoder
+					if (objType == null && defaultType != typeof(object)) {
 						objType =  Type.GetType(reader.Value);
 						if (objType != null && defaultType != null && !defaultType.IsAssignableFrom(objType)) {
 							objType = null;
