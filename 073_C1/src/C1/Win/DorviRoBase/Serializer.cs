@@ -1058,7 +1058,9 @@ namespace C1.Win.DorviRoBase
 						t = typeEncoder.StringToType(reader.Value);
 					}
 
-					if (t == null)
+					// a name outside the encoder is kept only within the declared type; an object member or an
+					// untyped list bounds nothing, and the charts name the types of such items only through the encoder
+					if (t == null && defaultType != typeof(object))
 					{
 						t = System.Type.GetType(reader.Value);
 						if (t != null && defaultType != null && !defaultType.IsAssignableFrom(t))
