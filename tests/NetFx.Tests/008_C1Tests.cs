@@ -42,6 +42,19 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TreeParserWalksPastTheStatementAndSkipsAnotherNode()
+        {
+            var p = Parser("select Id from Orders");
+            p.statement();
+            var walker = new DefinitionLanguageTreeParser();
+            walker.statement(p.getAST());
+            Assert.Null(walker.retTree_);
+            AST select = p.getAST().getFirstChild();
+            walker.statement(select);
+            Assert.Same(select.getNextSibling(), walker.retTree_);
+        }
+
+        [Fact]
         public void ExpressionNodeCarriesItsSourceSpan()
         {
             // SelectStatement cuts the expression's text back out of the statement with these positions

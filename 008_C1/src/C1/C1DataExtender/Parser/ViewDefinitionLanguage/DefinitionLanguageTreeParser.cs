@@ -27,8 +27,8 @@ namespace C1.C1DataExtender.Parser.ViewDefinitionLanguage
 		{
 			try 
 			{      // for error handling
-				statement(_t);
-				_t = retTree_;
+				match(_t, SELECT_STATEMENT);
+				_t = _t.getNextSibling();
 
 
 				
