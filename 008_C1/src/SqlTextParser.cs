@@ -12,7 +12,7 @@ internal static partial class SqlTextParser
 	{
 		{ "[", "]" },	// [...]
 		{ "\"", "\"" },	// "..."
-		{ "'", "," },	// '...',...
+		{ "'", "'" },	// '...'
 	};
 
 	
@@ -198,6 +198,7 @@ internal static partial class SqlTextParser
 
 			++i;
 		}
+		end = i;
 
 
 		//---------------

@@ -55,6 +55,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void FromTableIsFoundAlsoAfterAStringLiteral()
+        {
+            string[] tables;
+            Assert.True(SqlTextParser.TryParseFromTables("SELECT * FROM Orders", out tables));
+            Assert.Equal(new[] { "Orders" }, tables);
+            Assert.True(SqlTextParser.TryParseFromTables("SELECT Id, 'new' AS Kind FROM dbo.[Orders]", out tables));
+            Assert.Equal(new[] { "dbo", "Orders" }, tables);
+            Assert.False(SqlTextParser.TryParseFromTables("SELECT * FROM Orders WHERE Id = 1", out tables));
+        }
+
+        [Fact]
         public void ExpressionNodeCarriesItsSourceSpan()
         {
             // SelectStatement cuts the expression's text back out of the statement with these positions
