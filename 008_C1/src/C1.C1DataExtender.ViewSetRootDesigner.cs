@@ -295,14 +295,14 @@ internal class ViewSetRootDesigner : C1ViewSetDesignerBase, IRootDesigner
 	#endregion //IRootDesigner implementation
 
 	/// <summary>
-	///		Gets custom tool namespace for the item.
+	///		Gets the diagram layout XML of the designer view.
 	/// </summary>
-	internal string GetViewSetName()
+	internal string GetDiagramXML()
 	{
-		// Get the custom tool namespace
+		// Get the diagram layout
 		if (ViewSetViewPair != null)
 		{
-			return ViewSetViewPair.CustomToolNamespace;
+			return ViewSetViewPair.GetDiagramXML();
 		}
 		else
 		{

@@ -29,7 +29,7 @@ internal class DataViewSetSerializer : TypeCodeDomSerializer {
 		ViewSetRootDesigner designer = viewSet.Designer as ViewSetRootDesigner;
 		if (designer != null)
 		{
-			viewSet.DiagramXML = designer.GetViewSetName();
+			viewSet.DiagramXML = designer.GetDiagramXML();
 		}
 		TypeCodeDomSerializer baseSerializer = (TypeCodeDomSerializer)manager.GetSerializer(typeof(C1DataViewSet).BaseType, typeof(TypeCodeDomSerializer));
 		CodeTypeDeclaration typeDecl = baseSerializer.Serialize(manager, value, members);
