@@ -610,8 +610,7 @@ namespace C1.Android.Gauge
 				try
 				{
 					AutoScale = a.GetBoolean(Resource.Styleable.C1RadialGauge_c1_autoScale, false);
-					// StartAngle is read from the c1_autoScale attribute index.
-					StartAngle = a.GetFloat(Resource.Styleable.C1RadialGauge_c1_autoScale, 0);
+					StartAngle = a.GetFloat(Resource.Styleable.C1RadialGauge_c1_startAngle, 0);
 					SweepAngle = a.GetFloat(Resource.Styleable.C1RadialGauge_c1_sweepAngle, 180);
 				}
 				finally
