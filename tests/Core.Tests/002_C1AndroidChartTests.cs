@@ -99,6 +99,28 @@ namespace Core.Tests
             Assert.Equal(new[] { "90", "90", "180" }, slices.Select(a => a[6]));
         }
 
+        [Fact]
+        public void AnAreaWithALonePointBetweenTwoGapsDrawsNoAreaAcrossTheGaps()
+        {
+            var chart = new FlexChart(Application.Context)
+            {
+                ItemsSource = new[] { 10, double.NaN, 20, double.NaN, 30, 40 }.Select((a, i) => new Sale { Month = "M" + i, Amount = a }).ToArray(),
+                BindingX = "Month", ChartType = ChartType.Area,
+            };
+            chart.Series.Add(new ChartSeries { Binding = "Amount" });
+
+            var calls = LaidOutAndDrawn(chart, 400, 300).Calls;
+
+            // the recording canvas writes a path as "M x y L x y ..."; the lone 20 between the two gaps has no area of its
+            // own, so the one area filled is that of 30 and 40, and no filled outline reaches back to 10 or 20
+            var areas = calls.Where(c => c.Method == "DrawPath" && c.Style == Paint.Style.Fill).Select(c => c.Text.Split(' ')).ToList();
+            Assert.Single(areas);
+            var xs = areas[0].Select((t, i) => (t, i)).Where(p => p.t == "M" || p.t == "L")
+                .Select(p => double.Parse(areas[0][p.i + 1], System.Globalization.CultureInfo.InvariantCulture)).ToList();
+            Assert.Equal(chart.AxisX.Convert(4), xs.Min(), 1);
+            Assert.Equal(chart.AxisX.Convert(5), xs.Max(), 1);
+        }
+
         static FlexChart ThreeMonths()
         {
             var chart = new FlexChart(Application.Context)
