@@ -156,12 +156,13 @@ namespace C1.Blazor.Input
              DependencyPropertyEx.Register<C1Slider, double>(nameof(Value),
                  0,
                  null,
-                 (c, o, n) =>
+                 async (c, o, n) =>
                  {
                      c.ValuesParameterUpdated();
-                     // ValueChanged fires on every Value change, including changes made by the
-                     // parent. The call is not awaited.
-                     c.ValueChanged.InvokeAsync(c.Value);
+                     // ValueChanged fires once for every Value change, including changes made by the
+                     // parent. A thumb moved by the user stores its value here, so the parent handing
+                     // that value back is no change. The call is awaited, so a handler's error is not lost.
+                     await c.ValueChanged.InvokeAsync(c.Value);
                  },
                  null,
                  false
@@ -506,7 +507,7 @@ namespace C1.Blazor.Input
             if (_thumbs.Count == 0)
             {
                 _thumbs.AddFirst(new SliderBase.ThumbModel(
-                    v => ValueChanged.InvokeAsync(v),
+                    v => Value = v,
                     Math.Min(Math.Max(tempValue, _minimum), _maximum), 0));
                 // The thumb did not exist when ThumbStyle was first set, so its style is applied
                 // here, right after creation.
