@@ -112,7 +112,10 @@ namespace Markup.Framework.Html
 				using(WebResponse response = request.GetResponse())
 				using (Stream stream = response.GetResponseStream())
 				{
-					image = Image.FromStream(stream);
+					// the image reads its stream for its whole life: it gets a copy in memory, left open with it
+					MemoryStream ms = new MemoryStream();
+					stream.CopyTo(ms);
+					image = Image.FromStream(ms);
 					Cache[path] = image;
 					return image;
 				}
