@@ -339,20 +339,20 @@ namespace C1.Blazor.Input
         /// <see cref="DependencyProperty"/> for <see cref="LowerValue"/> property.
         /// </summary>
         public static readonly DependencyProperty LowerValueProperty =
-            DependencyPropertyEx.Register<C1RangeSlider, double>(nameof(LowerValue), 0, null, (c, o, n) =>
+            DependencyPropertyEx.Register<C1RangeSlider, double>(nameof(LowerValue), 0, null, async (c, o, n) =>
             {
                 c.ValuesParameterUpdated();
-                c.LowerValueChanged.InvokeAsync(c.LowerValue);
+                await c.LowerValueChanged.InvokeAsync(c.LowerValue);
             });
 
         /// <summary>
         /// <see cref="DependencyProperty"/> for <see cref="UpperValue"/> property.
         /// </summary>
         public static readonly DependencyProperty UpperValueProperty =
-            DependencyPropertyEx.Register<C1RangeSlider, double>(nameof(UpperValue), 100, null, (c, o, n) =>
+            DependencyPropertyEx.Register<C1RangeSlider, double>(nameof(UpperValue), 100, null, async (c, o, n) =>
             {
                 c.ValuesParameterUpdated();
-                c.UpperValueChanged.InvokeAsync(c.UpperValue);
+                await c.UpperValueChanged.InvokeAsync(c.UpperValue);
             });
 
         /// <summary>
@@ -541,13 +541,13 @@ namespace C1.Blazor.Input
                 //Create unselected models and attach new ones.
                 _thumbs.AddFirst(new ThumbModel(v =>
                 {
-                    LowerValueChanged.InvokeAsync(v);
+                    LowerValue = v;
                     ValueChanged?.Invoke(this, EventArgs.Empty);
                 }, Math.Min(Math.Max(lowerValue, _minimum), _maximum), 0));
 
                 _thumbs.AddLast(new ThumbModel(v =>
                 {
-                    UpperValueChanged.InvokeAsync(v);
+                    UpperValue = v;
                     ValueChanged?.Invoke(this, EventArgs.Empty);
                 }, Math.Max(Math.Min(upperValue, _maximum), _minimum), 1));
 
