@@ -44,6 +44,7 @@ namespace NetFx.Tests
         {
             try { return Names(list); }
             catch (ArgumentOutOfRangeException) { return null; }
+            catch (IndexOutOfRangeException) { return null; }
         }
 
         [Fact]
