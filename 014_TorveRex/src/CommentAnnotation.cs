@@ -291,8 +291,8 @@ internal class NoteAnnotation : AnnotationBase
 				{
 					c1ZStreamWriter.Write(array, 0, array.Length);
 					c1ZStreamWriter.Flush();
-					return memoryStream.ToArray();
 				}
+				return memoryStream.ToArray();
 			}
 		}
 		return array;

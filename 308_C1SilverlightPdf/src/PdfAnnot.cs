@@ -237,8 +237,8 @@ namespace C1.Silverlight.Pdf
                     {
                         ms.Write(bytes, 0, bytes.Length);
                         ms.Flush();
-                        bytes = memStream.ToArray();
                     }
+                    bytes = memStream.ToArray();
                 }
             }
             return bytes;

@@ -249,6 +249,14 @@ public class PdfWriterTests
         int popup = int.Parse(System.Text.RegularExpressions.Regex.Match(note, @"/Popup (\d+) 0 R").Groups[1].Value);
         Assert.Contains("/Subtype /Popup", objects[popup]);
         Assert.Contains("/Parent " + noteId + " 0 R", objects[popup]);
+        // the note's appearance stream is deflated whole: it inflates to the rectangle drawn and ends with the Adler-32
+        // of that drawing
+        string view = objects[int.Parse(System.Text.RegularExpressions.Regex.Match(note, @"/AP <</N (\d+) 0 R").Groups[1].Value)];
+        string look = Inflate(view);
+        Assert.EndsWith(" re\r\nS\r\n\r\n", look);
+        uint a = 1, b = 0;
+        foreach (char c in look) { a = (a + c) % 65521; b = (b + a) % 65521; }
+        Assert.Equal((b << 16) | a, System.Buffers.Binary.BinaryPrimitives.ReadUInt32BigEndian(System.Text.Encoding.Latin1.GetBytes(view.Substring(view.LastIndexOf("\r\nendstream", StringComparison.Ordinal) - 4, 4))));
 
         string page = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Type /Page\r"));
         string annots = System.Text.RegularExpressions.Regex.Match(page, @"/Annots \[([^\]]*)\]").Groups[1].Value;

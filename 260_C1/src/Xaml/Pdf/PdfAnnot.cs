@@ -247,8 +247,8 @@ namespace C1.UWP.Pdf
                     {
                         zs.Write(data, 0, data.Length);
                         zs.Flush();
-                        data = ms.ToArray();
                     }
+                    data = ms.ToArray();
                 }
             }
             return data;
