@@ -87,10 +87,9 @@ internal class TrueTypeFont : SimpleFont
                 }
                 else
                 {
-                    string glyphNameText;
-                    if (SymbolTables.MacRoman.TryGetValue(code, out glyphNameText) && glyphNameText.Length == 1)
+                    if (glyphName != ".notdef" && SymbolTables.MacRoman.ByteCodes.TryGetValue(glyphName, out ansiCode))
                     {
-                        unicode = glyphNameText[0];
+                        unicode = ansiCode;
                     }
                     else
                     {

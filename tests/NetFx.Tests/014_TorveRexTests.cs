@@ -1109,6 +1109,34 @@ namespace NetFx.Tests
             Assert.Throws<NotSupportedException>(() => PdfFontBase.CreateFont(new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object> { { "/Subtype", "/Other" } } }));
         }
 
+        // a nonsymbolic TrueType font whose embedded program has only a Macintosh (1,0) cmap (format 0, each code its own
+        // glyph): a code's glyph is that of its glyph name's Macintosh code
+        [Fact]
+        public void TrueTypeGlyphThroughAMacintoshCmapIsThatOfTheEncodingsGlyphName()
+        {
+            var sfnt = new MemoryStream();
+            var w = new BinaryWriter(sfnt);
+            Action<int> u16 = v => { w.Write((byte)(v >> 8)); w.Write((byte)v); };
+            Action<int> u32 = v => { u16(v >> 16); u16(v); };
+            u32(0x00010000); u16(1); u16(16); u16(0); u16(0);                 // the header: one table
+            w.Write(Encoding.ASCII.GetBytes("cmap")); u32(0); u32(28); u32(274);
+            u16(0); u16(1); u16(1); u16(0); u32(12);                          // cmap: one (1,0) subtable
+            u16(0); u16(262); u16(0);                                         // format 0
+            for (int c = 0; c < 256; c++) w.Write((byte)c);
+            var file = new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object>(), streamData = sfnt.ToArray(), IsRawStream = true };
+            Func<object, byte, short> glyph = (encoding, code) => ((TrueTypeFont)PdfFontBase.CreateFont(new global::PdfObject(null, -1, -1)
+            {
+                Value = new System.Collections.Generic.Dictionary<string, object> {
+                    { "/Subtype", "/TrueType" }, { "/BaseFont", "/Sample" }, { "/Encoding", encoding },
+                    { "/FontDescriptor", new System.Collections.Generic.Dictionary<string, object> { { "/Flags", "32" }, { "/ItalicAngle", "0" }, { "/FontFile2", file } } },
+                },
+            })).GetGlyphIndex(code);
+            Assert.Equal(0x80, glyph("/MacRomanEncoding", 0x80));             // Adieresis
+            Assert.Equal(0x8E, glyph("/WinAnsiEncoding", 0xE9));              // eacute
+            var differences = new System.Collections.Generic.Dictionary<string, object> { { "/Differences", new System.Collections.Generic.List<object> { "128", "/B" } } };
+            Assert.Equal(0x42, glyph(new global::PdfObject(null, -1, -1) { Value = differences }, 0x80));   // B
+        }
+
         // a Type 0 font whose embedded CMap maps codes 20-7E to CIDs from 1 and codes 80-8F, which it gives no CID, to
         // the notdef CID 2: "AB" shows CIDs 34 and 35 (0.6 and 0.3 em), code 80 the notdef glyph (0.25 em)
         [Fact]

@@ -107,10 +107,9 @@ namespace C1.Xaml.Pdf.Reader.Font
 					if (s_MacOSRomanEncoding.TryGetValue(glyphName, out byte code))
 						return (short)cmap.GetGlyphId(code);
 
-					//check the standard part of Apple MacRomanEncoding  (up to 0x7E)
-					//All such codes are the same in all encodings 
-					if (MacRomanEncoding.Instance.TryGetUnicode(c, out string str) && (str.Length == 1))
-						return (short)cmap.GetGlyphId(str[0]);
+					//else the glyph name's code in the standard MacRomanEncoding
+					if (MacRomanEncoding.Instance.GlyphNameToCode.TryGetValue(glyphName, out code))
+						return (short)cmap.GetGlyphId(code);
 					return 0;
 				}
 				
