@@ -50,11 +50,11 @@ namespace C1.FenleVel
 			double top;
 			CalcLength(RefDim.RelTop, Rectangle.Y.AsUnit, true, out area, out top);
 			double width;
-			// Width and height resolve against the child right and bottom edges, unlike the
-			// position, which uses the parent's left and top.
-			CalcLength(RefDim.ChildRight, Rectangle.Width.AsUnit, true, out area, out width);
+			// Width and height resolve as the object's width and height, the position as its
+			// left and top.
+			CalcLength(RefDim.Width, Rectangle.Width.AsUnit, true, out area, out width);
 			double height;
-			CalcLength(RefDim.ChildBottom, Rectangle.Height.AsUnit, true, out area, out height);
+			CalcLength(RefDim.Height, Rectangle.Height.AsUnit, true, out area, out height);
 			Rectangle.ResolvedBounds = new RectangleD(left, top, width, height);
 		}
 
