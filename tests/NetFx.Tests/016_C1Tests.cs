@@ -971,6 +971,19 @@ namespace NetFx.Tests
             Assert.Equal("A\u042FB\u042FC", reader.ReadString());
         }
 
+        // a table row of two cells, each defined by several cl words and its cellx, the first one bold: read as two cells
+        [Fact]
+        public void AnRtfTableRowIsReadAsItsCells()
+        {
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes("\\trowd\\trgaph108\\clvertalc\\clbrdrt\\brdrs\\cellx2000" +
+                "\\clvertalc\\clbrdrb\\brdrs\\cellx4000\\pard\\intbl\\b\\cell\\b0\\cell\\row}");
+            var reader = new P016_C1::C1.C1Rtf.RtfReader(new System.IO.MemoryStream(bytes), System.Text.Encoding.ASCII);
+            reader.Document = new C1.C1Rtf.RtfDocument();
+            var read = System.Threading.Tasks.Task.Run(() => new P016_C1::C1.C1Rtf.Objects.RtfTableRow(reader));
+            Assert.True(read.Wait(10000), "the row is still being read");
+            Assert.Equal(2, read.Result.Cells.Count);
+        }
+
         // the HTML export: a generated document's pages written as positioned blocks with their styles as CSS classes,
         // its image as a file beside it, and read back as XML
         [Fact]

@@ -103,6 +103,7 @@ namespace C1.C1Rtf.Objects
 		/// <param name="br">Is the source reader</param>
 		public override void Read(RtfReader br)
 		{
+			bool defined = false;
 			while (br.Position < br.MaxPosition)
 			{
 				long curPos = br.Position;
@@ -113,13 +114,16 @@ namespace C1.C1Rtf.Objects
                     this.Add(c);
                     return;
                 }
-                if (c is RtfToken && c.Name.Substring(0, 2).Equals("cl"))
+                // a cell-definition word after this cell's cellx begins the next cell: the row reads it
+                if (c is RtfToken && c.Name.StartsWith("cl") && defined)
                 {
                     br.Position = curPos;
+                    return;
                 }
                 else
                 {
                     this.Add(c);
+                    defined |= c is RtfToken && c.Name.Equals("cellx");
                 }
 			}
 		}

@@ -64,7 +64,7 @@ namespace C1.C1Rtf.Objects
 					Add(token);
 					break;
 				}
-				if (token is RtfToken && token.Name.Substring(0, 2).Equals("cl"))
+				if (token is RtfToken && token.Name.StartsWith("cl"))
 				{
 					br.Position = p;
                     _cells.Add(new RtfCell(br));
