@@ -261,7 +261,7 @@ namespace C1.C1Rtf.Objects
 			long position = br.Position;
 			RtfElement curRtfElem = this.ReadItem(br);
 			string commandName = curRtfElem.Name;
-			if (!(curRtfElem is RtfToken) || commandName.Substring (2, 3) !="brd" )
+			if (!(curRtfElem is RtfToken) || commandName.Length < 5 || commandName.Substring (2, 3) !="brd" )
 			{
 				br.Position = position;
 				return;
