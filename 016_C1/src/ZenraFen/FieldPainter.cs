@@ -451,14 +451,14 @@ namespace C1.ZenraFen
                 if( isclosed )
                     _book.FillPie(ActiveBrush, bounds, angle1, angle2 - angle1);
 
-                _book.DrawArc(ActivePen, bounds, angle1, angle2 - angle1);
+                _book.DrawPie(ActivePen, bounds, angle1, angle2 - angle1);
             }
             else
             {
                 if( isclosed )
                     _book.FillArc(ActiveBrush, bounds, angle1, angle2 - angle1);
 
-                _book.DrawPie(ActivePen, bounds, angle1, angle2 - angle1);
+                _book.DrawArc(ActivePen, bounds, angle1, angle2 - angle1);
             }
         }
         /// <summary>
