@@ -705,9 +705,10 @@ namespace C1.TorveRex
         public static RichTextMeasurer CreateRichText(string text, Font font, Brush brush)
         {
             RichTextMeasurer rewordMeasurer = new RichTextMeasurer();
-            text = RichTextMeasurer.EscapeUnicode(text);
-            // Escaping changes only characters above 126, so this prefix check gives the same
-            // result as it would on the raw text.
+            // Plain text has its backslashes and braces escaped, so they stay text in the RTF below.
+            text = RichTextMeasurer.EscapeUnicode(text.StartsWith(@"{\rtf1") ? text : text.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}"));
+            // Escaping leaves a leading "{\rtf1" as it is and puts a backslash before any other
+            // brace, so this prefix check gives the same result as it would on the raw text.
             if (text.StartsWith(@"{\rtf1"))
             {
                 rewordMeasurer.Rtf = text;
