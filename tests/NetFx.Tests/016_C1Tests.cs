@@ -1622,5 +1622,13 @@ namespace NetFx.Tests
             Assert.Equal(-1f, exporter.FontDegree);
             Assert.Equal(4, exporter.Tolerance);
         }
+
+        // a provider looked up by the format it reports: the RTF format is the RTF provider's alone
+        [Fact]
+        public void TheRtfFormatIsReportedByTheRtfProviderAlone()
+        {
+            var rtf = ExportProviders.AvailableProviders.Cast<ExportProvider>().Where(p => p.Format == FormatEnum.RTF);
+            Assert.IsType<RtfExportProvider>(Assert.Single(rtf));
+        }
     }
 }

@@ -30,12 +30,11 @@ namespace C1.C1PrintDocument.Export
 		}
 
 		/// <summary>
-		/// Returns the format value.
+		/// Returns Unknown: the formats have no value for xls files.
 		/// </summary>
 		public override C1.C1PrintDocument.Export.FormatEnum Format
 		{
-			// Reports the RTF format value even though this provider writes xls files.
-			get { return C1.C1PrintDocument.Export.FormatEnum.RTF; }
+			get { return C1.C1PrintDocument.Export.FormatEnum.Unknown; }
 		}
 
 		/// <summary>
