@@ -1630,5 +1630,14 @@ namespace NetFx.Tests
             var rtf = ExportProviders.AvailableProviders.Cast<ExportProvider>().Where(p => p.Format == FormatEnum.RTF);
             Assert.IsType<RtfExportProvider>(Assert.Single(rtf));
         }
+
+        // a provider that can export some of a document's pages takes them as a list of page metafiles
+        [Fact]
+        public void AProviderThatExportsSomePagesTakesThemAsMetafiles()
+        {
+            foreach (ExportProvider p in ExportProviders.AvailableProviders)
+                if (p.CanExportSomePages)
+                    Assert.True(p.CanExportDocumentObject(new System.Collections.ArrayList()), p.GetType().Name);
+        }
     }
 }

@@ -85,13 +85,13 @@ namespace C1.C1PrintDocument.Export
 		}
 
 		/// <summary>
-		/// Returns true.
+		/// Returns false: the exporter saves the whole document's engine.
 		/// </summary>
 		public override bool CanExportSomePages
 		{
 			get
 			{
-				return true;
+				return false;
 			}
 		}
 
