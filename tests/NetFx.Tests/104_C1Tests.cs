@@ -866,5 +866,16 @@ namespace NetFx.Tests
             stored.SetValue(loaded, stored.GetValue(tag, null), null);
             Assert.Equal(typeof(System.Collections.Generic.List<C1ListTests>), tagType.GetProperty("Type").GetValue(loaded, null));
         }
+
+        [Fact]
+        public void BordersAreRoundOnlyWithBothRadiiGiven()
+        {
+            Type bordersType = Engine.GetType("C1.FenleVelClient.Borders"), unitType = Engine.GetType("C1.FenleVelClient.Unit");
+            object borders = Activator.CreateInstance(bordersType);
+            Assert.False((bool)bordersType.GetProperty("IsRound").GetValue(borders, null));
+            bordersType.GetProperty("RadiusX").SetValue(borders, Activator.CreateInstance(unitType, "2mm"), null);
+            bordersType.GetProperty("RadiusY").SetValue(borders, Activator.CreateInstance(unitType, "1mm"), null);
+            Assert.True((bool)bordersType.GetProperty("IsRound").GetValue(borders, null));
+        }
     }
 }

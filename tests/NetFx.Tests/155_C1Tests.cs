@@ -1268,4 +1268,16 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // 019's Borders and TagCollection, as a document's program uses them
+    public class BordersAndTagsTests
+    {
+        [Fact]
+        public void BordersAreRoundOnlyWithBothRadiiGiven()
+        {
+            Assert.False(new C1.FenleVel.Borders().IsRound);
+            Assert.False(new C1.FenleVel.Borders { RadiusX = new C1.FenleVel.Unit("2mm") }.IsRound);
+            Assert.True(new C1.FenleVel.Borders { RadiusX = new C1.FenleVel.Unit("2mm"), RadiusY = new C1.FenleVel.Unit("1mm") }.IsRound);
+        }
+    }
 }

@@ -64,7 +64,7 @@ namespace C1.FenleVelClient
         }
 
         /// <summary>
-        /// Yields true when each radius is either not a LengthAbs or is an empty one.
+        /// Yields true when each radius is a non-empty LengthAbs.
         /// </summary>
         public bool IsRound
         {
@@ -72,7 +72,7 @@ namespace C1.FenleVelClient
             {
                 LengthAbs x = _radiusX.AsUnit as LengthAbs;
                 LengthAbs y = _radiusY.AsUnit as LengthAbs;
-                return (x == null || x.IsEmpty) && (y == null || y.IsEmpty);
+                return (x != null && !x.IsEmpty) && (y != null && !y.IsEmpty);
             }
         }
         /// <summary>

@@ -104,7 +104,7 @@ namespace C1.FenleVel
         }
 
         /// <summary>
-        /// <para>Returns <b>true</b> if both <see cref="RadiusX"/> and <see cref="RadiusY"/> are not set to a non-empty absolute length; otherwise returns <b>false</b>.</para>
+        /// <para>Returns <b>true</b> if both <see cref="RadiusX"/> and <see cref="RadiusY"/> are set to a non-empty absolute length; otherwise returns <b>false</b>.</para>
         /// <para>Rounded border has non-zero RX and RY properties; rectangular border has both RX and RY zero.</para>
         /// </summary>
         public bool IsRound
@@ -118,12 +118,11 @@ namespace C1.FenleVel
                 LengthAbs rx = _radiusX.AsUnit as LengthAbs;
                 LengthAbs ry = _radiusY.AsUnit as LengthAbs;
 
-                // The result is true only when each radius is either not a LengthAbs or an empty
-                // one. For example, RadiusX empty and RadiusY set to a non-empty absolute length
-                // gives false.
+                // The result is true only when each radius is a non-empty LengthAbs. For example,
+                // RadiusX empty and RadiusY set to a non-empty absolute length gives false.
                 return
-                    (rx == null || rx.IsEmpty) &&
-                    (ry == null || ry.IsEmpty);
+                    (rx != null && !rx.IsEmpty) &&
+                    (ry != null && !ry.IsEmpty);
             }
         }
 
