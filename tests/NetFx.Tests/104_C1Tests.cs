@@ -877,5 +877,20 @@ namespace NetFx.Tests
             bordersType.GetProperty("RadiusY").SetValue(borders, Activator.CreateInstance(unitType, "1mm"), null);
             Assert.True((bool)bordersType.GetProperty("IsRound").GetValue(borders, null));
         }
+
+        [Fact]
+        public void ATagSetByIndexIsFoundByItsNameAndTheReplacedOneNoLonger()
+        {
+            object doc = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.C1PrintDocument"), true);
+            object tags = EngineProp(doc, "Tags");
+            Type tagType = Engine.GetType("C1.FenleVelClient.Tag");
+            object first = Activator.CreateInstance(tagType, "First"), second = Activator.CreateInstance(tagType, "Second");
+            tags.GetType().GetMethod("Add", new[] { tagType }).Invoke(tags, new[] { first });
+            PropertyInfo byIndex = tags.GetType().GetProperty("Item", tagType, new[] { typeof(int) });
+            byIndex.SetValue(tags, second, new object[] { 0 });
+            PropertyInfo byName = tags.GetType().GetProperty("Item", tagType, new[] { typeof(string) });
+            Assert.Same(second, byName.GetValue(tags, new object[] { "Second" }));
+            Assert.Null(byName.GetValue(tags, new object[] { "First" }));
+        }
     }
 }

@@ -1279,5 +1279,18 @@ namespace NetFx.Tests
             Assert.False(new C1.FenleVel.Borders { RadiusX = new C1.FenleVel.Unit("2mm") }.IsRound);
             Assert.True(new C1.FenleVel.Borders { RadiusX = new C1.FenleVel.Unit("2mm"), RadiusY = new C1.FenleVel.Unit("1mm") }.IsRound);
         }
+
+        [Fact]
+        public void ATagSetByIndexBelongsToTheDocumentAndTheReplacedOneNoLonger()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            var first = new C1.FenleVel.Tag("First", 1);
+            doc.Tags.Add(first);
+            var second = new C1.FenleVel.Tag("Second", 2);
+            doc.Tags[0] = second;
+            Assert.Same(second, doc.Tags["Second"]);
+            Assert.Same(doc, second.Document);
+            Assert.Null(first.Document);
+        }
     }
 }

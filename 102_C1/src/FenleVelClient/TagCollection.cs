@@ -60,9 +60,9 @@ namespace C1.FenleVelClient
 			}
 			set
 			{
-				// Writing through InnerList skips the AddInt and RemoveInt path, so owner
-				// notifications and name checks do not run for the replaced item.
-				InnerList[index] = value;
+				// Goes through the set notifications, so the owner and the name check follow the
+				// replaced and the new item.
+				SetByIndex(index, value);
 			}
 		}
 		/// <summary>

@@ -39,9 +39,9 @@ namespace C1.FenleVelClient
       }
       set
       {
-        // Replaces the slot directly, so owner notifications that Add or Remove would trigger may
-        // not apply here.
-        InnerList[index] = value;
+        // Replaces the slot through the set notifications, so the names and owners follow, as
+        // with Add and Remove.
+        SetByIndex(index, value);
       }
     }
     public Tag this[string tagName]

@@ -585,7 +585,7 @@ namespace C1.FenleVelClient
         public new Tag this[int index]
         {
             get { return (Tag)InnerList[index]; }
-            set { InnerList[index] = value; }
+            set { SetByIndex(index, value); }
         }
         /// <summary>
         /// Returns null when no tag has the given name, instead of throwing.

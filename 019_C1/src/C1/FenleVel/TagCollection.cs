@@ -51,9 +51,9 @@ namespace C1.FenleVel
 		public new Tag this[int index]
 		{
 			get { return (Tag)InnerList[index]; }
-			// This setter writes straight to the inner list, without the AddInt and RemoveInt
-			// paths that Add and Remove use.
-			set { InnerList[index] = value; }
+			// The setter goes through the collection's set path, so the replaced tag loses its
+			// owner and the new one gets it, as Add and Remove do.
+			set { SetByIndex(index, value); }
 		}
 
 		/// <summary>

@@ -162,7 +162,7 @@ namespace C1.FenleVelClient
 			return base.IndexByName(name);
 		}
 		/// <summary>
-		/// The setter writes straight into the inner list, without the add path.
+		/// The setter goes through the set notifications, so the owner and the name follow.
 		/// </summary>
 		public new Tag this[int index]
 		{
@@ -172,7 +172,7 @@ namespace C1.FenleVelClient
 			}
 			set
 			{
-				base.InnerList[index] = value;
+				base.SetItem(index, value);
 			}
 		}
 		/// <summary>
