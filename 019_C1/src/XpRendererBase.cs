@@ -357,8 +357,8 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 					}
 					return;
 				}
-				// The custom colour fills the area returned for the themed content before the
-				// themed frame is drawn over bounds.
+				// The custom colour fills the area returned for the themed content, which is
+				// clipped out before the themed frame is drawn over bounds.
 				Rectangle contentRect = this.visualStyles.GetContentRectangle(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
 				dc.FillRect(contentRect, foreColor);
 				if (isFocused)
@@ -367,8 +367,8 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 					{
 						DrawThemedText(dc.Dc, rectangle, text, font, backColor, 4u, C1.Util.Win.CLASSES.EDIT, 1, (int)GetEditState(options), options);
 					}
-					dc.SetClipRegion(contentRect, 4);
 				}
+				dc.SetClipRegion(contentRect, 4);
 				this.visualStyles.DrawBackgroundHandle(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
 				return;
 			}

@@ -406,8 +406,8 @@ internal class ThemedGdiRenderer : RendererBase, System.IDisposable
 					{
 						DrawThemedText(b.Dc, i, g, h, f, TextVerticalCenter, CLASSES.EDIT, 1, (int)GetEditState(d), d);
 					}
-					b.SetClipRegion(content, RegionDiff);
 				}
+				b.SetClipRegion(content, RegionDiff);
 				visualStyles.DrawBackgroundHandle(CLASSES.EDIT, b.Dc, 1, state, c);
 			}
 		}
