@@ -84,7 +84,7 @@ namespace C1.FenleVel
 
 		internal virtual void NS_Deserialize(NativeReader s)
 		{
-			while (s.ReadBoolean())
+			while (s.NextProp())
 			{
 				NS_DeserializeProp(s);
 			}
