@@ -81,9 +81,9 @@ namespace C1.FenleVel
 
 		internal virtual void NS_Deserialize(NativeReader s)
 		{
-			// Each property is preceded by a true flag; a false flag ends the property list, so an
-			// empty layout is just the terminator.
-			while (s.ReadBoolean())
+			// Each property is its tag followed by its value; the terminator ends the property list,
+			// so an empty layout is just the terminator.
+			while (s.NextProp())
 			{
 				NS_DeserializeProp(s);
 			}
