@@ -54,7 +54,7 @@ namespace C1.FenleVel
 
         internal virtual void NS_Deserialize(NativeReader _sContext)
         {
-            while (_sContext.ReadBoolean())
+            while (_sContext.NextProp())
                 NS_DeserializeProp(_sContext);
         }
 
