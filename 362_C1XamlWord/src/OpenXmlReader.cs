@@ -2597,11 +2597,11 @@ namespace C1.ElbeLio
                                                 RtfCell tCell = kvp.Key;
                                                 // The current row is not added to the table yet, so
                                                 // Rows.Count is its index. The merge whose row span
-                                                // ends right above it is extended: start row 2 with
-                                                // span 1 matches while row 3 is read and grows to 2.
-                                                // The column is not compared, so the first entry
-                                                // that ends at this row is taken.
-                                                if (tCell.Row.Index + (kvp.Value >> 32) == cell.Table.Rows.Count)
+                                                // ends right above it, in this cell's column (the
+                                                // cell is not added yet, so Cells.Count is its index),
+                                                // is extended: start row 2 with span 1 matches while
+                                                // row 3 is read and grows to 2.
+                                                if (tCell.Row.Index + (kvp.Value >> 32) == cell.Table.Rows.Count && tCell.Index == row.Cells.Count)
                                                 {
                                                     long settings = kvp.Value;
                                                     int rowMerge = (int)(settings >> 32);

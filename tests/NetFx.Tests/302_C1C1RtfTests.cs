@@ -159,6 +159,26 @@ namespace NetFx.Tests
             Assert.Equal(3, picture.Image.PixelHeight);
         }
 
+        // a cell spanning two columns in each row beside a cell merged down both rows: the vertical merge stays in
+        // its own column and the spanned cells stay one row high
+        [Fact]
+        public void DocxKeepsAVerticalMergeBesideSpannedCellsInItsColumn()
+        {
+            var doc = new ElbeLioDocument();
+            var table = new RtfTable(2, 3);
+            table[0, 0].SetMerged(1, 2, true);
+            table[1, 0].SetMerged(1, 2, true);
+            table[0, 2].SetMerged(2, 1, true);
+            doc.Add(table);
+
+            var read = SaveAndLoad(doc, FileFormat.OpenXml).MainSection.Content.Cast<RtfObject>().OfType<RtfTable>().Single();
+
+            Assert.Equal(2, read[0, 2].MergedRows);
+            Assert.False(read[1, 2].IsVisible);
+            Assert.Equal(1, read[0, 0].MergedRows);
+            Assert.Equal(2, read[1, 0].MergedColumns);
+        }
+
         // a shape of the Windows Forms canvas (368's EllipseShape) put on the document's canvas and saved as RTF
         [Fact]
         public void CanvasShapeIsSavedAndReadBack()

@@ -2723,17 +2723,19 @@ namespace C1.ElbeLio
 							else
 							{
 								// This is a vertical-merge continuation. It looks for the merge
-								// whose row range ends exactly at the row now being read and adds
-								// one to that merge's row count. The current row is not yet in
-								// table.Rows, so Rows.Count equals its index. For example, a
-								// restart cell in row 2 with rows = 1 matches when Rows.Count is
-								// 3, and its value becomes rows = 2. The column span is kept.
+								// whose row range ends exactly at the row now being read, in this
+								// cell's column, and adds one to that merge's row count. The
+								// current row is not yet in table.Rows, so Rows.Count equals its
+								// index, nor the cell in row.Cells, so Cells.Count is its column.
+								// For example, a restart cell in row 2 with rows = 1 matches when
+								// Rows.Count is 3, and its value becomes rows = 2. The column span
+								// is kept.
 								foreach (var item in _merges)
 								{
 									var index = item.Key.Row.Index;
 									var value = item.Value;
 									var rows = (int) (value >> 32);
-									if (index + rows == cell.Table.Rows.Count)
+									if (index + rows == cell.Table.Rows.Count && item.Key.Index == row.Cells.Count)
 									{
 										var cols = (int) (value & 0xFFFFF);
 										// The row count is shifted back into the upper 32 bits and
