@@ -798,31 +798,31 @@ namespace C1.ElbeLio.Objects
                         case "sectlinegrid":
                             break;
                         case "paperw":
-                            _pageSize.Width = p.Value/20;
+                            _pageSize.Width = p.Value/20f;
                             break;
                         case "paperh":
-                            _pageSize.Height = p.Value/20;
+                            _pageSize.Height = p.Value/20f;
                             break;
                         case "margl":
-                            _leftMargin = p.Value/20;
+                            _leftMargin = p.Value/20f;
                             break;
                         case "margr":
-                            _rightMargin = p.Value/20;
+                            _rightMargin = p.Value/20f;
                             break;
                         case "margt":
-                            _topMargin = p.Value/20;
+                            _topMargin = p.Value/20f;
                             break;
                         case "margb":
-                            _bottomMargin = p.Value/20;
+                            _bottomMargin = p.Value/20f;
                             break;
                         case "headery":
-                            _headerY = p.Value/20;
+                            _headerY = p.Value/20f;
                             break;
                         case "footery":
-                            _footerY = p.Value/20;
+                            _footerY = p.Value/20f;
                             break;
                         case "colsx":
-                            _colsX = p.Value/20;
+                            _colsX = p.Value/20f;
                             break;
                         case "viewscale":
                             _viewScale = p.Value;
@@ -889,10 +889,10 @@ namespace C1.ElbeLio.Objects
             {
                 stream.WriteMeasure("pgwsxn", PageSize.Width);
                 stream.WriteMeasure("pghsxn", PageSize.Height);
-                stream.WriteMeasure("", LeftMargin);
-                stream.WriteMeasure("", RightMargin);
-                stream.WriteMeasure("", TopMargin);
-                stream.WriteMeasure("", BottomMargin);   
+                stream.WriteMeasure("marglsxn", LeftMargin);
+                stream.WriteMeasure("margrsxn", RightMargin);
+                stream.WriteMeasure("margtsxn", TopMargin);
+                stream.WriteMeasure("margbsxn", BottomMargin);
             }
 
             WriteSideBorder(stream, "pgbrdrt");
@@ -919,9 +919,9 @@ namespace C1.ElbeLio.Objects
                 {
                     if (hasHeaderFooter)
                     {
-                        stream.WriteMeasure("", _headerY);
-                        stream.WriteMeasure("", _footerY);
-                        stream.WriteMeasure("", _colsX);
+                        stream.WriteMeasure("headery", _headerY);
+                        stream.WriteMeasure("footery", _footerY);
+                        stream.WriteMeasure("colsx", _colsX);
                     }
                     stream.Write("endnhere");
                     stream.WriteChar("sectlinegrid", 360);
