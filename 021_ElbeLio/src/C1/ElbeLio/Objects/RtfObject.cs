@@ -987,7 +987,7 @@ namespace C1.ElbeLio.Objects
 				return;
 			}
 			w.WriteControl(ElbeLioDocument.GetBorderStyleString(ds));
-			w.WriteControl("", borderWidth);
+			w.WriteControl("brdrw", (int)Math.Round(borderWidth * 20f));
             if (!RtfColor.IsBlack(borderColor))
             {
                 w.WriteControl("brdrcf", 1 + this.Document.IndexOfColor(borderColor));
