@@ -1714,7 +1714,7 @@ namespace C1.ElbeLio.Objects
 				if (content != null && content.Count > 0)
 				{
 					writer.BeginGroup();
-					writer.WriteKeyword("");
+					writer.WriteKeyword("shptxt");
 					writer.ResetFormatting();
 					content.WriteRtf(writer);
 					writer.EndGroup();
