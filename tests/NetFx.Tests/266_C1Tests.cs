@@ -383,6 +383,30 @@ namespace NetFx.Tests
             Assert.EndsWith("two", (string)getText.Invoke(caret, new object[] { -1 }));
         }
 
+        // An edit item that records the point its character is looked up at.
+        class EditAt : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            public Point Asked;
+            public EditAt() : base(typeof(IUiaEdit)) { }
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                if (call.MethodName == "GetCharIndexFromPosition") Asked = (Point)call.Args[0];
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(call.MethodName == "get_Value" ? (object)"abc" : 1, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        // An edit item's range at a screen point looks the character up at that point within the item.
+        [Fact]
+        public void EditItemRangeFromPointLooksWithinTheItem()
+        {
+            var edit = new EditAt();
+            var item = new UiaEdit(new Element { Bounds = new Rectangle(100, 50, 80, 20) }, (IUiaEdit)edit.GetTransparentProxy());
+            var rangeFromPoint = typeof(UiaEdit).GetMethod("RangeFromPoint");
+            rangeFromPoint.Invoke(item, new[] { Activator.CreateInstance(rangeFromPoint.GetParameters()[0].ParameterType, 105.0, 55.0) });
+            Assert.Equal(new Point(5, 5), edit.Asked);
+        }
+
         // A style copies the locked default style and stays editable.
         [Fact]
         public void StyleCopiesTheLockedDefaultStyle()

@@ -202,10 +202,11 @@ namespace C1.Win.Accessibility.Items {
         /// Returns the degenerate (empty) text range nearest to the specified screen coordinates.
         /// </summary>  
         public ITextRangeProvider RangeFromPoint(System.Windows.Point screenLocation) {
-            // Screen coordinates are truncated to whole pixels; for a text box they are converted
-            // to client coordinates before GetCharIndexFromPosition.
+            // Screen coordinates are truncated to whole pixels and converted to client coordinates
+            // before GetCharIndexFromPosition: by the text box, or for an edit item by taking off
+            // the bounding rectangle's corner, which its text ranges add back.
             var point = new System.Drawing.Point((int)screenLocation.X, (int)screenLocation.Y);
-            var index = this.sourceTextBox != null ? this.sourceTextBox.GetCharIndexFromPosition(this.sourceTextBox.PointToClient(point)) : this.sourceEditItem.GetCharIndexFromPosition(point);
+            var index = this.sourceTextBox != null ? this.sourceTextBox.GetCharIndexFromPosition(this.sourceTextBox.PointToClient(point)) : this.sourceEditItem.GetCharIndexFromPosition(new System.Drawing.Point(point.X - (int)BoundingRectangle.Left, point.Y - (int)BoundingRectangle.Top));
 
             if (this.sourceTextBox == null) {
                 // The returned range spans one character, from index to index + 1.

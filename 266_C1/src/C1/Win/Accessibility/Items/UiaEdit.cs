@@ -115,10 +115,12 @@ namespace C1.Win.Accessibility.Items
 
         public ITextRangeProvider RangeFromPoint(System.Windows.Point screenLocation) 
         {
-            // Coordinates are cast to int, dropping the fraction. The result is a one-character
-            // range starting at the character found.
+            // Coordinates are cast to int, dropping the fraction, and made client coordinates: by
+            // the text box, or for a source edit by taking off the bounding rectangle's corner,
+            // which its text ranges add back. The result is a one-character range starting at the
+            // character found.
             var point = new System.Drawing.Point((int)screenLocation.X, (int)screenLocation.Y);
-            var location = _textBox != null ? _textBox.GetCharIndexFromPosition(_textBox.PointToClient(point)) : _sourceEdit.GetCharIndexFromPosition(point);
+            var location = _textBox != null ? _textBox.GetCharIndexFromPosition(_textBox.PointToClient(point)) : _sourceEdit.GetCharIndexFromPosition(new System.Drawing.Point(point.X - (int)BoundingRectangle.Left, point.Y - (int)BoundingRectangle.Top));
             return _textBox != null ? 
                 new UiaTextRangeProvider(_textBox.Text, location, location+1, _textBox, BoundingRectangle) :
                 new UiaTextRangeProvider(_sourceEdit.Value, location, location+1, _sourceEdit, BoundingRectangle);
