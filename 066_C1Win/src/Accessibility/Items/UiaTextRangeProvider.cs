@@ -934,9 +934,9 @@ namespace C1.Win.Accessibility.Items
             {
                 while (_start > 0)
                 {
-                    // The scan reads the character at the current Start position, not the one
-                    // before it. The loop stops at 0 without inspecting _text[0].
-                    if (Char.IsWhiteSpace(_text[_start]))
+                    // The scan reads the character just before Start, so it stays within the text
+                    // even at the text length.
+                    if (Char.IsWhiteSpace(_text[_start - 1]))
                     {
                         found = true;
                     }
@@ -955,11 +955,11 @@ namespace C1.Win.Accessibility.Items
             }
             else
             {
-                // End's backward scan is bounded below by Start. It reads _text[_end], which is
-                // out of range when _end equals the text length.
+                // End's backward scan is bounded below by Start. It reads the character just
+                // before End, so it stays within the text even at the text length.
                 while (_start < _end)
                 {
-                    if (Char.IsWhiteSpace(_text[_end]))
+                    if (Char.IsWhiteSpace(_text[_end - 1]))
                     {
                         found = true;
                     }
