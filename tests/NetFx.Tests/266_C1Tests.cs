@@ -407,6 +407,17 @@ namespace NetFx.Tests
             Assert.Equal(new Point(5, 5), edit.Asked);
         }
 
+        // A check list emptied and filled again shows an item asked checked as checked.
+        [Fact]
+        public void CheckListFilledAgainShowsTheItemChecked()
+        {
+            var list = new ListBoxElement();
+            list.AddItem("a", true);
+            list.ClearItems();
+            list.AddItem("a", true);
+            Assert.True(((CheckBoxButtonElement)list.Items[0]).Checked);
+        }
+
         // A style copies the locked default style and stays editable.
         [Fact]
         public void StyleCopiesTheLockedDefaultStyle()

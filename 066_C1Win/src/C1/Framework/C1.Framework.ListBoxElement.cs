@@ -167,6 +167,7 @@ namespace C1.Framework
         public void ClearItems()
         {
             _panel.Children.Clear();
+            _checkStates = null;
         }
 
         public ElementList Items

@@ -113,6 +113,7 @@ namespace C1.Framework
         public void ClearItems()
         {
             this.m_pPanel.Children.Clear();
+            itemCheckState = null;
         }
 
         public ElementList Items
