@@ -600,8 +600,8 @@ namespace C1.Win.Accessibility.Items
         {
             int returnValueTotal = 0;
 
-            // Only forward moves are handled. A zero or negative count returns 0 and leaves the
-            // range unchanged.
+            // A positive count moves forward and a negative one backward; a zero count returns 0
+            // and leaves the range unchanged.
             while (count > 0)
             {
                 // End is moved before Start so that Start never passes End during a step.
@@ -617,8 +617,7 @@ namespace C1.Win.Accessibility.Items
                 if (returnValue2 == 0)
                 {
                     // If Start cannot follow, End's step is undone, so a partial move is never
-                    // counted. Because of the loop condition, the range never shifts when the
-                    // count is zero or negative.
+                    // counted.
                     MoveEndpointByUnit(TextPatternRangeEndpoint.End, unit, -1);
                     break;
                 }
@@ -626,6 +625,30 @@ namespace C1.Win.Accessibility.Items
                 returnValueTotal++;
 
                 count--;
+            }
+
+            while (count < 0)
+            {
+                // Going back, Start is moved before End so that End never passes Start; if End
+                // cannot follow, Start's step is undone.
+                int returnValue = MoveEndpointByUnit(TextPatternRangeEndpoint.Start, unit, -1);
+
+                if (returnValue == 0)
+                {
+                    break;
+                }
+
+                int returnValue2 = MoveEndpointByUnit(TextPatternRangeEndpoint.End, unit, -1);
+
+                if (returnValue2 == 0)
+                {
+                    MoveEndpointByUnit(TextPatternRangeEndpoint.Start, unit, 1);
+                    break;
+                }
+
+                returnValueTotal--;
+
+                count++;
             }
             
             return returnValueTotal;
@@ -660,19 +683,17 @@ namespace C1.Win.Accessibility.Items
             
             if (endpoint == TextPatternRangeEndpoint.End)
             {
-                // End is only moved to targets strictly below the text length. A target equal to
-                // _text.Length, which is the document end, is ignored. Start is not adjusted, so
-                // End can end up before Start.
-                if (_text.Length > targetEndpoint2)
+                // End is only moved to targets within the text, up to the document end, and is
+                // kept at or after Start.
+                if (_text.Length >= targetEndpoint2)
                 {
-                    _end = targetEndpoint2;
+                    _end = Math.Max(targetEndpoint2, _start);
                 }
             }
             else
             {
-                // Start is never placed past End. A target beyond End collapses the range at End,
-                // and a target equal to End leaves Start where it is.
-                if (targetEndpoint2 < _end)
+                // Start is never placed past End. A target beyond End collapses the range at End.
+                if (targetEndpoint2 <= _end)
                 {
                     _start = targetEndpoint2;
                 }
