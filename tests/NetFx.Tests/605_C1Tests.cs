@@ -79,6 +79,14 @@ namespace NetFx.Tests
             Assert.Empty(DataHelper.GetColumnInfos(null));
         }
 
+        // a value that the first item's type cannot hold exactly keeps its own value, as one that does not convert
+        [Fact]
+        public void AFractionalValueAfterAWholeFirstOneIsNotRounded()
+        {
+            var data = new object[] { new Product { Price = 5 }, new Product { Price = 2.7 }, new Product { Price = 4 } };
+            Assert.Equal(new[] { new object[] { 5 }, new object[] { 2.7 }, new object[] { 4 } }, Bind(data, "=[Price]"));
+        }
+
         [Fact]
         public void ADictionaryItemWithoutAKeyOfTheFirstGivesAnEmptyValue()
         {

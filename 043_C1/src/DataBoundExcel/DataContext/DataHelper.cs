@@ -157,10 +157,16 @@ namespace C1.DataBoundExcel.DataContext
 
                     // The first failed conversion switches this getter for good to per-value
                     // conversion, and this state is shared by every later call. For example,
-                    // sample 5 makes the type Int32, and a later "x" then falls back.
+                    // sample 5 makes the type Int32, and a later "x" then falls back. A conversion
+                    // that loses the value, such as 2.7 to Int32, fails the same way.
                     try
                     {
-                        return ConvertibleConvert(value, valueTypeCode);
+                        var converted = ConvertibleConvert(value, valueTypeCode);
+                        if (value == null || value is string || Equals(ConvertibleConvert(converted, Type.GetTypeCode(value.GetType())), value))
+                        {
+                            return converted;
+                        }
+                        useResolvedConvert = true;
                     }
                     catch (Exception)
                     {
