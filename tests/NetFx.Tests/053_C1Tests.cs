@@ -129,5 +129,17 @@ namespace NetFx.Tests
             Point[] cell = { new Point(120, 120), new Point(150, 120), new Point(150, 150), new Point(120, 150), new Point(0, 0) };
             Assert.True(PolygonClipper.ClipPolygon(cell, Area).Length < 3);
         }
+
+        [Fact]
+        public void ShapeWithFiveCornersIsCutAtEachEdge()
+        {
+            Point[] shape = { new Point(50, -10), new Point(110, 40), new Point(70, 110), new Point(20, 95), new Point(-10, 40), new Point(0, 0) };
+            Point[] clipped = PolygonClipper.ClipPolygon(shape, Area);
+            Assert.Equal(9, clipped.Length);
+            foreach (Point p in clipped)
+                Assert.True(p.X >= 0 && p.X <= 100 && p.Y >= 0 && p.Y <= 100, p.ToString());
+            Assert.Contains(new Point(20, 95), clipped);
+            Assert.Contains(new Point(38, 0), clipped);
+        }
     }
 }
