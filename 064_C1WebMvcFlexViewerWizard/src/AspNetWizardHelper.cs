@@ -302,8 +302,9 @@ namespace C1.Web.Mvc.FlexViewerWizard
 
         /// <summary>
         /// Startup and WebApiConfig are created before the base step runs. The template is then
-        /// rewritten into a copy named per VS major version, e.g. X.vstemplate becomes
-        /// X.16.vstemplate for VS 16, and that path replaces customParams[0].
+        /// rewritten into a copy named per VS major version, service option and target framework,
+        /// e.g. X.vstemplate becomes X.16.service.4.7.2.vstemplate for VS 16 serving data on 4.7.2,
+        /// and that path replaces customParams[0].
         /// </summary>
         protected override void RunStartedCore(object[] customParams)
         {
@@ -318,9 +319,14 @@ namespace C1.Web.Mvc.FlexViewerWizard
             // reset vstemplate
             var vstemplateFile = customParams[0] as string;
             string vsVersionExtension = Project.VsVersion.Major.ToString();
-            var vsTemplateNewPath = Path.Combine(Path.GetDirectoryName(vstemplateFile), Path.GetFileNameWithoutExtension(vstemplateFile) + "." + vsVersionExtension + Path.GetExtension(vstemplateFile));
-            // An existing per-version copy is reused unchanged, so later template edits are not
-            // picked up while that copy remains.
+            // The service option and the target framework shape the copy as well, so a run with
+            // other settings makes its own copy.
+            string targetFramework;
+            Replacements.TryGetValue("$targetframeworkversion$", out targetFramework);
+            var vsTemplateNewPath = Path.Combine(Path.GetDirectoryName(vstemplateFile), Path.GetFileNameWithoutExtension(vstemplateFile) + "." + vsVersionExtension
+                + (Model.CurrentProjectAsService ? ".service." : ".") + targetFramework + Path.GetExtension(vstemplateFile));
+            // An existing copy for these settings is reused unchanged, so later template edits are
+            // not picked up while that copy remains.
             if (!File.Exists(vsTemplateNewPath))
             {
                 XDocument doc = XDocument.Load(vstemplateFile);
