@@ -1008,6 +1008,18 @@ namespace NetFx.Tests
             Assert.Equal(TimeSpan.Zero, converter.ConvertTo(null, null, DBNull.Value, typeof(TimeSpan)));
         }
 
+        // a Decimal total that first receives integers stays Decimal, so dividing it does not truncate
+        [Fact]
+        public void ADecimalTotalOfIntegersDividesWithoutTruncating()
+        {
+            var nm = new TypedExpression("", typeof(decimal));
+            var total = new ExpressionValue(null, typeof(decimal), nm);
+            total.Add2(new ExpressionValue(1, nm));
+            total.Add2(new ExpressionValue(2, nm));
+            total.Divide(new ExpressionValue(2, nm));
+            Assert.Equal(1.5m, total.Value);
+        }
+
         [Fact]
         public void ARowsetStartedInASessionKeepsItsColumnsAndBuildsNoRulesWithoutADataSet()
         {

@@ -220,11 +220,11 @@ internal class ExpressionValue
             operand = ((TimeSpan)operand).Ticks;
         }
         
-        // An empty accumulator takes the operand's own value and type, so the first addition fixes
-        // the type for later ones.
+        // An empty accumulator takes the operand's value in its own type, so a Decimal sum that
+        // first receives an integer stays Decimal.
         if(this.value == System.Convert.DBNull)
         {
-            this.Assign(operand);
+            this.AssignTyped(operand,this.valueType);
         }
         
         else if(this.isInteger)

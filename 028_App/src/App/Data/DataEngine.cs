@@ -162,10 +162,10 @@ namespace C1.Data
 			if(!m_ts && eVar.m_ts)
 				var1 = ((TimeSpan)var1).Ticks;
 
-			// The first addition into a DBNull total takes the other value's own type through
-			// Assign, so an empty accumulator starts as whatever type is added first.
+			// The first addition into a DBNull total keeps the total's own type, so a Decimal sum
+			// that first receives an integer stays Decimal.
 			if(m_var == Convert.DBNull)
-				Assign(var1);
+				Assign(var1,m_type);
 			else
 			if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.GetFormatProvider()) + Convert.ToInt64(var1,m_nm.GetFormatProvider()); 
 			else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.GetFormatProvider()) + Convert.ToDecimal(var1,m_nm.GetFormatProvider()); 
