@@ -926,6 +926,30 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ACompareWithoutColumnPropertiesFindsTheSqlTablesFields()
+        {
+            var schema = new Schema();
+            string path = SqliteDb("028_AppCompareNoProperties");
+            var totals = new DbTable(schema) { Name = "Totals", DataMode = DataModeEnum.SqlBased, Connection = Sqlite(schema, path), SelectCommandText = "SELECT Id, Total FROM Orders" };
+            new DbTableField(totals) { Name = "Id", DbFieldName = "Id" };
+            var diffTree = typeof(MainForm).GetField("m_diffTree", BindingFlags.Static | BindingFlags.NonPublic);
+            object saved = diffTree.GetValue(null);
+            using (var output = new TreeView())
+            {
+                diffTree.SetValue(null, output);
+                output.CreateControl();
+                new DiffChecker(schema, totals.Connection, true, false) { CheckColumnProperties = false }.Execute(output);
+                Application.DoEvents();
+                diffTree.SetValue(null, saved);
+                // Only the query's column that no field names is reported; the field Id is found.
+                Assert.Equal(new[] { "Comparing objects from Sqlite...", "Table SQL (Schema table name: Totals) errors/warnings", "Comparison finished. Total 0 error(s), 1 warning(s)." },
+                    output.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "Warning: Field SQL.Total does not exist in the schema table." }, output.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            }
+            File.Delete(path);
+        }
+
+        [Fact]
         public void SchemaMenuClearAsksFirstAndEmptiesTheSchema()
         {
             var seen = new List<string>();

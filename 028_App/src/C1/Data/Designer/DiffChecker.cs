@@ -369,13 +369,12 @@ namespace C1.Data.Designer
 										DataRow row = dt.Rows[i1];
 										string fieldName = (string)row["ColumnName"];
 										DbTableField tabField = (DbTableField)checkedTable.Fields[fieldName];
-										// Fields are recorded as found only when column properties
-										// are checked. With that option off, every returned column
-										// takes the missing-field branch and every schema field is
-										// later reported as invalid.
+										// Every matched field is recorded as found; its properties
+										// are compared only when column properties are checked.
+										if (tabField != null)
+											addedFields.Add(tabField);
 										if (tabField != null && CheckColumnProperties)
 										{
-											addedFields.Add(tabField);
 											for (int f1 = 0; f1 < diffSqlColumnPropertyNames.Count; f1++)
 											{
 												string propertyName = diffSqlColumnPropertyNames[f1].ToString();
@@ -425,7 +424,7 @@ namespace C1.Data.Designer
 												}
 											}
 										}
-										else if (ShowMissingFields) 
+										else if (tabField == null && ShowMissingFields) 
 										{
 											tblNode.Add(Consts.C_WRN_NODE_TYPE, SchemaComparisonMessages.FieldMissingFromSchemaWarning, Consts.C_SQLTable_Name, fieldName);
 											_wrnNum++;
