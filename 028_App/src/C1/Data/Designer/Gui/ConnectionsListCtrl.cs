@@ -41,10 +41,8 @@ namespace C1.Data.Designer.Gui
             if (MainForm.Instance != null)
             {
                 MainForm.SchemaDesigner.SetConnectionTree(listbConnections);
+                listbConnections.ImageList = MainForm.Instance.tabImages;
             }
-            // MainForm.Instance is dereferenced here even when the null check above skipped
-            // attaching the tree view.
-            listbConnections.ImageList = MainForm.Instance.tabImages;
             
             this.Text = Consts.Connections;
 
