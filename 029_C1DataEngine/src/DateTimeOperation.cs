@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using static C1.DataEngine.Metadata;
 
 
@@ -32,11 +33,20 @@ namespace C1.DataEngine
 #endif
 
 #if REPEATED_MEMBER
+    public override string GetProperties()
+    {
+      string s = base.GetProperties();
+      return string.Format("{0}partParam: {1}", string.IsNullOrEmpty(s) ? "" : s + ", ", _part);
+    }
+#endif
+
+#if REPEATED_MEMBER
     public static IOperation Deserialize(ColumnInfo info)
     {
       var types = new[] { typeof(ColumnImpl), typeof(ColumnImpl), typeof(Parts), typeof(string) };
-      // The saved part is not read here; Parts.Day is always passed.
-      var args = new object[] { info.Meta.FindByFullname(info.OperationColumns[0]), info.Meta.FindByFullname(info.OperationColumns[1]), Parts.Day, info.FullName };
+      // The saved part is read from the properties; one saved without it is taken as Day.
+      Match m = Regex.Match(info.OperationProperties ?? "", @"(.*,\s)?partParam:\s(Year|Month|Day|Hour|Minute|Second|Millisecond)$");
+      var args = new object[] { info.Meta.FindByFullname(info.OperationColumns[0]), info.Meta.FindByFullname(info.OperationColumns[1]), m.Success ? (Parts)Enum.Parse(typeof(Parts), m.Groups[2].Value) : Parts.Day, info.FullName };
       return Utils.GetOperation(info, types, args);
     }
 #endif

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace C1.DataEngine
 {
@@ -53,13 +54,23 @@ namespace C1.DataEngine
         }
 #endif
 
+#if REPEATED_MEMBER
+        public override string GetProperties()
+        {
+            string s = base.GetProperties();
+            return String.Format("{0}partParam: {1}", String.IsNullOrEmpty(s) ? "" : s + ", ", _part);
+        }
+#endif
+
         /// <summary>
-        /// The part is not read from info, so a deserialized operation always uses Day.
+        /// The part is read from the properties that GetProperties wrote; one saved without it is
+        /// taken as Day.
         /// </summary>
 #if REPEATED_MEMBER
         public static IOperation Deserialize(Metadata.ColumnInfo info)
         {
-            return Utils.GetOperation(info, new Type[] { typeof(string), typeof(string), typeof(Parts), typeof(string) }, new object[] { info.OperationColumns[0], info.OperationColumns[1], DateTimeOperation.Parts.Day, info.FullName });
+            Match match = Regex.Match(info.OperationProperties ?? "", "(.*,\\s)?partParam:\\s(Year|Month|Day|Hour|Minute|Second|Millisecond)$");
+            return Utils.GetOperation(info, new Type[] { typeof(string), typeof(string), typeof(Parts), typeof(string) }, new object[] { info.OperationColumns[0], info.OperationColumns[1], match.Success ? (Parts)Enum.Parse(typeof(Parts), match.Groups[2].Value) : DateTimeOperation.Parts.Day, info.FullName });
         }
 #endif
     }

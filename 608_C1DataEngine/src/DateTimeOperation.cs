@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace C1.DataEngine
 {
@@ -36,14 +37,25 @@ namespace C1.DataEngine
             return typeof(DateTime);
         }
         /// <summary>
+        /// Appends the part after any base properties, as in "partParam: Hour", so that it is
+        /// saved and a cached result of another part is not taken for this one.
+        /// </summary>
+        public override string GetProperties()
+        {
+            string s = base.GetProperties();
+            return string.Format("{0}partParam: {1}", string.IsNullOrEmpty(s) ? "" : s + ", ", _part);
+        }
+        /// <summary>
         /// Rebuilds the operation from stored metadata. The two operand columns are looked up by
         /// full name, and the argument types listed must match the four-argument constructor.
+        /// The part is read from the properties; one saved without it is taken as Day.
         /// </summary>
         public static IOperation Deserialize(Metadata.ColumnInfo info)
         {
+            Match m = Regex.Match(info.OperationProperties ?? "", @"(.*,\s)?partParam:\s(Year|Month|Day|Hour|Minute|Second|Millisecond)$");
             return Utils.GetOperation(info,
                 new Type[] { typeof(ColumnImpl), typeof(ColumnImpl), typeof(Parts), typeof(string) },
-                new object[] { info.Meta.FindByFullname(info.OperationColumns[0]), info.Meta.FindByFullname(info.OperationColumns[1]), Parts.Day, info.FullName });
+                new object[] { info.Meta.FindByFullname(info.OperationColumns[0]), info.Meta.FindByFullname(info.OperationColumns[1]), m.Success ? (Parts)Enum.Parse(typeof(Parts), m.Groups[2].Value) : Parts.Day, info.FullName });
         }
     }
 }

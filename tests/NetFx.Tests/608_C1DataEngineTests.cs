@@ -426,6 +426,20 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ADateTimeAdditionKeepsItsPartInItsSavedProperties()
+        {
+            // the part was not saved: hours took the cached days' result, and a restored operation added days
+            var meta = Folder();
+            var date = new DateTime(2024, 3, 15, 10, 30, 0);
+            var a = Column<DateTime>(meta, "a", c => c.WriteArray(0, new[] { date.Ticks }, 1));
+            var b = Column<long>(meta, "b", c => c.WriteArray(0, new long[] { 2 }, 1));
+            new DateTimeAddition(a, b, DateTimeOperation.Parts.Day, "T.d").Exec();
+            var hours = new DateTimeAddition(a, b, DateTimeOperation.Parts.Hour, "T.h").Exec();
+            Assert.Equal(date.AddHours(2).Ticks, Read<long>(hours, (c, v) => c.ReadArray(0, v, 1), 1)[0]);
+            Assert.Equal(DateTimeOperation.Parts.Hour, ((DateTimeOperation)DateTimeOperation.Deserialize(hours.Info))._part);
+        }
+
+        [Fact]
         public void AWeekdayPatternWithoutAYearKeeps29February()
         {
             // the pattern has no year, so a year with the source's weekday is sought for 29 February
