@@ -1118,6 +1118,22 @@ namespace NetFx.Tests
             Assert.Equal(new[] { 0, 2 }, lines.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow[lineKey]));
         }
 
+        // A joined view's rows may be deleted as its leaf table allows deleting, whatever it allows of adding.
+        [Fact]
+        public void AJoinedViewAllowsRemovingAsItsLeafTableAllowsDeleting()
+        {
+            var schema = new Schema();
+            var leaf = new DbTable(schema) { Name = "Lines", AllowDelete = false };
+            var composite = new CompositeTable(schema) { Name = "OrderLines" };
+            var leafView = new TableView(composite.CompositeTableDef, leaf);
+            composite.CompositeTableDef.TableViews.Add(leafView);
+            var complex = new ComplexDiagramEntityRowset("OrderLines", new TableView { Table = composite }).ComplexEntity;
+            complex.AddSimpleEntity(new SimpleEntityRowset("Lines", leaf), null, leafView, null, "Lines");
+            var rows = (IBindingList)complex.GetItems();
+            Assert.True(rows.AllowNew);
+            Assert.False(rows.AllowRemove);
+        }
+
         [Fact]
         public void AFieldEditIsWrittenToItsRow()
         {

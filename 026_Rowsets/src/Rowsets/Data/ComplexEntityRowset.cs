@@ -41,7 +41,7 @@ namespace C1.Data
 			{
 				// Deleting is refused when the leaf table also appears higher up the chain, since
 				// a delete there would be ambiguous.
-				return base.CanDelete() && !this.hasRepeatedTable && this.GetLeafLink().CanAddNew();
+				return base.CanDelete() && !this.hasRepeatedTable && this.GetLeafLink().CanDelete();
 			}
 		}
 

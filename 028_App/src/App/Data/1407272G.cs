@@ -774,7 +774,7 @@ namespace C1.Data {
         // found in Initialize.
         if (this.hasRepeatedTarget)
           return false;
-        return this.GetLastEntity().CanAddNew();
+        return this.GetLastEntity().CanDelete();
     }
   }
 }
