@@ -1134,6 +1134,21 @@ namespace NetFx.Tests
             Assert.False(rows.AllowRemove);
         }
 
+        // A data table's AddNew adds a new row of its own and tells the bound lists it was added.
+        [Fact]
+        public void ADataTablesAddNewAddsANewRow()
+        {
+            var rowset = StartedRowset("Orders", new C1.Data.InternalImpl.RowsetSession(null, new DataSet(), new DataSet()), new DataSet(), out _);
+            rowset.AddRow(new object[] { 1, -1 }, true);
+            var added = new List<ListChangedType>();
+            ((IBindingList)rowset.GetItems()).ListChanged += (s, e) => added.Add(e.ListChangedType);
+            C1DataRow first = ((DataItem)rowset.GetItems()[0]).UserRowObj;
+            C1DataRow row = rowset.GetExtendedTable().AddNew();
+            Assert.NotSame(first, row);
+            Assert.Equal(2, rowset.GetItems().Count);
+            Assert.Contains(ListChangedType.ItemAdded, added);
+        }
+
         [Fact]
         public void AFieldEditIsWrittenToItsRow()
         {

@@ -263,9 +263,9 @@ namespace C1.Data
 			DataItem item = itemAction == null ? null : itemAction.Item;
 			RowsetBase rowset = item == null ? this : item.Rowset;
 			int index = indexedAction == null ? -1 : indexedAction.Index;
-			action.AddChildAction(rowset, item, index, ChangeReason.Parent, true, false);
-			action.AddChildAction(rowset, item, index, ChangeReason.Child, true, false);
-			action.AddChildAction(rowset, item, index, ChangeReason.Constraint, true, false);
+			action.AddChildAction(rowset, item, index, ChangeReason.Pre, true, false);
+			action.AddChildAction(rowset, item, index, ChangeReason.Main, true, false);
+			action.AddChildAction(rowset, item, index, ChangeReason.Post, true, false);
 		}
 
 		internal TableRow GetStorageRow(int extRowNo)
