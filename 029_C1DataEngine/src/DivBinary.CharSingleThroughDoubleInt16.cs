@@ -294,9 +294,9 @@ namespace C1.DataEngine
             }
         }
         /// <summary>
-        /// char by decimal into long. The divisor is converted to char first, which drops its
-        /// fractional part, and char / char is int division. For example, 'A' (65) / 2.9m becomes
-        /// 65 / 2 = 32.
+        /// char by decimal into long. The char is widened to decimal, so the divisor keeps its
+        /// fractional part, and the cast truncates the quotient toward zero. For example, 'A' (65)
+        /// / 2.9m is about 22.4 and stores 22.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, long[] res, int count)
         {
@@ -313,23 +313,23 @@ namespace C1.DataEngine
 
                 for (int i = 0; i < count; ++i)
                 {
-                    // The marker is compared with the decimal before the divisor is truncated, so
-                    // 2.5m does not match a marker of 2m even though both divide as 2.
+                    // The marker is compared with the whole decimal, so 2.5m does not match a
+                    // marker of 2m.
                     if ((a1 && null1 == col1[i]) || (a2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (col1[i] / (char)col2[i]);
+                        res[i] = (long)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; ++i)
-                    res[i] = (col1[i] / (char)col2[i]);
+                    res[i] = (long)(col1[i] / col2[i]);
             }
         }
         /// <summary>
-        /// char by decimal into int. The int quotient of the char and the truncated divisor is
-        /// stored without a further cast. For example, 'd' (100) / 3.7m becomes 100 / 3 = 33.
+        /// char by decimal into int. The decimal quotient is truncated toward zero. For example,
+        /// 'd' (100) / 3.7m is about 27.03 and stores 27.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, int[] res, int count)
         {
@@ -347,18 +347,18 @@ namespace C1.DataEngine
                     if ((a1 && null1 == col1[i]) || (a2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (col1[i] / (char)col2[i]);
+                        res[i] = (int)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; ++i)
-                    res[i] = (col1[i] / (char)col2[i]);
+                    res[i] = (int)(col1[i] / col2[i]);
             }
         }
         /// <summary>
-        /// char by decimal into short. This is int division after truncating the divisor. For
-        /// example, 'z' (122) / 1.5m becomes 122 / 1 = 122.
+        /// char by decimal into short. The decimal quotient is truncated toward zero. For example,
+        /// 'z' (122) / 1.5m is about 81.3 and stores 81.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, short[] res, int count)
         {
@@ -376,18 +376,18 @@ namespace C1.DataEngine
                     if ((a1 && null1 == col1[i]) || (a2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (short)(col1[i] / (char)col2[i]);
+                        res[i] = (short)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; ++i)
-                    res[i] = (short)(col1[i] / (char)col2[i]);
+                    res[i] = (short)(col1[i] / col2[i]);
             }
         }
         /// <summary>
-        /// char by decimal into sbyte. This is int division after truncating the divisor, narrowed
-        /// to sbyte. For example, 'd' (100) / 4.2m becomes 100 / 4 = 25.
+        /// char by decimal into sbyte. The decimal quotient is truncated toward zero into sbyte.
+        /// For example, 'd' (100) / 4.2m is about 23.8 and stores 23.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, sbyte[] res, int count)
         {
@@ -405,18 +405,18 @@ namespace C1.DataEngine
                     if ((a1 && null1 == col1[i]) || (a2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (sbyte)(col1[i] / (char)col2[i]);
+                        res[i] = (sbyte)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; ++i)
-                    res[i] = (sbyte)(col1[i] / (char)col2[i]);
+                    res[i] = (sbyte)(col1[i] / col2[i]);
             }
         }
         /// <summary>
-        /// char by decimal into byte. This is int division after truncating the divisor, narrowed
-        /// to byte. For example, 'A' (65) / 5.5m becomes 65 / 5 = 13.
+        /// char by decimal into byte. The decimal quotient is truncated toward zero into byte. For
+        /// example, 'A' (65) / 5.5m is about 11.8 and stores 11.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, byte[] res, int count)
         {
@@ -434,18 +434,18 @@ namespace C1.DataEngine
                     if ((a1 && null1 == col1[i]) || (a2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (byte)(col1[i] / (char)col2[i]);
+                        res[i] = (byte)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; ++i)
-                    res[i] = (byte)(col1[i] / (char)col2[i]);
+                    res[i] = (byte)(col1[i] / col2[i]);
             }
         }
         /// <summary>
-        /// char by decimal into char. The int quotient is stored as a character code, so 'd' (100)
-        /// / 2.0m becomes 50, which is '2'.
+        /// char by decimal into char. The truncated quotient is stored as a character code, so
+        /// 'd' (100) / 2.0m becomes 50, which is '2'.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, char[] res, int count)
         {
@@ -463,18 +463,18 @@ namespace C1.DataEngine
                     if ((a1 && null1 == col1[i]) || (a2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (char)(col1[i] / (char)col2[i]);
+                        res[i] = (char)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; ++i)
-                    res[i] = (char)(col1[i] / (char)col2[i]);
+                    res[i] = (char)(col1[i] / col2[i]);
             }
         }
         /// <summary>
-        /// char by decimal into double. The division is done on ints before widening, so the result
-        /// is always a whole number. For example, 'A' / 2m stores 32.0, not 32.5.
+        /// char by decimal into double. The division is done in decimal before the conversion, so
+        /// the fraction is kept. For example, 'A' / 2m stores 32.5.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, double[] res, int count)
         {
@@ -492,18 +492,18 @@ namespace C1.DataEngine
                     if ((a1 && null1 == col1[i]) || (a2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (col1[i] / (char)col2[i]);
+                        res[i] = (double)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; ++i)
-                    res[i] = (col1[i] / (char)col2[i]);
+                    res[i] = (double)(col1[i] / col2[i]);
             }
         }
         /// <summary>
-        /// char by decimal into float. As in the double overload, the int quotient is widened
-        /// afterwards, so 'A' / 2m stores 32f.
+        /// char by decimal into float. As in the double overload, the decimal quotient is
+        /// converted afterwards, so 'A' / 2m stores 32.5f.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, float[] res, int count)
         {
@@ -521,18 +521,18 @@ namespace C1.DataEngine
                     if ((a1 && null1 == col1[i]) || (a2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (col1[i] / (char)col2[i]);
+                        res[i] = (float)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; ++i)
-                    res[i] = (col1[i] / (char)col2[i]);
+                    res[i] = (float)(col1[i] / col2[i]);
             }
         }
         /// <summary>
-        /// char by decimal into decimal. The int quotient converts to decimal exactly, so 'A' / 2m
-        /// stores 32m. No fractional part survives.
+        /// char by decimal into decimal. The division is done in decimal, so 'A' / 2m stores
+        /// 32.5m.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -550,13 +550,13 @@ namespace C1.DataEngine
                     if ((a1 && null1 == col1[i]) || (a2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (decimal)(col1[i] / (char)col2[i]);
+                        res[i] = (decimal)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; ++i)
-                    res[i] = (decimal)(col1[i] / (char)col2[i]);
+                    res[i] = (decimal)(col1[i] / col2[i]);
             }
         }
         /// <summary>

@@ -2680,15 +2680,14 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The divisor must truncate into 0 to 65535, or the conversion to char throws
-        /// OverflowException; negative divisors always throw. The resulting code unit is then
-        /// promoted to int for the division.
+        /// The char is widened to decimal, so the divisor keeps its fraction and may be negative;
+        /// the cast then truncates the quotient toward zero.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, long[] res, int count)
         {
             for (int i = 0; i < count; i++)
             {
-                res[i] = (long)(col1[i] / (char)col2[i]);
+                res[i] = (long)(col1[i] / col2[i]);
             }
         }
 
@@ -2696,7 +2695,7 @@ namespace C1.DataEngine
         {
             for (int i = 0; i < count; i++)
             {
-                res[i] = (int)(col1[i] / (char)col2[i]);
+                res[i] = (int)(col1[i] / col2[i]);
             }
         }
 
@@ -2704,7 +2703,7 @@ namespace C1.DataEngine
         {
             for (int i = 0; i < count; i++)
             {
-                res[i] = (short)(col1[i] / (char)col2[i]);
+                res[i] = (short)(col1[i] / col2[i]);
             }
         }
 
@@ -2712,7 +2711,7 @@ namespace C1.DataEngine
         {
             for (int i = 0; i < count; i++)
             {
-                res[i] = (byte)(col1[i] / (char)col2[i]);
+                res[i] = (byte)(col1[i] / col2[i]);
             }
         }
 
@@ -2720,9 +2719,9 @@ namespace C1.DataEngine
         {
             for (int i = 0; i < count; i++)
             {
-                // Both operands lie in 0 to 65535 and the divisor is at least 1, so the quotient
-                // fits a char and this cast keeps its value.
-                res[i] = (char)(col1[i] / (char)col2[i]);
+                // A negative divisor, or one below one, can give a quotient outside 0 to 65535,
+                // which does not fit a char.
+                res[i] = (char)(col1[i] / col2[i]);
             }
         }
 
@@ -2730,8 +2729,8 @@ namespace C1.DataEngine
         {
             for (int i = 0; i < count; i++)
             {
-                // The integer quotient is widened: 65 over 2m stores 32.0.
-                res[i] = (double)(col1[i] / (char)col2[i]);
+                // The decimal quotient keeps its fraction: 65 over 2m stores 32.5.
+                res[i] = (double)(col1[i] / col2[i]);
             }
         }
 
@@ -2739,7 +2738,7 @@ namespace C1.DataEngine
         {
             for (int i = 0; i < count; i++)
             {
-                res[i] = (float)(col1[i] / (char)col2[i]);
+                res[i] = (float)(col1[i] / col2[i]);
             }
         }
 
@@ -2747,7 +2746,7 @@ namespace C1.DataEngine
         {
             for (int i = 0; i < count; i++)
             {
-                res[i] = (decimal)(col1[i] / (char)col2[i]);
+                res[i] = (decimal)(col1[i] / col2[i]);
             }
         }
 

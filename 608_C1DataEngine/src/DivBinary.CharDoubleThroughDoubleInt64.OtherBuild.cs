@@ -574,9 +574,9 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// The decimal divisor is explicitly converted to char before dividing. That conversion
-		/// truncates toward zero and throws OverflowException outside 0 to 65535. The division is
-		/// then integer division in int, so 7 / 2.9m becomes 7 / 2 = 3.
+		/// The char is widened to decimal before dividing, so the divisor keeps its fraction and
+		/// may be negative. The cast truncates the quotient toward zero, so 7 / 2.9m, about 2.41,
+		/// becomes 2.
 		/// </summary>
 		internal override void Divide(char[] col1, decimal[] col2, long[] res, int count)
 		{
@@ -597,16 +597,15 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// Integer division by a divisor that truncates to zero (anything from 0 up
-						// to but not including 1) throws DivideByZeroException.
-						res[i] = col1[i] / (char)col2[i];
+						// Only a divisor of 0m throws DivideByZeroException; 7 / 0.5m stores 14.
+						res[i] = (long)(col1[i] / col2[i]);
 					}
 				}
 				return;
 			}
 			for (int j = 0; j < count && !this._isCancellationPending; j++)
 			{
-				res[j] = col1[j] / (char)col2[j];
+				res[j] = (long)(col1[j] / col2[j]);
 			}
 		}
 
@@ -627,15 +626,15 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// The int quotient fits in int directly, so no cast is needed.
-						res[i] = col1[i] / (char)col2[i];
+						// A quotient outside int's range throws OverflowException.
+						res[i] = (int)(col1[i] / col2[i]);
 					}
 				}
 				return;
 			}
 			for (int j = 0; j < count && !this._isCancellationPending; j++)
 			{
-				res[j] = col1[j] / (char)col2[j];
+				res[j] = (int)(col1[j] / col2[j]);
 			}
 		}
 
@@ -656,16 +655,16 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// The quotient is at most 65535, which can exceed short; the narrowing
-						// cast wraps it in the unchecked context.
-						res[i] = (short)(col1[i] / (char)col2[i]);
+						// The quotient can exceed short, for example 65535 / 1m; the decimal
+						// conversion then throws OverflowException.
+						res[i] = (short)(col1[i] / col2[i]);
 					}
 				}
 				return;
 			}
 			for (int j = 0; j < count && !this._isCancellationPending; j++)
 			{
-				res[j] = (short)(col1[j] / (char)col2[j]);
+				res[j] = (short)(col1[j] / col2[j]);
 			}
 		}
 
@@ -686,14 +685,14 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[i] = (sbyte)(col1[i] / (char)col2[i]);
+						res[i] = (sbyte)(col1[i] / col2[i]);
 					}
 				}
 				return;
 			}
 			for (int j = 0; j < count && !this._isCancellationPending; j++)
 			{
-				res[j] = (sbyte)(col1[j] / (char)col2[j]);
+				res[j] = (sbyte)(col1[j] / col2[j]);
 			}
 		}
 
@@ -714,14 +713,14 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[i] = (byte)(col1[i] / (char)col2[i]);
+						res[i] = (byte)(col1[i] / col2[i]);
 					}
 				}
 				return;
 			}
 			for (int j = 0; j < count && !this._isCancellationPending; j++)
 			{
-				res[j] = (byte)(col1[j] / (char)col2[j]);
+				res[j] = (byte)(col1[j] / col2[j]);
 			}
 		}
 
@@ -742,14 +741,14 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[i] = (char)(col1[i] / (char)col2[i]);
+						res[i] = (char)(col1[i] / col2[i]);
 					}
 				}
 				return;
 			}
 			for (int j = 0; j < count && !this._isCancellationPending; j++)
 			{
-				res[j] = (char)(col1[j] / (char)col2[j]);
+				res[j] = (char)(col1[j] / col2[j]);
 			}
 		}
 
@@ -770,16 +769,16 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// The integer quotient is already truncated before it is widened, so res
-						// never receives a fraction here. For example, 7 / 2 stores 3.0.
-						res[i] = col1[i] / (char)col2[i];
+						// The decimal quotient keeps its fraction before the conversion to double.
+						// For example, 7 / 2m stores 3.5.
+						res[i] = (double)(col1[i] / col2[i]);
 					}
 				}
 				return;
 			}
 			for (int j = 0; j < count && !this._isCancellationPending; j++)
 			{
-				res[j] = col1[j] / (char)col2[j];
+				res[j] = (double)(col1[j] / col2[j]);
 			}
 		}
 
@@ -800,16 +799,15 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// An int quotient converts to float implicitly. Values up to 65535 are
-						// represented exactly.
-						res[i] = col1[i] / (char)col2[i];
+						// The decimal quotient is rounded to float precision.
+						res[i] = (float)(col1[i] / col2[i]);
 					}
 				}
 				return;
 			}
 			for (int j = 0; j < count && !this._isCancellationPending; j++)
 			{
-				res[j] = col1[j] / (char)col2[j];
+				res[j] = (float)(col1[j] / col2[j]);
 			}
 		}
 
@@ -830,15 +828,16 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// Conversion of the int quotient to decimal is exact and cannot overflow.
-						res[i] = (decimal)(col1[i] / (char)col2[i]);
+						// The division runs in decimal, so the fraction is kept: 7 / 2m stores
+						// 3.5m.
+						res[i] = (decimal)(col1[i] / col2[i]);
 					}
 				}
 				return;
 			}
 			for (int j = 0; j < count && !this._isCancellationPending; j++)
 			{
-				res[j] = (decimal)(col1[j] / (char)col2[j]);
+				res[j] = (decimal)(col1[j] / col2[j]);
 			}
 		}
 

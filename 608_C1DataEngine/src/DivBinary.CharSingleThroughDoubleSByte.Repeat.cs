@@ -78,10 +78,9 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// The decimal divisor is converted to char before dividing. That conversion drops the
-		/// fraction toward zero and throws OverflowException below 0 or above 65535. The division
-		/// is then integer division of two char codes, so 'A' (65) / 2.9m becomes 65 / 2 = 32. Any
-		/// divisor between -1 and 1 exclusive becomes 0 and throws DivideByZeroException.
+		/// The char is widened to decimal before dividing, so the divisor keeps its fraction and
+		/// may be negative. The cast truncates the quotient toward zero, so 'A' (65) / 2.9m, about
+		/// 22.4, becomes 22. Only a divisor of 0m throws DivideByZeroException.
 		/// </summary>
 		internal override void Op(char[] col1, decimal[] col2, long[] res, int count)
 		{
@@ -99,12 +98,12 @@ namespace C1.DataEngine
 					// result marker rather than DivideByZeroException. Decimal equality compares
 					// by value, so 2.0m matches a marker of 2m.
 					if ((inpAllowNull1 && res1 == col1[i]) || (inpAllowNull2 && res2 == col2[i])) res[i] = nullResult;
-					else res[i] = (long)(col1[i] / (char)col2[i]);
+					else res[i] = (long)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
-				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (long)(col1[i] / (char)col2[i]);
+				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (long)(col1[i] / col2[i]);
 			}
 		}
 
@@ -120,18 +119,18 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; ++i)
 				{
 					if ((inpAllowNull1 && res1 == col1[i]) || (inpAllowNull2 && res2 == col2[i])) res[i] = nullResult;
-					else res[i] = (int)(col1[i] / (char)col2[i]);
+					else res[i] = (int)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
-				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (int)(col1[i] / (char)col2[i]);
+				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (int)(col1[i] / col2[i]);
 			}
 		}
 
 		/// <summary>
-		/// The int quotient of two char codes is narrowed to short in the default unchecked
-		/// context, keeping only the low 16 bits. For example, 65535 / 1 becomes -1.
+		/// The decimal quotient is truncated toward zero into short. A quotient outside short's
+		/// range, such as 65535 / 1m, throws OverflowException.
 		/// </summary>
 		internal override void Op(char[] col1, decimal[] col2, short[] res, int count)
 		{
@@ -145,18 +144,18 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; ++i)
 				{
 					if ((inpAllowNull1 && res1 == col1[i]) || (inpAllowNull2 && res2 == col2[i])) res[i] = nullResult;
-					else res[i] = (short)(col1[i] / (char)col2[i]);
+					else res[i] = (short)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
-				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (short)(col1[i] / (char)col2[i]);
+				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (short)(col1[i] / col2[i]);
 			}
 		}
 
 		/// <summary>
-		/// Narrowing to sbyte keeps only the low 8 bits as a signed value. For example, 200 / 1
-		/// becomes -56.
+		/// The decimal quotient is truncated toward zero into sbyte. A quotient outside sbyte's
+		/// range, such as 200 / 1m, throws OverflowException.
 		/// </summary>
 		internal override void Op(char[] col1, decimal[] col2, sbyte[] res, int count)
 		{
@@ -170,17 +169,18 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; ++i)
 				{
 					if ((inpAllowNull1 && res1 == col1[i]) || (inpAllowNull2 && res2 == col2[i])) res[i] = nullResult;
-					else res[i] = (sbyte)(col1[i] / (char)col2[i]);
+					else res[i] = (sbyte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
-				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (sbyte)(col1[i] / (char)col2[i]);
+				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (sbyte)(col1[i] / col2[i]);
 			}
 		}
 
 		/// <summary>
-		/// Narrowing to byte keeps only the low 8 bits. For example, 300 / 1 becomes 44.
+		/// The decimal quotient is truncated toward zero into byte. A quotient outside byte's
+		/// range, such as 300 / 1m, throws OverflowException.
 		/// </summary>
 		internal override void Op(char[] col1, decimal[] col2, byte[] res, int count)
 		{
@@ -194,18 +194,18 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; ++i)
 				{
 					if ((inpAllowNull1 && res1 == col1[i]) || (inpAllowNull2 && res2 == col2[i])) res[i] = nullResult;
-					else res[i] = (byte)(col1[i] / (char)col2[i]);
+					else res[i] = (byte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
-				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (byte)(col1[i] / (char)col2[i]);
+				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (byte)(col1[i] / col2[i]);
 			}
 		}
 
 		/// <summary>
-		/// The integer quotient of two char codes is never negative and never above 65535, so the
-		/// cast back to char loses nothing.
+		/// A negative divisor, or one below one, can give a quotient outside 0 to 65535, which
+		/// does not fit a char.
 		/// </summary>
 		internal override void Op(char[] col1, decimal[] col2, char[] res, int count)
 		{
@@ -219,12 +219,12 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; ++i)
 				{
 					if ((inpAllowNull1 && res1 == col1[i]) || (inpAllowNull2 && res2 == col2[i])) res[i] = nullResult;
-					else res[i] = (char)(col1[i] / (char)col2[i]);
+					else res[i] = (char)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
-				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (char)(col1[i] / (char)col2[i]);
+				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (char)(col1[i] / col2[i]);
 			}
 		}
 
@@ -240,12 +240,12 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; ++i)
 				{
 					if ((inpAllowNull1 && res1 == col1[i]) || (inpAllowNull2 && res2 == col2[i])) res[i] = nullResult;
-					else res[i] = (double)(col1[i] / (char)col2[i]);
+					else res[i] = (double)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
-				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (double)(col1[i] / (char)col2[i]);
+				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (double)(col1[i] / col2[i]);
 			}
 		}
 
@@ -261,12 +261,12 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; ++i)
 				{
 					if ((inpAllowNull1 && res1 == col1[i]) || (inpAllowNull2 && res2 == col2[i])) res[i] = nullResult;
-					else res[i] = (float)(col1[i] / (char)col2[i]);
+					else res[i] = (float)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
-				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (float)(col1[i] / (char)col2[i]);
+				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (float)(col1[i] / col2[i]);
 			}
 		}
 
@@ -282,12 +282,12 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; ++i)
 				{
 					if ((inpAllowNull1 && res1 == col1[i]) || (inpAllowNull2 && res2 == col2[i])) res[i] = nullResult;
-					else res[i] = (decimal)(col1[i] / (char)col2[i]);
+					else res[i] = (decimal)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
-				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (decimal)(col1[i] / (char)col2[i]);
+				for (var i = 0; i < count && !_cancelled; ++i) res[i] = (decimal)(col1[i] / col2[i]);
 			}
 		}
 
