@@ -83,8 +83,9 @@ namespace C1.DataEngine
 		/// read or counted. Example: {N, N, 7, N} adds 2 nulls, raises _groupAccumCount by one and
 		/// returns 7. If the whole slice is null, acc is returned as is. For an unseeded group that
 		/// is the first entry, which is the null marker converted to the result type, and
-		/// _groupAccumCount stays 0 so the next slice seeds again. Without null handling, only one
-		/// entry per call is looked at, and _groupAccumCount counts calls, not rows.
+		/// _groupAccumCount stays 0 so the next slice seeds again. Once a non-null value is taken,
+		/// later slices of the group are not scanned, so that value stays. Without null handling,
+		/// only one entry per call is looked at, and _groupAccumCount counts calls, not rows.
 		/// </summary>
 #if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Int64[] values, int offset, int count)
@@ -92,8 +93,9 @@ namespace C1.DataEngine
 			// Seeding happens before the null test, so the seed can be a null entry. The loop
 			// below replaces it once a non-null entry turns up.
 			if (_groupAccumCount == 0) { acc = (Int64)values[offset]; }
-			// _allowNull is read once per call, so the two branches never mix within one slice.
-			if (_allowNull)
+			// _allowNull is read once per call, so the two branches never mix within one slice. A
+			// group that already holds a non-null value takes the lower branch.
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// Inside this branch _allowNull is always true, so the marker always comes from
 				// the source column, never from the 0 fallback.
@@ -112,8 +114,8 @@ namespace C1.DataEngine
 				}
 			}
 			else { ++_groupAccumCount; }
-			// Reached when nulls are off, or when every entry of the slice matched the null
-			// marker.
+			// Reached when nulls are off, when the group already holds its first non-null value,
+			// or when every entry of the slice matched the null marker.
 			return acc;
 		}
 #endif
@@ -128,7 +130,7 @@ namespace C1.DataEngine
 		{
 			// Same seeding rule as the array form; values is dereferenced before the loop starts.
 			if (_groupAccumCount == 0){ acc = *values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// Pointer arithmetic counts elements, so limit lies count * 8 bytes past values. A
 				// count of 0 or less makes the loop run zero times.
@@ -156,7 +158,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
 				Int64 resultNull = _resultColumn.NullValue.longValue;
@@ -178,7 +180,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 *limit = values + count;
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
@@ -201,7 +203,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
 				Int64 resultNull = _resultColumn.NullValue.longValue;
@@ -223,7 +225,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 *limit = values + count;
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
@@ -246,7 +248,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
 				Int64 resultNull = _resultColumn.NullValue.longValue;
@@ -268,7 +270,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte *limit = values + count;
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
@@ -291,7 +293,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
 				Int64 resultNull = _resultColumn.NullValue.longValue;
@@ -313,7 +315,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte *limit = values + count;
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
@@ -336,7 +338,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
 				Int64 resultNull = _resultColumn.NullValue.longValue;
@@ -358,7 +360,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char *limit = values + count;
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
@@ -383,7 +385,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// Double equality applies: a NaN marker never matches any entry, not even NaN, and
 				// a 0.0 marker also matches -0.0.
@@ -407,7 +409,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double *limit = values + count;
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -430,7 +432,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// Float equality applies: NaN never equals itself, and 0f matches -0f.
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -453,7 +455,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single *limit = values + count;
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -479,7 +481,7 @@ namespace C1.DataEngine
 			// The seed conversion runs on the first entry even when that entry is the null marker,
 			// so a marker outside the Int64 range throws here before the loop starts.
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// Decimal equality ignores scale, so 1.0m and 1.00m both match a 1m marker.
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
@@ -502,7 +504,7 @@ namespace C1.DataEngine
 		unsafe internal override Int64 Accumulate(Int64 acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal *limit = values + count;
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
@@ -545,7 +547,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// The null test uses the full Int64 value, so narrowing cannot make a real entry
 				// look like the marker or the reverse.
@@ -569,7 +571,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 *limit = values + count;
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -592,7 +594,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
 				Int32 resultNull = _resultColumn.NullValue.intValue;
@@ -614,7 +616,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 *limit = values + count;
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
@@ -637,7 +639,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
 				Int32 resultNull = _resultColumn.NullValue.intValue;
@@ -659,7 +661,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 *limit = values + count;
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
@@ -682,7 +684,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
 				Int32 resultNull = _resultColumn.NullValue.intValue;
@@ -704,7 +706,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte *limit = values + count;
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
@@ -727,7 +729,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
 				Int32 resultNull = _resultColumn.NullValue.intValue;
@@ -749,7 +751,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte *limit = values + count;
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
@@ -772,7 +774,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
 				Int32 resultNull = _resultColumn.NullValue.intValue;
@@ -794,7 +796,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char *limit = values + count;
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
@@ -818,7 +820,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
 				Int32 resultNull = _resultColumn.NullValue.intValue;
@@ -840,7 +842,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double *limit = values + count;
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -863,7 +865,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
 				Int32 resultNull = _resultColumn.NullValue.intValue;
@@ -885,7 +887,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single *limit = values + count;
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -911,7 +913,7 @@ namespace C1.DataEngine
 			// The seed is converted before the null test, so a null marker outside that range
 			// throws here.
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
 				Int32 resultNull = _resultColumn.NullValue.intValue;
@@ -933,7 +935,7 @@ namespace C1.DataEngine
 		unsafe internal override Int32 Accumulate(Int32 acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal *limit = values + count;
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
@@ -975,7 +977,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// The marker is compared at full width, before narrowing.
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -998,7 +1000,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 *limit = values + count;
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -1021,7 +1023,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
 				Int16 resultNull = _resultColumn.NullValue.shortValue;
@@ -1043,7 +1045,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 *limit = values + count;
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
@@ -1066,7 +1068,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
 				Int16 resultNull = _resultColumn.NullValue.shortValue;
@@ -1088,7 +1090,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 *limit = values + count;
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
@@ -1111,7 +1113,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
 				Int16 resultNull = _resultColumn.NullValue.shortValue;
@@ -1133,7 +1135,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte *limit = values + count;
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
@@ -1156,7 +1158,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
 				Int16 resultNull = _resultColumn.NullValue.shortValue;
@@ -1178,7 +1180,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte *limit = values + count;
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
@@ -1198,7 +1200,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
 				Int16 resultNull = _resultColumn.NullValue.shortValue;
@@ -1220,7 +1222,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char *limit = values + count;
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
@@ -1244,7 +1246,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
 				Int16 resultNull = _resultColumn.NullValue.shortValue;
@@ -1266,7 +1268,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double *limit = values + count;
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -1289,7 +1291,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
 				Int16 resultNull = _resultColumn.NullValue.shortValue;
@@ -1311,7 +1313,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single *limit = values + count;
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -1337,7 +1339,7 @@ namespace C1.DataEngine
 			// The seed conversion runs on the first entry, null marker included, so an
 			// out-of-range marker throws here.
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
 				Int16 resultNull = _resultColumn.NullValue.shortValue;
@@ -1359,7 +1361,7 @@ namespace C1.DataEngine
 		unsafe internal override Int16 Accumulate(Int16 acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal *limit = values + count;
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
@@ -1401,7 +1403,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// The marker is compared at full width, before narrowing.
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -1424,7 +1426,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 *limit = values + count;
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -1447,7 +1449,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
 				SByte resultNull = _resultColumn.NullValue.sbyteValue;
@@ -1469,7 +1471,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 *limit = values + count;
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
@@ -1492,7 +1494,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
 				SByte resultNull = _resultColumn.NullValue.sbyteValue;
@@ -1514,7 +1516,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 *limit = values + count;
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
@@ -1537,7 +1539,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
 				SByte resultNull = _resultColumn.NullValue.sbyteValue;
@@ -1559,7 +1561,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte *limit = values + count;
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
@@ -1582,7 +1584,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
 				SByte resultNull = _resultColumn.NullValue.sbyteValue;
@@ -1604,7 +1606,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte *limit = values + count;
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
@@ -1624,7 +1626,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
 				SByte resultNull = _resultColumn.NullValue.sbyteValue;
@@ -1646,7 +1648,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char *limit = values + count;
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
@@ -1670,7 +1672,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
 				SByte resultNull = _resultColumn.NullValue.sbyteValue;
@@ -1692,7 +1694,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double *limit = values + count;
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -1715,7 +1717,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
 				SByte resultNull = _resultColumn.NullValue.sbyteValue;
@@ -1737,7 +1739,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single *limit = values + count;
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -1761,7 +1763,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
 				SByte resultNull = _resultColumn.NullValue.sbyteValue;
@@ -1783,7 +1785,7 @@ namespace C1.DataEngine
 		unsafe internal override SByte Accumulate(SByte acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal *limit = values + count;
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
@@ -1825,7 +1827,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
 				Byte resultNull = _resultColumn.NullValue.byteValue;
@@ -1847,7 +1849,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 *limit = values + count;
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -1870,7 +1872,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
 				Byte resultNull = _resultColumn.NullValue.byteValue;
@@ -1892,7 +1894,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 *limit = values + count;
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
@@ -1915,7 +1917,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
 				Byte resultNull = _resultColumn.NullValue.byteValue;
@@ -1937,7 +1939,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 *limit = values + count;
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
@@ -1961,7 +1963,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
 				Byte resultNull = _resultColumn.NullValue.byteValue;
@@ -1983,7 +1985,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte *limit = values + count;
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
@@ -2006,7 +2008,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
 				Byte resultNull = _resultColumn.NullValue.byteValue;
@@ -2028,7 +2030,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte *limit = values + count;
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
@@ -2048,7 +2050,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
 				Byte resultNull = _resultColumn.NullValue.byteValue;
@@ -2070,7 +2072,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char *limit = values + count;
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
@@ -2094,7 +2096,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
 				Byte resultNull = _resultColumn.NullValue.byteValue;
@@ -2116,7 +2118,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double *limit = values + count;
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -2139,7 +2141,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
 				Byte resultNull = _resultColumn.NullValue.byteValue;
@@ -2161,7 +2163,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single *limit = values + count;
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -2185,7 +2187,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
 				Byte resultNull = _resultColumn.NullValue.byteValue;
@@ -2207,7 +2209,7 @@ namespace C1.DataEngine
 		unsafe internal override Byte Accumulate(Byte acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal *limit = values + count;
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
@@ -2249,7 +2251,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// The marker is compared as Int64, before conversion to a code unit.
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -2272,7 +2274,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 *limit = values + count;
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -2295,7 +2297,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
 				Char resultNull = _resultColumn.NullValue.charValue;
@@ -2317,7 +2319,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 *limit = values + count;
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
@@ -2337,7 +2339,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
 				Char resultNull = _resultColumn.NullValue.charValue;
@@ -2359,7 +2361,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 *limit = values + count;
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
@@ -2379,7 +2381,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
 				Char resultNull = _resultColumn.NullValue.charValue;
@@ -2401,7 +2403,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte *limit = values + count;
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
@@ -2424,7 +2426,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
 				Char resultNull = _resultColumn.NullValue.charValue;
@@ -2446,7 +2448,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte *limit = values + count;
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
@@ -2469,7 +2471,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
 				Char resultNull = _resultColumn.NullValue.charValue;
@@ -2491,7 +2493,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char *limit = values + count;
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
@@ -2515,7 +2517,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
 				Char resultNull = _resultColumn.NullValue.charValue;
@@ -2537,7 +2539,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double *limit = values + count;
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -2560,7 +2562,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
 				Char resultNull = _resultColumn.NullValue.charValue;
@@ -2582,7 +2584,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single *limit = values + count;
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -2606,7 +2608,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
 				Char resultNull = _resultColumn.NullValue.charValue;
@@ -2628,7 +2630,7 @@ namespace C1.DataEngine
 		unsafe internal override Char Accumulate(Char acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal *limit = values + count;
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
@@ -2670,7 +2672,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// The marker is compared as Int64, so a large entry that rounds to the same Double
 				// as the marker is still treated as non-null.
@@ -2694,7 +2696,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 *limit = values + count;
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -2717,7 +2719,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
 				Double resultNull = _resultColumn.NullValue.doubleValue;
@@ -2739,7 +2741,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 *limit = values + count;
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
@@ -2762,7 +2764,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
 				Double resultNull = _resultColumn.NullValue.doubleValue;
@@ -2784,7 +2786,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 *limit = values + count;
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
@@ -2807,7 +2809,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
 				Double resultNull = _resultColumn.NullValue.doubleValue;
@@ -2829,7 +2831,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte *limit = values + count;
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
@@ -2852,7 +2854,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
 				Double resultNull = _resultColumn.NullValue.doubleValue;
@@ -2874,7 +2876,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte *limit = values + count;
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
@@ -2897,7 +2899,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
 				Double resultNull = _resultColumn.NullValue.doubleValue;
@@ -2919,7 +2921,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char *limit = values + count;
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
@@ -2942,7 +2944,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// A NaN marker never matches any entry, and a 0.0 marker also matches -0.0.
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -2965,7 +2967,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double *limit = values + count;
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -2989,7 +2991,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
 				Double resultNull = _resultColumn.NullValue.doubleValue;
@@ -3011,7 +3013,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single *limit = values + count;
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -3037,7 +3039,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)(Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
 				Double resultNull = _resultColumn.NullValue.doubleValue;
@@ -3059,7 +3061,7 @@ namespace C1.DataEngine
 		unsafe internal override Double Accumulate(Double acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)(Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal *limit = values + count;
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
@@ -3100,7 +3102,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
 				Single resultNull = _resultColumn.NullValue.floatValue;
@@ -3122,7 +3124,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 *limit = values + count;
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -3145,7 +3147,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
 				Single resultNull = _resultColumn.NullValue.floatValue;
@@ -3167,7 +3169,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 *limit = values + count;
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
@@ -3190,7 +3192,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
 				Single resultNull = _resultColumn.NullValue.floatValue;
@@ -3212,7 +3214,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 *limit = values + count;
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
@@ -3235,7 +3237,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
 				Single resultNull = _resultColumn.NullValue.floatValue;
@@ -3257,7 +3259,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte *limit = values + count;
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
@@ -3280,7 +3282,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
 				Single resultNull = _resultColumn.NullValue.floatValue;
@@ -3302,7 +3304,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte *limit = values + count;
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
@@ -3325,7 +3327,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
 				Single resultNull = _resultColumn.NullValue.floatValue;
@@ -3347,7 +3349,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char *limit = values + count;
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
@@ -3371,7 +3373,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
 				Single resultNull = _resultColumn.NullValue.floatValue;
@@ -3393,7 +3395,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double *limit = values + count;
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -3416,7 +3418,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
 				Single resultNull = _resultColumn.NullValue.floatValue;
@@ -3438,7 +3440,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single *limit = values + count;
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -3462,7 +3464,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)(Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
 				Single resultNull = _resultColumn.NullValue.floatValue;
@@ -3484,7 +3486,7 @@ namespace C1.DataEngine
 		unsafe internal override Single Accumulate(Single acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)(Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal *limit = values + count;
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
@@ -3525,7 +3527,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
 				Decimal resultNull = _resultColumn.NullValue.decimalValue;
@@ -3547,7 +3549,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int64 *limit = values + count;
 				Int64 inputNull = _allowNull ? _column.NullValue.longValue : (Int64)(0);
@@ -3570,7 +3572,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
 				Decimal resultNull = _resultColumn.NullValue.decimalValue;
@@ -3592,7 +3594,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int32 *limit = values + count;
 				Int32 inputNull = _allowNull ? _column.NullValue.intValue : (Int32)(0);
@@ -3615,7 +3617,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
 				Decimal resultNull = _resultColumn.NullValue.decimalValue;
@@ -3637,7 +3639,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Int16 *limit = values + count;
 				Int16 inputNull = _allowNull ? _column.NullValue.shortValue : (Int16)(0);
@@ -3660,7 +3662,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
 				Decimal resultNull = _resultColumn.NullValue.decimalValue;
@@ -3682,7 +3684,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				SByte *limit = values + count;
 				SByte inputNull = _allowNull ? _column.NullValue.sbyteValue : (SByte)(0);
@@ -3705,7 +3707,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
 				Decimal resultNull = _resultColumn.NullValue.decimalValue;
@@ -3727,7 +3729,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Byte *limit = values + count;
 				Byte inputNull = _allowNull ? _column.NullValue.byteValue : (Byte)(0);
@@ -3750,7 +3752,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
 				Decimal resultNull = _resultColumn.NullValue.decimalValue;
@@ -3772,7 +3774,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Char *limit = values + count;
 				Char inputNull = _allowNull ? _column.NullValue.charValue : (Char)(0);
@@ -3798,7 +3800,7 @@ namespace C1.DataEngine
 			// The seed conversion runs on the first entry even when it is the null marker, so a
 			// NaN or infinite marker throws here.
 			if (_groupAccumCount == 0){ acc = (Decimal)(Double)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
 				Decimal resultNull = _resultColumn.NullValue.decimalValue;
@@ -3820,7 +3822,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)(Double)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Double *limit = values + count;
 				Double inputNull = _allowNull ? _column.NullValue.doubleValue : (Double)(0.0);
@@ -3844,7 +3846,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)(Single)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
 				Decimal resultNull = _resultColumn.NullValue.decimalValue;
@@ -3866,7 +3868,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)(Single)*values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Single *limit = values + count;
 				Single inputNull = _allowNull ? _column.NullValue.floatValue : (Single)(0f);
@@ -3890,7 +3892,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);
 				Decimal resultNull = _resultColumn.NullValue.decimalValue;
@@ -3912,7 +3914,7 @@ namespace C1.DataEngine
 		unsafe internal override Decimal Accumulate(Decimal acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				Decimal *limit = values + count;
 				Decimal inputNull = _allowNull ? _column.NullValue.decimalValue : (Decimal)(0);

@@ -6,8 +6,8 @@ namespace C1.DataEngine
         /// the nine result types (long, int, short, sbyte, byte, char, double, float, decimal) is
         /// paired with the same nine storage types, in both an array and a pointer form. Every
         /// overload follows one pattern: seed acc while _groupAccumCount is 0, then, if nulls are
-        /// allowed, count and skip entries equal to the column's null value and return the next
-        /// entry converted to the result type.
+        /// allowed and no value was taken yet, count and skip entries equal to the column's null
+        /// value and return the next entry converted to the result type.
         /// </summary>
         [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)][SmartAssembly.Attributes.DoNotObfuscateType]
         internal partial class First : GroupOperation
@@ -47,8 +47,8 @@ namespace C1.DataEngine
                 // count is 0.
                 if (this._groupAccumCount == 0) acc = values[offset];
                 // When nulls are not allowed, the first element is already the answer, so no scan
-                // is needed.
-                if (this._allowNull)
+                // is needed; nor once an earlier call has found the group's first non-null value.
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     // The null marker is read once per call, not once per entry. Entries are
                     // compared as raw stored values, so the marker must be held in the column's
@@ -67,26 +67,27 @@ namespace C1.DataEngine
                             _curGroupNullsCount++;
                             continue;
                         }
-                        // _groupAccumCount rises only when a non-null value is found. After a
+                        // _groupAccumCount first rises when a non-null value is found. After a
                         // block that is entirely null it is still 0, so the next call seeds acc
                         // again from its own first element.
                         this._groupAccumCount++;
-                        // With nulls allowed, each call returns the first non-null entry of the
-                        // block it is given, converted to the result type. This holds whether or
-                        // not an earlier call for the same group already found one.
+                        // With nulls allowed, the first call that meets a non-null entry returns
+                        // it, converted to the result type. Later calls for the same group skip
+                        // the scan and keep it.
                         return values[offset + i];
                     }
                 }
                 else
                 {
                     // Counts the call so that every later call for this group skips the seeding
-                    // step. acc then keeps the group's very first element, and the block is never
-                    // scanned.
+                    // step. acc then keeps the group's very first element, or with nulls allowed
+                    // its first non-null value, and the block is never scanned.
                     this._groupAccumCount++;
                 }
 
-                // Reached in three cases: nulls are not allowed, the block held only nulls, or the
-                // scan was cancelled. acc comes back as seeded or as passed in.
+                // Reached in four cases: nulls are not allowed, the group already holds its first
+                // non-null value, the block held only nulls, or the scan was cancelled. acc comes
+                // back as seeded or as passed in.
                 return acc;
             }
             /// <summary>
@@ -98,7 +99,7 @@ namespace C1.DataEngine
                 // *values is read before count is checked, so at least one element must be
                 // readable at values even when count is 0.
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     // end is one past the last element, computed in bytes. For count 3 it lies 3 ×
                     // 8 = 24 bytes past values. count is a long, so the byte product does not wrap
@@ -134,7 +135,7 @@ namespace C1.DataEngine
             internal override long Accumulate(long acc, int[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int nullValue = this._column.NullValue.intValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -162,7 +163,7 @@ namespace C1.DataEngine
             internal unsafe override long Accumulate(long acc, int* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int* end = (int*)((byte*)(values) + count * sizeof(int));
                     int nullValue = this._column.NullValue.intValue;
@@ -190,7 +191,7 @@ namespace C1.DataEngine
             internal override long Accumulate(long acc, short[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short nullValue = this._column.NullValue.shortValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -218,7 +219,7 @@ namespace C1.DataEngine
             internal unsafe override long Accumulate(long acc, short* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short* end = (short*)((byte*)(values) + count * sizeof(short));
                     short nullValue = this._column.NullValue.shortValue;
@@ -246,7 +247,7 @@ namespace C1.DataEngine
             internal override long Accumulate(long acc, sbyte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte nullValue = this._column.NullValue.sbyteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -273,7 +274,7 @@ namespace C1.DataEngine
             internal unsafe override long Accumulate(long acc, sbyte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte* end = (sbyte*)((byte*)(values) + count * sizeof(sbyte));
                     sbyte nullValue = this._column.NullValue.sbyteValue;
@@ -301,7 +302,7 @@ namespace C1.DataEngine
             internal override long Accumulate(long acc, byte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte nullValue = this._column.NullValue.byteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -328,7 +329,7 @@ namespace C1.DataEngine
             internal unsafe override long Accumulate(long acc, byte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     // sizeof(byte) is 1, so end lies exactly count bytes past values.
                     byte* end = (byte*)((byte*)(values) + count * sizeof(byte));
@@ -358,7 +359,7 @@ namespace C1.DataEngine
             internal override long Accumulate(long acc, char[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char nullValue = this._column.NullValue.charValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -386,7 +387,7 @@ namespace C1.DataEngine
             internal unsafe override long Accumulate(long acc, char* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char* end = (char*)((byte*)(values) + count * sizeof(char));
                     char nullValue = this._column.NullValue.charValue;
@@ -416,7 +417,7 @@ namespace C1.DataEngine
             internal override long Accumulate(long acc, double[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (long)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double nullValue = this._column.NullValue.doubleValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -447,7 +448,7 @@ namespace C1.DataEngine
             internal unsafe override long Accumulate(long acc, double* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (long)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double* end = (double*)((byte*)(values) + count * sizeof(double));
                     double nullValue = this._column.NullValue.doubleValue;
@@ -476,7 +477,7 @@ namespace C1.DataEngine
             internal override long Accumulate(long acc, float[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (long)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float nullValue = this._column.NullValue.floatValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -506,7 +507,7 @@ namespace C1.DataEngine
             internal unsafe override long Accumulate(long acc, float* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (long)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float* end = (float*)((byte*)(values) + count * sizeof(float));
                     float nullValue = this._column.NullValue.floatValue;
@@ -536,7 +537,7 @@ namespace C1.DataEngine
             internal override long Accumulate(long acc, decimal[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (long)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal nullValue = this._column.NullValue.decimalValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -566,7 +567,7 @@ namespace C1.DataEngine
             internal unsafe override long Accumulate(long acc, decimal* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (long)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     // A decimal takes 16 bytes, so count 3 places end 48 bytes past values.
                     decimal* end = (decimal*)((byte*)(values) + count * sizeof(decimal));
@@ -605,7 +606,7 @@ namespace C1.DataEngine
             internal override int Accumulate(int acc, long[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (int)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long nullValue = this._column.NullValue.longValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -633,7 +634,7 @@ namespace C1.DataEngine
             internal unsafe override int Accumulate(int acc, long* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (int)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long* end = (long*)((byte*)(values) + count * sizeof(long));
                     long nullValue = this._column.NullValue.longValue;
@@ -661,7 +662,7 @@ namespace C1.DataEngine
             internal override int Accumulate(int acc, int[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int nullValue = this._column.NullValue.intValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -688,7 +689,7 @@ namespace C1.DataEngine
             internal unsafe override int Accumulate(int acc, int* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int* end = (int*)((byte*)(values) + count * sizeof(int));
                     int nullValue = this._column.NullValue.intValue;
@@ -716,7 +717,7 @@ namespace C1.DataEngine
             internal override int Accumulate(int acc, short[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short nullValue = this._column.NullValue.shortValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -743,7 +744,7 @@ namespace C1.DataEngine
             internal unsafe override int Accumulate(int acc, short* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short* end = (short*)((byte*)(values) + count * sizeof(short));
                     short nullValue = this._column.NullValue.shortValue;
@@ -771,7 +772,7 @@ namespace C1.DataEngine
             internal override int Accumulate(int acc, sbyte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte nullValue = this._column.NullValue.sbyteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -798,7 +799,7 @@ namespace C1.DataEngine
             internal unsafe override int Accumulate(int acc, sbyte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte* end = (sbyte*)((byte*)(values) + count * sizeof(sbyte));
                     sbyte nullValue = this._column.NullValue.sbyteValue;
@@ -826,7 +827,7 @@ namespace C1.DataEngine
             internal override int Accumulate(int acc, byte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte nullValue = this._column.NullValue.byteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -853,7 +854,7 @@ namespace C1.DataEngine
             internal unsafe override int Accumulate(int acc, byte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte* end = (byte*)((byte*)(values) + count * sizeof(byte));
                     byte nullValue = this._column.NullValue.byteValue;
@@ -881,7 +882,7 @@ namespace C1.DataEngine
             internal override int Accumulate(int acc, char[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char nullValue = this._column.NullValue.charValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -908,7 +909,7 @@ namespace C1.DataEngine
             internal unsafe override int Accumulate(int acc, char* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char* end = (char*)((byte*)(values) + count * sizeof(char));
                     char nullValue = this._column.NullValue.charValue;
@@ -938,7 +939,7 @@ namespace C1.DataEngine
             internal override int Accumulate(int acc, double[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (int)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double nullValue = this._column.NullValue.doubleValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -966,7 +967,7 @@ namespace C1.DataEngine
             internal unsafe override int Accumulate(int acc, double* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (int)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double* end = (double*)((byte*)(values) + count * sizeof(double));
                     double nullValue = this._column.NullValue.doubleValue;
@@ -995,7 +996,7 @@ namespace C1.DataEngine
             internal override int Accumulate(int acc, float[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (int)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float nullValue = this._column.NullValue.floatValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1022,7 +1023,7 @@ namespace C1.DataEngine
             internal unsafe override int Accumulate(int acc, float* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (int)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float* end = (float*)((byte*)(values) + count * sizeof(float));
                     float nullValue = this._column.NullValue.floatValue;
@@ -1051,7 +1052,7 @@ namespace C1.DataEngine
             internal override int Accumulate(int acc, decimal[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (int)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal nullValue = this._column.NullValue.decimalValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1079,7 +1080,7 @@ namespace C1.DataEngine
             internal unsafe override int Accumulate(int acc, decimal* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (int)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal* end = (decimal*)((byte*)(values) + count * sizeof(decimal));
                     decimal nullValue = this._column.NullValue.decimalValue;
@@ -1117,7 +1118,7 @@ namespace C1.DataEngine
             internal override short Accumulate(short acc, long[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (short)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long nullValue = this._column.NullValue.longValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1145,7 +1146,7 @@ namespace C1.DataEngine
             internal unsafe override short Accumulate(short acc, long* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (short)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long* end = (long*)((byte*)(values) + count * sizeof(long));
                     long nullValue = this._column.NullValue.longValue;
@@ -1174,7 +1175,7 @@ namespace C1.DataEngine
             internal override short Accumulate(short acc, int[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (short)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int nullValue = this._column.NullValue.intValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1201,7 +1202,7 @@ namespace C1.DataEngine
             internal unsafe override short Accumulate(short acc, int* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (short)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int* end = (int*)((byte*)(values) + count * sizeof(int));
                     int nullValue = this._column.NullValue.intValue;
@@ -1229,7 +1230,7 @@ namespace C1.DataEngine
             internal override short Accumulate(short acc, short[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short nullValue = this._column.NullValue.shortValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1256,7 +1257,7 @@ namespace C1.DataEngine
             internal unsafe override short Accumulate(short acc, short* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short* end = (short*)((byte*)(values) + count * sizeof(short));
                     short nullValue = this._column.NullValue.shortValue;
@@ -1284,7 +1285,7 @@ namespace C1.DataEngine
             internal override short Accumulate(short acc, sbyte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte nullValue = this._column.NullValue.sbyteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1311,7 +1312,7 @@ namespace C1.DataEngine
             internal unsafe override short Accumulate(short acc, sbyte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte* end = (sbyte*)((byte*)(values) + count * sizeof(sbyte));
                     sbyte nullValue = this._column.NullValue.sbyteValue;
@@ -1339,7 +1340,7 @@ namespace C1.DataEngine
             internal override short Accumulate(short acc, byte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte nullValue = this._column.NullValue.byteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1366,7 +1367,7 @@ namespace C1.DataEngine
             internal unsafe override short Accumulate(short acc, byte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte* end = (byte*)((byte*)(values) + count * sizeof(byte));
                     byte nullValue = this._column.NullValue.byteValue;
@@ -1395,7 +1396,7 @@ namespace C1.DataEngine
             internal override short Accumulate(short acc, char[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (short)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char nullValue = this._column.NullValue.charValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1423,7 +1424,7 @@ namespace C1.DataEngine
             internal unsafe override short Accumulate(short acc, char* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (short)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char* end = (char*)((byte*)(values) + count * sizeof(char));
                     char nullValue = this._column.NullValue.charValue;
@@ -1452,7 +1453,7 @@ namespace C1.DataEngine
             internal override short Accumulate(short acc, double[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (short)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double nullValue = this._column.NullValue.doubleValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1479,7 +1480,7 @@ namespace C1.DataEngine
             internal unsafe override short Accumulate(short acc, double* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (short)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double* end = (double*)((byte*)(values) + count * sizeof(double));
                     double nullValue = this._column.NullValue.doubleValue;
@@ -1508,7 +1509,7 @@ namespace C1.DataEngine
             internal override short Accumulate(short acc, float[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (short)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float nullValue = this._column.NullValue.floatValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1535,7 +1536,7 @@ namespace C1.DataEngine
             internal unsafe override short Accumulate(short acc, float* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (short)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float* end = (float*)((byte*)(values) + count * sizeof(float));
                     float nullValue = this._column.NullValue.floatValue;
@@ -1564,7 +1565,7 @@ namespace C1.DataEngine
             internal override short Accumulate(short acc, decimal[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (short)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal nullValue = this._column.NullValue.decimalValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1592,7 +1593,7 @@ namespace C1.DataEngine
             internal unsafe override short Accumulate(short acc, decimal* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (short)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal* end = (decimal*)((byte*)(values) + count * sizeof(decimal));
                     decimal nullValue = this._column.NullValue.decimalValue;
@@ -1629,7 +1630,7 @@ namespace C1.DataEngine
             internal override sbyte Accumulate(sbyte acc, long[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long nullValue = this._column.NullValue.longValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1657,7 +1658,7 @@ namespace C1.DataEngine
             internal unsafe override sbyte Accumulate(sbyte acc, long* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long* end = (long*)((byte*)(values) + count * sizeof(long));
                     long nullValue = this._column.NullValue.longValue;
@@ -1686,7 +1687,7 @@ namespace C1.DataEngine
             internal override sbyte Accumulate(sbyte acc, int[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int nullValue = this._column.NullValue.intValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1713,7 +1714,7 @@ namespace C1.DataEngine
             internal unsafe override sbyte Accumulate(sbyte acc, int* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int* end = (int*)((byte*)(values) + count * sizeof(int));
                     int nullValue = this._column.NullValue.intValue;
@@ -1742,7 +1743,7 @@ namespace C1.DataEngine
             internal override sbyte Accumulate(sbyte acc, short[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short nullValue = this._column.NullValue.shortValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1769,7 +1770,7 @@ namespace C1.DataEngine
             internal unsafe override sbyte Accumulate(sbyte acc, short* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short* end = (short*)((byte*)(values) + count * sizeof(short));
                     short nullValue = this._column.NullValue.shortValue;
@@ -1797,7 +1798,7 @@ namespace C1.DataEngine
             internal override sbyte Accumulate(sbyte acc, sbyte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte nullValue = this._column.NullValue.sbyteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1824,7 +1825,7 @@ namespace C1.DataEngine
             internal unsafe override sbyte Accumulate(sbyte acc, sbyte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte* end = (sbyte*)((byte*)(values) + count * sizeof(sbyte));
                     sbyte nullValue = this._column.NullValue.sbyteValue;
@@ -1853,7 +1854,7 @@ namespace C1.DataEngine
             internal override sbyte Accumulate(sbyte acc, byte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte nullValue = this._column.NullValue.byteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1880,7 +1881,7 @@ namespace C1.DataEngine
             internal unsafe override sbyte Accumulate(sbyte acc, byte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte* end = (byte*)((byte*)(values) + count * sizeof(byte));
                     byte nullValue = this._column.NullValue.byteValue;
@@ -1909,7 +1910,7 @@ namespace C1.DataEngine
             internal override sbyte Accumulate(sbyte acc, char[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char nullValue = this._column.NullValue.charValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1936,7 +1937,7 @@ namespace C1.DataEngine
             internal unsafe override sbyte Accumulate(sbyte acc, char* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char* end = (char*)((byte*)(values) + count * sizeof(char));
                     char nullValue = this._column.NullValue.charValue;
@@ -1965,7 +1966,7 @@ namespace C1.DataEngine
             internal override sbyte Accumulate(sbyte acc, double[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double nullValue = this._column.NullValue.doubleValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -1992,7 +1993,7 @@ namespace C1.DataEngine
             internal unsafe override sbyte Accumulate(sbyte acc, double* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double* end = (double*)((byte*)(values) + count * sizeof(double));
                     double nullValue = this._column.NullValue.doubleValue;
@@ -2021,7 +2022,7 @@ namespace C1.DataEngine
             internal override sbyte Accumulate(sbyte acc, float[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float nullValue = this._column.NullValue.floatValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2048,7 +2049,7 @@ namespace C1.DataEngine
             internal unsafe override sbyte Accumulate(sbyte acc, float* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float* end = (float*)((byte*)(values) + count * sizeof(float));
                     float nullValue = this._column.NullValue.floatValue;
@@ -2077,7 +2078,7 @@ namespace C1.DataEngine
             internal override sbyte Accumulate(sbyte acc, decimal[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal nullValue = this._column.NullValue.decimalValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2105,7 +2106,7 @@ namespace C1.DataEngine
             internal unsafe override sbyte Accumulate(sbyte acc, decimal* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (sbyte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal* end = (decimal*)((byte*)(values) + count * sizeof(decimal));
                     decimal nullValue = this._column.NullValue.decimalValue;
@@ -2142,7 +2143,7 @@ namespace C1.DataEngine
             internal override byte Accumulate(byte acc, long[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long nullValue = this._column.NullValue.longValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2169,7 +2170,7 @@ namespace C1.DataEngine
             internal unsafe override byte Accumulate(byte acc, long* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long* end = (long*)((byte*)(values) + count * sizeof(long));
                     long nullValue = this._column.NullValue.longValue;
@@ -2197,7 +2198,7 @@ namespace C1.DataEngine
             internal override byte Accumulate(byte acc, int[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int nullValue = this._column.NullValue.intValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2224,7 +2225,7 @@ namespace C1.DataEngine
             internal unsafe override byte Accumulate(byte acc, int* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int* end = (int*)((byte*)(values) + count * sizeof(int));
                     int nullValue = this._column.NullValue.intValue;
@@ -2253,7 +2254,7 @@ namespace C1.DataEngine
             internal override byte Accumulate(byte acc, short[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short nullValue = this._column.NullValue.shortValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2280,7 +2281,7 @@ namespace C1.DataEngine
             internal unsafe override byte Accumulate(byte acc, short* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short* end = (short*)((byte*)(values) + count * sizeof(short));
                     short nullValue = this._column.NullValue.shortValue;
@@ -2309,7 +2310,7 @@ namespace C1.DataEngine
             internal override byte Accumulate(byte acc, sbyte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte nullValue = this._column.NullValue.sbyteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2337,7 +2338,7 @@ namespace C1.DataEngine
             internal unsafe override byte Accumulate(byte acc, sbyte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte* end = (sbyte*)((byte*)(values) + count * sizeof(sbyte));
                     sbyte nullValue = this._column.NullValue.sbyteValue;
@@ -2365,7 +2366,7 @@ namespace C1.DataEngine
             internal override byte Accumulate(byte acc, byte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte nullValue = this._column.NullValue.byteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2392,7 +2393,7 @@ namespace C1.DataEngine
             internal unsafe override byte Accumulate(byte acc, byte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte* end = (byte*)((byte*)(values) + count * sizeof(byte));
                     byte nullValue = this._column.NullValue.byteValue;
@@ -2421,7 +2422,7 @@ namespace C1.DataEngine
             internal override byte Accumulate(byte acc, char[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char nullValue = this._column.NullValue.charValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2448,7 +2449,7 @@ namespace C1.DataEngine
             internal unsafe override byte Accumulate(byte acc, char* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char* end = (char*)((byte*)(values) + count * sizeof(char));
                     char nullValue = this._column.NullValue.charValue;
@@ -2478,7 +2479,7 @@ namespace C1.DataEngine
             internal override byte Accumulate(byte acc, double[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double nullValue = this._column.NullValue.doubleValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2505,7 +2506,7 @@ namespace C1.DataEngine
             internal unsafe override byte Accumulate(byte acc, double* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double* end = (double*)((byte*)(values) + count * sizeof(double));
                     double nullValue = this._column.NullValue.doubleValue;
@@ -2534,7 +2535,7 @@ namespace C1.DataEngine
             internal override byte Accumulate(byte acc, float[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float nullValue = this._column.NullValue.floatValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2561,7 +2562,7 @@ namespace C1.DataEngine
             internal unsafe override byte Accumulate(byte acc, float* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float* end = (float*)((byte*)(values) + count * sizeof(float));
                     float nullValue = this._column.NullValue.floatValue;
@@ -2590,7 +2591,7 @@ namespace C1.DataEngine
             internal override byte Accumulate(byte acc, decimal[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal nullValue = this._column.NullValue.decimalValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2618,7 +2619,7 @@ namespace C1.DataEngine
             internal unsafe override byte Accumulate(byte acc, decimal* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (byte)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal* end = (decimal*)((byte*)(values) + count * sizeof(decimal));
                     decimal nullValue = this._column.NullValue.decimalValue;
@@ -2656,7 +2657,7 @@ namespace C1.DataEngine
             internal override char Accumulate(char acc, long[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (char)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long nullValue = this._column.NullValue.longValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2684,7 +2685,7 @@ namespace C1.DataEngine
             internal unsafe override char Accumulate(char acc, long* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (char)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long* end = (long*)((byte*)(values) + count * sizeof(long));
                     long nullValue = this._column.NullValue.longValue;
@@ -2713,7 +2714,7 @@ namespace C1.DataEngine
             internal override char Accumulate(char acc, int[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (char)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int nullValue = this._column.NullValue.intValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2740,7 +2741,7 @@ namespace C1.DataEngine
             internal unsafe override char Accumulate(char acc, int* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (char)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int* end = (int*)((byte*)(values) + count * sizeof(int));
                     int nullValue = this._column.NullValue.intValue;
@@ -2769,7 +2770,7 @@ namespace C1.DataEngine
             internal override char Accumulate(char acc, short[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (char)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short nullValue = this._column.NullValue.shortValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2796,7 +2797,7 @@ namespace C1.DataEngine
             internal unsafe override char Accumulate(char acc, short* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (char)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short* end = (short*)((byte*)(values) + count * sizeof(short));
                     short nullValue = this._column.NullValue.shortValue;
@@ -2825,7 +2826,7 @@ namespace C1.DataEngine
             internal override char Accumulate(char acc, sbyte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (char)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte nullValue = this._column.NullValue.sbyteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2853,7 +2854,7 @@ namespace C1.DataEngine
             internal unsafe override char Accumulate(char acc, sbyte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (char)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte* end = (sbyte*)((byte*)(values) + count * sizeof(sbyte));
                     sbyte nullValue = this._column.NullValue.sbyteValue;
@@ -2881,7 +2882,7 @@ namespace C1.DataEngine
             internal override char Accumulate(char acc, byte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (char)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte nullValue = this._column.NullValue.byteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2908,7 +2909,7 @@ namespace C1.DataEngine
             internal unsafe override char Accumulate(char acc, byte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (char)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte* end = (byte*)((byte*)(values) + count * sizeof(byte));
                     byte nullValue = this._column.NullValue.byteValue;
@@ -2936,7 +2937,7 @@ namespace C1.DataEngine
             internal override char Accumulate(char acc, char[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char nullValue = this._column.NullValue.charValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -2963,7 +2964,7 @@ namespace C1.DataEngine
             internal unsafe override char Accumulate(char acc, char* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char* end = (char*)((byte*)(values) + count * sizeof(char));
                     char nullValue = this._column.NullValue.charValue;
@@ -2993,7 +2994,7 @@ namespace C1.DataEngine
             internal override char Accumulate(char acc, double[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (char)(ushort)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double nullValue = this._column.NullValue.doubleValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3021,7 +3022,7 @@ namespace C1.DataEngine
             internal unsafe override char Accumulate(char acc, double* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (char)(ushort)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double* end = (double*)((byte*)(values) + count * sizeof(double));
                     double nullValue = this._column.NullValue.doubleValue;
@@ -3050,7 +3051,7 @@ namespace C1.DataEngine
             internal override char Accumulate(char acc, float[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (char)(ushort)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float nullValue = this._column.NullValue.floatValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3077,7 +3078,7 @@ namespace C1.DataEngine
             internal unsafe override char Accumulate(char acc, float* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (char)(ushort)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float* end = (float*)((byte*)(values) + count * sizeof(float));
                     float nullValue = this._column.NullValue.floatValue;
@@ -3106,7 +3107,7 @@ namespace C1.DataEngine
             internal override char Accumulate(char acc, decimal[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (char)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal nullValue = this._column.NullValue.decimalValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3134,7 +3135,7 @@ namespace C1.DataEngine
             internal unsafe override char Accumulate(char acc, decimal* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (char)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal* end = (decimal*)((byte*)(values) + count * sizeof(decimal));
                     decimal nullValue = this._column.NullValue.decimalValue;
@@ -3171,7 +3172,7 @@ namespace C1.DataEngine
             internal override double Accumulate(double acc, long[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (double)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long nullValue = this._column.NullValue.longValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3198,7 +3199,7 @@ namespace C1.DataEngine
             internal unsafe override double Accumulate(double acc, long* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (double)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long* end = (long*)((byte*)(values) + count * sizeof(long));
                     long nullValue = this._column.NullValue.longValue;
@@ -3226,7 +3227,7 @@ namespace C1.DataEngine
             internal override double Accumulate(double acc, int[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int nullValue = this._column.NullValue.intValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3253,7 +3254,7 @@ namespace C1.DataEngine
             internal unsafe override double Accumulate(double acc, int* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int* end = (int*)((byte*)(values) + count * sizeof(int));
                     int nullValue = this._column.NullValue.intValue;
@@ -3281,7 +3282,7 @@ namespace C1.DataEngine
             internal override double Accumulate(double acc, short[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short nullValue = this._column.NullValue.shortValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3308,7 +3309,7 @@ namespace C1.DataEngine
             internal unsafe override double Accumulate(double acc, short* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short* end = (short*)((byte*)(values) + count * sizeof(short));
                     short nullValue = this._column.NullValue.shortValue;
@@ -3336,7 +3337,7 @@ namespace C1.DataEngine
             internal override double Accumulate(double acc, sbyte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte nullValue = this._column.NullValue.sbyteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3363,7 +3364,7 @@ namespace C1.DataEngine
             internal unsafe override double Accumulate(double acc, sbyte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte* end = (sbyte*)((byte*)(values) + count * sizeof(sbyte));
                     sbyte nullValue = this._column.NullValue.sbyteValue;
@@ -3391,7 +3392,7 @@ namespace C1.DataEngine
             internal override double Accumulate(double acc, byte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte nullValue = this._column.NullValue.byteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3418,7 +3419,7 @@ namespace C1.DataEngine
             internal unsafe override double Accumulate(double acc, byte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte* end = (byte*)((byte*)(values) + count * sizeof(byte));
                     byte nullValue = this._column.NullValue.byteValue;
@@ -3446,7 +3447,7 @@ namespace C1.DataEngine
             internal override double Accumulate(double acc, char[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char nullValue = this._column.NullValue.charValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3473,7 +3474,7 @@ namespace C1.DataEngine
             internal unsafe override double Accumulate(double acc, char* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char* end = (char*)((byte*)(values) + count * sizeof(char));
                     char nullValue = this._column.NullValue.charValue;
@@ -3502,7 +3503,7 @@ namespace C1.DataEngine
             internal override double Accumulate(double acc, double[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (double)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double nullValue = this._column.NullValue.doubleValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3529,7 +3530,7 @@ namespace C1.DataEngine
             internal unsafe override double Accumulate(double acc, double* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (double)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double* end = (double*)((byte*)(values) + count * sizeof(double));
                     double nullValue = this._column.NullValue.doubleValue;
@@ -3558,7 +3559,7 @@ namespace C1.DataEngine
             internal override double Accumulate(double acc, float[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float nullValue = this._column.NullValue.floatValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3585,7 +3586,7 @@ namespace C1.DataEngine
             internal unsafe override double Accumulate(double acc, float* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float* end = (float*)((byte*)(values) + count * sizeof(float));
                     float nullValue = this._column.NullValue.floatValue;
@@ -3615,7 +3616,7 @@ namespace C1.DataEngine
             internal override double Accumulate(double acc, decimal[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (double)(double)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal nullValue = this._column.NullValue.decimalValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3643,7 +3644,7 @@ namespace C1.DataEngine
             internal unsafe override double Accumulate(double acc, decimal* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (double)(double)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal* end = (decimal*)((byte*)(values) + count * sizeof(decimal));
                     decimal nullValue = this._column.NullValue.decimalValue;
@@ -3680,7 +3681,7 @@ namespace C1.DataEngine
             internal override float Accumulate(float acc, long[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long nullValue = this._column.NullValue.longValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3707,7 +3708,7 @@ namespace C1.DataEngine
             internal unsafe override float Accumulate(float acc, long* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long* end = (long*)((byte*)(values) + count * sizeof(long));
                     long nullValue = this._column.NullValue.longValue;
@@ -3736,7 +3737,7 @@ namespace C1.DataEngine
             internal override float Accumulate(float acc, int[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int nullValue = this._column.NullValue.intValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3763,7 +3764,7 @@ namespace C1.DataEngine
             internal unsafe override float Accumulate(float acc, int* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int* end = (int*)((byte*)(values) + count * sizeof(int));
                     int nullValue = this._column.NullValue.intValue;
@@ -3791,7 +3792,7 @@ namespace C1.DataEngine
             internal override float Accumulate(float acc, short[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short nullValue = this._column.NullValue.shortValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3818,7 +3819,7 @@ namespace C1.DataEngine
             internal unsafe override float Accumulate(float acc, short* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short* end = (short*)((byte*)(values) + count * sizeof(short));
                     short nullValue = this._column.NullValue.shortValue;
@@ -3846,7 +3847,7 @@ namespace C1.DataEngine
             internal override float Accumulate(float acc, sbyte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte nullValue = this._column.NullValue.sbyteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3873,7 +3874,7 @@ namespace C1.DataEngine
             internal unsafe override float Accumulate(float acc, sbyte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte* end = (sbyte*)((byte*)(values) + count * sizeof(sbyte));
                     sbyte nullValue = this._column.NullValue.sbyteValue;
@@ -3901,7 +3902,7 @@ namespace C1.DataEngine
             internal override float Accumulate(float acc, byte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte nullValue = this._column.NullValue.byteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3928,7 +3929,7 @@ namespace C1.DataEngine
             internal unsafe override float Accumulate(float acc, byte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte* end = (byte*)((byte*)(values) + count * sizeof(byte));
                     byte nullValue = this._column.NullValue.byteValue;
@@ -3956,7 +3957,7 @@ namespace C1.DataEngine
             internal override float Accumulate(float acc, char[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char nullValue = this._column.NullValue.charValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -3983,7 +3984,7 @@ namespace C1.DataEngine
             internal unsafe override float Accumulate(float acc, char* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char* end = (char*)((byte*)(values) + count * sizeof(char));
                     char nullValue = this._column.NullValue.charValue;
@@ -4012,7 +4013,7 @@ namespace C1.DataEngine
             internal override float Accumulate(float acc, double[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (float)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double nullValue = this._column.NullValue.doubleValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4039,7 +4040,7 @@ namespace C1.DataEngine
             internal unsafe override float Accumulate(float acc, double* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (float)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double* end = (double*)((byte*)(values) + count * sizeof(double));
                     double nullValue = this._column.NullValue.doubleValue;
@@ -4067,7 +4068,7 @@ namespace C1.DataEngine
             internal override float Accumulate(float acc, float[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (float)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float nullValue = this._column.NullValue.floatValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4094,7 +4095,7 @@ namespace C1.DataEngine
             internal unsafe override float Accumulate(float acc, float* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (float)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float* end = (float*)((byte*)(values) + count * sizeof(float));
                     float nullValue = this._column.NullValue.floatValue;
@@ -4123,7 +4124,7 @@ namespace C1.DataEngine
             internal override float Accumulate(float acc, decimal[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (float)(float)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal nullValue = this._column.NullValue.decimalValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4151,7 +4152,7 @@ namespace C1.DataEngine
             internal unsafe override float Accumulate(float acc, decimal* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (float)(float)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal* end = (decimal*)((byte*)(values) + count * sizeof(decimal));
                     decimal nullValue = this._column.NullValue.decimalValue;
@@ -4187,7 +4188,7 @@ namespace C1.DataEngine
             internal override decimal Accumulate(decimal acc, long[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long nullValue = this._column.NullValue.longValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4214,7 +4215,7 @@ namespace C1.DataEngine
             internal unsafe override decimal Accumulate(decimal acc, long* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     long* end = (long*)((byte*)(values) + count * sizeof(long));
                     long nullValue = this._column.NullValue.longValue;
@@ -4242,7 +4243,7 @@ namespace C1.DataEngine
             internal override decimal Accumulate(decimal acc, int[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int nullValue = this._column.NullValue.intValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4269,7 +4270,7 @@ namespace C1.DataEngine
             internal unsafe override decimal Accumulate(decimal acc, int* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     int* end = (int*)((byte*)(values) + count * sizeof(int));
                     int nullValue = this._column.NullValue.intValue;
@@ -4297,7 +4298,7 @@ namespace C1.DataEngine
             internal override decimal Accumulate(decimal acc, short[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short nullValue = this._column.NullValue.shortValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4324,7 +4325,7 @@ namespace C1.DataEngine
             internal unsafe override decimal Accumulate(decimal acc, short* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     short* end = (short*)((byte*)(values) + count * sizeof(short));
                     short nullValue = this._column.NullValue.shortValue;
@@ -4352,7 +4353,7 @@ namespace C1.DataEngine
             internal override decimal Accumulate(decimal acc, sbyte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte nullValue = this._column.NullValue.sbyteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4379,7 +4380,7 @@ namespace C1.DataEngine
             internal unsafe override decimal Accumulate(decimal acc, sbyte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     sbyte* end = (sbyte*)((byte*)(values) + count * sizeof(sbyte));
                     sbyte nullValue = this._column.NullValue.sbyteValue;
@@ -4407,7 +4408,7 @@ namespace C1.DataEngine
             internal override decimal Accumulate(decimal acc, byte[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte nullValue = this._column.NullValue.byteValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4434,7 +4435,7 @@ namespace C1.DataEngine
             internal unsafe override decimal Accumulate(decimal acc, byte* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     byte* end = (byte*)((byte*)(values) + count * sizeof(byte));
                     byte nullValue = this._column.NullValue.byteValue;
@@ -4462,7 +4463,7 @@ namespace C1.DataEngine
             internal override decimal Accumulate(decimal acc, char[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char nullValue = this._column.NullValue.charValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4489,7 +4490,7 @@ namespace C1.DataEngine
             internal unsafe override decimal Accumulate(decimal acc, char* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     char* end = (char*)((byte*)(values) + count * sizeof(char));
                     char nullValue = this._column.NullValue.charValue;
@@ -4520,7 +4521,7 @@ namespace C1.DataEngine
             internal override decimal Accumulate(decimal acc, double[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double nullValue = this._column.NullValue.doubleValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4547,7 +4548,7 @@ namespace C1.DataEngine
             internal unsafe override decimal Accumulate(decimal acc, double* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     double* end = (double*)((byte*)(values) + count * sizeof(double));
                     double nullValue = this._column.NullValue.doubleValue;
@@ -4576,7 +4577,7 @@ namespace C1.DataEngine
             internal override decimal Accumulate(decimal acc, float[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float nullValue = this._column.NullValue.floatValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4603,7 +4604,7 @@ namespace C1.DataEngine
             internal unsafe override decimal Accumulate(decimal acc, float* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = (decimal)*values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     float* end = (float*)((byte*)(values) + count * sizeof(float));
                     float nullValue = this._column.NullValue.floatValue;
@@ -4632,7 +4633,7 @@ namespace C1.DataEngine
             internal override decimal Accumulate(decimal acc, decimal[] values, int offset, int count)
             {
                 if (this._groupAccumCount == 0) acc = values[offset];
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal nullValue = this._column.NullValue.decimalValue;
                     for (long i = 0; i < count && !_cancelled; i++)
@@ -4659,7 +4660,7 @@ namespace C1.DataEngine
             internal unsafe override decimal Accumulate(decimal acc, decimal* values, long count)
             {
                 if (this._groupAccumCount == 0) acc = *values;
-                if (this._allowNull)
+                if (this._allowNull && this._groupAccumCount == 0)
                 {
                     decimal* end = (decimal*)((byte*)(values) + count * sizeof(decimal));
                     decimal nullValue = this._column.NullValue.decimalValue;

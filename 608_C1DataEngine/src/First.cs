@@ -56,8 +56,9 @@ namespace C1.DataEngine
 
 			// With nulls disallowed, no value past the seed is looked at and _cancelled is never
 			// read. The group keeps the value it was seeded with on its first call, and every
-			// later call returns acc unchanged.
-			if (_allowNull)
+			// later call returns acc unchanged. The same holds with nulls allowed once a call has
+			// yielded a value.
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// The marker is read once before the loop. Each column type compares against its
 				// own marker field: a for long, b for int, c for short, d for sbyte, e for byte, f
@@ -78,8 +79,8 @@ namespace C1.DataEngine
 					else
 					{
 						// Incremented once at most per call, because the method returns on the
-						// next line. _groupAccumCount therefore counts calls that yielded a value,
-						// not rows.
+						// next line. _groupAccumCount therefore counts the call that yielded a
+						// value and every call after it, not rows.
 						_groupAccumCount++;
 						return values[offset + i];
 					}
@@ -93,7 +94,7 @@ namespace C1.DataEngine
 			}
 
 			// Reached only when no non-marker value was found in this call, the loop was
-			// cancelled, or nulls are disallowed.
+			// cancelled, nulls are disallowed, or an earlier call already yielded a value.
 			return acc;
 		}
 
@@ -110,7 +111,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				// end is one past the last element. Pointer arithmetic scales by element size, so
 				// count is in elements, not bytes: for long* and count 3, end lies 24 bytes past
@@ -152,7 +153,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.b;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -187,7 +188,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.b;
@@ -219,7 +220,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.c;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -250,7 +251,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.c;
@@ -285,7 +286,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.d;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -316,7 +317,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.d;
@@ -351,7 +352,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.e;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -382,7 +383,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.e;
@@ -414,7 +415,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.f;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -445,7 +446,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.f;
@@ -481,7 +482,7 @@ namespace C1.DataEngine
 				acc = (long)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.g;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -513,7 +514,7 @@ namespace C1.DataEngine
 				acc = (long)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.g;
@@ -545,7 +546,7 @@ namespace C1.DataEngine
 				acc = (long)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.h;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -576,7 +577,7 @@ namespace C1.DataEngine
 				acc = (long)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.h;
@@ -612,7 +613,7 @@ namespace C1.DataEngine
 				acc = (long)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.i;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -647,7 +648,7 @@ namespace C1.DataEngine
 				acc = (long)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.i;
@@ -695,7 +696,7 @@ namespace C1.DataEngine
 				acc = (int)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.a;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -730,7 +731,7 @@ namespace C1.DataEngine
 				acc = (int)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.a;
@@ -762,7 +763,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.b;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -793,7 +794,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.b;
@@ -825,7 +826,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.c;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -856,7 +857,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.c;
@@ -888,7 +889,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.d;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -919,7 +920,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.d;
@@ -951,7 +952,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.e;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -982,7 +983,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.e;
@@ -1014,7 +1015,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.f;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1045,7 +1046,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.f;
@@ -1081,7 +1082,7 @@ namespace C1.DataEngine
 				acc = (int)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.g;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1112,7 +1113,7 @@ namespace C1.DataEngine
 				acc = (int)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.g;
@@ -1144,7 +1145,7 @@ namespace C1.DataEngine
 				acc = (int)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.h;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1175,7 +1176,7 @@ namespace C1.DataEngine
 				acc = (int)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.h;
@@ -1211,7 +1212,7 @@ namespace C1.DataEngine
 				acc = (int)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.i;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1246,7 +1247,7 @@ namespace C1.DataEngine
 				acc = (int)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.i;
@@ -1295,7 +1296,7 @@ namespace C1.DataEngine
 				acc = (short)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.a;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1330,7 +1331,7 @@ namespace C1.DataEngine
 				acc = (short)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.a;
@@ -1366,7 +1367,7 @@ namespace C1.DataEngine
 				acc = (short)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.b;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1397,7 +1398,7 @@ namespace C1.DataEngine
 				acc = (short)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.b;
@@ -1429,7 +1430,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.c;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1460,7 +1461,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.c;
@@ -1492,7 +1493,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.d;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1523,7 +1524,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.d;
@@ -1555,7 +1556,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.e;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1586,7 +1587,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.e;
@@ -1618,7 +1619,7 @@ namespace C1.DataEngine
 				acc = (short)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.f;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1649,7 +1650,7 @@ namespace C1.DataEngine
 				acc = (short)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.f;
@@ -1681,7 +1682,7 @@ namespace C1.DataEngine
 				acc = (short)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.g;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1712,7 +1713,7 @@ namespace C1.DataEngine
 				acc = (short)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.g;
@@ -1744,7 +1745,7 @@ namespace C1.DataEngine
 				acc = (short)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.h;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1775,7 +1776,7 @@ namespace C1.DataEngine
 				acc = (short)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.h;
@@ -1811,7 +1812,7 @@ namespace C1.DataEngine
 				acc = (short)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.i;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1842,7 +1843,7 @@ namespace C1.DataEngine
 				acc = (short)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.i;
@@ -1892,7 +1893,7 @@ namespace C1.DataEngine
 				acc = (sbyte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.a;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1927,7 +1928,7 @@ namespace C1.DataEngine
 				acc = (sbyte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.a;
@@ -1959,7 +1960,7 @@ namespace C1.DataEngine
 				acc = (sbyte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.b;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -1990,7 +1991,7 @@ namespace C1.DataEngine
 				acc = (sbyte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.b;
@@ -2022,7 +2023,7 @@ namespace C1.DataEngine
 				acc = (sbyte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.c;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2053,7 +2054,7 @@ namespace C1.DataEngine
 				acc = (sbyte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.c;
@@ -2085,7 +2086,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.d;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2116,7 +2117,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.d;
@@ -2152,7 +2153,7 @@ namespace C1.DataEngine
 				acc = (sbyte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.e;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2183,7 +2184,7 @@ namespace C1.DataEngine
 				acc = (sbyte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.e;
@@ -2215,7 +2216,7 @@ namespace C1.DataEngine
 				acc = (sbyte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.f;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2246,7 +2247,7 @@ namespace C1.DataEngine
 				acc = (sbyte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.f;
@@ -2278,7 +2279,7 @@ namespace C1.DataEngine
 				acc = (sbyte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.g;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2309,7 +2310,7 @@ namespace C1.DataEngine
 				acc = (sbyte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.g;
@@ -2341,7 +2342,7 @@ namespace C1.DataEngine
 				acc = (sbyte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.h;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2372,7 +2373,7 @@ namespace C1.DataEngine
 				acc = (sbyte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.h;
@@ -2407,7 +2408,7 @@ namespace C1.DataEngine
 				acc = (sbyte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.i;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2438,7 +2439,7 @@ namespace C1.DataEngine
 				acc = (sbyte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.i;
@@ -2486,7 +2487,7 @@ namespace C1.DataEngine
 				acc = (byte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.a;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2521,7 +2522,7 @@ namespace C1.DataEngine
 				acc = (byte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.a;
@@ -2553,7 +2554,7 @@ namespace C1.DataEngine
 				acc = (byte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.b;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2584,7 +2585,7 @@ namespace C1.DataEngine
 				acc = (byte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.b;
@@ -2616,7 +2617,7 @@ namespace C1.DataEngine
 				acc = (byte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.c;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2647,7 +2648,7 @@ namespace C1.DataEngine
 				acc = (byte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.c;
@@ -2682,7 +2683,7 @@ namespace C1.DataEngine
 				acc = (byte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.d;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2713,7 +2714,7 @@ namespace C1.DataEngine
 				acc = (byte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.d;
@@ -2745,7 +2746,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.e;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2776,7 +2777,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.e;
@@ -2808,7 +2809,7 @@ namespace C1.DataEngine
 				acc = (byte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.f;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2839,7 +2840,7 @@ namespace C1.DataEngine
 				acc = (byte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.f;
@@ -2875,7 +2876,7 @@ namespace C1.DataEngine
 				acc = (byte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.g;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2906,7 +2907,7 @@ namespace C1.DataEngine
 				acc = (byte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.g;
@@ -2938,7 +2939,7 @@ namespace C1.DataEngine
 				acc = (byte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.h;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -2969,7 +2970,7 @@ namespace C1.DataEngine
 				acc = (byte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.h;
@@ -3005,7 +3006,7 @@ namespace C1.DataEngine
 				acc = (byte)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.i;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3039,7 +3040,7 @@ namespace C1.DataEngine
 				acc = (byte)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.i;
@@ -3089,7 +3090,7 @@ namespace C1.DataEngine
 				acc = (char)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.a;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3123,7 +3124,7 @@ namespace C1.DataEngine
 				acc = (char)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.a;
@@ -3155,7 +3156,7 @@ namespace C1.DataEngine
 				acc = (char)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.b;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3186,7 +3187,7 @@ namespace C1.DataEngine
 				acc = (char)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.b;
@@ -3218,7 +3219,7 @@ namespace C1.DataEngine
 				acc = (char)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.c;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3249,7 +3250,7 @@ namespace C1.DataEngine
 				acc = (char)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.c;
@@ -3281,7 +3282,7 @@ namespace C1.DataEngine
 				acc = (char)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.d;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3312,7 +3313,7 @@ namespace C1.DataEngine
 				acc = (char)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.d;
@@ -3344,7 +3345,7 @@ namespace C1.DataEngine
 				acc = (char)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.e;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3375,7 +3376,7 @@ namespace C1.DataEngine
 				acc = (char)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.e;
@@ -3407,7 +3408,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.f;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3438,7 +3439,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.f;
@@ -3474,7 +3475,7 @@ namespace C1.DataEngine
 				acc = (char)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.g;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3505,7 +3506,7 @@ namespace C1.DataEngine
 				acc = (char)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.g;
@@ -3537,7 +3538,7 @@ namespace C1.DataEngine
 				acc = (char)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.h;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3568,7 +3569,7 @@ namespace C1.DataEngine
 				acc = (char)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.h;
@@ -3603,7 +3604,7 @@ namespace C1.DataEngine
 				acc = (char)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.i;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3638,7 +3639,7 @@ namespace C1.DataEngine
 				acc = (char)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.i;
@@ -3686,7 +3687,7 @@ namespace C1.DataEngine
 				acc = (double)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.a;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3720,7 +3721,7 @@ namespace C1.DataEngine
 				acc = (double)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.a;
@@ -3755,7 +3756,7 @@ namespace C1.DataEngine
 				acc = (double)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.b;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3786,7 +3787,7 @@ namespace C1.DataEngine
 				acc = (double)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.b;
@@ -3818,7 +3819,7 @@ namespace C1.DataEngine
 				acc = (double)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.c;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3849,7 +3850,7 @@ namespace C1.DataEngine
 				acc = (double)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.c;
@@ -3881,7 +3882,7 @@ namespace C1.DataEngine
 				acc = (double)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.d;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3912,7 +3913,7 @@ namespace C1.DataEngine
 				acc = (double)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.d;
@@ -3944,7 +3945,7 @@ namespace C1.DataEngine
 				acc = (double)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.e;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -3975,7 +3976,7 @@ namespace C1.DataEngine
 				acc = (double)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.e;
@@ -4007,7 +4008,7 @@ namespace C1.DataEngine
 				acc = (double)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.f;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4038,7 +4039,7 @@ namespace C1.DataEngine
 				acc = (double)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.f;
@@ -4073,7 +4074,7 @@ namespace C1.DataEngine
 				acc = (double)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.g;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4104,7 +4105,7 @@ namespace C1.DataEngine
 				acc = (double)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.g;
@@ -4139,7 +4140,7 @@ namespace C1.DataEngine
 				acc = (double)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.h;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4170,7 +4171,7 @@ namespace C1.DataEngine
 				acc = (double)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.h;
@@ -4206,7 +4207,7 @@ namespace C1.DataEngine
 				acc = (double)(double)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.i;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4240,7 +4241,7 @@ namespace C1.DataEngine
 				acc = (double)(double)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.i;
@@ -4288,7 +4289,7 @@ namespace C1.DataEngine
 				acc = (float)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.a;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4322,7 +4323,7 @@ namespace C1.DataEngine
 				acc = (float)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.a;
@@ -4357,7 +4358,7 @@ namespace C1.DataEngine
 				acc = (float)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.b;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4388,7 +4389,7 @@ namespace C1.DataEngine
 				acc = (float)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.b;
@@ -4420,7 +4421,7 @@ namespace C1.DataEngine
 				acc = (float)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.c;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4451,7 +4452,7 @@ namespace C1.DataEngine
 				acc = (float)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.c;
@@ -4483,7 +4484,7 @@ namespace C1.DataEngine
 				acc = (float)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.d;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4514,7 +4515,7 @@ namespace C1.DataEngine
 				acc = (float)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.d;
@@ -4546,7 +4547,7 @@ namespace C1.DataEngine
 				acc = (float)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.e;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4577,7 +4578,7 @@ namespace C1.DataEngine
 				acc = (float)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.e;
@@ -4609,7 +4610,7 @@ namespace C1.DataEngine
 				acc = (float)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.f;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4640,7 +4641,7 @@ namespace C1.DataEngine
 				acc = (float)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.f;
@@ -4676,7 +4677,7 @@ namespace C1.DataEngine
 				acc = (float)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.g;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4707,7 +4708,7 @@ namespace C1.DataEngine
 				acc = (float)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.g;
@@ -4739,7 +4740,7 @@ namespace C1.DataEngine
 				acc = (float)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.h;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4770,7 +4771,7 @@ namespace C1.DataEngine
 				acc = (float)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.h;
@@ -4805,7 +4806,7 @@ namespace C1.DataEngine
 				acc = (float)(float)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.i;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4839,7 +4840,7 @@ namespace C1.DataEngine
 				acc = (float)(float)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.i;
@@ -4887,7 +4888,7 @@ namespace C1.DataEngine
 				acc = (decimal)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.a;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4921,7 +4922,7 @@ namespace C1.DataEngine
 				acc = (decimal)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.a;
@@ -4953,7 +4954,7 @@ namespace C1.DataEngine
 				acc = (decimal)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.b;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -4984,7 +4985,7 @@ namespace C1.DataEngine
 				acc = (decimal)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.b;
@@ -5016,7 +5017,7 @@ namespace C1.DataEngine
 				acc = (decimal)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.c;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -5047,7 +5048,7 @@ namespace C1.DataEngine
 				acc = (decimal)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.c;
@@ -5079,7 +5080,7 @@ namespace C1.DataEngine
 				acc = (decimal)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.d;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -5110,7 +5111,7 @@ namespace C1.DataEngine
 				acc = (decimal)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.d;
@@ -5142,7 +5143,7 @@ namespace C1.DataEngine
 				acc = (decimal)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.e;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -5173,7 +5174,7 @@ namespace C1.DataEngine
 				acc = (decimal)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.e;
@@ -5205,7 +5206,7 @@ namespace C1.DataEngine
 				acc = (decimal)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.f;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -5236,7 +5237,7 @@ namespace C1.DataEngine
 				acc = (decimal)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.f;
@@ -5272,7 +5273,7 @@ namespace C1.DataEngine
 				acc = (decimal)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.g;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -5307,7 +5308,7 @@ namespace C1.DataEngine
 				acc = (decimal)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.g;
@@ -5343,7 +5344,7 @@ namespace C1.DataEngine
 				acc = (decimal)values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.h;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -5374,7 +5375,7 @@ namespace C1.DataEngine
 				acc = (decimal)(*values);
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.h;
@@ -5409,7 +5410,7 @@ namespace C1.DataEngine
 				acc = values[offset];
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var v = AggregateDefaults.NullValue.i;
 				for (int i = 0; i < count && !_cancelled; i++)
@@ -5443,7 +5444,7 @@ namespace C1.DataEngine
 				acc = *values;
 			}
 
-			if (_allowNull)
+			if (_allowNull && _groupAccumCount == 0)
 			{
 				var end = values + count;
 				var v = AggregateDefaults.NullValue.i;

@@ -548,6 +548,24 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AFilteredFirstOverANullableColumnKeepsTheGroupsFirstValue()
+        {
+            // with a filter each row came in its own Accumulate call, and every later non-null
+            // row replaced the value already taken
+            var meta = Folder();
+            var t = new TableImpl(meta, "T");
+            t.AddColumn(Column<long>(meta, "k", c => c.WriteArray(0, new long[] { 1, 2, 1, 2 }, 4)));
+            t.AddColumn(Column<long>(meta, "v", c => { c.AllowNull = true; c.NullValue = C1.DataEngine.Utils.GetDefaultValue(c); c.WriteArray(0, new long[] { 10, 20, 30, 40 }, 4); }));
+            var q = new QueryImpl(t, "Q") { Aggregation = new Aggregation("T.k") };
+            q.Aggregation.AddOperation(new First(), "T.v", "f");
+            var filter = new Filter2(t.GetColumn("v")) { AndConditions = true };
+            filter.Condition1.Operator = C1.DataEngine.ConditionOperator.GreaterThan;
+            filter.Condition1.Parameter = 15L;
+            q.AddFilter(filter, null);
+            Assert.Equal(new long[] { 30, 20 }, Read<long>(q.Execute().Last(), (c, v) => c.ReadArray(0, v, 2), 2));
+        }
+
+        [Fact]
         public void AnAverageWithoutGroupsCountsOnlyTheRowsOfItsRange()
         {
             // the whole column's row count was the divisor
