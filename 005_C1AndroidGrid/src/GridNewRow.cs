@@ -165,7 +165,7 @@ namespace C1.Android.Grid
         /// <returns>true if cells in this column can be edited; otherwise, false.</returns>
         protected internal override bool AllowEditing(GridColumn column)
         {
-            return true;
+            return column.AllowEditing(this);
         }
 
         internal void SetDataItem(object dataItem)

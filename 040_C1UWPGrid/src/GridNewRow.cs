@@ -207,8 +207,8 @@ namespace C1.WPF.Grid
         /// <returns>True if the column is not read-only, otherwise false.</returns>
         protected internal override bool AllowEditing(GridColumn column)
         {
-            // The new row is editable in every column.
-            return true;
+            // The new row ignores its own IsReadOnly, but a read-only column stays read-only.
+            return column.AllowEditing(this);
         }
 
         /// <summary>

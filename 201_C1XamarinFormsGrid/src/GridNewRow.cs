@@ -208,9 +208,8 @@ namespace C1.Xamarin.Forms.Grid
         /// <returns><c>true</c> if cell is allowed to start editing, <c>false</c> otherwise</returns>
         protected internal override bool AllowEditing(GridColumn column)
         {
-            // Always true: the new row ignores IsReadOnly and the column's own AllowEditing, so
-            // values can always be entered into it.
-            return true;
+            // The new row ignores its own IsReadOnly, but a read-only column stays read-only.
+            return column.AllowEditing(this);
         }
 
         /// <summary>

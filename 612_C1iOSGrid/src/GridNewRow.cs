@@ -212,8 +212,8 @@ namespace C1.iOS.Grid
         /// <returns></returns>
         protected internal override bool AllowEditing(GridColumn column)
         {
-            // The new row is editable in every column, ignoring IsReadOnly and column rules.
-            return true; //should allow
+            // The new row ignores its own IsReadOnly, but a read-only column stays read-only.
+            return column.AllowEditing(this);
         }
 
         internal void SetDataItem(object dataItem)

@@ -90,6 +90,15 @@ public class C1UWPGridTests
         Assert.True(new GridColumn(typeof(Product).GetProperty(nameof(Product.Code))).IsReadOnly);
     }
 
+    // The new row takes entries only in columns that are not read-only.
+    [Fact]
+    public void TheNewRowKeepsAReadOnlyColumnReadOnly()
+    {
+        var row = new GridNewRow();
+        Assert.True(row.AllowEditing(new GridColumn(typeof(Product).GetProperty(nameof(Product.ProductName)))));
+        Assert.False(row.AllowEditing(new GridColumn(typeof(Product).GetProperty(nameof(Product.Code)))));
+    }
+
     // A cell's text goes through the column's format; an edited text converts back to the property's type.
     [Fact]
     public void CellsFormatAndEditedTextConvertsBack()
