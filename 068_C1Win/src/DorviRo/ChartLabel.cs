@@ -42,8 +42,8 @@ namespace C1.Win.DorviRo
 		}
 
 		/// <summary>
-		/// Points is shared with the source rather than copied, so AutoPosition on either label
-		/// rewrites both arrays.
+		/// Points is copied, not shared with the source, so AutoPosition on either label
+		/// leaves the other's array alone.
 		/// </summary>
 		internal void CopyFrom(ChartLabel A_0)
 		{
@@ -52,7 +52,7 @@ namespace C1.Win.DorviRo
 			this.alm.CopyFrom(A_0.alm);
 			this.aln = A_0.aln;
 			this.Offset2 = A_0.Offset2;
-			this.Points = A_0.Points;
+			this.Points = (Point[])A_0.Points.Clone();
 			this.IsPositioned = A_0.IsPositioned;
 			this.CompassValue = A_0.CompassValue;
 			this.LabelName = A_0.LabelName;

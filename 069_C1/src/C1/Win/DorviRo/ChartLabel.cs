@@ -195,7 +195,7 @@ namespace C1.Win.DorviRo
 			this.attachData.CopyFrom(label.attachData);
 			this.connected = label.connected;
 			this.offset = label.offset;
-			this.connectorPoints = label.connectorPoints;
+			this.connectorPoints = (Point[])label.connectorPoints.Clone();
 			this.positioned = label.positioned;
 			this.compass = label.compass;
 			this.labelName = label.labelName;
