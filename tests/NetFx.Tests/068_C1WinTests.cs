@@ -1407,6 +1407,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void HighlightIndexesOfAGroupWithoutAChartAreSet()
+        {
+            var groups = new ChartGroups();
+            DataHighlight highlight = groups[0].ChartData.HighLight;
+            highlight.SeriesIndex = 0;
+            highlight.PointIndex = 2;
+            Assert.Equal(0, highlight.SeriesIndex);
+            Assert.Equal(2, highlight.PointIndex);
+        }
+
+        [Fact]
         public void ValueLabelSetToADateTellsTheChart()
         {
             using (var chart = DorviRoTests.NewChart())

@@ -442,7 +442,7 @@ namespace C1.Win.DorviRo
 			_ps.SeriesIndex = _idxSeries = nS;
 			_ps.PointIndex = _idxPoint = nP;
 
-			if(_g == null)
+			if(_g == null || _ch == null)
 				return;
 
 			setupStyles();
