@@ -1079,6 +1079,34 @@ namespace NetFx.Tests
                 Assert.True(double.IsNaN(s.Y.Statistics.Confidence.Interval));
             }
         }
+
+        // a border set to None stays None where the style's parent has a border: the plot area unboxed under a
+        // bordered chart area draws no outline of its own, and a header's border reads None under a bordered chart
+        [Fact]
+        public void BorderSetToNoneIsKeptUnderABorderedParent()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 1, 3, 2 }, Color.Red);
+                Func<Color, bool> blue = c => c.B > 200 && c.R < 60 && c.G < 60;
+                chart.ChartArea.Style.Border.BorderStyle = BorderStyleEnum.Solid;
+                chart.ChartArea.Style.Border.Color = Color.Blue;
+                chart.ChartArea.Style.Border.Thickness = 2;
+                int areaOnly;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    areaOnly = CountPixels(bmp, blue);
+                chart.ChartArea.PlotArea.Boxed = true;
+                chart.ChartArea.PlotArea.Boxed = false;
+                Assert.False(chart.ChartArea.PlotArea.Boxed);
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.Equal(areaOnly, CountPixels(bmp, blue));
+
+                chart.Style.Border.BorderStyle = BorderStyleEnum.Solid;
+                chart.Header.Style.Border.BorderStyle = BorderStyleEnum.Raised;
+                chart.Header.Style.Border.BorderStyle = BorderStyleEnum.None;
+                Assert.Equal(BorderStyleEnum.None, chart.Header.Style.Border.BorderStyle);
+            }
+        }
     }
     // 050_C1's designer forms and buttons, built in the chart's assembly: the label-list editor, the designer's text
     // popup, the wizard's hideable panel, the line and symbol buttons.

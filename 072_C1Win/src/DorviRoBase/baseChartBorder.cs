@@ -144,13 +144,6 @@ namespace C1.Win.DorviRoBase
 			}
 			set
 			{
-				// Setting the style to None removes the attribute entirely rather than storing it,
-				// and raises no notification.
-				if (value == BorderStyleEnum.None)
-				{
-					ClearBorder();
-					return;
-				}
                 object old = this.Border.BorderStyle;
                 setStyle(value);
                 this.utilStyle().NotifyChange("BorderStyleEnum", old, value);

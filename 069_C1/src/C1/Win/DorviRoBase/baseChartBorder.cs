@@ -116,12 +116,6 @@ namespace C1.Win.DorviRoBase
             get { return (BorderStyleEnum)border.BorderStyle; }
 			set
 			{
-				// None removes the Border attribute rather than storing a None style, and sends no
-				// change notification.
-				if (value == BorderStyleEnum.None) {
-					RemoveBorder();
-					return;
-				}
 				object oldV = border.BorderStyle;
 				legacySetStyle(value);
 				if (writeAfterColor.Equals(Color.Transparent))
