@@ -1107,6 +1107,31 @@ namespace NetFx.Tests
                 Assert.Equal(BorderStyleEnum.None, chart.Header.Style.Border.BorderStyle);
             }
         }
+
+        // a legend at the bottom whose five equal entries (one text, so any font gives them one width) fit two to a row
+        // takes three rows, with no empty fourth
+        [Fact]
+        public void BottomLegendOfFiveEntriesTwoToARowIsThreeRowsTall()
+        {
+            Func<int, int, Size> legend = (entries, width) =>
+            {
+                using (DorviRo chart = NewChart())
+                {
+                    for (int i = 0; i < entries; i++)
+                        AddSeries(chart, new double[] { 1, 2 }, new double[] { i, i + 1 }, Color.Red).Label = "Series";
+                    chart.Legend.Visible = true;
+                    chart.Legend.Compass = CompassEnum.South;
+                    chart.Size = new Size(width, 300);
+                    chart.GetImage(ImageFormat.Png, new Size(width, 300)).Dispose();
+                    return chart.Legend.Size;
+                }
+            };
+            Size one = legend(1, 400);
+            // room for two entries in a row and a quarter of a third
+            Size five = legend(5, one.Width * 9 / 4);
+            Assert.Equal(2 * one.Width, five.Width);
+            Assert.Equal(3 * one.Height, five.Height);
+        }
     }
     // 050_C1's designer forms and buttons, built in the chart's assembly: the label-list editor, the designer's text
     // popup, the wizard's hideable panel, the line and symbol buttons.

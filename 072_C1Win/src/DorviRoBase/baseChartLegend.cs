@@ -570,6 +570,12 @@ namespace C1.Win.DorviRoBase
                             m_rowser = ChartDrawing.doDivWithCeiling(s.Count, m_row);
                         }
                     }
+                    // Drops a trailing row that the rounding in the loop left empty. For example,
+                    // 5 entries with 4 rows of 2 fit in 3 rows.
+                    if (m_rowser * (m_row - 1) >= s.Count)
+                    {
+                        m_row--;
+                    }
                 }
                 // There can never be more rows than entries.
                 if (m_row > s.Count)

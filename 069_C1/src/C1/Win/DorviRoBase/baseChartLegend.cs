@@ -343,6 +343,9 @@ namespace C1.Win.DorviRoBase
 								this.m_rowser = global::d.c(si.Count, m_row);
 							}
 						}
+						// Drops a trailing row that would hold no entries.
+						if(this.m_rowser * (this.m_row - 1) >= si.Count)
+							this.m_row--;
 					}
 					if(this.m_row > si.Count)
 						this.m_row = si.Count;

@@ -421,6 +421,11 @@ namespace C1.Win.DorviRoBase
 							this.m_rowser = RoundingHelper.c(seriesInfo.Count, this.m_row);
 						}
 					}
+					// Drops a trailing row that would have no entries.
+					if (this.m_rowser * (this.m_row - 1) >= seriesInfo.Count)
+					{
+						this.m_row--;
+					}
 				}
 			    if (this.m_row > seriesInfo.Count)
 			    {
