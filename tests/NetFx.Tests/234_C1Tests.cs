@@ -495,6 +495,27 @@ namespace NetFx.Tests
                 form.Close();
             }
         }
+
+        // an axis value label put back into its own slot still asks the chart to repaint when it changes
+        [Fact]
+        public void ValueLabelSetIntoItsOwnSlotStillRepaintsTheChart()
+        {
+            using (var form = new Form())
+            using (VeldeRix chart = NewChart())
+            {
+                form.Controls.Add(chart);
+                form.Show();
+                Chart3DAxisLabelsCollection labels = chart.ChartArea.AxisX.ValueLabels;
+                labels.Add(1, "one");
+                Chart3DAxisLabel label = labels[0];
+                labels[0] = label;
+                int invalidated = 0;
+                chart.Invalidated += (s, e) => invalidated++;
+                label.Text = "One";
+                Assert.True(invalidated > 0);
+                form.Close();
+            }
+        }
     }
 
     // the chart styles' border (C1.Util.Styles.Borders.Border, built here)

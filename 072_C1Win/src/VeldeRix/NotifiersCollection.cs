@@ -56,7 +56,7 @@ namespace C1.Win.VeldeRix
 			if( newValue != null )
 				((Notifier)newValue).SetOwner( this.owner );
 			// A replaced item is detached so that its later edits no longer notify this chart.
-			if( oldValue != null )
+			if( oldValue != null && oldValue != newValue )
 				((Notifier)oldValue).SetOwner( null );
 
 			base.OnSet (index, oldValue, newValue);

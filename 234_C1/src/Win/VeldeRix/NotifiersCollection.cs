@@ -70,7 +70,7 @@ namespace C1.Win.VeldeRix
 			// replaced out of the list no longer refreshes the chart.
 			if (newValue != null)
 				((Notifier)newValue).SetOwner(notifyTarget);
-			if (oldValue != null)
+			if (oldValue != null && oldValue != newValue)
 				((Notifier)oldValue).SetOwner(null);
 			base.OnSet (index,oldValue, newValue);
 			// Unlike insertion, notification here fires before the base set completes.

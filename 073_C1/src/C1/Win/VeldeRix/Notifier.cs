@@ -101,7 +101,7 @@ namespace C1.Win.VeldeRix
 			// notifications here.
 			if (newValue != null)
 				((Notifier)newValue).SetOwner(anchor);
-			if (oldValue != null)
+			if (oldValue != null && oldValue != newValue)
 				((Notifier)oldValue).SetOwner(null);
 			base.OnSet(index, oldValue, newValue);
 			// Every replacement notifies the owner, even when the same item is set again.
