@@ -862,6 +862,33 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ToolbarMovedInCodeAfterTheDockPushedItKeepsItsPlace()
+        {
+            using (var form = new Form { ClientSize = new Size(600, 300) })
+            {
+                var dock = Licensed<CalviNixDock>("Initialize");
+                dock.Dock = DockStyle.Top;
+                form.Controls.Add(dock);
+                var bar = Licensed<C1ToolBar>("InitToolBar");
+                AddLinks(bar.CommandLinks, "Cut", "Copy");
+                dock.Controls.Add(bar);
+                form.Show();
+                Pump();
+                bar.Location = new Point(400, 0);
+                Pump();
+                // the narrower dock pushes the toolbar in; the code then moves it, and a wider dock leaves it there
+                form.ClientSize = new Size(300, 300);
+                Pump();
+                Assert.True(bar.Right <= dock.Width, bar.Bounds.ToString());
+                bar.Location = new Point(100, 0);
+                Pump();
+                form.ClientSize = new Size(700, 300);
+                Pump();
+                Assert.Equal(new Point(100, 0), bar.Location);
+            }
+        }
+
+        [Fact]
         public void DockingTabIsBuiltUpToItsPageMenusLicenceCheck()
         {
             // behind the tab's check its setup lays out its slide panel (on Mono before the tab has a parent) and

@@ -180,7 +180,7 @@ namespace C1.Win.CalviNix
                 this.GetControl().Location = Bounds.Location;
                 if (this.GetControl() is C1ToolBar)
                 {
-                    ((C1ToolBar)this.GetControl()).SuspendLocationTracking();
+                    ((C1ToolBar)this.GetControl()).ResumeLocationTracking();
                 }
             }
         }

@@ -219,15 +219,15 @@ internal class DockLayoutItem : IComparable
     if (moveControl.Location == Bounds.Location)
       return;
 
-    // LockLocation is called both before and after the move; both calls are needed around the
-    // location change.
+    // The location is locked around the move, so the layout's move is not saved as the
+    // toolbar's location.
     if (Control is C1ToolBar)
       ((C1ToolBar)Control).LockLocation();
 
     Control.Location = Bounds.Location;
 
     if (Control is C1ToolBar)
-      ((C1ToolBar)Control).LockLocation();
+      ((C1ToolBar)Control).UnlockLocation();
   }
 
   private void ModifySize()
