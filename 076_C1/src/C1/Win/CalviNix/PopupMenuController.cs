@@ -537,6 +537,10 @@ namespace C1.Win.CalviNix
                     sz.Height += scrollButtonHeight;
                 }
             }
+            else
+            {
+                scrollUpVisible = scrollDownVisible = false;
+            }
             sz.Width += this.columnPadding - textOffsetX;
 
             // resize menu to desired width
