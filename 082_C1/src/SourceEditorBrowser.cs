@@ -64,15 +64,15 @@ internal partial class SourceEditorBrowser : EditorBrowserBase
 
 	public override void InsertText( string sourceCode )
 	{
+		// Change notifications stay locked while the synchronizer applies the new source. The
+		// finally block unlocks them even if the conversion or the apply throws.
+		this.d2hHell.LockNotifyChanges();
 		try
 		{
 			// The text is converted before the change is applied, so the synchronizer only ever
 			// receives the converted source.
 			XhtmlConverter converter = new XhtmlConverter(0);
 			sourceCode = converter.ConvertText( sourceCode );
-			// Change notifications stay locked while the synchronizer applies the new source. The
-			// finally block unlocks them even if the conversion or the apply throws.
-			this.d2hHell.LockNotifyChanges();
 			EditorSession.HtmlDocumentSynchronizer synchronizer = new EditorSession.HtmlDocumentSynchronizer( d2hHell, LocalizedStrings.TransactionFixSource, sourceCode);
 			synchronizer.Apply();
 		}

@@ -1258,6 +1258,24 @@ namespace NetFx.Tests
             Assert.Equal("\"two words\"", text(attributes[0], "Value"));
         }
 
+        // The source view reloaded with markup the XHTML conversion fails on (none at all) leaves its browser's change
+        // notifications as they were: a lock taken afterwards still holds them back. (The view's designer code sets up
+        // the ActiveX browser, which Mono lacks, so the view gets a bare browser.)
+        [Fact]
+        public void AFailedSourceViewReloadLeavesTheChangeNotificationLockBalanced()
+        {
+            var viewType = Asm.GetType("C1.Win.NormeRel.Internal.SourceEditorBrowser", true);
+            var view = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(viewType);
+            using (var browser = (C1.Win.NormeRel.Internal.C1WebBrowserBase)Activator.CreateInstance(typeof(C1.Win.NormeRel.Internal.C1WebBrowserBase), true))
+            {
+                viewType.GetField("_editor", Any).SetValue(view, browser);
+                Assert.ThrowsAny<Exception>(() => viewType.GetMethod("Reload", new[] { typeof(string) }).Invoke(view, new object[] { null }));
+                browser.LockNotifyChanges();
+                Assert.Equal(1, typeof(C1.Win.NormeRel.Internal.C1WebBrowserBase).GetField("_lockNotifyChanges", Any).GetValue(browser));
+                browser.UnlockNotifyChanges();
+            }
+        }
+
         // An application's own resource manager translating the colour names: each read takes the UI culture then
         // in force, also after the culture changed.
         class ColorNames : System.Resources.ResourceManager

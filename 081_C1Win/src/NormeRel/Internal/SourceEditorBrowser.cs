@@ -47,6 +47,10 @@ namespace C1.Win.NormeRel.Internal
 
 		public override void Reload(string html)
 		{			
+			// Change notifications stay locked while the cleaned markup replaces the content,
+			// so the replacement does not raise change events; the finally block unlocks them
+			// even if conversion or replacement throws.
+			_editor.LockNotifyChanges();
 			try
 			{
 				XHTMLConverter converter = new XHTMLConverter(0);
@@ -54,10 +58,6 @@ namespace C1.Win.NormeRel.Internal
 				// reloads converted markup rather than the text passed in.
 				html = converter.Convert(html);
 
-				// Change notifications stay locked while the cleaned markup replaces the content,
-				// so the replacement does not raise change events; the finally block unlocks them
-				// even if conversion or replacement throws.
-				_editor.LockNotifyChanges();
 				EditorModeSupport.HtmlTagContentReplacer replacer = new EditorModeSupport.HtmlTagContentReplacer(_editor, StringResources.sTransactionFixSource, html);
 				replacer.Replace();
 			}
