@@ -462,9 +462,9 @@ namespace C1.Win.NormeRel.UICustomization
 								}
 								else File.Copy(sourcePath, dlg.FileName, true);
 							}
-							// The relative path is computed against the document folder even if
-							// the save dialog was cancelled, in which case it uses the dialog's
-							// file name as left.
+							else return null;
+							// Reached only after the file has been copied or downloaded; the
+							// relative path is computed against the document folder.
 							strNewSrc = FileUtility.GetRelativeUri(dir, dlg.FileName);
 						}
 					}
