@@ -379,6 +379,7 @@ namespace C1.ZenraFen
             if (row.IsHidden) grbit |= 0x20; // row is hidden
             if (row.Index >= 0) grbit |= 0x40;
             if (row.RowStyle != null) grbit |= 0x80;// row is formatted
+            grbit |= row.OutlineLevel & 0x07; // outline level
 
             // The record is written only when the flags differ from the sheet default or the row
             // has a positive index.
@@ -392,7 +393,7 @@ namespace C1.ZenraFen
                 f.Write((ushort)attr);
                 f.Write(0u);
                 f.Write((ushort)grbit);
-                f.Write((ushort)row.OutlineLevel);
+                f.Write((ushort)(row.RowStyle != null ? _sheet.Book._pg_fonts.IndexOf(row.RowStyle) : 0));
                 f.RigorousWrite();
             }
         }
