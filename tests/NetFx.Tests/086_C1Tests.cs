@@ -278,6 +278,36 @@ namespace NetFx.Tests.Grid
             }
         }
 
+        [Fact]
+        public void EditingAClonedConditionFilterLeavesTheOriginalAsItIs()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.AllowFiltering = true;
+                var cf = new ConditionFilter();
+                cf.Condition1.Operator = ConditionOperator.GreaterThan;
+                cf.Condition1.Parameter = 8;
+                grid.Cols[2].Filter = cf;
+
+                // a copy edited (as in an editor that may be cancelled) keeps its own conditions
+                var copy = cf.Clone();
+                copy.Condition1.Operator = ConditionOperator.LessThan;
+                copy.Condition1.Parameter = 5;
+                copy.Condition2.Operator = ConditionOperator.NotEquals;
+                copy.Condition2.Parameter = 0;
+                Assert.True(copy.Apply(4));
+                Assert.False(copy.Apply(10));
+
+                // the grid's filter still shows the rows over 8 alone
+                Assert.Equal(ConditionOperator.GreaterThan, cf.Condition1.Operator);
+                Assert.Equal(ConditionOperator.None, cf.Condition2.Operator);
+                grid.ApplyFilters();
+                Assert.Equal(new[] { true, false, false }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+            }
+        }
+
         // a filter of the program's own, on the base class the grid gives for custom filters
         public class AtLeastFilter : BaseFilter
         {

@@ -54,9 +54,11 @@ namespace C1.Win.BrateTra
         /// <returns>A new filter that is a copy of the current instance.</returns>
         public ConditionFilter Clone()
         {
-            // This is a shallow copy, so the clone shares the same Condition objects and editing
-            // its conditions changes the original.
-            return (ConditionFilter)this.MemberwiseClone();
+            // The clone gets copies of the conditions, so editing them leaves the original as it is.
+            ConditionFilter clone = (ConditionFilter)this.MemberwiseClone();
+            clone._condition1 = new Condition(clone, _condition1);
+            clone._condition2 = new Condition(clone, _condition2);
+            return clone;
         }
         #region IC1ColumnFilter Members
 
