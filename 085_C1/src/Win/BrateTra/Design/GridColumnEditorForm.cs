@@ -849,14 +849,13 @@ namespace C1.Win.BrateTra.Design
         }
         void UpdateComboColumn(bool update)
         {
-            // When the selection is out of range, the combo is not refreshed. This applies even
-            // when the caller asked for a refill.
-            if (_c1 < 0 || _c1 >= _flex.Cols.Count) return;
-
             if (update)
             {
                 FillComboColumn();
             }
+
+            // When the selection is out of range, the combo selection is not set.
+            if (_c1 < 0 || _c1 >= _flex.Cols.Count) return;
 
             // update combo selection
             _comboColumn.SelectedIndex = _n == 1 ? _c1 : -1;
